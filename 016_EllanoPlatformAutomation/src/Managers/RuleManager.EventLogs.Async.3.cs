@@ -1,0 +1,228 @@
+using Microsoft.CSharp.RuntimeBinder;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Dynamic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Ellano.Core;
+using Ellano.Core.Helpers;
+using Ellano.Platform.Automation.Entities;
+using Ellano.Platform.Automation.Infos;
+using Ellano.Platform.Data;
+using Ellano.Platform.Managers;
+using Ellano.Security.Principal;
+
+namespace Ellano.Platform.Automation.Managers
+{
+    internal partial class RuleManager : BaseManager_Ext, IRuleManager
+    {
+        #region "Method(s)"
+        public async Task<ActionResponse<EventLog>> SaveEventLogAsync(Request request, EventLog obj, string entityobj)
+        {
+            // With no identity the method returns null, not a failed response, so callers must
+            // check for null.
+            if (request.Identity == null)
+                return null;
+
+            var validateResponse = await obj.ValidateAsync(request);
+            if (validateResponse.Status == ResponseStatus.Failed)
+                return new ActionResponse<EventLog>() { Code = "1", Message = validateResponse.Message, Status = ResponseStatus.Failed };
+
+            using (var transaction = await request.BeginTransactionAsync())
+            {
+                var _request = SelectRequest.FromRequest(request);
+
+                EventLogEntity entity = null;
+
+                // An id of 0 means a new entry. Any other id loads the stored entity and
+                // overwrites its fields below.
+                if (obj.EventLogId == 0)
+                {
+                    entity = new EventLogEntity() { __Id = 0, __IsNewEntity = true };
+                }
+                else
+                {
+                    entity = await _repository.GetAsync<EventLogEntity>(_request, obj.EventLogId);
+                }
+
+                string lastSavedReportGuId = "";
+
+                Dictionary<string, object> _entityObj = null;
+                Dictionary<string, string> _keys = new Dictionary<string, string>();
+
+                // Lookup keys are resolved only when entity JSON is supplied. The parsed
+                // dictionary itself isn't read again here.
+                if (!string.IsNullOrEmpty(entityobj))
+                {
+                    _entityObj = entityobj.DeserializeJson<Dictionary<string, object>>();
+
+                    var eventTemplateResponse = await GetEventTemplateByEventIdAsync(_request, obj.EventId);
+
+                    if (eventTemplateResponse.Result != null)
+                    {
+                        var eventTemplateKeysResponse = await GetEventTemplateKeysAsync(_request, eventTemplateResponse.Result.TemplateId);
+
+                        // A template with no keys leaves _keys empty.
+                        if (eventTemplateKeysResponse.Result.Count > 0)
+                        {
+                            Dictionary<long, DataRow> _pairs = new Dictionary<long, DataRow>();
+
+                            foreach (var _template in eventTemplateKeysResponse.Result)
+                            {
+                                dynamic entityobj1 = new ExpandoObject();
+                                entityobj1.ReportQuery = _template.ReportQuery;
+                                entityobj1.ReportColumn = _template.ReportColumnName;
+                                entityobj1.DoctypeName = _template.DoctypeName;
+                                entityobj1.DocProperty = _template.DocpropertyName;
+                                entityobj1.Versionguid = obj.RefGuId;
+                                entityobj1.ReportId = _template.ReportId;
+
+                                if (_template.ReportId > 0)
+                                {
+                                    // Rows are cached per ReportId, so several keys from the same
+                                    // report cost one GetReportKeyDataAsync call. A null row isn't
+                                    // cached, which means the lookup is tried again for the next
+                                    // key of that report.
+                                    if (!_pairs.ContainsKey(_template.ReportId))
+                                    {
+                                        var dt = await GetReportKeyDataAsync(_request, entityobj1);
+
+                                        if (dt != null)
+                                            _pairs.Add(_template.ReportId, dt);
+                                    }
+
+                                    if (_pairs.ContainsKey(_template.ReportId))
+                                    {
+                                        var data = _pairs[_template.ReportId];
+                                        // Adding a key name that is already in _keys throws, so
+                                        // two template keys that share a KeyName abort the save.
+                                        // Reading a column the row doesn't have also throws.
+                                        _keys.Add(_template.KeyName, data[_template.KeyName].ToString());
+                                    }
+                                }
+                                else
+                                {
+                                    // Keys without a positive ReportId are looked up one by one
+                                    // and never cached.
+                                    var dt = await GetReportKeyDataAsync(_request, entityobj1);
+
+                                    if (dt != null)
+                                        _keys.Add(_template.KeyName, dt[_template.KeyName].ToString());
+                                }
+                            }
+                        }
+                    }
+                }
+
+                // Zero means no user was given, so the acting user falls back to the caller's
+                // identity. Parent user below follows the same rule.
+                entity.UserId = obj.UserId == 0 ? _request.Identity.UserId : obj.UserId;
+                entity.CommentId = obj.CommentId;
+                entity.EventId = obj.EventId;
+                entity.OldValue = obj.OldValue;
+                entity.NewValue = obj.NewValue;
+                entity.EventLogStatusId = (int)obj.EventLogStatus;
+                entity.RefId = obj.RefId;
+                entity.RefGuId = obj.RefGuId;
+                entity.IconColor = obj.IconColor;
+                // With no entity JSON, no template, or no template keys, this stores an empty JSON
+                // object.
+                entity.Keys = JsonSerializer.Serialize(_keys);
+                entity.UpdatedColumnName = obj.UpdatedColumnName;
+                entity.RuleActionId = obj.RuleActionId;
+                entity.ParentUserId = (obj.ParentUserId == 0 ? _request.Identity.ParentUserId : obj.ParentUserId);
+                // The caller's whole identity is stored as JSON with the entry.
+                entity.AuthenticationToken = JsonSerializer.Serialize(request.Identity);
+
+                // Turning this off keeps the save of the log entry from being logged again as an
+                // event of its own.
+                request.DisableEventLog = true;
+                var response = await _repository.SaveAsync<EventLogEntity>(request, entity);
+                entity = response.Result;
+
+                //Commit the transaction
+                if (transaction.StartedLocal)
+                    await request.CommitTransactionAsync();
+
+                // The saved entity isn't returned, so callers don't get the new id from this
+                // response.
+                return ActionResponse<EventLog>.CreateSuccessResponse("EventLog Saved Successfully");
+
+            }
+
+
+        }
+
+
+        /// <summary>
+        /// Returns at most one template for the event, the one with the highest EventTemplateId
+        /// when several match.
+        /// </summary>
+        public async Task<SelectResponse<EventTemplate>> GetEventTemplateByEventIdAsync(SelectRequest request, long eventId)
+        {
+            return await _repository.GetAsync<EventTemplateEntity>(
+                request
+                .Select(x1 => new
+                {
+                    x1.EventTemplateId,
+                    x1.TemplateId,
+                    x1.EventId
+                })
+                .Top(1)
+                .Where(Op<EventTemplateEntity>.Equal(x1 => x1.EventId, eventId))
+                .OrderByDescending(x1 => x1.EventTemplateId),
+                kv => new EventTemplate()
+                {
+                    EventTemplateId = kv.ToInteger("EventTemplateId"),
+                    TemplateId = kv.ToInteger("TemplateId"),
+                    EventId = kv.ToInteger("EventId")
+
+                });
+        }
+
+        /// <summary>
+        /// Returns every key of the template, highest TemplateKeyId first. Because of this order,
+        /// the first key for a report is the one that fetches and caches its row.
+        /// </summary>
+        public async Task<SelectResponse<List<EventTemplateKey>>> GetEventTemplateKeysAsync(SelectRequest request, int templateId)
+        {
+            return await _repository.GetAsync<EventTemplateKeyEntity>(
+                request
+                 .Select(x1 => new
+                 {
+                     x1.TemplateKeyId,
+                     x1.KeyColumnName,
+                     x1.ReportColumnName,
+                     x1.KeyName,
+                     x1.ReportId,
+                     x1.DoctypeName,
+                     x1.DocpropertyName,
+                     x1.TableName,
+                     x1.TableColumnName,
+                     x1.ReportQuery
+                 })
+                 .Where(Op<EventTemplateKeyEntity>.Equal(x1 => x1.TemplateId, templateId))
+                 .OrderByDescending(x1 => x1.TemplateKeyId),
+                ked => new EventTemplateKey()
+                {
+                    TemplateKeyId = ked.ToInteger("TemplateKeyId"),
+                    KeyColumnName = ked.ToString("KeyColumnName"),
+                    ReportColumnName = ked.ToString("ReportColumnName"),
+                    KeyName = ked.ToString("KeyName"),
+                    ReportId = ked.ToInteger("ReportId"),
+                    DoctypeName = ked.ToString("DoctypeName"),
+                    DocpropertyName = ked.ToString("DocpropertyName"),
+                    TableName = ked.ToString("TableName"),
+                    TableColumnName = ked.ToString("TableColumnName"),
+                    ReportQuery = ked.ToString("ReportQuery"),
+                    TemplateId = templateId
+
+                });
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using Ellano.Platform.Automation.Resources;
+using Ellano.Platform.Apps.Providers;
+using Ellano.Platform.Keys;
+using Ellano.Platform.Themes.Enums;
+using Ellano.Platform.Themes.Providers;
+
+namespace Ellano.Platform.Automation.Providers.WidgetProviders
+{
+    /// <summary>
+    /// Dashboard widget for rule actions, shown only with the notification rule app and rendered by
+    /// the script named in FilePath.
+    /// </summary>
+    public class RuleActionsWidgetProvider : IReportWidgetProvider
+    {
+        public string Assembly => "Ellano.Platform.Automation.Providers.WidgetProviders.RuleActionsWidgetProvider,Ellano.Platform.Automation";
+
+        public string ThumbImageUrl => "";
+
+        public string ImageUrl => "";
+
+        public List<WidgetSetting> WidgetSettings => null;
+
+        public string Description => "";
+
+        public string Icon => null;
+
+        /// <summary>
+        /// Holds the script path and the factory expression, separated by a comma, that the client
+        /// uses to load the component.
+        /// </summary>
+        public string FilePath => "platform/automation/components/ruleactions.widget.js,Ellano.Platform.Automation.Components.RuleActions.Instance()";
+
+        public string IconName => "";
+
+        public bool IsMandatory => false;
+
+        public string Title => "Rule Actions";
+
+        /// <summary>
+        /// UniqueId and UniqueKey both point to the same widget key and should be kept in step.
+        /// </summary>
+        public UniqueKey UniqueId => Widgets.RuleActionsWidget;
+
+        public string Parameter => "";
+
+        public string LinkUrl => "";
+
+        public List<UniqueKey> AppProviders => new List<UniqueKey>() { Apps.NotificationRule };
+
+        public UniqueKey UniqueKey => Widgets.RuleActionsWidget;
+
+        public string IsFilterable => null;
+
+        public WidgetFormat WidgetFormat => WidgetFormat.ApexChart;
+
+        public WidgetType WidgetType => WidgetType.ImageText;
+
+        public ColumnWidth Width => ColumnWidth.ThreeColumn;
+
+        public string WidgetLayoutUniqueName => null;
+
+        public string WidgetDesignName => null;
+
+        public string Js => "";
+
+        public string TemplateText => "";
+
+        public List<AppConfiguration> GetAppConfigurations()
+        {
+            List<AppConfiguration> configurations = new List<AppConfiguration>();
+            return configurations;
+        }
+    }
+}

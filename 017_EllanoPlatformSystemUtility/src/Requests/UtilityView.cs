@@ -1,0 +1,61 @@
+using System;
+using System.Text.Json;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+using Ellano.Data.Orm;
+using Ellano.Core;
+using Ellano.Core.Orm;
+using Ellano.Core.Entities;
+using Ellano.Core.Types;
+using Ellano.Core.Lookup;
+
+using Ellano.Platform.Exceptions;
+using Ellano.Platform.Logging;
+using Ellano.Platform.Messaging;
+using Ellano.Platform.Auth;
+using Ellano.Platform.Lookup;
+using Ellano.Platform.Resources;
+using Ellano.Platform.Contacts;
+using Ellano.Platform.Data;
+using Ellano.Platform.Infos;
+using Ellano.Platform.Requests;
+using Ellano.Platform.Security.Encryption;
+using Ellano.Platform.Security.Authorization;
+using Ellano.Platform.Managers;
+using Ellano.Platform.Data.Extensions;
+
+
+namespace Ellano.Platform.SystemUtility.Requests
+{
+	/// <summary>
+	/// Request payload for saving a utility choice; the manager's SaveUtility takes this type and
+	/// answers with the UtilityView info of the same name.
+	/// </summary>
+	[Serializable]
+	public class UtilityView : BaseRequest, IRequest
+	{
+		public Int64 UtilityViewId { get; set; }
+
+		public Int64 UtilityProviderId { get; set; }
+
+		public Int64 InstalledAppId { get; set; }
+
+		public Int64 ContactId { get; set; }
+
+		public bool IsMandatory { get; set; }
+
+		public int StatusId { get; set; }
+
+		public Int64 OrgGroupId { get; set; }
+
+		/// <summary>
+		/// Performs no checks: it always returns a fresh, empty response, so every payload passes.
+		/// </summary>
+		public ActionResponse Validate(ActionRequest request)
+		{
+			var response = new ActionResponse();
+			return response;
+		}
+	}
+}

@@ -1,0 +1,166 @@
+using System.ComponentModel;
+using System.Dynamic;
+using System.Runtime;
+using System.Text.Json;
+using Microsoft.AspNetCore.Http;
+using QS.Plugins.Abstractions;
+using Ellano.Core.Helpers;
+using Ellano.Core.Helpers.Files.Infos;
+using Ellano.Core.Infos;
+using Ellano.Helpers.JsonHelper;
+using Ellano.Helpers.ReflectionHelper;
+using Ellano.Managers;
+using Ellano.Platform.Core.Helpers;
+using Ellano.Platform.DataSources.Infos;
+using Ellano.Platform.DataSources.Provider;
+using Ellano.Platform.DataSources.Requests;
+using Ellano.Platform.Data;
+using Ellano.Platform.Factories;
+using Ellano.Platform.Managers;
+using Ellano.Platform.Objects;
+using Ellano.Platform.Options;
+using Ellano.Platform.Repositories;
+using File = Ellano.Core.Helpers.Files.Infos.File;
+using Ellano.Platform.Common.Helpers;
+
+namespace Ellano.Platform.DataSources.Managers
+{
+    [PluginDescriptor(interfaceName = typeof(IDataApiManager))]
+    internal class DataApiManager : BaseManager, IDataApiManager
+    {
+        protected override string Key => "7B6C90E9-E7A1-4E4C-AED7-B34025F4E547";
+
+        async public Task<SelectResponse<Infos.DataApiOptions>> Invoke(SelectRequest request, Requests.DataApiOptions obj)
+        {
+            var dataApiOption = new Infos.DataApiOptions()
+            {
+                ParamTypes = obj.ParamTypes,
+                RequestParameters =  (List<object>)obj.RequestParameters,
+                Set_Options = obj.Set_Options,
+                Get_Options = obj.Get_Options,
+            };
+            var aliasNames = obj.AliasNames;
+            var setOptionData = obj.Set_Options?.Data;
+            var Options = obj.Get_Options != null ? obj.Get_Options.Parameters : obj.Set_Options.Parameters;
+            var idvalue = obj.Get_Options != null ? obj.Get_Options.IdValue : obj.Set_Options.IdValue;
+            var types = obj.DataTypes as Dictionary<string, string>;
+
+            for (var i = 0; i < types.Count; i++)
+            {
+                var type = types.ElementAt(i);
+                var ptype = Type.GetType(type.Value.ToString(), true, true);
+                if (ptype == null) continue;
+                dataApiOption.ParamTypes.Add(ptype);
+                if (ptype.BaseType == typeof(BaseRequest))
+                {
+                    if (aliasNames != null)
+                    {
+                        var ReqSetOptionData = new ExpandoObject();
+                        foreach (var option in obj.Set_Options.Data)
+                        {
+                            var keyName = aliasNames == null ? null : aliasNames.Count == 0 ? null :
+                                aliasNames.FirstOrDefault(x => x.Value == option.Key.ToString()).Key;
+                            if (keyName == null) keyName = option.Key.ToString();
+                            ((IDictionary<string, object>)ReqSetOptionData)[keyName] = option.Value;
+                            keyName = null;
+                        }
+                        dataApiOption.Set_Options.Data = ReqSetOptionData;
+                        ReqSetOptionData = null;
+                    }
+                    string data = JsonSerializer.Serialize(setOptionData, typeof(ExpandoObject));
+                    object convertedData = JsonHelper.DeserializeJson(data, ptype, new JsonSerializerOptions
+                    {
+                        PropertyNameCaseInsensitive = true
+                    });
+                    dataApiOption.RequestParameters.Add(convertedData);
+                    data = null;
+                    convertedData = null;
+                }
+                else if (ptype == typeof(List<File>))
+                {
+                    string details = "";
+                    var fileDatas = await GetFilePathAsync(request, obj.Set_Options.FormCollection);
+                    dataApiOption.RequestParameters.Add(fileDatas);
+                    details = null;
+                    fileDatas = null;
+                }
+                else if (ptype == typeof(File))
+                {
+                    string details = "";
+                    var fileDatas = await GetFilePathAsync(request, obj.Set_Options.FormCollection);
+                    dataApiOption.RequestParameters.Add(fileDatas[0]);
+                    details = null;
+                    fileDatas = null;
+                }
+                else if (ptype.IsGenericType)
+                {
+                    string data = JsonSerializer.Serialize(obj.Set_Options.ListData, typeof(List<ExpandoObject>));
+                    object convertedData = JsonHelper.DeserializeJson(data, ptype);
+                    dataApiOption.RequestParameters.Add(convertedData);
+                    data = null;
+                    convertedData = null;
+                }
+                else if (ptype == typeof(ExpandoObject))
+                {
+                    dataApiOption.RequestParameters.Add(setOptionData);
+                }
+                else
+                {
+                    string details = "";
+                    dynamic paramsData = new Dictionary<string, object>();
+                    if (!string.IsNullOrEmpty(idvalue))
+                    {
+                        details = idvalue;
+                    }
+                    else
+                    {
+                        object aliasName = aliasNames == null ? null : !aliasNames.ContainsKey(type.Key.ToString()) ? null : aliasNames[type.Key.ToString()];
+                        if (aliasName == null) aliasName = type.Key.ToString();
+                        if (Options != null)
+                            paramsData = Options.Where(option => option.Key == aliasName).FirstOrDefault();
+                        else if (setOptionData != null)
+                            paramsData = setOptionData.Where(option => option.Key == aliasName).FirstOrDefault();
+                        details = paramsData.Value.ToString();
+                    }
+
+                    var typeConverter = TypeDescriptor.GetConverter(ptype);
+                    var convertedData = typeConverter.ConvertFromString(details);
+                    dataApiOption.RequestParameters.Add(convertedData);
+                    details = null;
+                    paramsData = null;
+                    typeConverter = null;
+                    convertedData = null;
+                }
+            }
+
+            return new SelectResponse<Infos.DataApiOptions>() { Result = dataApiOption };
+        }
+
+        private async Task<List<File>> GetFilePathAsync(SelectRequest request, object Files)
+        {
+            List<File> Paths = new List<File>();
+            string details = "";
+            if (Files is IEnumerator<KeyValuePair<string, object>> items)
+            {
+                while (items.MoveNext())
+                {
+                    IFileHelper fileHelper = Qx.GetFactory<IPluginFactory>().GetService<IFileHelper>(Client.Core.Helpers.Files.Providers.FileProvider.Local);
+                    File Path = await fileHelper.SaveFile(request, items);
+                    Paths.Add(Path);
+                }
+            }
+            else
+            {
+                var ReqData = Files as IFormCollection;
+                foreach (var data in ReqData.Files as IEnumerable<IFormFile>)
+                {
+                    IFileHelper fileHelper = Qx.GetFactory<IPluginFactory>().GetService<IFileHelper>(Client.Core.Helpers.Files.Providers.FileProvider.Local);
+                    File Path = await fileHelper.SaveFile(request, data);
+                    Paths.Add(Path);
+                }
+            }
+            return Paths;
+        }
+
+    }
+}

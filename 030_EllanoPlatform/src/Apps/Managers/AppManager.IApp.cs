@@ -1,0 +1,454 @@
+using System.IO.Compression;
+using Ellano.Platform.Apps.Enums;
+using Ellano.Platform.Apps.Infos;
+using Ellano.Platform.AppStructure.Managers;
+using AppKeyManagers = Ellano.Platform.AppKeys.Managers;
+using PlatformReqest = Ellano.Platform.AppStructure.Requests;
+using Ellano.Platform.Data;
+using Ellano.Platform.USPs;
+using Ellano.Platform.Utils;
+using Ellano.Storage;
+using Ellano.Platform.Services;
+using Ellano.Platform.DataSources.Attributes;
+using Ellano.Core.Helpers;
+using Ellano.Data.Expressions;
+using System.Data;
+using AppKeys = Ellano.Platform.AppKeys.Infos;
+using Ellano.Platform.App;
+using Ellano.Platform.AppKeys.Managers;
+using Ellano.Platform.Infos;
+using Ellano.Platform.Settings.Managers;
+using Ellano.Platform.Managers;
+using System.Dynamic;
+using Ellano.Platform.AppReport.Managers;
+using Ellano.Platform.User.Manager;
+using Ellano.Platform.Establishments.Manager;
+using Ellano.Platform.Exceptions;
+using Ellano.Platform.Files.Services;
+using Ellano.Platform.AppActions.Services;
+using Option = Ellano.Core.Helpers.AutoComplete.Option;
+
+namespace Ellano.Platform.Apps.Managers
+{
+    /// <summary>
+    /// AppManager
+    /// </summary>
+    internal partial class AppManager : BaseManager_Ext, IAppManager
+    {
+        [SelectMethod(
+           ApiName = "Get SettingUrl",
+           AppName = "platform",
+           Description = "Get SettingUrl",
+           UniqueName = "ellano_navigation_getsettingurl",
+           MethodName = "getsettingurl",
+           ModuleName = "apps",
+           PackageName = "ellano",
+           ParamName1 = "term",
+            ParamName2 = "authtoken"
+           )]
+        public SelectResponse<List<Option>> SettingUrlAsync(SelectRequest request, string term, string authtoken)
+        {
+            request.SetPaging(0, 10);
+
+            // Each enum member becomes an option whose text is the member name and whose value is
+            // its number; a member with value 2 gives value "2". The term is not used to filter.
+            List<(Enums.SettingUrlType desc, int id)> list =
+           Enum.GetValues(typeof(Enums.SettingUrlType)).Cast<Enums.SettingUrlType>().Select(d => (d, (int)d)).ToList();
+
+            List<Option> records = new List<Option>();
+
+            // The list is empty only if the enum has no members.
+            if (list.Count > 0)
+                records = list.Select(obj => new Option(obj.desc.ToString(), obj.id.ToString())).ToList();
+            else
+            {
+                records.Add(new Option("No Data found", "0"));
+            }
+
+            return new SelectResponse<List<Option>>() { Result = records, TotalRecords = records.Count };
+        }
+
+
+        [SelectMethod(
+          ApiName = "Get Appkeys",
+          AppName = "platform",
+          Description = "To Get Appkeys",
+          UniqueName = "ellano_apps_series_autocomplete",
+          MethodName = "appkeyautocomplete",
+          ModuleName = "apps",
+          PackageName = "ellano",
+          ParamName1 = "term",
+            ParamName2 = "authtoken"
+          )]
+        public async Task<SelectResponse<List<Option>>> AppKeyAutoCompleteAsync(SelectRequest srequest, string term, string authtoken)
+        {
+            // The literal string "undefined" is treated like an empty term, so no Like filter is
+            // added.
+            if (!String.IsNullOrEmpty(term) && term != "undefined")
+            {
+                Exp exp = srequest.Filter();
+
+                // The Like is ANDed onto whatever filter the request already holds, rather than
+                // replacing it.
+                exp &= Exp.Like(AppKeys.AppKey.Property.AppKey.ToString(), term);
+                srequest.Filter(exp);
+            }
+
+            SelectResponse<List<AppKeys.AppKey>> data = await _appkeyManager.GetAppKeysAsync(srequest);
+
+
+            List<Option> options = new List<Option>();
+
+            if (data.Result.Count() > 0)
+            {
+                // This reuses srequest, so its filter still holds the Like on the AppKey property
+                // name added above. The installed-app query is narrowed by that clause as well as
+                // by the In on the matched key ids.
+                Exp exp = srequest.Filter();
+                List<long> appkeyIds = data.Result.Select(a => a.AppKeyId).ToList();
+                exp &= Exp.In(InstalledApp.Property.AppKeyId.ToString(), appkeyIds);
+                srequest.Filter(exp);
+
+                SelectResponse<List<InstalledApp>> appinfo = await GetInstalledAppsAsync(srequest);
+
+                // Each option uses the app title as both text and value, and carries AppKeyId as
+                // its third argument.
+                if (appinfo.Result.Count > 0)
+                    options = appinfo.Result.Select(obj => new Option(obj.AppTitle.ToString(), obj.AppTitle.ToString(), obj.AppKeyId.ToString())).ToList();
+                else
+                    options.Add(new Option("", "No Data found", "0"));
+            }
+            else
+            {
+                options.Add(new Option("", "No Data found", "0"));
+            }
+            return new SelectResponse<List<Option>> { Result = options,TotalRecords=options.Count };
+        }
+
+        [SelectMethod(
+         ApiName = "Get ParentApps",
+         AppName = "platform",
+         Description = "To Get ParentApps",
+         UniqueName = "ellano_navigation_apps_parentapps_autocomplete",
+         MethodName = "parentapps",
+         ModuleName = "apps",
+         PackageName = "ellano",
+         ParamName1 = "term",
+            ParamName2 = "authtoken")]
+        public async Task<SelectResponse<List<Option>>> ParentAppsAsync(SelectRequest srequest, string term, string authtoken)
+        {
+            if (!String.IsNullOrEmpty(term) && term != "undefined")
+            {
+                Exp exp = srequest.Filter();
+
+                exp &= Exp.Like(InstalledApp.Property.AppTitle.ToString(), term);
+                srequest.Filter(exp);
+            }
+
+            SelectResponse<List<InstalledApp>> data = await GetParentAppsAsync(srequest);
+
+
+            List<Option> options = new List<Option>();
+
+            if (data.Result.Count > 0)
+                options = data.Result.Select(obj => new Option(obj.AppTitle, obj.InstalledAppId.ToString())).ToList();
+            else
+            {
+
+                options.Add(new Option("No Data found", "", "0"));
+            }
+            return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
+        }
+
+        [SelectMethod(
+        ApiName = "Get Icons",
+        AppName = "platform",
+        Description = "To Get Icons",
+        UniqueName = "ellano_navigation_apps_icons_autocomplete",
+        MethodName = "icons",
+        ModuleName = "apps",
+        PackageName = "ellano",
+        ParamName1 = "term",
+            ParamName2 = "authtoken")]
+        public async Task<SelectResponse<List<Option>>> IconsAsync(SelectRequest srequest, string term, string authtoken)
+        {
+            if (!String.IsNullOrEmpty(term) && term != "undefined")
+            {
+                Exp exp = srequest.Filter();
+
+                exp &= Exp.Like(AppConfiguration.Property.Icon.ToString(), term);
+                srequest.Filter(exp);
+            }
+
+            SelectResponse<List<AppConfiguration>> data = await GetAppConfigurationsAsync(srequest);
+
+            // Distinct collapses shared icons, so five configurations using two icons give two
+            // options. The sequence is lazy and is evaluated only when the options are built.
+            var result = data.Result.Select(a => a.Icon).Distinct();
+
+            List<Option> options = new List<Option>();
+
+            // The emptiness check is on the configurations, not on the distinct icon list.
+            if (data.Result.Count > 0)
+                options = result.Select(obj => new Option(obj, obj)).ToList();
+            else
+            {
+
+                options.Add(new Option("No Data found", "", "0"));
+            }
+            return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
+        }
+
+        /// <returns>Installed App Option List</returns>
+        [SelectMethod(
+        ApiName = "Get InstalledApp",
+         AppName = "platform",
+         Description = "To Get InstalledApp",
+         UniqueName = "ellano_navigation_apps_installedapp_autocomplete",
+         MethodName = "installedappautocomplete",
+         ModuleName = "apps",
+         PackageName = "ellano",
+         ParamName1 = "term",
+            ParamName2 = "authtoken")]
+        public async Task<SelectResponse<List<Option>>> InstalledAppsAutoCompleteAsync(SelectRequest srequest, string term, string authtoken)
+        {
+            if (!String.IsNullOrEmpty(term) && term != "undefined")
+            {
+                Exp exp = srequest.Filter();
+
+                exp &= Exp.Like(InstalledApp.Property.AppTitle.ToString(), term);
+                srequest.Filter(exp);
+            }
+
+            SelectResponse<List<InstalledApp>> data = await GetInstalledAppsAsync(srequest);
+
+
+            List<Option> options = new List<Option>();
+
+            if (data.Result.Count > 0)
+                options = data.Result.Select(obj => new Option(obj.AppTitle, obj.InstalledAppId.ToString())).ToList();
+            else
+                options.Add(new Option("No Data found", ""));
+
+            return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
+        }
+
+        [SelectMethod(
+        ApiName = "Get Active InstalledApp",
+         AppName = "platform",
+         Description = "To Get Active InstalledApp",
+         UniqueName = "ellano_navigation_apps_active_installedapp_autocomplete",
+         MethodName = "activeinstalledappautocomplete",
+         ModuleName = "apps",
+         PackageName = "ellano",
+         ParamName1 = "term",
+            ParamName2 = "authtoken")]
+        public async Task<SelectResponse<List<Option>>> ActiveInstalledAppsAutoCompleteAsync(SelectRequest srequest, string term, string authtoken)
+        {
+            // The filter is read before the term check and read again inside it, so the Like
+            // clause ends up in exp either way.
+            Exp exp = srequest.Filter();
+
+            if (!String.IsNullOrEmpty(term) && term != "undefined")
+            {
+                exp = srequest.Filter();
+                exp &= Exp.Like(InstalledApp.Property.AppTitle.ToString(), term);
+                srequest.Filter(exp);
+            }
+            // This is always applied, so only apps with StatusId 1 and IsDevelopment true are
+            // listed, whether or not a term is given.
+            exp &= Exp.And(
+                Exp.Eq(InstalledApp.Property.StatusId.ToString(), 1),
+                Exp.Eq(InstalledApp.Property.IsDevelopment.ToString(), true)
+                );
+            srequest.Filter(exp);
+
+
+            SelectResponse<List<InstalledApp>> data = await GetInstalledAppsAsync(srequest);
+
+
+            List<Option> options = new List<Option>();
+
+            if (data.Result.Count > 0)
+                options = data.Result.Select(obj => new Option(obj.AppTitle, obj.InstalledAppId.ToString())).ToList();
+            else
+                options.Add(new Option("No Data found", ""));
+
+            return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
+        }
+
+
+        [SelectMethod(
+        ApiName = "Get App Types",
+        AppName = "platform",
+        Description = "To Get App Type",
+        UniqueName = "ellano_platform_apps_getapptype",
+        MethodName = "getapptype",
+        ModuleName = "apps",
+        PackageName = "ellano",
+        ParamName1 = "term",
+            ParamName2 = "authtoken")]
+        public SelectResponse<List<Option>> AppTypeAutoCompleteAsync(SelectRequest srequest, string term, string authtoken)
+        {
+            // Same mapping as the setting URL list: member name as text, numeric value as id, and
+            // the term is ignored.
+            List<(Enums.AppType desc, int id)> list =
+            Enum.GetValues(typeof(Enums.AppType)).Cast<Enums.AppType>().Select(d => (d, (int)d)).ToList();
+
+            List<Option> records = new List<Option>();
+
+            if (list.Count > 0)
+                records = list.Select(obj => new Option(obj.desc.ToString(), obj.id.ToString())).ToList();
+            else
+            {
+                records.Add(new Option("No Data found", "0"));
+            }
+            SelectResponse<List<Option>> selectResponse = new SelectResponse<List<Option>>() { Result = records, TotalRecords = records.Count };
+
+            return selectResponse;
+        }
+
+        [SelectMethod(
+           ApiName ="Export App",
+           AppName = "platform",
+           Description = "To Export App Data",
+           UniqueName = "ellano_navigation_apps_exportapp",
+           MethodName = "exportapp",
+           ModuleName = "apps",
+           PackageName = "ellano",
+           HasIdValue = true,
+           EnableLog = false
+           )]
+        public async Task<SelectResponse> ExportAppAsync(SelectRequest srequest, long InstalledAppId)
+        {
+            // Delegates to the overload with false, the same flag the duplicate flow sets to true.
+            return await ExportAppAsync(srequest, InstalledAppId, false);
+        }
+
+
+        [ActionMethod(
+           ApiName = "Duplicate App",
+           AppName = "platform",
+           Description = "To create duplicate App",
+           UniqueName = "ellano_navigation_apps_duplicateapp",
+           MethodName = "duplicateapp",
+           ModuleName = "apps",
+           PackageName = "ellano",
+           EnableLog = true
+           )]
+        public ActionResponse DuplicateAppAppiAsync(ActionRequest request, Ellano.Platform.Apps.Requests.InstalledApp obj)
+        {
+            // The task is started and not awaited, so the caller gets Success as soon as the copy
+            // is queued. Neither the copy's result nor its exception, including "Export Failed",
+            // reaches this response.
+            var t = Task.Run(() => DuplicateAppAsync(request, obj));
+
+            return new ActionResponse() { Status = ResponseStatus.Success, Message = "Duplicate App Creation Process intiated" };
+        }
+
+        public async Task<ActionResponse<List<string>>> DuplicateAppAsync(ActionRequest request, Ellano.Platform.Apps.Requests.InstalledApp obj)
+        {
+            #region Export Selected App
+
+            SelectRequest newSRequest = new SelectRequest();
+            newSRequest.Filter(Exp.Eq("installedappid", obj.InstalledAppId));
+
+            // Passes true for the third argument, while the public export endpoint passes false.
+            // The filter above limits the export to the source app's id.
+            SelectResponse sResp = await ExportAppAsync(newSRequest, obj.InstalledAppId, true);
+
+            if (((Response)sResp).Status == ResponseStatus.Success)
+            {
+                // Assumes a successful export carries an AppSerialization as its Result. Any other
+                // result type throws InvalidCastException here.
+                string jsonData = ((AppKeyManagers.AppSerialization)sResp.Result).AppData;
+
+                #endregion
+
+                #region Install For Targeted App Key
+
+                dynamic app = JsonHelper.Instance.ConvertToExpando(jsonData);
+
+                // The exported JSON must hold an APP array whose first entry is the app record and
+                // whose second is the installed-app record. The indexing below depends on that
+                // order.
+                dynamic app_data = app.APP;
+
+                //App Object
+                dynamic app_info = app_data[0];
+
+                // The exported record still holds the source app's ids. They are reset here, and
+                // the key is taken from socialapp rather than from the source app.
+                app_info.INSTALLEDAPPID = 0;
+                app_info.APPKEYID = socialapp.AppKeyId;
+                app_info.APPKEY = socialapp.AppKey;
+                app_info.APPTITLE = obj.AppTitle;
+                app_info.APPDESCRIPTION = obj.AppDescription;
+                app_info.APPVIEWNAME = obj.AppViewName;
+
+                // The app record is created first because its returned id becomes the installed
+                // app's PARENTAPPID below.
+                object appid = await CreateAppAsync(app_info);
+
+
+                //Installed App Object
+                var save_app = new dynamic[1];
+
+                dynamic installed_app_info = app_data[1];
+
+                installed_app_info.INSTALLEDAPPID = 0;
+                installed_app_info.APPKEYID = socialapp.AppKeyId;
+                installed_app_info.APPKEY = socialapp.AppKey;
+                installed_app_info.APPTITLE = obj.AppTitle;
+                installed_app_info.APPDESCRIPTION = obj.AppDescription;
+                // Only the installed app gets a new view name, unlike the app record above, which
+                // takes the requested AppViewName. The name is a GUID with its dashes removed,
+                // which is always 32 hex characters.
+                installed_app_info.APPVIEWNAME = Guid.NewGuid().ToString().Replace("-", "");
+                installed_app_info.PARENTAPPID = appid;
+
+                save_app[0] = installed_app_info;
+
+                // APP is replaced by a one-entry array, so the second create call receives only
+                // the installed-app record. The app record was already saved above.
+                app.APP = save_app;
+
+                // To Create Installed App
+                SelectResponse appRes=await CreateInstalledAppAsync(Newtonsoft.Json.JsonConvert.SerializeObject(app), false);
+
+                // The Result list is always empty, and appRes is not checked before Success is
+                // reported.
+                ActionResponse<List<string>> response = new ActionResponse<List<string>>();
+                response.Status = ResponseStatus.Success;
+                response.Message = "All Item installed";
+                response.Result = new List<string>();
+
+                return response;
+                #endregion
+            }
+            else
+            {
+                throw new EllanoException("Export Failed");
+            }
+        }
+
+
+        [ActionMethod(
+            ApiName = "Export All Apps",
+            AppName = "platform",
+            Description = "To Export All Apps Data",
+            UniqueName = "ellano_apps_exportallapps",
+            MethodName = "exportallapps",
+            ModuleName = "apps",
+            PackageName = "ellano",
+            EnableLog = true
+            )]
+        public ActionResponse _ExportAllAppsAsync(ActionRequest request)
+        {
+            // The export of all apps runs on a task that is not awaited. The returned success only
+            // means it was started, not that it finished.
+            var t = Task.Run(() => ExportAllAppsAsync(request));
+            return ActionResponse.CreateSuccessResponse("200", "Export Process Initiated");
+        }
+    }
+}

@@ -1,0 +1,938 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Ellano.Data.Database.Abstractions;
+using Ellano.Data.Expressions;
+using Ellano.Data.Sorting;
+using Ellano.Helpers.JsonHelper;
+using Ellano.Platform.Core.Helpers;
+using Ellano.Platform.Core.Settings;
+using Ellano.Platform.Data;
+using Ellano.Platform.DataSources.Attributes;
+using Ellano.Platform.Forms.Enums;
+using Ellano.Platform.Forms.Infos;
+using Ellano.Platform.Forms.Requests;
+using Ellano.Platform.Forms.Resources;
+using Ellano.Platform.ImportExport.Requests;
+using Ellano.Platform.Managers;
+using Ellano.Platform.Objects;
+using Ellano.Platform.Security.Infos;
+
+namespace Ellano.Platform.Forms.Managers
+{
+    /// <summary>
+    /// Platform form manager
+    /// </summary>
+    /// <remarks>
+    /// Forms Manage all the data related to form manangement, like form, section, control, sub form, linked form, auto complete and lookup
+    /// </remarks>
+    internal partial class FormManager : BaseManager, IFormManager
+    {
+        #region Properties
+
+        /// <summary>
+        /// Gets the forms properties async.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="ParentFormPropertyId">The parent form property identifier.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyByParentIdAsync(SelectRequest request, long ParentFormPropertyId)
+        {
+            // The parent id condition is added to the caller's existing filter rather than
+            // replacing it.
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(FormProperty.Property.ParentFormPropertyId.ToString(), ParentFormPropertyId);
+            request.Filter(filter);
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+
+        /// <summary>
+        /// Gets the forms properties async.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="DocPropertyId">The doc property identifier.</param>
+        public async Task<SelectResponse<List<FormProperty>>> GetFormPropertiesAsync(SelectRequest request, long DocPropertyId)
+        {
+            // Unlike the overloads that read request.Filter() first, this passes only the doc
+            // property condition to Filter.
+            request.Filter(Exp.Eq(FormProperty.Property.DocPropertyId.ToString(), DocPropertyId));
+            return await base.GetListAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the forms properties async.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<List<FormProperty>>> GetFormPropertiesAsync(SelectRequest request, long FormId, long SectionId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(Infos.FormProperty.Property.FormId.ToString(), FormId);
+
+            // A SectionId of 0 means no section condition, so all properties of the form are
+            // returned.
+            if (SectionId != 0)
+                filter &= Exp.Eq(Infos.FormProperty.Property.SectionId.ToString(), SectionId);
+
+            request.Filter(filter);
+
+            return await base.GetListAsync<FormProperty>(request);
+        }
+
+
+        /// <summary>
+        /// Gets the form async.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormInstalledAppId">The form installed application identifier.</param>
+        /// <param name="FormUniqueId">The form unique identifier.</param>
+        public async Task<SelectResponse<Infos.Form>> GetFormAsync(SelectRequest request, long FormInstalledAppId, string FormUniqueId)
+        {
+            Exp filter = request.Filter();
+            // An app id of 0 drops the application condition, so only FormUniqueId has to match.
+            if (FormInstalledAppId != 0)
+                filter &= Exp.Eq(Infos.Form.Property.FormInstalledAppId.ToString(), FormInstalledAppId);
+
+            filter &= Exp.Eq(Infos.Form.Property.FormUniqueId.ToString(), FormUniqueId);
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<Infos.Form>(request);
+        }
+
+        /// <summary>
+        /// Gets the forms by name asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormInstalledAppId">The form installed application identifier.</param>
+        /// <param name="FormName">Name of the form.</param>
+        public async Task<SelectResponse<Infos.Form>> GetFormByNameAsync(SelectRequest request, long FormInstalledAppId, string FormName)
+        {
+            Exp filter = request.Filter();
+            // Here an app id of 0 is not treated as "any"; it is compared like any other value.
+            filter &= Exp.Eq(Infos.Form.Property.FormInstalledAppId.ToString(), FormInstalledAppId);
+            filter &= Exp.Eq(Infos.Form.Property.FormName.ToString(), FormName);
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<Infos.Form>(request);
+        }
+
+        /// <summary>
+        /// Gets the forms by installed application identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormInstalledAppId">The form installed application identifier.</param>
+        public async Task<SelectResponse<List<Infos.Form>>> GetFormsByInstalledAppIdAsync(SelectRequest request, long FormInstalledAppId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(Infos.Form.Property.FormInstalledAppId.ToString(), FormInstalledAppId);
+
+            // A fixed ascending sort on formid is set on the request, so forms come back in id
+            // order.
+            request.SortBy(new SortList { new Sort("formid", Ellano.Data.Enums.SortOrder.Ascending) });
+            request.Filter(filter);
+
+            return await base.GetListAsync<Infos.Form>(request);
+        }
+
+        /// <summary>
+        /// Gets the form-properties for the form based on docType
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="DocTypeId">The document type identifier.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<List<FormProperty>>> GetFormPropertiesByDocTypeIdAsync(SelectRequest request, long DocTypeId, long FormId)
+        {
+            request.Filter(Exp.Eq(FormProperty.Property.FormId.ToString(), FormId));
+            request.Filter(Exp.Eq(FormProperty.Property.DocTypeId.ToString(), DocTypeId));
+            return await base.GetListAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the form-properties for the form based on docType
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="DocTypeId">The document type identifier.</param>
+        public async Task<SelectResponse<List<FormProperty>>> GetFormPropertiesByDocTypeIdAsync(SelectRequest request, long DocTypeId)
+        {
+            request.Filter(Exp.Eq(FormProperty.Property.DocTypeId.ToString(), DocTypeId));
+            return await base.GetListAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the form-properties for the form based on section
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="SectionId">The section identifier.</param>
+        public async Task<SelectResponse<List<FormProperty>>> GetFormPropertiesBySectionIdAsync(SelectRequest request, long SectionId)
+        {
+            request.Filter(Exp.Eq(FormProperty.Property.SectionId.ToString(), SectionId));
+
+            return await base.GetListAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the form property async.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyId">The form property identifier.</param>
+        [SelectMethod(ApiName = "get formproperty", AppName = "platform",
+            Description = "get formproperty by formpropertyid", UniqueName = "ellano_platform_forms_getformproperty",
+            MethodName = "formproperty", ModuleName = "forms", PackageName = "ellano", HasIdValue = true)]
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyAsync(SelectRequest request, long FormPropertyId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(Infos.FormProperty.Property.FormPropertyId.ToString(), FormPropertyId);
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the form property async.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyAsync(SelectRequest request)
+        {
+
+            // No condition is added here; the caller's request filter alone decides which property
+            // is returned.
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+
+        /// <summary>
+        /// Gets the form property based on form id and doc property id.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="DocPropertyId">The doc property identifier.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyAsync(SelectRequest request, long DocPropertyId, long FormId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.And(Exp.Eq(FormProperty.Property.DocPropertyId.ToString(), DocPropertyId), Exp.Eq(FormProperty.Property.FormId.ToString(), FormId));
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the form property by content.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyName">Name of the form property.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyAsync(SelectRequest request, string FormPropertyName, long FormId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.And(Exp.Eq(FormProperty.Property.FormPropertyName.ToString(), FormPropertyName), Exp.Eq(FormProperty.Property.FormId.ToString(), FormId));
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+
+        /// <summary>
+        /// Gets the form property asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormId">The form identifier.</param>
+        /// <param name="DocPropertyId">The object property identifier.</param>
+        /// <param name="DocTypeId">The object type identifier.</param>
+        /// <param name="ControlId">The control identifier.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyAsync(SelectRequest request, long FormId, long DocPropertyId, long DocTypeId,
+            long ControlId)
+        {
+            Exp filter = request.Filter();
+
+            // The caller's filter is combined with the form and doc property pair, then the doc
+            // type and control pair is added. All four ids must match.
+            Exp filter1 = filter & Exp.And(Exp.Eq(FormProperty.Property.FormId.ToString(), FormId), Exp.Eq(FormProperty.Property.DocPropertyId.ToString(), DocPropertyId));
+            Exp filter2 = Exp.And(Exp.Eq(FormProperty.Property.DocTypeId.ToString(), DocTypeId), Exp.Eq(FormProperty.Property.ControlId.ToString(), ControlId));
+            request.Filter(Exp.And(filter1, filter2));
+
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the form property by identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyId">The form property identifier.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyByIdAsync(SelectRequest request, long FormPropertyId, long FormId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.And(Exp.Eq(FormProperty.Property.FormPropertyId.ToString(), FormPropertyId), Exp.Eq(FormProperty.Property.FormId.ToString(), FormId));
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the form property by identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyName">Name of the form property.</param>
+        /// <param name="FormUniqueId">The form unique identifier.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyByIdAsync(SelectRequest request, string FormPropertyName, string FormUniqueId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.And(Exp.Eq(FormProperty.Property.FormPropertyName.ToString(), FormPropertyName), Exp.Eq(FormProperty.Property.FormUniqueId.ToString(), FormUniqueId));
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+
+        /// <summary>
+        /// Gets the property setting asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="PropertySettingId">The property setting identifier.</param>
+        public async Task<SelectResponse<PropertySetting>> GetPropertySettingAsync(SelectRequest request, long PropertySettingId)
+        {
+
+            request.Filter(Exp.Eq(PropertySetting.Property.PropertySettingId.ToString(), PropertySettingId));
+            return await base.GetSingleAsync<PropertySetting>(request);
+        }
+
+        /// <summary>
+        /// Gets the property setting asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="DocPropertyId">The object property identifier.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<PropertySetting>> GetPropertySettingAsync(SelectRequest request, long DocPropertyId, long FormId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.And(Exp.Eq(Infos.PropertySetting.Property.DocPropertyId.ToString(), DocPropertyId), Exp.Eq(Infos.PropertySetting.Property.FormId.ToString(), (FormId)));
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<PropertySetting>(request);
+        }
+
+
+        /// <summary>
+        /// Gets the formpropertysettings asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyId">The form property identifier.</param>
+        public async Task<SelectResponse<List<PropertySetting>>> GetPropertySettingsAsync(SelectRequest request, long FormPropertyId)
+        {
+            request.Filter(Exp.Eq(PropertySetting.Property.FormPropertyId.ToString(), FormPropertyId));
+            return await base.GetListAsync<PropertySetting>(request);
+        }
+
+        /// <summary>
+        /// Gets the formpropertysettings asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="DocPropertyId">The doc property identifier.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<List<PropertySetting>>> GetPropertySettingsAsync(SelectRequest request, long DocPropertyId, long FormId)
+        {
+            request.Filter(Exp.Eq(PropertySetting.Property.DocPropertyId.ToString(), DocPropertyId));
+            request.Filter(Exp.Eq(PropertySetting.Property.FormId.ToString(), FormId));
+            return await base.GetListAsync<PropertySetting>(request);
+        }
+
+        /// <summary>
+        /// Gets the formpropertysettings by identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<List<PropertySetting>>> GetPropertySettingsByFormIdAsync(SelectRequest request, long FormId)
+        {
+            request.Filter(Exp.Eq(PropertySetting.Property.FormId.ToString(), FormId));
+            return await base.GetListAsync<PropertySetting>(request);
+        }
+
+        /// <summary>
+        /// Gets the form property by named asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyName">Name of the form property.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyByNameAsync(SelectRequest request, string FormPropertyName, long FormId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(Infos.FormProperty.Property.FormPropertyName.ToString(), FormPropertyName);
+            filter &= Exp.Eq(Infos.FormProperty.Property.FormId.ToString(), FormId);
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the form property by named asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormId">The form identifier.</param>
+        /// <param name="sectionName">Name of the section.</param>
+        /// <param name="FormPropertyName">Name of the form property.</param>
+        public async Task<SelectResponse<FormProperty>> GetFormPropertyByNameAsync(SelectRequest request, long FormId, string sectionName, string FormPropertyName)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(Infos.FormProperty.Property.FormPropertyName.ToString(), FormPropertyName);
+            filter &= Exp.Eq(Infos.FormProperty.Property.FormId.ToString(), FormId);
+            filter &= Exp.Eq(Infos.FormProperty.Property.SectionName.ToString(), sectionName);
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the property setting by identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyId">The form property identifier.</param>
+        /// <param name="ControlPropertyId">The control property identifier.</param>
+        public async Task<SelectResponse<PropertySetting>> GetPropertySettingbyIdAsync(SelectRequest request, long FormPropertyId, long ControlPropertyId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(PropertySetting.Property.FormPropertyId.ToString(), FormPropertyId);
+            filter &= Exp.Eq(PropertySetting.Property.ControlPropertyId.ToString(), ControlPropertyId);
+            request.Filter(filter);
+
+            return await base.GetSingleAsync<PropertySetting>(request);
+        }
+
+        /// <summary>
+        ///  Gets the form documnet type async.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormId">The form identifier.</param>
+        public async Task<SelectResponse<List<FormProperty>>> GetFormDocTypesAsync(SelectRequest request, long FormId)
+        {
+            request.Filter(Exp.Eq(FormProperty.Property.FormId.ToString(), FormId));
+            return await base.GetListAsync<FormProperty>(request);
+        }
+
+        /// <summary>
+        /// GetFormPropertiesAsync
+        /// </summary>
+        /// <param name="request"></param>
+        /// <param name="FormId"></param>
+        private async Task<SelectResponse<List<SimpleFormProperty>>> _GetFormPropertiesAsync(SelectRequest request, long FormId)
+        {
+            // Returns the lighter SimpleFormProperty shape for the same form filter.
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(FormProperty.Property.FormId.ToString(), FormId);
+
+            request.Filter(filter);
+
+            return await base.GetListAsync<SimpleFormProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the section and form properties asynchronous.
+        /// </summary>
+        /// <param name="srequest">The srequest.</param>
+        /// <param name="FormId">The form identifier.</param>
+        /// <param name="SectionId">The section identifier.</param>
+        /// <returns>List of FormProperty</returns>
+        public async Task<List<FormProperty>> GetSectionAndFormPropertiesAsync(SelectRequest srequest, long FormId, long SectionId)
+        {
+            // The first call stores its form and section condition on srequest. That condition is
+            // therefore already part of the request that the section query receives.
+            var formprops = await GetFormPropertiesAsync(srequest, FormId, SectionId);
+
+            var sectionprops = await GetSectionPropertiesAsync(srequest, FormId, SectionId);
+
+            if (sectionprops.Result.Count > 0)
+            {
+                foreach (var secprop in sectionprops.Result)
+                {
+                    // Section rows use SectionPropertyId for both DocPropertyId and
+                    // FormPropertyId. Check PropertyType.Section before treating these ids as real
+                    // form property ids.
+                    var formpr = new FormProperty
+                    {
+                        DocPropertyId = secprop.SectionPropertyId,
+                        FormPropertyId = secprop.SectionPropertyId,
+                        PropertyType = Enums.PropertyType.Section,
+                        FormPropertyName = secprop.SectionPropertyName,
+                        RowIndex = secprop.RowIndex,
+                        Width = secprop.Width,
+                        SectionType = secprop.SectionType
+                    };
+                    formprops.Result.Add(formpr);
+                }
+            }
+            // LINQ OrderBy is stable, so entries with equal RowIndex keep their insertion order.
+            // Form properties come first, then sections in query order; for example, a field and a
+            // section both at RowIndex 2 keep the field ahead.
+            var formprList = formprops.Result.OrderBy(x => x.RowIndex).ToList();
+            return formprList;
+        }
+
+        /// <summary>
+        /// Save sub formpropertyasynchronous.
+        /// </summary>
+        /// <param name="arequest">The arequest.</param>
+        /// <param name="ParentFormPropertyId">The parent form property identifier.</param>
+        /// <param name="TextColumnName">Name of the text column.</param>
+        public async Task<ActionResponse<FormProperty>> SaveTextFormpropertyForPortabilityAsync(ActionRequest arequest, long ParentFormPropertyId, string TextColumnName)
+        {
+            var srequest = SelectRequest.FromRequest(arequest);
+            var childformpropinfo = await GetFormPropertyByParentIdAsync(srequest, ParentFormPropertyId);
+            // ParentFormPropertyId must refer to an existing form property. Its name builds the
+            // child name below without a null check.
+            var parentformpropinfo = await GetFormPropertyAsync(srequest, ParentFormPropertyId);
+            if (childformpropinfo.Result == null)
+            {
+                // The fallback looks the child up by name "<parentName>_<TextColumnName>", for
+                // example "Items_Code" for parent "Items" and column "Code".
+                childformpropinfo = await GetFormPropertyByNameAsync(srequest, parentformpropinfo.Result.FormPropertyName + "_" + TextColumnName,
+                            parentformpropinfo.Result.FormId);
+            }
+            // The text column goes into the form's section named "Hidden" as a hidden-field
+            // control. A missing control or section leaves its id as 0.
+            var controlinfo = await GetControlByUniqueIdAsync(srequest, Controls.HiddenField.ToString());
+            var sectioninfo = await GetSectionAsync(srequest, parentformpropinfo.Result != null ? parentformpropinfo.Result.FormId : 0, "Hidden");
+            // FormPropertyId stays 0 when neither lookup found a child. DocPropertyId is always 0,
+            // and the field is a TextBox of width 4 with empty label, placeholder and HTML text.
+            var formpropreq = new Requests.FormProperty
+            {
+                FormPropertyId = childformpropinfo.Result != null ? childformpropinfo.Result.FormPropertyId : 0,
+                FormId = parentformpropinfo.Result != null ? parentformpropinfo.Result.FormId : 0,
+                DocPropertyId = 0,
+                PropertyWidth = 4,
+                LabelName = "",
+                PlaceHolder = "",
+                IsRequired = false,
+                IsSwitch = false,
+                SectionId = sectioninfo.Result != null ? sectioninfo.Result.SectionId : 0,
+                DocTypeId = parentformpropinfo.Result != null ? parentformpropinfo.Result.DocTypeId : 0,
+                PropertyHtmlText = "",
+                ControlId = controlinfo.Result != null ? controlinfo.Result.ControlId : 0,
+                FormPropertyName = parentformpropinfo.Result.FormPropertyName + "_" + TextColumnName,
+                PropertyTypeId = Convert.ToInt32(PropertyType.TextBox),
+                ParentFormPropertyId = ParentFormPropertyId
+            };
+
+            var formPropResult = await this.SaveFormPropertyAsync(arequest, formpropreq);
+
+            if (formPropResult.Status == ResponseStatus.Error)
+            {
+                // Any save error is reported with code "417" and the save's own message.
+                return ActionResponse<FormProperty>.CreateErrorResponse("417", formPropResult.Message);
+            }
+
+            return ActionResponse<FormProperty>.CreateSuccessResponse("Success", formPropResult.Result);
+        }
+
+        /// <summary>
+        /// Gets the check box column by form property identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyId">The form property identifier.</param>
+        public async Task<SelectResponse<List<CheckBoxColumn>>> GetCheckBoxColumnByFormPropertyIdAsync(SelectRequest request, long FormPropertyId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(Infos.CheckBoxColumn.Property.FormPropertyId.ToString(), FormPropertyId);
+
+            request.Filter(filter);
+            return await base.GetListAsync<CheckBoxColumn>(request);
+        }
+
+        /// <summary>
+        /// Gets the dropdown column by form property identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyId">The form property identifier.</param>
+        public async Task<SelectResponse<List<DropDownColumn>>> GetDropDownColumnsByFormPropertyIdAsync(SelectRequest request, long FormPropertyId)
+        {
+            request.Filter(Exp.Eq(DropDownColumn.Property.FormPropertyId.ToString(), FormPropertyId));
+            return await base.GetListAsync<DropDownColumn>(request);
+        }
+
+        /// <summary>
+        /// Gets the auto complete property by form property identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormPropertyId">The form property identifier.</param>
+        public async Task<SelectResponse<AutoCompleteProperty>> GetAutoCompletePropertyByFormPropertyIdAsync(SelectRequest request, long FormPropertyId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(AutoCompleteProperty.Property.FormPropertyId.ToString(), FormPropertyId);
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<AutoCompleteProperty>(request);
+        }
+
+        /// <summary>
+        /// Gets the serie setting by reference formproperty identifier asynchronous.
+        /// </summary>
+        /// <param name="request">The request.</param>
+        /// <param name="FormpropertyId">The formproperty identifier.</param>
+        public async Task<SelectResponse<SeriesSetting>> GetSerieSettingByRefFormpropertyIdAsync(SelectRequest request, long FormpropertyId)
+        {
+            Exp filter = request.Filter();
+            filter &= Exp.Eq(SeriesSetting.Property.ReferenceFormPropertyId.ToString(), FormpropertyId);
+
+            request.Filter(filter);
+            return await base.GetSingleAsync<SeriesSetting>(request);
+        }
+
+        /// <summary>
+        /// Assigning the form Properties relalted to Table control to the Dictionary Obect
+        /// </summary>
+        /// <param name="srequest"></param>
+        /// <param name="formproperty"></param>
+        /// <param name="Parameters"></param>
+        /// <param name="objDict"></param>
+        /// <param name="IsCreateForm"></param>
+        /// <param name="TableFormProps"></param>
+        /// <param name="FormInfo"></param>
+        private async Task<ActionResponse<Dictionary<string, object>>> AssigningFormPropertiesToDictionaryAsync(SelectRequest srequest, SimpleFormProperty formproperty,
+                   Dictionary<string, object> Parameters, IDictionary<string, object> objDict, bool IsCreateForm, List<SimpleFormProperty> TableFormProps, FormSaveObject FormInfo)
+        {
+            foreach (var colRow in TableFormProps)
+            {
+                // Each table cell is addressed in Parameters as "<column>_<row>". For example,
+                // column 2 and row 3 give "2_3", and the suffixed keys for options, attributes and
+                // data binding are built from this text.
+                var cellValKey = formproperty.PropertyTableColumn + "_" + colRow.PropertyTableRow;
+                // The binder is created fresh for every column row, so Prefixes starts empty on
+                // each pass.
+                var tableBinder = new TableBinder();
+                var newDictionary = new Dictionary<string, object>();
+                var options = new NumberControlOptions();
+
+                // A nested table column hands the rest of the work to a recursive call over its
+                // own columns, and that result is returned directly. Columns after it in this list
+                // are not visited by this call.
+                if (colRow.BaseDocSchemaType == BaseDocSchemaType.TableControl)
+                    return await AssigningFormPropertiesToDictionaryAsync(srequest, colRow, Parameters, objDict, IsCreateForm, colRow.TableFormPros, FormInfo);
+
+                // Cells with no submitted value are skipped, and nothing is written for them.
+                if (!Parameters.ContainsKey(cellValKey))
+                    continue;
+
+                if (!tableBinder.Prefixes.ContainsKey(cellValKey))
+                    tableBinder.Prefixes.Add(cellValKey, Parameters[cellValKey]);
+
+                // Setting name and ui-title property to dictionary key
+                if (colRow.IsRequired)
+                    newDictionary.Add(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName), BaseDocSchemaHelper.PropertyBaseValue(colRow.PropertyTitle, false, ""));
+                else
+                    newDictionary.Add(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName), colRow.PropertyTitle);
+
+                // Picks the first prefix key whose text ends with the row number. A default
+                // KeyValuePair with a null Key means no key matched, and the cell is skipped.
+                var firstFromPrefix = tableBinder.Prefixes.FirstOrDefault(a => a.Key.EndsWith(colRow.PropertyTableRow));
+                string[] words;
+                var isControlsDate = false;
+                var isSwitch = false;
+
+                if (firstFromPrefix.Key !=null)
+                    words = Regex.Split(firstFromPrefix.Key, colRow.PropertyTableRow);
+                else
+                    continue;
+
+                // The key prefix is the text before the row number, with underscores turned into
+                // hyphens. For example, cell key "2_3" split on "3" gives "2_", so the prefix is
+                // "2-" and later lookups use keys such as "2-text" and "2-value".
+                var prefixKey = words[0].Replace('_', '-');
+
+                // The control type name is looked up in Prefixes under the row number. Rows
+                // without such an entry are skipped.
+                if (!tableBinder.Prefixes.ContainsKey(colRow.PropertyTableRow))
+                    continue;
+
+                isControlsDate = tableBinder.Prefixes[colRow.PropertyTableRow] == Controls.DateTimeControl.ToString();
+                isSwitch = tableBinder.Prefixes[colRow.PropertyTableRow] == Controls.SwitchControl.ToString();
+
+                var value = "";
+
+                // Control type names not listed here leave value as an empty string.
+                switch (tableBinder.Prefixes[colRow.PropertyTableRow])
+                {
+                    case "LabelControl":
+                        {
+                            value = BaseDocSchemaHelper.PropertyDefaultValueNone(prefixKey + "text", "label", Parameters[cellValKey].ToString(), StringType.Label);
+                            break;
+                        }
+                    case "CheckBoxControl":
+                        {
+                            // Checked items are read from "<prefix><row>", for example "2-3", as a
+                            // comma-separated list. A missing key leaves the list empty.
+                            var checkedkey = prefixKey + "" + colRow.PropertyTableRow;
+                            var checkTypeitems = new List<string>();
+
+                            if (Parameters.ContainsKey(checkedkey))
+                                checkTypeitems.AddRange(Parameters[checkedkey].ToString().SplitByComma());
+
+                            // An empty default value is passed on as "none".
+                            var checkBoxVal = new List<string> { colRow.DefaultValue == "" ? "none" : colRow.DefaultValue };
+
+                            value = BaseDocSchemaHelper.PropertyDefaultValueNone(Parameters[cellValKey], checkBoxVal, checkTypeitems);
+                            break;
+                        }
+                    case "DropDownListControl":
+                        {
+                            var valueKey = prefixKey + "value";
+
+                            if (Parameters.ContainsKey(valueKey))
+                            {
+                                var dps = new List<string>() { colRow.DefaultValue == "" ? "none" : colRow.DefaultValue };
+                                var drop = new DropDown();
+
+                                value = drop.GetDropDownValue(Parameters[valueKey].ToString().ToDropDownList(isSwitch),
+                                    dps, colRow.IsAttachment);
+                            }
+                            else
+                            {
+                                // A drop-down cell without a "<prefix>value" parameter stops the
+                                // whole table with error code "500". Rows already written to
+                                // objDict stay there.
+                                return ActionResponse<Dictionary<string, object>>.CreateErrorResponse("500", "Drop down value is required");
+                            }
+                            break;
+                        }
+                    case "AutoCompleteControl":
+                        {
+                            if (Parameters.ContainsKey(cellValKey))
+                                value = BaseDocSchemaHelper.PropertyDefaultValueNone(prefixKey + "text", "autocomplete", Parameters[cellValKey].ToString(), StringType.AutoComplete);
+                            else
+                                value = string.Empty;
+                            break;
+                        }
+                    case "SerialControl":
+                        {
+                            // Series settings come from objDict and must be a List<SeriesSetting>.
+                            // Any other type stored under that key makes the cast throw
+                            // InvalidCastException.
+                            objDict.TryGetValue(AssemblyNames.SeriesSetting, out object seriessettingList);
+
+                            if (seriessettingList != null)
+                            {
+                                var seriesLists = (List<SeriesSetting>)seriessettingList;
+
+                                if (seriesLists.Exists(x => x.PropertySettingId == colRow.PropertySettingId))
+                                {
+                                    var seriessetting = seriesLists.Find(x => x.PropertySettingId == colRow.PropertySettingId);
+                                    // When a reference form property is set (id greater than 0),
+                                    // the cell value is left empty. When the series is disabled,
+                                    // title and default are replaced with
+                                    // "System_FormPropertyName". This changes the colRow object
+                                    // that is in the caller's list.
+                                    value = seriessetting.ReferenceFormPropertyId > 0 ? "" : BaseDocSchemaHelper.PropertyBaseValue(Parameters[cellValKey].ToString(), false, "");
+                                    colRow.PropertyTitle = seriessetting.Enabled ? colRow.PropertyTitle : "System_FormPropertyName";
+                                    colRow.DefaultValue = seriessetting.Enabled ? colRow.DefaultValue : "System_FormPropertyName";
+                                }
+                                else
+                                {
+                                    value = BaseDocSchemaHelper.PropertyBaseValue(Parameters[cellValKey].ToString(), false, "");
+                                }
+                            }
+                            else
+                            {
+                                value = BaseDocSchemaHelper.PropertyBaseValue(Parameters[cellValKey].ToString(), false, "");
+                            }
+                            break;
+                        }
+                    case "TitleControl":
+                        {
+                            value = BaseDocSchemaHelper.PropertyDefaultValueNone(prefixKey + "text", "title", Parameters[cellValKey].ToString(), StringType.Title);
+                            break;
+                        }
+                    case "PriceControl":
+                        {
+                            value = BaseDocSchemaHelper.PropertyDefaultValueNone(Parameters[cellValKey], BaseDocSchemaHelper.PropertyBaseValue(colRow.DefaultValue, false, "", PropertyType.Price));
+                            // Price cells take their separator, digits and symbol from the local
+                            // currency settings. Precision is set only in this branch of the
+                            // method.
+                            options = new NumberControlOptions { ThousandSeparator = AppConfig.Appsettings.LocalCurrency.ThousandSpearator, Precision = AppConfig.Appsettings.LocalCurrency.DecimalDigits, PrefixSymbol = (new ClaimsHelper()).GetCurrencySymbol(AppConfig.Appsettings.LocalCurrency.ISOAlphaCode, AppConfig.Appsettings.LocalCurrency.Symbol) };
+                            break;
+                        }
+                    case "NumberControl":
+                        {
+                            value = BaseDocSchemaHelper.PropertyDefaultValueNone(Parameters[cellValKey], colRow.DefaultValue);
+                            // Each bound takes the column's own limit only when its Check flag is
+                            // set; otherwise the enclosing table property's limit is used.
+                            options = new NumberControlOptions
+                            {
+                                Range = new NumberRange
+                                {
+                                    Min = colRow.CheckMinValue ? colRow.MinValue : formproperty.MinValue,
+                                    Max = colRow.CheckMaxValue ? colRow.MaxValue : formproperty.MaxValue
+                                }
+                            };
+                            break;
+                        }
+                    case "DocumentReferenceControl":
+                    case "DropDownControl":
+                        {
+                            // A fresh request is used here so that the filters on srequest do not
+                            // apply. Only the DocProperty column is requested.
+                            var reqprop = new SelectRequest();
+                            reqprop.Filter(Exp.Eq(PropertySetting.Property.FormPropertyId.ToString(), colRow.FormPropertyId));
+                            reqprop.Columns = PropertySetting.Property.DocProperty.ToString();
+                            var instance = await GetFormPropertyAsync(reqprop, colRow.DocPropertyId, colRow.FormId);
+
+                            // If no matching property is found, the value stays empty.
+                            if (instance.Result != null)
+                            {
+                                value = BaseDocSchemaHelper.PropertyDefaultValueNone(Parameters[cellValKey].ToString(), colRow.DefaultValue);
+
+                                if (tableBinder.Prefixes["DropDownControl"] == Controls.DocumentReferenceControl.ToString() && Parameters.ContainsKey(prefixKey + "value"))
+                                {
+                                    var drop = new DropDown { DocPropertyName = instance.Result.DocProperty.DocPropertyName };
+                                    value = drop.GetDropDownValue(Parameters[prefixKey + "value"].ToString(), new List<string> { "none" }, false);
+                                }
+                            }
+
+                            break;
+                        }
+                }
+
+                // A cell is treated as a date when its control type name says so or its prefix
+                // names DateTimeControl. Date values are converted with the header's time-zone
+                // offset.
+                var iscontroltypedate = BaseDocSchemaHelper.IsControlsDate(colRow.ControlProperty.ControlTypeName);
+                // An empty value stays an empty string and is never passed to date conversion.
+                var valueObject = (value == "") ? "" : (iscontroltypedate == false && isControlsDate == false) ? value :
+                    BaseDocSchemaHelper.ConvertToDateAndTime(value, colRow.DefaultValue, iscontroltypedate, CommonMethods.GetTimeZoneOffset(FormInfo.Header.DateTimeOffset), IsCreateForm, colRow.PropertyType);
+
+                object valueDict;
+                if (iscontroltypedate || isControlsDate)
+                {
+                    var outString = value != "" ? JsonConvert.Serialize(valueObject) : string.Empty;
+                    valueDict = JsonConvert.DeSerializeAnonymousType(outString, Activator.CreateInstance(valueObject.GetType()));
+                }
+                else
+                    valueDict = valueObject;
+
+                if (cellValKey == formproperty.PropertyTableColumn + "_1" && TableFormProps.Count == 1)
+                {
+                    if (!newDictionary.ContainsKey(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)))
+                    {
+                        newDictionary.Add(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName), valueObject);
+                    }
+                    else
+                    {
+                        newDictionary[BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)] = valueObject;
+                    }
+                }
+                else
+                {
+                    newDictionary[BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)] = valueObject;
+                }
+
+                // On create, a text box with "<cellKey>Options" data in FormInfo.Data gets those
+                // options as its value. A Number text box without that data gets the
+                // NumberControlOptions built above instead.
+                if (IsCreateForm)
+                {
+                    if (colRow.PropertyType == PropertyType.TextBox)
+                    {
+                        if (FormInfo.Data.ContainsKey(cellValKey + AssemblyNames.Options))
+                        {
+                            if (newDictionary.ContainsKey(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)))
+                            {
+                                newDictionary[BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)] = FormInfo.Data[cellValKey + AssemblyNames.Options];
+                            }
+                            else
+                            {
+                                newDictionary.Add(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName), FormInfo.Data[cellValKey + AssemblyNames.Options]);
+                            }
+                        }
+                        else
+                        {
+                            if (colRow.ControlPropertyName == AssemblyNames.Number)
+                            {
+                                if (newDictionary.ContainsKey(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)))
+                                {
+                                    newDictionary[BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)] = options;
+                                }
+                                else
+                                {
+                                    newDictionary.Add(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName), options);
+                                }
+                            }
+                        }
+                    }
+
+                    // Precision is set only for price cells in this method, so this overwrites a
+                    // text-box price value with its number options.
+                    if (colRow.PropertyType == PropertyType.TextBox && options.Precision > 0)
+                    {
+                        if (newDictionary.ContainsKey(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)))
+                        {
+                            newDictionary[BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName)] = options;
+                        }
+                        else
+                        {
+                            newDictionary.Add(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName), options);
+                        }
+                    }
+                }
+
+                if (Parameters.ContainsKey(cellValKey + AssemblyNames.Attributes))
+                {
+                    var a = Parameters[cellValKey + AssemblyNames.Attributes];
+                    // The attributes parameter must be a Dictionary<string, object>; any other
+                    // type throws InvalidCastException. Only a non-null DropDownId is copied.
+                    var attri = (Dictionary<string, object>)a;
+                    var s = attri.TryGetValue(AssemblyNames.DropDownId, out object value1);
+                    if (value1 != null)
+                        newDictionary.Add(AssemblyNames.DropDownId, value1);
+                }
+
+                // The data-bound marker is copied unchanged from the submitted parameters.
+                if (Parameters.ContainsKey(cellValKey + AssemblyNames.DataBound))
+                    newDictionary.Add(AssemblyNames.DataBound, Parameters[cellValKey + AssemblyNames.DataBound]);
+
+                // Whatever was stored under the table's DocPropertyName earlier in this iteration,
+                // the entry is replaced by tableRows before the iteration ends. So the cast here
+                // always finds a SortedDictionary from the previous column, and rows stay sorted
+                // by row number.
+                var tableRows = new SortedDictionary<int, Dictionary<string, object>>();
+                if (objDict.ContainsKey(formproperty.DocPropertyName))
+                {
+                    tableRows = (SortedDictionary<int, Dictionary<string, object>>)objDict[formproperty.DocPropertyName];
+                    if (colRow.PropertyTableColumn == 1)
+                        objDict[formproperty.DocPropertyName] = newDictionary;
+                }
+                else
+                {
+                    objDict.Add(formproperty.DocPropertyName, newDictionary);
+                }
+
+                // The row number comes from PropertyTableRow through Convert.ToInt32, so that text
+                // must be numeric. Within one row each formatted column name can be added only
+                // once; a second Add with the same name throws ArgumentException.
+                if (tableRows.ContainsKey(Convert.ToInt32(colRow.PropertyTableRow)))
+                {
+                    tableRows[Convert.ToInt32(colRow.PropertyTableRow)].Add(BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName), valueObject);
+                }
+                else
+                {
+                    tableRows.Add(Convert.ToInt32(colRow.PropertyTableRow), new Dictionary<string, object> { { BaseDocSchemaHelper.FormatPropertyName(colRow.DocPropertyName), valueObject } });
+                }
+
+                if (!objDict.ContainsKey(formproperty.DocPropertyName))
+                {
+                    objDict.Add(formproperty.DocPropertyName, tableRows);
+                    objDict[formproperty.DocPropertyName] = tableRows;
+                }
+                else
+                {
+                    objDict[formproperty.DocPropertyName] = tableRows;
+                }
+            }
+
+            // The same objDict instance passed in is returned, now filled with the table rows.
+            return ActionResponse<Dictionary<string, object>>.CreateSuccessResponse("Success", objDict);
+
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,442 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Dynamic;
+using System.Text;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Ellano.Apps.Data.Sql;
+using Ellano.Core.Helpers.Files;
+using Ellano.Data.Sql;
+using Ellano.Data.Expressions;
+using Ellano.Platform.Apps.Infos;
+using Ellano.Platform.Core.Helpers;
+using Ellano.Platform.Core.Files;
+using Ellano.Platform.Core.Logs;
+using Ellano.Platform.Data;
+using Ellano.Platform.DataSources.Attributes;
+using Ellano.Platform.Files.Managers;
+using Ellano.Platform.Files.Requests;
+using Ellano.Platform.Forms.Entities;
+using Ellano.Platform.Forms.Enums;
+using Ellano.Platform.Forms.Infos;
+using Ellano.Platform.Forms.Requests;
+using Ellano.Platform.Forms.Resources;
+using Ellano.Platform.Log.Managers;
+using Ellano.Platform.Files.Resources.Requests;
+using Ellano.Platform.Analytics.Entities;
+using Ellano.Platform.Analytics.Managers;
+using Ellano.Platform.Analytics.Entities.Resources;
+using System.Linq;
+using System;
+using Ellano.Core.Helpers;
+using Ellano.Platform.Managers;
+
+using Ellano.Dependency;
+using Ellano.Platform.Apps.Managers;
+using Ellano.Platform.Files.Entities;
+using Ellano.Core.Files;
+using Ellano.Platform.Forms.Common;
+using System.Diagnostics;
+using Ellano.Platform.Files;
+
+
+
+namespace Ellano.Platform.Forms.Managers
+{
+    internal partial class FormManager : BaseManager, IFormManager, IManager
+
+    {
+
+        public async Task<ActionResponse> SaveDynamicFormAsync(ActionRequest request, long FormId, ExpandoObject reqObj, List<DocParameter> docParameters, long subFormId, bool FromForm)
+        {
+            StringBuilder finalmessage = new StringBuilder();
+            finalmessage.Append(" RequestStarted - " + DateTime.UtcNow.ToString());
+
+            string innnermessage = "";
+
+            // Wall clock ticks give the total RequestTime. The stopwatch gives the elapsed
+            // milliseconds logged at each step.
+            var startticks = DateTime.Now.Ticks;
+
+            Stopwatch watch = Stopwatch.StartNew();
+
+
+            // Every save, pre and post action and link below runs in this transaction. It is
+            // committed or rolled back only where StartedLocal is true, so a caller that opened
+            // the transaction keeps control of it.
+            using (var requestTrans = await request.BeginTransactionAsync())
+            {
+                SelectRequest srequest = SelectRequest.FromRequest(request);
+                var cachekey = new CacheKey()
+                {
+                    Id = FormId.ToString(),
+                    UniqueKey = Variables.CacheUniqueKey,
+                    TenantId = request.Identity.TenantId
+                };
+
+                // The save layout is cached per form and tenant. On a miss it is taken from the
+                // stored JSON, or built when none is stored, and then cached for later requests.
+                FormSaveObject formObj = cacheHelper.Get<FormSaveObject>(cachekey);
+                if (formObj == null)
+                {
+                    var formobject = await GetFormObjectByIdAsync(srequest, FormId);
+                    formObj = (formobject != null && formobject.Result != null && !string.IsNullOrEmpty(formobject.Result.FormSaveObject))
+                             ? JsonHelper.DeserializeJson<FormSaveObject>(formobject.Result.FormSaveObject)
+                             : await PrepareFormObjectForSaveAsync(srequest, FormId);
+                    cacheHelper.Set<FormSaveObject>(cachekey, formObj);
+                }
+
+
+                var syncSettings = new SyncSettings();
+                // Only the first app doctype decides whether sync is enabled. With no app
+                // doctypes, IsSyncEnabled keeps its default and the name list is empty.
+                var firstAppDocType = formObj.AppDoctypes.FirstOrDefault();
+                if (firstAppDocType != null)
+                {
+                    syncSettings = new SyncSettings()
+                    {
+                        AppDocTypeNames = formObj.AppDoctypes.Select(x => x.DocTypeName).ToList(),
+                        IsSyncEnabled = firstAppDocType.IsSyncEnabled,
+                        FormId = formObj.FormId,
+                        InstalledAppId = formObj.FormInstalledAppId
+                    };
+
+                }
+                else
+                {
+                    syncSettings = new SyncSettings()
+                    {
+                        AppDocTypeNames = formObj.AppDoctypes.Select(x => x.DocTypeName).ToList(),
+                        FormId = formObj.FormId,
+                        InstalledAppId = formObj.FormInstalledAppId
+                    };
+                }
+                // Both requests get the same settings, so calls made with either one see the same
+                // sync configuration.
+                srequest.SyncSettings = syncSettings;
+                request.SyncSettings = syncSettings;
+
+                // A null or empty list is replaced with a fresh list, so later steps always
+                // receive a list.
+                List<DocParameter> _docParameters = (docParameters != null && docParameters.Count > 0) ? docParameters : new List<DocParameter>();
+                List<SimpleFormProperty> formProperties = new List<SimpleFormProperty>();
+                formProperties.AddRange(formObj.FormProperties);
+
+                var forminfo = formObj;
+                string defaultPkColumnName = forminfo != null ? forminfo.PrimaryKeyColumn : "";
+                string DefaultDoctype = forminfo.DocTypeName;
+                bool isCreateForm = true;
+                long defaultPkColumnValue = 0;
+                // With no form properties, nothing is validated or saved. The transaction is still
+                // committed and the response carries a key of 0.
+                if (formProperties != null && formProperties.Count > 0)
+                {
+                    // When FromForm is true, attached documents are not stored and hidden
+                    // reference values are not filled in. The request object goes straight to
+                    // validation.
+                    if (!FromForm)
+                    {
+                        var portabilityDocumentProperty = formProperties.FindAll(x => x.ControlName == "FileDragNDrop").Select(x => x)?.ToList();
+                        if (portabilityDocumentProperty != null && portabilityDocumentProperty.Any())
+                        {
+                            foreach (var documentProperty in portabilityDocumentProperty)
+                            {
+                                var _reqObj = (IDictionary<string, object>)reqObj;
+                                var property = _reqObj.ContainsKey("Document") ? _reqObj["Document"].ToString() : "";
+                                if (!string.IsNullOrEmpty(property))
+                                {
+                                    var _documentData = JsonHelper.DeserializeJson<List<Ellano.Platform.Files.Requests.File>>(property);
+                                    if (_documentData != null && _documentData.Count > 0)
+                                    {
+                                        for (int i = 1; i < _documentData.Count; i++)
+                                        {
+                                            if (!string.IsNullOrEmpty(_documentData[i].FileName) && !string.IsNullOrEmpty(_documentData[i].FileType))
+                                            {
+                                                var fileObj = new Ellano.Core.Helpers.Files.Requests.File(_documentData[i].FileData, _documentData[i].FileName + "." + _documentData[i].FileType);
+
+                                                var _path = await fileHelper.SaveFileAsync(fileObj, request.Identity.TenantId);
+                                                
+                                                if (!string.IsNullOrEmpty(_path))
+                                                {
+                                                    // FileData is cleared only when the store returns a
+                                                    // path. The serialized Document then holds the path
+                                                    // instead of the file content. If the path is empty,
+                                                    // the content stays inline.
+                                                    _documentData[i].FileData = string.Empty;
+                                                    _documentData[i].FilePath = _path;
+                                                }
+                                            }
+                                            else
+                                            {
+                                                return ActionResponse.CreateErrorResponse("417", "Mandatory fields are missing for document");
+                                            }
+                                        }
+                                        // The updated list is written back as a JSON string, the
+                                        // same form in which the Document entry was read.
+                                        _reqObj["Document"] = JsonSerializer.Serialize(_documentData);
+                                        reqObj = _reqObj as ExpandoObject;
+                                    }
+                                }
+                            }
+                        }
+                        //Updating ohter add form value to the reqobj;
+
+                        var portabilityprops = formProperties.FindAll(x => x.ControlName == "HiddenField" && x.DocPropertyId == 0).Select(x => x)?.ToList();
+                        if (portabilityprops != null && portabilityprops.Any())
+                        {
+                            List<string> errors = new List<string>();
+                            // Each call returns the request object with one more hidden value
+                            // filled in, and the next call reads that result. So order matters:
+                            // values sorted by a lower ParentFormPropertyId are available to those
+                            // that come after.
+                            var sortportabilityprops = portabilityprops.OrderBy(p => p.ParentFormPropertyId);
+                            foreach (var portabilityobj in sortportabilityprops)
+                            {
+                                var portabilityvalues = await GetIdColumnForPortabilityAsync(request, formProperties, reqObj, portabilityobj, formObj);
+                                // The loop goes on after an error so that every failing hidden
+                                // field is reported in one response.
+                                if (portabilityvalues.Status == ResponseStatus.Error)
+                                {
+                                    errors.Add(portabilityvalues.Message.ToString());
+                                }
+                                if (portabilityvalues.Result != null)
+                                    reqObj = portabilityvalues.Result as ExpandoObject;
+                            }
+                            if (errors.Any())
+                            {
+                                if (requestTrans.StartedLocal)
+                                    await request.RollbackTransactionAsync();
+                                return ActionResponse.CreateErrorResponse("error", errors);
+                            }
+                        }
+
+                    }
+                    finalmessage.Append(" Validation start - " + watch.ElapsedMilliseconds.ToString());
+                    var automation = await FormValidationAsync(srequest, FormId, reqObj, _docParameters, subFormId, formObj);
+                    if (automation.Status == ResponseStatus.Error)
+                    {
+                        if (requestTrans.StartedLocal)
+                            await request.RollbackTransactionAsync();
+                        return ActionResponse.CreateErrorResponse("error", automation.Message.ToString());
+                    }
+                    // From here on the validated object is used, not reqObj.
+                    ExpandoObject obj = automation.Result;
+                    IDictionary<string, object> objDict = obj;
+                    finalmessage.Append(" Validation end - " + watch.ElapsedMilliseconds.ToString());
+
+                    //write Pre Action Methods
+                    var preAction = await ExecuteActionProvidersAsync(request, FormId, FormActionProvider.PreAction, obj, _docParameters, defaultPkColumnValue, formObj, isCreateForm);
+
+                    if (preAction.Status == ResponseStatus.Error)
+                    {
+                        if (requestTrans.StartedLocal)
+                            await request.RollbackTransactionAsync();
+                        return ActionResponse.CreateErrorResponse("error", preAction.Message.ToString());
+                    }
+                    // A pre action that returns a result with no ExpandoObject ends the request at
+                    // this point. Its key is committed and returned, and no table is saved, no
+                    // post action runs and no file is linked.
+                    if (preAction.Result != null && preAction.Result?.ExpandoObject == null)
+                    {
+                        defaultPkColumnValue = preAction.Result.defaultPKValue != 0 ? preAction.Result.defaultPKValue : 0;
+                        if (requestTrans.StartedLocal)
+                            await request.CommitTransactionAsync();
+                        return ActionResponse.CreateSuccessResponse(preAction.Message.ToString(), defaultPkColumnValue);
+                    }
+                    // A pre action may replace the record values. A missing or empty replacement
+                    // keeps the validated values.
+                    if (preAction != null && preAction.Result != null && preAction.Result.ExpandoObject != null && preAction.Result.ExpandoObject.Any())
+                        objDict = preAction.Result.ExpandoObject;
+                    finalmessage.Append(" PreAction end - " + watch.ElapsedMilliseconds.ToString());
+
+                    //write Server Validation
+
+                    var result = await ValidationAsync(request, objDict as ExpandoObject, formObj);
+                    if (result.Status == ResponseStatus.Error)
+                    {
+                        if (requestTrans.StartedLocal)
+                            await request.RollbackTransactionAsync();
+                        return ActionResponse.CreateErrorResponse("417", result.Errors);
+                    }
+                    finalmessage.Append(" PreAction end - " + watch.ElapsedMilliseconds.ToString());
+                    await CreatingFlatTableForTagAsync(request, formProperties, FormId);
+                    List<string> tables = formProperties.Select(a => a.DocTypeTableName).Distinct().ToList();
+                    List<SimpleFormProperty> fileDragNDropFormProperties = formProperties.FindAll(y => y.ControlName == "FileDragNDrop").Select(a => a).ToList();
+                    var appdoctypelist = forminfo.AppDoctypes;
+                    if (appdoctypelist.Count > 0)
+                    {
+                       Stopwatch innerwatch1 = Stopwatch.StartNew();
+                        long installedAppId = forminfo.FormInstalledAppId;
+                        // Only app doctypes whose name appears among the properties' table names
+                        // are saved, and they are saved in Index order.
+                        appdoctypelist = appdoctypelist.Where(p => tables.Contains(p.DocTypeName)).OrderBy(p => p.Index).ToList();
+                        foreach (var appdoctypes in appdoctypelist)
+                        {
+                            innnermessage = innnermessage + appdoctypes.DocTypeName + " : " + innerwatch1.ElapsedMilliseconds.ToString();
+                            objDict = await PrepareFileDragNDropObjAsync(srequest, formProperties, appdoctypes, objDict, installedAppId);
+                            objDict = await PrepareFolderDragNDropObjAsync(srequest, formProperties, appdoctypes, objDict, installedAppId);
+                            var data = await saveAsync(request, appdoctypes, formProperties, FormId, objDict, _docParameters, forminfo, installedAppId, isCreateForm, defaultPkColumnName, defaultPkColumnValue, FromForm);
+                            if (data.Status == ResponseStatus.Error)
+                            {
+                                if (requestTrans.StartedLocal)
+                                    await request.RollbackTransactionAsync();
+                                return ActionResponse.CreateErrorResponse("error", data.Message.ToString());
+                            }
+                            innnermessage = innnermessage + " - " + innerwatch1.ElapsedMilliseconds.ToString() + " | ";
+                            if (data.Result != null)
+                            {
+                                // Parameters and the create flag returned by each table's save are
+                                // passed to the next one. This lets later tables use keys produced
+                                // by earlier ones.
+                                _docParameters = data.Result.DocParameter;
+                                isCreateForm = data.Result.IsCreateForm;
+                            }
+                        }
+                    }
+                    finalmessage.Append(" FormDoctypes Save end - " + watch.ElapsedMilliseconds.ToString());
+                    // If the pre action supplied no key, the key is read from the default
+                    // doctype's parameters under the primary key column name.
+                    if (defaultPkColumnValue == 0 && _docParameters != null)
+                    {
+                        var doctypeparams = _docParameters.Where(y => y.DocType == DefaultDoctype).Select(y => y).FirstOrDefault();
+                        if (doctypeparams != null)
+                        {
+                            var pkvalue = doctypeparams.Parameters[defaultPkColumnName];
+                            defaultPkColumnValue = Convert.ToInt64(pkvalue);
+                        }
+                    }
+                    finalmessage.Append(" Assigning pkColumn - " + watch.ElapsedMilliseconds.ToString());
+
+                    obj = objDict as ExpandoObject;
+
+                    var postAction = await ExecuteActionProvidersAsync(request, FormId, FormActionProvider.PostAction, obj, _docParameters, defaultPkColumnValue, formObj, isCreateForm);
+
+                    if (postAction.Status == ResponseStatus.Error)
+                    {
+                        if (requestTrans.StartedLocal)
+                            await request.RollbackTransactionAsync();
+                        return ActionResponse.CreateErrorResponse("error", postAction.Message.ToString());
+                    }
+                    // A post action may override the record key. A value of 0 keeps the current
+                    // key.
+                    if (postAction.Result != null && postAction.Result.defaultPKValue != 0)
+                    {
+                        defaultPkColumnValue = postAction.Result.defaultPKValue;
+                    }
+                    finalmessage.Append(" Post Action Providers - " + watch.ElapsedMilliseconds.ToString());
+
+
+                    // This links each uploaded document to the saved record, but only a document
+                    // whose RefId is still 0. The field must be present and hold a boxed long,
+                    // since unboxing a value stored as any other type throws.
+                    foreach (var fileProp in fileDragNDropFormProperties)
+                    {
+                        if ((long)objDict[fileProp.FormPropertyName] != 0)
+                        {
+                            var documentInfo = await fileManager.GetDocumentAsync(srequest, (long)objDict[fileProp.FormPropertyName]);
+                            if (documentInfo.Result.RefId == 0)
+                            {
+                                DocumentEntity documentEntity = new DocumentEntity();
+                                Update updateRefId = new Update(documentEntity.__TableName);
+                                updateRefId.Value("RefId", defaultPkColumnValue);
+                                updateRefId.Where(Exp.Eq("DocumentId", objDict[fileProp.FormPropertyName]));
+                                await _repository.ExecuteAsync(request, updateRefId);
+                            }
+                        }
+                    }
+
+                }
+                if (requestTrans.StartedLocal)
+                    await request.CommitTransactionAsync();
+
+                finalmessage.Append(" Commit - " + watch.ElapsedMilliseconds.ToString());
+
+
+                watch.Stop();
+
+                var endticks = DateTime.Now.Ticks;
+                var difticks = endticks - startticks;
+
+                var span = TimeSpan.FromTicks(difticks);
+
+                finalmessage.Append(" RequestCompleted - " + DateTime.UtcNow.ToString());
+
+                finalmessage.Append(" RequestTime - " + span.ToString());
+
+                var finalmessagestr = finalmessage.ToString();
+
+
+
+
+                // The response reports the create or edit success message according to
+                // isCreateForm, and carries the timing text gathered above.
+                return _createResponseAsync(forminfo.SuccessMessage, forminfo.EditFormSuccessMessage, isCreateForm, forminfo.FormTypeId, Convert.ToInt64(defaultPkColumnValue), finalmessagestr);
+
+
+            }
+        }
+
+
+
+
+        /// <summary>
+        /// This is registered as an API action whose parameters are named id and appconfigid.
+        /// </summary>
+        [ActionMethod(ApiName = "Dynamic Delete", AppName = "platform", ParamName1 = "id", ParamName2 = "appconfigid", Description = "Delete",
+     UniqueName = "ellano_forms__DynamicDelete", MethodName = "DynamicDelete", ModuleName = "forms", PackageName = "ellano")]
+        public async Task<ActionResponse> DynamicDeleteAsync(ActionRequest arequest, long Id, long AppConfigId)
+        {
+
+            SelectRequest srequest = SelectRequest.FromRequest(arequest);
+
+            IAppManager appManager = DependencyConfig.Resolve<IAppManager>();
+
+            var appconfiginfo = await appManager.GetConfigurationAsync(srequest, AppConfigId);
+
+            // The configuration must name a widget. Otherwise nothing is looked up or deleted.
+            if (appconfiginfo.Result != null && appconfiginfo.Result.WidgetId != 0)
+            {
+                var configinfo = await appManager.GetAppConfigurationAsync(srequest, appconfiginfo.Result.InstalledAppId, appconfiginfo.Result.WidgetId, 1);
+                if (configinfo != null)
+                {
+                    var info = await GetFormRolesAsync(srequest, configinfo.Result.AppConfigurationId);
+                    if (info.Result != null)
+                    {
+                        // The first form role's doctype is taken as the one to delete from. An
+                        // empty role list throws here.
+                        long DefaultDoctype = info.Result[0].DocTypeId;
+                        var defaultdoctypeinfo = await doctypeManager.GetDocTypeAsync(srequest, DefaultDoctype);
+                        if (defaultdoctypeinfo.Result != null)
+                        {
+                            var table = defaultdoctypeinfo.Result.DocTypeTableName;
+                            var pk_Column = defaultdoctypeinfo.Result.PrimaryKeyColumn;
+                            var entityoptions = new EntityOptions()
+                            {
+                                TableName = table,
+                                PkColumn = pk_Column,
+                                Id = Id
+                            };
+
+                            // This deletes one row of the doctype's table, matched on its primary
+                            // key column.
+                            var deleteinfo = await _repository.DeleteAsync(arequest, entityoptions);
+
+                            if (deleteinfo.Status == ResponseStatus.Error)
+                            {
+                                return ActionResponse.CreateErrorResponse("Error", deleteinfo.Message);
+                            }
+                            return ActionResponse.CreateSuccessResponse("Record Deleted", deleteinfo.Message);
+
+
+                        }
+                    }
+                }
+            }
+
+            // This is reached when any lookup finds nothing, and it reports success although no
+            // row was deleted.
+            return ActionResponse.CreateSuccessResponse("Record Deleted");
+        }
+
+    }
+}

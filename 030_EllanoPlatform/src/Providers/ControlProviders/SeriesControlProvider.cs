@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using Ellano.Platform.Forms.Providers;
+namespace Ellano.Platform.Providers.ControlProviders
+{
+    public class SeriesControlProvider : IControl
+    {
+        public static string Assembly { get; } =
+           $"Ellano.Platform.Providers.ControlProviders.{nameof(SeriesControlProvider)},Ellano.Platform.Providers.ControlProviders";
+        public string URL => "platform/controls/series/series.component.js";
+        public string SettingsPageUrl => "platform/controls/series/series.settings.js";
+        public string ControlName => "Series";
+        public Ellano.Platform.Keys.UniqueKey UniqueKey => Form.Resources.Controls.Series;
+        public string JsVariableName => "Ellano.Forms.Controls.Series";
+        public string SettingJsVariableName => "Ellano.Forms.Controls.Series_Setting";
+        /// <summary>
+        /// Forwards to ControlsPropertiesList, so each read returns a new empty list.
+        /// </summary>
+        public List<ControlProperties> ControlProperties => ControlsPropertiesList();
+
+        public bool IsStaticControl => false;
+        /// <summary>
+        /// Four types, built from Form.DataTypes so they follow that enum's values.
+        /// </summary>
+        public List<int> DataTypeIds =>
+            new List<int> { (int)Form.DataTypes.Decimal, (int)Form.DataTypes.Integer, (int)Form.DataTypes.String, (int)Form.DataTypes.JsonArray };
+        public static List<ControlProperties> ControlsPropertiesList()
+        {
+            var _properties = new List<ControlProperties>();
+            return _properties;
+        }
+        /// <summary>
+        /// Null, so this control supplies no JSON of its own.
+        /// </summary>
+        public string ControlJson => null;
+        public string ControlAssembly
+        {
+            get
+            {
+                // A settings object is constructed on every read only to take its
+                // assembly-qualified name.
+                var settings = new SeriesFormProperty();
+                return settings.GetType().AssemblyQualifiedName;
+            }
+        }
+    }
+}

@@ -1,0 +1,438 @@
+using Ellano.Data.Expressions;
+
+using System.Threading.Tasks;
+using System;
+using System.Collections.Generic;
+using Ellano.Platform.Common.Infos;
+using Ellano.Security.Principal;
+using System.IO;
+using Ellano.Configurations;
+using Ellano.Data;
+using Ellano.Platform.Data;
+using Ellano.Platform.Common.Resources;
+using Ellano.Platform.Tenants.Localization;
+using Ellano.Platform.DataSources.Attributes;
+using System.Reflection;
+using Ellano.Data.Enums;
+using Ellano.Dependency;
+using Ellano.Helpers.EmailHelper;
+
+using Ellano.Platform.Common.Requests;
+
+namespace Ellano.Platform.Common.Managers
+{
+    internal partial class CommonManager
+    {
+        [ActionMethod(AppName = "platform", ApiName = "Employee Child Tenant Mapping", ModuleName = "common", PackageName = "ellano", MethodName = "employeechildtenantmapping", Description = "To map employee child tenants", UniqueName = "ellano_common_employeechildtenantmapping")]
+        public async Task<ActionResponse> EmployeeChildTenantMapping(ActionRequest request , System.Dynamic.ExpandoObject obj)
+        {
+            dynamic metaData = obj;
+            string employeeId = metaData.employeeid.ToString();
+            var tenantList = metaData.tenants as List<dynamic>;
+            if (tenantList.Count > 0)
+            {
+
+
+                using (var db = this._repository.DbContext.CreateContext(request.Identity))
+                {
+                    var tenantidexist = db.Delete<ChildTenantMapping>(Exp.Eq(ChildTenantMapping.Fields.MappedEmployeeId, employeeId));
+                    if (!tenantidexist.Status)
+                    {
+                        return tenantidexist;
+                    }
+                    else
+                    {
+                        foreach (var tenant in tenantList)
+                        {
+                            var info = new ChildTenantMapping
+                            {
+                                MappedEmployeeId = Convert.ToInt64(employeeId),
+                                ChildTenantId = Convert.ToInt64(tenant.childtenantid),
+                                IsDefault = tenant.isdefault
+                            };
+                            var result = await db.SaveAsync<ChildTenantMapping>(request, info);
+                            if (result.Status == ResponseStatus.Error)
+                            {
+                                var output = ActionResponse.CreateErrorResponse("", result.Message);
+                            }
+                        }
+                    }
+                }
+            }
+            return ActionResponse.CreateSuccessResponse("Child Tenants Mapped Successfully", null);
+        }
+
+        public async Task<ActionResponse> CreateNewDatabaseAsync(ActionRequest request, string DbName , string ServerPassword)
+        {
+            try
+            {
+               var identity = request.Identity;
+                if (identity == null)
+                {
+                    return ActionResponse.CreateErrorResponse(ErrorCodes.InvalidToken, AppMessages.InvalidToken);
+                }
+                var parameters = new List<Parameter>();
+                string procedure = "proc_createnewdatabase";
+                parameters.Add(new Parameter("DbName", DbName));
+                parameters.Add(new Parameter("Pswd", ServerPassword));
+                ActionResponse result = await _repository.ExecuteProcedureAsync(request, procedure, parameters);
+
+                return ActionResponse.CreateSuccessResponse("DataBase Created Successfully", null);
+            }
+            catch (Exception e)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, e.Message.ToString()), e.Message.ToString());
+            }
+        }
+
+        public async Task<ActionResponse<Tenant>> CreateNewDatabaseForTenantAsync(ActionRequest request, Requests.Tenant obj)
+        {
+            try
+            {
+                request.IsCommonRequest = true;
+                var sRequest = SelectRequest.FromRequest(request);
+                using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
+                {
+                    var db = this._repository.DbContext.CreateContext(request.Identity);
+                    var validateTenantInfo = await obj.ValidateTenantAsync(request);
+                    if (validateTenantInfo.Status == ResponseStatus.Error)
+                    {
+                        return ActionResponse.CreateErrorResponse<Tenant>(validateTenantInfo.Code, validateTenantInfo.Errors);
+                    }
+                    var parameters = new List<Parameter>();
+                    string procedure;
+                    var dbName = obj.Name;
+                    var PswdNew = obj.Pswd;
+                    if (obj.IsCommonDb)
+                    {
+                        dbName = "yket_platform_common";
+                        PswdNew = "<db-password>";
+                    }
+                    var xAccountName = dbName.Split("_");
+                    var accountName = xAccountName[xAccountName.Length - 1];
+                    var connectionString = obj.ConnectionString;
+                    parameters.Add(new Parameter("DbName", dbName));
+                    parameters.Add(new Parameter("Pswd", PswdNew));
+                    if ((obj.IsCommonDb == true) && (obj.IsOffPremise == true))
+                    {
+                        procedure = "proc_createOffpremiseCommonDb";
+                        connectionString = "M0_Machine=203.0.113.10&MS_ServerName=203.0.113.10&MS_DB=" + accountName + "_platform_common&Integrated Security=False&User Id=<db-user>&password=<db-password>";
+                    }
+
+                    else
+                    {
+                        procedure = "proc_createnewdatabase";
+                    }
+                    ActionResponse result = await this._repository.ExecuteProcedureAsync(request, procedure, parameters);
+                    if (result.Status != ResponseStatus.Success)
+                    {
+                        return ActionResponse.CreateErrorResponse<Tenant>("204", "Could not create tenant database.");
+                    }
+
+                    var infoParameters = new List<Parameter>() {
+                        new Parameter(Tenant.Fields.Name, accountName),
+                        new Parameter(Tenant.Fields.Pswd, obj.Pswd),
+                        new Parameter(Tenant.Fields.ConnectionString, connectionString),
+                        new Parameter(Tenant.Fields.Status, "Active"),
+                        new Parameter(Tenant.Fields.Config, accountName),
+                        new Parameter(Tenant.Fields.ConfigName, accountName),
+                        new Parameter(Tenant.Fields.Email, obj.Email),
+                        new Parameter(Tenant.Fields.IsCommonDb, obj.IsCommonDb),
+
+                    };
+                    var tenantInfo = await Data.Helpers.DbHelper.InsertAsync<Tenant>(this._repository.DbContext, request, infoParameters);
+                    if ((tenantInfo?.Result != null) && (tenantInfo.Status == ResponseStatus.Success))
+                    {
+                        var dbId = tenantInfo.Result.m_tenantid.ToString();
+                        var connectionStringBuilder = new System.Data.Common.DbConnectionStringBuilder();
+                        connectionStringBuilder.ConnectionString = tenantInfo.Result.ConnectionString;
+                        DbRegistry.RegisterDatabase(dbId, tenantInfo.Result.ConnectionString, tenantInfo.Result.Name);
+                        if (false == obj.IsCommonDb)
+                        {
+                            var identity = new AppIdentity(string.Empty, tenantInfo.Result.m_tenantid)
+                            {
+                                SystemUserId = 0,
+                                TenantId = tenantInfo.Result.m_tenantid,
+                                CreatedBy = 0,
+                                ModifiedBy = 0
+                            };
+
+
+                            ActionResponse executeScriptRes = await ExecuteCommonDBScriptAsync(tenantInfo.Result.ConnectionString, dbId);
+                            if (executeScriptRes.Status == ResponseStatus.Error)
+                            {
+                                await DeleteDatabasePackagesAsync(request, tenantInfo.Result.m_tenantid);
+                                if (tenantInfo.IsSuccess())
+                                {
+                                    var condition = Exp.Eq(Tenant.Fields.m_tenantid, tenantInfo.Result.m_tenantid);
+                                    tenantInfo = await this._repository.DeleteAsync<Tenant>(request, condition);
+
+                                }
+                                DbRegistry.RemoveDatabase(tenantInfo.Result.m_tenantid.ToString());
+                                return ActionResponse.CreateErrorResponse<Tenant>("417", "Common DB Script Creation Failed");
+
+                            }
+                            
+                        }
+                        if (requestTrans.StartedLocal) await request.CommitTransactionAsync(false);
+                        await cacheManager.PopulateTenantCacheAsync(request, tenantInfo.Result.ConnectionString, tenantInfo.Result.Name);
+                        return ActionResponse.CreateSuccessResponse<Tenant>(tenantInfo.Result, "New database created successfully");
+                    }
+                    else
+                    {
+                        var errorCode = 417;
+                        if (tenantInfo.Status == ResponseStatus.Busy) errorCode = 419;
+                        if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                        return ActionResponse.CreateErrorResponse<Tenant>(errorCode.ToString(), tenantInfo.Message);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                await request.RollbackTransactionAsync();
+                return ActionResponse.CreateErrorResponse<Tenant>(null, "Create Tenant Failed", ex);
+            }
+        }
+
+
+        public async Task<ActionResponse> CreateCommonDbAsync(string connString)
+        {
+            try
+            {
+                string dbName = connString.Split(";")[2].Split("=")[1];
+                string pswd = connString.Split(";")[4].Split("=")[1];
+                string textFilePath = ConfigurationRegistry.Configuration["DBScriptPath:CreateDBProcedure"];
+                string query = System.IO.File.ReadAllText(Directory.GetCurrentDirectory() + textFilePath);
+                var result = await DependencyConfig.Resolve<IDbContext>().ExecuteScalarAsync<string>(new ConnectionInfo() { DatabaseId = "-1" }, query, InstructionType.Text);
+                var request = new ActionRequest() { Identity = new AppIdentity("", -1) { TenantId = -1 } };
+                var res = await CreateNewDatabaseAsync(request, dbName, pswd);
+                if (res.Status == ResponseStatus.Error) return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, res.Message.ToString()), res.Message.ToString());
+
+                return ActionResponse.CreateSuccessResponse("Common DB Created Successfully", null);
+
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+        }
+        public async Task<ActionResponse> CreateCommonDbAsync(string connString, string dbName)
+        {
+            try
+            {
+                string pswd = connString.Split(";")[4].Split("=")[1];
+                string textFilePath = ConfigurationRegistry.Configuration["DBScriptPath:CreateDBProcedure"];
+                string query = System.IO.File.ReadAllText(Directory.GetCurrentDirectory() + textFilePath);
+                var result = await DependencyConfig.Resolve<IDbContext>().ExecuteScalarAsync<string>(new ConnectionInfo() { DatabaseId = "-1" }, query, InstructionType.Text);
+                var request = new ActionRequest() { Identity = new AppIdentity("", -1) { TenantId = -1 } };
+                var res = await CreateNewDatabaseAsync(request, dbName, pswd);
+                if (res.Status == ResponseStatus.Error) return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, res.Message.ToString()), res.Message.ToString());
+
+                return ActionResponse.CreateSuccessResponse("Common DB Created Successfully", null);
+
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+        }
+        public async Task<ActionResponse> ExecuteCommonDBScriptAsync(string connString)
+        {
+            return await ExecuteCommonDBScriptAsync(connString, "0");
+        }
+        public async Task<ActionResponse> ExecuteCommonDBScriptAsync(string connString, string databaseId)
+        {
+            try
+            {
+                string dbName = connString.Split(";")[2].Split("=")[1];
+                string pswd = connString.Split(";")[4].Split("=")[1];
+                DbRegistry.RegisterDatabase(databaseId, connString, dbName);
+                string textFilePath = ConfigurationRegistry.Configuration["DBScriptPath:CommonDB"];
+                string query = System.IO.File.ReadAllText(Directory.GetCurrentDirectory() + textFilePath);               
+
+                var result = await DependencyConfig.Resolve<IDbContext>().ExecuteScalarAsync<string>(new ConnectionInfo() { DatabaseId = databaseId }, query, InstructionType.Text);
+
+                return ActionResponse.CreateSuccessResponse("Common DB Created Successfully", null);
+
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+        }
+
+        public async Task<ActionResponse> ExecuteCommonDatabaseBScriptAsync(string connString , string dbscript)
+        {
+            try
+            {
+                string dbName = connString.Split(";")[2].Split("=")[1];
+                string pswd = connString.Split(";")[4].Split("=")[1];
+
+                dbscript = "\\DBScript\\CommonDBScript.txt";
+                string query = System.IO.File.ReadAllText(Directory.GetCurrentDirectory() + dbscript);
+
+                var result = await DependencyConfig.Resolve<IDbContext>().ExecuteScalarAsync<string>(new ConnectionInfo() { DatabaseId = "0" }, query, InstructionType.Text);
+
+                return ActionResponse.CreateSuccessResponse("Common DB Created Successfully", null);
+
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+        }
+        public async Task<ActionResponse> ExecuteCommonDBScript_TestAsync(string connString)
+        {
+            try
+            {
+                string dbName = connString.Split(";")[2].Split("=")[1];
+                string pswd = connString.Split(";")[4].Split("=")[1];
+
+                string textFilePath = ConfigurationRegistry.Configuration["DBScriptPath:CommonDB"];
+                string query = System.IO.File.ReadAllText(Directory.GetCurrentDirectory() + textFilePath);
+
+                var result = await DependencyConfig.Resolve<IDbContext>().ExecuteScalarAsync<string>(new ConnectionInfo() { DatabaseId = "-2" }, query, InstructionType.Text);
+
+                return ActionResponse.CreateSuccessResponse("Common DB Created Successfully", null);
+
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+        }
+
+        public async Task<ActionResponse> CreateTemplateDBAsync(string connString)
+        {
+            return await CreateTemplateDBAsync(connString, "0", "", "");
+        }
+
+        public async Task<ActionResponse> CreateTemplateDBAsync(string connString, string databaseId, string prefix , string xmlPath)
+        {
+            var identity = new AppIdentity("", 0);
+            var request = new ActionRequest { Identity = identity };
+            try
+            {
+                var password = "<admin-password>";
+                var contactnumber = "123456789";
+                var dbName = connString.Split(";")[2].Split("=")[1];
+                var requestObj = new RegisterTenantUser("", password, contactnumber, Convert.ToInt32(databaseId))
+                {
+                    FirstName = "Test",
+                    LastName = "User",
+                    ContactNumber = "123456789",
+                    Email = dbName + "@tenant.example",
+                    TenantName = "Test_Tenant",
+                    TenantId = Convert.ToInt32(databaseId),
+                    IndustryId = 0,
+                    IndustryName = "Test_Industry",
+                    IsDefaultData = true,
+                    IndustryTenantId = 0,
+                    IsImportApp = true,
+                    Prefix = prefix,
+                    XmlFilePath= xmlPath
+                };
+                var validatereq = requestObj.Validate(request);
+                if (validatereq.Status == ResponseStatus.Error)
+                {
+                    return ActionResponse.CreateErrorResponse(validatereq.Code, validatereq.Errors);
+                }
+                var result = await RegisterFirstTemplateTenantAsync(request, requestObj);
+                if (result.Status == ResponseStatus.Error)
+                {
+                    return ActionResponse.CreateErrorResponse(result.Code, result.Message);
+                }
+                return ActionResponse.CreateSuccessResponse("DB Created Successfully", null);
+
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+        }
+        public async Task<ActionResponse> CreateTemplateDB_ApiAsync(string connString)
+        {
+            var identity = new AppIdentity("", 0);
+            var request = new ActionRequest { Identity = identity };
+            try
+            {
+                var password = "<admin-password>";
+                var contactnumber = "123456789";
+                var dbName = connString.Split(";")[2].Split("=")[1];
+                var prefix = connString.Split("&")[1];
+                var requestObj = new RegisterTenantUser("", password, contactnumber, 0)
+                {
+                    FirstName = "Test",
+                    LastName = "User",
+                    Email = dbName + "@tenant.example",
+                    TenantName = "Test_Tenant",
+                    TenantId = 0,
+                    IndustryId = 0,
+                    IndustryName = "Test_Industry",
+                    IsDefaultData = true,
+                    IndustryTenantId = 0,
+                    IsImportApp = true,
+                    Prefix = prefix
+                };
+                var validatereq = requestObj.Validate(request);
+                if (validatereq.Status == ResponseStatus.Error)
+                {
+                    return ActionResponse.CreateErrorResponse(validatereq.Code, validatereq.Errors);
+                }
+                var result = await RegisterFirstTemplateTenant_ApiAsync(request, requestObj);
+                if (result.Status == ResponseStatus.Error)
+                {
+                    return ActionResponse.CreateErrorResponse(result.Code, result.Message);
+                }
+                return ActionResponse.CreateSuccessResponse("DB Created Successfully", null);
+
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+        }
+
+        public async Task<ActionResponse> CreateTemplateDBAsync(string tenantDbName, bool isImportApp)
+        {
+            var identity = new AppIdentity("", 0);
+            var request = new ActionRequest { Identity = identity };
+            try
+            {
+                var requestObj = new RegisterTenantUser("", "<admin-password>", "123456789", 0)
+                {
+                    FirstName = "Test",
+                    LastName = "User",
+                    ContactNumber = "123456789",
+                    Email = tenantDbName + "@tenant.example",
+                    TenantName = "Test_Tenant",
+                    TenantId = 0,
+                    IndustryId = 0,
+                    IndustryName = "Test_Industry",
+                    IsDefaultData = true,
+                    IndustryTenantId = 0,
+                    IsImportApp = isImportApp,
+                    TemplateDbName = tenantDbName
+                };
+                var validatereq = requestObj.Validate(request);
+                if (validatereq.Status == ResponseStatus.Error)
+                {
+                    return ActionResponse.CreateErrorResponse(validatereq.Code, validatereq.Errors);
+                }
+                var result = await RegisterFirstTemplateTenantAsync(request, requestObj);
+                if (result.Status == ResponseStatus.Error)
+                {
+                    return ActionResponse.CreateErrorResponse(result.Code, result.Message);
+                }
+                return ActionResponse.CreateSuccessResponse("DB Created Successfully", null);
+
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,16 @@
+namespace Ellano.Platform.Analytics.Enums
+{
+    /// <summary>
+    /// None is 0 and so is the default report type.
+    /// </summary>
+    public enum ReportType
+    {
+        None = 0,
+        Table = 1,
+        Chart = 2,
+        KPI = 3,
+        API = 4,
+        Rdlc =5,
+        View = 6
+    }
+}

@@ -1,0 +1,181 @@
+using Ellano.Platform.Keys;
+using Ellano.Platform.Objects;
+using Ellano.Platform.Objects.Constants;
+
+namespace Ellano.Platform.Analytics.Resources
+{
+	/// <summary>
+	/// Configuration keys built with UniqueType.AppConfiguration. The class lives in
+	/// ActionSettings.cs, and its names mirror many RoleSettings names, but the UniqueType makes
+	/// them distinct keys.
+	/// </summary>
+	public class AppConfiguration
+	{
+
+		/// <summary>
+		/// The constructor is public and empty, so instances carry no state. All the keys are
+		/// static.
+		/// </summary>
+		public AppConfiguration() { }
+
+		public static UniqueKey CreateReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"CreateReport");
+		public static UniqueKey UpdateReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"UpdateReport");
+
+		public static UniqueKey PreviewReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"PreviewReport");
+		public static UniqueKey UpdateReportQueryFormat = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"UpdateReportQueryFormat");
+		public static UniqueKey DeleteReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"DeleteReport");
+		public static UniqueKey ViewReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"ViewReport");
+		public static UniqueKey DuplicateReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"DuplicateReport");
+		public static UniqueKey EditReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"EditReport");
+		public static UniqueKey Status = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"Status");
+		public static UniqueKey ExportReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"ExportReport");
+		/// <summary>
+		/// ImportExportReport and ExportReport are separate keys. Their names differ.
+		/// </summary>
+		public static UniqueKey ImportExportReport = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"ImportExportReport");
+		/// <summary>
+		/// ReportPermission and ReportGroupPermission exist only here, with no matching
+		/// RoleSettings entry.
+		/// </summary>
+		public static UniqueKey ReportPermission = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"ReportPermission");
+		public static UniqueKey RefreshStaticObj = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"RefreshStaticObj");
+		public static UniqueKey ReportGroupPermission = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"ReportGroupPermission");
+		public static UniqueKey ExportViewers = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"ExportViewers");
+		/// <summary>
+		/// The name string is spelled "ExportDynamicFitlers", which does not match the RoleSettings
+		/// name "ExportDynamicFilters". These configuration and permission names cannot be paired
+		/// by string.
+		/// </summary>
+		public static UniqueKey ExportDynamicFitlers = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"ExportDynamicFitlers");
+
+		//Report Group Settings
+		public static UniqueKey CreateReportGroup = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"CreateReportGroup");
+		/// <summary>
+		/// The report group configuration keys cover create, update, export and delete only.
+		/// </summary>
+		public static UniqueKey UpdateReportGroup = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"UpdateReportGroup");
+		public static UniqueKey ExportGroupReports = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"ExportGroupReports");
+		public static UniqueKey DeleteReportGroup = new(
+			Constants.KeyParameters.Company,
+			Constants.KeyParameters.ModuleType,
+			Constants.KeyParameters.Module,
+			Constants.KeyParameters.App,
+			UniqueType.AppConfiguration,
+			"DeleteReportGroup");
+
+	}
+}

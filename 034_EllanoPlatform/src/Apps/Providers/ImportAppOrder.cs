@@ -1,0 +1,33 @@
+using Ellano.Core.Helpers;
+using Ellano.Data.Monitor;
+using Ellano.Data.Schemas;
+using Ellano.Data.Sql;
+using Ellano.Dependency;
+using Ellano.Platform.Apps.DomApps;
+using Ellano.Platform.Apps.Enums;
+using Ellano.Platform.Apps.Infos;
+using Ellano.Platform.Data;
+using Ellano.Platform.Forms.Managers;
+using Ellano.Core.Helpers.Files.Data;
+using Ellano.Core.Helpers.Files.Infos;
+using Ellano.Platform.Security.Managers;
+using Ellano.Platform.Services.Managers;
+using Ellano.Platform.Supports.Managers;
+using Ellano.Core.Helpers.Json;
+using Newtonsoft.Json;
+using Ellano.Data.Sql.Schemas.Mappers;
+using App = Ellano.Platform.Apps.Providers.App;
+using Ellano.Platform.Apps.Providers;
+using System;
+
+namespace Ellano.Platform.Apps.Providers
+{
+    /// <summary>
+    /// Position of an app in an import, by app name.
+    /// </summary>
+    public class ImportAppOrder
+    {
+        public int Index { get; set; }
+        public string AppName { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Ellano.Platform.Automation.Enums
+{
+    /// <summary>
+    /// Stored as integers starting at one; zero matches no member.
+    /// </summary>
+    public enum AccessType
+    {
+        Public = 1,
+        Private = 2
+    }
+}

@@ -1,0 +1,14 @@
+namespace Ellano.Platform.Automation.Enums
+{
+    /// <summary>
+    /// Numbering starts at one; Failed is the highest value.
+    /// </summary>
+    public enum AuditStatus
+    {
+        Active = 1,
+        Inprogress = 2, 
+        Completed = 3,
+        Waiting = 4,
+        Failed = 5
+    }
+}

@@ -1,0 +1,12 @@
+namespace Ellano.Platform.Automation.Enums
+{
+    /// <summary>
+    /// Rules fire either on events or on a schedule.
+    /// </summary>
+    public enum RuleType
+    {
+        Event =1,
+        Scheduler = 2
+    }
+
+}

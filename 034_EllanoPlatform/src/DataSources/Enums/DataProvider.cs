@@ -1,0 +1,18 @@
+namespace Ellano.Platform.DataSources.Enums
+{
+    /// <summary>
+    /// Specifies the DataListProvider
+    /// </summary>
+    public enum DataProvider
+    {
+        /// <summary>
+        /// The Sql in DataListProvider
+        /// </summary>
+        Sql = 1,
+
+        /// <summary>
+        /// The NoSql in DataListProvider
+        /// </summary>
+        NoSql = 2
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using Ellano.Platform.Data;
+using Ellano.Platform.Data.Validation;
+using static Ellano.Platform.Data.Constants.Errors;
+using static Ellano.Platform.Data.Constants.Messages;
+
+namespace Ellano.Platform.DataSources.Requests
+{
+    /// <summary>
+    /// Named filter expression.
+    /// </summary>
+    [Serializable]
+    public class CustomFilter : BaseRequest
+    {
+        public string FilterName { get; set; }
+        public string Expression { get; set; }
+        /// <summary>
+        /// IsWhere marks whether Expression is applied as a where clause.
+        /// </summary>
+        public bool IsWhere { get; set; }
+
+        public ActionResponse Validate(ActionRequest request)
+        {
+            ActionResponse result = null;
+            return result;
+        }
+    }    
+}

@@ -1,0 +1,3 @@
+namespace Ellano.Platform.Forms.Providers
+{
+}

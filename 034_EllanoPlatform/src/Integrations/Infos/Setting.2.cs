@@ -1,0 +1,88 @@
+using Ellano.Data.Expressions;
+using Ellano.Data.Sorting;
+using Ellano.Data.Sql;
+using Ellano.Platform.Data;
+
+namespace Ellano.Platform.Integrations.Infos;
+
+[Serializable]
+[Ellano("info_ellanointegrations_settings", IsUserBased = true)]
+public class Setting : BaseInfo, IInfo
+{
+
+    #region Properties
+
+    public long ServiceSettingId { get; set; }
+    public long SettingProviderId { get; set; }
+    public long ServiceIntegratorId { get; set; }
+    public string SettingValue { get; set; }
+    public string IntegratorRefGuid { get; set; }
+    public string SettingProviderUniqueId { get; set; }
+    public long SettingId { get; set; }
+
+    public long ServiceId { get; set; }
+
+    public int TimeInterval { get; set; }
+    #endregion
+
+    #region Enums
+
+    public enum Property
+    {
+        ServiceSettingId,
+        SettingId,
+        ServiceId,
+        ServiceIntegratorId
+    }
+
+    #endregion
+
+    #region Database
+
+    /// <summary>
+    /// SettingProviderId, IntegratorRefGuid, SettingProviderUniqueId and TimeInterval are not
+    /// selected here, so they stay at their defaults after a load.
+    /// </summary>
+    public override Select GetQuery()
+    {
+        string[] columns =
+        {
+            "ellanointegrations_settings.settingid",
+            "ellanointegrations_settings.servicesettingid",
+            "ellanointegrations_settings.settingvalue",
+            "ellanointegrations_settings.serviceintegratorid",
+            "ellanointegrations_settings.statusid",
+            "ellanointegrations_settings.versionguid",
+            "ellanointegrations_settings.createddate",
+            "ellanointegrations_settings.createdby",
+            "ellanointegrations_settings.lastupdateddate",
+            "ellanointegrations_settings.lastupdatedby",
+            "ellanointegrations_settings.latid",
+            "ellanointegrations_settings.lngid",
+            "ellanointegrations_settings.sourceid",
+            "ellanointegrations_settings.ownerid",
+            "ellanointegrations_settings.remoteid",
+            "ellanointegrations_settings.tenantid",
+            "ellanointegrations_settings.ipaddress",
+            "ellanointegrations_settings.deviceid",
+            "ellanointegrations_servicesettings.serviceid"
+        };
+
+        // The inner join drops settings whose servicesettingid has no row in
+        // ellanointegrations_servicesettings.
+        var instance = new Select("ellanointegrations_settings")
+            .Columns(columns)
+            .InnerJoin("ellanointegrations_servicesettings",
+                Exp.EqColumns("ellanointegrations_settings.servicesettingid",
+                    "ellanointegrations_servicesettings.servicesettingid"));
+
+        return instance;
+    }
+
+    public SortList GetDefaultSort()
+    {
+        return new SortList { new Sort("settingid") };
+    }
+
+    #endregion
+}

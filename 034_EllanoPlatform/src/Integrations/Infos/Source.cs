@@ -1,0 +1,87 @@
+using System;
+using Ellano.Platform.Data;
+using Ellano.Data.Enums;
+using Ellano.Data.Sorting;
+using Ellano.Data.Sql;
+using Ellano.Security.Session;
+using Ellano.Data.Expressions;
+using Ellano.Data.Entity;
+using Ellano.Security.Encryption;
+using Ellano.Data.Querying;
+using Ellano.Data.Exceptions;
+
+namespace Ellano.Platform.Integrations.Infos
+{
+    /// <summary>
+    /// Read model of a source, including its audit columns prefixed with two underscores.
+    /// </summary>
+    [Serializable]
+    public class Source : BaseInfo, IInfo
+    {
+        public long SourceId { get; set; }
+
+        public string SourceName { get; set; }
+
+        public string Description { get; set; }
+
+        public long TenantId { get; set; }
+
+        public long StageId { get; set; }
+
+        public string UniqueId { get; set; }
+
+        public string SourceUniqueId { get; set; }
+        public string SearchText { get; set; }
+        /// <summary>
+        /// An empty or null SearchText adds no condition. Otherwise the source name must contain
+        /// the text.
+        /// </summary>
+        public Exp GetSearchFilter()
+        {
+            Exp exp = new Exp();
+            if (!string.IsNullOrEmpty(this.SearchText)) exp &= Exp.Contains(Source.Property.SourceName.ToString(), this.SearchText);
+            return exp;
+        }
+
+
+
+        #region IInfo implementation
+
+        public override Select GetQuery()
+        {
+            string[] columns = { "sou.sourceid", "sou.sourcename","sou.description", "sou.uniqueid", 
+                                 "sou.__versionguid", "sou.__statusid", "sou.__createddate", "sou.__createdby",
+                                 "sou.__lastupdateddate", "sou.__lastupdatedby",
+                                 "sou.__latid", "sou.__lngid",
+                                 "sou.__ownerid", "sou.__ipaddress", "sou.__deviceid" };
+            var select = new Select("ellano_sources sou").Columns(columns);
+
+            return select;
+        }
+        public string __TableName
+        {
+            get
+            {
+                return "info_ellano_sources";
+            }
+
+        }
+
+        /// <summary>
+        /// The default order is by sourceid, ascending.
+        /// </summary>
+        public SortList GetDefaultSort()
+        {
+            var defaultSort = new SortList();
+
+            defaultSort.Add(new Sort("sourceid", SortOrder.Asc));
+
+            return defaultSort;
+        }
+
+        #endregion
+
+
+
+    }
+}

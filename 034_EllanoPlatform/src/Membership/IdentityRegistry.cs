@@ -1,0 +1,121 @@
+using System;
+using Ellano.Platform.Data;
+using Ellano.Data.Expressions;
+using Ellano.Platform.Surveys.Constants;
+using System.Collections.Generic;
+using Ellano.Platform.Membership.Credentials;
+using Ellano.Platform.Surveys.Enums;
+using Ellano.Platform.Membership.IdentityProvider;
+using Ellano.Platform.Membership.Requests;
+using Ellano.Core.Helpers;
+using Ellano.Security.Principal;
+using Ellano.Dependency;
+using Ellano.Platform.Membership.Entities.Users;
+using Ellano.Platform.Membership.Entities.Organizations;
+using Ellano.Core.Exceptions;
+using System.Threading.Tasks;
+using Ellano.Platform.Membership.Entities.Users.Relationships;
+using Ellano.Platform.Membership.Constants;
+using Ellano.Platform.Common.Managers;
+using Ellano.Platform.Knowledgebase.Requests;
+using Ellano.Data.Enums;
+using System.Linq;
+using Ellano.Platform.Membership.Resources;
+using Ellano.Platform.Messenger.Infos;
+using Ellano.Platform.SignalR.Hubs;
+using Ellano.Platform.SignalR.Enums;
+using Microsoft.AspNetCore.SignalR.Client;
+using Ellano.Helpers.ReminderHelper;
+using Ellano.Platform.SignalR;
+using Ellano.Platform.Membership.Entities.Access;
+using Ellano.Helpers.JsonHelper;
+
+namespace Ellano.Platform.Membership
+{
+    public class IdentityRegistry
+    {
+        public static AppIdentity GetIdentityByAuthToken(string token)
+        {
+            var identity = (JsonHelper.DeserializeJson(token, typeof(AppIdentity))) as AppIdentity;
+            return identity;
+        }
+
+        public static AppIdentity GetIdentityBySessionId(string sessionId)
+        {
+            ICacheHelper cacheHelper = DependencyConfig.Resolve<ICacheHelper>();
+            var identity = cacheHelper.Get<AppIdentity>(new CacheKey { Id = sessionId, UniqueKey = Variables.CacheUniqueKey });
+            return identity;
+        }
+
+        public static AppIdentity GetIdentityByEllanoId(string EllanoId)
+        {
+
+            return null;
+        }
+
+        public static void AddIdentitySession(string Session, AppIdentity identity)
+        {
+            AddIdentitySession(Session, identity, true);
+        }
+
+        public static void AddIdentitySession(string Session, AppIdentity identity, bool isinternal)
+        {
+            identity.SessionId = Session;
+            ICacheHelper cacheHelper = DependencyConfig.Resolve<ICacheHelper>();
+            cacheHelper.Set(new CacheKey { Id = Session, UniqueKey = Variables.CacheUniqueKey }, identity);
+            Variables.CachedSessions++;
+
+            //add to session manager
+            SessionManager.AddSession(identity, isinternal);
+        }
+
+        public static void AddIdentityDeviceId(string session, long deviceId)
+        {
+            ICacheHelper cacheHelper = DependencyConfig.Resolve<ICacheHelper>();
+            CacheKey key = new CacheKey { Id = session, UniqueKey = Variables.CacheUniqueKey };
+            var identity = cacheHelper.Get<Security.Principal.AppIdentity>(key);
+            if (identity != null)
+            {
+                identity.DeviceId = deviceId;
+                cacheHelper.Set(key, identity);
+            }
+        }
+
+        public static void RemoveIdentitySession(string session)
+        {
+            RemoveIdentitySession(session, false);
+        }
+
+        public static void RemoveIdentitySession(string session, bool fromSessionManager)
+        {
+            ICacheHelper cacheHelper = DependencyConfig.Resolve<ICacheHelper>();
+            CacheKey key = new CacheKey { Id = session, UniqueKey = Variables.CacheUniqueKey };
+            var identity = cacheHelper.Get<Security.Principal.AppIdentity>(key);
+            //remove from SessionManager
+            if (identity != null && !fromSessionManager)
+                SessionManager.DistroySession(identity);
+            cacheHelper.Remove(key);
+            Variables.CachedSessions--;
+        }
+
+        public static void UpdateIdentity(string session, AppIdentity identity)
+        {
+            ICacheHelper cacheHelper = DependencyConfig.Resolve<ICacheHelper>();
+            CacheKey key = new CacheKey { Id = session, UniqueKey = Variables.CacheUniqueKey };
+            cacheHelper.Set(key, identity);
+        }
+
+        public static async Task<AppIdentity> GetIdentityByStaticSessionAsync(string token)
+        {
+            var _userManager = DependencyConfig.Resolve<IUserManager>();
+            return await _userManager.GenerateStaticSessionAsync(token);
+        }
+
+        public static async Task<AppIdentity> GetIdentityByStaticSessionandTenantAsync(string token, int tenantid)
+        {
+            var _userManager = DependencyConfig.Resolve<IUserManager>();
+            return await _userManager.GenerateStaticSessionbyTenantidAsync(token, tenantid);
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace Ellano.Platform.Navigation.Dtos
+{
+	/// <summary>
+	/// Holds no fields yet, so every instance is empty and interchangeable.
+	/// </summary>
+	public class FavoriteInfo
+	{
+		public FavoriteInfo()
+		{
+		}
+	}
+}

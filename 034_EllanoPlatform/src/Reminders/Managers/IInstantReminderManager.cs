@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Ellano.Platform.Managers;
+using Ellano.Platform.Reminders.Infos;
+using Ellano.Platform.Extensions;
+using Ellano.Platform.Reminders.Builders;
+using Ellano.Platform.Data;
+using Ellano.Core.Extensions;
+using Ellano.Platform.Reminders.Providers;
+using Ellano.Platform.Reminders.Requests;
+using Ellano.Platform.InstalledApps.Managers;
+using Ellano.Platform.Tenants.Managers;
+using Ellano.Platform.Communications.Enums;
+using Ellano.Core.Helpers.Files;
+using Ellano.Core.Helpers.Files.Requests;
+using Ellano.Platform.Infos;
+using Ellano.Platform.Infos.Keys;
+using Ellano.Platform.Keys;
+using Ellano.Platform.DataStore.Providers;
+using Ellano.Core.Helpers.Files.Managers;
+using Ellano.Platform.Forms.Requests;
+using Ellano.Core.Helpers.Files.Infos;
+using Ellano.Platform.Email.Providers;
+using Ellano.Platform.Email.Infos;
+using Ellano.Platform.Email.Requests;
+using Ellano.Platform.Reminders.Enums;
+using Ellano.Platform.Forms.Infos;
+using Ellano.Platform.Forms.Enums;
+using Ellano.Platform.Sms.Requests;
+using Ellano.Platform.Reminders.Codes;
+using Ellano.Platform.Users.Infos;
+using Ellano.Platform.AppKeys.Managers;
+using Ellano.Platform.DataStore.Managers;
+using Ellano.Platform.ErrorLogs.Managers;
+using Ellano.Platform.Exceptions;
+using Ellano.Platform.Templates.Managers;
+
+namespace Ellano.Platform.Reminders.Managers;
+
+/// <summary>
+/// Contract for reminders that are run on demand instead of on a schedule.
+/// </summary>
+public interface IInstantReminderManager : Ellano.Platform.Managers.IManager
+{
+    public Task<SelectResponse<List<InstantReminder>>> GetAllInstantRemindersAsync(SelectRequest request);
+
+    public Task<SelectResponse<List<ReminderFilter>>> GetReminderFiltersAsync(SelectRequest request);
+
+    public Task<SelectResponse<DefaultReminderReport>> GetDefaultReminderReportAsync(SelectRequest request, long DefaultReportId);
+
+    /// <summary>
+    /// Returns a bare Task, so outcomes are not reported back to the caller through a response.
+    /// </summary>
+    public Task ExecuteInstantRemindersAsync(ActionRequest request);
+}

@@ -1,0 +1,22 @@
+using System.Data;
+using Ellano.Data.Information;
+using Ellano.Platform.Automation.Providers;
+using Ellano.Platform.Communications.Requests;
+using Ellano.Platform.Data;
+
+namespace Ellano.Platform.Reminders
+{
+    public class ReminderHelper : BaseActionProvider
+    {
+        /// <summary>
+        /// Passes null as the last argument of the base lookup, so callers cannot supply it here.
+        /// </summary>
+        public async Task<List<Recipient>> GetReceipientsListAsync(
+            SelectRequest srequest,
+            DataRow row,
+            string ContactColumns)
+        {
+            return await GetReceipientsAsync(srequest, row, ContactColumns, null);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Ellano.Platform.Data;
+
+namespace Ellano.Platform.Reminders.Requests
+{
+    /// <summary>
+    /// Push request carrying a single token and a token list; both may be set.
+    /// </summary>
+    public class AndroidNotification : BaseRequest, IRequest
+    {
+        public string SenderId { get; set; }
+        public string FCMServerKey { get; set; }
+        public string Title { get; set; }
+        public string Body { get; set; }
+        public string URL { get; set; }
+        public string ReceipentToken { get; set; }
+        public string ReminderId { get; set; }
+        public List<string> ReceipentTokenlist { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Ellano.Platform.Themes.Enums
+{
+    /// <summary>
+    /// The numbering starts at 1, so zero matches no format.
+    /// </summary>
+    public enum WidgetFormat
+    {
+        File = 1,
+        EmbeddedResource = 2
+    }
+}

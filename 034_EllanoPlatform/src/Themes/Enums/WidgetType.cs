@@ -1,0 +1,12 @@
+namespace Ellano.Platform.Themes.Enums
+{
+    /// <summary>
+    /// The numbering starts at 1, so zero matches no widget type.
+    /// </summary>
+    public enum WidgetType
+    {
+        DashboardWidget = 1,
+        AppWidget = 2,
+        CommonWidget = 3
+    }
+}

@@ -1,0 +1,13 @@
+using Ellano.Platform.Membership.Enums;
+
+namespace Ellano.Platform.Themes.Providers
+{
+    /// <summary>
+    /// Includes or, with IsExclude, excludes one role for a section.
+    /// </summary>
+    public class PortletGroupRole
+    {
+        public InternalRole InternalRoleName { get; set; }
+        public bool IsExclude { get; set; }
+    }
+}

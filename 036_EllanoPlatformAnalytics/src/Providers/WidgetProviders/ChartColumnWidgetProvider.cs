@@ -1,0 +1,93 @@
+using Ellano.Bins.Providers.Widgets;
+using Ellano.Core.Enums;
+using Ellano.Core.Migrations;
+using Ellano.Core.Providers;
+using Ellano.Core.RequestModels;
+using Ellano.Core.ResourceModels;
+using Ellano.Platform.Analytics.Resources;
+using Ellano.Platform.Analytics.Requests;
+using Ellano.Platform.Apps.Resources;
+using Ellano.Platform.Apps.Providers;
+using Ellano.Platform.Enums;
+using Ellano.Platform.Indexing.Filtering;
+using Ellano.Platform.Indexing.Providers;
+using Ellano.Platform.Indexing.Resources;
+using Ellano.Platform.Interfaces;
+using Ellano.Platform.Keys;
+using Ellano.Platform.Responses.ActionResults;
+using Ellano.Platform.Themes.Enums;
+using Ellano.Platform.Themes.Providers;
+using Ellano.Platform.Themes.Resources;
+using Ellano.Platform.Themes.ResourceViewModels;
+using Ellano.Platform.Themes.Widget.Base;
+using Ellano.Platform.Themes.WidgetProviders;
+using IEntity = Ellano.Platform.Interfaces.IEntity;
+
+namespace Ellano.Platform.Analytics.Providers.WidgetProviders
+{
+    /// <summary>
+    /// Widget listing a report's chart column settings; UniqueId points at the ChartColumns report
+    /// while UniqueKey names the widget itself.
+    /// </summary>
+    public class ChartColumnWidgetProvider : IReportWidgetProvider, IWidgetProvider, IAppConfiguration
+    {
+        public string Assembly => "Ellano.Platform.Analytics.Providers.WidgetProviders.ChartColumnWidgetProvider,Ellano.Platform.Analytics";
+
+        public string ThumbImageUrl => "";
+
+        public string ImageUrl => "";
+
+        public UniqueKey UniqueId => Resources.Reports.ChartColumns;
+
+        public List<WidgetSetting> WidgetSettings => null;
+
+        public string Description => "";
+
+        public string Icon => null;
+
+        public string FilePath => "";
+
+        public string IconName => "";
+
+        public bool IsMandatory => false;
+
+        public string Title => "ChartColumn";
+
+        /// <summary>
+        /// Same parameter string as the other report widgets here, so the report id is handed to
+        /// the widget the same way in each.
+        /// </summary>
+        public string Parameter => "reportid:=:reportid:1";
+
+        /// <summary>
+        /// A new list is built on every read, so changes a caller makes to it are not kept.
+        /// </summary>
+        public List<UniqueKey> AppProviders => new List<UniqueKey>() { Resources.Apps.Reports };
+
+        public UniqueKey UniqueKey => Resources.Widgets.ChartColumns;
+
+        public string IsFilterable => null;
+
+        public WidgetFormat WidgetFormat => WidgetFormat.List;
+
+        public WidgetType WidgetType => WidgetType.Widget;
+
+        public ColumnWidth Width => ColumnWidth.Full;
+
+        public string WidgetLayoutUniqueName => WidgetLayouts.Report;
+
+        public string WidgetDesignName => WidgetKeys.Report_Default;
+
+        public string Js => "";
+
+        /// <summary>
+        /// Always returns an empty list, so this widget adds no app configuration.
+        /// </summary>
+        public List<AppConfiguration> GetAppConfigurations()
+        {
+            var appConfigs = new List<AppConfiguration>();
+
+            return appConfigs;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using Ellano.Core.Model.Common.Common;
+using Ellano.Platform.Data;
+using Ellano.Platform.Security.Base;
+
+namespace Ellano.Platform.Integrations.Entities
+{
+    /// <summary>
+    /// Holds one setting value for one service integrator, keyed by ServiceSettingId and
+    /// ServiceIntegratorId.
+    /// </summary>
+    [AuditAttribute(false)]
+    internal class SettingEntity: BaseEntity, IEntity<long>
+    {
+        public long __Id { get; set; }
+        public Int64 ServiceSettingId { get; set; }
+        public string SettingValue { get; set; }
+        public Int64 ServiceIntegratorId { get; set; }
+
+
+        public string __TableName { get { return "ellanointegrations_settings"; } }
+        public string __PkColumn { get { return "SettingId"; } }
+    }
+}

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+
+namespace Ellano.Platform.Data
+{
+    /// <summary>
+    /// Untyped result envelope; on success Code is "0".
+    /// </summary>
+    public class ActionResponse : Response
+    {
+        public object Result { get; set; }
+
+        /// <summary>
+        /// The default error message is "Failed", but Message returns the joined errors whenever
+        /// there are any.
+        /// </summary>
+        public static ActionResponse CreateErrorResponse(string code, IEnumerable<string> errors)
+        {
+            return CreateErrorResponse(code, "Failed", errors);
+        }
+
+        public static ActionResponse CreateErrorResponse(string code, string message, IEnumerable<string> errors) {
+            return new ActionResponse {
+                Code = code,
+                Message = message,
+                Status = ResponseStatus.Error,
+                Errors = errors
+            };
+        }
+
+        /// <summary>
+        /// Wraps a single error string in a one-item list.
+        /// </summary>
+        public static ActionResponse CreateErrorResponse(string code, string error)
+        {
+            return CreateErrorResponse(code, new List<string>() { error });
+        }
+
+        public static ActionResponse CreateSuccessResponse(string message)
+        {
+            return new ActionResponse
+            {
+                Code = "0",
+                Errors = null,
+                Message = message,
+                Status = ResponseStatus.Success
+            };
+        }
+
+        public static ActionResponse CreateSuccessResponse(string message, object returnValue)
+        {
+            return new ActionResponse
+            {
+                Code = "0",
+                Errors = null,
+                Message = message,
+                Status = ResponseStatus.Success,
+                Result = returnValue
+            };
+        }
+    }
+
+    /// <summary>
+    /// Typed twin of ActionResponse; Result comes from Response&lt;T&gt;.
+    /// </summary>
+    public class ActionResponse<T> : Response<T>
+    {
+        public static ActionResponse<T> CreateErrorResponse(string code, IEnumerable<string> errors)
+        {
+            return CreateErrorResponse(code, "Failed", errors);
+        }
+
+        public static ActionResponse<T> CreateErrorResponse(string code, string message, IEnumerable<string> errors) {
+            return new ActionResponse<T> {
+                Code = code,
+                Message = message,
+                Status = ResponseStatus.Error,
+                Errors = errors
+            };
+        }
+
+        public static ActionResponse<T> CreateErrorResponse(string code, string error)
+        {
+            return CreateErrorResponse(code, new List<string>() { error });
+        }
+
+        public static ActionResponse<T> CreateSuccessResponse(string message, T returnObject)
+        {
+            return new ActionResponse<T>
+            {
+                Code = "0",
+                Errors = null,
+                Message = message,
+                Status = ResponseStatus.Success,
+                Result = returnObject
+            };
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Threading.Tasks;
+
+namespace Ellano.Platform.Data
+{
+    public class BaseRequest
+    {       
+        public string RemoteId { get; set; }
+        public int StatusId { get; set; }
+
+        /// <summary>
+        /// Default validation always succeeds; derived requests override it.
+        /// </summary>
+        public virtual async Task<ActionResponse> ValidateAsync(ActionRequest request)
+        {
+            return ActionResponse.CreateSuccessResponse("Success",null);
+        }
+    }
+}

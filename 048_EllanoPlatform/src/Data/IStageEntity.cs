@@ -1,0 +1,18 @@
+using Ellano.Attributes;
+using Ellano.Data;
+using Ellano.DataList;
+using Ellano.Services;
+using System;
+
+namespace Ellano.Platform.Data
+{
+    /// <summary>
+    /// Entities tracked by stage, with the date of the stage change and a reason.
+    /// </summary>
+    public interface IStageEntity
+    {
+        long StageId { get; set; }
+        DateTime StageUpdatedDate { get; set; }
+        long ReasonId { get; set; }
+    }
+}

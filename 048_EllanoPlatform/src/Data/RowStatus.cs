@@ -1,0 +1,23 @@
+using Newtonsoft.Json;
+using Ellano.Attributes;
+using Ellano.Data;
+using Ellano.DataList;
+using Ellano.Services;
+using Ellano.Platform.Data;
+using Ellano.Platform.Keys;
+
+namespace Ellano.Platform.Data
+{
+    /// <summary>
+    /// Row states, where Deleted marks a row as deleted rather than removed.
+    /// </summary>
+    public enum RowStatus
+    {
+        Active = 1,
+
+        InActive = 2,
+
+        Deleted = 3
+    
+    }
+}
