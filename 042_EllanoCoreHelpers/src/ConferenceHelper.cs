@@ -27,7 +27,7 @@ namespace Ellano.Core.Helpers
             // Create therefore needs the id assigned by the caller.
             if (obj != null && obj.ConferenceId != 0)
             {
-                await Service.ExecuteAsync(_createUrl, Method.POST, ConferenceRoom.Build(obj));
+                await Service.ExecuteAsync(_createUrl, Method.Post, ConferenceRoom.Build(obj));
             }
         }
         public async static Task GetAsync(long Id)
@@ -36,7 +36,7 @@ namespace Ellano.Core.Helpers
             {
                 // Id is appended to the path, e.g. 7 gives "api/Meeting/7". The result is not
                 // returned to the caller.
-                await Service.ExecuteAsync(_getUrl + Id.ToString(), Method.GET);
+                await Service.ExecuteAsync(_getUrl + Id.ToString(), Method.Get);
             }
         }
         public async static Task UpdateAsync(Conference.Requests.Conference obj)
@@ -45,7 +45,7 @@ namespace Ellano.Core.Helpers
             {
                 // The id goes in both the path and the body, e.g. ConferenceId 42 posts to
                 // ".../update/42".
-                await Service.ExecuteAsync(_updateUrl + obj.ConferenceId.ToString(), Method.POST, ConferenceRoom.Build(obj));
+                await Service.ExecuteAsync(_updateUrl + obj.ConferenceId.ToString(), Method.Post, ConferenceRoom.Build(obj));
             }
         }
 
@@ -55,7 +55,7 @@ namespace Ellano.Core.Helpers
             if (Id != 0)
             {
                 // Delete uses POST, not DELETE, to ".../delete/{Id}".
-                await Service.ExecuteAsync(_removeUrl + Id.ToString(), Method.POST);
+                await Service.ExecuteAsync(_removeUrl + Id.ToString(), Method.Post);
             }
         }
 
@@ -70,21 +70,21 @@ namespace Ellano.Core.Helpers
         {
             if (obj != null && obj.ConferenceId != 0)
             {
-                Service.Execute(_createUrl, Method.POST, ConferenceRoom.Build(obj));
+                Service.Execute(_createUrl, Method.Post, ConferenceRoom.Build(obj));
             }
         }
         public static void Get(long Id)
         {
             if (Id != 0)
             {
-                Service.Execute(_getUrl + Id.ToString(), Method.GET);
+                Service.Execute(_getUrl + Id.ToString(), Method.Get);
             }
         }
         public static void Update(Conference.Requests.Conference obj)
         {
             if (obj != null && obj.ConferenceId != 0)
             {
-                Service.Execute(_updateUrl + obj.ConferenceId.ToString(), Method.POST, ConferenceRoom.Build(obj));
+                Service.Execute(_updateUrl + obj.ConferenceId.ToString(), Method.Post, ConferenceRoom.Build(obj));
             }
         }
 
@@ -92,7 +92,7 @@ namespace Ellano.Core.Helpers
         {
             if (Id != 0)
             {
-                Service.Execute(_removeUrl + Id.ToString(), Method.POST);
+                Service.Execute(_removeUrl + Id.ToString(), Method.Post);
             }
         }
 

@@ -11,8 +11,8 @@ namespace Ellano.Core.Helpers.Conference {
         public async static Task ExecuteAsync(string url, Method apitype, object obj = null) {
             // Accepts the server certificate only when TLS validation reports no policy errors at
             // all. A new client is created per call, bound to the full endpoint URL.
-            var client = new RestClient(url) { RemoteCertificateValidationCallback = (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; } };
-            var request = new RestRequest(apitype);
+            var client = new RestClient(new RestClientOptions(url) { RemoteCertificateValidationCallback = (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; } });
+            var request = new RestRequest("", apitype);
 
             // When obj is null, no body is attached, as for GET and delete.
             if (obj != null) {
@@ -25,8 +25,8 @@ namespace Ellano.Core.Helpers.Conference {
             await client.ExecuteAsync(request);
         }
         public static void Execute(string url, Method apitype, object obj = null) {
-            var client = new RestClient(url) { RemoteCertificateValidationCallback = (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; } };
-            var request = new RestRequest(apitype);
+            var client = new RestClient(new RestClientOptions(url) { RemoteCertificateValidationCallback = (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None; } });
+            var request = new RestRequest("", apitype);
             if (obj != null) {
                 string postdata = JsonSerializer.Serialize(obj);
                 request.AddParameter("application/json", postdata, ParameterType.RequestBody);

@@ -1,0 +1,3 @@
+// Namespaces that the parts' files use without a using of their own (the implicit usings of their
+// original projects).
+global using System;
