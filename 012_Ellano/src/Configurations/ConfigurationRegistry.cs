@@ -32,4 +32,45 @@ namespace Ellano.Configurations
             Data = data;
         }
     }
+
+    /// <summary>
+    /// The program's settings (appsettings.json), set once at start-up by Startup. Flags without a
+    /// key of their own in the code are read from AppSettings (see README).
+    /// </summary>
+    public static class ConfigurationRegistry
+    {
+        public static IConfiguration Configuration { get; private set; }
+
+        public static void Config(IConfiguration configuration)
+        {
+            Configuration = configuration;
+        }
+
+        public static string GetConnectionString(string name) => Configuration?[$"ConnectionStrings:{name}"];
+
+        public static bool IsInMaintenance() => IsTrue("AppSettings:IsInMaintenance");
+
+        public static bool IsProductionEnvironment() =>
+            (Configuration?["AppSettings:Environment"] ?? string.Empty).Contains("prod", StringComparison.OrdinalIgnoreCase);
+
+        public static bool IsDebugMode() => IsTrue("AppSettings:IsDebugMode");
+
+        public static bool IsLogEnabled() => IsTrue("Logging:ActiveLogs:TransactionLog");
+
+        public static bool IsRequestLogEnabled() => Configuration?["ApiLogSettings:IsLogEnable"] == "1";
+
+        public static bool IsSyncEnabled() => IsTrue("AppSettings:IsSyncEnabled");
+
+        public static bool IsRedirectToChat() => IsTrue("AppSettings:IsRedirectToChat");
+
+        public static int CommandTimeOut() => int.TryParse(Configuration?["AppSettings:CommandTimeOut"], out int timeOut) ? timeOut : 30;
+
+        public static string GetServiceName() => Configuration?["AppSettings:ServiceName"];
+
+        public static string GetAppCode() => Configuration?["AppSettings:AppCode"];
+
+        public static string GetMongoCacheConnString() => GetConnectionString("mongo_cache");
+
+        private static bool IsTrue(string key) => bool.TryParse(Configuration?[key], out bool value) && value;
+    }
 }

@@ -1,0 +1,9 @@
+namespace Ellano.Dependency
+{
+    /// <summary>
+    /// Marks a type that is handed out by the Ellano container.
+    /// </summary>
+    public interface IResolvable
+    {
+    }
+}
