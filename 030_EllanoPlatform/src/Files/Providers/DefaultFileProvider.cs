@@ -16,49 +16,6 @@ namespace Ellano.Platform.Files.Providers
 { 
     internal partial class DefaultFileProvider:IFileProvider   
     {
-        public string AssemblyName => "Ellano.Platform.Files.Providers.DefaultFileProvider,Ellano.Platform.Apps";
-
-        public string ProviderName => "DefaultFileProvider";
-
-        public string Description => "Default";
-
-        public UniqueKey UniqueId => FilesProviders.Default;
-
-        public ActionResponse<Files.Infos.File> SaveFile(ActionRequest request, Files.Requests.File obj)
-        {
-            Core.Helpers.Files.Requests.File fileObj = new Core.Helpers.Files.Requests.File()
-            {
-                FileName = obj.FileName,
-                FileType = obj.FileType,
-                FileData = obj.FileData,
-                FilePath = obj.FilePath,
-                FileId = obj.FileId,
-                ByteData = obj.ByteData,
-                Data = obj.Data,
-            };
-
-            IFileHelper fileHelper = DependencyConfig.Resolve<IFileHelper>();
-            string returnPath = string.Empty;
-          
-            Files.Infos.File fileInfo = new Files.Infos.File()
-            {
-                    FileId = 0,
-                    FileName = obj.FileName,
-                    SourceFileId = 0,
-                    FileType =obj.FileType,
-                    FilePath= returnPath,
-                    FileTitle = obj.FileName
-                   
-            };
-            var response= new ActionResponse<Files.Infos.File>()
-            {
-                    Result = fileInfo
-            };
-           
-
-            return response;
-        }
-
         public async Task<ActionResponse<Files.Infos.File>> SaveFileAsync(ActionRequest request, Files.Requests.File obj)
         {
            

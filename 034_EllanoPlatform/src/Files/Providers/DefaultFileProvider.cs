@@ -10,7 +10,7 @@ using Resources = Ellano.Platform.Files.Resources;
 
 namespace Ellano.Platform.Files.Providers
 {
-    internal class DefaultFileProvider : IFileProvider
+    internal partial class DefaultFileProvider : IFileProvider
     {
         public string AssemblyName { get { return typeof(DefaultFileProvider).FullName + "," + typeof(DefaultFileProvider).Assembly.GetName().Name; } }
         public string ProviderName { get { return typeof(DefaultFileProvider).Name; } }

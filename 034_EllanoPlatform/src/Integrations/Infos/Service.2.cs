@@ -9,44 +9,21 @@ namespace Ellano.Platform.Integrations.Infos;
 /// <summary>
 /// Read from a view name, while GetQuery builds its own joined select.
 /// </summary>
-[Serializable]
 [Ellano("info_ellanointegrations_services", IsUserBased = true)]
-public class Service : BaseInfo, IInfo
+public partial class Service : BaseInfo, IInfo
 {
-
     #region Properties
-
-    public long ServiceId { get; set; }
-    public long ProviderId { get; set; }
 
     public string ParentServiceId { get; set; }
 
     public string ParentServiceName { get; set; }
 
-    public string ServiceName { get; set; }
-
-    public string ServiceCode { get; set; }
-
-    public string UniqueId { get; set; }
-
-    public string IntegrationUniqueId { get; set; }
-
-    public long DataApiId { get; set; }
-
-    public int ServiceTypeId { get; set; }
-
     public int IntegratorType { get; set; }
-    public string WhereClause { get; set; }
-
-    public List<ServiceSetting> ServiceSettings { get; set; }
 
     public List<ServiceResponse> ServiceResponses { get; set; }
 
-    public int MethodTypeId { get; set; }
-
     public long RefSourceId { get; set; }
 
-    public long ResponseServiceId { get; set; }
     public string ResponseServiceName { get; set; }
 
     public string ProviderName { get; set; }
@@ -55,97 +32,11 @@ public class Service : BaseInfo, IInfo
 
     public bool EnableSSL { get; set; }
 
-    public bool IsCustomJson { get; set; }
-
-    public string Url { get; set; }
-
-    public long IntegrationProviderId { get; set; }
     public string IntegrationProviderName { get; set; }
-
-    public bool EnableLog { get; set; }
 
     public bool IsPagination { get; set; }
 
     public int PageIndex { get; set; }
-
-    #endregion
-
-    #region Enums
-
-    public enum Property
-    {
-        ProviderId,
-
-        ServiceId,
-
-        ServiceName,
-
-        ServiceTypeId,
-
-        MethodTypeId,
-
-        UniqueId,
-
-        StatusId,
-
-        DataApiId
-    }
-
-    #endregion
-
-    #region Database
-
-    /// <summary>
-    /// Columns are aliased to match property names; renaming a property or alias without the other
-    /// leaves that property unfilled.
-    /// </summary>
-    public override Select GetQuery()
-    {
-        string[] columns =
-        {
-            "a.serviceid",
-            "a.servicecode",
-            "a.servicename",
-            "a.servicetypeid",
-            "a.parentserviceid",
-            "a.uniqueid",
-            "a.dataapiid",
-            "a.methodtypeid",
-            "a.providerid",
-            "b.refsourceid",
-            "a.responseserviceid",
-            "s.servicename AS responseservicename",
-            "a.statusid",
-            "b.statusid AS providerstatusid",
-            "b.enablessl",
-            "b.integratortype",
-            "b.providername",
-            "a.iscustomjson",
-            "a.url",
-            "a.integrationproviderid",
-            "i.servicename AS integrationprovidername",
-            "a.enablelog",
-            "a.ispagination",
-            "a.pageindex"
-        };
-
-        // Left outer joins keep a service whose provider, response service or integration provider
-        // row is missing; the joined columns then come back null, so ProviderName,
-        // ResponseServiceName and IntegrationProviderName can be null.
-        return new Select("ellanointegrations_services a")
-            .Columns(columns)
-            .LeftOuterJoin("ellanointegrations_providers b",
-                Exp.EqColumns("a.providerid", "b.providerid"))
-            .LeftOuterJoin("ellanointegrations_services s",
-                Exp.EqColumns("a.responseserviceid", "s.serviceid"))
-            .LeftOuterJoin("ellanointegrations_integrationproviders i",
-                Exp.EqColumns("i.integrationproviderid", "a.integrationproviderid"));
-    }
-
-    public SortList GetDefaultSort()
-    {
-        return new SortList { new Sort("serviceid") };
-    }
 
     #endregion
 

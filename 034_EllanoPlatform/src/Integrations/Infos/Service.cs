@@ -18,13 +18,11 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of an integration service, with its settings, form, report and data API.
     /// </summary>
     [Serializable]
-    public class Service : BaseInfo, IInfo
+    public partial class Service : BaseInfo, IInfo
     {
         public long ServiceId { get; set; }
 
         public long ProviderId { get; set; }
-
-        public long ParentServiceId { get; set; }
 
         public List<string> ParentServiceUniqueId { get; set; }   
 
@@ -79,7 +77,7 @@ namespace Ellano.Platform.Integrations.Infos
         #region IInfo implementation
             public enum Property
             {
-                ServiceId, ServiceName,UniqueId,ServiceTypeId,MethodTypeId	,BusinessControllerClass, ProviderId, IntegrationProviderId 
+                ServiceId, ServiceName,UniqueId,ServiceTypeId,MethodTypeId	,BusinessControllerClass, ProviderId, IntegrationProviderId, StatusId, DataApiId 
             }
 
         /// <summary>

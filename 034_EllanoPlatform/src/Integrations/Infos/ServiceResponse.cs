@@ -16,7 +16,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of a service response rule, with its service code and status name.
     /// </summary>
     [Serializable]
-    public class ServiceResponse : BaseInfo, IInfo
+    public partial class ServiceResponse : BaseInfo, IInfo
     {
         public long ServiceResponseId { get; set; }
 

@@ -18,7 +18,7 @@ namespace Ellano.Platform.Integrations.Infos
   /// Read model of one service setting.
   /// </summary>
   [Serializable]
-  public class ServiceSetting :BaseInfo, IInfo 
+  public partial class ServiceSetting :BaseInfo, IInfo 
   { 
 
     public long ServiceSettingId { get; set; }

@@ -5,24 +5,13 @@ using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Integrations.Infos;
 
-[Serializable]
 [Ellano("info_ellanointegrations_settings", IsUserBased = true)]
-public class Setting : BaseInfo, IInfo
+public partial class Setting : BaseInfo, IInfo
 {
-
     #region Properties
-
-    public long ServiceSettingId { get; set; }
-    public long SettingProviderId { get; set; }
-    public long ServiceIntegratorId { get; set; }
-    public string SettingValue { get; set; }
-    public string IntegratorRefGuid { get; set; }
-    public string SettingProviderUniqueId { get; set; }
-    public long SettingId { get; set; }
 
     public long ServiceId { get; set; }
 
-    public int TimeInterval { get; set; }
     #endregion
 
     #region Enums

@@ -17,7 +17,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// own.
     /// </summary>
     [Serializable]
-    public class Setting : BaseInfo, IInfo
+    public partial class Setting : BaseInfo, IInfo
     {
         public long ServiceSettingId { get; set; }
         public long SettingProviderId { get; set; }

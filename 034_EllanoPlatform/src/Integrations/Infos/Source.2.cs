@@ -4,19 +4,13 @@ using Ellano.Data.Sorting;
 
 namespace Ellano.Platform.Integrations.Infos;
 
-[Serializable]
 [Ellano("ellano_sources", IsUserBased = true)]
-public class Source : BaseInfo, IInfo
+public partial class Source : BaseInfo, IInfo
 {
-
     #region Properties
 
-    public long SourceId { get; set; }
-
-    public string SourceName { get; set; }
-    public string Description { get; set; }
     public string ColorCode { get; set; }
-    public string UniqueId { get; set; }
+
     public string VersionGuid { get; set; }
     #endregion
 
@@ -31,19 +25,4 @@ public class Source : BaseInfo, IInfo
 
     #endregion
 
-    #region Database
-
-    public override Select GetQuery()
-    {
-        // The whole table is selected with no column list or joins.
-        return new Select("ellano_sources");
-    }
-
-    public SortList GetDefaultSort()
-    {
-        // Sources are ordered by sourceid ascending by default.
-        return new SortList { new Sort("sourceid") };
-    }
-
-    #endregion
 }

@@ -16,7 +16,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of a source, including its audit columns prefixed with two underscores.
     /// </summary>
     [Serializable]
-    public class Source : BaseInfo, IInfo
+    public partial class Source : BaseInfo, IInfo
     {
         public long SourceId { get; set; }
 

@@ -20,7 +20,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of a sync run.
     /// </summary>
     [Serializable] 
-    public class Sync : BaseInfo, IInfo
+    public partial class Sync : BaseInfo, IInfo
     {
         public long SyncId { get; set; }
         public DateTime SyncDate { get; set; }

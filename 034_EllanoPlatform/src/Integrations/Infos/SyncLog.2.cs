@@ -9,7 +9,7 @@ namespace Ellano.Platform.Integrations.Infos;
 ///     It also supplies methods for database operations
 /// </summary>
 [Ellano("ellanointegrations_synclogs", IsUserBased = true)]
-public class SyncLog : BaseInfo, IInfo
+public partial class SyncLog : BaseInfo, IInfo
 {
     #region properties
 
@@ -17,18 +17,6 @@ public class SyncLog : BaseInfo, IInfo
     public int InitiateTypeId { get; set; }
 
     public int SyncStatusId { get; set; }
-
-    public long SyncLogId { get; set; }
-
-    public long SyncId { get; set; }
-
-    public long SyncMemberId { get; set; }
-
-    public int Count { get; set; }
-
-    public string Notes { get; set; }
-
-    public int SyncLogStatusId { get; set; }
 
     #endregion
 
@@ -43,19 +31,4 @@ public class SyncLog : BaseInfo, IInfo
 
     #endregion
 
-    #region Database
-
-    public override Select GetQuery()
-    {
-        // The table is read with no joins, so only columns of the log table fill this record.
-        return new Select("ellanointegrations_synclogs");
-    }
-
-    public SortList GetDefaultSort()
-    {
-        // Logs come back in ascending synclogid order.
-        return new SortList { new Sort("synclogid") };
-    }
-
-    #endregion
 }

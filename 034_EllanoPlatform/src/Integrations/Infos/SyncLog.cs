@@ -16,7 +16,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of one sync log line.
     /// </summary>
     [Serializable]
-    public class SyncLog : BaseInfo, IInfo
+    public partial class SyncLog : BaseInfo, IInfo
     {
         
         public long SyncLogId { get; set; }
