@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Keys;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Analytics.Providers;
 

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Data;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Reminders.Infos;
+using Event = Ellano.Platform.Automation.Infos.Event;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
 
 
 namespace Ellano.Platform.Automation.Providers

@@ -11,6 +11,7 @@ using Ellano.Platform.Comments.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Infos;
+using Follower = Ellano.Platform.Forms.Infos.Follower;
 
 namespace Ellano.Platform.Comments.Infos
 {

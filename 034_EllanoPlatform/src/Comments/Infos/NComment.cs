@@ -7,6 +7,7 @@ using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Comments.Enums;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
+using Follower = Ellano.Platform.Forms.Infos.Follower;
 
 namespace Ellano.Platform.Comments.Infos
 {

@@ -5,6 +5,7 @@ using Ellano.Data.Attribute;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
+using DataType = System.ComponentModel.DataAnnotations.DataType;
 
 namespace Ellano.Platform.Communications.Infos
 {

@@ -7,6 +7,7 @@ using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.Managers;
+using ApiQueue = Ellano.Platform.DataSources.Requests.ApiQueue;
 
 namespace Ellano.Platform.DataSources.Managers
 {

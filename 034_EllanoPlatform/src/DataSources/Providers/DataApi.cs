@@ -20,6 +20,7 @@ using Ellano.Platform.Integrations.Enums;
 using Ellano.Data.Sql;
 using Ellano.Data.Sql.CRUD;
 using Ellano.Platform.Data.Enums;
+using ApiType = Ellano.Platform.DataSources.Enums.ApiType;
 
 namespace Ellano.Platform.DataSources.Providers
 {

@@ -1,6 +1,8 @@
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Data;
+using FormProperty = Ellano.Platform.Forms.Requests.FormProperty;
+using Section = Ellano.Platform.Forms.Requests.Section;
 
 namespace Ellano.Platform.Forms.Delegates
 {

@@ -7,6 +7,7 @@ using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Managers;
 using Ellano.Core.Helpers.AutoComplete;
+using DocTypeRelation = Ellano.Platform.Forms.Infos.DocTypeRelation;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -4,6 +4,7 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Managers;
 using Ellano.Core.Helpers.AutoComplete;
+using Follower = Ellano.Platform.Forms.Infos.Follower;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -13,7 +14,7 @@ namespace Ellano.Platform.Forms.Managers
     /// </summary>
     public interface IFollowerManager : IManager
     {
-        Task<SelectResponse<List<FollowerManager>>> GetManagerFollowersAsync(SelectRequest request, long UserId);
+        Task<SelectResponse<List<Infos.FollowerManager>>> GetManagerFollowersAsync(SelectRequest request, long UserId);
 
         Task<SelectResponse<List<Option>>> GetFollowersAutoCompleteAsync(SelectRequest srequest, long followid, string term, string authtoken);
 
@@ -47,11 +48,11 @@ namespace Ellano.Platform.Forms.Managers
 
         Task<ActionResponse<Follower>> DeleteManagerFollowerAsync(ActionRequest request, long ManagerFollowerId, long ContactId);
 
-        Task<ActionResponse<FollowerManager>> AddFollowerManagerAsync(ActionRequest request, Requests.FollowerManager obj);
+        Task<ActionResponse<Infos.FollowerManager>> AddFollowerManagerAsync(ActionRequest request, Requests.FollowerManager obj);
 
-        Task<SelectResponse<FollowerManager>> GetFollowerManagerAsync(SelectRequest request, long UserId, long ManagerId);
+        Task<SelectResponse<Infos.FollowerManager>> GetFollowerManagerAsync(SelectRequest request, long UserId, long ManagerId);
 
-        Task<ActionResponse<FollowerManager>> SaveManagerFollowerAsync(ActionRequest request, Requests.FollowerManager model);
+        Task<ActionResponse<Infos.FollowerManager>> SaveManagerFollowerAsync(ActionRequest request, Requests.FollowerManager model);
 
         /// <summary>
         /// Returns a plain ActionResponse, unlike SaveManagerFollowerAsync which returns the saved

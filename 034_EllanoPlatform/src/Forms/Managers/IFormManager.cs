@@ -15,6 +15,12 @@ using System.Threading.Tasks;
 using Ellano.Data;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
+using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
+using PropertySetting = Ellano.Platform.Forms.Infos.PropertySetting;
+using Section = Ellano.Platform.Forms.Infos.Section;
+using SectionProperty = Ellano.Platform.Forms.Infos.SectionProperty;
+using Validation = Ellano.Platform.Forms.Infos.Validation;
+using FormActionProvider = Ellano.Platform.Forms.Infos.FormActionProvider;
 
 
 namespace Ellano.Platform.Forms.Managers;

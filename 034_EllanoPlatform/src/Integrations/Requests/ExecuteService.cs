@@ -6,6 +6,7 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Requests;
+using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
 
 namespace Ellano.Platform.Integrations.Requests
 {

@@ -11,6 +11,8 @@ using Ellano.Platform.Portability.Codes;
 using Ellano.Platform.Portability.Infos;
 using Ellano.Platform.Portability.Providers;
 using Ellano.Platform.Portability.Requests;
+using ConnectedForm = Ellano.Platform.Portability.Infos.ConnectedForm;
+using ImportColumn = Ellano.Platform.Portability.Infos.ImportColumn;
 
 namespace Ellano.Platform.Portability.Managers;
 

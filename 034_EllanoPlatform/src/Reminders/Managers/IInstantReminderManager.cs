@@ -34,6 +34,9 @@ using Ellano.Platform.DataStore.Managers;
 using Ellano.Platform.ErrorLogs.Managers;
 using Ellano.Platform.Exceptions;
 using Ellano.Platform.Templates.Managers;
+using InstantReminder = Ellano.Platform.Reminders.Infos.InstantReminder;
+using ReminderFilter = Ellano.Platform.Reminders.Infos.ReminderFilter;
+using DefaultReminderReport = Ellano.Platform.Reminders.Infos.DefaultReminderReport;
 
 namespace Ellano.Platform.Reminders.Managers;
 

@@ -7,6 +7,8 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.Templates.Enums;
 using Ellano.Platform.Templates.Infos;
 using Ellano.Platform.Templates.Requests;
+using CopyItem = Ellano.Platform.Templates.Infos.CopyItem;
+using Template = Ellano.Platform.Templates.Infos.Template;
 
 namespace Ellano.Platform.Templates.Managers;
 

@@ -21,6 +21,9 @@ using Ellano.Platform.Series.Sql;
 using Ellano.Platform.Templates.Sql;
 
 using Ellano.Platform.Templates.Providers;
+using CopyItem = Ellano.Platform.Templates.Infos.CopyItem;
+using AdditionalToken = Ellano.Platform.Templates.Infos.AdditionalToken;
+using TemplateProvider = Ellano.Platform.Templates.Infos.TemplateProvider;
 
 namespace Ellano.Platform.Templates.Managers
 {

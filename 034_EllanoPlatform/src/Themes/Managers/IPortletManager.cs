@@ -2,6 +2,13 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Core.Helpers.Files.Infos;
+using Portlet = Ellano.Platform.Themes.Infos.Portlet;
+using UserPortlet = Ellano.Platform.Themes.Infos.UserPortlet;
+using PortletGroup = Ellano.Platform.Themes.Infos.PortletGroup;
+using PortletStage = Ellano.Platform.Themes.Infos.PortletStage;
+using PortletRole = Ellano.Platform.Themes.Infos.PortletRole;
+using PortletTracking = Ellano.Platform.Themes.Infos.PortletTracking;
+using PortletGroupRole = Ellano.Platform.Themes.Infos.PortletGroupRole;
 
 namespace Ellano.Platform.Themes.Managers
 {

@@ -10,6 +10,7 @@ namespace Ellano.Platform.Themes.Requests
     using Ellano.Platform.Themes.Enums;
     using Ellano.Platform.Themes.Infos;
     using Ellano.Platform.Themes.Managers;
+    using Report = Ellano.Platform.Analytics.Providers.Report;
 
     /// <summary>
     /// Widget class
