@@ -10,8 +10,22 @@ namespace Microsoft.Extensions.DependencyInjection
 {
     public static class HubServiceProviderExtension
     {
+        static readonly object _lock = new object();
+        static bool _added;
+
+        /// <summary>
+        /// Fills the hub registry from the request services once, so that HubHelper.Get finds the
+        /// hub contexts.
+        /// </summary>
         public static void GetEllanoHubServices(this IServiceProvider services)
         {
+            lock (_lock)
+            {
+                if (_added)
+                    return;
+                Ellano.Web.Server.HubMapper.AddHubServices(services);
+                _added = true;
+            }
         }
     }
 }
@@ -101,6 +115,12 @@ namespace Ellano.Web.Server
         public void MapHub(IEndpointRouteBuilder endpoints, string pattern)
         {
             endpoints.MapHub<T>(pattern);
+        }
+
+        public void AddService(IServiceProvider services)
+        {
+            var context = (Microsoft.AspNetCore.SignalR.IHubContext<T>)services.GetService(typeof(Microsoft.AspNetCore.SignalR.IHubContext<T>));
+            Ellano.Platform.Communications.Core.HubRegistry<T>.Hubs[typeof(T).Name] = context;
         }
     }
 }
