@@ -23,6 +23,17 @@ namespace Ellano.Data.Enums
         /// <summary>
         /// Indicates that the value being checked should be checked to see if it exists anywhere in the database column. 
         /// </summary>
-        AnyWhere = StartsWith + EndsWith
+        AnyWhere = StartsWith + EndsWith,
+
+        /// <summary>
+        /// Short names for StartsWith and EndsWith.
+        /// </summary>
+        Start = StartsWith,
+        End = EndsWith,
+
+        /// <summary>
+        /// Matches regardless of case; on its own it matches anywhere in the column.
+        /// </summary>
+        IgnoreCase = 8
     }
 }

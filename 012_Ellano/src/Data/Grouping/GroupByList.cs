@@ -1,5 +1,6 @@
 namespace Ellano.Data.Grouping
 {
+    using System.Collections.Generic;
     using Ellano.Data.Sql;
 
     /// <summary>
