@@ -4,10 +4,12 @@ using System;
 using System.Linq.Expressions;
 using Ellano.Configurations;
 using MongoDB.Bson.Serialization;
+using MongoDB.Bson;
+using System.Text.RegularExpressions;
 
 namespace Ellano.Core.Helpers
 {
-    public class MongoDbCacheHelper : ICacheHelper
+    public class MongoDbCacheHelper : BaseCacheHelper, ICacheHelper
     {
         private readonly string _connectionstring;
         private readonly string _cachedb;
@@ -159,6 +161,29 @@ namespace Ellano.Core.Helpers
             // Drops the whole database, including client registrations and every refresh queue,
             // for all applications.
             GetCacheClient().DropDatabase(_cachedb);
+        }
+
+        /// <summary>
+        /// Deletes the keys of the unique key for the tenant (all tenants for tenant 0).
+        /// </summary>
+        public void Clear(string cacheUniqueKey, long tenantid)
+        {
+            FilterDefinition<MongoCacheSet> filter = Builders<MongoCacheSet>.Filter.Regex(MongoCacheSet.Property.cachekey.ToString(), new BsonRegularExpression("^" + Regex.Escape(GetFormattedCacheKey(cacheUniqueKey, tenantid))));
+            GetCacheCollection(new CacheKey() { UniqueKey = cacheUniqueKey }).DeleteMany(filter);
+        }
+
+        /// <summary>
+        /// Deletes the keys of the tenant from every cache collection (all keys for tenant 0); the
+        /// client registrations stay.
+        /// </summary>
+        public void Clear(long tenantid)
+        {
+            FilterDefinition<MongoCacheSet> filter = Builders<MongoCacheSet>.Filter.Regex(MongoCacheSet.Property.cachekey.ToString(), new BsonRegularExpression(Regex.Escape(GetFormattedCacheKey(tenantid))));
+            foreach (string collection in GetCacheDb().ListCollectionNames().ToList())
+            {
+                if (collection.StartsWith(_cachecollection) && collection != _cachecollection + "cachedclients")
+                    GetCacheDb().GetCollection<MongoCacheSet>(collection).DeleteMany(filter);
+            }
         }
 
         public void Refresh(CacheKey key, CacheOptions options)

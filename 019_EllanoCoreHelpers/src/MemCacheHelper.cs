@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Caching;
 using Ellano.Core.Helpers;
 
 namespace Ellano.Core.Helpers
 {
-    public class MemCacheHelper:ICacheHelper
+    public class MemCacheHelper:BaseCacheHelper,ICacheHelper
     {
         TimeSpan defaultCacheTime = new TimeSpan(10, 0, 0);
         ObjectCache Cache => MemoryCache.Default;
@@ -65,6 +66,26 @@ namespace Ellano.Core.Helpers
         {
             foreach (KeyValuePair<string, object> item in Cache)
                 Cache.Remove(item.Key);
+        }
+
+        /// <summary>
+        /// Removes the keys of the unique key for the tenant (all tenants for tenant 0).
+        /// </summary>
+        public void Clear(string cacheUniqueKey, long tenantid)
+        {
+            string prefix = GetFormattedCacheKey(cacheUniqueKey, tenantid);
+            foreach (string key in Cache.Select(item => item.Key).Where(k => k.StartsWith(prefix)).ToList())
+                Cache.Remove(key);
+        }
+
+        /// <summary>
+        /// Removes the keys of the tenant (all keys for tenant 0).
+        /// </summary>
+        public void Clear(long tenantid)
+        {
+            string segment = GetFormattedCacheKey(tenantid);
+            foreach (string key in Cache.Select(item => item.Key).Where(k => k.Contains(segment)).ToList())
+                Cache.Remove(key);
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Ellano.Core.Helpers
     /// Reads go to memory first, then the shared store; writes, removals and clears go to both
     /// levels.
     /// </summary>
-    public class HybridCacheHelper : ICacheHelper
+    public partial class HybridCacheHelper : ICacheHelper
     {
         private readonly ICacheHelper _memCaheHelper;
         private readonly ICacheHelper _sharedCaheHelper;
