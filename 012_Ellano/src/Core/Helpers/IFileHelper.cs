@@ -1,8 +1,7 @@
 using System.IO;
 using System.Threading.Tasks;
-using Ellano.Core.Helpers.FileHelper.Object;
-using File = Ellano.Core.Helpers.FileHelper.Object.File;
-using FileInfo = Ellano.Core.Helpers.FileHelper.Object.FileInfo;
+using File = Ellano.Core.Helpers.Files.Requests.File;
+using FileInfo = Ellano.Core.Helpers.Files.Infos.File;
 
 namespace Ellano.Core.Helpers
 {
@@ -26,13 +25,14 @@ namespace Ellano.Core.Helpers
         Task<string> SaveFileAsync(File file,long TenantId);
         Task<File> GetBase64Async(string filePath);
         /// <summary>
-        /// The form collection is typed as object, so implementations must cast it themselves.
+        /// The form file is typed as object, so implementations must cast it themselves.
         /// </summary>
-        Task<string> SaveFileAsync(long tenantId, object FormCollection);
+        Task<string> SaveFileFromFormAsync(object FormCollection, long tenantId);
         string CreateTempPath(long tenantid);
         string SanitizeFilePath(string filePath);
+        string GetFullPath(string filePath);
         /// <summary>
-        /// Returns this library's FileInfo, not System.IO.FileInfo, because of the alias above.
+        /// Returns Files.Infos.File, not System.IO.FileInfo, because of the alias above.
         /// </summary>
         Task<FileInfo> GetFileInfoAsync(string filePath);
         Task<string> SaveLargFileAsync(string FilePath);
