@@ -1,11 +1,11 @@
 using Ellano.Configurations;
 using Ellano.Data;
+using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Platform.Data.Enums;
 using Ellano.Security.Principal;
-using Sal.Flatbuffer;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,7 +1,4 @@
-using Ellano.Attributes;
 using Ellano.Data;
-using Ellano.DataList;
-using Ellano.Services;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using System.Collections.Generic;

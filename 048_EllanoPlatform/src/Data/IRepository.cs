@@ -1,9 +1,7 @@
 using Ellano.Data;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
-using Ellano.Service;
 using Ellano.Platform.Data;
-using Ellano.Platform.Providers.Forms;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -11,7 +9,6 @@ using Ellano.Platform.Entities;
 using System.Threading.Tasks;
 using Ellano.Data.Sorting;
 using Ellano.Data.Expressions;
-using Ellano.Platform.Utilities;
 
 namespace Ellano.Platform.Data
 {

@@ -1,6 +1,5 @@
 using Ellano.Dependency;
 using Ellano.Security.Principal;
-using Ellano.Service.Context;
 using Ellano.Platform.Data;
 using System.Threading.Tasks;
 

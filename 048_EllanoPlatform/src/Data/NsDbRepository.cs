@@ -274,6 +274,31 @@ namespace Ellano.Platform.Data
             throw new InvalidOperationException();
         }
 
+        // SQL statements and procedures have no meaning on the document store, as Execute above.
+        public Task<ActionResponse> ExecuteAsync(ActionRequest request, IDmlQuery dmlQuery) => throw new InvalidOperationException();
+
+        public ActionResponse Execute(ActionRequest request, IDdlQuery ddlQuery) => throw new InvalidOperationException();
+
+        public Task<ActionResponse> ExecuteAsync(ActionRequest request, IDdlQuery ddlQuery) => throw new InvalidOperationException();
+
+        public Task<ActionResponse> ExecuteProcedureAsync(ActionRequest request, string ProcedureName, List<Ellano.Data.Parameter> parameters) => throw new InvalidOperationException();
+
+        public ActionResponse ExecuteScalar(ActionRequest request, IDmlQuery dmlQuery) => throw new InvalidOperationException();
+
+        public Task<ActionResponse> ExecuteScalarAsync(ActionRequest request, IDmlQuery dmlQuery) => throw new InvalidOperationException();
+
+        public ActionResponse Delete(ActionRequest request, EntityOptions Options)
+        {
+            _dbContext.Delete(GetConnection(request), Options.TableName, Exp.Eq(Options.PkColumn, Options.Id));
+            return ActionResponse.CreateSuccessResponse("Deleted Successfully !");
+        }
+
+        public async Task<ActionResponse> DeleteAsync(ActionRequest request, EntityOptions Options)
+        {
+            await _dbContext.DeleteAsync(GetConnection(request), Options.TableName, Exp.Eq(Options.PkColumn, Options.Id));
+            return ActionResponse.CreateSuccessResponse("Deleted Successfully !");
+        }
+
         public ActionResponse Delete<T>(ActionRequest request, object Id) where T : Entity
         {
             Ellano.Data.ConnectionInfo connection = GetConnection(request);

@@ -5,6 +5,7 @@ using Ellano.Data;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Platform.Entities;
+using Ellano.Platform.Data.Enums;
 
 namespace Ellano.Platform.Data
 {
@@ -284,6 +285,11 @@ namespace Ellano.Platform.Data
             var count = _dbContext.Execute(connection, ProcedureName, Ellano.Data.Enums.InstructionType.StoredProcedure, parameters);
             return ActionResponse.CreateSuccessResponse("Saved", count);
         }       
+
+        public ActionResponse UpdateMany(ActionRequest request, string tablename, Exp expression, IDictionary<string, dynamic> dict)
+        {
+            return Execute(request, new Update(tablename).Values(dict).Where(expression));
+        }
         #endregion
     }
 }

@@ -9,6 +9,7 @@ using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Helpers;
 using Ellano.Platform.Entities;
+using Ellano.Platform.Data.Enums;
 
 namespace Ellano.Platform.Data
 {

@@ -4,7 +4,6 @@ using Ellano.Dependency;
 using Ellano.Helpers;
 using UniLogger;
 using Ellano.Security.Principal;
-using Ellano.Service.Context;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -88,7 +87,7 @@ namespace Ellano.Platform.Data
                 this.TransactionId = Guid.NewGuid();
                 Transaction.AddSettings(settings);
                 if ((ConfigurationRegistry.IsLogEnabled()))
-                    TransactionLogger.LogAsync(TransactionId.ToString(), TransType.BEGIN, new StackTrace(), Identity.TenantId, settings);
+                    TransactionLogger.LogAsync(TransactionId.ToString(), TransType.Initiated, new StackTrace(), Identity.TenantId, settings);
             }
             return new RequestTransaction() { StartedLocal = isLocal };
 
@@ -121,7 +120,7 @@ namespace Ellano.Platform.Data
                 TransactionId=Guid.NewGuid();
                 Transaction.AddSettings(settings);
                 if ((ConfigurationRegistry.IsLogEnabled()))
-                    TransactionLogger.LogAsync(TransactionId.ToString(), TransType.BEGIN, new StackTrace(), Identity.TenantId);
+                    TransactionLogger.LogAsync(TransactionId.ToString(), TransType.Initiated, new StackTrace(), Identity.TenantId);
 
             }
             return new RequestTransaction() { StartedLocal = isLocal };
@@ -146,7 +145,7 @@ namespace Ellano.Platform.Data
             await trans.CommitAsync();
 
             if ((ConfigurationRegistry.IsLogEnabled()))
-                TransactionLogger.LogAsync(TransactionId.ToString(), TransType.COMMIT, new StackTrace(), Identity.TenantId);
+                TransactionLogger.LogAsync(TransactionId.ToString(), TransType.Committed, new StackTrace(), Identity.TenantId);
 
             if (tmpConnection != null) { tmpConnection.Close(); tmpConnection.Dispose(); }
             this.Transaction = null;
@@ -171,7 +170,7 @@ namespace Ellano.Platform.Data
             trans.Commit();
 
             if ((ConfigurationRegistry.IsLogEnabled()))
-                TransactionLogger.LogAsync(TransactionId.ToString(), TransType.COMMIT, new StackTrace(), Identity.TenantId);
+                TransactionLogger.LogAsync(TransactionId.ToString(), TransType.Committed, new StackTrace(), Identity.TenantId);
 
             if (tmpConnection != null) { tmpConnection.Close(); tmpConnection.Dispose(); }
             this.Transaction = null;
@@ -213,7 +212,7 @@ namespace Ellano.Platform.Data
             transaction.Rollback();
 
             if ((ConfigurationRegistry.IsLogEnabled()))
-                TransactionLogger.LogAsync(TransactionId.ToString(), TransType.ROLLBACK, new StackTrace(), Identity.TenantId);
+                TransactionLogger.LogAsync(TransactionId.ToString(), TransType.RollBacked, new StackTrace(), Identity.TenantId);
 
 
             // The connection is closed here but, unlike on commit, not disposed.
@@ -238,7 +237,7 @@ namespace Ellano.Platform.Data
             await transaction.RollbackAsync();
 
             if ((ConfigurationRegistry.IsLogEnabled()))
-                TransactionLogger.LogAsync(TransactionId.ToString(), TransType.ROLLBACK, new StackTrace(), Identity.TenantId);
+                TransactionLogger.LogAsync(TransactionId.ToString(), TransType.RollBacked, new StackTrace(), Identity.TenantId);
 
             if (tmpConnection != null) tmpConnection.Close();
             this.Transaction = null;

@@ -1,8 +1,5 @@
 using Newtonsoft.Json;
-using Ellano.Attributes;
 using Ellano.Data;
-using Ellano.DataList;
-using Ellano.Services;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 

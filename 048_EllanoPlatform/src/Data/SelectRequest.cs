@@ -48,8 +48,7 @@ namespace Ellano.Platform.Data
         public SelectRequest(IDbTransaction transaction)
         {
             this.Transaction = transaction;
-            // Starts from an empty expression rather than null, so Filter() never returns null
-            // unless one is set explicitly.
+            // Starts from an empty expression rather than null, so Filter() never returns null.
             this._filter = Exp.Empty;
         }
 
@@ -102,7 +101,8 @@ namespace Ellano.Platform.Data
         public SelectRequest Filter(Exp filter)
         {
             setting = null;
-            this._filter = filter;
+            // null clears the filter back to Exp.Empty, the value a new request starts with.
+            this._filter = filter ?? Exp.Empty;
             return this;
         }
 

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using Ellano.Data;
-using Ellano.DataList;
-using Ellano.Services;
 using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Keys

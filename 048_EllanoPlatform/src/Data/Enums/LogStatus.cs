@@ -1,8 +1,5 @@
 using Newtonsoft.Json;
-using Ellano.Attributes;
 using Ellano.Data;
-using Ellano.DataList;
-using Ellano.Services;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 
@@ -15,7 +12,11 @@ namespace Ellano.Platform.Data.Enums
     {
         Active = 1,
 
-        DeActive = 2
+        DeActive = 2,
+
+        // The audit's log state: NEW is waiting to be logged, NONE is not logged.
+        NEW = 1,
+        NONE = 2
     
     }
 }

@@ -1,6 +1,4 @@
 using Ellano.Data;
-using Ellano.DataList;
-using Ellano.Services;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Data.Sql;

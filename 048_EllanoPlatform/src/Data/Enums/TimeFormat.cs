@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using Ellano.Attributes;
-using Ellano.Services;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.Data.Enums

@@ -1,5 +1,4 @@
 using Ellano.Data;
-using Ellano.Services;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using System.Collections.Generic;
