@@ -1,3 +1,8 @@
+using Ellano.Platform.Data;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
 namespace Ellano.Platform.Templates.Entities;
 
 [Table("GalmelioCommunications_Templates")]

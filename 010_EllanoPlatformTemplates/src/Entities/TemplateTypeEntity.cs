@@ -1,3 +1,7 @@
+using Ellano.Platform.Data;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
 namespace Ellano.Platform.Templates.Entities;
 
 [Table("GalmelioCommunications_TemplateTypes")]

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
 using Ellano.Platform.Data;
-using Ellano.Platform.Exceptions;
 
 
 namespace Ellano.Platform.SystemUtility.Entities

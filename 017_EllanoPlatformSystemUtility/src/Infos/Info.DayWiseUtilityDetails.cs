@@ -1,24 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using Ellano.Data.Orm;
 using Ellano.Data.Sorting;
 
 using Ellano.Core;
-using Ellano.Core.Orm;
-using Ellano.Core.Entities;
-using Ellano.Core.Types;
-using Ellano.Core.Lookup;
 
-using Ellano.Platform.Common.Data.Models;
-using Ellano.Platform.Exceptions;
-using Ellano.Platform.Logging;
-using Ellano.Platform.Messaging;
-using Ellano.Platform.Auth;
-using Ellano.Platform.Resources;
-using Ellano.Platform.Security.Authorization;
-using Ellano.Platform.Workflows.Entities;
-using Ellano.Platform.Workflows.Extensions;
 
 
 namespace Ellano.Platform.SystemUtility.Infos

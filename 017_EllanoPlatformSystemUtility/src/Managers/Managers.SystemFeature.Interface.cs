@@ -1,24 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Ellano.Data.Sorting;
-using Ellano.Core.Entities;
-using Ellano.Data.Orm;
 using Ellano.Platform.SystemUtility.Entities;
-using Ellano.Platform.Extension.Messaging.Models;
 using Ellano.Platform.Data;
 using Ellano.Platform.Requests;
-using Ellano.Platform.Infos;
-using Ellano.Platform.Auth;
-using Ellano.Platform.Security.Authorization;
-using Ellano.Platform.Security.Authentication;
 using Ellano.Core;
 using Ellano.Platform.SystemUtility.Infos;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Workflows.Infos;
-using Ellano.Platform.Resources;
-using Ellano.Platform.Data.Extensions;
-using Ellano.Data.FilterCondition;
-using Ellano.Core.Types;
 
 namespace Ellano.Platform.SystemUtility.Managers
 {

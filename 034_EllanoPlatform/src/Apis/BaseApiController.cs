@@ -10,7 +10,6 @@ using System.Text.Json;
 using Microsoft.AspNetCore.Mvc;
 using Ellano.Security.Principal;
 using Ellano.Platform.Membership;
-using Ellano.Platform.Portals;
 using System.Net.Http.Headers;
 using Microsoft.AspNetCore.Http.Features.Authentication;
 using Ellano.Platform.Data;

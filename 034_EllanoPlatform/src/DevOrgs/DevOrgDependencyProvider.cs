@@ -1,4 +1,3 @@
-using Ellano.Runtimes;
 using Ellano.Platform.DevOrgs.Managers;
 using Ellano.Dependency;
 

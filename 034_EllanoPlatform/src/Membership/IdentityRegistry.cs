@@ -1,34 +1,17 @@
 using System;
 using Ellano.Platform.Data;
 using Ellano.Data.Expressions;
-using Ellano.Platform.Surveys.Constants;
 using System.Collections.Generic;
-using Ellano.Platform.Membership.Credentials;
-using Ellano.Platform.Surveys.Enums;
-using Ellano.Platform.Membership.IdentityProvider;
 using Ellano.Platform.Membership.Requests;
 using Ellano.Core.Helpers;
 using Ellano.Security.Principal;
 using Ellano.Dependency;
-using Ellano.Platform.Membership.Entities.Users;
-using Ellano.Platform.Membership.Entities.Organizations;
-using Ellano.Core.Exceptions;
 using System.Threading.Tasks;
-using Ellano.Platform.Membership.Entities.Users.Relationships;
-using Ellano.Platform.Membership.Constants;
 using Ellano.Platform.Common.Managers;
-using Ellano.Platform.Knowledgebase.Requests;
 using Ellano.Data.Enums;
 using System.Linq;
 using Ellano.Platform.Membership.Resources;
-using Ellano.Platform.Messenger.Infos;
-using Ellano.Platform.SignalR.Hubs;
-using Ellano.Platform.SignalR.Enums;
 using Microsoft.AspNetCore.SignalR.Client;
-using Ellano.Helpers.ReminderHelper;
-using Ellano.Platform.SignalR;
-using Ellano.Platform.Membership.Entities.Access;
-using Ellano.Helpers.JsonHelper;
 
 namespace Ellano.Platform.Membership
 {

@@ -5,7 +5,6 @@ using Ellano.Dependency;
 using Ellano.Core.Helpers;
 using Ellano.Security.Principal;
 using Ellano.Platform.Membership.Resources;
-using Ellano.Helpers.SerializationHelper;
 
 namespace Ellano.Platform.Membership
 {

@@ -1,8 +1,8 @@
 using System.Data;
-using Ellano.Data.Information;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Communications.Requests;
 using Ellano.Platform.Data;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Reminders
 {

@@ -1,3 +1,6 @@
+using Ellano.Dependency;
+using Ellano.Platform.Series.Managers;
+
 namespace Ellano.Platform.Series
 {
     /// <summary>

@@ -11,7 +11,6 @@ using Ellano.Platform.Data;
 using System.Linq;
 using Ellano.Platform.Data.Enums;
 using System.Text.Json;
-using Ellano.LogManager;
 using Ellano.Platform.Managers;
 using Ellano.Security.Principal;
 using Ellano.Configurations;

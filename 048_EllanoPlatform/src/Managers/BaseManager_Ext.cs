@@ -1,10 +1,7 @@
 using Sal.Flatbuffer;
 using Ellano.Data;
 using Ellano.Data.Enums;
-using Ellano.Data.ErrorCodes;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Entities;
-using Ellano.Platform.Enums.WorkFlow;
 
 namespace Ellano.Platform.Managers
 {

@@ -3,7 +3,6 @@ namespace Ellano.Platform.Analytics.Infos
     using System;
     using Ellano.Data.Enums;
     using Ellano.Data.Expressions;
-    using Ellano.Data.Linq;
     using Ellano.Data.Sorting;
     using Ellano.Platform.Data;
 

@@ -2,7 +2,6 @@ namespace Ellano.Platform.Analytics.Infos
 {
     using System.Collections.Generic;
     using Ellano.Data.Enums;
-    using Ellano.Data.Linq;
     using Ellano.Data.Sorting;
     using Ellano.Platform.Data;
 

@@ -1,6 +1,5 @@
 namespace Ellano.Platform.Analytics.Infos
 {
-    using Ellano.Data.Linq;
     using Ellano.Data.Sorting;
     using Ellano.Platform.Data;
     using Ellano.Data.Enums;

@@ -1,5 +1,4 @@
 using Ellano.Data.Enums;
-using Ellano.Data.Linq;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
 

@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.DatabaseObjects.Extensions;
-using Ellano.Data.Utils.Serialization;
 using Ellano.Core;
-using Ellano.Platform.Infos;
-using Ellano.Core.Validation.Extensions;
 
 namespace Ellano.Platform.Analytics.Infos
 {    

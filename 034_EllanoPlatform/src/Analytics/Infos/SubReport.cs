@@ -3,10 +3,7 @@ using System;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.DatabaseObjects.Extensions;
 using Ellano.Core;
-using Ellano.Core.Configuration;
-using Ellano.Core.Validation.Extensions;
 
 namespace Ellano.Platform.Analytics.Infos
 {    

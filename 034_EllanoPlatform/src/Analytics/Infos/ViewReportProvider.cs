@@ -4,8 +4,6 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Core;
-using Ellano.Core.Configuration;
-using Ellano.Core.Validation.Extensions;
 
 namespace Ellano.Platform.Analytics.Infos
 {

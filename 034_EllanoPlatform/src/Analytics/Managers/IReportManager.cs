@@ -5,7 +5,6 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Core.Helpers.Files.Managers;
 using ReportGroup = Ellano.Platform.Analytics.Requests.ReportGroup;
 
 namespace Ellano.Platform.Analytics.Managers

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Ellano.Platform.Analytics.Datasources;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps.Providers;

@@ -3,9 +3,7 @@ namespace Ellano.Platform.Analytics.Providers
     using Ellano.Platform.Analytics.Requests;
     using Ellano.Platform.Data;
     using Ellano.Data.Enums;
-    using Ellano.Data.Linq;
     using Ellano.Data.Sorting;
-    using Ellano.Platform.Core.Providers;
 
     /// <summary>
     /// Derives from BaseProvider rather than BaseInfo, so it supplies no table name, query or

@@ -4,9 +4,7 @@ namespace Ellano.Platform.Analytics.Providers
     using Ellano.Platform.Analytics.Requests;
     using Ellano.Platform.Data;
     using Ellano.Data.Enums;
-    using Ellano.Data.Linq;
     using Ellano.Data.Sorting;
-    using Ellano.Platform.Core.Providers;
 
     /// <summary>
     /// Parent display template; the sub-templates are carried both as the raw SubTemplates string

@@ -1,6 +1,5 @@
 using Ellano.Dependency;
 using Ellano.Data.Enums;
-using Ellano.Framework;
 using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Requests;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Ellano.Dependency;
 using Ellano.Data.Enums;
-using Ellano.Framework;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Data;
@@ -11,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using Ellano.Platform;
 using Ellano.Data;
-using Ellano.Platform.Utilities;
 
 namespace Ellano.Platform.Analytics.Requests
 {

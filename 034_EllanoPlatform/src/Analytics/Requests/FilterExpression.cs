@@ -5,6 +5,7 @@ using Ellano.Data;
 using Ellano.Dependency;
 using Ellano.Data.Expressions;
 using System.Collections.Generic;
+using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Analytics.Requests
 {

@@ -1,6 +1,5 @@
 using Ellano.Dependency;
 using Ellano.Data.Enums;
-using Ellano.Framework;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Data;

@@ -1,6 +1,5 @@
 using Ellano.Dependency;
 using Ellano.Data.Enums;
-using Ellano.Framework;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Data;
@@ -9,8 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ellano.Data;
-using Ellano.Platform.Registry.Infos;
-using Ellano.Platform.Registry.Managers;
 
 namespace Ellano.Platform.Analytics.Requests
 {

@@ -1,6 +1,5 @@
 using Ellano.Platform.Keys;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Objects.Constants;
 
 namespace Ellano.Platform.Analytics.Resources
 {

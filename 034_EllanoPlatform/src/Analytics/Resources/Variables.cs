@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Ellano.Framework;
 using Ellano.Platform.Analytics.Infos;
 
 namespace Ellano.Platform.Analytics.Resources

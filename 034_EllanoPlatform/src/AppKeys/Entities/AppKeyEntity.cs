@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Ellano.Data;
-using Ellano.Data.Helpers;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Data.Common;
-using Ellano.Data.Helpers;
 using Ellano.Data.Sql;
 using Ellano.Platform.AppKeys.Entities;
 using Ellano.Platform.Data;

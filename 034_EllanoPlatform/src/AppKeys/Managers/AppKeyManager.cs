@@ -7,6 +7,8 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Series.Resources;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.AppKeys.Managers;
 

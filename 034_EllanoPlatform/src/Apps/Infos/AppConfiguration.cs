@@ -1,7 +1,6 @@
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
-using Ellano.Core.Data.Infos;
 using System;
 
 namespace Ellano.Platform.Apps.Infos

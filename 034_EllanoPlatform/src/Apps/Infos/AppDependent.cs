@@ -1,4 +1,3 @@
-using Ellano.Core.Data.Infos;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;

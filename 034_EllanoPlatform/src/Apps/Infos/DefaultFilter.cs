@@ -3,7 +3,6 @@ using Ellano.Data;
 using Ellano.Data.Attributes;
 using Ellano.Data.Enums;
 using Ellano.Data.Sql;
-using Ellano.Platform.Membership.Providers;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Data;
 using Ellano.Data.Sorting;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Apps.Providers.Interfaces;
 using Ellano.Core.Helpers.Files.Infos;
 
 

@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 using Ellano.Data.Sql;
 using Ellano.Platform.Analytics.Providers;
-using Ellano.Platform.Apps.Filters;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Forms.Settings;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Portability.Providers;
 using Ellano.Platform.Themes.Providers;

@@ -1,6 +1,4 @@
 using Ellano.Data.Sql;
-using Ellano.Core.Data.Sql;
-using Ellano.Data.Monitor;
 using Ellano.Platform.Data;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Apps.Infos;

@@ -1,6 +1,4 @@
 using Ellano.Data.Sorting;
-using Ellano.Platform.Apps.Exceptions;
-using Ellano.Platform.Apps.Filters;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Platform.Managers;

@@ -4,9 +4,7 @@ using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
-using Ellano.Platform.Forms.Dom;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Forms.Settings;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.Apps.Providers

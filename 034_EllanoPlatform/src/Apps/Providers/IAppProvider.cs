@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Ellano.Core;
 using Ellano.Data;
 using Ellano.Platform.Data;
-using Ellano.Platform.Infos;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Providers;
 

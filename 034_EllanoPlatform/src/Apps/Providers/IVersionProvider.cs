@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ellano.Core.Helpers.XmlSerializer.Attributes;
-using Ellano.Data.Schema.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Apps.Filters;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Dependency;

@@ -1,13 +1,10 @@
 using System;
 
 using Ellano.Data;
-using Ellano.Data.Filters;
-using Ellano.Data.Parsing;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
 using Ellano.Data.Enums;
-using Ellano.Data.Helpers;
 using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Automation.Infos

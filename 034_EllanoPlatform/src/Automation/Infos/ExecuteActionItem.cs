@@ -2,7 +2,6 @@ using System;
 using Ellano.Platform.Data;
 
 using Ellano.Data.Sql;
-using Ellano.Data.Schema;
 using Ellano.Data.Expressions;
 using Ellano.Core;
 using Ellano.Data.Sorting;

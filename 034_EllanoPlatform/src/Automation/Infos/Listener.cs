@@ -1,4 +1,3 @@
-using Ellano.Platform.Automation.Interfaces;
 
 namespace Ellano.Platform.Automation.Infos
 {

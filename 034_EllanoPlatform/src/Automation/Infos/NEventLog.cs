@@ -1,8 +1,6 @@
 using System;
 
 using Ellano.Data;
-using Ellano.Data.Filters;
-using Ellano.Data.Parsing;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;

@@ -3,7 +3,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Data;
 using Ellano.Data.Sql;
-using Ellano.Data.Schema;
 using Ellano.Data.Expressions;
 using Ellano.Core;
 using Ellano.Data.Sorting;

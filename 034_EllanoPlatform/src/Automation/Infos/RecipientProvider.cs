@@ -1,6 +1,5 @@
 using Ellano.Data;
 using Ellano.Data.Sql;
-using Ellano.Data.Schema;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Enums;

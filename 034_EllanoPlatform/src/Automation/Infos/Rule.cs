@@ -1,17 +1,11 @@
 using System;
 using Ellano.Data;
 using Ellano.Data.Sql;
-using Ellano.Data.Schema;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Enums;
 using Ellano.Platform.Data;
-using Ellano.Platform.Automation.Interfaces;
 using Ellano.Platform.Automation.Enums;
-using Ellano.Platform.Automation.Schedulers;
-using Ellano.Platform.Automation.Schedulers.v1;
-using Ellano.Platform.Automation.Schedulers.v2;
-using Ellano.Platform.Automation.RulesBase;
 using System.Linq;
 using System.Runtime.CompilerServices;
 

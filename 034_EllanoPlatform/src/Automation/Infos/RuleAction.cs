@@ -3,7 +3,6 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
-using Ellano.Platform.Enums;
 
 namespace Ellano.Platform.Automation.Infos
 {

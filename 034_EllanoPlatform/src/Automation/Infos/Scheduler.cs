@@ -1,5 +1,6 @@
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Automation.Infos
 {

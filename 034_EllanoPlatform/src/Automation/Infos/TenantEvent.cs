@@ -1,22 +1,10 @@
 using Ellano.Data;
-using Ellano.Data.Dynamic;
-using Ellano.Data.Extensions;
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Extensions;
-using Ellano.Data.Sql.Grammar.DataDefinition;
-using Ellano.Data.Sql.Grammar.DataManipulation;
-using Ellano.Data.Sql.Grammar.Elements;
-using Ellano.Data.Sql.Grammar.Operators;
-using Ellano.Data.Sql.Grammar.Utilities;
 using Ellano.Data.Sorting;
 using System;
 using System.Data.Common;
 using Ellano.Core;
-using Ellano.Core.Attributes;
-using Ellano.Data.Context;
-using Ellano.Data.Serialization;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Attributes;
 
 namespace Ellano.Platform.Automation.Infos
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ellano.Core;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Data.Properties;
 using Ellano.Platform.Apps;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Data;

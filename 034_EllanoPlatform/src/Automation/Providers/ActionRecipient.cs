@@ -2,26 +2,20 @@ using System.Text.Json;
 using Ellano.Core;
 using Ellano.Core.Helpers;
 using Ellano.Data;
-using Ellano.Data.Dynamic;
-using Ellano.Data.Extensions;
 using Ellano.Dependency;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Automation;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Communications.Enums;
-using Ellano.Platform.Core.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
-using Ellano.Platform.Documents.Managers;
-using Ellano.Platform.Final.Extensions;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Membership.Requests;
 using static System.Collections.Specialized.BitVector32;
-using ITenantFactory = Ellano.Platform.Core.ITenantFactory;
 
 namespace Ellano.Platform.Automation.Providers
 {

@@ -1,7 +1,6 @@
 using System.Data;
 using Ellano.Core.Helpers;
 using Ellano.Data;
-using Ellano.Data.Schema;
 using Ellano.Dependency;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Managers;
@@ -15,6 +14,7 @@ using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Membership.Enums;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Automation.Providers
 {

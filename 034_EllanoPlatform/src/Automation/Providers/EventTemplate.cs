@@ -1,4 +1,5 @@
 using Ellano.Platform.Analytics.Providers;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Automation.Providers;
 

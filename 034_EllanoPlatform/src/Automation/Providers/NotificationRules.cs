@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Ellano.Platform.Automation.Providers;
 
 /// <summary>

@@ -2,7 +2,6 @@ using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Data;
 using System;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Dependency;
 
 namespace Ellano.Platform.Automation.Requests

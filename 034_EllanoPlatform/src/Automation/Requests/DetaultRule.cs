@@ -3,7 +3,6 @@ using Ellano.Platform.Data;
 using System;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Dependency;
 
 namespace Ellano.Platform.Automation.Requests

@@ -2,7 +2,6 @@ using Ellano.Platform.Data;
 using System;
 using System.Collections.Generic;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Dependency;
 using System.Text.Json;
 

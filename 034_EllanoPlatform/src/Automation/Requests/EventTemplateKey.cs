@@ -1,7 +1,6 @@
 using Ellano.Platform.Data;
 using System;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Dependency;
 using System.Text.Json;
 

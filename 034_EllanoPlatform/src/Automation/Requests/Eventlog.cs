@@ -4,10 +4,8 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using System;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Dependency;
 using System.Threading.Tasks;
-using Ellano.Platform.Utilities;
 
 namespace Ellano.Platform.Automation.Requests;
 

@@ -1,14 +1,9 @@
 using Ellano.Platform.Automation.Enums;
-using Ellano.Platform.Automation.Services;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.ServiceConfigurations;
-using Ellano.Platform.Storage;
 using System;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Scheduler;
 using Ellano.Dependency;
-using Ellano.Platform.Utilities;
 
 namespace Ellano.Platform.Automation.Requests
 {

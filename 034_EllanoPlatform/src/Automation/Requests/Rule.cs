@@ -1,21 +1,11 @@
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.ServiceConfigurations;
-using Ellano.Platform.Storage;
-using Ellano.Platform.Utilities;
 using System;
 using System.Collections.Generic;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Automation.Providers;
-using Ellano.Platform.Automation.Services;
-using Ellano.Platform.DomainProvider;
-using Ellano.Platform.ExternalProvider;
-using Ellano.Platform.ExternalProvider.Entities;
-using Ellano.Platform.ExternalProvider.Providers;
-using Ellano.Platform.Scheduler;
 using Ellano.Dependency;
-using Ellano.Platform.ExternalProvider.Managers;
 using System.Threading.Tasks;
 
 namespace Ellano.Platform.Automation.Requests

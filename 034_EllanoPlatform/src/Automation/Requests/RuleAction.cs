@@ -1,6 +1,5 @@
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Platform.Data;
 using System;
 using System.Collections.Generic;

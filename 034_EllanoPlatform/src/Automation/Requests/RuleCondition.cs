@@ -4,7 +4,6 @@ using Ellano.Platform.Data;
 using Ellano.Data.Enums;
 using System;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Dependency;
 using System.Threading.Tasks;
 

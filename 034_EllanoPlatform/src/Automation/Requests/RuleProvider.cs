@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ellano.Core;
 using Ellano.Data;
-using Ellano.Data.Dynamic;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Platform.Data;

@@ -1,6 +1,5 @@
 using Ellano.Core;
 using Ellano.Data;
-using Ellano.Data.Dynamic;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Platform.Data;

@@ -4,7 +4,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using System;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Dependency;
 
 namespace Ellano.Platform.Automation.Requests

@@ -5,7 +5,6 @@ using Ellano.Platform.Keys;
 using System;
 using System.Collections.Generic;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Automation.Services;
 using Ellano.Dependency;
 using System.Runtime.CompilerServices;
 

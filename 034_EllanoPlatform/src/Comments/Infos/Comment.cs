@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ellano.Base;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;

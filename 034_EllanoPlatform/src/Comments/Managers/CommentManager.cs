@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text.Json;
 using System.Threading.Tasks;
-using Ellano.Base;
 using Ellano.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Data.Structures;
 using Ellano.Dependency;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Automation.Requests;
@@ -19,7 +17,6 @@ using Ellano.Platform.Comments.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
-using Ellano.Platform.MultiTenant;
 using Comment = Ellano.Platform.Comments.Infos.Comment;
 
 

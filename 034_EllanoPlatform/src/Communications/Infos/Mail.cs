@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Ellano.Common.Helper;
 using Ellano.Data.Attribute;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
@@ -8,10 +7,8 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Common.Resources;
 using Ellano.Platform.Communications.Requests;
-using Ellano.Platform.Contacts.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Sites.Resources;
 
 namespace Ellano.Platform.Communications.Infos
 {

@@ -7,7 +7,6 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Common.Resources;
 using Ellano.Platform.Data;
-using Ellano.Platform.Sites.Resources;
 
 namespace Ellano.Platform.Communications.Infos
 {

@@ -6,14 +6,11 @@ using System.Threading.Tasks;
 using Ellano.Data.Attribute;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
-using Ellano.Platform.Objects.Resources;
 using Ellano.Platform.Keys;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Common.Resources;
-using Ellano.Platform.Contacts.Infos;
 using Ellano.Platform.Data;
-using Ellano.Platform.Sites.Resources;
 
 namespace Ellano.Platform.Communications.Infos
 {

@@ -1,5 +1,4 @@
 using Ellano.Platform.Data;
-using Ellano.Platform.Entities.Enums;
 using Ellano.Platform.Communications.Enums;
 using Ellano.Platform.Keys;
 using System;

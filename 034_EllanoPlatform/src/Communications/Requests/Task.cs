@@ -2,7 +2,6 @@ using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Data;
-using Ellano.Platform.Entities.Enums;
 using System;
 using System.Threading.Tasks;
 

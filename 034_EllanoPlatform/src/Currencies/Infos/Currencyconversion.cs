@@ -1,6 +1,5 @@
 using System;
 using Ellano.Data.Enums;
-using Ellano.Data.Information;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;

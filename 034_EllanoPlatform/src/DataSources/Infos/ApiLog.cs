@@ -4,10 +4,7 @@ using Ellano.Dependency;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
 using Ellano.Security.Principal;
-using Ellano.Security.Cryptography;
 using Ellano.Data.Enums;
-using Ellano.Global;
-using Ellano.Utilities.Logging;
 using Ellano.Helpers;
 using Ellano.Platform.Data;
 #endregion

@@ -4,7 +4,6 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Abstracts;
 using Ellano.Platform.Data.Enums;
 
 namespace Ellano.Platform.DataSources.Infos

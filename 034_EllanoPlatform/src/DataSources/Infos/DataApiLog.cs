@@ -2,7 +2,6 @@ using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Abstracts;
 using Ellano.Platform.Data.Enums;
 using System;
 

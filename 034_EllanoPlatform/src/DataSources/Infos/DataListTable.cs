@@ -3,7 +3,6 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Abstracts;
 using Ellano.Platform.Data.Enums;
 using System;
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Ellano.Platform.DataSources.Infos;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Abstracts;
 using System;
 using Ellano.Platform.Data.Enums;
 using Ellano.Data.Enums;

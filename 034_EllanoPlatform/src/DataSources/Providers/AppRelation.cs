@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Ellano.Data.Entity;
 using Ellano.Platform.DataSources.Requests;
-using Ellano.Platform.Entities.Providers;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.DataSources.Providers

@@ -1,15 +1,9 @@
 using System;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using Ellano.Data.Entity;
-using Ellano.Platform.Attributes.Providers;
-using Ellano.Platform.Entities.Providers;
-using Ellano.Platform.Identity.Providers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Messaging.Providers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Script.Providers;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Enums;
@@ -18,7 +12,6 @@ using Ellano.Platform.DataSources.Managers;
 using Dependency;
 using Ellano.Platform.Integrations.Enums;
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.CRUD;
 using Ellano.Platform.Data.Enums;
 using ApiType = Ellano.Platform.DataSources.Enums.ApiType;
 

@@ -6,7 +6,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Requests;
-using Ellano.Platform.Entities.Providers;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Keys;
 

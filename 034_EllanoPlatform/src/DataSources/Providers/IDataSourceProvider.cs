@@ -4,7 +4,6 @@ namespace Ellano.Platform.DataSources.Providers
     using Ellano.Platform.Data;
     using Ellano.Platform.Keys;
     using Ellano.Platform.DataSources.Infos;
-    using Ellano.Platform.Data.Infos;
 
     /// <summary>
     /// Represents a data source provider.

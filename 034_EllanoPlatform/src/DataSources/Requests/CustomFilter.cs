@@ -1,8 +1,5 @@
 using System;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Validation;
-using static Ellano.Platform.Data.Constants.Errors;
-using static Ellano.Platform.Data.Constants.Messages;
 
 namespace Ellano.Platform.DataSources.Requests
 {

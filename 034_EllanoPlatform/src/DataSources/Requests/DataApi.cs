@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
-using Ellano.Platform.DataSources.Api;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Keys;

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using Ellano.Data.Entity.Core;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Managers;
-using Ellano.Platform.Entities.Infos;
 using Ellano.Platform.Forms.Infos;
 
 namespace Ellano.Platform.DataSources.Requests

@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Entities.Infos;
 namespace Ellano.Platform.DataSources.Requests
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Infos;
-using Ellano.Platform.Entities.Infos;
 
 namespace Ellano.Platform.DataSources.Requests
 {

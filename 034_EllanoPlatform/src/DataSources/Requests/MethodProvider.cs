@@ -1,11 +1,9 @@
 using System;
 using System.Dynamic;
 using Ellano.Platform.Analytics.Providers;
-using Ellano.Platform.Attributes.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Providers;
-using Ellano.Platform.Entities.Providers;
 using Ellano.Platform.Forms.Providers;
 
 namespace Ellano.Platform.DataSources.Requests

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Infos;
-using Ellano.Platform.Entities.Infos;
 using Ellano.Platform.Forms.Infos;
 
 namespace Ellano.Platform.DataSources.Requests

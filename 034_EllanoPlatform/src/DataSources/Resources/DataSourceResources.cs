@@ -1,5 +1,4 @@
 using System.Reflection.Metadata;
-using Ellano.Platform.Data.Resources;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.DataSources.Resources

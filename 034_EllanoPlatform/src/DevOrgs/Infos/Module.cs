@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Ellano.Platform.InfoFactory.Attributes;
 using Ellano.Platform.Data;
 using Ellano.Data.Expressions;
 //------------------------------------------------------------------------

@@ -4,8 +4,6 @@ using System.Linq;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Security.Services;
-using Ellano.Security.Permissions;
 using Ellano.Platform.Common.Resources;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;

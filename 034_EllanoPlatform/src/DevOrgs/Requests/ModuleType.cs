@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Ellano.Platform.Clusters.Requests;
 using Ellano.Platform.Data;
 using System.ComponentModel.DataAnnotations;
 using Ellano.Platform.DevOrgs.Managers;
 using Ellano.Platform.DevOrgs.Infos;
 using Ellano.Dependency;
-using Ellano.Platform.Clusters.Managers;
 using System.Threading.Tasks;
-using Ellano.Platform.Clusters.Infos;
 using Ellano.Platform.Keys;
-using Ellano.WebForms.Infos;
-using Ellano.Platform.Clusters.Resources;
 using Ellano.Data.Expressions;
 
 namespace Ellano.Platform.DevOrgs.Requests

@@ -1,5 +1,4 @@
 using Ellano.Platform.Keys;
-using Ellano.Platform.Clusters.Resources;
 
 namespace Ellano.Platform.DevOrgs.Resources
 {

@@ -1,7 +1,6 @@
 using System.Data.Common;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
-using Ellano.Data.Expressions.Relations;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Data;
 namespace Ellano.Platform.Files.Infos {

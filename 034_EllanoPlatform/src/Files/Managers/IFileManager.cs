@@ -4,7 +4,6 @@ namespace Ellano.Platform.Files.Managers
     using System.Threading.Tasks;
     using Ellano.Platform.Data;
     using Ellano.Platform.Files.Infos;
-    using Ellano.Platform.Parameters.Managers;
     using Docs = Ellano.Platform.Files.Infos;
 
     /// <summary>

@@ -3,13 +3,9 @@ namespace Ellano.Platform.Files.Providers
     using System.IO;
     using System.Threading.Tasks;
     using Ellano.Dependency;
-    using Ellano.Platform.Cache;
-    using Ellano.Platform.Configuration.Managers;
     using Ellano.Platform.Data;
     using Ellano.Platform.Files.Enums;
-    using Ellano.Platform.Logger.Managers;
     using Ellano.Platform.Managers;
-    using Ellano.Platform.Managers.Default.Configuration;
 
     /// <summary>
     /// Represents a file provider that handles file operations.

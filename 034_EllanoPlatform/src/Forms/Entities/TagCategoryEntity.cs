@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using Ellano.Platform.Data;
-using Ellano.Platform.Enums;
 
 namespace Ellano.Platform.Forms.Entities
 {

@@ -1,7 +1,6 @@
 using System;
 
 
-using Ellano.Data.Order;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
 using Ellano.Data.Sql;

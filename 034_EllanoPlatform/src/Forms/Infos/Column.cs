@@ -1,4 +1,3 @@
-using Ellano.Data.Order;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
 using Ellano.Data.Sql;

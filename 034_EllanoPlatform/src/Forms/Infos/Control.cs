@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ellano.Data.Order;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
 using Ellano.Data.Sql;

@@ -1,4 +1,3 @@
-using Ellano.Data.Order;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
 using Ellano.Data.Sql;
@@ -7,7 +6,6 @@ using Ellano.Data.Expressions;
 using Ellano.Platform.Forms;
 using Ellano.Data.Enums;
 using System.Collections.Generic;
-using Ellano.Core.Infos;
 
 namespace Ellano.Platform.Forms.Infos
 {

@@ -1,22 +1,12 @@
 using Ellano.Platform;
 using Ellano.Data;
 using Ellano.Data.Expressions;
-using Ellano.Data.Schema;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Builder;
-using Ellano.Data.Extensions;
 using Ellano.Data.Enums;
-using Ellano.Data.ValueTypes;
 using Ellano.Core;
-using Ellano.Core.Collection;
-using Ellano.Core.Extensions;
-using Ellano.Core.ValueTypes;
-using Ellano.Parsing;
 using System.Dynamic;
 using Ellano.Platform.Data;
-using Ellano.Platform.Permissions.Infos;
-using Ellano.Platform.Utility;
 
 namespace Ellano.Platform.Forms.Infos 
 {

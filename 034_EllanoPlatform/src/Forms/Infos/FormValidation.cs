@@ -1,6 +1,5 @@
 using Ellano.Data;
 using Ellano.Data.Sql;
-using Ellano.Data.Info;
 using Ellano.Data.Sorting;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Data;

@@ -1,7 +1,6 @@
 using System;
 using Ellano.Data;
 using Ellano.Data.Sql;
-using Ellano.Data.Info;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Expressions;

@@ -4,10 +4,6 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Data.Expressions;
-using Ellano.Platform.Auditlog;
-using Ellano.Platform.Auditlog.Options;
-using Ellano.Platform.Enums;
-using Ellano.Platform.Security;
 
 namespace Ellano.Platform.Forms.Infos
 {

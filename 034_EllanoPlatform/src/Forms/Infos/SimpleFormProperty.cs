@@ -5,7 +5,6 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Enums;
-using AuditColumn = Ellano.Platform.Forms.AuditColumn;
 
 namespace Ellano.Platform.Forms.Infos
 {

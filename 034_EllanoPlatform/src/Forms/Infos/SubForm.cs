@@ -1,12 +1,10 @@
 using Ellano.Core;
-using Ellano.Core.FrameworkExtensions;
 using Ellano.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
-using Ellano.Platform.Security;
 
 namespace Ellano.Platform.Forms.Infos
 {

@@ -3,6 +3,7 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Forms.Infos
 {

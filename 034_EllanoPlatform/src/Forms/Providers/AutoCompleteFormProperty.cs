@@ -6,6 +6,8 @@ using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Forms.Requests;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers
 {

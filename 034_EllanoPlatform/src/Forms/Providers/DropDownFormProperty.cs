@@ -5,6 +5,7 @@ using Ellano.Data.Sql;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers
 {

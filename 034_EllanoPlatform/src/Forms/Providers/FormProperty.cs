@@ -5,7 +5,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Keys;
-using Ellano.Platform.ViewModels.Models;
 
 namespace Ellano.Platform.Forms.Providers
 {

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Data;
-using Ellano.Platform.Forms.Properties;
 
 namespace Ellano.Platform.Forms.Providers
 {

@@ -5,12 +5,10 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Dependency;
 using Ellano.Platform.Forms.Enums;
-using Ellano.Core.ExceptionHandler;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Core.Helpers;
 using System.ComponentModel.Design;
-using Ellano.Data.DbCommon;
 
 namespace Ellano.Platform.Forms.Providers
 {

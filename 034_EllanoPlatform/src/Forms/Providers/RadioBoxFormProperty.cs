@@ -4,6 +4,7 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers
 {

@@ -8,7 +8,6 @@ using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.ViewModels.Models;
 
 namespace Ellano.Platform.Forms.Providers
 {

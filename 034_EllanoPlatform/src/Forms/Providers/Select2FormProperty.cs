@@ -5,6 +5,8 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers
 {

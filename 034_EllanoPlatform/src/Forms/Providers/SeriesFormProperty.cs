@@ -2,10 +2,10 @@ using System.Text.Json;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Data;
-using Ellano.Platform.DataObjects.Entities;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers
 {

@@ -4,6 +4,7 @@ using Ellano.Data.Sql;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers
 {

@@ -1,10 +1,10 @@
 using Ellano.Core.Helpers;
-using Ellano.Data.Sql.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.Analytics.Providers;
 using System.Text.Json;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers
 {

@@ -2,6 +2,7 @@ using System.Text.Json;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Data;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers
 {

@@ -1,6 +1,8 @@
 #pragma warning disable S125
 #pragma warning disable S1135
 
+using System.Collections.Generic;
+
 namespace Ellano.Platform.Forms.Requests;
 
 /// <summary>

@@ -2,7 +2,6 @@ using Ellano.Dependency;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Platform.Notifications.Providers;
 
 namespace Ellano.Platform.Forms.Requests
 {

@@ -3,9 +3,6 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.TimeLine.Providers;
-using Ellano.Platform.TimeLine.Workflows;
-using Ellano.Platform.TimeLine.Managers;
 
 namespace Ellano.Platform.Forms.Requests
 {

@@ -1,4 +1,3 @@
-using Ellano.Data.Workflow;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Data;

@@ -4,7 +4,6 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Notifications.Providers;
 
 namespace Ellano.Platform.Forms.Requests
 {

@@ -1,3 +1,6 @@
+using Ellano.Platform.Data;
+using System.Collections.Generic;
+
 namespace Ellano.Platform.Forms.Requests
 {
     public class TagItem : BaseRequest, IRequest

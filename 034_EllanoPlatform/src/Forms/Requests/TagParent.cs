@@ -1,3 +1,5 @@
+using Ellano.Platform.Data;
+
 namespace Ellano.Platform.Forms.Requests
 {
     public class TagParent : BaseRequest, IRequest

@@ -1,4 +1,5 @@
 using Ellano.Platform.Forms.Providers;
+using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Forms.Requests
 {

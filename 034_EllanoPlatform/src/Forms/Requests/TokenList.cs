@@ -1,4 +1,5 @@
 using Ellano.Core;
+using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Forms.Requests
 {

@@ -1,6 +1,7 @@
 using System;
 using Ellano.Core;
 using Ellano.Data.Sql;
+using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Forms.Requests
 {

@@ -1,5 +1,6 @@
 using System;
 using Ellano.Core;
+using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Forms.Requests
 {

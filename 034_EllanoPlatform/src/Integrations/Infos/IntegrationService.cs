@@ -3,7 +3,6 @@ using System;
 using System.Dynamic;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Web;
-using Ellano.Security.Session;
 
 namespace Ellano.Platform.Integrations.Infos
 {

@@ -3,6 +3,7 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Expressions;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Integrations.Infos;
 

@@ -3,14 +3,8 @@ using Ellano.Platform.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
-using Ellano.Security.Session;
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 using Ellano.Data;
-using Ellano.Data.Sql.Query;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Keys;
 

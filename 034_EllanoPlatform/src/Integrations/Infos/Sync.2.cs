@@ -3,6 +3,7 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Enums;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Integrations.Infos;
 

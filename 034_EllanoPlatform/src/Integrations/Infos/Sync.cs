@@ -4,12 +4,7 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Data;
-using Ellano.Platform.Projects.Infos;
 
 using Ellano.Platform.Integrations.Enums;
 

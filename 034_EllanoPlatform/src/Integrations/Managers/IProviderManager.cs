@@ -6,13 +6,8 @@ using System.Dynamic;
 using Ellano.Platform.Managers;
 using RestSharp.Authenticators;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Core.Helpers.Files.Schemas;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Integrations.DataSets;
-using Ellano.Core.Helpers.Generator;
-using Ellano.Core.Helpers.Generator.Managers;
 
 namespace Ellano.Platform.Integrations.Managers
 {

@@ -4,7 +4,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Membership.Accounting.Managers;
 using Ellano.Platform.Membership.Infos;
 
 namespace Ellano.Platform.Integrations.Managers

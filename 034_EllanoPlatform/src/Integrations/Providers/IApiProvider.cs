@@ -1,5 +1,4 @@
 using System.Dynamic;
-using Ellano.Core.Dynamic;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Integrations.Requests;

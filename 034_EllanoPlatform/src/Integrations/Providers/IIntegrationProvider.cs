@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Ellano.Platform.Enums;
 using Ellano.Platform.Keys;
 
 using Ellano.Platform.Data;
@@ -11,12 +10,10 @@ using System.Dynamic;
 using System.Threading.Tasks;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Integrations.Enums;
-using Ellano.Platform.Integrations.WebRequests;
 using RestSharp;
 using RestSharp.Authenticators;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Integrations.Providers;
-using Ellano.Helpers.JsonHelper;
 using System.Xml;
 using System.Net.Mail;
 

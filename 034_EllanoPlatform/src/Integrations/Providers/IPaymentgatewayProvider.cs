@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Dynamic;
 using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Enums;
-using Ellano.Helpers.ReminderHelper;
 using Ellano.Platform.Integrations.Infos;
 
 namespace Ellano.Platform.Integrations.Providers

@@ -3,7 +3,6 @@ using Ellano.Platform.Integrations.Enums;
 using Ellano.Platform.Keys;
 using System;
 
-using Ellano.Platform.Contacts.Providers;
 using System.Collections.Generic;
 
 namespace Ellano.Platform.Integrations.Providers

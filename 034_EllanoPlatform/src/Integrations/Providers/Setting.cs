@@ -1,6 +1,5 @@
 using System;
 using Ellano.Platform.Data;
-using Ellano.Platform.Enums;
 using Ellano.Platform.Integrations.Enums;
 using Ellano.Platform.Keys;
 

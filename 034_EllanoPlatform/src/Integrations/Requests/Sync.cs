@@ -5,12 +5,7 @@ using Ellano.Dependency;
 using Ellano.Platform.Integrations.Infos;
 
 
-using Ellano.Platform.CRM.Infos;
-using Ellano.Platform.Projects.Requests;
-using Ellano.Platform.CRM.Managers;
-using Ellano.Platform.Projects.Managers;
 using Ellano.Platform.Integrations.Enums;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Integrations.Managers;
 
 namespace Ellano.Platform.Integrations.Requests

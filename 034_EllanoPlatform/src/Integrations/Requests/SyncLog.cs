@@ -5,10 +5,6 @@ using Ellano.Dependency;
 using Ellano.Platform.Integrations.Infos;
 
 
-using Ellano.Platform.CRM.Infos;
-using Ellano.Platform.Projects.Requests;
-using Ellano.Platform.CRM.Managers;
-using Ellano.Platform.Projects.Managers;
 using Ellano.Platform.Integrations.Enums;
 
 namespace Ellano.Platform.Integrations.Requests

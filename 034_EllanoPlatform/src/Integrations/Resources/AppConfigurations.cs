@@ -1,8 +1,5 @@
 using UniqueKeys = Ellano.Platform.Keys.UniqueKey;
 using UniqueTypes = Ellano.Platform.Keys.UniqueType;
-using Ellano.Platform.Core;
-using Ellano.Platform.Core.Helpers;
-using Ellano.Platform.Core.Infos;
 
 namespace Ellano.Platform.Integrations.Resources
 {

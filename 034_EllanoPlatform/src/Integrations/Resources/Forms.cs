@@ -1,6 +1,3 @@
-using Ellano.Platform.Core;
-using Ellano.Platform.Core.Helpers;
-using Ellano.Platform.Core.Infos;
 
 using UniqueKeys = Ellano.Platform.Keys.UniqueKey;
 using UniqueTypes = Ellano.Platform.Keys.UniqueType;

@@ -2,9 +2,6 @@ using Ellano.Platform.Integrations.Resources;
 
 using UniqueKeys = Ellano.Platform.Keys.UniqueKey;
 using UniqueTypes = Ellano.Platform.Keys.UniqueType;
-using Ellano.Platform.Core;
-using Ellano.Platform.Core.Helpers;
-using Ellano.Platform.Core.Infos;
 
 namespace Ellano.Platform.Integrations.Resources
 {

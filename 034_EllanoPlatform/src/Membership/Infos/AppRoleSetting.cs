@@ -1,10 +1,8 @@
 using Ellano.Data.Expressions;
-using Ellano.Data.Model;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using System;
-using Ellano.Platform.Membership.Infos.Props;
 using Ellano.Data.Enums;
 
 namespace Ellano.Platform.Membership.Infos

@@ -1,9 +1,7 @@
 using System;
 using Ellano.Data.Expressions;
-using Ellano.Data.Model;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
-using Ellano.Platform.Membership.Infos.Props;
 using Ellano.Platform.Data;
 using Ellano.Data.Enums;
 

@@ -3,10 +3,7 @@ using System.Threading.Tasks;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Data;
-using Ellano.Platform.Enums;
 using Ellano.Platform.Managers;
-using Ellano.Core.Helpers.Files.Schemas;
-using Ellano.Core.Helpers.Generator.Managers;
 
 namespace Ellano.Platform.Membership.Managers
 {

@@ -1,6 +1,7 @@
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Providers;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Permissions.Providers
 {

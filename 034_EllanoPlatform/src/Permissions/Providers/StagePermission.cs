@@ -1,5 +1,6 @@
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Data;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Permissions.Providers
 {

@@ -7,7 +7,6 @@ using Ellano.Core.Helpers.Files.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Portability.Codes;
 using Ellano.Platform.Portability.Infos;
 using Ellano.Platform.Portability.Providers;
 using Ellano.Platform.Portability.Requests;

@@ -1,18 +1,14 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Data.Entity;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
-using Ellano.Data.Providers;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
-using Ellano.Data.Types;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
-using Ellano.Reports.Enums;
 
 using Ellano.Platform.Data;
 using Info = Ellano.Platform.Reminders.Infos.InstantReminder;

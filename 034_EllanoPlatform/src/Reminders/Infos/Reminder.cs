@@ -1,25 +1,20 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Data.Entity;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
-using Ellano.Data.Providers;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
-using Ellano.Data.Types;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
-using Ellano.Reports.Enums;
 
 using Ellano.Platform.Data;
 using Ellano.Platform.Communications.Enums;
 using Ellano.Platform.Reminders.Enums;
 using Info = Ellano.Platform.Reminders.Infos.Reminder;
 using Entity = Ellano.Platform.Reminders.Entities.ReminderEntity;
-using Criteria = Ellano.Platform.Reminders.Criterias.ReminderCriteria;
 using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Reminders.Infos

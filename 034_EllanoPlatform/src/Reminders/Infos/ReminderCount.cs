@@ -1,9 +1,7 @@
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
-using Ellano.Data.Providers;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
-using Ellano.Data.Types;
 using Ellano.Platform.Reminders.Infos;
 using Ellano.Platform.Reminders.Enums;
 using Ex = Ellano.Data.ExpressionExtensions;

@@ -1,19 +1,16 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Data.Entity;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
-using Ellano.Data.Types;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
-using Ellano.Reports.Enums;
 
 using Ellano.Platform.Data;
 using Info = Ellano.Platform.Reminders.Infos.ReminderFilter;
 using Entity = Ellano.Platform.Reminders.Entities.ReminderFilterEntity;
-using Criteria = Ellano.Platform.Reminders.Criterias.ReminderFilterCriteria;
+using Ellano.Data.Sql;
 
 namespace Ellano.Platform.Reminders.Infos
 {

@@ -11,8 +11,6 @@ using System.Reflection;
 
 using Ellano.Dependency;
 using Ellano.Configurations;
-using Ellano.Helpers.Reminder;
-using Ellano.Collections.Generic;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;

@@ -1,4 +1,5 @@
 using Ellano.Platform.Data;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Reminders.Requests
 {

@@ -1,4 +1,5 @@
 using Ellano.Platform.Data;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Reminders.Requests
 {

@@ -1,6 +1,7 @@
-using Ellano.Data.Information;
 using Ellano.Platform.Data;
 using Ellano.Platform.Entities;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Reminders.Requests
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Core.Text;
 using Ellano.Platform.Data;
 using Ellano.Platform.Series.Providers;
 

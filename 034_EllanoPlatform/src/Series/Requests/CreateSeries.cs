@@ -1,3 +1,7 @@
+using Ellano.Platform.Data;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
 namespace Ellano.Platform.Series.Requests
 {
     /// <summary>

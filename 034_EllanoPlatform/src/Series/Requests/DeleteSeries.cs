@@ -1,3 +1,5 @@
+using Ellano.Platform.Data;
+
 namespace Ellano.Platform.Series.Requests
 {
     /// <summary>

@@ -6,7 +6,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Series.Infos;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Series.Managers;
-using Ellano.Platform.Series.Support;
 using Ellano.Dependency;
 using Ellano.Core.Helpers;
 

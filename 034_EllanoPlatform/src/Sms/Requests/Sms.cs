@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Ellano.Data.Enums;
-using Ellano.Data.Information;
 using Ellano.Platform.Data;
-using Ellano.Platform.Entities.Mpm;
 using Ellano.Platform.Communications;
 namespace Ellano.Platform.Sms.Requests
 {

@@ -1,3 +1,7 @@
+using Ellano.Data.Sorting;
+using Ellano.Data.Sql;
+using Ellano.Platform.Data;
+
 namespace Ellano.Platform.Templates.Infos
 {
     /// <summary>

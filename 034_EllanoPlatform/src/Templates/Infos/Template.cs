@@ -1,3 +1,8 @@
+using Ellano.Data.Sorting;
+using Ellano.Data.Sql;
+using Ellano.Platform.Data;
+using System.Collections.Generic;
+
 namespace Ellano.Platform.Templates.Infos
 {
     /// <summary>

@@ -1,3 +1,6 @@
+using Ellano.Data.Sorting;
+using Ellano.Platform.Data;
+
 namespace Ellano.Platform.Templates.Infos
 {
     /// <summary>

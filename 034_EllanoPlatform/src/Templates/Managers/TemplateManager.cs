@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Ellano.Data.Model;
 using Ellano.Core;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.AutoComplete;
@@ -9,16 +8,10 @@ using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Platform.Core.Models;
 
 using Ellano.Platform.Data;
-using Ellano.Platform.Exceptions;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Rules;
 using Ellano.Platform.Templates.Entities;
 using Ellano.Platform.Templates.Infos;
 using Ellano.Platform.Templates.Requests;
-using Ellano.Platform.Validations;
-using Ellano.Platform.Series.Sql;
-using Ellano.Platform.Templates.Sql;
 
 using Ellano.Platform.Templates.Providers;
 using CopyItem = Ellano.Platform.Templates.Infos.CopyItem;

@@ -1,3 +1,6 @@
+using Ellano.Platform.Data;
+using System.Collections.Generic;
+
 namespace Ellano.Platform.Templates.Requests
 {
     /// <summary>

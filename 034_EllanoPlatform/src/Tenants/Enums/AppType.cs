@@ -1,4 +1,3 @@
-using Ellano.Core.Models;
 
 namespace Ellano.Platform.Tenants.Enums;
 

@@ -1,5 +1,4 @@
 using Ellano.Data;
-using Ellano.Data.Filter;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
 

@@ -1,5 +1,4 @@
 using System;
-using Ellano.Data.Filter;
 using Ellano.Data;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;

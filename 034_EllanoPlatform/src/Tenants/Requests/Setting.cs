@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ellano.Data.Filter;
 using Ellano.Data;
 using Ellano.Platform.Data;
 using Ellano.Platform.Tenants.Infos;

@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Functional;
 using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Themes.Infos

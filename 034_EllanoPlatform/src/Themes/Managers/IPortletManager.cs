@@ -9,6 +9,8 @@ using PortletStage = Ellano.Platform.Themes.Infos.PortletStage;
 using PortletRole = Ellano.Platform.Themes.Infos.PortletRole;
 using PortletTracking = Ellano.Platform.Themes.Infos.PortletTracking;
 using PortletGroupRole = Ellano.Platform.Themes.Infos.PortletGroupRole;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Themes.Managers
 {

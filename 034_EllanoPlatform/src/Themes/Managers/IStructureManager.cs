@@ -1,5 +1,7 @@
 using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Infos;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Ellano.Platform.Themes.Managers
 {

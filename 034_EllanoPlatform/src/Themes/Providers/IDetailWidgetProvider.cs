@@ -1,4 +1,5 @@
 using Ellano.Platform.Keys;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Themes.Providers
 {

@@ -1,5 +1,6 @@
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Themes.Providers
 {

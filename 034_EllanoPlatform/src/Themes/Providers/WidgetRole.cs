@@ -1,5 +1,4 @@
 using Ellano.Platform.Data;
-using Ellano.Platform.Docs.Enums;
 using Ellano.Platform.Membership.Enums;
 
 namespace Ellano.Platform.Themes.Providers

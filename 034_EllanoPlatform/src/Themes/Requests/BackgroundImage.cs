@@ -1,10 +1,8 @@
 using Ellano.Platform.Data;
 using Ellano.Core.Helpers.Files.Requests;
-using Ellano.Platform.Routines.Enums;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Themes.Enums;
-using Ellano.Platform.Security.Requests;
 
 namespace Ellano.Platform.Themes.Requests
 {

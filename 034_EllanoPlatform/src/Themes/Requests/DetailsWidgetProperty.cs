@@ -1,7 +1,6 @@
 namespace Ellano.Platform.Themes.Requests
 {
     using Ellano.Platform.Data;
-    using Ellano.Platform.Data.Attributes;
     using Ellano.Platform.Themes.Enums;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Enums;
-using Ellano.Platform.Routines.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;

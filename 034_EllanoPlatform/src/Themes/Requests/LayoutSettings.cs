@@ -3,7 +3,6 @@ using Ellano.Core.Helpers.Files.Requests;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Themes.Enums;
-using Ellano.Platform.Enums;
 
 namespace Ellano.Platform.Themes.Requests
 {

@@ -2,7 +2,6 @@ using Ellano.Platform.Data;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Themes.Enums;
-using Ellano.Platform.Routines.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Enums;
 

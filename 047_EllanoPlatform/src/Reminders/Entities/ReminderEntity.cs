@@ -1,5 +1,4 @@
 using System;
-using Ellano.Core.Common;
 using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Reminders.Entities

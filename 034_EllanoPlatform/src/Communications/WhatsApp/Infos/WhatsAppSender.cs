@@ -1,7 +1,6 @@
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.Sql.Columns;
 using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Communications.Whatsapp.Infos

@@ -1,5 +1,6 @@
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Requests;
+using System.Collections.Generic;
 
 namespace Ellano.Platform.Objects.Forms.Requests;
 
