@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Automation.Entities

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Automation.Entities

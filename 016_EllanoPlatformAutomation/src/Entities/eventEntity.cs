@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Ellano.Platform.Data;
-using Ellano.Platform.Objects.Automation.Event.Enums;
 
 namespace Ellano.Platform.Automation.Entities
 {

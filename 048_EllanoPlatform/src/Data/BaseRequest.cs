@@ -14,5 +14,13 @@ namespace Ellano.Platform.Data
         {
             return ActionResponse.CreateSuccessResponse("Success",null);
         }
+
+        /// <summary>
+        /// IRequest's synchronous form, for requests that only override ValidateAsync.
+        /// </summary>
+        public virtual ActionResponse Validate(ActionRequest request)
+        {
+            return ValidateAsync(request).GetAwaiter().GetResult();
+        }
     }
 }

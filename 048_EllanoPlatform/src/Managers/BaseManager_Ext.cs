@@ -1,4 +1,3 @@
-using Sal.Flatbuffer;
 using Ellano.Data;
 using Ellano.Data.Enums;
 using Ellano.Platform.Entities;

@@ -41,7 +41,7 @@ namespace Ellano.Platform.DataSources.Providers
         /// <param name="request">The select request.</param>
         /// <param name="settings">The list of settings.</param>
         /// <returns>The select response containing a list of document types.</returns>
-        SelectResponse<List<Forms.Infos.DocType>> GetDocTypes(SelectRequest request, List<Data.Infos.Setting> settings);
+        SelectResponse<List<Forms.Infos.DocType>> GetDocTypes(SelectRequest request, List<Setting> settings);
 
         /// <summary>
         /// Gets the data based on the specified select request and settings.
@@ -49,6 +49,6 @@ namespace Ellano.Platform.DataSources.Providers
         /// <param name="request">The select request.</param>
         /// <param name="settings">The settings.</param>
         /// <returns>The select response containing the retrieved data.</returns>
-        SelectResponse GetData(SelectRequest request, List<Data.Infos.Setting> settings);
+        SelectResponse GetData(SelectRequest request, List<Setting> settings);
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text.Json;
 using Ellano.Platform.Apps.Infos;
+using WidgetConfigurations = Ellano.Platform.Themes.Infos.WidgetConfigurations;
 
 namespace Ellano.Data
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using System.Dynamic;
 using Ellano.Platform.DataSources.Infos;
-using Ellano.Web;
 
 namespace Ellano.Platform.Integrations.Infos
 {

@@ -4,7 +4,6 @@ using Ellano.Data.Enums;
 using Ellano.Platform.Data;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
-using Ellano.Platform.Events;
 
 
 namespace Ellano.Platform.Navigation.Infos

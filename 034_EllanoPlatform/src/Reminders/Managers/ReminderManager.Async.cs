@@ -36,7 +36,6 @@ using Ellano.Data.Sql;
 using Ellano.Data;
 using Ellano.Platform.Tenants.Localization;
 
-using Ellano.Core.Helpers.Reminder.Requests;
 
 namespace Ellano.Platform.Reminders.Managers
 {

@@ -64,7 +64,7 @@ namespace Ellano.Platform.Themes.Managers
         /// This member is synchronous in name only pattern; it still returns a Task and is keyed by
         /// report id.
         /// </summary>
-        Task<SelectResponse<Infos.LinkDetails>> PreviewAsync(SelectRequest arequest, long ReportId);
+        Task<SelectResponse<Ellano.Data.LinkDetails>> PreviewAsync(SelectRequest arequest, long ReportId);
 
         // PortletWidget
         Task<SelectResponse<List<Infos.PortletWidget>>> GetPortletWidgetsAsync(SelectRequest request, long PortletId, long StageId);
@@ -120,18 +120,18 @@ namespace Ellano.Platform.Themes.Managers
         Task<ActionResponse<Infos.Detail>> DetailWidgetAsync(ActionRequest request, Requests.DetailWidget DynamicParameters);
         #endregion
         #region KPI
-        Task<SelectResponse<Infos.KPIWidget>> GetKPIWidgetAsync(SelectRequest request, long WidgetId);
-        Task<ActionResponse<Infos.LinkDetails>> KPIWidgetAsync(ActionRequest arequest, Requests.KPI dynamicParameters);
+        Task<SelectResponse<Navigation.Infos.KPIWidget>> GetKPIWidgetAsync(SelectRequest request, long WidgetId);
+        Task<ActionResponse<Ellano.Data.LinkDetails>> KPIWidgetAsync(ActionRequest arequest, Requests.KPI dynamicParameters);
         Task<SelectResponse<Infos.KPI>> GetKPIAsync(SelectRequest request , long WidgetId);
         #endregion KPI
 
         #region List
-        Task<SelectResponse<Infos.ListWidget>> GetListWidgetAsync(SelectRequest request, long WidgetId);
+        Task<SelectResponse<Navigation.Infos.ListWidget>> GetListWidgetAsync(SelectRequest request, long WidgetId);
         /// <summary>
         /// Unlike the methods around it, this one returns its result directly rather than a Task,
         /// despite its name.
         /// </summary>
-        Infos.ListReport ListwidgetAsync(SelectRequest request, Requests.ListWidget dynamicParameters, string InstalledAppGuid);
+        Ellano.Data.ListReport ListwidgetAsync(SelectRequest request, Requests.ListWidget dynamicParameters, string InstalledAppGuid);
 
 
         #endregion list

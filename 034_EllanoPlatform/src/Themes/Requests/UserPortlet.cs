@@ -15,8 +15,6 @@ namespace Ellano.Platform.Themes.Requests
     using Ellano.Platform.Data.Enums;
     using Ellano.Platform.Forms.Enums;
     using Ellano.Platform.Membership.Infos;
-    using Core.Common;
-    using Core.Common.Apps;
     using Ellano.Platform.Membership.Enums;
     using Ellano.Platform.Themes.Infos;
     using Ellano.Platform.Forms.Infos;
