@@ -85,7 +85,7 @@ namespace Ellano.Platform.Common.Managers
 		/// Seeds a new tenant's database with template, default and identity data. All steps
 		/// succeed together or, when this call owns the transaction, are undone together.
 		/// </summary>
-		public async Task<ActionResponse> Proc_TemplateDbInsertsAsync(Requests.User obj, ActionRequest request)
+		public async Task<ActionResponse> Proc_TemplateDbInsertsAsync(ActionRequest request, Requests.User obj)
 		{
 			var transaction = await request.BeginTransactionAsync();
 			
