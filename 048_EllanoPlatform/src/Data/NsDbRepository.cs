@@ -264,6 +264,13 @@ namespace Ellano.Platform.Data
             return _result == null ? ActionResponse.CreateErrorResponse("417", "Failed") : ActionResponse.CreateSuccessResponse("Success", _result);
         }
 
+        public async Task<ActionResponse> UpdateManyAsync(ActionRequest request, string tablename, Exp expression, IDictionary<string, object> dict)
+        {
+            object _result = await _dbContext.UpdateManyAsync(GetConnection(request), tablename, expression, dict);
+
+            return _result == null ? ActionResponse.CreateErrorResponse("417", "Failed") : ActionResponse.CreateSuccessResponse("Success", _result);
+        }
+
         public ActionResponse Execute(ActionRequest request, IDmlQuery dmlQuery)
         {
             throw new InvalidOperationException();
