@@ -4,8 +4,7 @@ using System.IO;
 using Ellano.Core.Helpers;
 using Ellano.Configurations;
 using System.Net;
-using Ellano.Core.Helpers.FileHelper.Object;
-using FileInfo = Ellano.Core.Helpers.FileHelper.Object.FileInfo;
+using FileInfo = Ellano.Core.Helpers.Files.Infos.File;
 using File = Ellano.Helpers.FileHelper.Requests.File;
 using Ellano.Platform.Data;
 using Microsoft.Win32.SafeHandles;
@@ -16,7 +15,11 @@ using System.Linq;
 
 namespace Ellano.Helpers.FileHelper
 {
-    public class FileHelper_New : IFileHelper
+    /// <summary>
+    /// The local FileHelper StartupBase registers when FileProvider is not "1": files under
+    /// wwwroot of FileDirectory (or the current directory).
+    /// </summary>
+    public class FileHelper : IFileHelper
     {
         ///<summary>
         /// Mentions Forbidden FileName
@@ -385,7 +388,7 @@ namespace Ellano.Helpers.FileHelper
         }
 
 
-        public async Task<string> SaveFileAsync(Ellano.Core.Helpers.FileHelper.Object.File obj, long tenantId)
+        public async Task<string> SaveFileAsync(Core.Helpers.Files.Requests.File obj, long tenantId)
         {
             var rootPath = string.Empty;
             rootPath = GetRootPath();
@@ -466,7 +469,7 @@ namespace Ellano.Helpers.FileHelper
 
 
 
-        public async Task<string> SaveFileAsync(long tenantId, dynamic FormCollection)
+        public async Task<string> SaveFileFromFormAsync(dynamic FormCollection, long tenantId)
         {
             var rootPath = string.Empty;
             rootPath = GetRootPath();
@@ -509,12 +512,12 @@ namespace Ellano.Helpers.FileHelper
         }
 
 
-        public async Task<Core.Helpers.FileHelper.Object.File> GetBase64Async(string filePath)
+        public async Task<Core.Helpers.Files.Requests.File> GetBase64Async(string filePath)
         {
-            var fileInfo = default(Core.Helpers.FileHelper.Object.File);
+            var fileInfo = default(Core.Helpers.Files.Requests.File);
             filePath = SanitizeFilePath(filePath);
 
-            if (_isSafeFile(filePath))
+            if (IsSafeFile(filePath))
             {
                 filePath = GetFullPath(filePath);
 
@@ -529,7 +532,7 @@ namespace Ellano.Helpers.FileHelper
                     var fileName = Path.GetFileNameWithoutExtension(Path.GetFileName(filePath));
 
                     var fileData = new System.IO.FileInfo(filePath);
-                    return new Core.Helpers.FileHelper.Object.File(file, filePath)
+                    return new Core.Helpers.Files.Requests.File(file, filePath)
                     {
                         FilePath = filePath,
                         FileName = fileName,
@@ -652,14 +655,14 @@ namespace Ellano.Helpers.FileHelper
             }
             return path;
         }
-        public Core.Helpers.FileHelper.Object.File GetBase64(string filePath)
+        public Core.Helpers.Files.Requests.File GetBase64(string filePath)
         {
-            var file = default(Core.Helpers.FileHelper.Object.File);
+            var file = default(Core.Helpers.Files.Requests.File);
             if (!string.IsNullOrEmpty(filePath))
             {
                 filePath = SanitizeFilePath(filePath);
 
-                if (_isSafeFile(filePath))
+                if (IsSafeFile(filePath))
                 {
                     filePath = GetFullPath(filePath);
 
@@ -672,7 +675,7 @@ namespace Ellano.Helpers.FileHelper
                         var fileData = Convert.ToBase64String(bytes);
                         var fileName = Path.GetFileNameWithoutExtension(Path.GetFileName(filePath));
                         var fileInformation = new System.IO.FileInfo(filePath);
-                        return new Core.Helpers.FileHelper.Object.File(fileData, filePath)
+                        return new Core.Helpers.Files.Requests.File(fileData, filePath)
                         {
                             FilePath = filePath,
                             FileName = fileName,
@@ -730,7 +733,7 @@ namespace Ellano.Helpers.FileHelper
 
             return bytes;
         }
-        public string SaveFile(Core.Helpers.FileHelper.Object.File obj, long tenantId)
+        public string SaveFile(Core.Helpers.Files.Requests.File obj, long tenantId)
         {
             var rootPath = string.Empty;
             rootPath = GetRootPath();
@@ -901,7 +904,7 @@ namespace Ellano.Helpers.FileHelper
             return filePath;
         }
 
-        public bool _isSafeFile(string file)
+        public bool IsSafeFile(string file)
         {
             return !_isMaliciousFileRequest(file) && !_isRestrictedFile(file) && !_isPathRooted(file);
         }

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Http;
-using Renci.SshNet;
 using RestSharp;
 using System;
 using System.Collections.Generic;
@@ -9,16 +8,11 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Ellano.Configurations;
 using Ellano.Core.Helpers.API;
-using Ellano.Core.Helpers.Connection;
 using Ellano.Core.Helpers.Files;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Core.Helpers.Files.Requests;
-using Ellano.Core.Helpers.FTP;
-using Ellano.Core.Helpers.Host;
 using Ellano.Core.Helpers.Http;
 using Ellano.Core.Helpers.Web;
-using Ellano.Helpers.JsonHelper;
-using ConnectionInfo = Ellano.Core.Helpers.Connection.ConnectionInfo;
 using File = Ellano.Core.Helpers.Files.Infos.File;
 
 namespace Ellano.Core.Helpers
@@ -121,7 +115,7 @@ namespace Ellano.Core.Helpers
         {
             if (!string.IsNullOrEmpty(_url) && !string.IsNullOrEmpty(filePath))
             {
-                File result = await GetBase64Async(filePath);
+                var result = await GetBase64Async(filePath);
                 // A missing file, a failed request or an empty body all give null, not an empty
                 // stream.
                 if (result != null && !string.IsNullOrEmpty(result.FileData))
@@ -138,7 +132,7 @@ namespace Ellano.Core.Helpers
         {
             if (!string.IsNullOrEmpty(_url) && !string.IsNullOrEmpty(filePath))
             {
-                File result = await GetBase64Async(filePath);
+                var result = await GetBase64Async(filePath);
                 if (result != null && !string.IsNullOrEmpty(result.FileData))
                 {
                     byte[] bytes = result.ByteData;
@@ -287,9 +281,9 @@ namespace Ellano.Core.Helpers
         /// Returns null when nothing is read. FilePath in the result is the server path including
         /// "wwwroot/".
         /// </summary>
-        public async Task<File> GetBase64Async(string filePath)
+        public async Task<Core.Helpers.Files.Requests.File> GetBase64Async(string filePath)
         {
-            File result  = null;
+            Core.Helpers.Files.Requests.File result  = null;
             if (!string.IsNullOrEmpty(_url) && !string.IsNullOrEmpty(filePath))
             {
                 string Url = $"{_url}FileUpload/GetFileByFilePath";
@@ -303,7 +297,7 @@ namespace Ellano.Core.Helpers
                 {
                     string base64String = response.Data;
                     if (!string.IsNullOrEmpty(base64String))
-                        result = new File() { FileData = base64String, ByteData = Convert.FromBase64String(base64String), FilePath = filePath, FileName =  Path.GetFileName(filePath)};                      
+                        result = new Core.Helpers.Files.Requests.File() { FileData = base64String, ByteData = Convert.FromBase64String(base64String), FilePath = filePath, FileName =  Path.GetFileName(filePath)};                      
                 }
             }
             return result;
@@ -354,7 +348,7 @@ namespace Ellano.Core.Helpers
         /// FilePath is a local file that is read from disk and uploaded. Only its "_files" sub
         /// path, under "wwwroot/", goes in the query string as the target.
         /// </summary>
-        public async Task<string> SaveLargeFileAsync(string FilePath)
+        public async Task<string> SaveLargFileAsync(string FilePath)
         {
             if (!string.IsNullOrEmpty(FilePath) && !string.IsNullOrEmpty(_url))
             {
@@ -638,7 +632,7 @@ namespace Ellano.Core.Helpers
         /// Unlike SaveFileFromFormAsync, this returns the path still prefixed with "wwwroot/". Note
         /// the argument order is also reversed.
         /// </summary>
-        public string SaveFileFromForm(long tenantId, dynamic FormCollection)
+        public string SaveFile(long tenantId, dynamic FormCollection)
         {
             if (!string.IsNullOrEmpty(_url))
             {
@@ -746,7 +740,7 @@ namespace Ellano.Core.Helpers
             }
         }
         /// <summary>
-        /// Blocking twin of SaveLargeFileAsync. The local file at FilePath is read and uploaded.
+        /// Blocking twin of SaveLargFileAsync. The local file at FilePath is read and uploaded.
         /// </summary>
         public string SaveLargFile(string FilePath)
         {

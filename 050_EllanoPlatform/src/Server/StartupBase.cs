@@ -2,6 +2,7 @@ using MongoDB.Bson.Serialization;
 using Microsoft.AspNetCore.SignalR.Client;
 using Ellano.Configurations;
 using Ellano.Core.Helpers;
+using Ellano.Helpers.FileHelper;
 using Ellano.Core.Loggers;
 using Ellano.Data;
 using Ellano.Data.DbProviders.MongoDbProvider;
