@@ -204,6 +204,8 @@ namespace Ellano.Platform.Server
                 Request.OnTransactionCommited += OnTransactionCommited;
             }
             StartupConfig.Register();
+            // The common log writer reads the common databases, registered by now.
+            LogManager.Instance.Initialize(new LogFormatter(), new List<ILogWriter>() { DependencyConfig.Resolve<ILogWriter>("common") }, new List<ILogFilter>());
             // Running this again after StartupConfig.Register maps entity types that have appeared
             // since. Types already mapped are skipped.
             MapBsonClasses();

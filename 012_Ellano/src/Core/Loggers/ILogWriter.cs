@@ -1,3 +1,5 @@
+using System.Threading.Tasks;
+
 namespace Ellano.Core.Loggers
 {
     public interface ILogWriter

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Ellano.Core.Loggers
 {
     using Enums;

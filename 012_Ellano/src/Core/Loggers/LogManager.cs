@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Ellano.Core.Loggers
 {
     using Enums;
@@ -51,6 +54,17 @@ namespace Ellano.Core.Loggers
 
                 foreach (var writer in _logWriters)
                 {
+                    var log = new AppLog()
+                    {
+                        tenantid = tenantId,
+                        createddate = logEntry.Timestamp,
+                        message = formattedMessage,
+                        LogSeverityId = severity,
+                        LogSeverity = severity.ToString(),
+                        LogSourceId = source,
+                        LogSource = source.ToString()
+                    };
+                    writer.WriteAsync(log).GetAwaiter().GetResult();
                 }
             }
         }

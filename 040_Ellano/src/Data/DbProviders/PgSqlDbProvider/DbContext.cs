@@ -9,7 +9,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Text.Json;
-using UniLogger = Ellano.Helpers.LogHelper.Log;
 
 namespace Ellano.Data.DbProviders.PgSqlDbProvider
 {

@@ -8,6 +8,8 @@ namespace Ellano.Core.Loggers.Enums
         Draft = 1,
         Inprogress = 2,
         Failed = 3,
-        Completed = 4
+        Completed = 4,
+        Started = 5,
+        Error = 6
     }
 }
