@@ -22,6 +22,7 @@ using Ellano.Platform.Series.Localization;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Core.Helpers;
+using Nito.AsyncEx;
 using System.Threading.Tasks;
 using Ellano.Extensions;
 using System.Runtime.CompilerServices;
