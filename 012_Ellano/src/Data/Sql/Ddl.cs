@@ -107,39 +107,37 @@ namespace Ellano.Data.Sql
 
         public Alter LargeNumberColumn(string name, bool allowNull, object defaultValue, Dictionary<string, string> foreignKeys, ModifyType modifyType, string reName = null, bool unique = false)
         {
-            var column = Add(name, DataType.BigInt, allowNull, defaultValue, 0, modifyType, reName, unique);
+            Add(name, DataType.BigInt, allowNull, defaultValue, 0, modifyType, reName, unique);
             if (foreignKeys != null)
-                column.foreignkeys.AddRange(foreignKeys.Select(fk => new ForeignKeyInfo { With = new SqlIdentifier(fk.Key), Column = fk.Value }));
+                _columns[_columns.Count - 1].foreignkeys.AddRange(foreignKeys.Select(fk => new ForeignKeyInfo { With = new SqlIdentifier(fk.Key), Column = fk.Value }));
             return this;
         }
 
         public Alter NumberColumn(string name, bool allowNull, object defaultValue, Dictionary<string, string> foreignKeys, ModifyType modifyType, string reName = null, bool unique = false)
-            => With(Add(name, DataType.Int, allowNull, defaultValue, 0, modifyType, reName, unique));
+            => Add(name, DataType.Int, allowNull, defaultValue, 0, modifyType, reName, unique);
 
         public Alter StringColumn(string name, bool allowNull, int length, object defaultValue, object foreignKeys, ModifyType modifyType, string reName = null, bool unique = false)
-            => With(Add(name, DataType.NVarchar, allowNull, defaultValue, length, modifyType, reName, unique));
+            => Add(name, DataType.NVarchar, allowNull, defaultValue, length, modifyType, reName, unique);
 
         public Alter TextColumn(string name, bool allowNull, int length, object defaultValue, object foreignKeys, ModifyType modifyType, string reName = null, bool unique = false)
-            => With(Add(name, DataType.Text, allowNull, defaultValue, length, modifyType, reName, unique));
+            => Add(name, DataType.Text, allowNull, defaultValue, length, modifyType, reName, unique);
 
         public Alter DecimalColumn(string name, bool allowNull, int precision, int scale, object defaultValue, ModifyType modifyType, string reName = null, bool unique = false)
-            => With(Add(name, DataType.Decimal, allowNull, defaultValue, 0, modifyType, reName, unique));
+            => Add(name, DataType.Decimal, allowNull, defaultValue, 0, modifyType, reName, unique);
 
         public Alter DateTimeColumn(string name, bool allowNull, string defaultValue, ModifyType modifyType, string reName = null, bool unique = false)
-            => With(Add(name, DataType.DateTime, allowNull, defaultValue, 0, modifyType, reName, unique));
+            => Add(name, DataType.DateTime, allowNull, defaultValue, 0, modifyType, reName, unique);
 
         public Alter DateColumn(string name, bool allowNull, string defaultValue, ModifyType modifyType, string reName = null, bool unique = false)
-            => With(Add(name, DataType.Date, allowNull, defaultValue, 0, modifyType, reName, unique));
+            => Add(name, DataType.Date, allowNull, defaultValue, 0, modifyType, reName, unique);
 
         public Alter ByteColumn(string name, bool allowNull, int length, ModifyType modifyType, string reName = null, bool unique = false)
-            => With(Add(name, DataType.Blob, allowNull, null, length, modifyType, reName, unique));
+            => Add(name, DataType.Blob, allowNull, null, length, modifyType, reName, unique);
 
         public Alter BooleanColumn(string name, bool allowNull, object defaultValue, ModifyType modifyType, string reName = null, bool unique = false)
-            => With(Add(name, DataType.Bool, allowNull, defaultValue, 0, modifyType, reName, unique));
+            => Add(name, DataType.Bool, allowNull, defaultValue, 0, modifyType, reName, unique);
 
-        private Alter With(SqlColumn column) => this;
-
-        private SqlColumn Add(string name, DataType type, bool allowNull, object defaultValue, int length, ModifyType modifyType, string reName, bool unique)
+        private Alter Add(string name, DataType type, bool allowNull, object defaultValue, int length, ModifyType modifyType, string reName, bool unique)
         {
             var column = new SqlColumn
             {
@@ -147,7 +145,7 @@ namespace Ellano.Data.Sql
                 ModifyType = modifyType, AppendIfNotExists = modifyType == ModifyType.AddIfNotExists, ReName = reName, Unique = unique, TableName = _table
             };
             _columns.Add(column);
-            return column;
+            return this;
         }
 
         public string GetTableName() => _table;
@@ -169,7 +167,6 @@ namespace Ellano.Data.Sql
         private readonly string _table;
         private readonly List<ISqlInstruction> _columns = new List<ISqlInstruction>();
         private string _filePath;
-        private string _delimiter;
 
         public Copy(string table)
         {
@@ -194,7 +191,10 @@ namespace Ellano.Data.Sql
 
         public string GetFilePath() => _filePath;
 
-        public string GetDelimiter() => _delimiter;
+        /// <summary>
+        /// No delimiter is set, so the file's format default applies.
+        /// </summary>
+        public string GetDelimiter() => null;
 
         public override string ToString() => ToString(SqlDialect.Default());
 
