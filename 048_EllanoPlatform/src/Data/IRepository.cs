@@ -97,5 +97,6 @@ namespace Ellano.Platform.Data
         /// Sets the values in the dictionary on every row of the table that matches the expression.
         /// </summary>
         ActionResponse UpdateMany(ActionRequest request, string tablename, Exp expression, IDictionary<string, dynamic> dict);
+        Task<ActionResponse> UpdateManyAsync(ActionRequest request, string tablename, Exp expression, IDictionary<string, dynamic> dict);
     }
 }

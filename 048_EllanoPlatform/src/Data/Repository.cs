@@ -203,6 +203,11 @@ namespace Ellano.Platform.Data
         }
 
 
+        public async Task<ActionResponse> UpdateManyAsync(ActionRequest request, string tablename, Exp expression, IDictionary<string, dynamic> dict)
+        {
+            return await ExecuteAsync(request, new Update(tablename).Values(dict).Where(expression));
+        }
+
         public async Task<ActionResponse> ExecuteAsync(ActionRequest request, IDmlQuery query)
         {
             var sql = query.ToString(_dbContext.Dialect);
