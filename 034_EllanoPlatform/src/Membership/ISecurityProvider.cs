@@ -9,8 +9,8 @@ namespace Ellano.Platform.Membership
         /// Returns a pair of strings. The overload without a salt is used when the caller has no
         /// salt to supply.
         /// </summary>
-        public (string, string) HashPassword(string password);
-        public (string, string) HashPassword(string password, string salt);
+        public (string HashedKey, string Salt) HashPassword(string password);
+        public (string HashedKey, string Salt) HashPassword(string password, string salt);
         public bool VerifyPassword(string enteredPassword, string hashedPassword);
         /// <summary>
         /// Needs the same salt that was used to hash the stored password.

@@ -17,9 +17,9 @@ namespace Ellano.Platform.Data
             IsExcludefromAudit = false;
         }
 
-        public AuditAttribute(bool audit)
+        public AuditAttribute(bool enabled)
         {
-            IsExcludefromAudit = !audit;
+            IsExcludefromAudit = !enabled;
         }
     }
 }

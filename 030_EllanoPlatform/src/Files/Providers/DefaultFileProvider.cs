@@ -4,7 +4,6 @@ using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files.Requests;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
-using Ellano.Platform.Exceptions;
 using Ellano.Platform.Files.Enums;
 using Ellano.Platform.Files.Infos;
 using Ellano.Platform.Files.Resources;

@@ -9,7 +9,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.DataSources.Managers;
-using Dependency;
 using Ellano.Platform.Integrations.Enums;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data.Enums;

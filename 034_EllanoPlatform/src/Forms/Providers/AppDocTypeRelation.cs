@@ -1,3 +1,4 @@
+using Ellano.Platform.Data;
 namespace Ellano.Platform.Forms.Providers
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using Ellano.Platform.Data;
 using System.Collections.Generic;
 namespace Ellano.Platform.Forms.Providers
 {

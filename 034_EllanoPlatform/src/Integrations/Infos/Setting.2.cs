@@ -28,6 +28,14 @@ public partial class Setting : BaseInfo, IInfo
 
     #region Database
 
+    public string __TableName
+    {
+        get
+        {
+            return "info_ellanointegrations_settings";
+        }
+    }
+
     /// <summary>
     /// SettingProviderId, IntegratorRefGuid, SettingProviderUniqueId and TimeInterval are not
     /// selected here, so they stay at their defaults after a load.

@@ -55,6 +55,14 @@ public class SourceSetting : BaseInfo, IInfo
 
     #region Database
 
+    public string __TableName
+    {
+        get
+        {
+            return "info_ellano_sourcesettings";
+        }
+    }
+
     public override Select GetQuery()
     {
         string[] columns =

@@ -44,6 +44,14 @@ public class SyncSetting : BaseInfo, IInfo
 
     #region Database
 
+    public string __TableName
+    {
+        get
+        {
+            return "ellano_syncsettings";
+        }
+    }
+
     public override Select GetQuery()
     {
         string[] columns =

@@ -4,9 +4,6 @@ using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
-using Ellano.Platform.Enums;
-using Ellano.Platform.Utilities;
-using Ellano.Helpers.JsonHelper;
 
 namespace Ellano.Platform.Navigation.Infos
 {

@@ -1,4 +1,5 @@
 using Ellano.Platform.Data;
+using Ellano.Platform.Apps.Enums;
 
 namespace Ellano.Platform.Series.Requests
 {

@@ -2,6 +2,7 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Data;
+using LobPortlet = Ellano.Platform.Navigation.Infos.LobPortlet;
 using Ellano.Data.Enums;
 using System.Collections.Generic;
 

@@ -1,4 +1,5 @@
 using Ellano.Platform.Data;
+using LobPortlet = Ellano.Platform.Navigation.Infos.LobPortlet;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Core.Helpers.Files.Infos;

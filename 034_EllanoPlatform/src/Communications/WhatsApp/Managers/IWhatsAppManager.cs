@@ -20,7 +20,7 @@ namespace Ellano.Platform.Communications.Whatsapp.Managers
         /// <param name="arequest">The Request</param>
         /// <param name="reqobj">The WhatsApp</param>
         /// <returns></returns>
-        Task<ActionResponse> SendWhatsAppMessageAsync(ActionRequest arequest, WhatsApp reqobj);
+        Task<ActionResponse> SendWhatsAppMessageAsync(ActionRequest arequest, Requests.WhatsApp reqobj);
 
         #endregion
 
