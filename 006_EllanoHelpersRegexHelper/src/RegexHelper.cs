@@ -8,7 +8,7 @@ namespace Ellano.Helpers.RegexHelper
     /// </summary>
     public static class RegexHelper
     {
-        public static bool HasMinimumChars(string InputStr, int NoofChar)
+        public static bool HasMinimumChars(this string InputStr, int NoofChar)
         {
             // "." skips '\n', so length counts only within one line: "ab\ncd" fails a minimum of
             // 3. A negative count makes an invalid pattern and throws.
@@ -28,7 +28,7 @@ namespace Ellano.Helpers.RegexHelper
             return Output;
         }
 
-        public static bool HasSpecialChar(string InputStr)
+        public static bool HasSpecialChar(this string InputStr)
         {
             // Matches if any single letter, digit, '_', '@', '.' or '-' appears, so "a!!" passes.
             string Pattern = "[a-zA-Z0-9_@.-]";
@@ -39,7 +39,7 @@ namespace Ellano.Helpers.RegexHelper
             return Output;
         }
 
-        public static bool HasUpperCase(string InputStr)
+        public static bool HasUpperCase(this string InputStr)
         {
             string Pattern = "[A-Z]+";
             var item = new Regex(Pattern);
@@ -49,7 +49,7 @@ namespace Ellano.Helpers.RegexHelper
             return Output;
         }
 
-        public static bool HasLowerCase(string InputStr)
+        public static bool HasLowerCase(this string InputStr)
         {
             string Pattern = "[a-z]+";
             var item = new Regex(Pattern);
@@ -59,7 +59,7 @@ namespace Ellano.Helpers.RegexHelper
             return Output;
         }
 
-        public static bool HasAlphanumeric(string InputStr)
+        public static bool HasAlphanumeric(this string InputStr)
         {
             string Pattern = "[a-zA-Z0-9]+";
             var item = new Regex(Pattern);

@@ -18,7 +18,7 @@ namespace Ellano.Platform.Data
             return CreateErrorResponse(code, "Failed", errors);
         }
 
-        public static ActionResponse CreateErrorResponse(string code, string message, IEnumerable<string> errors) {
+        public static ActionResponse CreateErrorResponse(string code = null, string message = null, IEnumerable<string> errors = null) {
             return new ActionResponse {
                 Code = code,
                 Message = message,
@@ -30,9 +30,9 @@ namespace Ellano.Platform.Data
         /// <summary>
         /// Wraps a single error string in a one-item list.
         /// </summary>
-        public static ActionResponse CreateErrorResponse(string code, string error)
+        public static ActionResponse CreateErrorResponse(string code, string message)
         {
-            return CreateErrorResponse(code, new List<string>() { error });
+            return CreateErrorResponse(code, new List<string>() { message });
         }
 
         public static ActionResponse CreateSuccessResponse(string message)
@@ -69,7 +69,7 @@ namespace Ellano.Platform.Data
             return CreateErrorResponse(code, "Failed", errors);
         }
 
-        public static ActionResponse<T> CreateErrorResponse(string code, string message, IEnumerable<string> errors) {
+        public static ActionResponse<T> CreateErrorResponse(string code = null, string message = null, IEnumerable<string> errors = null) {
             return new ActionResponse<T> {
                 Code = code,
                 Message = message,
@@ -78,12 +78,17 @@ namespace Ellano.Platform.Data
             };
         }
 
-        public static ActionResponse<T> CreateErrorResponse(string code, string error)
+        public static ActionResponse<T> CreateErrorResponse(string code, string message)
         {
-            return CreateErrorResponse(code, new List<string>() { error });
+            return CreateErrorResponse(code, new List<string>() { message });
         }
 
-        public static ActionResponse<T> CreateSuccessResponse(string message, T returnObject)
+        public static ActionResponse<T> CreateSuccessResponse(string message)
+        {
+            return CreateSuccessResponse(message, default(T));
+        }
+
+        public static ActionResponse<T> CreateSuccessResponse(string message, T result)
         {
             return new ActionResponse<T>
             {
@@ -91,7 +96,7 @@ namespace Ellano.Platform.Data
                 Errors = null,
                 Message = message,
                 Status = ResponseStatus.Success,
-                Result = returnObject
+                Result = result
             };
         }
     }

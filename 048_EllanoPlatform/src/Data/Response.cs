@@ -13,7 +13,12 @@ namespace Ellano.Platform.Data
     {
         Success = 0,
         Warning = 1,
-        Error = 2
+        Error = 2,
+
+        // Other names callers read the same statuses under.
+        Ok = Success,
+        Fail = Error,
+        Failure = Error
     }
 
     /// <summary>

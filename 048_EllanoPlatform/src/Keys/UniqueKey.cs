@@ -12,12 +12,12 @@ namespace Ellano.Platform.Keys
         }
 
         public UniqueKey(string company, ModuleType moduleType,
-            string module, string app, UniqueType uniqueType, string key)
+            string module, string app, UniqueType type, string key)
         {
             Company = company;
             ModuleType = moduleType;
             Module = module;            
-            UniqueType = uniqueType;
+            UniqueType = type;
             App = app;
             Key = key;
         }

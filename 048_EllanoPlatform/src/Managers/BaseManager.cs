@@ -703,12 +703,12 @@ namespace Ellano.Platform.Managers
             return new SelectResponse<List<T>>() { Code = "0", Status = ResponseStatus.Success, Result = list };
         }
 
-        protected async Task<DataTable> GetDataTableAsync(SelectRequest request, Select select, List<Parameter> parameters)
+        protected async Task<DataTable> GetDataTableAsync(SelectRequest request, Select select, List<Parameter> parameters = null)
         {
             return await _dbContext.GetTableAsync(GetConnection(request), select.ToString(_dbContext.Dialect), InstructionType.Sql, parameters);
         }
 
-        protected async Task<DataTable> GetDataTableAsync(SelectRequest request, string sql, List<Parameter> parameters)
+        protected async Task<DataTable> GetDataTableAsync(SelectRequest request, string sql, List<Parameter> parameters = null)
         {
             return await _dbContext.GetTableAsync(GetConnection(request), sql, InstructionType.Sql, parameters);
         }
@@ -939,7 +939,7 @@ namespace Ellano.Platform.Managers
 
         }
 
-        protected async Task<int> ExecuteJsonAsync(SelectRequest request, string sql, List<Parameter> parameters)
+        protected async Task<int> ExecuteAsync(SelectRequest request, string sql, List<Parameter> parameters = null)
         {
             return await _dbContext.ExecuteAsync(GetConnection(request), sql, InstructionType.Sql, parameters);
         }

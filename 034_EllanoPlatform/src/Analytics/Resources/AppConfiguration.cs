@@ -18,84 +18,84 @@ namespace Ellano.Platform.Analytics.Resources
 		public AppConfiguration() { }
 
 		public static UniqueKey CreateReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"CreateReport");
 		public static UniqueKey UpdateReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"UpdateReport");
 
 		public static UniqueKey PreviewReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"PreviewReport");
 		public static UniqueKey UpdateReportQueryFormat = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"UpdateReportQueryFormat");
 		public static UniqueKey DeleteReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"DeleteReport");
 		public static UniqueKey ViewReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"ViewReport");
 		public static UniqueKey DuplicateReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"DuplicateReport");
 		public static UniqueKey EditReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"EditReport");
 		public static UniqueKey Status = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"Status");
 		public static UniqueKey ExportReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"ExportReport");
 		/// <summary>
 		/// ImportExportReport and ExportReport are separate keys. Their names differ.
 		/// </summary>
 		public static UniqueKey ImportExportReport = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"ImportExportReport");
 		/// <summary>
@@ -103,31 +103,31 @@ namespace Ellano.Platform.Analytics.Resources
 		/// RoleSettings entry.
 		/// </summary>
 		public static UniqueKey ReportPermission = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"ReportPermission");
 		public static UniqueKey RefreshStaticObj = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"RefreshStaticObj");
 		public static UniqueKey ReportGroupPermission = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"ReportGroupPermission");
 		public static UniqueKey ExportViewers = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"ExportViewers");
 		/// <summary>
@@ -136,43 +136,43 @@ namespace Ellano.Platform.Analytics.Resources
 		/// by string.
 		/// </summary>
 		public static UniqueKey ExportDynamicFitlers = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"ExportDynamicFitlers");
 
 		//Report Group Settings
 		public static UniqueKey CreateReportGroup = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"CreateReportGroup");
 		/// <summary>
 		/// The report group configuration keys cover create, update, export and delete only.
 		/// </summary>
 		public static UniqueKey UpdateReportGroup = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"UpdateReportGroup");
 		public static UniqueKey ExportGroupReports = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"ExportGroupReports");
 		public static UniqueKey DeleteReportGroup = new(
-			Constants.KeyParameters.Company,
-			Constants.KeyParameters.ModuleType,
-			Constants.KeyParameters.Module,
-			Constants.KeyParameters.App,
+			KeyParameters.Company,
+			KeyParameters.ModuleType,
+			KeyParameters.Module,
+			KeyParameters.App,
 			UniqueType.AppConfiguration,
 			"DeleteReportGroup");
 

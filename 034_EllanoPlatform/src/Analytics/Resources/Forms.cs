@@ -12,8 +12,8 @@ namespace Ellano.Platform.Analytics.Resources
 
 		public Forms() { }
 
-		public static UniqueKey CreateReport = new(Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.Forms, "CreateReport");
-		public static UniqueKey CreateReportGroup = new(Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.Forms, "CreateReportGroup");
+		public static UniqueKey CreateReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Forms, "CreateReport");
+		public static UniqueKey CreateReportGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Forms, "CreateReportGroup");
 
 	}
 }

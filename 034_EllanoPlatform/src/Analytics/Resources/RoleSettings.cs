@@ -14,61 +14,61 @@ public static class RoleSettings
 	/// The first four parts come from the shared key parameters, so every permission down to
 	/// ExportGroupReports belongs to the same app. Only the final name tells these keys apart.
 	/// </summary>
-	public static UniqueKey CreateReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "CreateReport");
-	public static UniqueKey ViewReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ViewReport");
-	public static UniqueKey UpdateReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "UpdateReport");
-	public static UniqueKey PreviewReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "PreviewReport");
-	public static UniqueKey Status = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "Status");
-	public static UniqueKey UpdateReportQueryFormat = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "UpdateReportQueryFormat");
-	public static UniqueKey DeleteReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "DeleteReport");
-	public static UniqueKey ManageReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ManageReport");
-	public static UniqueKey AdministrateReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "AdministrateReport");
-	public static UniqueKey DuplicateReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "DuplicateReport");
-	public static UniqueKey EditReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "EditReport");
-	public static UniqueKey ExportReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ExportReport");
-	public static UniqueKey RefreshStaticObject = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ExportReport");
-	public static UniqueKey ExportViewers = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ExportViewers");
-	public static UniqueKey ExportDynamicFilters = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ExportDynamicFilters");
+	public static UniqueKey CreateReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "CreateReport");
+	public static UniqueKey ViewReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ViewReport");
+	public static UniqueKey UpdateReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "UpdateReport");
+	public static UniqueKey PreviewReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "PreviewReport");
+	public static UniqueKey Status = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "Status");
+	public static UniqueKey UpdateReportQueryFormat = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "UpdateReportQueryFormat");
+	public static UniqueKey DeleteReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "DeleteReport");
+	public static UniqueKey ManageReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ManageReport");
+	public static UniqueKey AdministrateReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "AdministrateReport");
+	public static UniqueKey DuplicateReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "DuplicateReport");
+	public static UniqueKey EditReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "EditReport");
+	public static UniqueKey ExportReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ExportReport");
+	public static UniqueKey RefreshStaticObject = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ExportReport");
+	public static UniqueKey ExportViewers = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ExportViewers");
+	public static UniqueKey ExportDynamicFilters = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ExportDynamicFilters");
 	/// <summary>
 	/// The report group permissions follow the same pattern as the report permissions above, with
 	/// the name ending in "ReportGroup".
 	/// </summary>
-	public static UniqueKey CreateReportGroup = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "CreateReportGroup");
-	public static UniqueKey ViewReportGroup = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ViewReportGroup");
-	public static UniqueKey UpdateReportGroup = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "UpdateReportGroup");
-	public static UniqueKey DeleteReportGroup = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "DeleteReportGroup");
-	public static UniqueKey ManageReportGroup = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ManageReportGroup");
-	public static UniqueKey AdministrateReportGroup = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "AdministrateReportGroup");
-	public static UniqueKey ExportGroupReports = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.RoleSetting, "ExportGroupReports");
+	public static UniqueKey CreateReportGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "CreateReportGroup");
+	public static UniqueKey ViewReportGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ViewReportGroup");
+	public static UniqueKey UpdateReportGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "UpdateReportGroup");
+	public static UniqueKey DeleteReportGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "DeleteReportGroup");
+	public static UniqueKey ManageReportGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ManageReportGroup");
+	public static UniqueKey AdministrateReportGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "AdministrateReportGroup");
+	public static UniqueKey ExportGroupReports = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.RoleSetting, "ExportGroupReports");
 	/// <summary>
 	/// From here on, the fourth part is a literal string instead of the shared app parameter. Each
 	/// of these permissions therefore belongs to its own app segment rather than to this module's
 	/// app.
 	/// </summary>
-	public static UniqueKey ViewConflictOptions = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "ViewConflictOptions", UniqueType.RoleSetting, "ViewConflictOptions");
-	public static UniqueKey ViewConflicts = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "ViewConflicts", UniqueType.RoleSetting, "ViewConflicts");
-	public static UniqueKey ViewTagGroup = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "ViewTagGroup", UniqueType.RoleSetting, "ViewTagGroup");
+	public static UniqueKey ViewConflictOptions = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "ViewConflictOptions", UniqueType.RoleSetting, "ViewConflictOptions");
+	public static UniqueKey ViewConflicts = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "ViewConflicts", UniqueType.RoleSetting, "ViewConflicts");
+	public static UniqueKey ViewTagGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "ViewTagGroup", UniqueType.RoleSetting, "ViewTagGroup");
 	/// <summary>
 	/// The app segment here is "InstalledAppIdQueries", while the name is
 	/// "ViewInstalledAppIdQueries". The two strings differ, and a lookup must match both exactly.
 	/// </summary>
-	public static UniqueKey ViewInstalledAppIdQueries = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "InstalledAppIdQueries", UniqueType.RoleSetting, "ViewInstalledAppIdQueries");
-	public static UniqueKey ViewSources = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "Sources", UniqueType.RoleSetting, "ViewSources");
-	public static UniqueKey ViewTagCategory = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "ViewTagCategory", UniqueType.RoleSetting, "ViewTagCategory");
+	public static UniqueKey ViewInstalledAppIdQueries = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "InstalledAppIdQueries", UniqueType.RoleSetting, "ViewInstalledAppIdQueries");
+	public static UniqueKey ViewSources = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "Sources", UniqueType.RoleSetting, "ViewSources");
+	public static UniqueKey ViewTagCategory = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "ViewTagCategory", UniqueType.RoleSetting, "ViewTagCategory");
 	/// <summary>
 	/// The app segment is "BannerGroups", without the "View" prefix that the name carries.
 	/// </summary>
-	public static UniqueKey ViewBannerGroups = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "BannerGroups", UniqueType.RoleSetting, "ViewBannerGroups");
-	public static UniqueKey ViewSource = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "Source", UniqueType.RoleSetting, "ViewSource");
-	public static UniqueKey ViewVersions = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "ViewVersions", UniqueType.RoleSetting, "ViewVersions");
-	public static UniqueKey ViewtestApp = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "testApp", UniqueType.RoleSetting, "ViewtestApp");
-	public static UniqueKey ViewNotificationRuleProvider = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "ViewNotificationRuleProvider", UniqueType.RoleSetting, "ViewNotificationRuleProvider");
+	public static UniqueKey ViewBannerGroups = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "BannerGroups", UniqueType.RoleSetting, "ViewBannerGroups");
+	public static UniqueKey ViewSource = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "Source", UniqueType.RoleSetting, "ViewSource");
+	public static UniqueKey ViewVersions = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "ViewVersions", UniqueType.RoleSetting, "ViewVersions");
+	public static UniqueKey ViewtestApp = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "testApp", UniqueType.RoleSetting, "ViewtestApp");
+	public static UniqueKey ViewNotificationRuleProvider = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "ViewNotificationRuleProvider", UniqueType.RoleSetting, "ViewNotificationRuleProvider");
 	/// <summary>
 	/// The app segment is "DevOrgs", which does not match the field name or the name string.
 	/// Lookups go by the strings, not by the field name.
 	/// </summary>
-	public static UniqueKey ViewModuleType = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "DevOrgs", UniqueType.RoleSetting, "ViewModuleType");
-	public static UniqueKey ViewDbQueries = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "DbQueries", UniqueType.RoleSetting,"ViewDbQueries");
-	public static UniqueKey ViewBanners = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "Banners", UniqueType.RoleSetting, "ViewBanners");
-	public static UniqueKey ViewTestVersions = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, "TestVersions", UniqueType.RoleSetting, "ViewTestVersions");
+	public static UniqueKey ViewModuleType = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "DevOrgs", UniqueType.RoleSetting, "ViewModuleType");
+	public static UniqueKey ViewDbQueries = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "DbQueries", UniqueType.RoleSetting,"ViewDbQueries");
+	public static UniqueKey ViewBanners = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "Banners", UniqueType.RoleSetting, "ViewBanners");
+	public static UniqueKey ViewTestVersions = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, "TestVersions", UniqueType.RoleSetting, "ViewTestVersions");
 }

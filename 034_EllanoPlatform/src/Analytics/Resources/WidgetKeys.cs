@@ -10,19 +10,19 @@ namespace Ellano.Platform.Analytics.Resources
 	public static class WidgetKeys
 	{
 
-		public static UniqueKey ReportViewer = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "ReportViewer");
+		public static UniqueKey ReportViewer = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "ReportViewer");
 
-		public static UniqueKey DefaultReport = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "DefaultReport");
+		public static UniqueKey DefaultReport = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "DefaultReport");
 
-		public static UniqueKey DefaultReportGroup = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "DefaultReportGroup");
+		public static UniqueKey DefaultReportGroup = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "DefaultReportGroup");
 
 		/// <summary>
 		/// The field is named ReportDetails, but its key name is "ReportDetail". Only the string
 		/// takes part in the key.
 		/// </summary>
-		public static UniqueKey ReportDetails = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "ReportDetail");
-		public static UniqueKey ReportColumnList = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "ReportColumnList");
-		public static UniqueKey Reports = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "Reports");
+		public static UniqueKey ReportDetails = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "ReportDetail");
+		public static UniqueKey ReportColumnList = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "ReportColumnList");
+		public static UniqueKey Reports = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "Reports");
 
 	}
 }

@@ -14,14 +14,14 @@ namespace Ellano.Platform.Analytics.Resources
 		/// The name here is "ReportDetails", while WidgetKeys.ReportDetails uses "ReportDetail".
 		/// The two keys are different.
 		/// </summary>
-		public static UniqueKey ReportDetail = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "ReportDetails");
-		public static UniqueKey ReportColumnDetail = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "ReportColumnDetail");
-		public static UniqueKey ReportColumns = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "ReportColumns");
-		public static UniqueKey ChartColumns = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "ChartColumns");
+		public static UniqueKey ReportDetail = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "ReportDetails");
+		public static UniqueKey ReportColumnDetail = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "ReportColumnDetail");
+		public static UniqueKey ReportColumns = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "ReportColumns");
+		public static UniqueKey ChartColumns = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "ChartColumns");
 
-		public static UniqueKey DynamicFilters = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "DynamicFilters");
+		public static UniqueKey DynamicFilters = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "DynamicFilters");
 
-		public static UniqueKey ReportRoleSettings = new(Objects.Constants.KeyParameters.Company, Constants.KeyParameters.ModuleType, Constants.KeyParameters.Module, Constants.KeyParameters.App, UniqueType.UIElements, "ReportRoleSettings");
+		public static UniqueKey ReportRoleSettings = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.UIElements, "ReportRoleSettings");
 
 	}
 }

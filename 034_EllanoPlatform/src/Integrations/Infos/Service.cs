@@ -64,8 +64,8 @@ namespace Ellano.Platform.Integrations.Infos
         /// </summary>
         public Exp GetSearchFilter()
         {
-            Exp exp = new Exp();
-            if (!string.IsNullOrEmpty(this.SearchText)) exp &= Exp.Contains(Service.Property.ServiceName.ToString(), this.SearchText, true);
+            Exp exp = Exp.Empty;
+            if (!string.IsNullOrEmpty(this.SearchText)) exp &= Exp.Like(Service.Property.ServiceName.ToString(), this.SearchText);
             return exp;
         }
         
@@ -125,47 +125,18 @@ namespace Ellano.Platform.Integrations.Infos
             // enum row is dropped. The method type enum is a left join and may be null. The form
             // is reached through the delegate's publishedformid, not straight from formid.
             var select = new Select("info_ellanointegrations_services").Columns(columns)
-                                                                    .Join("ellanointegrations_enums AS ENUMS", new Exp(Exp.FormatColumn("ENUMS", "key"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("info_ellanointegrations_services", "servicetypeid")
-                                                                                                                                 )
-                                                                                ).LeftOuterJoin("ellanointegrations_enums AS ENUMS1", new Exp(Exp.FormatColumn("ENUMS1", "key"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("info_ellanointegrations_services", "methodtypeid")
-                                                                                                                                 )
-                                                                                ).LeftOuterJoin("ellanointegrations_providers", new Exp(Exp.FormatColumn("ellanointegrations_providers", Service.Property.ProviderId.ToString()),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("info_ellanointegrations_services", Service.Property.IntegrationProviderId.ToString())
-                                                                                                                                 )
+                                                                    .Join("ellanointegrations_enums AS ENUMS", Exp.EqColumns("ENUMS.key", "info_ellanointegrations_services.servicetypeid")
+                                                                                ).LeftOuterJoin("ellanointegrations_enums AS ENUMS1", Exp.EqColumns("ENUMS1.key", "info_ellanointegrations_services.methodtypeid")
+                                                                                ).LeftOuterJoin("ellanointegrations_providers", Exp.EqColumns("ellanointegrations_providers." + Service.Property.ProviderId.ToString(), "info_ellanointegrations_services." + Service.Property.IntegrationProviderId.ToString())
                                                                                 )
-                                                                    .LeftOuterJoin("ellanodes_delegates", new Exp(Exp.FormatColumn("ellanodes_delegates", "delegateid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("info_ellanointegrations_services", "formid")
-                                                                                                                                 )
-                                                                        ).LeftOuterJoin("ellanointegrations_builder_forms", new Exp(Exp.FormatColumn("ellanointegrations_builder_forms", "formid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("ellanodes_delegates", "publishedformid")
-                                                                                                                                 )
-                                                                        ).LeftOuterJoin("ellanointegrations_builder_reports", new
-                                                                                                    Exp(Exp.FormatColumn("ellanointegrations_builder_reports", "builderreportid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("info_ellanointegrations_services", "reportid")
-                                                                                                                                 )
-                                                                        ).LeftOuterJoin("ellano_dataapi", new Exp(Exp.FormatColumn("ellano_dataapi", "dataapiid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("info_ellanointegrations_services", "dataapiid"))                                                                 
-                                                                        ).LeftOuterJoin("ellanointegrations_servicesettings", new Exp(Exp.FormatColumn("ellanointegrations_servicesettings", "serviceid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("info_ellanointegrations_services", "serviceid"))
-                                                                        ).LeftOuterJoin("ellanointegrations_settings", new Exp(Exp.FormatColumn("ellanointegrations_settings", "settingid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("ellanointegrations_servicesettings", "settingid"))
-                                                                        ).LeftOuterJoin("ellanointegrations_settingsubtypes", new Exp(Exp.FormatColumn("ellanointegrations_settingsubtypes", "settingsubtypeid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("ellanointegrations_servicesettings", "settingsubtypeid"))
-                                                                        ).LeftOuterJoin("ellanointegrations_settingtypes", new Exp(Exp.FormatColumn("ellanointegrations_settingtypes", "settingtypeid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("ellanointegrations_servicesettings", "settingtypeid")));
+                                                                    .LeftOuterJoin("ellanodes_delegates", Exp.EqColumns("ellanodes_delegates.delegateid", "info_ellanointegrations_services.formid")
+                                                                        ).LeftOuterJoin("ellanointegrations_builder_forms", Exp.EqColumns("ellanointegrations_builder_forms.formid", "ellanodes_delegates.publishedformid")
+                                                                        ).LeftOuterJoin("ellanointegrations_builder_reports", Exp.EqColumns("ellanointegrations_builder_reports.builderreportid", "info_ellanointegrations_services.reportid")
+                                                                        ).LeftOuterJoin("ellano_dataapi", Exp.EqColumns("ellano_dataapi.dataapiid", "info_ellanointegrations_services.dataapiid")                                                                 
+                                                                        ).LeftOuterJoin("ellanointegrations_servicesettings", Exp.EqColumns("ellanointegrations_servicesettings.serviceid", "info_ellanointegrations_services.serviceid")
+                                                                        ).LeftOuterJoin("ellanointegrations_settings", Exp.EqColumns("ellanointegrations_settings.settingid", "ellanointegrations_servicesettings.settingid")
+                                                                        ).LeftOuterJoin("ellanointegrations_settingsubtypes", Exp.EqColumns("ellanointegrations_settingsubtypes.settingsubtypeid", "ellanointegrations_servicesettings.settingsubtypeid")
+                                                                        ).LeftOuterJoin("ellanointegrations_settingtypes", Exp.EqColumns("ellanointegrations_settingtypes.settingtypeid", "ellanointegrations_servicesettings.settingtypeid"));
 
             return select;
         }

@@ -39,6 +39,12 @@ namespace Ellano.Platform.Integrations.Infos
 
         #region IInfo implementation
 
+        // Table aliases of the query below.
+        private const string formallias = "formallias";
+        private const string serviceAlias = "services";
+        private const string integratorAlias = "integratoralias";
+        private const string populateFormAlias = "populateform";
+
         /// <summary>
         /// lastsyncdate and todate are returned as whole epoch seconds; for example, a time 90
         /// seconds after the epoch gives 90. insertion_point is the value of the assignment's

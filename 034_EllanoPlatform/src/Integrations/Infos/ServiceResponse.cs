@@ -43,9 +43,7 @@ namespace Ellano.Platform.Integrations.Infos
 
             // Both joins are left outer joins, so a response is kept even when its service or
             // status row is missing.
-            var select = new Select("ellanointegrations_serviceresponses sr").Columns(columns).LeftOuterJoin("ellanointegrations_services s", new Exp(Exp.FormatColumn("s", "serviceid"),
-                                                                                                                                 Exp.Operator.Equal,
-                                                                                                                                  Exp.FormatColumn("sr", "serviceid")))
+            var select = new Select("ellanointegrations_serviceresponses sr").Columns(columns).LeftOuterJoin("ellanointegrations_services s", Exp.EqColumns("s.serviceid", "sr.serviceid"))
                                                          .LeftOuterJoin("ellanointegrations_responsestatuses srs", Exp.EqColumns("sr.responsestatusid", "srs.responsestatusid"));
 
             return select;

@@ -33,8 +33,8 @@ namespace Ellano.Platform.Integrations.Infos
         /// </summary>
         public Exp GetSearchFilter()
         {
-            Exp exp = new Exp();
-            if (!string.IsNullOrEmpty(this.SearchText)) exp &= Exp.Contains(Source.Property.SourceName.ToString(), this.SearchText);
+            Exp exp = Exp.Empty;
+            if (!string.IsNullOrEmpty(this.SearchText)) exp &= Exp.Like(Source.Property.SourceName.ToString(), this.SearchText);
             return exp;
         }
 

@@ -258,7 +258,7 @@ namespace Ellano.Platform.Series.Managers
 		}
 		if (seriesEntity.__Id != 0)
 		{
-			return ActionResponse<Platform.Series.Infos.Series>.CreateSuccessResponse(code: "Series update successfully", result: null);
+			return ActionResponse<Platform.Series.Infos.Series>.CreateSuccessResponse(message: "Series update successfully", result: null);
 		}
 		return ActionResponse<Platform.Series.Infos.Series>.CreateErrorResponse(code: "1", message: Platform.Series.Localization.Series.Error);
 	}
@@ -1166,7 +1166,7 @@ namespace Ellano.Platform.Series.Managers
 		}
 		if (seriesFormatEntity.__Id != 0)
 		{
-			return ActionResponse.CreateSuccessResponse(code: Platform.Series.Localization.Series.SeriesFormatSuccess);
+			return ActionResponse.CreateSuccessResponse(message: Platform.Series.Localization.Series.SeriesFormatSuccess);
 		}
 		return ActionResponse.CreateErrorResponse(code: "1", message: Platform.Series.Localization.Series.SeriesFormatError);
 	}

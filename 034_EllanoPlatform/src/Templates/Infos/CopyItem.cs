@@ -1,6 +1,8 @@
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
+using Ellano.Data.Enums;
+using Ellano.Data.Expressions;
 
 namespace Ellano.Platform.Templates.Infos
 {

@@ -1,6 +1,7 @@
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
+using Ellano.Data.Enums;
 
 namespace Ellano.Platform.Templates.Infos
 {

@@ -1,5 +1,6 @@
 using Ellano.Data.Sorting;
 using Ellano.Platform.Data;
+using Ellano.Data.Enums;
 
 namespace Ellano.Platform.Templates.Infos
 {
