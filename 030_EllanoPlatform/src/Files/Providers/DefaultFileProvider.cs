@@ -42,7 +42,7 @@ namespace Ellano.Platform.Files.Providers
                     {
                         Core.Helpers.Files.Requests.File fileObj = new Core.Helpers.Files.Requests.File(obj.FileData,string.Empty);
                         fileObj.FilePath = obj.FilePath;
-                        bool result = await  fileHelper.SaveFileAsync(fileObj,request.Identity.TenantId);
+                        string result = await  fileHelper.SaveFileAsync(fileObj,request.Identity.TenantId);
                         return await SaveFileAsync(request, obj);
                     }
                   

@@ -15,6 +15,7 @@ using Ellano.Platform.Membership.Enums;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
 using System.Collections.Generic;
+using Follower = Ellano.Platform.Forms.Infos.Follower;
 
 namespace Ellano.Platform.Automation.Providers
 {

@@ -6,6 +6,7 @@ using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Forms.Requests;
+using Form = Ellano.Platform.Forms.Infos.Form;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -28,7 +29,7 @@ namespace Ellano.Platform.Forms.Providers
 
             // The report is exported with no zero check, and ReportUniqueId below reads its result
             // directly, so export needs a report that resolves.
-            SelectResponse<Report> reportreq = await _reportmanager.ExportReportAsync(srequest, deserializeObj.ReportId);
+            SelectResponse<Report> reportreq = await _reportmanager.ExportReportAsync(srequest, deserializeObj.ReportId, null);
             SelectResponse<Form> forminfo = new SelectResponse<Form>();
             // A FormId of 0 means no linked form; FormUniqueId then stays null.
             if(deserializeObj.FormId != 0)
@@ -47,7 +48,7 @@ namespace Ellano.Platform.Forms.Providers
             // is left null.
             if (deserializeObj.ShowTotalReportData)
             {
-                TotalReportRequest = await _reportmanager.ExportReportAsync(srequest, deserializeObj.TotalDataReportId);
+                TotalReportRequest = await _reportmanager.ExportReportAsync(srequest, deserializeObj.TotalDataReportId, null);
             }
 
             Requests.AutoCompleteProperty Autoreq = new Requests.AutoCompleteProperty()

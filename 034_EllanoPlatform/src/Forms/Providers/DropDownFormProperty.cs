@@ -43,7 +43,7 @@ namespace Ellano.Platform.Forms.Providers
                     SelectResponse<Analytics.Providers.Report> reportreq = new SelectResponse<Analytics.Providers.Report>();
                     if(dropDwn.ReportId != 0)
                     {
-                        reportreq = await _reportmanager.ExportReportAsync(srequest, dropDwn.ReportId);
+                        reportreq = await _reportmanager.ExportReportAsync(srequest, dropDwn.ReportId, null);
                     }
                     
                     // Local ids are zeroed so import assigns new ones. Parent links keep their

@@ -5,6 +5,7 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
+using Form = Ellano.Platform.Forms.Infos.Form;
 using System.Threading.Tasks;
 
 namespace Ellano.Platform.Forms.Providers

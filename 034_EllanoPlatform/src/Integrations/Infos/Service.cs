@@ -125,7 +125,7 @@ namespace Ellano.Platform.Integrations.Infos
             // enum row is dropped. The method type enum is a left join and may be null. The form
             // is reached through the delegate's publishedformid, not straight from formid.
             var select = new Select("info_ellanointegrations_services").Columns(columns)
-                                                                    .Join("ellanointegrations_enums AS ENUMS", Exp.EqColumns("ENUMS.key", "info_ellanointegrations_services.servicetypeid")
+                                                                    .InnerJoin("ellanointegrations_enums AS ENUMS", Exp.EqColumns("ENUMS.key", "info_ellanointegrations_services.servicetypeid")
                                                                                 ).LeftOuterJoin("ellanointegrations_enums AS ENUMS1", Exp.EqColumns("ENUMS1.key", "info_ellanointegrations_services.methodtypeid")
                                                                                 ).LeftOuterJoin("ellanointegrations_providers", Exp.EqColumns("ellanointegrations_providers." + Service.Property.ProviderId.ToString(), "info_ellanointegrations_services." + Service.Property.IntegrationProviderId.ToString())
                                                                                 )

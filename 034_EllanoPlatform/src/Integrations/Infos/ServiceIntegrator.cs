@@ -77,7 +77,7 @@ namespace Ellano.Platform.Integrations.Infos
             // returned. The left join to assignment settings returns one row per setting.
             var select = new Select("ellanointegrations_serviceintegrators serint")
                         .Columns(columns)
-                        .Join("ellanointegrations_builder_forms forms", Exp.EqColumns(formallias + ".formid", "serint.formid"))
+                        .InnerJoin("ellanointegrations_builder_forms forms", Exp.EqColumns(formallias + ".formid", "serint.formid"))
                         .LeftOuterJoin("ellanointegrations_builder_formelements elements", Exp.EqColumns("populate", "elements.elementid"))
                         .LeftOuterJoin("ellanointegrations_builder_forms populateformalias", Exp.EqColumns("populateformalias.formid", "elements.formid"))
                         .LeftOuterJoin("ellanointegrations_services services", Exp.EqColumns(serviceAlias + ".serviceid", "serint.serviceid"))

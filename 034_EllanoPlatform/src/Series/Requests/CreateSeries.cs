@@ -1,4 +1,6 @@
 using Ellano.Platform.Data;
+using Ellano.Dependency;
+using Ellano.Platform.Series.Managers;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
