@@ -9,7 +9,7 @@ namespace Ellano.Core.Helpers
     public static class ConferenceHelper
     {
 
-        private static readonly string _baseUrl = "https://meet.conference.example/"; 
+        private static readonly string _baseUrl = Ellano.Configurations.ConfigurationRegistry.Configuration?["ConferenceSettings:Url"] ?? "https://meet.conference.example/"; 
         /// <summary>
         /// All endpoints share one base URL, so changing the host here moves every call.
         /// </summary>

@@ -6310,3 +6310,57 @@ begin
     on conflict (internalroleid) do nothing;
 end
 $$;
+
+-- 025 TelroNex chats: chat groups and their members (ChatGroupEntity, ChatRecipientEntity; the raw
+-- queries of ChatManager read them as Ellanonotify_ChatGroups/_ChatRecipients). The messages
+-- themselves (ChatEntity) live in the tenant's document store, collection Ellanonotify_Chats.
+create table if not exists ellanonotify_chatgroups (
+    chatgroupid bigserial primary key,
+    groupname text,
+    isprivate boolean default false,
+    recipient1 bigint default 0,
+    recipient2 bigint default 0,
+    photourl text,
+    lastmessage text,
+    messagelastupdateddate text,
+    versionguid text,
+    createddate timestamp default now(),
+    createdby bigint default 0,
+    lastupdateddate timestamp default now(),
+    lastupdatedby bigint default 0,
+    statusid integer default 0,
+    latid numeric default 0,
+    lngid numeric default 0,
+    sourceid bigint default 0,
+    remoteid text,
+    ownerid bigint default 0,
+    ipaddress text,
+    deviceid bigint default 0,
+    tenantid bigint default 0
+);
+
+create table if not exists ellanonotify_chatrecipients (
+    chatrecipientid bigserial primary key,
+    chatgroupid bigint default 0,
+    recipientid bigint default 0,
+    lastseen text,
+    isadmin boolean default false,
+    lastmessage text,
+    ismute boolean default false,
+    draftmessage text,
+    isblock boolean default false,
+    versionguid text,
+    createddate timestamp default now(),
+    createdby bigint default 0,
+    lastupdateddate timestamp default now(),
+    lastupdatedby bigint default 0,
+    statusid integer default 0,
+    latid numeric default 0,
+    lngid numeric default 0,
+    sourceid bigint default 0,
+    remoteid text,
+    ownerid bigint default 0,
+    ipaddress text,
+    deviceid bigint default 0,
+    tenantid bigint default 0
+);

@@ -17,7 +17,7 @@ using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Managers;
 namespace Ellano.Platform.Communications.Managers
 {
-    internal class CallManager : BaseManager, ICallManager, IManager
+    internal class CallManager : BaseManager, ICallManager, IManager, TelroNex.Calls.Managers.ICallManager
     {
         #region Save
         [ActionMethod(ApiName = "save Call", AppName = "communications", Description = "save Call", MethodName = "saveCall", UniqueName = "ellano_platform_communications_Calls_saveCall", ModuleName = "Calls", PackageName = "ellano")]
@@ -286,6 +286,16 @@ namespace Ellano.Platform.Communications.Managers
                 }
             }
             return new SelectResponse<List<Dictionary<string, object>>>() { Result = data };
+        }
+        #endregion
+
+        #region Conference
+        /// <summary>
+        /// Audio/video call from the chat hub: creates its conference room.
+        /// </summary>
+        public async Task CreateCallAsync(Ellano.Core.Helpers.Conference.Requests.Conference obj)
+        {
+            await Ellano.Core.Helpers.ConferenceHelper.CreateAsync(obj);
         }
         #endregion
 

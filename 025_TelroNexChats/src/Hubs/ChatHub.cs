@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TelroNex.Calls.Managers;
+using CallManager = Ellano.Platform.Communications.Managers.CallManager;
 using TelroNex.Chats.Enums;
 using TelroNex.Chats.Infos;
 using TelroNex.Chats.Managers;
