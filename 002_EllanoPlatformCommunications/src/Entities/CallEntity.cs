@@ -1,5 +1,4 @@
 using Ellano.Data;
-using Ellano.Data.WebResources;
 using Ellano.Platform.Data;
 using System;
 using System.ComponentModel.DataAnnotations;

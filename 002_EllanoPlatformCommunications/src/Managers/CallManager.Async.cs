@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Communications.Entities;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Data.Criterias;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Platform.Communications.Infos;
@@ -293,7 +292,7 @@ namespace Ellano.Platform.Communications.Managers
         /// <summary>
         /// Audio/video call from the chat hub: creates its conference room.
         /// </summary>
-        public async Task CreateCallAsync(Ellano.Core.Helpers.Conference.Requests.Conference obj)
+        public async System.Threading.Tasks.Task CreateCallAsync(Ellano.Core.Helpers.Conference.Requests.Conference obj)
         {
             await Ellano.Core.Helpers.ConferenceHelper.CreateAsync(obj);
         }

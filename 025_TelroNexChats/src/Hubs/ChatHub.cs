@@ -566,8 +566,8 @@ namespace TelroNex.Chats.Hubs
             var srequest = new SelectRequest(null) { Identity = GetIdentity(packet.SessionId) };
 
             var obj = new Ellano.Core.Helpers.Conference.Requests.Conference();
-            obj.ChannelType = ChannelType.Video;
-            obj.ConferenceType = ConferenceType.OneToOne;
+            obj.ChannelType = ChannelType.Both;
+            obj.ConferenceType = ConferenceType.Closed;
             obj.ConferenceName = packet.FromUserName; //Default Caller's Name
 
 
@@ -584,10 +584,10 @@ namespace TelroNex.Chats.Hubs
                         Participant participant = new Participant();
                         participant.ParticipantId = chatRecipient.RecipientId;
                         participant.ParticipantName = chatRecipient.ContactName;
-                        participant.ParticipantType = ParticipantType.Recipient;
+                        participant.ParticipantType = ParticipantType.Normal;
                         if (chatRecipient.RecipientId == packet.FromUserId)
                         {
-                            participant.ParticipantType = ParticipantType.Caller;
+                            participant.ParticipantType = ParticipantType.Host;
                         }
                         participants.Add(participant);
                     }
@@ -609,13 +609,13 @@ namespace TelroNex.Chats.Hubs
                 Participant participant = new Participant();
                 participant.ParticipantId = packet.FromUserId;
                 participant.ParticipantName = packet.FromUserName;
-                participant.ParticipantType = ParticipantType.Caller;
+                participant.ParticipantType = ParticipantType.Host;
                 participants.Add(participant);
 
                 participant = new Participant();
                 participant.ParticipantId = packet.ToUserId;
                 participant.ParticipantName = packet.ToUserName;
-                participant.ParticipantType = ParticipantType.Recipient;
+                participant.ParticipantType = ParticipantType.Normal;
                 participants.Add(participant);
 
                 obj.ConferenceId = packet.ToUserId;
@@ -654,8 +654,8 @@ namespace TelroNex.Chats.Hubs
             var srequest = new SelectRequest(null) { Identity = GetIdentity(packet.SessionId) };
 
             var obj = new Ellano.Core.Helpers.Conference.Requests.Conference();
-            obj.ChannelType = ChannelType.Audio;
-            obj.ConferenceType = ConferenceType.OneToOne;
+            obj.ChannelType = ChannelType.AudioOnly;
+            obj.ConferenceType = ConferenceType.Closed;
             obj.ConferenceName = packet.FromUserName; //Default Caller's Name
 
 
@@ -672,10 +672,10 @@ namespace TelroNex.Chats.Hubs
                         Participant participant = new Participant();
                         participant.ParticipantId = chatRecipient.RecipientId;
                         participant.ParticipantName = chatRecipient.ContactName;
-                        participant.ParticipantType = ParticipantType.Recipient;
+                        participant.ParticipantType = ParticipantType.Normal;
                         if (chatRecipient.RecipientId == packet.FromUserId)
                         {
-                            participant.ParticipantType = ParticipantType.Caller;
+                            participant.ParticipantType = ParticipantType.Host;
                         }
                         participants.Add(participant);
                     }
@@ -696,13 +696,13 @@ namespace TelroNex.Chats.Hubs
                 Participant participant = new Participant();
                 participant.ParticipantId = packet.FromUserId;
                 participant.ParticipantName = packet.FromUserName;
-                participant.ParticipantType = ParticipantType.Caller;
+                participant.ParticipantType = ParticipantType.Host;
                 participants.Add(participant);
 
                 participant = new Participant();
                 participant.ParticipantId = packet.ToUserId;
                 participant.ParticipantName = packet.ToUserName;
-                participant.ParticipantType = ParticipantType.Recipient;
+                participant.ParticipantType = ParticipantType.Normal;
                 participants.Add(participant);
 
                 obj.ConferenceId = packet.ToUserId;
