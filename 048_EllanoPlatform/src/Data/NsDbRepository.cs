@@ -264,6 +264,13 @@ namespace Ellano.Platform.Data
             return _result == null ? ActionResponse.CreateErrorResponse("417", "Failed") : ActionResponse.CreateSuccessResponse("Success", _result);
         }
 
+        public async Task<ActionResponse> UpdateManyAsync(ActionRequest request, string tablename, Exp expression, IDictionary<string, object> dict)
+        {
+            object _result = await _dbContext.UpdateManyAsync(GetConnection(request), tablename, expression, dict);
+
+            return _result == null ? ActionResponse.CreateErrorResponse("417", "Failed") : ActionResponse.CreateSuccessResponse("Success", _result);
+        }
+
         public ActionResponse Execute(ActionRequest request, IDmlQuery dmlQuery)
         {
             throw new InvalidOperationException();
@@ -272,6 +279,31 @@ namespace Ellano.Platform.Data
         public ActionResponse ExecuteProcedure(ActionRequest request, string ProcedureName, List<Ellano.Data.Parameter> parameters)
         {
             throw new InvalidOperationException();
+        }
+
+        // SQL statements and procedures have no meaning on the document store, as Execute above.
+        public Task<ActionResponse> ExecuteAsync(ActionRequest request, IDmlQuery dmlQuery) => throw new InvalidOperationException();
+
+        public ActionResponse Execute(ActionRequest request, IDdlQuery ddlQuery) => throw new InvalidOperationException();
+
+        public Task<ActionResponse> ExecuteAsync(ActionRequest request, IDdlQuery ddlQuery) => throw new InvalidOperationException();
+
+        public Task<ActionResponse> ExecuteProcedureAsync(ActionRequest request, string ProcedureName, List<Ellano.Data.Parameter> parameters) => throw new InvalidOperationException();
+
+        public ActionResponse ExecuteScalar(ActionRequest request, IDmlQuery dmlQuery) => throw new InvalidOperationException();
+
+        public Task<ActionResponse> ExecuteScalarAsync(ActionRequest request, IDmlQuery dmlQuery) => throw new InvalidOperationException();
+
+        public ActionResponse Delete(ActionRequest request, EntityOptions Options)
+        {
+            _dbContext.Delete(GetConnection(request), Options.TableName, Exp.Eq(Options.PkColumn, Options.Id));
+            return ActionResponse.CreateSuccessResponse("Deleted Successfully !");
+        }
+
+        public async Task<ActionResponse> DeleteAsync(ActionRequest request, EntityOptions Options)
+        {
+            await _dbContext.DeleteAsync(GetConnection(request), Options.TableName, Exp.Eq(Options.PkColumn, Options.Id));
+            return ActionResponse.CreateSuccessResponse("Deleted Successfully !");
         }
 
         public ActionResponse Delete<T>(ActionRequest request, object Id) where T : Entity
