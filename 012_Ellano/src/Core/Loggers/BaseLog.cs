@@ -2,7 +2,7 @@ namespace Ellano.Core.Loggers
 {
     /// <summary>
     /// Base for stored log records; severity and source are each kept both as text and as an enum
-    /// value, and the older status pair (statusid, status) some writers still set.
+    /// value.
     /// </summary>
     public abstract class BaseLog
     {
@@ -19,10 +19,6 @@ namespace Ellano.Core.Loggers
         public string LogSource { get; set; }
 
         public Enums.LogSource LogSourceId { get; set; }
-
-        public LogStatus statusid { get; set; }
-
-        public string status { get; set; }
 
         /// <summary>
         /// Where a log kind with no table of its own (AppLog) is stored; the key is _id, which the
