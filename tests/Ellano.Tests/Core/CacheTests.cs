@@ -1,4 +1,5 @@
 using Ellano.Core.Helpers;
+using Ellano.Dependency;
 using Xunit;
 
 namespace Ellano.Tests.Core
@@ -47,6 +48,23 @@ namespace Ellano.Tests.Core
             var read = CacheKey.FromString(key.ToString());
 
             Assert.Equal(("Forms", "3f2a_b", 12L), (read.UniqueKey, read.Id, read.TenantId));
+        }
+
+        [Fact]
+        public void HybridCacheReadsBackFromMongoDbWhenMemoryMisses()
+        {
+            FileHelperTests.AddSettings(new Dictionary<string, string> { ["ConnectionStrings:mongo_cache"] = "mongodb://127.0.0.1:27017", ["AppSettings:AppCode"] = "ellanotest" });
+            DependencyConfig.GetContainer().RegisterType<ICacheHelper, MemCacheHelper>("MemCacheHelper");
+            DependencyConfig.GetContainer().RegisterType<ICacheHelper, MongoDbCacheHelper>("MongoDbCacheHelper");
+            ICacheHelper hybrid = new HybridCacheHelper();
+            ICacheHelper memory = new MemCacheHelper();
+            var key = new CacheKey("UserSessions", Guid.NewGuid().ToString(), 9);
+
+            hybrid.Set(key, "identity");
+            memory.Remove(key);
+
+            Assert.Equal("identity", hybrid.Get<string>(key));
+            Assert.Equal("identity", memory.Get<string>(key));
         }
     }
 }
