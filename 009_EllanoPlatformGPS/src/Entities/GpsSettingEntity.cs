@@ -1,6 +1,5 @@
 using MongoDB.Bson;
 using Ellano.Platform.Data;
-using Ellano.Platform.ORM.Attributes;
 
 namespace Ellano.Platform.GPS.Entities
 {

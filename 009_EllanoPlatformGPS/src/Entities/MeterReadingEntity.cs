@@ -1,6 +1,5 @@
 using System;
 using Ellano.Platform.Data;
-using Ellano.Platform.ORM.Attributes;
 
 namespace Ellano.Platform.GPS.Entities
 {

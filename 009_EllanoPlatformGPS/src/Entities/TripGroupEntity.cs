@@ -1,5 +1,4 @@
 using Ellano.Platform.Data;
-using Ellano.Platform.ORM.Attributes;
 
 namespace Ellano.Platform.GPS.Entities
 {
