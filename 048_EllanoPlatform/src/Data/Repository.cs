@@ -9,6 +9,7 @@ using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Helpers;
 using Ellano.Platform.Entities;
+using Ellano.Platform.Data.Enums;
 
 namespace Ellano.Platform.Data
 {
@@ -201,6 +202,11 @@ namespace Ellano.Platform.Data
             return ActionResponse.CreateSuccessResponse("Saved", dict);
         }
 
+
+        public async Task<ActionResponse> UpdateManyAsync(ActionRequest request, string tablename, Exp expression, IDictionary<string, dynamic> dict)
+        {
+            return await ExecuteAsync(request, new Update(tablename).Values(dict).Where(expression));
+        }
 
         public async Task<ActionResponse> ExecuteAsync(ActionRequest request, IDmlQuery query)
         {
