@@ -116,6 +116,9 @@ namespace Ellano.Platform.Data
             }
             else
             {
+                // An entity that also carries its key as a property (TripId beside __Id) brings it here
+                // unset; an identity key is then left to the database instead of being written as 0.
+                if (options.IsIdentity && !string.IsNullOrEmpty(options.PkColumn) && dict.ContainsKey(options.PkColumn) && (dict[options.PkColumn] == null || dict[options.PkColumn].ToString() == "0")) dict.Remove(options.PkColumn);
                 var insert = new Insert(options.TableName, options.PkColumn).Values(dict);
                 // With an identity key the database assigns the id; otherwise the caller's id is
                 // written explicitly.
