@@ -61,7 +61,7 @@ namespace Ellano.Platform.GPS.Apis
             // cannot tell it apart from having no settings.
             if (identity == null)
                 return null;
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             return await this._gpsManager.GetGpsSettingsAsync(srequest);
         }
 
@@ -72,7 +72,7 @@ namespace Ellano.Platform.GPS.Apis
             var identity = await base.GetIdentityAsync();
             if (identity == null)
                 return SelectResponse.CreateErrorResponse("1", "Invalid Identity");
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             return await this._gpsManager.GetGPSUserDetailsAsync(srequest,detailstype, FromDate);
         }
 
@@ -96,7 +96,7 @@ namespace Ellano.Platform.GPS.Apis
             // counts.
             if (identity == null)
                 return new List<int>();
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             return await this._gpsManager.GetGPSTrackingCountAsync(srequest, FromDate);
         }
 
@@ -108,7 +108,7 @@ namespace Ellano.Platform.GPS.Apis
             // As with settings, a missing identity returns null rather than an error.
             if (identity == null)
                 return null;
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             return await this._gpsManager.GetGpsUserbyEmployeeIdAsync(srequest, EmployeeId);
         }
 
@@ -119,7 +119,7 @@ namespace Ellano.Platform.GPS.Apis
             var identity = await base.GetIdentityAsync();
             if (identity == null)
                 return SelectResponse.CreateErrorResponse("1", "Invalid Identity");
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             // Only Fromdate and UserId reach the manager; Todate is taken from the route but not
             // passed on.
             var dataRes = await _gpsManager.GetAllEmployeeLocationsAsync(srequest, Fromdate, UserId);
@@ -139,7 +139,7 @@ namespace Ellano.Platform.GPS.Apis
             var identity = await base.GetIdentityAsync();
             if (identity == null)
                 return SelectResponse.CreateErrorResponse("1", "Invalid Identity");
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             var data = await _gpsManager.GetUserLocationsAsync(srequest, Fromdate);
             // Unlike GetLocationsByUser, no ordering is applied here, so the JSON keeps whatever
             // order the manager returns.
@@ -154,7 +154,7 @@ namespace Ellano.Platform.GPS.Apis
             var identity = await base.GetIdentityAsync();
             if (identity == null)
                 return SelectResponse<List<EmployeeRoute>>.CreateErrorResponse("1", "Invalid Identity");
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             return await this._gpsManager.GetRouteByIdAsync(srequest,routeId);
         }
         #region[V3.7:Tripcreation and Tripsaving]
@@ -206,7 +206,7 @@ namespace Ellano.Platform.GPS.Apis
             var identity = await base.GetIdentityAsync();
             if (identity == null)
                 return SelectResponse<MeterReading>.CreateErrorResponse("1", "Invalid Identity");
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             return await this._gpsManager.GetMyMeterReadingAsync(srequest);
         }
 
@@ -223,7 +223,7 @@ namespace Ellano.Platform.GPS.Apis
             var identity = await base.GetIdentityAsync();
             if (identity == null)
                 return SelectResponse<MeterReading>.CreateErrorResponse("1", "Invalid Identity");
-            var srequest = new SelectRequest() { Identity = identity };
+            var srequest = new SelectRequest(null) { Identity = identity };
             return await this._gpsManager.GetMeterReadingByIdAsync(srequest, MeterId);
         }
         [HttpPost]
