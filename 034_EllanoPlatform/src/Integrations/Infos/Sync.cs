@@ -4,12 +4,7 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Data;
-using Ellano.Platform.Projects.Infos;
 
 using Ellano.Platform.Integrations.Enums;
 
@@ -20,7 +15,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of a sync run.
     /// </summary>
     [Serializable] 
-    public class Sync : BaseInfo, IInfo
+    public partial class Sync : BaseInfo, IInfo
     {
         public long SyncId { get; set; }
         public DateTime SyncDate { get; set; }
