@@ -7,10 +7,11 @@ using Ellano.Core.Helpers.Files.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Portability.Codes;
 using Ellano.Platform.Portability.Infos;
 using Ellano.Platform.Portability.Providers;
 using Ellano.Platform.Portability.Requests;
+using ConnectedForm = Ellano.Platform.Portability.Infos.ConnectedForm;
+using ImportColumn = Ellano.Platform.Portability.Infos.ImportColumn;
 
 namespace Ellano.Platform.Portability.Managers;
 
