@@ -3,12 +3,7 @@ using Ellano.Platform.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
-using Ellano.Security.Session;
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Integrations.Enums;
 
@@ -18,7 +13,7 @@ namespace Ellano.Platform.Integrations.Infos
   /// Read model of one service setting.
   /// </summary>
   [Serializable]
-  public class ServiceSetting :BaseInfo, IInfo 
+  public partial class ServiceSetting :BaseInfo, IInfo 
   { 
 
     public long ServiceSettingId { get; set; }

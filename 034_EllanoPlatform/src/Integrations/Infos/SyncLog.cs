@@ -3,10 +3,6 @@ using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 
@@ -16,7 +12,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of one sync log line.
     /// </summary>
     [Serializable]
-    public class SyncLog : BaseInfo, IInfo
+    public partial class SyncLog : BaseInfo, IInfo
     {
         
         public long SyncLogId { get; set; }
