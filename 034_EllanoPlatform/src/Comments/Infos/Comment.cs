@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ellano.Base;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
@@ -11,6 +10,7 @@ using Ellano.Platform.Comments.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Infos;
+using Follower = Ellano.Platform.Forms.Infos.Follower;
 
 namespace Ellano.Platform.Comments.Infos
 {
