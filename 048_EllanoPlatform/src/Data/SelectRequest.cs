@@ -45,7 +45,7 @@ namespace Ellano.Platform.Data
         /// <summary>
         /// Creates a new SELECT Request
         /// </summary>
-        public SelectRequest(IDbTransaction transaction)
+        public SelectRequest(IDbTransaction transaction = null)
         {
             this.Transaction = transaction;
             // Starts from an empty expression rather than null, so Filter() never returns null.

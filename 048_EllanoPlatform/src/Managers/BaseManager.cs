@@ -703,12 +703,12 @@ namespace Ellano.Platform.Managers
             return new SelectResponse<List<T>>() { Code = "0", Status = ResponseStatus.Success, Result = list };
         }
 
-        protected async Task<DataTable> GetDataTableAsync(SelectRequest request, Select select, List<Parameter> parameters)
+        protected async Task<DataTable> GetDataTableAsync(SelectRequest request, Select select, List<Parameter> parameters = null)
         {
-            return await _dbContext.GetTableAsync(GetConnection(request), select.ToString(_dbContext.Dialect), InstructionType.Sql, parameters);
+            return await _dbContext.GetTableAsync(GetConnection(request), select.ToString(_dbContext.Dialect), InstructionType.Sql, parameters ?? select.GetParameters(_dbContext.Dialect));
         }
 
-        protected async Task<DataTable> GetDataTableAsync(SelectRequest request, string sql, List<Parameter> parameters)
+        protected async Task<DataTable> GetDataTableAsync(SelectRequest request, string sql, List<Parameter> parameters = null)
         {
             return await _dbContext.GetTableAsync(GetConnection(request), sql, InstructionType.Sql, parameters);
         }

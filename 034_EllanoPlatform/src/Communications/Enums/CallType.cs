@@ -6,6 +6,11 @@ namespace Ellano.Platform.Communications.Enums
 	public enum CallType
 	{
 		/// <summary>
+		/// Not set (a request without a type; 002 CallManager saves it as OutGoing)
+		/// </summary>
+		Undefined = 0,
+
+		/// <summary>
 		/// The InComing
 		/// </summary>
 		InComing = 1,

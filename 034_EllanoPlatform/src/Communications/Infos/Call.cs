@@ -25,7 +25,8 @@ namespace Ellano.Platform.Communications.Infos
             AlertMeBefore,
             StageName,
             FromUserId,
-            PhoneNumber
+            PhoneNumber,
+            recordstatus
         }
        
         public long CallId { get; set; }
