@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Pkcs;
@@ -10,10 +14,7 @@ using Ellano.Itext.Kernel.Pdf;
 using Ellano.Itext.Kernel.Pdf.Canvas.Parser;
 using Ellano.Itext.Kernel.Pdf.Canvas.Parser.Listener;
 using Ellano.Itext.Signatures;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
-using Ellano.Platform.Platform;
-using Ellano.Platform.Platform.ViewModels;
 using static Ellano.Itext.Signatures.PdfSigner;
 
 namespace Ellano.Core.Helpers
@@ -32,7 +33,7 @@ namespace Ellano.Core.Helpers
                 {
                     var pdf = await PdfHelper.CreateFromFileAsync(signature.PdfFilePath, signature.Html);
 
-                    if (pdf.Status != ResponseStatus.Failed)
+                    if (pdf.Status != ResponseStatus.Error)
                     {
                         // Creates the target file if missing, then copies the rendered PDF over
                         // it. OpenOrCreate does not truncate, so older, longer content past the

@@ -12,7 +12,7 @@ using System.Linq;
 using System.Globalization;
 using Ellano.Configurations;
 using Ellano.Core.Helpers.FileHelper;
-using Ellano.Core.Helpers.FileHelper.Object;
+using FileInfo = System.IO.FileInfo;
 using Ellano.Dependency;
 
 using Ellano.Platform.Data;
@@ -378,7 +378,7 @@ namespace Ellano.Core.Helpers
                 if (fileInfo.Exists)
                 {
                     byte[] bytes = System.IO.File.ReadAllBytes(filePath);
-                    Ellano.Core.Helpers.FileHelper.Object.File obj = new(bytes, string.Empty)
+                    Ellano.Core.Helpers.Files.Requests.File obj = new(bytes, string.Empty)
                     {
                         FilePath = actualpath
                     };

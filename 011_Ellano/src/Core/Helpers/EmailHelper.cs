@@ -7,7 +7,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
 using Ellano.Configurations;
-using Ellano.Core.Helpers.FileHelper.Object;
+using FileInfo = Ellano.Core.Helpers.Files.Infos.File;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
 
