@@ -5,6 +5,7 @@ using Ellano.Data;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Platform.Entities;
+using Ellano.Platform.Data.Enums;
 
 namespace Ellano.Platform.Data
 {
@@ -141,6 +142,9 @@ namespace Ellano.Platform.Data
             }
             else
             {
+                // An entity that also carries its key as a property (TripId beside __Id) brings it here
+                // unset; an identity key is then left to the database instead of being written as 0.
+                if (options.IsIdentity && !string.IsNullOrEmpty(options.PkColumn) && dict.ContainsKey(options.PkColumn) && (dict[options.PkColumn] == null || dict[options.PkColumn].ToString() == "0")) dict.Remove(options.PkColumn);
                 var insert = new Insert(options.TableName, options.PkColumn).Values(dict);                
                 if (!options.IsIdentity)
                 {
@@ -284,6 +288,11 @@ namespace Ellano.Platform.Data
             var count = _dbContext.Execute(connection, ProcedureName, Ellano.Data.Enums.InstructionType.StoredProcedure, parameters);
             return ActionResponse.CreateSuccessResponse("Saved", count);
         }       
+
+        public ActionResponse UpdateMany(ActionRequest request, string tablename, Exp expression, IDictionary<string, dynamic> dict)
+        {
+            return Execute(request, new Update(tablename).Values(dict).Where(expression));
+        }
         #endregion
     }
 }

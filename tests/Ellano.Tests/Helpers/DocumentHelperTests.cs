@@ -41,11 +41,24 @@ namespace Ellano.Tests.Helpers
         private static readonly TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
         private static readonly object started = Start();
 
-        // The program's settings with the SMTP host and the file root on this machine; the
-        // container is filled the way the program's start fills it.
+        // The settings are global and other tests set theirs, so each test sets them again.
+        public DocumentHelperTests()
+        {
+            Configure();
+        }
+
+        // The container is filled the way the program's start fills it.
         private static object Start()
         {
             smtp.Start();
+            Configure();
+            DependencyConfig.Register();
+            return null;
+        }
+
+        // The program's settings with the SMTP host and the file root on this machine.
+        private static void Configure()
+        {
             ConfigurationRegistry.Config(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
                 ["FileProvider"] = "2",
@@ -56,8 +69,6 @@ namespace Ellano.Tests.Helpers
                 ["DefaultEmailSettings:defaultcredentials"] = "false",
                 ["DefaultEmailSettings:enablessl"] = "false",
             }).Build());
-            DependencyConfig.Register();
-            return null;
         }
 
         [Fact]
@@ -91,7 +102,7 @@ namespace Ellano.Tests.Helpers
 
             var response = await SignatureHelper.SignHtmlAsync(null, signature);
 
-            Assert.Equal(signature.NewPdfFilePath, response.Result);
+            Assert.True(signature.NewPdfFilePath == response.Result, response.Message);
             var pdf = System.IO.File.ReadAllBytes(signature.NewPdfFilePath);
             var text = Encoding.Latin1.GetString(pdf);
             var range = Regex.Match(text, @"/ByteRange\s*\[\s*0\s+(\d+)\s+(\d+)\s+(\d+)").Groups;
@@ -110,7 +121,7 @@ namespace Ellano.Tests.Helpers
 
             var response = await EmailHelper.SendMailToRegisterTenantAsync("tenant@example.test", "Welcome aboard", "Your tenant is ready", null);
 
-            Assert.Equal(Ellano.Platform.Data.ResponseStatus.Success, response.Status);
+            Assert.True(response.Status == Ellano.Platform.Data.ResponseStatus.Success, response.Message);
             var mail = await received;
             Assert.Contains("Subject: Welcome aboard", mail);
             var body = mail.Substring(mail.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 4).Trim();

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System;
 using System.Dynamic;
 using Ellano.Platform.DataSources.Infos;
-using Ellano.Web;
-using Ellano.Security.Session;
 
 namespace Ellano.Platform.Integrations.Infos
 {

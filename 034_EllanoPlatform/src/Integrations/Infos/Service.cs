@@ -4,10 +4,6 @@ using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Keys;
 using Ellano.Platform.DataSources.Infos;
 using System.Collections.Generic;
@@ -18,13 +14,11 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of an integration service, with its settings, form, report and data API.
     /// </summary>
     [Serializable]
-    public class Service : BaseInfo, IInfo
+    public partial class Service : BaseInfo, IInfo
     {
         public long ServiceId { get; set; }
 
         public long ProviderId { get; set; }
-
-        public long ParentServiceId { get; set; }
 
         public List<string> ParentServiceUniqueId { get; set; }   
 
@@ -79,7 +73,7 @@ namespace Ellano.Platform.Integrations.Infos
         #region IInfo implementation
             public enum Property
             {
-                ServiceId, ServiceName,UniqueId,ServiceTypeId,MethodTypeId	,BusinessControllerClass, ProviderId, IntegrationProviderId 
+                ServiceId, ServiceName,UniqueId,ServiceTypeId,MethodTypeId	,BusinessControllerClass, ProviderId, IntegrationProviderId, StatusId, DataApiId 
             }
 
         /// <summary>

@@ -4,10 +4,6 @@ using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.Integrations.Infos
@@ -16,7 +12,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of a service response rule, with its service code and status name.
     /// </summary>
     [Serializable]
-    public class ServiceResponse : BaseInfo, IInfo
+    public partial class ServiceResponse : BaseInfo, IInfo
     {
         public long ServiceResponseId { get; set; }
 

@@ -4,10 +4,6 @@ using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.Integrations.Infos
@@ -17,7 +13,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// own.
     /// </summary>
     [Serializable]
-    public class Setting : BaseInfo, IInfo
+    public partial class Setting : BaseInfo, IInfo
     {
         public long ServiceSettingId { get; set; }
         public long SettingProviderId { get; set; }

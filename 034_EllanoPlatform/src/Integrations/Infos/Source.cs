@@ -3,12 +3,7 @@ using Ellano.Platform.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
-using Ellano.Security.Session;
 using Ellano.Data.Expressions;
-using Ellano.Data.Entity;
-using Ellano.Security.Encryption;
-using Ellano.Data.Querying;
-using Ellano.Data.Exceptions;
 
 namespace Ellano.Platform.Integrations.Infos
 {
@@ -16,7 +11,7 @@ namespace Ellano.Platform.Integrations.Infos
     /// Read model of a source, including its audit columns prefixed with two underscores.
     /// </summary>
     [Serializable]
-    public class Source : BaseInfo, IInfo
+    public partial class Source : BaseInfo, IInfo
     {
         public long SourceId { get; set; }
 
