@@ -1,6 +1,5 @@
 using Ellano.Core.Helpers;
 using Xunit;
-#if J16
 using System.Data;
 using System.Net;
 using System.Net.Sockets;
@@ -21,7 +20,6 @@ using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 using PdfSharp.Pdf.Content;
 using PdfSharp.Pdf.Content.Objects;
-#endif
 
 namespace Ellano.Tests.Helpers
 {
@@ -36,7 +34,6 @@ namespace Ellano.Tests.Helpers
             var png = Convert.FromBase64String(uri.Substring("data:image/png;base64,".Length));
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4).ToArray());
         }
-#if J16
         private static readonly string root = Path.Combine(Path.GetTempPath(), "ellano-j16-" + Guid.NewGuid().ToString("N"));
         private static readonly TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
         private static readonly object started = Start();
@@ -53,6 +50,8 @@ namespace Ellano.Tests.Helpers
             smtp.Start();
             Configure();
             DependencyConfig.Register();
+            // The local file helper, as StartupBase registers it when FileProvider is not "1".
+            DependencyConfig.GetContainer().RegisterType<IFileHelper, Ellano.Helpers.FileHelper.FileHelper>();
             return null;
         }
 
@@ -179,6 +178,5 @@ namespace Ellano.Tests.Helpers
             return document.Pages.Cast<PdfSharp.Pdf.PdfPage>().SelectMany(p => ContentReader.ReadContent(p).OfType<COperator>())
                 .Where(o => o.OpCode.Name == "Tj").Select(o => ((CString)o.Operands[0]).Value).ToList();
         }
-#endif
     }
 }
