@@ -705,7 +705,7 @@ namespace Ellano.Platform.Managers
 
         protected async Task<DataTable> GetDataTableAsync(SelectRequest request, Select select, List<Parameter> parameters = null)
         {
-            return await _dbContext.GetTableAsync(GetConnection(request), select.ToString(_dbContext.Dialect), InstructionType.Sql, parameters);
+            return await _dbContext.GetTableAsync(GetConnection(request), select.ToString(_dbContext.Dialect), InstructionType.Sql, parameters ?? select.GetParameters(_dbContext.Dialect));
         }
 
         protected async Task<DataTable> GetDataTableAsync(SelectRequest request, string sql, List<Parameter> parameters = null)
