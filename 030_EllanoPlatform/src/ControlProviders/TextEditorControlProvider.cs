@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Ellano.Platform.Apps.Helpers;
-using Ellano.Platform.Forms.Model;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Keys;

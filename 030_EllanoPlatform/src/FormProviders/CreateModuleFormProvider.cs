@@ -6,7 +6,6 @@ using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.DevOrgs;
 using Ellano.Platform.Keys;
-using Ellano.Data.Tree;
 
 namespace Ellano.Platform.FormProviders
 {

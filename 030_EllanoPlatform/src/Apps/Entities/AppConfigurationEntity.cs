@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Ellano.Platform.Data;
 using System.ComponentModel.DataAnnotations;
-using Ellano.Platform.Dynamic;
-using Ellano.Platform.Notifications.Entities;
 
 
 namespace Ellano.Platform.Apps.Entities

@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Ellano.Platform.Data;
-using Ellano.Platform.Dynamic;
-using Ellano.Platform.Notifications.Entities;
 
 namespace Ellano.Platform.Apps.Entities
 {

@@ -11,39 +11,26 @@ using Ellano.Data.Expressions;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Dependency;
-using Ellano.Platform.Apps.Services;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Core.Helpers.Files.Requests;
 using Ellano.Core.Helpers.Files;
-using Ellano.Platform.Core.Infos;
 using File = Ellano.Core.Helpers.Files.Requests.File;
 using AppVersion = Ellano.Platform.Apps.Infos.AppVersion;
 using Ellano.Core.Helpers;
 
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.StorageProviders.Managers;
 using Ellano.Platform.Analytics.Managers;
-using Ellano.Platform.Datasources.Infos;
-using Ellano.Platform.Datasources.Managers;
-using Ellano.Core.Helpers.Tokens.Managers;
-using Ellano.Platform.Core.Enums;
-using Ellano.Platform.Automations.Managers;
-using Ellano.Platform.Automations.Requests;
 using Ellano.Platform.Themes.Managers;
-using Ellano.Platform.Automations.Infos;
-using Ellano.Platform.Automations.Enums;
-using Ellano.Core.Helpers.Email.Requests;
-using Ellano.Core.Helpers.SmsApi.Managers;
-using Ellano.Core.Helpers.SmsApi.Requests;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.Reminders.Infos;
-using Ellano.Core.Helpers.Tokens;
 using Ellano.Platform.Analytics.Requests;
 using System.Data;
 using Ellano.Configurations;
 using System.Net.Http;
 using Newtonsoft.Json;
 using RestSharp;
+using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
+using AppVersionQuery = Ellano.Platform.Apps.Infos.AppVersionQuery;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -87,31 +74,6 @@ namespace Ellano.Platform.Apps.Managers
             }
 
             return ActionResponse.CreateSuccessResponse($"Displaytext updated successfully for {appInfo.Result.AppTitle} - App", null);
-        }
-
-        /// <summary>
-        /// Records the install status and latest version for one marketplace entry of one tenant,
-        /// stamping the current user and UTC time.
-        /// </summary>
-        [ActionMethod(ApiName = "Update MarketPlace Tenants",
-        AppName = "platform",
-        Description = "updatemarketplacetenants",
-        UniqueName = "ellano_navigation_apps_marketplacetenants",
-        MethodName = "updatemarketplacetenants",
-        ModuleName = "apps",
-        PackageName = "ellano",
-        ParamName1 = "marketplaceid",
-        ParamName2 = "tenantid",
-        ParamName3 = "latestversionid",
-        ParamName4 = "statusid")]
-        public async Task<ActionResponse> UpdateMarketPlaceTenantsAsync(ActionRequest request, long marketplaceid, short tenantid, long latestversionid, int statusid)
-        {
-            // Rows are matched on marketplace id and tenant id together; the second Values call
-            // adds latestversionid to the same update.
-            var updateQry = new Update("ellano_marketplacetenants").Values("statusid", statusid, "lastupdateddate", DateTime.UtcNow, "lastupdatedbyid", request.Identity.UserId).Where((Exp.Eq("marketplaceid", marketplaceid)) & (Exp.Eq("tenantid", tenantid)));
-            updateQry.Values("latestversionid", latestversionid);
-            await _repository.ExecuteAsync(request, updateQry);
-            return ActionResponse.CreateSuccessResponse("LatestversionId updated Successfully", null);
         }
 
         /// <summary>

@@ -4,32 +4,24 @@ using System.Linq;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 using Ellano.Core;
-using Ellano.Core.Security;
 using Ellano.Configurations;
 using Ellano.Data;
-using Ellano.Data.ORM;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.XMLMapping;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Xml;
-using Ellano.Platform.Apps.Objects;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Enums;
-using Ellano.Platform.Apps.Manager;
-using Ellano.Platform.Apps.Objects.Table;
 using Ellano.Platform.Themes.Managers;
-using Ellano.Http.Client;
-using Ellano.Platform.Entity.Managers;
 
 using RestSharp;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Schema;
 using Newtonsoft.Json;
+using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
 
 namespace Ellano.Platform.Apps.Managers
 {

@@ -1,5 +1,4 @@
 using System.Xml;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
@@ -11,7 +10,6 @@ using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
 using Ellano.Platform.Apps.Enums;
-using Ellano.Platform.Apps.FilterClasses;
 
 namespace Ellano.Platform.Apps.Managers
 {

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 
 using Ellano.Core;
 using Ellano.Core.Helpers;
-using Ellano.Core.Json;
 using Ellano.Dependency;
 
 using Ellano.Platform.Data;
@@ -18,7 +17,6 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Entities;
 
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Linq;
 
 using Ellano.Platform.Apps.Infos;
 
@@ -28,7 +26,6 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Data.Interfaces;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Themes.Infos;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Core.Helpers.AutoComplete;
-using Ellano.Core.Logging.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;

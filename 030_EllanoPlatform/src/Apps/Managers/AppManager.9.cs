@@ -7,20 +7,10 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web;
 
-using Ellano.Platform.Apps.Data;
-using Ellano.Platform.Apps.Requests.InstalledApp;
-using Ellano.Platform.Apps.Responses;
-using Ellano.Platform.Apps.Responses.InstalledApp;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Helper.PathHelper;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Core.Common;
-using Ellano.Platform.Apps.Models;
-using Ellano.Helpers.JsonHelper;
-using UnisalesPlatform.Objects.MasterApp;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.Core.Common.Apps;
 
 namespace Ellano.Platform.Apps.Managers
 {

@@ -1,3 +1,4 @@
+using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Data;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Entities;
@@ -13,6 +14,10 @@ namespace Ellano.Platform.Apps.Managers
         /// Saves an app configuration and, for form-type settings, its form roles, all inside one
         /// transaction. Any failed save rolls back and returns an error response.
         /// </summary>
+        [ActionMethod(ApiName = "Save AppConfiguration", AppName = "platform",
+        Description = "save Appconfiguration", UniqueName = "ellano_navigation_appconfiguration_save",
+        MethodName = "saveappconfiguration",
+        ModuleName = "apps", PackageName = "ellano")]
         public async Task<ActionResponse<Ellano.Platform.Apps.Infos.AppConfiguration>> SaveAppConfigurationAsync(ActionRequest request, Ellano.Platform.Apps.Requests.AppConfiguration appconfiguration)
         {
             AppConfigurationEntity entity = new AppConfigurationEntity();

@@ -140,15 +140,6 @@ namespace Ellano.Platform.Apps.Managers
             return configInfo;
         }
 
-        // Save
-        [ActionMethod(ApiName = "Save AppConfiguration", AppName = "platform",
-        Description = "save Appconfiguration", UniqueName = "ellano_navigation_appconfiguration_save",
-        MethodName = "saveappconfiguration",
-        ModuleName = "apps", PackageName = "ellano")]
-        public async Task<ActionResponse<Infos.AppConfiguration>> SaveAppConfigurationAsync(ActionRequest request, Requests.AppConfiguration appconfiguration)
-        {
-            return await SaveAppConfigurationAsync(request, (appconfiguration as BaseEntityInfo).ToEntity<AppConfigurationEntity>());
-        }
         // Status
         [ActionMethod(ApiName = "Update AppConfiguration Status", Description = "update appconfiguration status by appconfigurationid", UniqueName = "ellano_navigation_apps_updateeappconfigurationstatus", PackageName = "ellano", AppName = "platform", ModuleName = "apps", MethodName = "updatestatus", ParamName1 = "appconfigurationid", ParamName2 = "statusid")]
         public async Task<ActionResponse<Infos.AppConfiguration>> UpdateAppConfigurationStatusAsync(ActionRequest request, long AppConfigurationId, int StatusId)

@@ -2,7 +2,6 @@ using Ellano.Dependency;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.Communication.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Membership.Requests;
 using Ellano.Platform.Themes.Managers;
@@ -10,6 +9,10 @@ using Ellano.Platform.Themes.Requests;
 using Ellano.Data;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
+using AppPermission = Ellano.Platform.Apps.Infos.AppPermission;
+using Stage = Ellano.Platform.Apps.Infos.Stage;
+using InstalledApp = Ellano.Platform.Apps.Infos.InstalledApp;
+using StageRole = Ellano.Platform.Apps.Infos.StageRole;
 
 namespace Ellano.Platform.Apps.Managers;
 internal partial class AppManager

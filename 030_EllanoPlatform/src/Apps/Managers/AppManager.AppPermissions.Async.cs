@@ -7,7 +7,6 @@ using Ellano.Data.Expressions;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Apps.Resps;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.DataSources;
@@ -17,7 +16,7 @@ using S=Ellano.Platform.Apps.Infos.InstalledApp.Property;
 
 namespace Ellano.Platform.Apps.Managers
 {
-    public partial class AppManager
+    internal partial class AppManager
     {
         #region AppPermission
 

@@ -1,3 +1,4 @@
+using Ellano.Platform.DataSources.Attributes;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -5,12 +6,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Platform.Apps.Helpers;
-using Ellano.Platform.Apps.SP;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Objects.Helpers;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -22,6 +20,17 @@ namespace Ellano.Platform.Apps.Managers
         /// install or reinstall; any other value deletes an existing row, yet on a first call every
         /// statusid inserts a row.
         /// </summary>
+        [ActionMethod(ApiName = "Update MarketPlace Tenants",
+        AppName = "platform",
+        Description = "updatemarketplacetenants",
+        UniqueName = "ellano_navigation_apps_marketplacetenants",
+        MethodName = "updatemarketplacetenants",
+        ModuleName = "apps",
+        PackageName = "ellano",
+        ParamName1 = "marketplaceid",
+        ParamName2 = "tenantid",
+        ParamName3 = "latestversionid",
+        ParamName4 = "statusid")]
         public async Task<ActionResponse> UpdateMarketPlaceTenantsAsync(ActionRequest request, long marketplaceid, short tenantid, long latestversionid, int statusid)
         {
             var selectRequest = SelectRequest.FromRequest(request);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Ellano.Core.Common;
 using Ellano.Core.Helpers.Files.Requests;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
@@ -21,8 +20,6 @@ using Ellano.Platform.Themes.Managers;
 using Entities = Ellano.Platform.Apps.Entities;
 using Infos = Ellano.Platform.Apps.Infos;
 using Requests = Ellano.Platform.Apps.Requests;
-using Responses = Ellano.Platform.Apps.Responses;
-using Ellano.Core.Storage;
 using Ellano.Core;
 using Ellano.Core.Helpers.Files;
 using Ellano.Core.Helpers;

@@ -9,27 +9,15 @@ using Ellano.Data.Sql;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.Apps.Resx;
-using Ellano.Platforms.Core.Entities;
-using Ellano.Data.Entity.QueryWrapper;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.AppKeys.Infos;
 using Ellano.Platform.AppKeys.Managers;
-using Ellano.Platform.AppPermissions.Infos;
 using Ellano.Platform.Files.Managers;
-using Ellano.Platform.Apps.Helpers;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Themes.Infos;
-using Ellano.Platform.Navigations.Infos;
-using Ellano.Platform.Navigations.Managers;
-using Ellano.Platform.Navigations.Requests;
-using Ellano.Platform.Navigations.Resources;
 using Ellano.Platform.DataSources.Enums;
-using Ellano.Platform.Users.Infos;
-using Ellano.Platform.Akka;
 using Ellano.Platform.Files.Requests;
 using Ellano.Core.Helpers;
-using static Ellano.Platform.Navigations.Resx.Constants;
 using Ellano.Platform.Apps.Resources;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.DataSources.Requests;
@@ -37,25 +25,19 @@ using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Data.Enums;
-using MaxLength = Ellano.Platform.DataSources.Enums.MaxLength;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Themes.Enums;
-using Ellano.Platform.Apps.Infos.Wrapper;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Common.Requests;
 using Ellano.Platform.Analytics.Helpers;
-using Ellano.Platform.AppPermissions.Requests;
-using Ellano.Platform.Analytics.Attributes;
 using Ellano.Platform.Series.Requests;
 using Ellano.Platform.Series.Infos;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Platform.Object.Infos;
 using Ellano.Dependency;
 using Newtonsoft.Json;
 using InstalledApp = Ellano.Platform.Apps.Infos.InstalledApp;
@@ -77,12 +59,16 @@ using Portlet = Ellano.Platform.Themes.Requests.Portlet;
 using Widget = Ellano.Platform.Themes.Requests.Widget;
 using PortletWidget = Ellano.Platform.Themes.Requests.PortletWidget;
 using DetailsWidgetProperty = Ellano.Platform.Themes.Requests.DetailsWidgetProperty;
+using SettingType = Ellano.Platform.Apps.Enums.SettingType;
+using DocTypeRelation = Ellano.Platform.Forms.Infos.DocTypeRelation;
+using DataType = Ellano.Data.Enums.DataType;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Apps.Managers
 {
     partial class AppManager
     {
-        public async Task<ActionResponse<InstalledApp>> SaveDynamicAppAsync(IPlatformRequest request, Requests.InstalledApp obj)
+        public async Task<ActionResponse<InstalledApp>> SaveDynamicAppAsync(ActionRequest request, Requests.InstalledApp obj)
         {
             using (RequestTransaction transaction = await request.BeginTransactionAsync())
             {

@@ -1,31 +1,16 @@
 using System.IO.Compression;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.AppStructure.Managers;
 using AppKeyManagers = Ellano.Platform.AppKeys.Managers;
-using PlatformReqest = Ellano.Platform.AppStructure.Requests;
 using Ellano.Platform.Data;
-using Ellano.Platform.USPs;
-using Ellano.Platform.Utils;
-using Ellano.Storage;
-using Ellano.Platform.Services;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
 using System.Data;
 using AppKeys = Ellano.Platform.AppKeys.Infos;
-using Ellano.Platform.App;
 using Ellano.Platform.AppKeys.Managers;
-using Ellano.Platform.Infos;
-using Ellano.Platform.Settings.Managers;
 using Ellano.Platform.Managers;
 using System.Dynamic;
-using Ellano.Platform.AppReport.Managers;
-using Ellano.Platform.User.Manager;
-using Ellano.Platform.Establishments.Manager;
-using Ellano.Platform.Exceptions;
-using Ellano.Platform.Files.Services;
-using Ellano.Platform.AppActions.Services;
 using Option = Ellano.Core.Helpers.AutoComplete.Option;
 
 namespace Ellano.Platform.Apps.Managers

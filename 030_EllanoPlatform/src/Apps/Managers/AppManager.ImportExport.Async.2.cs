@@ -27,6 +27,8 @@ using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Requests;
 using Ellano.Platform.Series.Infos;
 using Ellano.Platform.Series.Requests;
+using FilterRole = Ellano.Platform.Analytics.Infos.FilterRole;
+using File = Ellano.Platform.Apps.Providers.File;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -38,7 +40,7 @@ namespace Ellano.Platform.Apps.Managers
         /// error; recoverable failures are collected and returned together as a Warning after
         /// commit.
         /// </summary>
-        public async Task<ActionResponse<string>> BuildImportAppAsync(Request request, Platform.Apps.Providers.App obj, bool IsDuplicate = false)
+        public async Task<ActionResponse<string>> BuildImportAppAsync(ActionRequest request, bool IsDuplicate, Platform.Apps.Providers.App obj)
         {
             var errormessages = new List<string>();
             var errormessage = "";

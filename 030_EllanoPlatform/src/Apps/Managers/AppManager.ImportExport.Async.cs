@@ -6,18 +6,11 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.IO;
 
-using Ellano.Data.Entity;
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Linq;
-using Ellano.Data.Sql.Dynamics;
 using Ellano.Data.Expressions;
 
-using Ellano.Platform.Apps.Helpers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Utilities;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Caching;
-using Ellano.Platform.Core;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Apps.Infos;

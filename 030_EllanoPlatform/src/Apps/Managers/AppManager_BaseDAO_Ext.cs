@@ -1,11 +1,9 @@
 using System.Data;
-using Models.Tasks;
 using Ellano.Data.Sql;
 using Ellano.Helpers;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Marketplace.Managers;
 
 namespace Ellano.Platform.Apps.Managers
 {

@@ -1,11 +1,8 @@
 using System.Data;
-using Models.Tasks;
-using Ellano.Data.Models;
 using Ellano.Data.Sql;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Marketplace.Managers;
 using Ellano.Platform.Objects;
 
 namespace Ellano.Platform.Apps.Managers

@@ -5,20 +5,16 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Ellano.Data;
-using Ellano.Data.Exceptions;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Data;               
 using Ellano.Platform.DataSources.Attributes; 
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Utilities.Transactions;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Infos; 
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Dependency;
-using Ellano.Platform.Preview.Managers;
 
 
 namespace Ellano.Platform.Apps.Managers

@@ -5,7 +5,6 @@ using System.Net.Mail;
 using System.Threading.Tasks;
 using System.Text.Json;
 using System.Dynamic;
-using Ellano.Platform.Apps.Decorators;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
@@ -22,13 +21,9 @@ using Ellano.Dependency;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Analytics.Managers;
-using static Ellano.Platform.Membership.ConstEntityFieldsInfo;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Security.Infos;
-using Ellano.Platform.Security.Managers;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Security.Principal;
@@ -40,6 +35,11 @@ using StageStatus = Ellano.Platform.Apps.Infos.StageStatus;
 using StageRole = Ellano.Platform.Apps.Infos.StageRole;
 using DefaultStageRole = Ellano.Platform.Apps.Infos.DefaultStageRole;
 using Filter = Ellano.Platform.Analytics.Infos.Filter;
+using AppConfiguration = Ellano.Platform.Apps.Infos.AppConfiguration;
+using FormRole = Ellano.Platform.Forms.Infos.FormRole;
+using InstalledApp = Ellano.Platform.Apps.Infos.InstalledApp;
+using AuditProcess = Ellano.Platform.Data.AuditProcess;
+using DocPropertyActionProvider = Ellano.Platform.Forms.Infos.DocPropertyActionProvider;
 
 namespace Ellano.Platform.Apps.Managers
 {

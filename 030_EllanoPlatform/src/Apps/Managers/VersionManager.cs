@@ -11,7 +11,6 @@ using Ellano.Dependency;
 using Ellano.Platform;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
 

@@ -13,25 +13,18 @@ using Ellano.Core;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Platform.Core.Infos.Schema.Models;
-using Ellano.Platform.Core.Provider.Infos.Schema.Models;
-using Ellano.Core.Helpers.Models;
 
 using Ellano.Dependency;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Core.Managers;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Users.Managers;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Apps.Requests;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Apps.Models;
 
 namespace Ellano.Platform.Forms.Managers;
 

@@ -10,6 +10,7 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
+using DataType = Ellano.Data.Enums.DataType;
 
 namespace Ellano.Platform.Forms.Managers;
 

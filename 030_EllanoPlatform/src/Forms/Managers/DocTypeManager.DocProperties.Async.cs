@@ -10,7 +10,6 @@ using Ellano.Platform.Apps.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Entities;
-using Ellano.Platform.Forms.Helpers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 

@@ -6,7 +6,6 @@ using Ellano.Data.Expressions;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.Controls;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;

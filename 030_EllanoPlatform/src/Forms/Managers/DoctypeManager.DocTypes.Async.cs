@@ -6,55 +6,28 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using Ellano.Core;
-using Ellano.Platform.Contacts.Providers;
-using Ellano.Platform.Contacts.Providers.Interfaces;
-using Ellano.Platform.Contacts;
-using Ellano.Platform.Core;
 using System.Xml.Serialization;
-using Ellano.Platform.Objects.Helpers;
-using Ellano.Platform.Loggers.Provider.Interfaces;
-using Ellano.Platform.Loggers.Providers.Interfaces;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Query;
-using Ellano.Platform.Security;
-using Ellano.Platform.Security.Providers;
 using Ellano.Platform.Forms;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Objects.ReqRes;
-using Ellano.Platform.Security.Objects;
-using Ellano.Platform.Data.SysInfo;
 
 
 using System.Data.Common;
-using Ellano.Platform.Forms.Objects;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Reports.Providers.Interfaces;
-using Ellano.Platform.Reports.Query;
-using Ellano.Platform.DataModel.Forms.Nodes;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.DataModel.Forms;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Helpers.JsonHelper;
 using System.Xml;
-using Ellano.Platform.Forms.Providers.Interfaces;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Managers.DbSchema.Forms;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Cache;
-using Ellano.Platform.Managers.Helpers;
-using Ellano.Platform.Managers.DbSchema.Forms.Helpers;
-using Ellano.Platform.DataModel;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Apps.Entities;
-using Ellano.Platform.Managers.GenericProfile.Helpers;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Apps.Providers.Interfaces;
 
 namespace Ellano.Platform.Forms.Managers
 {
-    internal partial class DocTypeManager : BaseManager_Ext, Providers.Interfaces.IDocTypeManager
+    internal partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
     {
         #region App Doc Types
 

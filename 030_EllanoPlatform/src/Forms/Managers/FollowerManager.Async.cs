@@ -21,7 +21,6 @@ using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Platform.Membership.Infos;
 using System.Threading.Tasks;
 using System.Data;
-using Ellano.Platform.Core.Extensions;
 
 namespace Ellano.Platform.Forms.Managers {
 

@@ -5,22 +5,22 @@ using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using Ellano.Data.Database.Abstractions;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Platform.Core.Helpers;
-using Ellano.Platform.Core.Settings;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Forms.Resources;
-using Ellano.Platform.ImportExport.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Security.Infos;
+using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
+using PropertySetting = Ellano.Platform.Forms.Infos.PropertySetting;
+using CheckBoxColumn = Ellano.Platform.Forms.Infos.CheckBoxColumn;
+using DropDownColumn = Ellano.Platform.Forms.Infos.DropDownColumn;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
+using SeriesSetting = Ellano.Platform.Forms.Infos.SeriesSetting;
 
 namespace Ellano.Platform.Forms.Managers
 {

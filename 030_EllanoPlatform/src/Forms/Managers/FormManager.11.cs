@@ -5,25 +5,15 @@ using System.Threading.Tasks;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Member.Managers;
 using Ellano.Platform.Data;
-using Ellano.Data.Entity;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Forms.Enums;
-using Ellano.Core.Utilities;
 using Ellano.Dependency;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Enums;
-using Ellano.Platform.Forms.Managers.Interfaces;
-using Ellano.Platform.Vault.Managers;
-using Ellano.Platform.Vault.Infos;
-using Ellano.Platform.Workflow.Managers.Interfaces;
-using Ellano.Platform.Formula.Managers;
-using Ellano.Platform.Utilities;
-using Ellano.Platform.Doc.Manager.Interfaces;
 using System.Text.Json;
 
 namespace Ellano.Platform.Forms.Managers

@@ -5,11 +5,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
-using Ellano.Platform.Api.Managers;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.ControlPanel.Infos;
-using Ellano.Platform.Core.Constants;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Core.Helpers;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Data;
@@ -19,8 +15,6 @@ using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Messanger.Infos;
-using Ellano.Platform.Messanger.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Objects.Forms.Requests;
 using Ellano.Platform.Themes.Enums;
@@ -32,6 +26,10 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Dependency;
 using Ellano.Platform.Managers;
 using System.Xml.Linq;
+using SeriesSetting = Ellano.Platform.Forms.Infos.SeriesSetting;
+using SubForm = Ellano.Platform.Forms.Infos.SubForm;
+using FormActionProvider = Ellano.Platform.Forms.Enums.FormActionProvider;
+using Report = Ellano.Platform.Analytics.Infos.Report;
 namespace Ellano.Platform.Forms.Managers
 {
     internal partial class FormManager : BaseManager, IFormManager

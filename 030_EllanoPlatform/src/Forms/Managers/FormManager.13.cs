@@ -7,7 +7,6 @@ using Queue = System.Collections.Queue;
 using Stack = System.Collections.Stack;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Entities;
-using Ellano.Data.Entity.Query;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;

@@ -6,8 +6,6 @@ using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Providers;
-using static Ellano.Platform.Forms.Durables.Constants;
-using Ellano.Platform.Forms.Operations;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Apps.Managers;
 using System.Collections.Generic;
@@ -15,8 +13,6 @@ using Ellano.Platform.Forms.Enums;
 using System.Threading.Tasks;
 using Ellano.Platform.Analytics.Managers;
 using System.Xml;
-using Ellano.Platform.SkillGroups.Managers;
-using Ellano.Platform.Analytics.Operations;
 using Microsoft.Extensions.Configuration;
 
 namespace Ellano.Platform.Forms.Managers

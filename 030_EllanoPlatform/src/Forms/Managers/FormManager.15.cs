@@ -10,8 +10,6 @@ using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Enums;
-using Ellano.Platform.Entities.Objects;
-using Ellano.Platform.Entities.Triggers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Managers;
 

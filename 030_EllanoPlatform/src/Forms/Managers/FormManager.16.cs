@@ -3,17 +3,8 @@ using System.Dynamic;
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using Ellano.Core.Database;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Platform.Configs;
-using Ellano.Platform.Core.Models;
 using Ellano.Platform.Data;
-using Ellano.Platform.ExceptionHandler;
-using Ellano.Platform.Forms.Handlers;
-using Ellano.Platform.Forms.Handlers.Fields;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Forms.Models;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Managers;
 using Microsoft.Extensions.Configuration;
 

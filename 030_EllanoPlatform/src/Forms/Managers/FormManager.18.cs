@@ -14,15 +14,18 @@ using Ellano.Dependency;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Data;
-using Ellano.Platform.DataElements.Managers;
 using Ellano.Platform.Files;
 using Ellano.Platform.Files.Managers;
-using Ellano.Platform.Forms.Extensions;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Forms.Queries;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
+using DataTable = System.Data.DataTable;
+using Form = Ellano.Platform.Forms.Infos.Form;
+using DocType = Ellano.Platform.Forms.Infos.DocType;
+using TagItem = Ellano.Platform.Forms.Infos.TagItem;
+using GroupWiseTag = Ellano.Platform.Forms.Infos.GroupWiseTag;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -6,18 +6,12 @@ using System.Threading.Tasks;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Platform.Files;
-using Ellano.Platform.Files.Enumerations;
 using Ellano.Platform.Files.Managers;
 using Ellano.Platform.Files.Requests;
-using Ellano.Platform.Forms.Enumerations;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Forms.Transformers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Series.Managers;
 using Ellano.Platform.Series.Requests;
-using Ellano.Platform.User.Managers;
-using Ellano.Service;
-using Ellano.Utility.Helpers;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -11,15 +11,11 @@ using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Forms.CustomRules;
-using Ellano.Platform.Forms.CustomRules.DevExtreme;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.IdentityManagement.User;
-using Ellano.Platform.IdentityManagement.Users.Infos;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Workflows.Infos;
-using Ellano.Platform.Workflows.Managers.Process;
+using DataTable = System.Data.DataTable;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -1,15 +1,10 @@
 using Ellano.Core.Helpers.Files.Requests;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Platform.Audits.Requests;
-using Ellano.Platform.Core.Utilities;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Extensions;
 using Ellano.Platform.Files.Managers;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Objects.Enums;
 using System.Dynamic;
 using System.Web;
 

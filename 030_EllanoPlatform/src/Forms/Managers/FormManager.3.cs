@@ -3,11 +3,8 @@ using System.Data;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
+using Ellano.Data;
 using Ellano.Data.Expressions;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Web.JsonRpc;
-using Ellano.Platform.Common.Utils;
-using Ellano.Platform.Crm.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Managers;
@@ -16,13 +13,7 @@ using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Security.Authorization;
 using Ellano.Security.Principal;
-using Ellano.Web.Helpers;
-using Ellano.Core.Utils.Common;
-using Ellano.Web.Sessions;
-using Ellano.Core.Utils.Encryption;
-using Ellano.Core.Utils;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Primitives;
 using System.Threading.Tasks;
@@ -34,6 +25,8 @@ using System.Data.Common;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Platform.Analytics.Requests;
 using System.Xml.Serialization;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
+using DataTable = System.Data.DataTable;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -8,15 +8,12 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Forms.Responses;
-using Ellano.Platform.Forms.Validations;
 using Ellano.Platform.Managers;
-using Ellano.Repository;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using FormRequest = Ellano.Platform.Forms.Requests;
-using FormResponse = Ellano.Platform.Forms.Responses;
+using Form = Ellano.Platform.Forms.Infos.Form;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -6,7 +6,6 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Enums;
 using Ellano.Platform.Managers;
 
 namespace Ellano.Platform.Forms.Managers

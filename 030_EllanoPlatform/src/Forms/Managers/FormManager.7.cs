@@ -21,6 +21,15 @@ using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Managers;
 using System.Text.Json;
+using DataTable = System.Data.DataTable;
+using DocTypeRelation = Ellano.Platform.Forms.Infos.DocTypeRelation;
+using DocProperty = Ellano.Platform.Forms.Infos.DocProperty;
+using TagSetting = Ellano.Platform.Forms.Infos.TagSetting;
+using TagCategory = Ellano.Platform.Forms.Infos.TagCategory;
+using DocType = Ellano.Platform.Forms.Infos.DocType;
+using PropertySetting = Ellano.Platform.Forms.Infos.PropertySetting;
+using ActionProvider = Ellano.Platform.Forms.Infos.ActionProvider;
+using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
 
 namespace Ellano.Platform.Forms.Managers
 {

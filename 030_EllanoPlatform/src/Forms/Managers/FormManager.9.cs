@@ -13,7 +13,6 @@ using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.Applications.Managers;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.DataSources.Requests;
@@ -27,10 +26,12 @@ using static Ellano.Platform.Forms.Infos.FormValidation;
 using static Ellano.Platform.Forms.Infos.ValidationSetting;
 
 
-using static Ellano.Platform.Apps.Managers.DocTypeManager;
-using Ellano.Platform.Security.Managers;
 using System.Xml.Serialization;
-using Ellano.Core.Common.Entities;
+using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
+using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
+using ValidationSetting = Ellano.Platform.Forms.Infos.ValidationSetting;
+using ReportViewer = Ellano.Platform.Analytics.Infos.ReportViewer;
+using FormValidation = Ellano.Platform.Forms.Infos.FormValidation;
 
 namespace Ellano.Platform.Forms.Managers
 {

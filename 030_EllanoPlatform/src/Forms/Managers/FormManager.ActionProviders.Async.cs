@@ -6,6 +6,7 @@ using Ellano.Platform.Forms.Requests;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Platform.DataSources.Attributes;
 using ActionProvider = Ellano.Platform.Forms.Infos.ActionProvider;
+using FormActionProvider = Ellano.Platform.Forms.Infos.FormActionProvider;
 
 namespace Ellano.Platform.Forms.Managers
 {

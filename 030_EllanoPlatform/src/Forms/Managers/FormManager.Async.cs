@@ -4,14 +4,10 @@ using System.Dynamic;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
-using Ellano.Apps.Data.Sql;
 using Ellano.Core.Helpers.Files;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Core.Helpers;
-using Ellano.Platform.Core.Files;
-using Ellano.Platform.Core.Logs;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Files.Managers;
@@ -21,11 +17,7 @@ using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Forms.Resources;
-using Ellano.Platform.Log.Managers;
-using Ellano.Platform.Files.Resources.Requests;
-using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.Analytics.Managers;
-using Ellano.Platform.Analytics.Entities.Resources;
 using System.Linq;
 using System;
 using Ellano.Core.Helpers;
@@ -34,10 +26,9 @@ using Ellano.Platform.Managers;
 using Ellano.Dependency;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Files.Entities;
-using Ellano.Core.Files;
-using Ellano.Platform.Forms.Common;
 using System.Diagnostics;
 using Ellano.Platform.Files;
+using FormActionProvider = Ellano.Platform.Forms.Enums.FormActionProvider;
 
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Ellano.Platform.Where;
 using Ellano.Platform.Data;
 using Ellano.Platform.Objects;
 using Ellano.Security.Principal;
@@ -18,7 +17,6 @@ using Ellano.Dependency;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Analytics.Managers;
-using static Ellano.Platform.Forms.Infos.BarcodeConfig;
 
 namespace Ellano.Platform.Forms.Managers
 {

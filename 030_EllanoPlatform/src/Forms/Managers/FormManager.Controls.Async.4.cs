@@ -9,19 +9,22 @@ using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Dependency;
 using Ellano.Helpers;
-using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.DataSources.Constants;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Forms.Responses;
 using Ellano.Platform.Managers;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
+using Tag = Ellano.Platform.Forms.Infos.Tag;
+using SummerNoteProperty = Ellano.Platform.Forms.Infos.SummerNoteProperty;
+using Report = Ellano.Platform.Analytics.Infos.Report;
+using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
+using DataTable = System.Data.DataTable;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -54,7 +57,7 @@ namespace Ellano.Platform.Forms.Managers
             return data;
         }
 
-        public async Task<ActionResponse<AutoCompleteProperty>> SaveAutocompletePropertiesAsync(ActionRequest request, AutoCompleteProperty reqobj)
+        public async Task<ActionResponse<AutoCompleteProperty>> SaveAutocompletePropertiesAsync(ActionRequest request, Requests.AutoCompleteProperty reqobj)
         {
 			try
 			{

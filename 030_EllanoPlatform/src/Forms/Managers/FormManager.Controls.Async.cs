@@ -13,16 +13,14 @@ using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Interface;
 using Ellano.Data.Sorting;
 using Newtonsoft.Json;
-using Ellano.Platform.Managers.Interface;
 using Ellano.Data.Enums;
-using Ellano.Business.Managers;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Data;
 using Ellano.Dependency;
+using ReportViewer = Ellano.Platform.Analytics.Infos.ReportViewer;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -3,31 +3,23 @@ using Ellano.Dependency;
 using Ellano.Helpers;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Dynamouds.Entities;
-using Ellano.Platform.Dynamouds.Infos;
-using Ellano.Platform.Dynamouds.Managers;
-using Ellano.Platform.Dynamouds.Requests;
-using Ellano.Platform.Dynamouds.Managers;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Forms.Transactions.PBX.WebClient;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Objects.Managers;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text.Json;
 using System.Data.Common;
-using Ellano.Data.SQLHelper;
 using Task = System.Threading.Tasks.Task;
 using System.Threading.Tasks;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Forms.Transactions.Common;
 using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
 using PropertySetting = Ellano.Platform.Forms.Infos.PropertySetting;
+using DataType = Ellano.Data.Enums.DataType;
 
 namespace Ellano.Platform.Forms.Managers
 {

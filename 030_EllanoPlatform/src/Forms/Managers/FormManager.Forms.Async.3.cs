@@ -15,19 +15,15 @@ using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Platform;
-using Ellano.Platform.Extensions.Code;
-using Ellano.Platform.Tenant;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms;
-using Ellano.Platform.Forms.Objects;
 using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Forms.Helpers;
 
 namespace Ellano.Platform.Forms.Managers
 {

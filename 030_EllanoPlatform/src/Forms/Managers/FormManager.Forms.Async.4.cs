@@ -6,13 +6,13 @@ using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Data;
 using Ellano.Data.Sql;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Data.Flow.Tasks;
 using System.Linq;
-using Ellano.Data.Sql.Expressions;
 using Exp = Ellano.Data.Expressions.Exp;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
 using System.Threading.Tasks;
+using DocType = Ellano.Platform.Forms.Infos.DocType;
+using DocProperty = Ellano.Platform.Forms.Infos.DocProperty;
 #pragma warning disable 1591
 namespace Ellano.Platform.Forms.Managers
 {

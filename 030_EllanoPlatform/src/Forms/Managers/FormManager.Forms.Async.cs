@@ -6,17 +6,13 @@ using System.Web;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using System.Reflection;
-using Ellano.Platform.Resources;
-using Ellano.Platform.Helpers.Json;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.EventLog.Enums;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Managers;
 using Ellano.Dependency;
-using Ellano.Platform.Forms.Extensions;
 
 namespace Ellano.Platform.Forms.Managers;
 

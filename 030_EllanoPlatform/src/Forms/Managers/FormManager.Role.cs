@@ -6,22 +6,17 @@ using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Data.Interfaces;
-using Ellano.Data.DbOperations;
 using Ellano.Data.Expressions;
 using Ellano.Platform;
 using Ellano.Data;
 using Ellano.Platform.Entities;
-using Ellano.Platform.Entities.Info;
-using Ellano.Platform.Users.Entities;
-using Ellano.Platform.Base;
 using Ellano.Platform.Data;
 using Ellano.Platform.Apps;
-using Ellano.Platform.Utilities;
-using Ellano.Platform.Entities.Infos;
-using Ellano.Platform.Email.Entities;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Core.Helpers;
 using Ellano.Platform.DataSources.Attributes;
+using FormRole = Ellano.Platform.Forms.Infos.FormRole;
+using Form = Ellano.Platform.Forms.Infos.Form;
 
 namespace  Ellano.Platform.Forms.Managers
 {   

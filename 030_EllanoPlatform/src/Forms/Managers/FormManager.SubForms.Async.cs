@@ -6,19 +6,17 @@ using System.Threading.Tasks;
 
 using Ellano.Data;
 using Ellano.Data.Expressions;
-using Ellano.Data.Sql.Actions;
 using Ellano.Core.Helpers;
-using Ellano.Console;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
-using Ellano.Platform.Forms.EntityMapers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.DataSources.Attributes;
 using SubForm = Ellano.Platform.Forms.Infos.SubForm;
 using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
+using DocTypeRelation = Ellano.Platform.Forms.Infos.DocTypeRelation;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -9,21 +9,19 @@ using System.Threading.Tasks;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
-using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.DataSources.Requests;
-using Ellano.Platform.DataSources.Tools;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Managers;
+using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -8,17 +8,15 @@ using System.Threading.Tasks;
 
 using Ellano.Data;
 using Ellano.Data.Expressions;
-using Ellano.Data.Sql.Actions;
 using Ellano.Core.Helpers;
-using Ellano.Console;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
-using Ellano.Platform.Forms.EntityMapers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using Validation = Ellano.Platform.Forms.Infos.Validation;
+using DataTable = System.Data.DataTable;
 
 namespace Ellano.Platform.Forms.Managers
 {

@@ -8,8 +8,6 @@ using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Enums;
-using Ellano.Platform.Exceptions;
 using Ellano.Platform.Files.Managers;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Requests;

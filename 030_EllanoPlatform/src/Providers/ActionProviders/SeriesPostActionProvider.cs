@@ -10,6 +10,7 @@ using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
 using Expressions = Ellano.Data.Expressions;
 using Ellano.Platform.Managers;
+using DataTable = System.Data.DataTable;
 
 
 namespace Ellano.Platform.Providers.ActionProviders

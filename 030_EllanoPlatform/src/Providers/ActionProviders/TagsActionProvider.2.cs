@@ -12,6 +12,8 @@ using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
+using TagCategory = Ellano.Platform.Forms.Providers.TagCategory;
+using Tag = Ellano.Platform.Forms.Providers.Tag;
 
 namespace Ellano.Platform.Providers.ActionProviders
 {
@@ -22,7 +24,7 @@ namespace Ellano.Platform.Providers.ActionProviders
         /// TabulatorControl, or one tag built from individual form fields. When both control keys
         /// hold data, TagControl is the one used.
         /// </summary>
-        public async override Task<ActionResponse<FormActionResponse>> RunAsync(ActionRequest request)
+        public async Task<ActionResponse<FormActionResponse>> RunAsync(ActionRequest request)
         {
             var selectRequest = SelectRequest.FromRequest(request);
             List<string> errMsgs = new List<string>();

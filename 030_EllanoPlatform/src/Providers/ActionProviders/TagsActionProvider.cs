@@ -3,18 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Data.Expressions;
-using Ellano.Platform.Core.Extensions;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Platform.Forms.Models;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Common.Resources;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Resources;
 using TagRequest = Ellano.Platform.Forms.Requests.Tag;
 using TagCategoryRequest = Ellano.Platform.Forms.Requests.TagCategory;
+using Tag = Ellano.Platform.Forms.Infos.Tag;
+using TagCategory = Ellano.Platform.Forms.Infos.TagCategory;
 
 namespace Ellano.Platform.Providers.ActionProviders
 {
@@ -23,7 +22,7 @@ namespace Ellano.Platform.Providers.ActionProviders
     /// it, the call lists tags by "Level" with the manager in raw query mode. In every case, the
     /// matching tag categories are added when a provider object is given.
     /// </summary>
-    public class TagsActionProvider : BaseFormActionProvider, IFormActionProvider
+    public partial class TagsActionProvider : BaseFormActionProvider, IFormActionProvider
     {
         public string ControllerClass => GetType().AssemblyQualifiedName;
         public string FormActionName => "Tags";

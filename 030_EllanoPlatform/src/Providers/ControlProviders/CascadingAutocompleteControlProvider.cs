@@ -1,10 +1,8 @@
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Logging;
 using Ellano.Platform.Providers;
 using System.Collections.Generic;
-using static Ellano.Platform.Forms.Providers.RegularExpressionProperties;
 
 namespace Ellano.Platform.Providers.ControlProviders
 {

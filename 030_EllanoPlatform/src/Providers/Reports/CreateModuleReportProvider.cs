@@ -5,6 +5,7 @@ using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.DevOrgs;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Analytics.Requests;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 
 namespace Ellano.Platform.Providers.Reports

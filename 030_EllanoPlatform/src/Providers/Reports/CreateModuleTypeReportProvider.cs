@@ -6,6 +6,7 @@ using Ellano.Platform.DevOrgs;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {

@@ -5,6 +5,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Forms;
 using Ellano.Platform.Keys;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {

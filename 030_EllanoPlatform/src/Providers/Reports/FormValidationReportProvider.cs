@@ -6,6 +6,7 @@ using System;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Forms;
 using Ellano.Platform.Keys;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {

@@ -4,6 +4,7 @@ using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 #nullable enable
 
 namespace Ellano.Platform.Providers.WidgetProviders

@@ -8,6 +8,10 @@ using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Themes.Resources;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
+using Widgets = Ellano.Platform.Forms.Resources.Widgets;
+using RoleSettings = Ellano.Platform.Apps.Resources.RoleSettings;
+using AppConfigurations = Ellano.Platform.Forms.Resources.AppConfigurations;
 
 #nullable enable
 namespace Ellano.Platform.Providers.WidgetProviders

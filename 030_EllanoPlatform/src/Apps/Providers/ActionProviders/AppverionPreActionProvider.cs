@@ -48,7 +48,7 @@ namespace Ellano.Platform.Apps.Providers.ActionProviders
         /// Synchronous variant. It updates only appuniqueid and versionfilepath, with no widget,
         /// report or query handling.
         /// </summary>
-        ActionResponse<ExpandoObject> IFormActionProvider.Execute(ActionRequest request, object IdValue, ExpandoObject obj, List<DocParameter> docParametersList, ref long defaultPKValue)
+        public ActionResponse<ExpandoObject> Execute(ActionRequest request, object IdValue, ExpandoObject obj, List<DocParameter> docParametersList, ref long defaultPKValue)
         {
                 SelectRequest srequest = SelectRequest.FromRequest(request);
                 IDictionary<string, object> dictObj = obj as IDictionary<string, object>;

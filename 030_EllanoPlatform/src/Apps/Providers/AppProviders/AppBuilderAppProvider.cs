@@ -5,15 +5,12 @@ using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Resources;
-using Ellano.Platform.Core.Apps;
-using Ellano.Platform.Core.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.DevOrgs.Managers;
 using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Permissions.Managers;
 using Ellano.Platform.Themes.Enums;
 
 namespace Ellano.Platform.Apps.Providers.AppProviders

@@ -5,9 +5,6 @@ using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Resources;
-using Ellano.Platform.Apps.Responses;
-using Ellano.Platform.Core.Apps;
-using Ellano.Platform.Core.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.DataSources.Managers;
@@ -180,5 +177,25 @@ namespace Ellano.Platform.Apps.Providers.AppProviders
             return lstProtletWdgets;
         }
         #endregion
+
+        public List<string> GetDependencies()
+        {
+            return null;
+        }
+
+        public List<LinkedApp> GetLinkedApps()
+        {
+            return null;
+        }
+
+        public List<string> GetSearchResults(SelectRequest request)
+        {
+            return null;
+        }
+
+        public ActionResponse SeedData(ActionRequest request, long InstalledAppId)
+        {
+            return ActionResponse.CreateSuccessResponse("Success");
+        }
     }
 }

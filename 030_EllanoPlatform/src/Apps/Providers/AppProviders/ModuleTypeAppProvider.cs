@@ -230,5 +230,10 @@ namespace Ellano.Platform.Apps.Providers.AppProviders
             portletWidgets.Add(portletWidget);
             return portletWidgets;
         }
+
+        public ActionResponse SeedData(ActionRequest request, long InstalledAppId)
+        {
+            return ActionResponse.CreateSuccessResponse("Success");
+        }
     }
 }

@@ -4,7 +4,6 @@ using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.Keys;
 using System.Linq;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Core;
 

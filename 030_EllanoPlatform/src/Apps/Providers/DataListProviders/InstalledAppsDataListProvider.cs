@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Ellano.Contacts.Managers;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Resources;
-using Ellano.Platform.Apps.UiConstructs;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Providers;

@@ -1,20 +1,12 @@
 using System.Collections.Generic;
-using Ellano.Contacts.Managers;
-using Ellano.Data.Models.JoinHelper;
-using Ellano.Data.Models.Repo;
 using Ellano.Platform.Apps.Resources;
-using Ellano.Platform.Apps.UiConstructs;
-using Ellano.Platform.Contacts.Resources;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.DevOrgs.Managers;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Workflows.Infos;
-using Ellano.Platform.Workflows.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Platform.Apps.Responses;
 using System.Linq;
 
 namespace Ellano.Platform.Apps.Providers.DataListProviders

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Ellano.Platform.Analytics.Models;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps;
-using Ellano.Core.Extensions;
 using Ellano.Platform.Keys;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Apps.Providers.ReportProviders
 {

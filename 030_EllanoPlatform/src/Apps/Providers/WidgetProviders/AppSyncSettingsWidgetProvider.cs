@@ -5,7 +5,6 @@ using Ellano.Platform.Forms;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Themes;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.Keys;
 using Ellano.Core;

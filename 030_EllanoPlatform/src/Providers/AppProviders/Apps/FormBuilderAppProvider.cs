@@ -240,5 +240,25 @@ namespace Ellano.Platform.Providers.AppProviders.Apps
             widgets.Add(widget);
             return widgets;
         }
+
+        public List<string> GetDependencies()
+        {
+            return null;
+        }
+
+        public List<LinkedApp> GetLinkedApps()
+        {
+            return null;
+        }
+
+        public List<string> GetSearchResults(SelectRequest request)
+        {
+            return null;
+        }
+
+        public ActionResponse SeedData(ActionRequest request, long InstalledAppId)
+        {
+            return ActionResponse.CreateSuccessResponse("Success");
+        }
     }
 }
