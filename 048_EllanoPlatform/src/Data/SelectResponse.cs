@@ -33,7 +33,7 @@ namespace Ellano.Platform.Data
         /// <summary>
         /// On success Code is "" here, unlike the "0" used by ActionResponse.
         /// </summary>
-        public static SelectResponse<T> CreateSuccessResponse(string message, T returnObject, long totalRecords)
+        public static SelectResponse<T> CreateSuccessResponse(string message, T returnObject, long totalRecords = 0)
         {
             return new SelectResponse<T>
             {

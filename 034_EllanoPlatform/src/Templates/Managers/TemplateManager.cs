@@ -5,7 +5,7 @@ using Ellano.Core;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.AutoComplete;
 
-using Ellano.Platform.Core.Models;
+using System.Threading.Tasks;
 
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
@@ -38,12 +38,12 @@ namespace Ellano.Platform.Templates.Managers
         /// Id 0 inserts a new token. Any other id loads the stored token and overwrites Token and
         /// TemplateId. The method always returns null, so the saved record is not handed back.
         /// </summary>
-        public ActionResponse<AdditionalToken> SaveToken(ActionRequest request, Ellano.Platform.Templates.Requests.AdditionalToken obj)
+        public async Task<ActionResponse<AdditionalToken>> SaveTokenAsync(ActionRequest request, Ellano.Platform.Templates.Requests.AdditionalToken obj)
         {
             try
             {
                 AdditionalTokenEntity tokenEntity = null;
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
                     var sRequest = SelectRequest.FromRequest(request);
 
@@ -54,17 +54,17 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        tokenEntity = _repository.Get<AdditionalTokenEntity>(sRequest, obj.AdditionalTokenId);
+                        tokenEntity = await _repository.GetAsync<AdditionalTokenEntity>(sRequest, obj.AdditionalTokenId);
                     }
                     tokenEntity.Token = obj.token;
                     tokenEntity.TemplateId = obj.TemplateId;
 
-                    _repository.Save(request, tokenEntity);
+                    await _repository.SaveAsync(request, tokenEntity);
 
                     // Commit only if this call opened the transaction. Otherwise the outer caller
                     // commits or rolls back.
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
 
                     return null;
                 }
@@ -78,11 +78,11 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Deletes by id without opening a transaction of its own, and always returns null.
         /// </summary>
-        public ActionResponse DeleteToken(ActionRequest request, int Id)
+        public async Task<ActionResponse> DeleteTokenAsync(ActionRequest request, int Id)
         {
             try
             {
-                _repository.Delete<AdditionalTokenEntity>(request, Id);
+                await _repository.DeleteAsync<AdditionalTokenEntity>(request, Id);
                 return null;
             }
             catch (Exception ex)
@@ -95,7 +95,7 @@ namespace Ellano.Platform.Templates.Managers
         /// The token id condition is added to the caller's filter and written back into the
         /// request. Reusing the same request afterwards keeps this condition.
         /// </summary>
-        public SelectResponse<AdditionalToken> GetToken(SelectRequest request,long AdditionalTokenId)
+        public async Task<SelectResponse<AdditionalToken>> GetTokenAsync(SelectRequest request,long AdditionalTokenId)
         {
 
                 Ellano.Data.Expressions.Exp filterExps = request.Filter();
@@ -103,7 +103,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetSingle<AdditionalToken>(request);
+                return await GetSingleAsync<AdditionalToken>(request);
 
 
         }
@@ -112,7 +112,7 @@ namespace Ellano.Platform.Templates.Managers
         /// Lists the tokens of one template, combined with whatever filter the request already
         /// holds.
         /// </summary>
-        public SelectResponse<List<AdditionalToken>> GetTokens(SelectRequest request, int TemplateId)
+        public async Task<SelectResponse<List<AdditionalToken>>> GetTokensAsync(SelectRequest request, int TemplateId)
         {
             try
             {
@@ -121,7 +121,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetList<AdditionalToken>(request);
+                return await GetListAsync<AdditionalToken>(request);
             }
             catch (Exception ex)
             {
@@ -133,12 +133,12 @@ namespace Ellano.Platform.Templates.Managers
         /// Id 0 inserts a copy item tied to obj.TemplateId. For an existing id only the name and
         /// index change; the item keeps the template it was stored with.
         /// </summary>
-        ActionResponse<CopyItem> ITemplateManager.SaveCopy(ActionRequest request, Ellano.Platform.Templates.Requests.CopyItem obj)
+        public async Task<ActionResponse<CopyItem>> SaveCopyAsync(ActionRequest request, Ellano.Platform.Templates.Requests.CopyItem obj)
         {
             try
             {
                 CopyItemEntity copyEntity = null;
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
                     var sRequest = SelectRequest.FromRequest(request);
 
@@ -154,7 +154,7 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        copyEntity = _repository.Get<CopyItemEntity>(sRequest, obj.CopyItemId);
+                        copyEntity = await _repository.GetAsync<CopyItemEntity>(sRequest, obj.CopyItemId);
                         message = "Copy item updated successfully";
                     }
 
@@ -163,15 +163,15 @@ namespace Ellano.Platform.Templates.Managers
 
 
 
-                    ActionResponse<CopyItemEntity> actionRes = _repository.Save(request, copyEntity);
+                    ActionResponse<CopyItemEntity> actionRes = await _repository.SaveAsync(request, copyEntity);
 
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
 
                     // The saved row is reread after the commit, so the response carries the stored
                     // values, including the id assigned on insert.
                     copyEntity = actionRes.Result;
-                    var getCopy = GetCopy(sRequest, copyEntity.__Id);
+                    var getCopy = await GetCopyAsync(sRequest, copyEntity.__Id);
                     var copyResult = getCopy.Result;
 
 
@@ -184,7 +184,7 @@ namespace Ellano.Platform.Templates.Managers
             }
         }
 
-        public SelectResponse<CopyItem> GetCopy(SelectRequest request, long Id)
+        public async Task<SelectResponse<CopyItem>> GetCopyAsync(SelectRequest request, long Id)
         {
             try
             {
@@ -193,7 +193,7 @@ namespace Ellano.Platform.Templates.Managers
               
                 request.Filter(filterExps);
 
-                return GetSingle<CopyItem>(request);
+                return await GetSingleAsync<CopyItem>(request);
             }
             catch (Exception ex)
             {
@@ -207,13 +207,13 @@ namespace Ellano.Platform.Templates.Managers
         /// saved. Unlike SaveCopy, TemplateId is written on updates as well. The response carries
         /// only the message, not the saved items.
         /// </summary>
-        public ActionResponse<CopyItem> SaveCopies(ActionRequest request, List<Ellano.Platform.Templates.Requests.CopyItem> CopyItemList)
+        public async Task<ActionResponse<CopyItem>> SaveCopiesAsync(ActionRequest request, List<Ellano.Platform.Templates.Requests.CopyItem> CopyItemList)
         {
             for (int i = 0; i < CopyItemList.Count; i++)
             {
                 var obj = CopyItemList[i];
                 CopyItemEntity copyEntity = null;
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
                     if (obj.CopyItemId == 0)
                     {
@@ -225,17 +225,17 @@ namespace Ellano.Platform.Templates.Managers
                         // Lookup request bound to the current transaction and caller identity.
                         var sRequest = new SelectRequest(request.Transaction);
                         sRequest.Identity = request.Identity;
-                        copyEntity = _repository.Get<CopyItemEntity>(sRequest, obj.CopyItemId);
+                        copyEntity = await _repository.GetAsync<CopyItemEntity>(sRequest, obj.CopyItemId);
                     }
 
                     copyEntity.CopyItemName = obj.CopyItemName;
                     copyEntity.TemplateId = obj.TemplateId;
                     copyEntity.ItemIndex = obj.ItemIndex;
 
-                    _repository.Save(request, copyEntity);
+                    await _repository.SaveAsync(request, copyEntity);
 
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
                 }
             }
 
@@ -256,21 +256,21 @@ namespace Ellano.Platform.Templates.Managers
             Description = "delete copyitem by copyitemid",
             ParamName1 = "copyitemid"
         )]
-        public ActionResponse<CopyItem> DeleteCopy(ActionRequest request, long Id)
+        public async Task<ActionResponse<CopyItem>> DeleteCopyAsync(ActionRequest request, long Id)
         {
             try
             {
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
                     var sRequest = SelectRequest.FromRequest(request);
                     // Read before the delete, because the deleted item's ItemIndex and TemplateId
                     // drive the renumbering below.
-                    var getCopyItem = GetCopy(sRequest, Id);
+                    var getCopyItem = await GetCopyAsync(sRequest, Id);
 
-                    _repository.Delete<CopyItemEntity>(request, Id);
+                    await _repository.DeleteAsync<CopyItemEntity>(request, Id);
 
                     int firstIndex = getCopyItem.Result.ItemIndex;
-                    var copyResult = GetCopies(sRequest, getCopyItem.Result.TemplateId);
+                    var copyResult = await GetCopiesAsync(sRequest, getCopyItem.Result.TemplateId);
 
                     // Each outer pass moves any item at lastIndex to firstIndex, then both advance
                     // by one. The number of passes equals the number of items in copyResult.
@@ -290,10 +290,10 @@ namespace Ellano.Platform.Templates.Managers
                             if (lastIndex == allcopy.ItemIndex)
                             {
                                 long copyitemId = allcopy.CopyItemId;
-                                var copyItemEntity = _repository.Get<CopyItemEntity>(sRequest, copyitemId);
+                                var copyItemEntity = await _repository.GetAsync<CopyItemEntity>(sRequest, copyitemId);
                                 copyItemEntity.ItemIndex = firstIndex;
                                 copyItemEntity.__IsNewEntity = false;
-                                _repository.Save(request, copyItemEntity);
+                                await _repository.SaveAsync(request, copyItemEntity);
                             }
                         }
                         firstIndex = lastIndex;
@@ -301,7 +301,7 @@ namespace Ellano.Platform.Templates.Managers
                     }
 
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
                 }
 
                 return ActionResponse<CopyItem>.CreateSuccessResponse("Copy item deleted successfully.");
@@ -313,7 +313,7 @@ namespace Ellano.Platform.Templates.Managers
             }
         }
 
-        public SelectResponse<List<CopyItem>> GetCopies(SelectRequest request, long TemplateId)
+        public async Task<SelectResponse<List<CopyItem>>> GetCopiesAsync(SelectRequest request, long TemplateId)
         {
             try
             {
@@ -325,7 +325,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetList<CopyItem>(request);
+                return await GetListAsync<CopyItem>(request);
             }
             catch (Exception ex)
             {
@@ -338,11 +338,11 @@ namespace Ellano.Platform.Templates.Managers
         /// Any exception rolls back, if this call opened the transaction, and comes back as an
         /// error response with code "1" rather than being thrown.
         /// </summary>
-        public ActionResponse RefreshCopyIndexes(ActionRequest request, List<Ellano.Platform.Templates.Requests.CopyItem> obj)
+        public async Task<ActionResponse> RefreshCopyIndexesAsync(ActionRequest request, List<Ellano.Platform.Templates.Requests.CopyItem> obj)
         {
             try
             {
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
                     try
                     {
@@ -350,16 +350,16 @@ namespace Ellano.Platform.Templates.Managers
                         req.Identity = request.Identity;
                         foreach (var item in obj)
                         {
-                            var copyItemEntity = _repository.Get<CopyItemEntity>(req, item.CopyItemId);
+                            var copyItemEntity = await _repository.GetAsync<CopyItemEntity>(req, item.CopyItemId);
                             if (copyItemEntity != null)
                             {
                                 copyItemEntity.ItemIndex = item.ItemIndex;
                                 copyItemEntity.__IsNewEntity = true;
-                                _repository.Save(request, copyItemEntity);
+                                await _repository.SaveAsync(request, copyItemEntity);
                             }
                         }
                         if (txn.StartedLocal)
-                            request.CommitTransaction();
+                            await request.CommitTransactionAsync();
 
                         return ActionResponse.CreateSuccessResponse("CopyItem indexes changed successfully");
                     }
@@ -367,7 +367,7 @@ namespace Ellano.Platform.Templates.Managers
                     catch (Exception ex)
                     {
                         if (txn.StartedLocal)
-                            request.RollbackTransaction();
+                            await request.RollbackTransactionAsync();
 
                         return ActionResponse.CreateErrorResponse("1", "Error in update." + ex.Message);
                     }
@@ -381,7 +381,7 @@ namespace Ellano.Platform.Templates.Managers
 
     
 
-        private readonly Ellano.Core.Helpers.IReflectionHelper _reflectionHelper = null;
+        private readonly Ellano.Core.Helpers.IReflectionHelper _reflectionHelper = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Core.Helpers.IReflectionHelper>();
 
         /// <summary>
         /// Saves a template provider. A code is drawn only when codeseriesId is non-zero and that
@@ -389,12 +389,12 @@ namespace Ellano.Platform.Templates.Managers
         /// SeriesId is stored from obj.SeriesId, which can differ from the codeseriesId used to
         /// draw the code.
         /// </summary>
-        public ActionResponse<TemplateProvider> SaveProvider(ActionRequest request, Ellano.Platform.Templates.Requests.TemplateProvider obj)
+        public async Task<ActionResponse<TemplateProvider>> SaveProviderAsync(ActionRequest request, Ellano.Platform.Templates.Requests.TemplateProvider obj)
         {
             try
             {
                 string code = "";
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
                     TemplateProviderEntity prdentity = null;
                     var sRequest = SelectRequest.FromRequest(request);
@@ -402,9 +402,9 @@ namespace Ellano.Platform.Templates.Managers
                     if (obj.codeseriesId != 0)
                     {
                         Series.Managers.ISeriesManager _seriesManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Series.Managers.ISeriesManager>();
-                        SelectResponse<Platform.Series.Infos.Series> seriesInfo = _seriesManager.GetSeries(sRequest, obj.codeseriesId);
+                        SelectResponse<Platform.Series.Infos.Series> seriesInfo = await _seriesManager.GetSeriesAsync(sRequest, obj.codeseriesId);
                         if (seriesInfo.Result != null)
-                            code = _seriesManager.GetNextNumber(request, seriesInfo.Result.SeriesId, DateTime.Now);
+                            code = (await _seriesManager.ProcessSeriesCodeAsync(request, seriesInfo.Result.SeriesId, DateTime.Now)).Result?.SeriesCode;
                     }
 
                     if (obj.TemplateProviderId == 0)
@@ -415,7 +415,7 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        prdentity = _repository.Get<TemplateProviderEntity>(sRequest, obj.TemplateProviderId);
+                        prdentity = await _repository.GetAsync<TemplateProviderEntity>(sRequest, obj.TemplateProviderId);
                     }
                     prdentity.TemplateProviderName = obj.TemplateProviderName;
                     prdentity.SeriesId = obj.SeriesId;
@@ -424,15 +424,15 @@ namespace Ellano.Platform.Templates.Managers
                     // obj.InstalledAppId must resolve to an installed app, because its
                     // AppProviderId is copied onto the provider.
                     Platform.Apps.Managers.IAppManager _appManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IAppManager>();
-                    var appResult = _appManager.GetInstalledApp(sRequest, obj.InstalledAppId);
-                    prdentity.AppProviderId = appResult.Result.AppProviderId;
+                    var appResult = await _appManager.GetInstalledAppAsync(sRequest, obj.InstalledAppId);
+                    prdentity.AppProviderId = appResult.Result.AppProviderUniqueId;
               
-                    var actRes = _repository.Save(request, prdentity);
+                    var actRes = await _repository.SaveAsync(request, prdentity);
                     // Reread before the commit, inside the same transaction.
-                    var res = GetProvider(sRequest, actRes.Result.__Id);
+                    var res = await GetProviderAsync(sRequest, actRes.Result.__Id);
 
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
 
                     var providerResult = res.Result;
 
@@ -448,7 +448,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Single provider by id, combined with the request's existing filter.
         /// </summary>
-        public SelectResponse<TemplateProvider> GetProvider(SelectRequest request,long Id)
+        public async Task<SelectResponse<TemplateProvider>> GetProviderAsync(SelectRequest request,long Id)
         {
             try
             {
@@ -457,7 +457,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetSingle<TemplateProvider>(request);
+                return await GetSingleAsync<TemplateProvider>(request);
             }
             catch (Exception ex)
             {
@@ -468,7 +468,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Single provider by SystemName, combined with the request's existing filter.
         /// </summary>
-        public SelectResponse<TemplateProvider> GetProvider(SelectRequest request, string SystemName)
+        public async Task<SelectResponse<TemplateProvider>> GetProviderAsync(SelectRequest request, string SystemName)
         {
             try
             {
@@ -477,7 +477,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetSingle<TemplateProvider>(request);
+                return await GetSingleAsync<TemplateProvider>(request);
             }
             catch (Exception ex)
             {
@@ -489,7 +489,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Providers in one group, combined with the request's existing filter.
         /// </summary>
-        public SelectResponse<List<TemplateProvider>> GetProviders(SelectRequest request, string GroupName)
+        public async Task<SelectResponse<List<TemplateProvider>>> GetProvidersAsync(SelectRequest request, string GroupName)
         {
             try
             {
@@ -498,7 +498,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetList<TemplateProvider>(request);
+                return await GetListAsync<TemplateProvider>(request);
             }
             catch (Exception ex)
             {
@@ -512,13 +512,13 @@ namespace Ellano.Platform.Templates.Managers
         /// one is written to a provider row matched by SystemName, copying the provider's fields
         /// onto the row. All changes share one transaction.
         /// </summary>
-        public ActionResponse RefreshProviders(ActionRequest request)
+        public async Task<ActionResponse> RefreshProvidersAsync(ActionRequest request)
         {
             try
             {
                 var _reflection = _reflectionHelper;
 
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
 
                     var sRequest = SelectRequest.FromRequest(request);
@@ -529,11 +529,11 @@ namespace Ellano.Platform.Templates.Managers
                         var instance = (ITemplateProvider)Activator.CreateInstance(providerItem, true);
                         TemplateProviderEntity prdentity = new TemplateProviderEntity();
 
-                        var response = GetProvider(sRequest, instance.SystemName.ToString());
+                        var response = await GetProviderAsync(sRequest, instance.SystemName.ToString());
                         Platform.Apps.Managers.IAppManager _appManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IAppManager>();
                         // The provider's AppProviderUniqueName must resolve to an installed app,
                         // because its AppProviderId is copied below.
-                        var appresponse = _appManager.GetInstalledApp(sRequest, instance.AppProviderUniqueName.ToString());
+                        var appresponse = await _appManager.GetInstalledAppAsync(sRequest, instance.AppProviderUniqueName.ToString());
 
                         if (response.Result == null)
                         {
@@ -542,7 +542,7 @@ namespace Ellano.Platform.Templates.Managers
                         }
                         else
                         {
-                            prdentity = _repository.Get<TemplateProviderEntity>(sRequest, response.Result.TemplateProviderId);
+                            prdentity = await _repository.GetAsync<TemplateProviderEntity>(sRequest, response.Result.TemplateProviderId);
                         }
 
 
@@ -556,9 +556,9 @@ namespace Ellano.Platform.Templates.Managers
                         prdentity.GroupName = instance.GroupName;
                         prdentity.TemplateProviderName = instance.TemplateProviderName;
                         prdentity.ViewName = instance.ViewName;
-                        prdentity.AppProviderId = appresponse.Result.AppProviderId;
+                        prdentity.AppProviderId = appresponse.Result.AppProviderUniqueId;
                         Platform.Series.Managers.ISeriesManager _seriesManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Series.Managers.ISeriesManager>();
-                        var seriesResult = _seriesManager.GetSeriesByAppProvider(sRequest, instance.AppProviderUniqueName.ToString());
+                        var seriesResult = await _seriesManager.GetSeriesByAppProviderAsync(sRequest, instance.AppProviderUniqueName.ToString());
                         // SeriesId is only overwritten when a series exists for the provider's
                         // app. Otherwise an existing row keeps its value.
                         if (seriesResult.Result != null) {
@@ -566,10 +566,10 @@ namespace Ellano.Platform.Templates.Managers
                         }
                         
                         prdentity.__IsNewEntity = true;
-                        var actRes = _repository.Save(request, prdentity);
+                        var actRes = await _repository.SaveAsync(request, prdentity);
                     }
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
                 }
 
                 return ActionResponse.CreateSuccessResponse("Providers Refresh successfully");
@@ -583,7 +583,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Templates of the caller's tenant, combined with the request's existing filter.
         /// </summary>
-        public SelectResponse<List<Ellano.Platform.Templates.Infos.Template>> GetTemplates(SelectRequest request)
+        public async Task<SelectResponse<List<Ellano.Platform.Templates.Infos.Template>>> GetTemplatesAsync(SelectRequest request)
         {
              try
             {
@@ -592,7 +592,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetList<Ellano.Platform.Templates.Infos.Template>(request);
+                return await GetListAsync<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -604,7 +604,7 @@ namespace Ellano.Platform.Templates.Managers
         /// Templates with the given SystemName. Unlike the overload above, no tenant condition is
         /// added.
         /// </summary>
-        public SelectResponse<List<Ellano.Platform.Templates.Infos.Template>> GetTemplates(SelectRequest request, string SysName)
+        public async Task<SelectResponse<List<Ellano.Platform.Templates.Infos.Template>>> GetTemplatesAsync(SelectRequest request, string SysName)
         {
             try
             {
@@ -613,7 +613,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetList<Ellano.Platform.Templates.Infos.Template>(request);
+                return await GetListAsync<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -630,7 +630,7 @@ namespace Ellano.Platform.Templates.Managers
                 Description = "get templates based on installedappid",
                 ParamName1 = "installedappid" 
                     )]
-        public SelectResponse<List<Ellano.Platform.Templates.Infos.Template>> GetTemplatesByApp(SelectRequest request, long InstalledAppId)
+        public async Task<SelectResponse<List<Ellano.Platform.Templates.Infos.Template>>> GetTemplatesByAppAsync(SelectRequest request, long InstalledAppId)
         {
             // Only templates with status 1 that belong to the caller's tenant are returned. The
             // status column is named by the literal "StatusId", not by a Property member.
@@ -644,7 +644,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetList<Ellano.Platform.Templates.Infos.Template>(request);
+                return await GetListAsync<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -655,7 +655,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Templates in one group for the caller's tenant. Here GroupName is a number, not text.
         /// </summary>
-        public SelectResponse<List<Ellano.Platform.Templates.Infos.Template>> GetTemplatesByGroup(SelectRequest request, long GroupName)
+        public async Task<SelectResponse<List<Ellano.Platform.Templates.Infos.Template>>> GetTemplatesByGroupAsync(SelectRequest request, long GroupName)
         {
             try
             {
@@ -665,7 +665,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetList<Ellano.Platform.Templates.Infos.Template>(request);
+                return await GetListAsync<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -676,7 +676,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Templates of one provider, with no tenant condition.
         /// </summary>
-        public SelectResponse<List<Ellano.Platform.Templates.Infos.Template>> GetTemplatesByProvider(SelectRequest request, long TemplateProviderId)
+        public async Task<SelectResponse<List<Ellano.Platform.Templates.Infos.Template>>> GetTemplatesByProviderAsync(SelectRequest request, long TemplateProviderId)
         {
             try
             {
@@ -685,7 +685,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetList<Ellano.Platform.Templates.Infos.Template>(request);
+                return await GetListAsync<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -696,7 +696,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Single template by id, combined with the request's existing filter.
         /// </summary>
-        public  SelectResponse<Infos.Template> GetTemplate(SelectRequest request, long Id)
+        public  async Task<SelectResponse<Infos.Template>> GetTemplateAsync(SelectRequest request, long Id)
         {
             try
             {
@@ -705,7 +705,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return GetSingle<Ellano.Platform.Templates.Infos.Template>(request);
+                return await GetSingleAsync<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -716,14 +716,14 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Single template by name. A match depends on whatever filter the request already holds.
         /// </summary>
-        public SelectResponse<Infos.Template> GetTemplate(SelectRequest request, string TemplateName)
+        public async Task<SelectResponse<Infos.Template>> GetTemplateAsync(SelectRequest request, string TemplateName)
         {
             Ellano.Data.Expressions.Exp filterExps = Ellano.Data.Expressions.Exp.Eq(Infos.Template.Property.TemplateName.ToString(), TemplateName);
             filterExps = request.Filter() == null ? filterExps : request.Filter() & filterExps;
 
             request.Filter(filterExps);
 
-            return GetSingle<Ellano.Platform.Templates.Infos.Template>(request);
+            return await GetSingleAsync<Ellano.Platform.Templates.Infos.Template>(request);
         }
 
         
@@ -734,23 +734,23 @@ namespace Ellano.Platform.Templates.Managers
         /// other value is still saved, but the message is empty. The cast to int wraps values
         /// outside the int range.
         /// </summary>
-        public ActionResponse ChangeTemplateStatus(ActionRequest request, long TemplateId, long Status)
+        public async Task<ActionResponse> ChangeTemplateStatusAsync(ActionRequest request, long TemplateId, long Status)
         {
             try
             {
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
                     var sReq = SelectRequest.FromRequest(request);
 
-                    var grprq = _repository.Get<TemplateEntity>(sReq, TemplateId);
+                    var grprq = await _repository.GetAsync<TemplateEntity>(sReq, TemplateId);
 
                     grprq.statusid = (int)Status;
                     grprq.__IsNewEntity = false;
 
-                    _repository.Save(request, grprq);
+                    await _repository.SaveAsync(request, grprq);
 
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
                 }
 
                 var mesage = "";
@@ -772,13 +772,13 @@ namespace Ellano.Platform.Templates.Managers
         /// Validates the series, then inserts or updates a template and returns it reread after the
         /// commit.
         /// </summary>
-        public ActionResponse<Ellano.Platform.Templates.Infos.Template> SaveTemplate(ActionRequest request, Ellano.Platform.Templates.Requests.Template obj)
+        public async Task<ActionResponse<Ellano.Platform.Templates.Infos.Template>> SaveTemplateAsync(ActionRequest request, Ellano.Platform.Templates.Requests.Template obj)
         {
             try
             {
 
                 string code = "";
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
                    
                     TemplateEntity tmpRqst = null;
@@ -789,7 +789,7 @@ namespace Ellano.Platform.Templates.Managers
                     // The expiry check runs before anything else, for updates as well as inserts.
                     // Example: a series whose ToDate is yesterday is rejected, while one ending
                     // today passes, because the comparison is against today's midnight.
-                    var seriesformatresult = _seriesManager.GetSeriesFormatBySeriesId(sn, obj.SeriesId);
+                    var seriesformatresult = await _seriesManager.GetSeriesFormatAsync(sn, obj.SeriesId, (DateTime?)null);
                     if (seriesformatresult.Result.ToDate < DateTime.Today)
                     {
                         // Returning here leaves the using block without a commit.
@@ -803,9 +803,9 @@ namespace Ellano.Platform.Templates.Managers
                         // Updates keep their stored Code and SeriesId.
                         if (obj.SeriesId != 0)
                         {
-                            var seriesResult = _seriesManager.GetSeries(sn, obj.SeriesId);
+                            var seriesResult = await _seriesManager.GetSeriesAsync(sn, obj.SeriesId);
                             if (seriesResult.Result != null)
-                                code = _seriesManager.GetNextNumber(request, seriesResult.Result.SeriesId, DateTime.Now);
+                                code = (await _seriesManager.ProcessSeriesCodeAsync(request, seriesResult.Result.SeriesId, DateTime.Now)).Result?.SeriesCode;
 
                         }
                         tmpRqst = new TemplateEntity();
@@ -816,18 +816,18 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        tmpRqst = _repository.Get<TemplateEntity>(sn, obj.TemplateId);
+                        tmpRqst = await _repository.GetAsync<TemplateEntity>(sn, obj.TemplateId);
                         message = "Template updated successfully";
                     }
                     
                     SelectResponse<Platform.Apps.Infos.InstalledApp> appResult = null;
                     // The template provider must exist and map to an installed app, because that
                     // app's VersionGuid becomes RefGuid below.
-                    SelectResponse<TemplateProvider> providerResult = GetProvider(sn, obj.TemplateProviderId);
+                    SelectResponse<TemplateProvider> providerResult = await GetProviderAsync(sn, obj.TemplateProviderId);
                     Platform.Apps.Managers.IAppManager _appManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IAppManager>();
                     if (providerResult.Result != null)
                     {
-                        appResult = _appManager.GetInstalledAppByProvider(sn,
+                        appResult = await _appManager.GetInstalledAppAsync(sn,
                               providerResult.Result.AppProviderId);
                     }
 
@@ -847,11 +847,11 @@ namespace Ellano.Platform.Templates.Managers
                     tmpRqst.DataListId = obj.DataListId;
                     tmpRqst.TemplateFileName = obj.TemplateFileName;
 
-                    var actRes= _repository.Save(request, tmpRqst);
+                    var actRes= await _repository.SaveAsync(request, tmpRqst);
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
                     // Reread after the commit, so the response reflects the stored row.
-                    var grpResult = GetTemplate(sn, actRes.Result.__Id);
+                    var grpResult = await GetTemplateAsync(sn, actRes.Result.__Id);
                     var GroupTmp = grpResult.Result;
 
                     return ActionResponse<Ellano.Platform.Templates.Infos.Template>.CreateSuccessResponse(message, GroupTmp);
@@ -868,17 +868,17 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Deletes the template row only. This method does not touch its tokens or copy items.
         /// </summary>
-        public ActionResponse DeleteTemplate(ActionRequest request, long TemplateId)
+        public async Task<ActionResponse> DeleteTemplateAsync(ActionRequest request, long TemplateId)
         {
             try
             {
 
-                using (var txn = request.BeginTransaction())
+                using (var txn = await request.BeginTransactionAsync())
                 {
-                    _repository.Delete<Ellano.Platform.Templates.Entities.TemplateEntity>(request, TemplateId);
+                    await _repository.DeleteAsync<Ellano.Platform.Templates.Entities.TemplateEntity>(request, TemplateId);
                     
                     if (txn.StartedLocal)
-                        request.CommitTransaction();
+                        await request.CommitTransactionAsync();
                 }
                 return ActionResponse.CreateSuccessResponse("Template deleted successfully");
 
@@ -893,7 +893,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Same query as GetCopies, but exceptions propagate directly.
         /// </summary>
-        public SelectResponse<List<CopyItem>> GetCopyItems(SelectRequest request, long TemplateId)
+        public async Task<SelectResponse<List<CopyItem>>> GetCopyItemsAsync(SelectRequest request, long TemplateId)
         {
             Ellano.Data.Expressions.Exp filterExps = Ellano.Data.Expressions.Exp.Eq(CopyItem.Property.TemplateId.ToString(), TemplateId);
             filterExps = request.Filter() == null ? filterExps : request.Filter() & filterExps;
@@ -901,7 +901,7 @@ namespace Ellano.Platform.Templates.Managers
             request.Filter(filterExps);
 
 
-            return GetList<CopyItem>(request);
+            return await GetListAsync<CopyItem>(request);
         }
 
         [SelectMethod(UniqueName = "ellano_platform_templates_gettemplatesautocomplete",
@@ -914,10 +914,10 @@ namespace Ellano.Platform.Templates.Managers
                 ParamName1 = "systemname",
                 ParamName2 = "term",
                 ParamName3 = "authtoken")]
-        public SelectResponse<List<Option>> TemplatesAutoComplate(SelectRequest srequest, string SystemName, string term, string authtoken)
+        public async Task<SelectResponse<List<Option>>> TemplatesAutoComplateAsync(SelectRequest srequest, string SystemName, string term, string authtoken)
         {
             // Matches come only from SystemName; term and authtoken take no part in the lookup.
-            var ress = GetTemplates(srequest,SystemName );
+            var ress = await GetTemplatesAsync(srequest,SystemName );
             List<Option> optList = new List<Option>();
 
             // With no matches, a single "No Data found" option with value "0" is returned, so
@@ -938,7 +938,7 @@ namespace Ellano.Platform.Templates.Managers
         /// Active setting for one LOB, branch and installed app. Both the setting and its parent
         /// must have status 1. The request's existing filter is replaced, not combined.
         /// </summary>
-        public SelectResponse<Infos.TemplateSetting> GetTemplateSetting(SelectRequest request,long LobId, long BranchId, long InstalledAppId)
+        public async Task<SelectResponse<Infos.TemplateSetting>> GetTemplateSettingAsync(SelectRequest request,long LobId, long BranchId, long InstalledAppId)
         {
             Ellano.Data.Expressions.Exp filterExps = Ellano.Data.Expressions.Exp.Eq(Infos.TemplateSetting.Property.LobId.ToString(),LobId);
             filterExps &= Ellano.Data.Expressions.Exp.Eq(Infos.TemplateSetting.Property.BranchId.ToString(), BranchId);
@@ -951,10 +951,101 @@ namespace Ellano.Platform.Templates.Managers
 
             request.Filter(filterExps);
 
-            return GetSingle<Ellano.Platform.Templates.Infos.TemplateSetting>(request);
+            return await GetSingleAsync<Ellano.Platform.Templates.Infos.TemplateSetting>(request);
         }
 
+        /// <summary>
+        /// Single print provider by id, combined with the request's existing filter.
+        /// </summary>
+        public async Task<SelectResponse<PrintProvider>> GetPrintProviderAsync(SelectRequest srequest, long printProviderId)
+        {
+            Ellano.Data.Expressions.Exp filterExps = Ellano.Data.Expressions.Exp.Eq(PrintProvider.Property.PrintProviderId.ToString(), printProviderId);
+            filterExps = srequest.Filter() == null ? filterExps : srequest.Filter() & filterExps;
 
+            srequest.Filter(filterExps);
 
+            return await GetSingleAsync<PrintProvider>(srequest);
+        }
+
+        /// <summary>
+        /// Single print provider by its unique key, combined with the request's existing filter.
+        /// </summary>
+        public async Task<SelectResponse<PrintProvider>> GetPrintProviderAsync(SelectRequest srequest, string printProviderUniqueKey)
+        {
+            Ellano.Data.Expressions.Exp filterExps = Ellano.Data.Expressions.Exp.Eq(PrintProvider.Property.UniqueKey.ToString(), printProviderUniqueKey);
+            filterExps = srequest.Filter() == null ? filterExps : srequest.Filter() & filterExps;
+
+            srequest.Filter(filterExps);
+
+            return await GetSingleAsync<PrintProvider>(srequest);
+        }
+
+        public async Task<ActionResponse<Infos.PrintTemplate>> GenerateTemplatePDFAsync(ActionRequest arequest, string printProviderUniqueKey, long PkId)
+        {
+            var srequest = SelectRequest.FromRequest(arequest);
+            var providerResult = await GetPrintProviderAsync(srequest, printProviderUniqueKey);
+            srequest.Filter(null);
+            return await GenerateTemplatePDFAsync(srequest, providerResult.Result, PkId);
+        }
+
+        public async Task<ActionResponse<Infos.PrintTemplate>> GenerateTemplatePDFAsync(ActionRequest arequest, long printProviderId, long PkId)
+        {
+            var srequest = SelectRequest.FromRequest(arequest);
+            var providerResult = await GetPrintProviderAsync(srequest, printProviderId);
+            srequest.Filter(null);
+            return await GenerateTemplatePDFAsync(srequest, providerResult.Result, PkId);
+        }
+
+        /// <summary>
+        /// The print provider, created from its stored class name, renders the record to HTML; the
+        /// HTML is written to a PDF file whose web-relative path comes back in FilePath.
+        /// </summary>
+        private async Task<ActionResponse<Infos.PrintTemplate>> GenerateTemplatePDFAsync(SelectRequest srequest, PrintProvider providerInfo, long PkId)
+        {
+            if (providerInfo == null)
+                return ActionResponse<Infos.PrintTemplate>.CreateErrorResponse("404", "Print Provider not found");
+
+            var printProvider = _reflectionHelper.Create<IPrintProvider>(providerInfo.ProviderClass);
+            var printResult = await printProvider.GetHtmlAsync(srequest, new Requests.PrintTemplate { PkId = PkId });
+            if (printResult.Result == null)
+                return ActionResponse<Infos.PrintTemplate>.CreateErrorResponse("1", printResult.Message);
+
+            var title = string.IsNullOrEmpty(printResult.Result.FileName) ? providerInfo.ProviderName + "_" + PkId : printResult.Result.FileName;
+            var paths = ExcelHelper.GetPath("prints", title, ".pdf");
+            var pdfResult = await PdfHelper.CreateFromFileAsync(paths.Item1, printResult.Result.PrintHTML);
+            if (pdfResult.Status == ResponseStatus.Error)
+                return ActionResponse<Infos.PrintTemplate>.CreateErrorResponse("1", pdfResult.Message);
+
+            printResult.Result.PkId = PkId;
+            printResult.Result.FileName = System.IO.Path.GetFileName(paths.Item2);
+            printResult.Result.FilePath = paths.Item2;
+            return ActionResponse<Infos.PrintTemplate>.CreateSuccessResponse("Pdf generated successfully", printResult.Result);
+        }
+
+        /// <summary>
+        /// The print provider gives the record as a table, which is written to a CSV file
+        /// (CsvHelper) whose web-relative path comes back in FilePath.
+        /// </summary>
+        public async Task<ActionResponse<Infos.PrintTemplate>> GenerateTemplateCsvAsync(ActionRequest arequest, long printProviderId, long PkId)
+        {
+            var srequest = SelectRequest.FromRequest(arequest);
+            var providerResult = await GetPrintProviderAsync(srequest, printProviderId);
+            srequest.Filter(null);
+            if (providerResult.Result == null)
+                return ActionResponse<Infos.PrintTemplate>.CreateErrorResponse("404", "Print Provider not found");
+
+            var printProvider = _reflectionHelper.Create<IPrintProvider>(providerResult.Result.ProviderClass);
+            var printResult = await printProvider.GetCsvAsync(srequest, new Requests.PrintTemplate { PkId = PkId });
+            if (printResult.Result == null || printResult.Result.PrintCSV == null)
+                return ActionResponse<Infos.PrintTemplate>.CreateErrorResponse("1", printResult.Message);
+
+            var title = string.IsNullOrEmpty(printResult.Result.FileName) ? providerResult.Result.ProviderName + "_" + PkId : printResult.Result.FileName;
+            var csvResult = await ExcelHelper.ConvertDataTableToCsvAsync("prints", printResult.Result.PrintCSV, title);
+
+            printResult.Result.PkId = PkId;
+            printResult.Result.FileName = System.IO.Path.GetFileName(csvResult.Result);
+            printResult.Result.FilePath = csvResult.Result;
+            return ActionResponse<Infos.PrintTemplate>.CreateSuccessResponse("Csv generated successfully", printResult.Result);
+        }
     }
 }

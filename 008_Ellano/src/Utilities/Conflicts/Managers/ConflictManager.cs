@@ -10,26 +10,17 @@ using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Data;
 using Ellano.Utilities.Conflicts.Infos;
 using Ellano.Utilities.Conflicts.Entities;
-using Ellano.Platform.Configs;
 using Ellano.Data;
 using Ellano.Data.Sql;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Tenants.Managers;
 using System.Linq;
-using Ellano.Platform.Exporting.Managers;
-using Ellano.Platform.Exporting.CSV.Managers;
-using Ellano.Platform.Exporting.PDF.Managers;
-using Ellano.Platform.Exporting.ImportHistory.Managers;
-using Ellano.Platform.Exporting.ImportRequests.Requests;
-using Ellano.Data.Sql.Tenants;
-using Ellano.Data.Sql.Create.Table.Constraints;
-using Ellano.Platform.Plans.Managers;
-using Ellano.Platform.Properties.Managers;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Analytics.Infos;
+using DataListColumn = Ellano.Platform.DataSources.Infos.DataListColumn;
 
 namespace Ellano.Utilities.Conflicts.Managers
 {
