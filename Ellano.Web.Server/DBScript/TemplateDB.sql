@@ -6364,3 +6364,12 @@ create table if not exists ellanonotify_chatrecipients (
     deviceid bigint default 0,
     tenantid bigint default 0
 );
+
+-- 008 Conflicts: the columns the Conflict/ConflictLog infos read that ellanoutilities_conflicts lacks.
+alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false;
+alter table ellanoutilities_conflicts add column if not exists countreportid bigint default 0;
+alter table ellanoutilities_conflicts add column if not exists datareportid bigint default 0;
+alter table ellanoutilities_conflicts add column if not exists iscomparison boolean default false;
+alter table ellanoutilities_conflicts add column if not exists iscomparisonconflict boolean default false;
+alter table ellanoutilities_conflicts add column if not exists query text;
+alter table ellanoutilities_conflicts add column if not exists stageid bigint default 0;

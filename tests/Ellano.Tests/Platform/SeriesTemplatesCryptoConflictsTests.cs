@@ -1,0 +1,159 @@
+using Ellano.Configurations;
+using Ellano.Data;
+using Ellano.Dependency;
+using Ellano.Platform.Crypto.Managers;
+using Ellano.Platform.Data;
+using Ellano.Platform.Keys;
+using Ellano.Platform.Series.Managers;
+using Ellano.Platform.Templates.Enums;
+using Ellano.Platform.Templates.Managers;
+using Ellano.Platform.Templates.Providers;
+using Ellano.Security;
+using Ellano.Security.Principal;
+using Ellano.Utilities.Conflicts.Managers;
+using Microsoft.Extensions.Configuration;
+using Npgsql;
+using Xunit;
+using PrintTemplateInfo = Ellano.Platform.Templates.Infos.PrintTemplate;
+using PrintTemplateRequest = Ellano.Platform.Templates.Requests.PrintTemplate;
+
+namespace Ellano.Tests.Platform
+{
+    /// <summary>
+    /// A tenant database (19) made from the program's TemplateDB.sql, with the container filled the
+    /// way the program's start fills it.
+    /// </summary>
+    public class TenantFixture
+    {
+        private const string Server = "Server=127.0.0.1;Port=5432;User Id=postgres;Password=postgres;";
+        public const string Conn = Server + "Database=ellano_test_j9";
+
+        public TenantFixture()
+        {
+            using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
+            {
+                pg.Open();
+                new NpgsqlCommand("drop database if exists ellano_test_j9 with (force); create database ellano_test_j9", pg).ExecuteNonQuery();
+            }
+            Sql(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
+            Configure();
+            DbRegistry.RegisterDatabase("19", Conn, "ellano_test_j9");
+            var container = DependencyConfig.GetContainer();
+            container.RegisterType<IRepository, Repository>();
+            container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
+            container.RegisterType<IDbContext, Ellano.Data.DbProviders.PgSqlDbProvider.DbContext>();
+            container.RegisterType<INsDbContext, Ellano.Data.DbProviders.MongoDbProvider.DbContext>();
+            container.RegisterType<ITokenHelper, Ellano.Core.Helpers.Base64TokenHelper>();
+            container.RegisterType<ITokenHelper, Ellano.Core.Helpers.AESTokenHelper>("AESHelper");
+            container.RegisterType<Ellano.Core.Helpers.IFileHelper, Ellano.Helpers.FileHelper.FileHelper>();
+            DependencyConfig.Register();
+        }
+
+        // Settings are global and other tests set theirs, so each test sets them again.
+        public static void Configure() =>
+            ConfigurationRegistry.Config(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:common"] = Conn }).Build());
+
+        public static object Sql(string sql)
+        {
+            using var db = new NpgsqlConnection(Conn);
+            db.Open();
+            return new NpgsqlCommand(sql, db).ExecuteScalar();
+        }
+
+        public static AppIdentity Identity => new AppIdentity("tester", 1) { TenantId = 19 };
+    }
+
+    /// <summary>The print provider an app supplies: renders one record to HTML and to a table.</summary>
+    public class InvoicePrintProvider : IPrintProvider
+    {
+        public string ProviderName => "Invoice";
+        public UniqueKey UniqueKey => new UniqueKey("test_invoice_print");
+        public PrintProviderType ProviderType => PrintProviderType.Pdf;
+
+        public SelectResponse<PrintTemplateInfo> GetHtml(SelectRequest sRequest, PrintTemplateRequest obj) => null;
+
+        public async Task<SelectResponse<PrintTemplateInfo>> GetHtmlAsync(SelectRequest sRequest, PrintTemplateRequest obj) =>
+            SelectResponse<PrintTemplateInfo>.CreateSuccessResponse("ok", new PrintTemplateInfo { PrintHTML = "<p>Invoice " + obj.PkId + " for Ann</p>" });
+
+        public async Task<SelectResponse<PrintTemplateInfo>> GetCsvAsync(SelectRequest sRequest, PrintTemplateRequest obj)
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("invoice");
+            table.Columns.Add("customer");
+            table.Rows.Add(obj.PkId, "Ann, Smith");
+            return SelectResponse<PrintTemplateInfo>.CreateSuccessResponse("ok", new PrintTemplateInfo { PrintCSV = table });
+        }
+    }
+
+    public class SeriesTemplatesCryptoConflictsTests : IClassFixture<TenantFixture>
+    {
+        public SeriesTemplatesCryptoConflictsTests() => TenantFixture.Configure();
+
+        private static ActionRequest Act() => ActionRequest.NewRequest(TenantFixture.Identity);
+        private static SelectRequest Read() => SelectRequest.NewRequest(TenantFixture.Identity);
+
+        [Fact]
+        public async Task SeriesGivesConsecutiveFormattedNumbersAndRefusesAnInactiveSeries()
+        {
+            var seriesId = Convert.ToInt64(TenantFixture.Sql("insert into ellano_series (seriesname, statusid) values ('Invoices', 1) returning seriesid"));
+            TenantFixture.Sql($@"insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, lastnumber, fromdate, todate, statusid)
+                values ({seriesId}, 'INV/{{{{YYYY}}}}/{{{{SN}}}}', 1, 4, '0', 0, '2024-01-01', '2024-12-31', 1)");
+            var manager = DependencyConfig.Resolve<ISeriesManager>();
+
+            var first = await manager.ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 5));
+            var second = await manager.ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 6));
+
+            Assert.Equal(("INV/2024/0001", "INV/2024/0002"), (first.Result.SeriesCode, second.Result.SeriesCode));
+            TenantFixture.Sql($"update ellano_series set statusid = 2 where seriesid = {seriesId}");
+            var inactive = await manager.ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 7));
+            Assert.Equal(ResponseStatus.Error, inactive.Status);
+            Assert.Contains("InActive", inactive.Message);
+        }
+
+        [Fact]
+        public async Task TemplateRecordRendersToPdfAndCsvThroughItsPrintProvider()
+        {
+            var providerId = Convert.ToInt64(TenantFixture.Sql($"insert into ellano_printproviders (providername, providerclass, uniquekey, printprovidertypeid, statusid) values ('Invoice', '{typeof(InvoicePrintProvider).AssemblyQualifiedName}', 'test_invoice_print', 1, 1) returning printproviderid"));
+            var manager = DependencyConfig.Resolve<ITemplateManager>();
+
+            var pdf = await manager.GenerateTemplatePDFAsync(Act(), "test_invoice_print", 42);
+            var csv = await manager.GenerateTemplateCsvAsync(Act(), providerId, 42);
+
+            Assert.Equal(ResponseStatus.Success, pdf.Status);
+            var pdfFile = Directory.GetFiles(Path.Combine("wwwroot", "prints"), pdf.Result.FileName).Single();
+            Assert.StartsWith("%PDF", File.ReadAllText(pdfFile));
+            Assert.Equal("<p>Invoice 42 for Ann</p>", pdf.Result.PrintHTML);
+            var csvLines = File.ReadAllLines(Directory.GetFiles(Path.Combine("wwwroot", "prints"), csv.Result.FileName).Single());
+            Assert.Equal(new[] { "invoice,customer", "42,\"Ann, Smith\"" }, csvLines);
+            Assert.Equal("404", (await manager.GenerateTemplatePDFAsync(Act(), providerId + 100, 42)).Code);
+        }
+
+        [Fact]
+        public async Task CryptoEncryptsAndDecryptsThroughAProviderRow()
+        {
+            var manager = DependencyConfig.Resolve<ICryptoManager>();
+            Assert.Equal(ResponseStatus.Success, (await manager.RefreshCryptoProvidersAsync(Act())).Status);
+
+            var token = await manager.CryptographyAsync(Read(), "s3cret", "uinbase_cryptography_AESToken", "key-1", true);
+            var plain = await manager.CryptographyAsync(Read(), token.Result, "uinbase_cryptography_AESToken", "key-1", false);
+
+            Assert.NotEqual("s3cret", token.Result);
+            Assert.Equal("s3cret", plain.Result);
+            Assert.Equal("404", (await manager.CryptographyAsync(Read(), "s3cret", "no_such_provider", "key-1", true)).Code);
+        }
+
+        [Fact]
+        public async Task ConflictCountAboveTheThresholdOfAnErrorCheckFlagsItsLog()
+        {
+            var seriesId = Convert.ToInt64(TenantFixture.Sql("insert into ellano_series (seriesname, statusid) values ('Checks', 1) returning seriesid"));
+            var conflictId = Convert.ToInt64(TenantFixture.Sql($"insert into ellanoutilities_conflicts (conflictname, conflicttype, thresoldlevel, seriesid, statusid) values ('Unpaid invoices', 'Error', 10, {seriesId}, 1) returning conflictid"));
+            var manager = DependencyConfig.Resolve<IConflictManager>();
+
+            await manager.UpdateConflictsDataAsync(Act(), conflictId, 10);
+            await manager.UpdateConflictsDataAsync(Act(), conflictId, 11);
+
+            Assert.Equal("1,2", TenantFixture.Sql($"select string_agg(statusid::text, ',' order by conflictlogid) from ellanoutilities_conflictslog where conflictid = {conflictId}"));
+            Assert.Equal(11L, TenantFixture.Sql($"select overallcount from ellanoutilities_conflicts where conflictid = {conflictId}"));
+        }
+    }
+}
