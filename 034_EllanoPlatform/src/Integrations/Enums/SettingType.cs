@@ -43,6 +43,8 @@ namespace Ellano.Platform.Integrations.Enums
         HMAC = 35,
         QueryParams = 36,
         ReturnResponse =37,
-
+        EnableQL = 38,
+        Header = 39,
+        RefColumn = 40
     }
 }
