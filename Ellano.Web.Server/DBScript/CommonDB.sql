@@ -432,3 +432,28 @@ create table if not exists ellanocommon_supporttenants (
 alter table ellanocommon_tenants add column if not exists nsdbremoteconstr text;
 -- Read by 031 UserManager.GetUsersAsync (raw filter) and Infos.User.Property.IsPasswordEncrypt.
 alter table ellanocommon_users add column if not exists ispasswordencrypt boolean default false;
+
+-- J1 (031 CommonManager): columns the common Infos filter on that the tables lacked
+-- (Tenant.IsSecondaryTenant/IsTemplateDb, AllocatedTenant.TenantId, ConnectedTenant.IsEnabled), and
+-- Proc_CreateTenantNewDatabase (CommonManager.CreateNewDatabaseForTenantAsync): a new tenant database
+-- copied from the template tenant's.
+alter table ellanocommon_tenants add column if not exists issecondarytenant boolean default false;
+alter table ellanocommon_tenants add column if not exists istemplatedb boolean default false;
+alter table ellanocommon_allocatedtenants add column if not exists tenantid bigint default 0;
+alter table ellanocommon_connectedtenants add column if not exists isenabled integer default 1;
+
+create or replace procedure proc_createtenantnewdatabase(newdbname text, templatedbname text, serverpassword text)
+language plpgsql
+as $$
+begin
+    if not exists (select 1 from pg_database where datname = newdbname) then
+        perform dblink_exec(
+            format('host=%s port=%s dbname=%s user=%s password=%s',
+                   coalesce(host(inet_server_addr()), 'localhost'), coalesce(inet_server_port(), 5432),
+                   '''' || replace(replace(current_database(), '\', '\\'), '''', '\''') || '''',
+                   '''' || replace(replace(current_user, '\', '\\'), '''', '\''') || '''',
+                   '''' || replace(replace(coalesce(serverpassword, ''), '\', '\\'), '''', '\''') || ''''),
+            format('create database %I template %I', newdbname, templatedbname));
+    end if;
+end
+$$;

@@ -4,6 +4,7 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Data;
+using Ellano.Platform.Managers;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Tenants.Entities;
 using Ellano.Platform.Tenants.Infos;
@@ -12,7 +13,7 @@ using Ellano.Platform.Tenants.Infos;
 namespace Ellano.Platform.Tenants.Managers
 {
 
-    internal partial class TenancyManager
+    internal partial class TenancyManager : BaseManager, ITenancyManager
     {
 
         #region Save Methods

@@ -1,13 +1,10 @@
 using System.Linq.Expressions;
 using Ellano.Platform.Common.Infos;
-using Ellano.Platform.Common.Queries;
-using Ellano.Platform.Configuration;
 using Ellano.Platform.Data;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Managers;
 
 namespace Ellano.Platform.Common.Managers;
-internal class CommonManager : BaseManager
+internal partial class CommonManager : BaseManager
     , ICommonManager
 {
     public async Task<ActionResponse<Tenant>> GetTenantByIdAsync(ActionRequest request, long fromTenantId)

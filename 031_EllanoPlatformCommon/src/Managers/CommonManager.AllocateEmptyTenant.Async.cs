@@ -11,10 +11,8 @@ using Ellano.Data;
 using System.Security.Cryptography;
 using System.Dynamic;
 using Helper = Ellano.Helpers;
-using Ellano.Crypto;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Security.Principal;
-using Ellano.Platform.Common.Constants;
 namespace Ellano.Platform.Common.Managers
 {
     internal partial class CommonManager

@@ -6,16 +6,12 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Ellano.Configurations;
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Helpers;
-using Ellano.Platform.Common.Data;
 using Ellano.Platform.Common.Entities;
 using Ellano.Platform.Common.Infos;
 using Ellano.Platform.Common.Managers;
-using Ellano.Platform.Common.Querys;
 using Ellano.Platform.Common.Resources;
-using Ellano.Platform.Common.Validators;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Entities;
@@ -26,7 +22,6 @@ using Ellano.Data;
 using Ellano.Data.Expressions;
 using System.Net.WebSockets;
 using Ellano.Data.Enums;
-using Ellano.Data.Databases;
 namespace Ellano.Platform.Common.Managers
 {
 internal partial class CommonManager
@@ -107,7 +102,7 @@ internal partial class CommonManager
     {
         long TenantId = srequest.Identity.TenantId;
         srequest.Identity.TenantId = 0;
-        var filter = Exp.Eq(UserTenant.Property.UserTenantId.ToString(), tenantid) & Exp.Eq(UserTenant.Property.EllanoId.ToString(), ellanoid);
+        var filter = Exp.Eq(UserTenant.Property.tenantid.ToString(), tenantid) & Exp.Eq(UserTenant.Property.EllanoId.ToString(), ellanoid);
         filter = (srequest.Filter() == null) ? (filter) : (srequest.Filter() & filter);
         srequest.Filter(filter);
         SelectResponse<UserTenant> result = await GetSingleAsync<UserTenant>(srequest);
@@ -162,7 +157,7 @@ internal partial class CommonManager
     {
         long TenantId = srequest.Identity.TenantId;
         srequest.Identity.TenantId = 0;
-        var filter = Exp.Eq(UserTenant.Property.UserTenantId.ToString(), tenantid) & Exp.Eq(UserTenant.Property.EllanoId.ToString(), ellanoid);
+        var filter = Exp.Eq(UserTenant.Property.tenantid.ToString(), tenantid) & Exp.Eq(UserTenant.Property.EllanoId.ToString(), ellanoid);
         filter = (srequest.Filter() == null) ? (filter) : (srequest.Filter() & filter);
         srequest.Filter(filter);
         SelectResponse<UserTenant> result = await GetSingleAsync<UserTenant>(srequest);
@@ -208,7 +203,7 @@ internal partial class CommonManager
         var userinfo = await usermanager.GetUserAsync(srequest, ellanoid);
         if (userinfo.Result != null)
         {
-            var filter = Exp.Eq(SharedTenant.Property.TenantId.ToString(), userinfo.Result.PrimaryTenantId);
+            var filter = Exp.Eq(SharedTenant.Property.FromTenantId.ToString(), userinfo.Result.PrimaryTenantId);
             var sharedtenant = await this.GetSharedTenantsAsync(srequest, userinfo.Result.PrimaryTenantId);
             filter = Exp.In(Tenant.Property.TenantId.ToString(), sharedtenant.Result.Select(x => x.ToTenantId).ToList());
             filter = (srequest.Filter() == null) ? (filter) : (srequest.Filter() & filter);

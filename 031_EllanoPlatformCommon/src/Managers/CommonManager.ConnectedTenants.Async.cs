@@ -3,9 +3,7 @@ using System.Threading.Tasks;
 
 using Ellano;
 using Ellano.Security.Principal;
-using Ellano.Web;
 using Ellano.Data;
-using Ellano.Data.SqlClient;
 using Ellano.Platform.Data;
 using Ellano.Platform.Tenants;
 using Ellano.Platform.Tenants.Localization;
@@ -13,7 +11,6 @@ using Ellano.Platform.Tenants.Localization;
 using Ellano.Platform.Common.Entities;
 using Ellano.Platform.Common.Infos;
 using Ellano.Platform.Common.Requests;
-using Ellano.Platform.Common.Responses;
 
 using _ErrorCodes = Ellano.Platform.Common.Resources.ErrorCodes;
 

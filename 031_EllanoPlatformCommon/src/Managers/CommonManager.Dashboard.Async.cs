@@ -4,13 +4,9 @@ using Ellano.Platform.Data;
 using System.Threading.Tasks;
 using System;
 using Ellano.Platform.Tenants.Localization;
-using Ellano.Platform.Common.Cache;
-using Ellano.Platform.Managers.Attributes;
 using Ellano.Platform.Managers;
 using Ellano.Core;
-using Ellano.Platform.Objects.Helpers;
 using Ellano.Platform.Common.Resources;
-using Ellano.Helpers.EmailHelper;
 using Ellano.Configurations;
 using Ellano.Dependency;
 using Ellano.Platform.Entities;
@@ -20,6 +16,8 @@ using Ellano.Data.Enums;
 
 using Ellano.Platform.Common;
 
+
+using UserConnectedTenant = Ellano.Platform.Common.Infos.UserConnectedTenant;
 
 namespace Ellano.Platform.Common.Managers
 {

@@ -15,9 +15,9 @@ using Ellano.Platform.DataSources.Attributes;
 using System.Reflection;
 using Ellano.Data.Enums;
 using Ellano.Dependency;
-using Ellano.Helpers.EmailHelper;
 
 using Ellano.Platform.Common.Requests;
+using Tenant = Ellano.Platform.Common.Infos.Tenant;
 
 namespace Ellano.Platform.Common.Managers
 {
@@ -33,7 +33,7 @@ namespace Ellano.Platform.Common.Managers
             {
 
 
-                using (var db = this._repository.DbContext.CreateContext(request.Identity))
+                using (var db = _repository.DbContext.CreateContext(request.Identity))
                 {
                     var tenantidexist = db.Delete<ChildTenantMapping>(Exp.Eq(ChildTenantMapping.Fields.MappedEmployeeId, employeeId));
                     if (!tenantidexist.Status)
@@ -82,115 +82,6 @@ namespace Ellano.Platform.Common.Managers
             catch (Exception e)
             {
                 return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, e.Message.ToString()), e.Message.ToString());
-            }
-        }
-
-        public async Task<ActionResponse<Tenant>> CreateNewDatabaseForTenantAsync(ActionRequest request, Requests.Tenant obj)
-        {
-            try
-            {
-                request.IsCommonRequest = true;
-                var sRequest = SelectRequest.FromRequest(request);
-                using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
-                {
-                    var db = this._repository.DbContext.CreateContext(request.Identity);
-                    var validateTenantInfo = await obj.ValidateTenantAsync(request);
-                    if (validateTenantInfo.Status == ResponseStatus.Error)
-                    {
-                        return ActionResponse.CreateErrorResponse<Tenant>(validateTenantInfo.Code, validateTenantInfo.Errors);
-                    }
-                    var parameters = new List<Parameter>();
-                    string procedure;
-                    var dbName = obj.Name;
-                    var PswdNew = obj.Pswd;
-                    if (obj.IsCommonDb)
-                    {
-                        dbName = "yket_platform_common";
-                        PswdNew = "<db-password>";
-                    }
-                    var xAccountName = dbName.Split("_");
-                    var accountName = xAccountName[xAccountName.Length - 1];
-                    var connectionString = obj.ConnectionString;
-                    parameters.Add(new Parameter("DbName", dbName));
-                    parameters.Add(new Parameter("Pswd", PswdNew));
-                    if ((obj.IsCommonDb == true) && (obj.IsOffPremise == true))
-                    {
-                        procedure = "proc_createOffpremiseCommonDb";
-                        connectionString = "M0_Machine=203.0.113.10&MS_ServerName=203.0.113.10&MS_DB=" + accountName + "_platform_common&Integrated Security=False&User Id=<db-user>&password=<db-password>";
-                    }
-
-                    else
-                    {
-                        procedure = "proc_createnewdatabase";
-                    }
-                    ActionResponse result = await this._repository.ExecuteProcedureAsync(request, procedure, parameters);
-                    if (result.Status != ResponseStatus.Success)
-                    {
-                        return ActionResponse.CreateErrorResponse<Tenant>("204", "Could not create tenant database.");
-                    }
-
-                    var infoParameters = new List<Parameter>() {
-                        new Parameter(Tenant.Fields.Name, accountName),
-                        new Parameter(Tenant.Fields.Pswd, obj.Pswd),
-                        new Parameter(Tenant.Fields.ConnectionString, connectionString),
-                        new Parameter(Tenant.Fields.Status, "Active"),
-                        new Parameter(Tenant.Fields.Config, accountName),
-                        new Parameter(Tenant.Fields.ConfigName, accountName),
-                        new Parameter(Tenant.Fields.Email, obj.Email),
-                        new Parameter(Tenant.Fields.IsCommonDb, obj.IsCommonDb),
-
-                    };
-                    var tenantInfo = await Data.Helpers.DbHelper.InsertAsync<Tenant>(this._repository.DbContext, request, infoParameters);
-                    if ((tenantInfo?.Result != null) && (tenantInfo.Status == ResponseStatus.Success))
-                    {
-                        var dbId = tenantInfo.Result.m_tenantid.ToString();
-                        var connectionStringBuilder = new System.Data.Common.DbConnectionStringBuilder();
-                        connectionStringBuilder.ConnectionString = tenantInfo.Result.ConnectionString;
-                        DbRegistry.RegisterDatabase(dbId, tenantInfo.Result.ConnectionString, tenantInfo.Result.Name);
-                        if (false == obj.IsCommonDb)
-                        {
-                            var identity = new AppIdentity(string.Empty, tenantInfo.Result.m_tenantid)
-                            {
-                                SystemUserId = 0,
-                                TenantId = tenantInfo.Result.m_tenantid,
-                                CreatedBy = 0,
-                                ModifiedBy = 0
-                            };
-
-
-                            ActionResponse executeScriptRes = await ExecuteCommonDBScriptAsync(tenantInfo.Result.ConnectionString, dbId);
-                            if (executeScriptRes.Status == ResponseStatus.Error)
-                            {
-                                await DeleteDatabasePackagesAsync(request, tenantInfo.Result.m_tenantid);
-                                if (tenantInfo.IsSuccess())
-                                {
-                                    var condition = Exp.Eq(Tenant.Fields.m_tenantid, tenantInfo.Result.m_tenantid);
-                                    tenantInfo = await this._repository.DeleteAsync<Tenant>(request, condition);
-
-                                }
-                                DbRegistry.RemoveDatabase(tenantInfo.Result.m_tenantid.ToString());
-                                return ActionResponse.CreateErrorResponse<Tenant>("417", "Common DB Script Creation Failed");
-
-                            }
-                            
-                        }
-                        if (requestTrans.StartedLocal) await request.CommitTransactionAsync(false);
-                        await cacheManager.PopulateTenantCacheAsync(request, tenantInfo.Result.ConnectionString, tenantInfo.Result.Name);
-                        return ActionResponse.CreateSuccessResponse<Tenant>(tenantInfo.Result, "New database created successfully");
-                    }
-                    else
-                    {
-                        var errorCode = 417;
-                        if (tenantInfo.Status == ResponseStatus.Busy) errorCode = 419;
-                        if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
-                        return ActionResponse.CreateErrorResponse<Tenant>(errorCode.ToString(), tenantInfo.Message);
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                await request.RollbackTransactionAsync();
-                return ActionResponse.CreateErrorResponse<Tenant>(null, "Create Tenant Failed", ex);
             }
         }
 

@@ -9,6 +9,8 @@ using Ellano.Platform.Data;
 
 using Ellano.Platform.Common.Requests;
 
+using SettingType = Ellano.Platform.Common.Infos.SettingType;
+
 namespace Ellano.Platform.Common.Managers
 {
     internal partial class CommonManager

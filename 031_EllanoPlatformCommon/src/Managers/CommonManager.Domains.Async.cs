@@ -7,15 +7,12 @@ using Ellano.Platform.Common.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.Common.Resources;
 using Ellano.Data.Enums;
-using Ellano.Platform.Objects.Helpers;
 using Ellano.Platform.Common.Entities;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Helpers.EmailHelper;
 using Ellano.Platform.Entities;
 using Ellano.Platform.Managers;
 
 using Ellano.Platform.Common.Requests;
-using Ellano.Platform.Utilities.Extensions;
 
 namespace Ellano.Platform.Common.Managers
 {

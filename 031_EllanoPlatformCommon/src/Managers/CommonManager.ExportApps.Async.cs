@@ -4,6 +4,7 @@ using Ellano.Platform.Data;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using File = System.IO.File;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Serialization;

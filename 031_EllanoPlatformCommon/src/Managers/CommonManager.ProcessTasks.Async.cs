@@ -1,4 +1,3 @@
-using Ellano.Core.Extensions;
 using Ellano.Data;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Common.Infos;
@@ -8,23 +7,14 @@ using Ellano.Platform.Comments.Managers;
 using Ellano.Platform.Comments.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Files.Requests;
-using Ellano.Platform.Notifications.Infos;
 using Ellano.Platform.Reminders.Infos;
 using Ellano.Platform.Reminders.Requests;
-using Ellano.Platform.Tenants.AppCodes;
 using Ellano.Platform.Tenants.Providers;
-using Ellano.Service.Managers;
-using Ellano.Service.Responses;
-using Ellano.Service.Services;
-using Ellano.Service.Tasks.Integrations;
-using Ellano.Service.Tasks.Requests;
-using Ellano.Service.Tasks.Responses;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Text.Json;
 using System.Threading.Tasks;
-using static Ellano.Platform.Tenants.AppCodes.EnumConstants;
 namespace Ellano.Platform.Common.Managers
 {
     internal partial class CommonManager
@@ -143,7 +133,7 @@ namespace Ellano.Platform.Common.Managers
             srequest.IsCommonRequest = true;
             // The id condition is combined with any filter already on the request, so a prior
             // filter can make the lookup return nothing.
-            var exp = srequest.Filter() & Exp.Eq(ParentProcess.Property.Processid.ToString(), processid);
+            var exp = srequest.Filter() & Exp.Eq(ParentProcess.Property.ProcessId.ToString(), processid);
             srequest.Filter(exp);
             var res = await GetSingleAsync<ParentProcess>(srequest);
             srequest.IsCommonRequest = isCommon;
@@ -154,7 +144,7 @@ namespace Ellano.Platform.Common.Managers
         {
             bool isCommon = srequest.IsCommonRequest;
             srequest.IsCommonRequest = true;
-            var exp = srequest.Filter() & Exp.Eq(ChildProcess.Property.Processid.ToString(), processid);
+            var exp = srequest.Filter() & Exp.Eq(ChildProcess.Property.ProcessId.ToString(), processid);
             srequest.Filter(exp);
             var res = await GetSingleAsync<ChildProcess>(srequest);
             srequest.IsCommonRequest = isCommon;
@@ -169,7 +159,7 @@ namespace Ellano.Platform.Common.Managers
         {
             bool isCommon = srequest.IsCommonRequest;
             srequest.IsCommonRequest = true;
-            var exp = srequest.Filter() & Exp.Eq(ChildProcess.Property.Parentprocessid.ToString(), processid);
+            var exp = srequest.Filter() & Exp.Eq(ChildProcess.Property.ParentProcessId.ToString(), processid);
             srequest.Filter(exp);
             var res = await GetListAsync<ChildProcess>(srequest);
             srequest.IsCommonRequest = isCommon;

@@ -1,18 +1,13 @@
 using Ellano.Dependency;
 using Ellano.Platform.Data;
-using Ellano.Platform.Values;
 using Ellano.Platform.Common.Infos;
 using Ellano.Platform.Common.Requests;
-using Ellano.Platform.Public.Requests;
 using Ellano.Platform.Common.Resources;
+using Ellano.Platform.Managers;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using Microsoft.Extensions.Configuration;
-using Ellano.Platform.Constants.Constants;
-using Ellano.Framework.CrossCutting.Helper.Helpers;
-using Ellano.Framework.CrossCutting.Core.Helpers;
 using Response = Ellano.Platform.Data.Response;
-using Ellano.Framework.CrossCutting.DBHelper.Helpers;
 
 namespace Ellano.Platform.Common.Managers
 {
@@ -36,7 +31,7 @@ namespace Ellano.Platform.Common.Managers
                     // so it never clashes with another user; the contact number is passed
                     // separately for sign-in.
                     string userName = Guid.NewGuid().ToString().Replace("-", "");
-                    User userRequest = new User(userObj.ContactNumber, userName, userObj.Password, userObj.TenantId)
+                    Requests.User userRequest = new Requests.User(userObj.ContactNumber, userName, userObj.Password, userObj.TenantId)
                     {
                         FirstName = userObj.FirstName,
                         LastName = userObj.LastName,
@@ -58,7 +53,7 @@ namespace Ellano.Platform.Common.Managers
                     // The organisation gets its own random 32-character id, separate from the
                     // user's login name.
                     string Guwid = Guid.NewGuid().ToString().Replace("-", "");
-                    Tenant tenantreq = new Tenant
+                    Requests.Tenant tenantreq = new Requests.Tenant
                     {
                         EllanoId = Guwid,
                         RDbVersion = 1,
@@ -71,28 +66,28 @@ namespace Ellano.Platform.Common.Managers
                     };
 
                     //Creating Tenant (public.tenant) in Parent Tenant
-                    ActionResponse<Tenant> tenantInfo = await this.SaveCommonTenantAsync(request, tenantreq);
+                    ActionResponse<Infos.Tenant> tenantInfo = await this.SaveCommonTenantAsync(request, tenantreq);
 
                     if (tenantInfo.Status == ResponseStatus.Error)
                         return ActionResponse<RegisteredTenantUser>.CreateErrorResponse(tenantInfo.Code, "Common Tenant Save Failed");
 
                     // The link needs the child tenant id assigned by the tenant save, so this step
                     // must follow it.
-                    ConnectedTenant connectedTenant = new ConnectedTenant
+                    Requests.ConnectedTenant connectedTenant = new Requests.ConnectedTenant
                     {
                         ParentTenantId = ParentTenant,
                         ChildTenantId = tenantInfo.Result.TenantId,
                         StatusId = 1
                     };
                     //Creating ConnectedTenant 
-                    ActionResponse<ConnectedTenant> connTenantInfo = await this.SaveConnectedTenantAsync(request, connectedTenant);
+                    ActionResponse<Infos.ConnectedTenant> connTenantInfo = await this.SaveConnectedTenantAsync(request, connectedTenant);
 
                     if (connTenantInfo.Status == ResponseStatus.Error)
                         return ActionResponse<RegisteredTenantUser>.CreateErrorResponse(connTenantInfo.Code, "Connected Tenant Save Failed");
 
                     // The membership links the saved user's generated user name to the new tenant
                     // id, so the user and tenant saves must succeed first.
-                    UserTenant userTenant = new UserTenant
+                    Requests.UserTenant userTenant = new Requests.UserTenant
                     {
                         EllanoId = userInfo.Result.UserName,
                         TenantId = tenantInfo.Result.TenantId,
@@ -100,7 +95,7 @@ namespace Ellano.Platform.Common.Managers
                         StatusId = 1
                     };
                     //Creating UserTenant
-                    ActionResponse<UserTenant> userTenantInfo = await this.SaveUserTenantAsync(request, userTenant);
+                    ActionResponse<Infos.UserTenant> userTenantInfo = await this.SaveUserTenantAsync(request, userTenant);
 
                     if (userTenantInfo.Status == ResponseStatus.Error)
                         return ActionResponse<RegisteredTenantUser>.CreateErrorResponse(userTenantInfo.Code, "User Tenant Save Failed");

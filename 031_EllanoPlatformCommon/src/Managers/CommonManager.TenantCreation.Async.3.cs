@@ -9,7 +9,6 @@ namespace Ellano.Platform.Common.Managers
     using Ellano.Dependency;
     using Ellano.Platform.Automation.Enums;
     using Ellano.Platform.Common.Entities;
-    using Ellano.Platform.Common.Entities.Serialization;
     using Ellano.Platform.Data;
     using Ellano.Platform.Membership;
     using Ellano.Platform.Objects;
@@ -163,6 +162,43 @@ namespace Ellano.Platform.Common.Managers
             }
 
             return ActionResponse.CreateSuccessResponse($"{newTenant} Tenant Creation completed successfully");
+        }
+
+        public async Task<ActionResponse> CreateTenantAsync(ActionRequest request, System.Dynamic.ExpandoObject providerObject)
+        {
+            return await CreateTenantAsync(new System.Collections.Generic.Dictionary<string, object>(providerObject), request);
+        }
+
+        public async Task<ActionResponse<string>> SaveTenantCreationLogAsync(ActionRequest request, System.Dynamic.ExpandoObject obj)
+        {
+            dynamic log = obj;
+            var srequest = SelectRequest.FromRequest(request);
+            TenantCreationLogEntity entity;
+            if (String.IsNullOrEmpty(log.LogId))
+            {
+                entity = new TenantCreationLogEntity
+                {
+                    TenantName = log.TenantName,
+                    RequestObject = log.RequestObject,
+                    StartTime = DateTime.Now,
+                    Status = LogStatus.Started.ToString(),
+                    LogStatusId = (int)LogStatus.Started,
+                    __IsNewEntity = true
+                };
+            }
+            else
+            {
+                entity = await _nsRepository.GetAsync<TenantCreationLogEntity>(srequest, (string)log.LogId);
+                entity.EndTime = DateTime.Now;
+                entity.Status = log.Status;
+                entity.LogStatusId = log.LogStatusId;
+                entity.Message = log.Message;
+                entity.TotalTime = log.TotalTime;
+            }
+            var result = await _nsRepository.SaveAsync(request, entity);
+            if (result.Status == ResponseStatus.Error)
+                return ActionResponse<string>.CreateErrorResponse(result.Code, result.Message);
+            return ActionResponse<string>.CreateSuccessResponse("Success", entity.LogId);
         }
     }
 }

@@ -10,32 +10,14 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
 using Ellano.Security.Principal;
-using Ellano.Security.Permissions;
-using Ellano.Security.Cryptography;
 using Ellano.Platform.Common.Entities;
 using Ellano.Platform.Common.Infos;
-using Ellano.Platform.Common.Objects;
-using Ellano.Platform.Common.Services;
 using Ellano.Platform.Entities;
-using Ellano.Platform.Security;
-using Ellano.IO;
 using System.Net.Mail;
-using Ellano.Helpers.EmailHelper;
-using Ellano.ServiceWorker;
 using System.Net.NetworkInformation;
 using System.ComponentModel.DataAnnotations;
-using Ellano.Platform.Common.Helpers;
 using Ellano.Platform.Common.Requests;
-using Ellano.Helpers.CommonHelper;
-using Ellano.Platform.Common.Processors.Interfaces;
-using Ellano.Platform.Common.Helpers.Interfaces;
-using Ellano.Platform.Common.Handlers.Interfaces;
-using Ellano.Platform.Common.Managers.Interfaces;
-using Ellano.Data.Querying;
-using Ellano.Helpers.ValidationHelper;
-using Ellano.Helpers.ValidationHelper.Interfaces;
-using Ellano.Security.Cryptography.Requests;
-using Ellano.Security.Cryptography.Responses;
+using ConnectedTenant = Ellano.Platform.Common.Infos.ConnectedTenant;
 
 namespace Ellano.Platform.Common.Managers
 {
@@ -85,6 +67,20 @@ namespace Ellano.Platform.Common.Managers
 		/// Seeds a new tenant's database with template, default and identity data. All steps
 		/// succeed together or, when this call owns the transaction, are undone together.
 		/// </summary>
+		public async Task<ActionResponse> SaveDefaultDataAsync(ActionRequest request, Requests.RegisterTenantUser userObj)
+		{
+			try
+			{
+				var objlistparam = new List<Parameter>();
+				objlistparam.Add(new Parameter("p_tenantid", request.Identity.TenantId));
+				return await _repository.ExecuteProcedureAsync(request, "proc_defaultdata", objlistparam);
+			}
+			catch (Exception ex)
+			{
+				return ActionResponse.CreateErrorResponse(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+			}
+		}
+
 		public async Task<ActionResponse> Proc_TemplateDbInsertsAsync(ActionRequest request, Requests.User obj)
 		{
 			var transaction = await request.BeginTransactionAsync();

@@ -6,21 +6,14 @@ using System.Threading.Tasks;
 using Ellano;
 using Ellano.Data;
 using Ellano.Security.Principal;
-using Ellano.Data.SqlClient;
 using Ellano.Core;
-using Ellano.Web;
-using Ellano.Helpers.LogHelper;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.Data;
-using Ellano.Platform.Configuration;
-using Ellano.Platform.Users;
 using Ellano.Platform.Tenants;
 using Ellano.Platform.Tenants.Localization;
 
 using Ellano.Platform.Common;
 using Ellano.Platform.Common.Entities;
 using Ellano.Platform.Common.Requests;
-using Ellano.Platform.Common.Responses;
 
 using _ErrorCodes = Ellano.Platform.Common.Resources.ErrorCodes;
 

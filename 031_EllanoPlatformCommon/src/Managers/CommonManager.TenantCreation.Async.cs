@@ -94,7 +94,7 @@ namespace Ellano.Platform.Common.Managers
                 if (requestTrans.StartedLocal) await request.CommitTransactionAsync(nameof(SaveCommonDBDataAsync));
                 request.Identity.TenantId = ParentTenant;
 
-                return ActionResponse<RegisteredTenantUser>.CreateSuccessResponse("Common Data Saved Sucessfully", data: userInfoo);
+                return ActionResponse<RegisteredTenantUser>.CreateSuccessResponse("Common Data Saved Sucessfully", result: userInfoo);
 
             }
             catch (Exception ex)
@@ -182,7 +182,7 @@ namespace Ellano.Platform.Common.Managers
                 if (requestTrans.StartedLocal) await request.CommitTransactionAsync(nameof(SaveCommonDBDataAsync_Auto));
                 request.Identity.TenantId = ParentTenant;
 
-                return ActionResponse<RegisteredTenantUser>.CreateSuccessResponse("Common Data Saved Sucessfully", data: userInfoo);
+                return ActionResponse<RegisteredTenantUser>.CreateSuccessResponse("Common Data Saved Sucessfully", result: userInfoo);
 
             }
             catch (Exception ex)
@@ -236,7 +236,7 @@ namespace Ellano.Platform.Common.Managers
 
                     if (requestTrans.StartedLocal) await request.CommitTransactionAsync(nameof(SaveAnonymousUserAsync));
 
-                    return ActionResponse<string>.CreateSuccessResponse("Success", data: anonymousUserInfo.Result.EllanoId);
+                    return ActionResponse<string>.CreateSuccessResponse("Success", result: anonymousUserInfo.Result.EllanoId);
                 }
                 catch (Exception ex)
                 {

@@ -13,12 +13,12 @@ using Ellano.Platform.Common.Infos;
 using Ellano.Platform.Common.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Enums;
 using Ellano.Platform.Managers;
 using Ellano.Security;
 using Ellano.Security.Principal;
 using Ellano.Dependency;
 using Ellano.Platform.Common.Enums;
+using ConnectedTenant = Ellano.Platform.Common.Infos.ConnectedTenant;
 using System.Text.Json;
 
 internal partial class CommonManager
@@ -354,8 +354,8 @@ internal partial class CommonManager
         var commonRequest = srequest.IsCommonRequest;
         srequest.IsCommonRequest = true;
         var filter = srequest.Filter();
-        filter &= Exp.Eq(SharedTenant.Property.TenantId.ToString(), toTenantId);
-        filter &= Exp.Eq(SharedTenant.Property.RefTenantId.ToString(), srequest.Identity.TenantId);
+        filter &= Exp.Eq(SharedTenant.Property.ToTenantId.ToString(), toTenantId);
+        filter &= Exp.Eq(SharedTenant.Property.FromTenantId.ToString(), srequest.Identity.TenantId);
         srequest.Filter(filter);
         var result=await base.GetSingleAsync<SharedTenant>(srequest);
         srequest.IsCommonRequest = commonRequest;
@@ -367,7 +367,7 @@ internal partial class CommonManager
         var commonRequest = srequest.IsCommonRequest;
         srequest.IsCommonRequest = true;
         var filter = srequest.Filter();
-        filter &= Exp.Eq(SharedTenant.Property.RefTenantId.ToString(), fromTenantId);
+        filter &= Exp.Eq(SharedTenant.Property.FromTenantId.ToString(), fromTenantId);
         srequest.Filter(filter);
         var result = await base.GetListAsync<SharedTenant>(srequest);
         srequest.IsCommonRequest = commonRequest;
@@ -379,7 +379,7 @@ internal partial class CommonManager
         var commonRequest = srequest.IsCommonRequest;
         srequest.IsCommonRequest = true;
         var filter = srequest.Filter();
-        filter &= Exp.Eq(SharedTenant.Property.RefTenantId.ToString(), srequest.Identity.TenantId);
+        filter &= Exp.Eq(SharedTenant.Property.FromTenantId.ToString(), srequest.Identity.TenantId);
         srequest.Filter(filter);
         var result = await base.GetListAsync<SharedTenant>(srequest);
         srequest.IsCommonRequest = commonRequest;
@@ -399,7 +399,7 @@ internal partial class CommonManager
         var commonRequest = srequest.IsCommonRequest;
         srequest.IsCommonRequest = true;
         var filter = srequest.Filter();
-        filter &= Exp.Eq(SupportTenants.Property.RefGuid.ToString(), refguid);
+        filter &= Exp.Eq(SupportTenants.Property.Refguid.ToString(), refguid);
         srequest.Filter(filter);
         var result = await base.GetSingleAsync<SupportTenants>(srequest);
         srequest.IsCommonRequest = commonRequest;

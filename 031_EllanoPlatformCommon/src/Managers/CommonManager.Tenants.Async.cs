@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Configurations;
-using Ellano.Helpers.LogHelper;
 using System.Security.Cryptography.X509Certificates;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Common.Resources;
@@ -19,6 +18,7 @@ using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Dependency;
 using Ellano.Platform.Tenants.Localization;
+using Tenant = Ellano.Platform.Common.Infos.Tenant;
 
 namespace Ellano.Platform.Common.Managers
 {
@@ -280,6 +280,63 @@ namespace Ellano.Platform.Common.Managers
             exp = request.Filter() == null ? exp : request.Filter() & exp;
             request.Filter(exp);
             var result = await base.GetSingleAsync<TenantSetting>(request);
+            request.IsCommonRequest = isCommon;
+            return result;
+        }
+
+        public async Task<SelectResponse<Tenant>> GetTenantAsync(SelectRequest srequest, long TenantId)
+        {
+            bool isCommon = srequest.IsCommonRequest;
+            srequest.IsCommonRequest = true;
+            Exp exp = Exp.Eq(Tenant.Property.TenantId.ToString(), TenantId);
+            exp = srequest.Filter() == null ? exp : srequest.Filter() & exp;
+            srequest.Filter(exp);
+            var result = await base.GetSingleAsync<Tenant>(srequest);
+            srequest.IsCommonRequest = isCommon;
+            return result;
+        }
+
+        public async Task<SelectResponse<Tenant>> GetTenantByNameAsync(SelectRequest request, string TenantName)
+        {
+            bool isCommon = request.IsCommonRequest;
+            request.IsCommonRequest = true;
+            Exp exp = Exp.Eq(Tenant.Property.TenantName.ToString(), TenantName);
+            exp = request.Filter() == null ? exp : request.Filter() & exp;
+            request.Filter(exp);
+            var result = await base.GetSingleAsync<Tenant>(request);
+            request.IsCommonRequest = isCommon;
+            return result;
+        }
+
+        public async Task<SelectResponse<List<Tenant>>> GetTenantsAsync(SelectRequest request)
+        {
+            bool isCommon = request.IsCommonRequest;
+            request.IsCommonRequest = true;
+            var result = await base.GetListAsync<Tenant>(request);
+            request.IsCommonRequest = isCommon;
+            return result;
+        }
+
+        public async Task<SelectResponse<Tenant>> GetSecondaryTenantAsync(SelectRequest request)
+        {
+            bool isCommon = request.IsCommonRequest;
+            request.IsCommonRequest = true;
+            Exp exp = Exp.Eq(Tenant.Property.IsSecondaryTenant.ToString(), true);
+            exp = request.Filter() == null ? exp : request.Filter() & exp;
+            request.Filter(exp);
+            var result = await base.GetSingleAsync<Tenant>(request);
+            request.IsCommonRequest = isCommon;
+            return result;
+        }
+
+        public async Task<SelectResponse<AllocatedTenant>> GetAllocateTenantAsync(SelectRequest request, bool Allocated)
+        {
+            bool isCommon = request.IsCommonRequest;
+            request.IsCommonRequest = true;
+            Exp exp = Exp.Eq(AllocatedTenant.Property.IsAllocated.ToString(), Allocated);
+            exp = request.Filter() == null ? exp : request.Filter() & exp;
+            request.Filter(exp);
+            var result = await base.GetSingleAsync<AllocatedTenant>(request);
             request.IsCommonRequest = isCommon;
             return result;
         }

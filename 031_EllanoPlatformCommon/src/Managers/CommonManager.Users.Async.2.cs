@@ -3,17 +3,13 @@ using System.Threading.Tasks;
 
 using Ellano;
 using Ellano.Security.Principal;
-using Ellano.Web;
 using Ellano.Data;
-using Ellano.Data.SqlClient;
-using Ellano.Helpers.LogHelper;
 using Ellano.Platform.Data;
 using Ellano.Platform.Tenants;
 
 using Ellano.Platform.Common.Entities;
 using Ellano.Platform.Common.Infos;
 using Ellano.Platform.Common.Requests;
-using Ellano.Platform.Common.Responses;
 
 namespace Ellano.Platform.Common.Managers
 {

@@ -6,23 +6,15 @@ using Ellano.Dependency;
 using Ellano.Platform.Common.Entities;
 using Ellano.Platform.Common.Enums;
 using Ellano.Platform.Common.Infos;
-using Ellano.Platform.Common.Infos.SupportTenants;
-using Ellano.Platform.Common.Infos.SupportUsers;
-using Ellano.Platform.Common.Logs;
-using Ellano.Platform.Common.Requests.SupportUsers;
 using Ellano.Platform.Common.Resources;
-using Ellano.Platform.Common.Validations;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Tenants.Localization;
-using Ellano.Logging;
 using Ellano.Platform.Membership.Resources;
 using Ellano.Data.Expressions;
 using Ellano.Data;
-using Ellano.Data.Customizations;
-using Ellano.Data.Extensions;
-using Ellano.Platform.Common.Validations.UserDevices;
+using TenantSettings = Ellano.Platform.Common.Resources.TenantSettings;
 
 namespace Ellano.Platform.Common.Managers
 {
@@ -35,7 +27,7 @@ namespace Ellano.Platform.Common.Managers
             try
             {
                 srequest.IsCommonRequest = true;
-                Exp exp = srequest.Filter() & Exp.Eq(SupportTenants.Property._id.ToString(), TenantId);
+                Exp exp = srequest.Filter() & Exp.Eq(SupportTenants.Property.TenantId.ToString(), TenantId);
                 srequest.Filter(exp);
                 SelectResponse<SupportTenants> response = await GetSingleAsync<SupportTenants>(srequest);
                 if (response != null && response.Result != null)
@@ -56,7 +48,7 @@ namespace Ellano.Platform.Common.Managers
         public async Task<SelectResponse<SupportUser>> GetSupportUserAsync(SelectRequest srequest, string SessionId)
         {
             Exp exp = srequest.Filter();
-            exp &= Exp.Eq(SupportUser.Property.sessionid.ToString(), SessionId);
+            exp &= Exp.Eq(SupportUser.Property.SessionId.ToString(), SessionId);
             srequest.Filter(exp);
             return await GetSingleAsync<SupportUser>(srequest);
         }
@@ -66,7 +58,7 @@ namespace Ellano.Platform.Common.Managers
             long tenantid = srequest.Identity.TenantId;
             srequest.Identity.TenantId = 0;
             Exp exp = srequest.Filter();
-            exp &= Exp.Eq(SupportUser.Property._id.ToString(), UserId);
+            exp &= Exp.Eq(SupportUser.Property.UserId.ToString(), UserId);
             srequest.Filter(exp);
             var result = await GetSingleAsync<SupportUser>(srequest);
             srequest.Identity.TenantId = tenantid;
@@ -78,7 +70,7 @@ namespace Ellano.Platform.Common.Managers
             long tenantid = srequest.Identity.TenantId;
             srequest.Identity.TenantId = 0;
             Exp exp = srequest.Filter();
-            exp &= Exp.Eq(SupportUser.Property.ellanoid.ToString(), ellanoid);
+            exp &= Exp.Eq(SupportUser.Property.EllanoId.ToString(), ellanoid);
             srequest.Filter(exp);
             var result = await GetSingleAsync<SupportUser>(srequest);
             srequest.Identity.TenantId = tenantid;
@@ -249,8 +241,8 @@ namespace Ellano.Platform.Common.Managers
         {
             long tenantid = request.Identity.TenantId;
             request.Identity.TenantId = 0;
-            Exp exp = Exp.Eq(UserDevice.Property.ellanoid.ToString(), EllanoId);
-            exp &= Exp.Eq(UserDevice.Property.statusid.ToString(), (int)Ellano.Platform.Data.RowStatus.Active);
+            Exp exp = Exp.Eq(UserDevice.Property.EllanoId.ToString(), EllanoId);
+            exp &= Exp.Eq(UserDevice.Property.StatusId.ToString(), (int)Ellano.Platform.Data.RowStatus.Active);
             exp = (request.Filter() == null ? exp : (request.Filter() & exp));
             request.Filter(exp);
             var list = await GetListAsync<UserDevice>(request);
@@ -263,7 +255,7 @@ namespace Ellano.Platform.Common.Managers
         {
             bool isCommon = request.IsCommonRequest;
             request.IsCommonRequest = true;
-            Exp exp = Exp.Eq(UserDevice.Property.deviceuniqueid.ToString(), DeviceUniqueId);
+            Exp exp = Exp.Eq(UserDevice.Property.DeviceUniqueId.ToString(), DeviceUniqueId);
             exp = (request.Filter() == null ? exp : (request.Filter() & exp));
             request.Filter(exp);
             var result = await GetSingleAsync<UserDevice>(request);
@@ -356,7 +348,7 @@ namespace Ellano.Platform.Common.Managers
         public async Task<SelectResponse<UserConnectedTenant>> GetUserConnectedTenantAsync(SelectRequest srequest, long childTenantId)
         {
             Exp exp = srequest.Filter();
-            exp &= Exp.Eq(UserConnectedTenant.Property.childtenantid.ToString(), childTenantId);
+            exp &= Exp.Eq(UserConnectedTenant.Property.ChildTenantId.ToString(), childTenantId);
             srequest.Filter(exp);
             return await GetSingleAsync<UserConnectedTenant>(srequest);
         }

@@ -16,7 +16,7 @@ using Ellano.Platform.Common.Infos;
 
 namespace Ellano.Platform.Common.Managers
 {
-    internal class CommonManager : BaseManager, ICommonManager
+    internal partial class CommonManager : BaseManager, ICommonManager
     {
 
         public async Task<ActionResponse> RegisterFirstTemplateTenantAsync(ActionRequest request, RegisterTenantUser tempObj)
@@ -42,7 +42,7 @@ namespace Ellano.Platform.Common.Managers
 
                 anonymousEllanoId = anonymousUserRes.Result;
 
-                User userRequest = new User(commonData.ContactNumber, commonData.UserName, commonData.Password, commonData.TenantId)
+                Requests.User userRequest = new Requests.User(commonData.ContactNumber, commonData.UserName, commonData.Password, commonData.TenantId)
                 {
                     
                     FirstName = commonData.FirstName + " " + commonData.LastName,
@@ -137,7 +137,7 @@ namespace Ellano.Platform.Common.Managers
                     ActionResponse<Ellano.Platform.Common.Infos.Tenant> resultt = await DropFkConstraintsAsync(request, userRequest, oldShortCode);
 
 
-                    var t = new Task(async () => await ExecuteTemplateDBProcAsync(request, userRequest, oldShortCode));
+                    var t = new Task(async () => await SaveTemplateDBAsync(request, userRequest, oldShortCode));
 
                     t.Start();
                     t.Wait();
@@ -197,7 +197,7 @@ namespace Ellano.Platform.Common.Managers
                 RegisteredTenantUser commonData = commonDataInfo.Result;
 
                
-                User userRequest = new User(commonData.ContactNumber, commonData.UserName, commonData.Password, commonData.TenantId)
+                Requests.User userRequest = new Requests.User(commonData.ContactNumber, commonData.UserName, commonData.Password, commonData.TenantId)
                 {
                     
                     FirstName = commonData.FirstName + " " + commonData.LastName,
@@ -290,7 +290,7 @@ namespace Ellano.Platform.Common.Managers
 
                     ActionResponse<Ellano.Platform.Common.Infos.Tenant> resultt = await DropFkConstraintsAsync(request, userRequest, oldShortCode);
 
-                    var t = new Task(async () => await ExecuteTemplateDBProcAsync(request, userRequest, oldShortCode));
+                    var t = new Task(async () => await SaveTemplateDBAsync(request, userRequest, oldShortCode));
 
                     t.Start();
                     t.Wait();
@@ -337,7 +337,7 @@ namespace Ellano.Platform.Common.Managers
                 RegisteredTenantUser commonData = commonDataInfo.Result;
 
                
-                User userRequest = new User(commonData.ContactNumber, commonData.UserName, commonData.Password, commonData.TenantId)
+                Requests.User userRequest = new Requests.User(commonData.ContactNumber, commonData.UserName, commonData.Password, commonData.TenantId)
                 {
                     
                     FirstName = commonData.FirstName + " " + commonData.LastName,
@@ -430,7 +430,7 @@ namespace Ellano.Platform.Common.Managers
 
                     ActionResponse<Ellano.Platform.Common.Infos.Tenant> resultt = await DropFkConstraintsAsync(request, userRequest, oldShortCode);
 
-                    var t = new Task(async () => await ExecuteTemplateDBProcAsync(request, userRequest, oldShortCode));
+                    var t = new Task(async () => await SaveTemplateDBAsync(request, userRequest, oldShortCode));
 
                     t.Start();
                     t.Wait();

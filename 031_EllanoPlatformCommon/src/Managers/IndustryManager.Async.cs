@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Ellano.Platform.Data;
 using Ellano.Platform.Common.Infos;
 using System.Threading.Tasks;
-using Ellano.Platform.Core.Infos;
 using Ellano.Platform.Tenants.Localization;
 using Ellano.Data.Expressions;
 using System;
@@ -195,7 +194,7 @@ namespace Ellano.Platform.Common.Managers
 
 
                 IReminderManager _reminderManager = DependencyConfig.Resolve<IReminderManager>();
-                Task<ActionResponse<Common.Infos.Tenant>> _procResult = commonManager.ExecuteTemplateDBProcAsync(tenantArequest, userRequest, oldShortCode);
+                Task<ActionResponse<Common.Infos.Tenant>> _procResult = commonManager.SaveTemplateDBAsync(tenantArequest, userRequest, oldShortCode);
                 _procResult.Wait(TimeSpan.FromSeconds(300));
 
 

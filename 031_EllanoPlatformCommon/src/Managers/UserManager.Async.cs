@@ -11,13 +11,11 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Web;
 using Ellano.Configurations;
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
-using Ellano.Data.Helper;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Platform.Common.Entities;
@@ -30,10 +28,12 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.Membership;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Sms.Requests;
-using Ellano.Platform.Tenants.Context;
 using Ellano.Platform.Tenants.Managers;
 using Ellano.Security;
 using Ellano.Security.Principal;
+using ConnectedTenant = Ellano.Platform.Common.Infos.ConnectedTenant;
+using UserTenant = Ellano.Platform.Common.Infos.UserTenant;
+using Settings = Ellano.Platform.Common.Resources.Settings;
 
 namespace Ellano.Platform.Common.Managers
 {
@@ -104,7 +104,7 @@ namespace Ellano.Platform.Common.Managers
                 return ActionResponse<AppIdentity>.CreateErrorResponse(ErrorCodes.InvalidToken, Tenants.Localization.AppMessages.InvalidToken);
             }
             using var requestTrans = await request.BeginTransactionAsync();
-            Exp exp = Exp.Eq(UserTenant.Property.TenantId.ToString(), request.Identity.TenantId) & Exp.Eq(UserTenant.Property.EllanoId.ToString(), request.Identity.EllanoId);
+            Exp exp = Exp.Eq(UserTenant.Property.tenantid.ToString(), request.Identity.TenantId) & Exp.Eq(UserTenant.Property.EllanoId.ToString(), request.Identity.EllanoId);
             sRequest.Filter(exp);
             var response = await GetListAsync<UserTenant>(sRequest);
             if (response.Result.Count > 0)
@@ -723,7 +723,7 @@ namespace Ellano.Platform.Common.Managers
         {
             var srequest = SelectRequest.FromRequest(request);
             var userResponse = await GetUserAsync(srequest, obj.EllanoId);
-            if (userResponse.Result != null && userResponse.Result.StatusId == (int)Infos.Status.Inactive)
+            if (userResponse.Result != null && userResponse.Result.StatusId == (int)RowStatus.InActive)
             {
                 return 2;
             }
@@ -983,7 +983,7 @@ namespace Ellano.Platform.Common.Managers
                 return SelectResponse<Infos.User>.CreateErrorResponse("500", "Invalid Login Details !");
             }
             DateTime dateTimeOffset = DateTime.UtcNow;
-            Exp exp = Exp.Eq(Infos.User.Property.StatusId.ToString(), (int)Status.Active)
+            Exp exp = Exp.Eq(Infos.User.Property.StatusId.ToString(), (int)RowStatus.Active)
                     & (Exp.Eq(Infos.User.Property.LockOutEnabled.ToString(), false)
                         | Exp.Lt(Infos.User.Property.LockOutEndDate.ToString(), dateTimeOffset));
                 if (!string.IsNullOrEmpty(UserName))
@@ -1026,7 +1026,7 @@ namespace Ellano.Platform.Common.Managers
                 return SessionResult.Fail("Invalid Login Details !");
             }
             DateTime dateTimeOffset = DateTime.UtcNow;
-            Exp exp = Exp.Eq(Infos.User.Property.StatusId.ToString(), (int)Status.Active)
+            Exp exp = Exp.Eq(Infos.User.Property.StatusId.ToString(), (int)RowStatus.Active)
                     & (Exp.Eq(Infos.User.Property.LockOutEnabled.ToString(), false)
                         | Exp.Lt(Infos.User.Property.LockOutEndDate.ToString(), dateTimeOffset));
             if (!string.IsNullOrEmpty(UserName))
@@ -1303,7 +1303,7 @@ namespace Ellano.Platform.Common.Managers
                         userEntity = result.Result;
                         var userinfo = await GetUserAsync(sRequest, userEntity.__Id);
                         if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
-                        if (userinfo.Result.StatusId == (int)Infos.Status.Active) await ResetUserAccessCountAsync(request, obj.UserName, userinfo.Result.UserId);
+                        if (userinfo.Result.StatusId == (int)RowStatus.Active) await ResetUserAccessCountAsync(request, obj.UserName, userinfo.Result.UserId);
                         request.Identity.TenantId = tenantid;
                         return ActionResponse<Infos.User>.CreateSuccessResponse("Password Updated Successfully", userinfo.Result);
                     }

@@ -69,7 +69,7 @@ namespace Ellano.Platform.Data
 
         ActionResponse ExecuteProcedure(ActionRequest request, string ProcedureName, List<Parameter> parameters);
 
-        Task<ActionResponse> ExecuteProcedureAsync(ActionRequest request, string ProcedureName, List<Parameter> parameters);
+        Task<ActionResponse> ExecuteProcedureAsync(ActionRequest request, string ProcedureName, List<Parameter> parameters = null);
 
         #endregion SAVE
 

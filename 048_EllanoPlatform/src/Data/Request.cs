@@ -247,6 +247,28 @@ namespace Ellano.Platform.Data
             return true;
         }
 
+        // The forms callers write naming the calling method (and its file and line); the
+        // transaction log takes its stack trace itself.
+        public async Task<RequestTransaction> BeginTransactionAsync(string caller, string file = null, int line = 0)
+        {
+            return await this.BeginTransactionAsync();
+        }
+
+        public async Task<bool> CommitTransactionAsync(string caller)
+        {
+            return await this.CommitTransactionAsync();
+        }
+
+        public async Task<bool> CommitTransactionAsync(bool audit, string caller, string file = null, int line = 0)
+        {
+            return await this.CommitTransactionAsync(audit);
+        }
+
+        public async Task<bool> RollbackTransactionAsync(string caller, string file = null, int line = 0)
+        {
+            return await this.RollbackTransactionAsync();
+        }
+
         public delegate void OnTransactionComittingHandler(Request request);
         public delegate void OnTransactionCommitedHandler(Request request);
         public delegate void OnTransactionRollingBackHandler(Request request);

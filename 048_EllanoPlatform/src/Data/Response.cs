@@ -18,7 +18,12 @@ namespace Ellano.Platform.Data
         // Other names callers read the same statuses under.
         Ok = Success,
         Fail = Error,
-        Failure = Error
+        Failure = Error,
+        Failed = Error,
+
+        // Statuses callers test for that no repository call sets.
+        NotFound = 3,
+        Busy = 4
     }
 
     /// <summary>

@@ -9,7 +9,6 @@ using Ellano.Platform.Common.Resources;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Keys;
-using static Ellano.Core.Helpers.ObjectHelper;
 
 namespace Ellano.Platform.Common.Providers.ActionProviders
 {

@@ -1,5 +1,4 @@
 using Ellano.Platform.Common.Managers;
-using Ellano.Platform.Core;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Keys;

@@ -23,6 +23,8 @@ namespace Ellano.Platform.Common.Enums
         /// <summary>
         /// If the process has failed at any point of time
         /// </summary>
-        Failed = 4
+        Failed = 4,
+
+        Queued = 5
     }
 }

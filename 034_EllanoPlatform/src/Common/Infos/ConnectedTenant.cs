@@ -20,6 +20,7 @@ namespace Ellano.Platform.Common.Infos
             ConnectedTenantId,
             ParentTenantId,
             ChildTenantId,
+            IsEnabled,
             StatusId,
 
             LastSyncedDate,

@@ -21,7 +21,7 @@ namespace Ellano.Platform.Common.Infos
             /// The member Tenantid is in lower camel case. Code that matches it by name must use
             /// this exact spelling.
             /// </summary>
-            StaticSession, EllanoId, IsAnonymousUser, LockOutEndDate, IsPasswordEncrypt,Tenantid
+            StaticSession, EllanoId, IsAnonymousUser, LockOutEndDate, IsPasswordEncrypt,Tenantid, PrimaryTenantId
         }
         public long UserId
         {

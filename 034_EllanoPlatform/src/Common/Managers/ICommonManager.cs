@@ -95,12 +95,6 @@ namespace Ellano.Platform.Common.Managers
         Task<ActionResponse<Tenant>> SaveTemplateDBAsync(ActionRequest request, Requests.User obj, string OldDbCode);
 
 
-        /// <summary>
-        /// Takes the same parameters as SaveTemplateDBAsync and DropFkConstraintsAsync, so the
-        /// three can be called in turn with one request, user object and OldDbCode. The result is
-        /// typed to Tenant, so the updated tenant can come back as the result object.
-        /// </summary>
-        Task<ActionResponse<Tenant>> ExecuteTemplateDBProcAsync(ActionRequest request, Requests.User obj, string OldDbCode);
 
 
         /// <summary>
@@ -180,13 +174,6 @@ namespace Ellano.Platform.Common.Managers
 
 
 
-        /// <summary>
-        /// This method fetches the specified tenant defined in the id.
-        /// </summary>
-        /// <param name="request">Defines the request object that has information about the user accepting the datatow details from the database, which enables datafilters etc. on this based on the user who is accessing</param>
-        /// <param name="EllanoId">This is the GUID of the tenant that is to be fetched from the database.</param>
-        /// <returns>Output would provide the detail of the specified tenant alone</returns>
-        Task<SelectResponse<Tenant>> GetTenantAsync(SelectRequest request, string EllanoId);
 
 
         /// <summary>
@@ -197,21 +184,7 @@ namespace Ellano.Platform.Common.Managers
         /// <returns></returns>
         Task<SelectResponse<Tenant>> GetTenantAsync(SelectRequest srequest, long TenantId);
 
-        /// <summary>
-        /// Get the tenant details of the assigned tenant for import and export.
-        /// </summary>
-        /// <param name="request"></param>
-        /// <param name="AssignedTenantId"></param>
-        /// <returns></returns>
-        Task<SelectResponse<Tenant>> GetTenantForImportExportAsync(SelectRequest request, long AssignedTenantId);
 
-        /// <summary>
-        /// This method fetches the specified tenant defined in the shortcode.
-        /// </summary>
-        /// <param name="request">Defines the request object that has information about the user accepting the datatow details from the database, which enables datafilters etc. on this based on the user who is accessing</param>
-        /// <param name="Shortcode">This is the Shortcode of the tenant that is to be fetched from the database.</param>
-        /// <returns>Output would provide the detail of the specified tenant alone</returns>
-        Task<SelectResponse<Tenant>> GetTenantByShortcodeAsync(SelectRequest request, string Shortcode);
 
         /// <summary>
         /// This method fetches the specified tenant defined in the TenantName.
@@ -227,25 +200,12 @@ namespace Ellano.Platform.Common.Managers
         /// <returns>This would provide the list of tenants satisfying the criteria provided in the request object</returns>
         Task<SelectResponse<List<Tenant>>> GetTenantsAsync(SelectRequest request);
         /// <summary>
-        /// This methods fetches the list of tenants that are available
-        /// </summary>
-        /// <param name="request">Defines the request object that has information about the user accepting the datatow details from the database, which enables datafilters etc. on this based on the user who is accessing</param>
-        /// <returns>This would provide the list of tenants satisfying the criteria provided in the request object</returns>
-        ///ONLY USED IN DEV PURPOSE
-        Task<SelectResponse<List<Tenant>>> GetSecondaryTenantsAsync(SelectRequest request);
-        /// <summary>
         /// This method fetches the secondary tenant.
         /// </summary>
         /// <param name="request">Defines the request object that has information about the user accepting the datatow details from the database, which enables datafilters etc. on this based on the user who is accessing</param>
         /// <returns>Output would provide the detail of the specified tenant alone</returns>
         ///ONLY USED IN DEV PURPOSE
         Task<SelectResponse<Tenant>> GetSecondaryTenantAsync(SelectRequest request);
-        /// <summary>
-        /// This method updates the refresh date for the tenant.
-        /// </summary>
-        /// <param name="request">Defines the request object that has information about the user accepting the datatow details from the database, which enables datafilters etc. on this based on the user who is accessing</param>
-        /// <returns>Returns the successful message if executed</returns>
-        Task<ActionResponse> UpdateAuthTokenAsync(ActionRequest request);
 
         /// <summary>
         /// This action provides the save functionality of the Tenant object. If the table details are passed, then the user will be saved along with the table details. And if the WorkflowId property in the obj is less than zero, it treated as new user, else the user is updated in the database.
@@ -658,14 +618,6 @@ namespace Ellano.Platform.Common.Managers
         /// <param name="TenantName"></param>
         /// <returns></returns>
         Task<SelectResponse<string>> GetStaticTokenAsync(SelectRequest srequest, string TenantName);
-        /// <summary>
-        /// This actions deactivates the tenant. The tenant detail if created is removed from common the tenant is deleted
-        /// </summary>
-        /// <param name="request">Defines the request object that has information about the user calling the action and details of userrights for the appplication, module, form and operation for the current user.</param>
-        /// <param name="tenantid">Id of the tenant</param>
-        /// <param name="shortcode">Shortcode of the tenant</param>
-        /// <returns></returns>
-        Task<ActionResponse> DeActivateTenantAync(ActionRequest request,long tenantid, string shortcode);
         /// <summary>
         /// Returns a plain bool rather than a SelectResponse, so no error details reach the caller;
         /// only the answer for TenantId does.

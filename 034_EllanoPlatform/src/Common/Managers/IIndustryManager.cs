@@ -11,11 +11,6 @@ namespace Ellano.Platform.Common.Managers
     /// </summary>
     public interface IIndustryManager : Ellano.Platform.Managers.IManager
     {
-        /// <summary>
-        /// Although the name ends in Async, this returns SelectResponse directly, not a Task. It
-        /// runs synchronously and cannot be awaited.
-        /// </summary>
-        Data.SelectResponse<List<Industry>> GetDefaultIndustriesAsync(SelectRequest request, long TenantId);
 
         /// <summary>
         /// This action provides the save functionality of the Industry object. If the table details are passed, then the user will be saved along with the table details. And if the WorkflowId property in the obj is less than zero, it treated as new user, else the user is updated in the database.

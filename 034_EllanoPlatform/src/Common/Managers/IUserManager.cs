@@ -35,20 +35,12 @@ namespace Ellano.Platform.Common.Managers
         /// count decides which search runs.
         /// </summary>
         Task<SelectResponse<User>> GetUserAsync(SelectRequest srequest, string Email, string ContactNumber);
-        /// <summary>
-        /// Returns the response directly rather than a Task, so there is nothing to await despite
-        /// the suffix.
-        /// </summary>
-        ActionResponse ConfirmContactNumberAsync(ActionRequest request, ConfirmContactNumber obj);
 
-        ActionResponse ConfirmEmailAsync(ActionRequest request, ConfirmEmail obj);
 
-        ActionResponse<User> ConfirmSignupAsync(ActionRequest request, long SignupId, bool ContactNumberConfirmed, bool EmailConfirmed, string Token);
 
         Task<SelectResponse<User>> GetUserByContactNumberAsync(SelectRequest request, string ContactNumber);
         Task<SelectResponse<User>> GetUserByEmailAsync(SelectRequest request, string Email);
 
-        SelectResponse<User> GetUserBySignupAsync(SelectRequest request, long SignupId);
 
         Task<ActionResponse<AppIdentity>> SwitchToSecDataAsync(ActionRequest sRequest, bool EnableSecData);
         Task<ActionResponse<AppIdentity>> SwitchToTenantAsync(ActionRequest request, long tenantid);

@@ -240,5 +240,6 @@ namespace Ellano.Security.Principal
         public string AssetUrl { get; set; }
         public string ClusterCode { get; set; }        
         public bool IsChatAppEnabled { get; set; }
+        public int MaxSessionsPerUser { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
 namespace Ellano.Platform.Comments.Entities
 {
