@@ -23,7 +23,15 @@ namespace Ellano.Platform.Data
 
         // Statuses callers test for that no repository call sets.
         NotFound = 3,
-        Busy = 4
+        Busy = 4,
+
+        // Statuses the 030 app managers return (Info: done with remarks; Partial: some items failed).
+        OK = Success,
+        None = 5,
+        Info = 6,
+        Partial = 7,
+        NoData = 8,
+        Exception = 9
     }
 
     /// <summary>

@@ -18,14 +18,14 @@ namespace Ellano.Platform.Apps.Managers;
 internal partial class AppManager
 {
     /// <summary>
-    /// Imports access settings for each entry in this.Permissions. Each entry is matched to an
+    /// Imports access settings for each entry in Permissions. Each entry is matched to an
     /// installed app by title. Every entry runs in its own transaction, so one app's work is
     /// committed apart from the others. Problems found along the way are collected as text rather
     /// than stopping the import. Only an exception stops the run, and it rolls back just the
     /// current app. Apps handled in earlier passes stay committed. The result is Info with the
     /// collected problems, or None with a success message when there were none.
     /// </summary>
-    public virtual async Task<ActionResponse<string>> SaveAppPermissionsAsync(Request request)
+    public virtual async Task<ActionResponse<string>> SaveAppPermissionsAsync(ActionRequest request, List<Permissions.Providers.Permissions> Permissions)
     {
         var layoutManager = DependencyConfig.Resolve<IPortletManager>();
         var portletInfo = default(Themes.Infos.Portlet);
@@ -55,7 +55,7 @@ internal partial class AppManager
         var stagesResponse = await _stageManager.GetStagesAsync(selectRequest);
 
         //Get App Permissions
-        selectRequest.Filter(Exp.In(nameof(AppPermission.Property.AppId), installedApps.Result.Select(s => s.InstalledAppId).ToList()));
+        selectRequest.Filter(Exp.In(nameof(AppPermission.Property.InstalledAppId), installedApps.Result.Select(s => s.InstalledAppId).ToList()));
         // All permission definitions are loaded once for every installed app. They are then looked
         // up in memory for each setting name inside the loop.
         var appPermissionsResponse = await GetAppPermissionsAsync(selectRequest);
@@ -81,15 +81,15 @@ internal partial class AppManager
 
         // Portlets are filtered by the stage-enabled app ids. An app without stages therefore
         // finds no portlets and takes the "Portlet Infos doesn't exists" path.
-        selectRequest.Filter(Exp.In(nameof(Themes.Infos.Portlet.Property.AppId), stageIds));
+        selectRequest.Filter(Exp.In(nameof(Themes.Infos.Portlet.Property.InstalledAppId), stageIds));
         var portletsResponse = await layoutManager.GetPortletsAsync(selectRequest);
 
         // Widgets use the same stage-enabled id set as portlets. The widget section is reached
         // only for portlets that belong to those apps.
-        selectRequest.Filter(Exp.In(nameof(Themes.Infos.PortletWidget.Property.AppId), stageIds));
+        selectRequest.Filter(Exp.In(nameof(Themes.Infos.PortletWidget.Property.InstalledAppId), stageIds));
         var widgetsResponse = await _layoutManager.GetPortletWidgetsAsync(selectRequest);
 
-        for (int i = 0; i < this.Permissions.Count; i++)
+        for (int i = 0; i < Permissions.Count; i++)
         {
             // The transaction is opened for each entry, so a failure partway through rolls back
             // only the current app's changes.
@@ -99,7 +99,7 @@ internal partial class AppManager
                 {
                     // Each entry names its app by AppTitle. Entries whose title matches no
                     // installed app are reported and skip every section.
-                    var permissionsObj = this.Permissions[i];
+                    var permissionsObj = Permissions[i];
                     appInfo = null;
                     // If two installed apps share a title, the first one in the fetched list is
                     // used.
@@ -156,9 +156,9 @@ internal partial class AppManager
                                         // A setting is tied to a permission definition by app id
                                         // plus setting name. If the name is unknown, that single
                                         // setting is reported and skipped.
-                                        if (appPermissionsResponse.Result.Count > default(int) && appPermissionsResponse.Result.Any(x => x.AppId == appInfo.InstalledAppId && x.PermissionName == appRoleSettings[appSetIndex].SettingName))
+                                        if (appPermissionsResponse.Result.Count > default(int) && appPermissionsResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.SettingName == appRoleSettings[appSetIndex].SettingName))
                                         {
-                                            appPermissionInfo = appPermissionsResponse.Result.Where(w => w.AppId == appInfo.InstalledAppId && w.PermissionName == appRoleSettings[appSetIndex].SettingName).FirstOrDefault()!;
+                                            appPermissionInfo = appPermissionsResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.SettingName == appRoleSettings[appSetIndex].SettingName).FirstOrDefault()!;
                                         }
 
                                         if (appPermissionInfo == null)
@@ -230,9 +230,9 @@ internal partial class AppManager
                                     var stageInfo = default(Stage);
                                     // Stages are matched by Name within this app. StageName is
                                     // used only in messages.
-                                    if (stagesResponse.Result.Count > default(int) && stagesResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.Name == stagePermissions[stageIndex].StageName))
+                                    if (stagesResponse.Result.Count > default(int) && stagesResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.StageName == stagePermissions[stageIndex].StageName))
                                     {
-                                        stageInfo = stagesResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.Name == stagePermissions[stageIndex].StageName).FirstOrDefault();
+                                        stageInfo = stagesResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.StageName == stagePermissions[stageIndex].StageName).FirstOrDefault();
                                     }
 
                                     if (stageInfo != null)
@@ -490,7 +490,7 @@ internal partial class AppManager
 
                             // When no portlet belongs to this app, the section ends with one
                             // message. The transaction is committed and the entry is left early.
-                            if (portletsResponse.Result.Any(x => x.AppId == appInfo.InstalledAppId))
+                            if (portletsResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId))
                             {
 
                                 for (int portletIndex = 0; portletIndex < portletPermissions.Count; portletIndex++)
@@ -499,9 +499,9 @@ internal partial class AppManager
                                     portletInfo = null;
                                     // Portlets are matched by PortletName within this app. The
                                     // first match is used.
-                                    if (portletsResponse.Result.Count > default(int) && portletsResponse.Result.Any(x => x.AppId == appInfo.InstalledAppId && x.PortletName == portletPermissions[portletIndex].PortletName))
+                                    if (portletsResponse.Result.Count > default(int) && portletsResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.PortletName == portletPermissions[portletIndex].PortletName))
                                     {
-                                        portletInfo = portletsResponse.Result.Where(w => w.AppId == appInfo.InstalledAppId && w.PortletName == portletPermissions[portletIndex].PortletName).FirstOrDefault();
+                                        portletInfo = portletsResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.PortletName == portletPermissions[portletIndex].PortletName).FirstOrDefault();
                                     }
                                     if (portletInfo != null)
                                     {
@@ -615,9 +615,9 @@ internal partial class AppManager
                                                 // Portlet stages are matched against this app's
                                                 // stages by Name. Unknown names are reported one by
                                                 // one.
-                                                if (stagesResponse.Result.Count > default(int) && stagesResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.Name == portletStages[portletStageIndex].StageName))
+                                                if (stagesResponse.Result.Count > default(int) && stagesResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.StageName == portletStages[portletStageIndex].StageName))
                                                 {
-                                                    stageInfo = stagesResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.Name == portletStages[portletStageIndex].StageName).FirstOrDefault();
+                                                    stageInfo = stagesResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.StageName == portletStages[portletStageIndex].StageName).FirstOrDefault();
                                                 }
 
                                                 if (stageInfo != null)
@@ -655,7 +655,7 @@ internal partial class AppManager
 
                                             // If the app has no widgets at all, one message covers
                                             // every widget entry of this portlet.
-                                            if (widgetsResponse.Result.Any(x => x.AppId == appInfo.InstalledAppId))
+                                            if (widgetsResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId))
                                             {
 
                                                 for (int widgetIndex = 0; widgetIndex < widgetPermissions.Count; widgetIndex++)
@@ -664,10 +664,10 @@ internal partial class AppManager
                                                     // A widget must match the app, the widget name and
                                                     // this portlet's id. The same widget name under
                                                     // another portlet is not picked up.
-                                                    if (widgetsResponse.Result.Count > default(int) && widgetsResponse.Result.Any(x => x.AppId == appInfo.InstalledAppId && x.WidgetName == widgetPermissions[widgetIndex].WidgetName && x.PortletId == portletInfo.PortletId))
-                                                        if (widgetsResponse.Result.Count > default(int) && widgetsResponse.Result.Any(x => x.AppId == appInfo.InstalledAppId && x.WidgetName == widgetPermissions[widgetIndex].WidgetName && x.PortletId == portletInfo.PortletId))
+                                                    if (widgetsResponse.Result.Count > default(int) && widgetsResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.WidgetName == widgetPermissions[widgetIndex].WidgetName && x.PortletId == portletInfo.PortletId))
+                                                        if (widgetsResponse.Result.Count > default(int) && widgetsResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.WidgetName == widgetPermissions[widgetIndex].WidgetName && x.PortletId == portletInfo.PortletId))
                                                         {
-                                                            widgetInfo = widgetsResponse.Result.Where(w => w.AppId == appInfo.InstalledAppId && w.WidgetName == widgetPermissions[widgetIndex].WidgetName && w.PortletId == portletInfo.PortletId).FirstOrDefault();
+                                                            widgetInfo = widgetsResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.WidgetName == widgetPermissions[widgetIndex].WidgetName && w.PortletId == portletInfo.PortletId).FirstOrDefault();
                                                         }
 
                                                     if (widgetInfo != null)
@@ -789,9 +789,9 @@ internal partial class AppManager
                                                             {
                                                                 //TO Find Stage Info
                                                                 var stageInfo = default(Stage);
-                                                                if (stagesResponse.Result.Count > default(int) && stagesResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.Name == widgetStages[widgetStageIndex].StageName))
+                                                                if (stagesResponse.Result.Count > default(int) && stagesResponse.Result.Any(x => x.InstalledAppId == appInfo.InstalledAppId && x.StageName == widgetStages[widgetStageIndex].StageName))
                                                                 {
-                                                                    stageInfo = stagesResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.Name == widgetStages[widgetStageIndex].StageName).FirstOrDefault();
+                                                                    stageInfo = stagesResponse.Result.Where(w => w.InstalledAppId == appInfo.InstalledAppId && w.StageName == widgetStages[widgetStageIndex].StageName).FirstOrDefault();
                                                                 }
 
                                                                 if (stageInfo != null)

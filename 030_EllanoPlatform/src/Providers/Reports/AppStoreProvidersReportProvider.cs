@@ -5,9 +5,11 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Platform.Keys;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataColumnType = Ellano.Platform.Analytics.Enums.DataType;
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Reports = Ellano.Platform.Integrations.Resources.Reports;
     public class AppStoreProvidersReportProvider : BaseReportProvider, IReportProvider
     {
         /// <summary>

@@ -5,9 +5,11 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.DevOrgs.Resources;
 using Ellano.Platform.Keys;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataColumnType = Ellano.Platform.Analytics.Enums.DataType;
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Reports = Ellano.Platform.DevOrgs.Resources.Reports;
     public class CreateDevOrgReportProvider : BaseReportProvider, IReportProvider
     {
 

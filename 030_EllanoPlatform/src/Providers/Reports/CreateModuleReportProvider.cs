@@ -10,6 +10,7 @@ using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the module listing: its columns, a list template and a card template, with row
     /// clicks opening the module's detail view.

@@ -10,6 +10,7 @@ using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the module type listing, which has a single list template that opens the type's
     /// detail view on click.

@@ -9,6 +9,7 @@ using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Resources = Ellano.Platform.Forms.Resources;
     /// <summary>
     /// Describes the forms listing, with a default list template and a card template, both showing
     /// the form name and unique id.

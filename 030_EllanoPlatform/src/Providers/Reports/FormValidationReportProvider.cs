@@ -10,6 +10,7 @@ using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Resources = Ellano.Platform.Forms.Resources;
     /// <summary>
     /// Describes the form validation listing, which has one template and an empty OnClick, so rows
     /// carry no click navigation.

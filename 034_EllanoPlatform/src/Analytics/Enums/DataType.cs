@@ -17,6 +17,18 @@ namespace Ellano.Platform.Analytics.Enums
         DateTime = 7,
         Byte = 8,
         Boolean = 9,
-        Object = 10
+        Object = 10,
+        // Names the 030 app report providers cast (DataTypes.Long/Int, DataColumnType.Integer).
+        Long = Int64,
+        Int = Int32,
+        Integer = Int32
+    }
+
+    /// <summary>
+    /// Report column data types as the ints ReportColumn.DataType holds (030 app report providers).
+    /// </summary>
+    public static class EntityAttributeType
+    {
+        public const int String = (int)DataType.String, Int = (int)DataType.Int32, Byte = (int)DataType.Byte;
     }
 }

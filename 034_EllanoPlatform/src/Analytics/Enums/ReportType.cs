@@ -11,6 +11,13 @@ namespace Ellano.Platform.Analytics.Enums
         KPI = 3,
         API = 4,
         Rdlc =5,
-        View = 6
+        View = 6,
+        Report = 7,
+        Pivot = 8,
+        DataSource = 9,
+        Server = 10,
+        Datalist = 11,
+        ReportList = 12,
+        Listing = 13
     }
 }

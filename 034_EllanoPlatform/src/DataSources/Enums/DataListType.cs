@@ -28,6 +28,13 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// This List Returns data with the help of Api.
         /// </summary>
-        ExternalApi = 5
+        ExternalApi = 5,
+        Database = 6,
+        Default = 7,
+        Lookup = 8,
+        Lists = 9,
+        Tables = 10,
+        Dynamic = 11,
+        List = 12
     }
 }

@@ -13,6 +13,11 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// The Query in QueryType
         /// </summary>
-        Query = 2
+        Query = 2,
+        Custom = 3,
+        Sql = 4,
+        Generated = 5,
+        Text = 6,
+        TSqlDynamic = 7
     }
 }

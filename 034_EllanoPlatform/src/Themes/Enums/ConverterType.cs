@@ -8,6 +8,8 @@ namespace Ellano.Platform.Themes.Enums
         None = 0,
         RoundNumber = 1,
         LocalDate = 2,
-        LocalTime = 3
+        LocalTime = 3,
+        Html = 4,
+        Text = 5
     }
 }

@@ -6,6 +6,10 @@ namespace Ellano.Platform.Themes.Enums
     public enum WidgetFormat
     {
         File = 1,
-        EmbeddedResource = 2
+        EmbeddedResource = 2,
+        List = 3,
+        Named = 4,
+        Detail = 5,
+        Modern = 6
     }
 }

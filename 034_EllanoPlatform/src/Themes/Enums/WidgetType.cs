@@ -7,6 +7,12 @@ namespace Ellano.Platform.Themes.Enums
     {
         DashboardWidget = 1,
         AppWidget = 2,
-        CommonWidget = 3
+        CommonWidget = 3,
+        Widget = 4,
+        Grid = 5,
+        Html = 6,
+        Component = 7,
+        Default = 8,
+        Details = 9
     }
 }

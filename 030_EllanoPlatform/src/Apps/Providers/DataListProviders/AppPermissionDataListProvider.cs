@@ -27,7 +27,7 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
         /// Search and sort both use settingname, one of the columns listed below.
         /// </summary>
         public string SearchColumns => "settingname";
-        public string ContactColumns => nameof(CreatedBy);
+        public string ContactColumns => "CreatedBy";
         public string SortBy => "settingname";
         public string Parameters => null;
         public bool IsStoredProcedure => false;

@@ -27,7 +27,7 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
         /// Empty search and sort strings leave rows in whatever order the query returns.
         /// </summary>
         public string SearchColumns => "";
-        public string ContactColumns => nameof(CreatedBy);
+        public string ContactColumns => "CreatedBy";
         public string SortBy => "";
         public string Parameters => null;
         public bool IsStoredProcedure => false;

@@ -28,7 +28,7 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
         /// Search and sort use widgetname, not the name alias the grid shows.
         /// </summary>
         public string SearchColumns => "widgetname";
-        public string ContactColumns => nameof(CreatedBy);
+        public string ContactColumns => "CreatedBy";
         public string SortBy => "widgetname";
         public string Parameters => null;
         public bool IsStoredProcedure => false;

@@ -30,7 +30,7 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
         /// owner.
         /// </summary>
         public string SearchColumns => "apptitle";
-        public string ContactColumns => nameof(CreatedBy);
+        public string ContactColumns => "CreatedBy";
         public string SortBy => "apptitle";
         public string Parameters => null;
         public bool IsStoredProcedure => false;

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Ellano.Platform.Apps.Providers.DataListProviders
 {
+    using DevOrg = Ellano.Platform.DevOrgs.Infos.DevOrg;
     /// <summary>
     /// Lookup list of developer organisations from the devorgs table.
     /// </summary>
@@ -26,7 +27,7 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
         /// case. Matching these names depends on how the base provider compares them.
         /// </summary>
         public string SearchColumns => nameof(DevOrg.DevOrgName);
-        public string ContactColumns => nameof(CreatedBy);
+        public string ContactColumns => "CreatedBy";
         public string SortBy => nameof(DevOrg.DevOrgId);
         public string Parameters => null;
         public bool IsStoredProcedure => false;

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Ellano.Platform.Apps.Providers.DataListProviders
 {
+    using Module = Ellano.Platform.DevOrgs.Infos.Module;
     /// <summary>
     /// Lookup list of modules with their module type and developer organisation names.
     /// </summary>
@@ -31,7 +32,7 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
         /// names.
         /// </summary>
         public string SearchColumns => nameof(Module.ModuleName);
-        public string ContactColumns => nameof(CreatedBy);
+        public string ContactColumns => "CreatedBy";
         public string SortBy => nameof(Module.ModuleId);
         public string Parameters => null;
         public bool IsStoredProcedure => false;

@@ -6,6 +6,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps;
 using Ellano.Platform.Keys;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataTypes = Ellano.Platform.Analytics.Enums.DataType;
 
 namespace Ellano.Platform.Apps.Providers.ReportProviders
 {
