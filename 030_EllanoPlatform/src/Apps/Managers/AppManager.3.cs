@@ -294,7 +294,7 @@ namespace Ellano.Platform.Apps.Managers
                     }
 
                 }
-                else if (statusId == RowStatus.Delete)
+                else if (statusId == RowStatus.Deleted)
                 {
                     var updateresult = await UpdateStatusAndVersionAsync(request, uniqueId, (DependentType)typeId, statusId, versionno);
                     if (updateresult.Status == ResponseStatus.Failed)
@@ -305,7 +305,7 @@ namespace Ellano.Platform.Apps.Managers
 
                     }
 
-                    var marketPlaceStatus = await SendStatusToMarketPlaceAsync(request, marketPlaceId, versionId, RowStatus.Delete);
+                    var marketPlaceStatus = await SendStatusToMarketPlaceAsync(request, marketPlaceId, versionId, RowStatus.Deleted);
                     if (marketPlaceStatus.Status == ResponseStatus.Failed)
                     {
                         if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();

@@ -111,7 +111,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<AppVersion>> GetCurrentVersionAsync(SelectRequest srequest, long InstalledAppId)
         {
             Exp exp = srequest.Filter();
-            exp &= Exp.Eq(AppVersion.Property.InstalledAppId.ToString(), InstalledAppId);
+            exp &= Exp.Eq(AppVersion.Property.AppId.ToString(), InstalledAppId);
             exp &= Exp.Eq(AppVersion.Property.IsHistory.ToString(), false);
             srequest.Filter(exp);
             // Caller filters are kept and narrowed to non-history versions of this app. Sorting by
@@ -446,7 +446,7 @@ namespace Ellano.Platform.Apps.Managers
         {
             Exp exp = srequest.Filter();
 
-            exp &= Exp.Eq(Apps.Infos.ManipulationSettings.Property.InstalledAppId.ToString(), installedAppId);
+            exp &= Exp.Eq(Apps.Infos.ManipulationSettings.Property.AppId.ToString(), installedAppId);
 
             srequest.Filter(exp);
 

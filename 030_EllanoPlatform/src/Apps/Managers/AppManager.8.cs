@@ -179,7 +179,7 @@ namespace Ellano.Platform.Apps.Managers
             // The version clause is added to whatever filter the caller put on srequest. The
             // request keeps the combined filter for the calls that follow.
             var exp = srequest.Filter();
-            exp &= Exp.Eq(Infos.AppVersion.Property.InstalledAppId.ToString(), installedAppInfo.InstalledAppId);
+            exp &= Exp.Eq(Infos.AppVersion.Property.AppId.ToString(), installedAppInfo.InstalledAppId);
             srequest.Filter(exp);
             SelectResponse<List<Infos.AppVersion>> versioninfo = await GetVersionsAsync(srequest);
             foreach(var version in versioninfo.Result)

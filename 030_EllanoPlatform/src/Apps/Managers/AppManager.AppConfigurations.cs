@@ -197,8 +197,8 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<List<Infos.AppDependent>>> GetAppDependentbydependentAsync(SelectRequest request, long InstalledAppId, int dependentytype)
         {
             Ellano.Data.Expressions.Exp exp = request.Filter();
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId);
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependenttype.ToString(), dependentytype);
+            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId);
+            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentType.ToString(), dependentytype);
             request.Filter(exp);
             return await GetListAsync<Infos.AppDependent>(request);
         }
@@ -206,9 +206,9 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<List<Infos.AppDependent>>> GetAppDependentsbydependenttypeAsync(SelectRequest request, long InstalledAppId)
         {
             Ellano.Data.Expressions.Exp exp = request.Filter();
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId);
-            exp &= Ellano.Data.Expressions.Exp.Or(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependenttype.ToString(), 1),
-            Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependenttype.ToString(), 6));
+            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId);
+            exp &= Ellano.Data.Expressions.Exp.Or(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentType.ToString(), 1),
+            Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentType.ToString(), 6));
             request.Filter(exp);
             return await GetListAsync<Infos.AppDependent>(request);
         }
@@ -216,7 +216,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<List<Infos.AppDependent>>> GetDependentAppsAsync(SelectRequest request, long InstalledAppId)
         {
             Ellano.Data.Expressions.Exp exp = request.Filter();
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId);
+            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId);
             request.Filter(exp);
             return await GetListAsync<Infos.AppDependent>(request);
         }
@@ -225,9 +225,9 @@ namespace Ellano.Platform.Apps.Managers
         {
             if (request.Filter() == null)
             {
-                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId));
+                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId));
             }
-            request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependentid.ToString(), DependentId));
+            request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentId.ToString(), DependentId));
             return await GetSingleAsync<Infos.AppDependent>(request);
         }
 
@@ -240,7 +240,7 @@ namespace Ellano.Platform.Apps.Managers
         {
             if (request.Filter() == null)
             {
-                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId));
+                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId));
             }
             return await GetListAsync<Infos.AppDependent>(request);
 
@@ -254,7 +254,7 @@ namespace Ellano.Platform.Apps.Managers
         {
             if (request.Filter() == null)
             {
-                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependentid.ToString(), dependentid));
+                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentId.ToString(), dependentid));
             }
             return await GetListAsync<Infos.AppDependent>(request);
 
@@ -315,7 +315,7 @@ namespace Ellano.Platform.Apps.Managers
         PackageName = "ellano", ParamName1 = "groupname")]
         public async Task<SelectResponse<AppGroup>> GetAppGroupAsync(SelectRequest request, string AppGroupName)
         {
-            request.Filter(Ellano.Data.Expressions.Exp.Eq(AppGroup.Property.appgroupname.ToString(), AppGroupName));
+            request.Filter(Ellano.Data.Expressions.Exp.Eq(AppGroup.Property.AppGroupName.ToString(), AppGroupName));
             return await GetSingleAsync<AppGroup>(request);
         }
 
@@ -327,7 +327,7 @@ namespace Ellano.Platform.Apps.Managers
         {
             if (request.Identity.IsAdmin == false)
             {
-                request.Filter(Ellano.Data.Expressions.Exp.Eq(AppGroup.Property.userid.ToString(), UserId));
+                request.Filter(Ellano.Data.Expressions.Exp.Eq(AppGroup.Property.UserId.ToString(), UserId));
             }
             return await GetListAsync<AppGroup>(request);
         }

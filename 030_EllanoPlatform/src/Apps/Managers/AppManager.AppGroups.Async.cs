@@ -323,12 +323,12 @@ namespace Ellano.Platform.Apps.Managers
             if (exp == null) exp &= Exp.Eq(AppRoleSetting.Property.RoleId.ToString(), RoleId);
             if (Stages)
             {
-                exp &= Exp.Eq(nameof(AppRoleSetting.Property.StageId), StageId);
+                exp &= Exp.Eq(nameof(AppRoleSetting.Property.Stage_Id), StageId);
                 exp &= Exp.Eq(nameof(AppRoleSetting.Property.AppPermissionId), AppRoleSettingId);
             }
             else
             {
-                exp &= Exp.Eq(nameof(AppRoleSetting.Property.StageId), 0);
+                exp &= Exp.Eq(nameof(AppRoleSetting.Property.Stage_Id), 0);
                 exp &= Exp.Eq(nameof(AppRoleSetting.Property.AppPermissionId), AppRoleSettingId);
             }
 

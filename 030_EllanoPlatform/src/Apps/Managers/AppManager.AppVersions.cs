@@ -63,7 +63,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<List<Infos.AppVersion>>> GetVersionsAsync(SelectRequest request, long InstalledAppId)
         {
             if (request.Filter() == null)
-                request.Filter(Exp.Eq(Infos.AppVersion.Property.InstalledAppId.ToString(), InstalledAppId));
+                request.Filter(Exp.Eq(Infos.AppVersion.Property.AppId.ToString(), InstalledAppId));
 
             return await GetListAsync<Infos.AppVersion>(request);
         }

@@ -62,6 +62,7 @@ using DetailsWidgetProperty = Ellano.Platform.Themes.Requests.DetailsWidgetPrope
 using SettingType = Ellano.Platform.Apps.Enums.SettingType;
 using DocTypeRelation = Ellano.Platform.Forms.Infos.DocTypeRelation;
 using DataType = Ellano.Data.Enums.DataType;
+using AggregateFunctions = Ellano.Platform.Analytics.Enums.AggregateFunction;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Apps.Managers

@@ -22,6 +22,7 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.Reminders.Requests;
+using Ellano.Platform.Reminders.Enums;
 using Task = System.Threading.Tasks.Task;
 using File = Ellano.Core.Helpers.Files.Infos.File;
 using App = Ellano.Platform.Apps.Infos.InstalledApp;
@@ -298,8 +299,8 @@ namespace Ellano.Platform.Apps.Managers
             {
                 FromUserId = request.Identity.UserId,
                 ToUserId = request.Identity.UserId,
-                ReminderStatusId = (int)ReminderStatus.Unread,
-                ReminderTypeId = (int)ReminderType.Other,
+                ReminderStatusId = (int)ReminderStatus.UnRead,
+                ReminderTypeId = (int)ReminderType.Notification,
                 ReminderDate = DateTime.Now
             };
             try

@@ -734,7 +734,7 @@ namespace Ellano.Platform.Apps.Managers
                 // Replaces the filter entirely, which drops any earlier conditions held in
                 // selectRequest.
                 filter_exp = selectRequest.Filter();
-                filter_exp = Exp.Eq(Ellano.Platform.Forms.Infos.FormRole.Property.AppConfigId.ToString(), existingconfig.AppConfigurationId) &
+                filter_exp = Exp.Eq(Ellano.Platform.Forms.Infos.FormRole.Property.AppConfigurationId.ToString(), existingconfig.AppConfigurationId) &
                              Exp.Eq(Ellano.Platform.Forms.Infos.FormRole.Property.RoleId.ToString(), roleids1);
                 selectRequest.Filter(filter_exp);
                 var res = await _formManager.GetFormRoleAsync(selectRequest);
@@ -842,7 +842,7 @@ namespace Ellano.Platform.Apps.Managers
                     reportResponse.Result != null
                         ? reportResponse.Result.ReportId
                         : insertedAppId)
-                .Value(Platform.Apps.Infos.InstalledApp.Property.DefaultDoctypeId.ToString(),
+                .Value(Platform.Apps.Infos.InstalledApp.Property.DefaultDocTypeId.ToString(),
                     doctyperes1.Result != null
                         ? doctyperes1.Result.DocTypeId
                         : 0)
@@ -1276,7 +1276,7 @@ namespace Ellano.Platform.Apps.Managers
                     // filter builds on the conditions already left in selectRequest.
                     filter_exp = selectRequest.Filter();
                     filter_exp &=
-                        Exp.Eq(Platform.Apps.Infos.AppVersion.Property.ApplicationId.ToString(),
+                        Exp.Eq(Platform.Apps.Infos.AppVersion.Property.AppId.ToString(),
                             installeappRes.Result.InstalledAppId) &
                         Exp.Eq(Platform.Apps.Infos.AppVersion.Property.VersionNo.ToString(),
                             version.VersionNo) &
@@ -1322,7 +1322,7 @@ namespace Ellano.Platform.Apps.Managers
                         {
                             var filterquery = selectRequest.Filter();
                             filterquery &=
-                                Exp.Eq(Platform.Apps.Infos.AppVersion.Property.ApplicationId.ToString(),
+                                Exp.Eq(Platform.Apps.Infos.AppVersion.Property.AppId.ToString(),
                                     installeappRes.Result.InstalledAppId) &
                                 Exp.Eq(Platform.Apps.Infos.AppVersion.Property.VersionNo.ToString(),
                                     version.VersionNo);

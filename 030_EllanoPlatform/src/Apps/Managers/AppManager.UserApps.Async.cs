@@ -13,6 +13,7 @@ using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Reminders.Requests;
+using Ellano.Platform.Reminders.Enums;
 namespace Ellano.Platform.Apps.Managers
 {
     internal partial class AppManager : Ellano.Platform.Managers.BaseManager_Ext, IAppManager
@@ -67,9 +68,9 @@ namespace Ellano.Platform.Apps.Managers
                 Message = Message,
                 ToEllanoId = arequest.Identity.EllanoId,
                 ToUserId = arequest.Identity.UserId,
-                ReminderStatusId = (int)ReminderStatus.NotMarked,
+                ReminderStatusId = (int)ReminderStatus.UnRead,
                 RefGuid = "",
-                ReminderTypeId = (int)ReminderType.Notify,
+                ReminderTypeId = (int)ReminderType.Notification,
                 ReminderDate = System.DateTime.Now
             };
             await remindermanager.SendReminderAsync(arequest, reminderObj);

@@ -458,7 +458,7 @@ namespace Ellano.Platform.Apps.Managers
 				List<FilterOption> filterOptions = new List<FilterOption>();
 				// The stage filter holds a single option, stageid EqualTo this StageId, which
 				// narrows report rows to records in this stage.
-				FilterOption filterOptionReq = new FilterOption() { ExpOptId = (int)ExpressionOption.EqualTo, OptionName = "stageid", OptionValue1 = stageinfo.Result.StageId.ToString() };
+				FilterOption filterOptionReq = new FilterOption() { ExpOptId = (int)Ellano.Data.Enums.ExpOp.Equal, OptionName = "stageid", OptionValue1 = stageinfo.Result.StageId.ToString() };
 				filterOptions.Add(filterOptionReq);
 
 				if (filterInfo.Result != null)
@@ -466,7 +466,7 @@ namespace Ellano.Platform.Apps.Managers
 					// The stored option's id is reused so that SaveFilterAsync updates the option
 					// rather than adding a second stageid option. The id is 0 when the filter has
 					// no such option.
-					SelectResponse<Ellano.Platform.Analytics.Infos.FilterOption> filteroptioninfo = await _filterManager.GetOptionAsync(srequest, filterInfo.Result.FilterId, "stageid", (int)ExpressionOption.EqualTo);
+					SelectResponse<Ellano.Platform.Analytics.Infos.FilterOption> filteroptioninfo = await _filterManager.GetOptionAsync(srequest, filterInfo.Result.FilterId, "stageid", (int)Ellano.Data.Enums.ExpOp.Equal);
 					filterOptionReq.FilterOptionId = filteroptioninfo.Result == null ? 0 : filteroptioninfo.Result.FilterOptionId;
 				}
 				filterRequest.FilterOptions = filterOptions;

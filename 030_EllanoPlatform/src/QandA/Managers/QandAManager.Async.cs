@@ -39,7 +39,7 @@ namespace Ellano.Platform.QandA.Managers
             // The DefinitionId condition is ANDed onto any filter already on the request and
             // written back, so the request keeps it after this call.
             Exp filter = request.Filter();
-            filter &= Exp.Eq(Infos.QandA.Property.DEFINITIONID.ToString(), DefinitionId);
+            filter &= Exp.Eq(Infos.QandA.Property.DefinitionId.ToString(), DefinitionId);
             request.Filter(filter);
             return await GetSingleAsync<Platform.QandA.Infos.QandA>(request);
         }
@@ -56,7 +56,7 @@ namespace Ellano.Platform.QandA.Managers
             // The name condition is ANDed onto the existing filter and written back to the request
             // in the same way.
             Exp filter = request.Filter();
-            filter &= Exp.Eq(Infos.QandA.Property.QUESTIONNAME.ToString(), QuestionName);
+            filter &= Exp.Eq(Infos.QandA.Property.QuestionName.ToString(), QuestionName);
             request.Filter(filter);
             return await GetSingleAsync<Platform.QandA.Infos.QandA>(request);
         }

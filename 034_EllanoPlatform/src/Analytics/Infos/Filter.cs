@@ -58,7 +58,8 @@ namespace Ellano.Platform.Analytics.Infos
             VersionGuid,
             ViewAll,
             ReportId,
-            IsStage
+            IsStage,
+			BaseFilter
         }
         
         public override Ellano.Data.Sql.Select GetQuery()

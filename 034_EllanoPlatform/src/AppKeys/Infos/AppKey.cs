@@ -45,7 +45,8 @@ namespace Ellano.Platform.AppKeys.Infos
         public enum Property
         {
             UniqueId,
-            AppKeyId
+            AppKeyId,
+            AppKeyName
         }
     }
 }

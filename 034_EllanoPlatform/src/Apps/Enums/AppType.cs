@@ -8,5 +8,8 @@ public enum AppType
     App = 1,
     Setting = 2,
     Configuration = 3,
-    Dev = 4
+    Dev = 4,
+    External = 5,
+    Developer = 6,
+    User = 7
 }

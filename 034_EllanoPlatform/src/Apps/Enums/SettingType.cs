@@ -41,5 +41,6 @@ public enum SettingType
     Table = 34,
     UserApp = 35,
     ViewPermission = 36,
-    Visibility = 37
+    Visibility = 37,
+    ExcludeRoles = 38
 }

@@ -48,5 +48,8 @@ public enum SettingUrlType
     StaticJS = 41,
     Url = 42,
     UrlWithJsFunction = 43,
-    VueRoute = 44
+    VueRoute = 44,
+    LinkDashboard = 45,
+    LinkGroupDashboard = 46,
+    LinkApp = 47
 }

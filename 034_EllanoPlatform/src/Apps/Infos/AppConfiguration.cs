@@ -34,6 +34,11 @@ namespace Ellano.Platform.Apps.Infos
             StatusId,
             AppPermissionId,
             Ungrouped,
+            AppRoleSettingId,
+            AppStatusId,
+            ConfigurationTypeId,
+            DefaultForm,
+            IsActive
         }
         #endregion
         #region #3 Constructors 'Public'

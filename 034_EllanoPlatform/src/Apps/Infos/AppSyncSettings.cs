@@ -25,7 +25,9 @@ namespace Ellano.Platform.Apps.Infos
             AppId,
             SyncQuery,
             ApplyForDocTypeId,
-            FromDocTypeId
+            FromDocTypeId,
+            ConnectedAppId,
+            LinkedDocTypeId
         }
         public string __TableName
         {

@@ -51,7 +51,8 @@ namespace Ellano.Platform.Apps.Infos
             WidgetId,
             PortletId,
             PortletName,
-            ReportId
+            ReportId,
+            IsHistory
         }
         public string __TableName
         {

@@ -104,7 +104,18 @@ namespace Ellano.Platform.Apps.Infos
             LockAppliedOn,
             EnableSeriesExport,
             EnablePermissionsExport,
-            DisplayIndex
+            DisplayIndex,
+            AppStatusId,
+            DefaultPermissionId,
+            DefaultReportId,
+            Enabled,
+            InstalledStatus,
+            IsArchived,
+            IsDevelopment,
+            IsDisplay,
+            IsHided,
+            IsLatestVersion,
+            IsSyncEnabled
         }
         public string __TableName
         {

@@ -21,7 +21,8 @@ namespace Ellano.Platform.Apps.Infos
             UserId,
             InstalledAppId,
             ParentAppId,
-            AppTypeId
+            AppTypeId,
+            AppStatusId
         }
 
 

@@ -23,7 +23,9 @@ namespace Ellano.Platform.Apps.Infos
             InstalledAppId,
             ExcludeChangeRole,
             ExcludeViewRole,
-            StatusId
+            StatusId,
+            IsActive,
+            IsExportable
         }
 
 

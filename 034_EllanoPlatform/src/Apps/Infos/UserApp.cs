@@ -18,7 +18,8 @@ namespace Ellano.Platform.Apps.Infos
             InstalledAppId,
             GroupableStatusId,
             DisplayIndex,
-            AppGroupId
+            AppGroupId,
+            ContactId
         }
 
 

@@ -15,7 +15,8 @@ namespace Ellano.Platform.Apps.Infos
         {
             marketplaceid,
             refid,
-            uniqueid
+            uniqueid,
+            ItemId
         }
 
 

@@ -26,6 +26,7 @@ namespace Ellano.Platform.Automation.Enums
         [FriendlyName("Deleted")]
         Deleted = 8,
         [FriendlyName("Result Action")]
-        ResultAction = 9
+        ResultAction = 9,
+        DataChanged = 10
     }
 }

@@ -13,6 +13,7 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// The NoSql in DataListProvider
         /// </summary>
-        NoSql = 2
+        NoSql = 2,
+        SqLite = 3
     }
 }

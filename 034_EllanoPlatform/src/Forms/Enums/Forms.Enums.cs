@@ -128,7 +128,8 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Both edit and create form types.
         /// </summary>
-        Both = 3
+        Both = 3,
+        Dynamic = 4
     }
 
     /// <summary>

@@ -37,7 +37,9 @@ namespace Ellano.Platform.Membership.Infos
             /// These are the filterable properties. StatusId and TenantId appear here even though
             /// this class has no property of that name.
             /// </summary>
-            RoleId, SettingName, TenantId, RefId, RefGuid, SettingValue, Stage_Id, AppRoleSettingId,AppPermissionId,StatusId
+            RoleId, SettingName, TenantId, RefId, RefGuid, SettingValue, Stage_Id, AppRoleSettingId,AppPermissionId,StatusId,
+            IsExported,
+            IsAddField
         }
 
         public override Select GetQuery()

@@ -38,6 +38,8 @@ namespace Ellano.Platform.Themes.Enums
         RecordControl = 31,
         RecordDetail = 32,
         RowAction = 33,
-        SettingPage = 34
+        SettingPage = 34,
+        Lead = 35,
+        DynamicAction = 36
     }
 }

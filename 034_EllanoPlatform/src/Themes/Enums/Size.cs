@@ -14,6 +14,7 @@ namespace Ellano.Platform.Themes.Enums
         Auto = 5,
         DockRight=6,
         DockLeft=7,
-        Modal=8
+        Modal=8,
+        EightyPercent = 9
     }
 }

@@ -10,6 +10,7 @@ namespace Ellano.Platform.Themes.Enums
         Kpi = 2,
         List = 3,
         Report = 4,
-        Map=5
+        Map=5,
+        TwoColumn = 6
     }
 }
