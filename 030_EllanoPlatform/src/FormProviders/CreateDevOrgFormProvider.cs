@@ -9,6 +9,7 @@ using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.FormProviders
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the form for creating a development organization, which is bound to the
     /// DevOrgEntity document type and driven by the script at DefaultJsUrl.

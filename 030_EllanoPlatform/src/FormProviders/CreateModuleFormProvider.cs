@@ -9,6 +9,7 @@ using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.FormProviders
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the form for creating a module, which is bound to ModuleEntity and driven by
     /// createmodule.js.

@@ -10,6 +10,7 @@ using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.FormProviders
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the form for creating a module type, which is bound to ModuleTypeEntity and driven
     /// by createmoduletype.js.

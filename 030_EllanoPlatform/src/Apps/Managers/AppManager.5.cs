@@ -1,3 +1,4 @@
+using System.IO;
 using System.Xml;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Data;

@@ -99,7 +99,7 @@ namespace Ellano.Platform.Apps.Managers
                     // value is kept as given.
                     if(obj.AppTypeId == 0)
                     {
-                        obj.AppTypeId = (long)AppType.External;
+                        obj.AppTypeId = (int)AppType.External;
                     }
                     obj.UniqueId = uniqueId + "_App_" + System.Guid.NewGuid().ToString();
                     var apigenResponse = await SaveInstalledAppAsync(request,obj);
@@ -347,7 +347,7 @@ namespace Ellano.Platform.Apps.Managers
                         // The default table is always created with the SQLite provider. DbType and
                         // DbTypeId must name the same provider.
                         requestTable.DbType = DataProvider.SqLite.ToString();
-                        requestTable.DbTypeId = (long)DataProvider.SqLite;
+                        requestTable.DbTypeId = (int)DataProvider.SqLite;
 
                         var createTableResponse = await _doctypeManager.CreateTableAsync(request, requestTable);
                         if (createTableResponse.Status == ResponseStatus.Error)
@@ -426,7 +426,7 @@ namespace Ellano.Platform.Apps.Managers
                         sortParams.Add(dict0);
 
                         report.ReportName = obj.AppTitle;
-                        report.ReportTypeId = (long)ReportType.Listing;
+                        report.ReportTypeId = (int)ReportType.Listing;
                         report.ReportIndex = 0;
                         report.ReportproviderId = 0;
                         report.EnableDefaultFilter = false;
@@ -462,7 +462,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px", 
                             GroupBy = false, 
                             GroupIndex = 0, 
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -483,7 +483,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -505,7 +505,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -526,7 +526,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -548,7 +548,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -570,7 +570,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -593,7 +593,7 @@ namespace Ellano.Platform.Apps.Managers
                                 WidthUnit = "15px",
                                 GroupBy = false,
                                 GroupIndex = 0,
-                                AggrFuncId = (long)AggregateFunctions.None,
+                                AggrFuncId = (int)AggregateFunctions.None,
                                 Isvisible = true,
                                 SortIndex = 1,
                                 SortType = "Asc",
@@ -743,8 +743,8 @@ namespace Ellano.Platform.Apps.Managers
                         widgetObj.Parameters = obj.PrimaryKeyName + ":=:recordid";
                         widgetObj.ReportId = reportResponse.Result != null ? reportResponse.Result.ReportId : 0;
                         widgetObj.WidgetLayoutId = layoutResponse.Result != null ? layoutResponse.Result.WidgetLayoutId : 0;
-                        widgetObj.WidgetTypeId = (long)WidgetType.Details;
-                        widgetObj.WidgetFormatId = (long)WidgetPresentationLayout.Normal;
+                        widgetObj.WidgetTypeId = (int)WidgetType.Details;
+                        widgetObj.WidgetFormatId = (int)WidgetPresentationLayout.Normal;
                         widgetObj.WidgetDesignId = widgetDesignReponse.Result != null ? widgetDesignReponse.Result.WidgetDesignId : 0;
                         // The Guid keeps the widget's UniqueId distinct for every app that has the
                         // same title.

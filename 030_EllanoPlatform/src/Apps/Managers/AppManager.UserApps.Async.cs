@@ -172,7 +172,7 @@ MethodName = "getconfigurationsappsallapptypes")]
         {
             Exp filter = request.Filter();
             // Covers all three admin-side app types in one IN condition.
-            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { AppType.Configuration, AppType.Setting, AppType.Developer });
+            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { (int)AppType.Configuration, (int)AppType.Setting, (int)AppType.Developer });
             request.Filter(filter);
             return await GetActiveUserAppsAsync(request);
         }
@@ -381,7 +381,7 @@ MethodName = "getconfigurationsappsallapptypes")]
             // Admins get true without any query.
             if (request.Identity.IsAdmin) { return new Ellano.Platform.Data.SelectResponse<bool> { Result = true }; }
             Exp filter = request.Filter();
-            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { AppType.Configuration, AppType.Setting, AppType.Developer });
+            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { (int)AppType.Configuration, (int)AppType.Setting, (int)AppType.Developer });
             request.Filter(filter);
             // One row is enough, because only the existence of an app matters.
             request.SetPaging(0, 1);
