@@ -21,7 +21,7 @@ namespace Ellano.Platform.Apps.Managers
         /// them again. The outcome is reported to the user by notification only; the returned
         /// response is always Success, even when export or import failed.
         /// </summary>
-        public async Task<ActionResponse<List<string>>>DuplicateAppAsync(ActionRequest request, InstalledAppDuplicateRequest obj)
+        public async Task<ActionResponse<List<string>>>DuplicateAppAsync(ActionRequest request, Requests.InstalledApp obj)
         {
                 var requestObj = SelectRequest.FromRequest(request);
                 string notification_title = string.Empty;
