@@ -36,5 +36,8 @@ namespace Ellano.Data.Enums
         DATE = 27,
         BYTE = 28,
         BOOLEAN = 29,
+        JsonArray = 30,
+        KeyValue = 31,
+        Files = 32,
     }
 }

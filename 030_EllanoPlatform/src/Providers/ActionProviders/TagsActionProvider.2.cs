@@ -24,7 +24,7 @@ namespace Ellano.Platform.Providers.ActionProviders
         /// TabulatorControl, or one tag built from individual form fields. When both control keys
         /// hold data, TagControl is the one used.
         /// </summary>
-        public async Task<ActionResponse<FormActionResponse>> RunAsync(ActionRequest request)
+        public async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject)
         {
             var selectRequest = SelectRequest.FromRequest(request);
             List<string> errMsgs = new List<string>();

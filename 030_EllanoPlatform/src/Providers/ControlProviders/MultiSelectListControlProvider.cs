@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Ellano.Platform.Forms.Providers;
+using DataTypes = Ellano.Data.Enums.DataType;
+using Form = Ellano.Platform.Forms;
 namespace Ellano.Platform.Providers.ControlProviders
 {
     public class MultiSelectListControlProvider : IControl
@@ -24,7 +26,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         /// Built from Form.DataTypes, so these ids follow any change to that enum's values.
         /// </summary>
         public List<int> DataTypeIds =>
-            new List<int> { (int)Form.DataTypes.Integer, (int)Form.DataTypes.Decimal, (int)Form.DataTypes.String };
+            new List<int> { (int)DataTypes.Integer, (int)DataTypes.Decimal, (int)DataTypes.String };
         public string ControlAssembly
         {
             get

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Ellano.Platform.Forms.Providers;
+using DataTypes = Ellano.Data.Enums.DataType;
+using Form = Ellano.Platform.Forms;
 namespace Ellano.Platform.Providers.ControlProviders
 {
     public class NumberBoxControlProvider : IControl
@@ -20,7 +22,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         /// <summary>
         /// A fresh list on each read, built from enum values cast to int.
         /// </summary>
-        public List<int> DataTypeIds => new List<int> { (int)Form.DataTypes.Integer, (int)Form.DataTypes.Decimal, (int)Form.DataTypes.Boolean };
+        public List<int> DataTypeIds => new List<int> { (int)DataTypes.Integer, (int)DataTypes.Decimal, (int)DataTypes.Boolean };
         /// <summary>
         /// Calls ControlsList on every read, so each caller gets its own empty list.
         /// </summary>

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Ellano.Platform.Forms.Providers;
+using DataTypes = Ellano.Data.Enums.DataType;
+using Form = Ellano.Platform.Forms;
 
 namespace Ellano.Platform.Providers.ControlProviders
 {
@@ -16,7 +18,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         public string ControlName => "PasswordBox";
         public Ellano.Platform.Keys.UniqueKey UniqueKey => Form.Resources.Controls.PasswordBox;
         public string JsVariableName => "Ellano.Forms.Controls.PasswordBox";
-        public List<int> DataTypeIds => new List<int> { (int)Form.DataTypes.String, (int)Form.DataTypes.JsonArray };
+        public List<int> DataTypeIds => new List<int> { (int)DataTypes.String, (int)DataTypes.JsonArray };
         public List<ControlProperties> ControlProperties => ControlsList();
         public bool IsStaticControl => false;
         public string SettingJsVariableName => "Ellano.Forms.Controls.PasswordBox_Settings";

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Ellano.Platform.Forms.Providers;
+using DataTypes = Ellano.Data.Enums.DataType;
+using Form = Ellano.Platform.Forms;
 namespace Ellano.Platform.Providers.ControlProviders
 {
     /// <summary>
@@ -17,7 +19,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         public string JsVariableName => "Ellano.Forms.Controls.RadioBox";
         public string SettingJsVariableName => "Ellano.Forms.Controls.RadioBox_Settings";
         public List<int> DataTypeIds =>
-            new List<int> { (int)Form.DataTypes.Integer, (int)Form.DataTypes.Decimal, (int)Form.DataTypes.String, (int)Form.DataTypes.JsonArray, (int)Form.DataTypes.KeyValue };
+            new List<int> { (int)DataTypes.Integer, (int)DataTypes.Decimal, (int)DataTypes.String, (int)DataTypes.JsonArray, (int)DataTypes.KeyValue };
         public List<ControlProperties> ControlProperties => ControlsList();
         /// <summary>
         /// Returns an empty list, never null; entries added here become the control's default

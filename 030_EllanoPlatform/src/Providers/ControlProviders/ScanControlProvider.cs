@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Ellano.Platform.Forms.Providers;
+using DataTypes = Ellano.Data.Enums.DataType;
+using Form = Ellano.Platform.Forms;
 namespace Ellano.Platform.Providers.ControlProviders
 {
     /// <summary>
@@ -23,7 +25,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         /// Files is the only data type listed.
         /// </summary>
         public List<int> DataTypeIds =>
-            new List<int> { (int)Form.DataTypes.Files };
+            new List<int> { (int)DataTypes.Files };
         public List<ControlProperties> ControlProperties => ControlsList();
         public string ControlAssembly
         {

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Ellano.Platform.Forms.Providers;
+using DataTypes = Ellano.Data.Enums.DataType;
+using Form = Ellano.Platform.Forms;
 namespace Ellano.Platform.Providers.ControlProviders
 {
     public class SeriesControlProvider : IControl
@@ -22,7 +24,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         /// Four types, built from Form.DataTypes so they follow that enum's values.
         /// </summary>
         public List<int> DataTypeIds =>
-            new List<int> { (int)Form.DataTypes.Decimal, (int)Form.DataTypes.Integer, (int)Form.DataTypes.String, (int)Form.DataTypes.JsonArray };
+            new List<int> { (int)DataTypes.Decimal, (int)DataTypes.Integer, (int)DataTypes.String, (int)DataTypes.JsonArray };
         public static List<ControlProperties> ControlsPropertiesList()
         {
             var _properties = new List<ControlProperties>();

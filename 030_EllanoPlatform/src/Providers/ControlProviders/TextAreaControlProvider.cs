@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Ellano.Platform.Forms.Providers;
+using Form = Ellano.Platform.Forms;
 
 namespace Ellano.Platform.Providers.ControlProviders
 {

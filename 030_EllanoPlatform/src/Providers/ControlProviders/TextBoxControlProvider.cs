@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Ellano.Platform.Forms.Providers;
+using DataTypes = Ellano.Data.Enums.DataType;
+using Form = Ellano.Platform.Forms;
 
 namespace Ellano.Platform.Providers.ControlProviders;
 public class TextBoxControlProvider : IControl
@@ -22,7 +24,7 @@ public class TextBoxControlProvider : IControl
     /// Five types, built from Form.DataTypes so they follow that enum's values; a new list is
     /// returned on each read.
     /// </summary>
-    public List<int> DataTypeIds => new List<int> { (int)Form.DataTypes.String, (int)Form.DataTypes.Decimal, (int)Form.DataTypes.Integer, (int)Form.DataTypes.Boolean, (int)Form.DataTypes.JsonArray };
+    public List<int> DataTypeIds => new List<int> { (int)DataTypes.String, (int)DataTypes.Decimal, (int)DataTypes.Integer, (int)DataTypes.Boolean, (int)DataTypes.JsonArray };
     public List<ControlProperties> ControlProperties => ControlsList();
     public string ControlAssembly
     {
