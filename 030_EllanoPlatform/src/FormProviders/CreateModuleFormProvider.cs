@@ -5,6 +5,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.DevOrgs;
+using Resources = Ellano.Platform.DevOrgs.Resources;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.FormProviders

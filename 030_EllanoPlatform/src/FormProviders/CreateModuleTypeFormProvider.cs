@@ -6,6 +6,7 @@ using System;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.DevOrgs;
+using Resources = Ellano.Platform.DevOrgs.Resources;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.FormProviders

@@ -162,6 +162,8 @@ namespace Ellano.Platform.Keys
 
         Widgets = 74,
 
-        Xtantial = 75
+        Xtantial = 75,
+
+        Galmelio = 76
     }
 }

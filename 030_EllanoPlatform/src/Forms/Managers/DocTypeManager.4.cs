@@ -73,7 +73,7 @@ internal partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
                                 {
                                     foreach (var _relation in _existingRelation.Result)
                                     {
-                                        var deleteResult = await this.DeleteAppDoctypeRelationAsync(request, _relation.AppDoctypeRelationId);
+                                        await this.DeleteAppDoctypeRelationAsync(request, _relation.AppDoctypeRelationId);
                                     }
                                 }
                             }

@@ -22,7 +22,7 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
     /// link and property relations. A partitioned type also gets an "_active" copy. On failure an
     /// error response is returned instead of an exception being thrown.
     /// </summary>
-    public async Task<ActionResponse> CreateTableAsync(Request request, DataTable obj)
+    public async Task<ActionResponse> CreateTableAsync(ActionRequest request, DataTable obj)
     {
         try
         {
@@ -697,7 +697,7 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
                 {
                     var maxindex = res.Result.Max(a=>a.Index);
                     // The app links are matched against the document type id through AppDoctypeId.
-                    var appdoctype = res.Result.Where(a => a.AppDoctypeId == doctyperesult.Result.DocTypeId).Select(x=>x).FirstOrDefault();
+                    var appdoctype = res.Result.Where(a => a.AppDocTypeId == doctyperesult.Result.DocTypeId).Select(x=>x).FirstOrDefault();
                     if (appdoctype != null)
                     {
                         if(appdoctype.Index != 0)
@@ -1029,9 +1029,9 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
                                     var ppAlldocPropertyInfo = await GetDocPropertiesAsync(sr, pdocTypeInfo.DocTypeId);
                                     if (AlldocPropertyInfo.Result != null && AlldocPropertyInfo.Result.Count > 0 && ppAlldocPropertyInfo.Result != null && ppAlldocPropertyInfo.Result.Count > 0)
                                     {
-                                        var FfdocPropertyInfo = AlldocPropertyInfo.Result.Find(c => c.UniqueId == procs.DocTypeUniqueId);
-                                        var FpdocPropertyInfo = ppAlldocPropertyInfo.Result.Find(c => c.UniqueId == procs.DocPropertyUniqueId);
-                                        var ppdocPropertyInfo1 = ppAlldocPropertyInfo.Result.Find(c => c.UniqueId == procs.DocTypeUniqueId);
+                                        var FfdocPropertyInfo = AlldocPropertyInfo.Result.Find(c => c.Uniqueid == procs.DocTypeUniqueId);
+                                        var FpdocPropertyInfo = ppAlldocPropertyInfo.Result.Find(c => c.Uniqueid == procs.DocPropertyUniqueId);
+                                        var ppdocPropertyInfo1 = ppAlldocPropertyInfo.Result.Find(c => c.Uniqueid == procs.DocTypeUniqueId);
                                         if (FfdocPropertyInfo != null && FpdocPropertyInfo != null && ppdocPropertyInfo1 != null)
                                         {
                                             rel = new Forms.Requests.DocPropertyRelation

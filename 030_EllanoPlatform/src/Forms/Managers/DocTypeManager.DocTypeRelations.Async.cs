@@ -286,5 +286,21 @@ namespace Ellano.Platform.Forms.Managers
 			request.Filter(exp);
 			return await this.GetSingleAsync<DocPropertyRelation>(request);
 		}
+		public async Task<SelectResponse<List<DocPropertyRelation>>> GetDocPropertyRelationByDocTypeIdAndInstalledAppIdAsync(SelectRequest request, long DocTypeId, long InstalledAppId)
+		{
+			Select appDocTypes = new Select(new AppDoctypeEntity().__TableName).Columns(new[] { "AppDoctypeid" }).Where(Exp.Eq(AppDoctypeEntity.Property.InstalledAppId.ToString(), InstalledAppId));
+			request.Filter(request.Filter() & Exp.Eq(DocPropertyRelation.Property.DocTypeId.ToString(), DocTypeId) & Exp.In(DocPropertyRelation.Property.AppDocTypeId.ToString(), appDocTypes));
+			return await this.GetListAsync<DocPropertyRelation>(request);
+		}
+
+		public async Task<ActionResponse> DeleteDoctypeRelationByIdAsync(ActionRequest request, long DocTypeRelationId)
+		{
+			return await _repository.DeleteAsync<DocTypeRelationEntity>(request, DocTypeRelationId);
+		}
+
+		public async Task<ActionResponse> DeleteDocPropertyRelationByIdAsync(ActionRequest request, long DocPropertyRelationId)
+		{
+			return await _repository.DeleteAsync<DocPropertyRelationEntity>(request, DocPropertyRelationId);
+		}
 	}
 }

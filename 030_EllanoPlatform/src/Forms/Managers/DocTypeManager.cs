@@ -189,7 +189,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<DocProperty>> GetDocPropertiesbyUniqueIdAsync(SelectRequest request, string UniqueId, long DoctypeId)
         {
             Exp exp = request.Filter();
-            exp &= Exp.Eq(DocProperty.Property.Uniqueid.ToString(), UniqueId);
+            exp &= Exp.Eq(DocProperty.Property.UniqueId.ToString(), UniqueId);
             exp &= Exp.Eq(DocProperty.Property.DocTypeId.ToString(), DoctypeId);
             request.Filter(exp);
             return await base.GetSingleAsync<DocProperty>(request);
@@ -198,7 +198,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<DocProperty>> GetDocPropertiesbyUniqueIdAsync(SelectRequest request, string UniqueId)
         {
             Exp exp = request.Filter();
-            exp &= Exp.Eq(DocProperty.Property.Uniqueid.ToString(), UniqueId);
+            exp &= Exp.Eq(DocProperty.Property.UniqueId.ToString(), UniqueId);
             request.Filter(exp);
             return await base.GetSingleAsync<DocProperty>(request);
         }
@@ -344,5 +344,152 @@ namespace Ellano.Platform.Forms.Managers
 
             }
         }
-    }
+    
+        public async Task<SelectResponse<List<DataType>>> GetDataTypesAsync(SelectRequest request)
+        {
+            return await GetListAsync<DataType>(request);
+        }
+
+        public async Task<SelectResponse<DataType>> GetDataTypeAsync(SelectRequest request, string DataTypeUniqueId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DataType.Property.DataTypeUniqueId.ToString(), DataTypeUniqueId));
+            return await GetSingleAsync<DataType>(request);
+        }
+
+        public async Task<SelectResponse<DataType>> GetDataTypeAsync(SelectRequest request, long DataTypeId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DataType.Property.DataTypeId.ToString(), DataTypeId));
+            return await GetSingleAsync<DataType>(request);
+        }
+
+        public async Task<SelectResponse<List<DataTypeControl>>> GetdataTypeControlsAsync(SelectRequest request, long ControlId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DataTypeControl.Property.ControlId.ToString(), ControlId));
+            return await GetListAsync<DataTypeControl>(request);
+        }
+
+        public async Task<SelectResponse<List<DataTypeControl>>> GetDataTypeControlsByIdAsync(SelectRequest request, long DataTypeId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DataTypeControl.Property.DataTypeId.ToString(), DataTypeId));
+            return await GetListAsync<DataTypeControl>(request);
+        }
+
+        public async Task<SelectResponse<DataTypeControl>> GetDataTypeControlAsync(SelectRequest request, long DataTypeId, long ControlId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DataTypeControl.Property.DataTypeId.ToString(), DataTypeId) & Exp.Eq(DataTypeControl.Property.ControlId.ToString(), ControlId));
+            return await GetSingleAsync<DataTypeControl>(request);
+        }
+
+        public async Task<SelectResponse<DocType>> GetDocTypeAsync(SelectRequest request, long DocTypeId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocType.Property.DocTypeId.ToString(), DocTypeId));
+            return await GetSingleAsync<DocType>(request);
+        }
+
+        public async Task<SelectResponse<DocType>> GetDocTypeAsync(SelectRequest request, string UniqueId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocType.Property.UniqueId.ToString(), UniqueId));
+            return await GetSingleAsync<DocType>(request);
+        }
+
+        public async Task<SelectResponse<DocType>> GetDocTypeByTableAsync(SelectRequest request, string tableName)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocType.Property.DocTypeTableName.ToString(), tableName));
+            return await GetSingleAsync<DocType>(request);
+        }
+
+        public async Task<SelectResponse<List<DocType>>> GetDocTypesAsync(SelectRequest request)
+        {
+            return await GetListAsync<DocType>(request);
+        }
+
+        public async Task<SelectResponse<List<DocType>>> GetEnablePartitionDocTypesAsync(SelectRequest request)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocType.Property.EnablePartition.ToString(), true));
+            return await GetListAsync<DocType>(request);
+        }
+
+        public async Task<SelectResponse<List<DocType>>> GetAuditedDocTypesAsync(SelectRequest request, bool IsExcludeFromAudit)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocType.Property.IsExcludeFromAudit.ToString(), IsExcludeFromAudit));
+            return await GetListAsync<DocType>(request);
+        }
+
+        public async Task<SelectResponse<List<DocType>>> GetDocTypesByAppIdAsync(SelectRequest request, long InstalledAppId)
+        {
+            Select docTypesSql = new Select(new AppDoctypeEntity().__TableName).Columns(new[] { "DocTypeId" }).Where(Exp.Eq(AppDoctypeEntity.Property.InstalledAppId.ToString(), InstalledAppId));
+            request.Filter(request.Filter() & Exp.In(DocType.Property.DocTypeId.ToString(), docTypesSql));
+            return await GetListAsync<DocType>(request);
+        }
+
+        public async Task<SelectResponse<List<DocProperty>>> GetDocPropertiesAsync(SelectRequest request)
+        {
+            return await GetListAsync<DocProperty>(request);
+        }
+
+        public async Task<SelectResponse<List<DocProperty>>> GetDocPropertiesAsync(SelectRequest request, long DocTypeId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocProperty.Property.DocTypeId.ToString(), DocTypeId));
+            return await GetListAsync<DocProperty>(request);
+        }
+
+        public async Task<SelectResponse<List<DocProperty>>> GetDocPropertiesAsync(SelectRequest request, string UniqueId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocProperty.Property.DocTypeUniqueId.ToString(), UniqueId));
+            return await GetListAsync<DocProperty>(request);
+        }
+
+        public async Task<SelectResponse<List<DocProperty>>> GetDocPropertyByDocTypeIdAsync(SelectRequest request, long DocTypeId)
+        {
+            return await GetDocPropertiesAsync(request, DocTypeId);
+        }
+
+        public async Task<SelectResponse<DocProperty>> GetDocPropertyByDocProperyIdAsync(SelectRequest request, long DocPropertyId)
+        {
+            return await GetDocPropertybyIdAsync(request, DocPropertyId);
+        }
+
+        public async Task<SelectResponse<List<DocProperty>>> GetContactPropertiesByFormIdAsync(SelectRequest request, long FormId)
+        {
+            Select docPropertiesSql = new Select(new FormPropertyEntity().__TableName).Columns(new[] { "DocPropertyId" }).Where(Exp.Eq(FormProperty.Property.FormId.ToString(), FormId));
+            request.Filter(request.Filter() & Exp.Eq(DocProperty.Property.IsContact.ToString(), true) & Exp.In(DocProperty.Property.DocPropertyId.ToString(), docPropertiesSql));
+            return await GetListAsync<DocProperty>(request);
+        }
+
+        public async Task<ActionResponse<DocType>> SaveDocTypeAsync(ActionRequest request, Requests.DocType obj)
+        {
+            using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
+            {
+                SelectRequest srequest = SelectRequest.FromRequest(request);
+                DocTypeEntity entity = obj.DocTypeId == 0 ? new DocTypeEntity { __IsNewEntity = true } : await _repository.GetAsync<DocTypeEntity>(srequest, obj.DocTypeId);
+                entity.DocTypeName = obj.DocTypeName;
+                entity.IsCustom = obj.IsCustom;
+                entity.JSPath = obj.JSPath;
+                entity.UniqueId = obj.UniqueId;
+                entity.DataListId = obj.DataListId;
+                entity.DocTypeTableName = obj.DocTypeTableName;
+                entity.DocTypeViewName = obj.DocTypeViewName;
+                entity.PrimaryKeyColumn = obj.PrimaryKeyColumn;
+                entity.DbType = obj.DbType;
+                entity.DbTypeId = obj.DbTypeId;
+                entity.Identitycolumn = obj.identityColumn;
+                entity.PackageName = obj.PackageName;
+                entity.IsIdentity = obj.IsIdentity;
+                entity.IsExcludeFromAudit = obj.IsExcludeFromAudit;
+                entity.PartitionColumn = obj.PartitionColumn;
+                entity.ParentDocTypeId = obj.ParentDocTypeId;
+                entity.EnablePartition = obj.EnablePartition;
+                ActionResponse<DocTypeEntity> saved = await _repository.SaveAsync<DocTypeEntity>(request, entity);
+                SelectResponse<DocType> doctype = await GetDocTypeAsync(srequest, saved.Result.__Id);
+                if (requestTrans.StartedLocal)
+                    await request.CommitTransactionAsync();
+                return ActionResponse<DocType>.CreateSuccessResponse("DocType saved successfully", doctype.Result);
+            }
+        }
+
+        public async Task<ActionResponse> DeleteDocTypeAsync(ActionRequest request, long DocTypeId)
+        {
+            return await _repository.DeleteAsync<DocTypeEntity>(request, DocTypeId);
+        }
+}
 }

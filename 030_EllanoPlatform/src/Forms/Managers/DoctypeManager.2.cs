@@ -26,7 +26,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             Exp filter = request.Filter();
             if (doctypeid != 0)
-                filter &= Exp.Eq(AppDoctype.Property.DoctypeId.ToString(), doctypeid);
+                filter &= Exp.Eq(AppDoctype.Property.Doctypeid.ToString(), doctypeid);
 
             if (installappid != 0)
                 filter &= Exp.Eq(AppDoctype.Property.InstalledAppId.ToString(), installappid);
@@ -48,7 +48,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<AppDoctypeRelation>> GetAppDoctypeRelationAsync(SelectRequest request, long AppDocTypeRelationId)
         {
             Exp filter = request.Filter();
-            filter &= Exp.Eq(AppDoctypeRelation.Property.AppDocTypeRelationId.ToString(), AppDocTypeRelationId);
+            filter &= Exp.Eq(AppDoctypeRelation.Property.AppDoctypeRelationId.ToString(), AppDocTypeRelationId);
             request.Filter(filter);
             return await GetSingleAsync<AppDoctypeRelation>(request);
         }
@@ -60,7 +60,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             SelectResponse<List<AppDoctypeRelation>> result = new SelectResponse<List<AppDoctypeRelation>>();
             Exp _exp = request.Filter();
-            _exp &= Exp.Eq(AppDoctype.Property.DoctypeId.ToString(), docTypeId);
+            _exp &= Exp.Eq(AppDoctype.Property.Doctypeid.ToString(), docTypeId);
             request.Filter(_exp);
             var appDoctypeInfo = await GetAppdoctypeByInstalledAppIdAsync(request, installedAppId);
             if (appDoctypeInfo.Result != null && appDoctypeInfo.Result.Count > 0)
@@ -104,7 +104,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<AppDoctype>> GetAppdoctypeAsync(SelectRequest request, long doctypeid, long InstalledAppId)
         {
             Exp filter = request.Filter();
-            filter &= Exp.Eq(AppDoctype.Property.DoctypeId.ToString(), doctypeid);
+            filter &= Exp.Eq(AppDoctype.Property.Doctypeid.ToString(), doctypeid);
             filter &= Exp.Eq(AppDoctype.Property.InstalledAppId.ToString(), InstalledAppId);
             request.Filter(filter);
             return await GetSingleAsync<AppDoctype>(request);
@@ -151,7 +151,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             Exp filter = request.Filter();
             filter &= Exp.And(Exp.Eq(AppDoctype.Property.InstalledAppId.ToString(), InstalledAppId),
-                Exp.Eq(AppDoctype.Property.DoctypeId.ToString(), DoctypeId));
+                Exp.Eq(AppDoctype.Property.Doctypeid.ToString(), DoctypeId));
             request.Filter(filter);
             var result = await GetSingleAsync<AppDoctype>(request);
 

@@ -18,6 +18,7 @@ using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
 using GroupWiseTagInfo = Ellano.Platform.Forms.Infos.GroupWiseTag;
 using TagItemInfo = Ellano.Platform.Forms.Infos.TagItem;
+using Resources = Ellano.Platform.Common.Resources;
 
 namespace Ellano.Platform.Providers.ActionProviders
 {
@@ -37,7 +38,7 @@ namespace Ellano.Platform.Providers.ActionProviders
         {
             SelectRequest _tagfetchrequest = new SelectRequest(request.Transaction) { Identity = request.Identity };
             var tagMgr = DependencyConfig.Resolve<ITagManager>();
-            var _reqObj = providerObject.RequestObject;
+            IDictionary<string, dynamic> _reqObj = providerObject.RequestObject;
             // PkValue is added before processing because the whole request object is returned to
             // the caller at the end.
             _reqObj.Add("PkValue", providerObject.DefaultPKValue);
@@ -180,7 +181,7 @@ namespace Ellano.Platform.Providers.ActionProviders
                                 TagItemDoc.RefId = refId;
                                 TagItemDoc.InstalledAppId = installedappid;
                                 if (!string.IsNullOrEmpty(tagGrpNm))
-                                    _tagfetchrequest.Filter(Exp.Eq(Ellano.Platform.Forms.Infos.Tag.Property.TagGroupName.ToString(), tagGrpNm));
+                                    _tagfetchrequest.Filter(Exp.Eq(Ellano.Platform.Forms.Infos.Tag.Property.GroupName.ToString(), tagGrpNm));
                                 var trytag = await tagMgr.GetTagAsync(_tagfetchrequest, tagNm);
                                 var exisTag = trytag.Result;
                                 if (exisTag != null)
@@ -250,7 +251,7 @@ namespace Ellano.Platform.Providers.ActionProviders
                                 TagItemDoc.RefId = refId;
                                 TagItemDoc.InstalledAppId = installedappid;
                                 if (!string.IsNullOrEmpty(tagGrpNm))
-                                    _tagfetchrequest.Filter(Exp.Eq(Ellano.Platform.Forms.Infos.Tag.Property.TagGroupName.ToString(), tagGrpNm));
+                                    _tagfetchrequest.Filter(Exp.Eq(Ellano.Platform.Forms.Infos.Tag.Property.GroupName.ToString(), tagGrpNm));
                                 var trytag = await tagMgr.GetTagAsync(_tagfetchrequest, tagNm);
                                 var exisTag = trytag.Result;
                                 if (exisTag != null)

@@ -12,8 +12,8 @@ using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
-using TagCategory = Ellano.Platform.Forms.Providers.TagCategory;
-using Tag = Ellano.Platform.Forms.Providers.Tag;
+using TagCategory = Ellano.Platform.Forms.Requests.TagCategory;
+using Tag = Ellano.Platform.Forms.Requests.Tag;
 
 namespace Ellano.Platform.Providers.ActionProviders
 {
@@ -32,7 +32,7 @@ namespace Ellano.Platform.Providers.ActionProviders
             int rowId = 1;
             var tagManager = DependencyConfig.Resolve<ITagManager>();
 
-            var requestObject = providerObject.RequestObject;
+            IDictionary<string, dynamic> requestObject = providerObject.RequestObject;
 
             requestObject["PkValue"] = providerObject.DefaultPKValue;
             var PkValue = providerObject.DefaultPKValue;

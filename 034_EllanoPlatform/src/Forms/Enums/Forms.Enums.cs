@@ -202,7 +202,9 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Checkbox tag show type.
         /// </summary>
-        Checkbox = 2
+        Checkbox = 2,
+
+        Dropdown = 3
     }
 
     /// <summary>

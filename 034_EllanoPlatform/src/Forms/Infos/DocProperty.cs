@@ -128,7 +128,9 @@ namespace Ellano.Platform.Forms.Infos
             Not_Null,
             IndexNumber,
             UniqueId,
-            IsContact
+            IsContact,
+            ShowOnForm,
+            IsMetaInfo
         }
     }
 }

@@ -205,7 +205,11 @@ namespace Ellano.Platform.Forms.Infos
             ParentDoctypeName,
             DocPropertyName,
             DocTypeName,
-            RelationTypeId
+            RelationTypeId,
+            ParentDocTypeUniqueId,
+            ParentDocPropertyUniqueId,
+            DocTypeUniqueId,
+            DocPropertyUniqueId
         }
         #endregion
     }

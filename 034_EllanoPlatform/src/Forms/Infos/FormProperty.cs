@@ -113,7 +113,8 @@ namespace Ellano.Platform.Forms.Infos
              DocTypeName = 11 , 
              FormUniqueId = 12,
 			 ParentFormPropertyId = 13,
-             SectionName = 14
+             SectionName = 14,
+             ControlTypeId = 15
          }
 
 		#region ITable Interface

@@ -20,7 +20,9 @@ namespace Ellano.Platform.Data.Enums
 
         Right = 5,
 
-        Cross = 6
+        Cross = 6,
+
+        OneToMany = 7
     
     }
 }
