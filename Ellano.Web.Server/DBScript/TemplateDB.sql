@@ -6364,3 +6364,7 @@ create table if not exists ellanonotify_chatrecipients (
     deviceid bigint default 0,
     tenantid bigint default 0
 );
+
+-- J11/J12 (014 tasks): TaskEntity writes points and a numeric duration.
+alter table ellanocommunications_tasks add column if not exists points numeric default 0;
+alter table ellanocommunications_tasks alter column duration type numeric using nullif(duration, '')::numeric;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace Ellano.Platform.Reminders
 {
-    public class ReminderHelper : BaseActionProvider
+    public partial class ReminderHelper : BaseActionProvider
     {
         /// <summary>
         /// Passes null as the last argument of the base lookup, so callers cannot supply it here.

@@ -192,6 +192,14 @@ namespace Ellano.Platform.Data
             return await this.CommitTransactionAsync(true);
         }
 
+        /// <summary>
+        /// Commits with auditing on; the name says which step commits (callers pass their method's).
+        /// </summary>
+        public async Task<bool> CommitTransactionAsync(string name)
+        {
+            return await this.CommitTransactionAsync(true);
+        }
+
         public void SendNotification(Request request, long __Id) {
 
             if ((OnNotificationCreated != null)) OnNotificationCreated(request,__Id);

@@ -13,15 +13,16 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Reminders.Infos;
-using Ellano.Platform.Emails.Infos;
 using Ellano.Platform.Communications.Whatsapp.Managers;
 using Ellano.Platform.Communications.Whatsapp.Requests;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Templates.Managers;
 using Ellano.Platform.Templates.Infos;
-using Ellano.Platform.Communications.Emails.Managers;
 using Ellano.Core.Helpers.Files.Requests;
 using System.Text.RegularExpressions;
+using Event = Ellano.Platform.Automation.Infos.Event;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
+using RuleAction = Ellano.Platform.Automation.Infos.RuleAction;
 
 namespace Ellano.Platform.Communications.Providers.AutomationProviders
 {
@@ -300,7 +301,7 @@ namespace Ellano.Platform.Communications.Providers.AutomationProviders
                 {
                     reqobj.ToUserId = recipient.ToUserId;
                     reqobj.phoneNumber = recipient.PhoneNumber.ToString();
-                    result = await whatsappmanager.sendWhatsAppMessageAsync(request, reqobj);
+                    result = await whatsappmanager.SendWhatsAppMessageAsync(request, reqobj);
                 }
 
                 // Commit only when this method opened the transaction. The early "Template Not
@@ -406,7 +407,7 @@ namespace Ellano.Platform.Communications.Providers.AutomationProviders
                 {
                     reqobj.ToUserId = recipient.ToUserId;
                     reqobj.phoneNumber = recipient.PhoneNumber.ToString();
-                    result = await whatsappmanager.sendWhatsAppMessageAsync(request, reqobj);
+                    result = await whatsappmanager.SendWhatsAppMessageAsync(request, reqobj);
                 }
 
                 if (requestTrans.StartedLocal)

@@ -10,8 +10,6 @@ using Ellano.Platform.Objects;
 using System.Linq.Expressions;
 using System.ComponentModel.DataAnnotations;
 using System.Data.Common;
-using Ellano.Core.Controllers;
-using Ellano.Helpers.JsonHelper;
 
 
 namespace Ellano.Platform.Communications.Whatsapp.Entities

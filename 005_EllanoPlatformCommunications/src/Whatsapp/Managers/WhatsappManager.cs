@@ -10,6 +10,7 @@ using RestSharp;
 using Ellano.Platform.Data;
 using Ellano.Data.Expressions;
 using System.Collections.Generic;
+using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
 
 namespace Ellano.Platform.Communications.Whatsapp.Managers
 {
@@ -19,7 +20,7 @@ namespace Ellano.Platform.Communications.Whatsapp.Managers
     /// </summary>
     public class WhatsappManager : BaseManager, IWhatsAppManager
     {
-        public async Task<ActionResponse> sendWhatsAppMessageAsync(ActionRequest actionRequest,WhatsApp reqobj)
+        public async Task<ActionResponse> SendWhatsAppMessageAsync(ActionRequest actionRequest,Requests.WhatsApp reqobj)
         {
             SelectRequest srequest = SelectRequest.FromRequest(actionRequest);
 
@@ -74,8 +75,8 @@ namespace Ellano.Platform.Communications.Whatsapp.Managers
                 var apiinfo = await client.ExecuteAsync(request);
                 if(apiinfo.IsSuccessful)
                 {
-                    reqobj.DeliveryStatusId = Convert.ToInt32(DeliverStatus.Delivered);
-                    reqobj.DeliveryStatus = DeliverStatus.Delivered.ToString();
+                    reqobj.DeliveryStatusId = Convert.ToInt32(DeliverStatus.Success);
+                    reqobj.DeliveryStatus = DeliverStatus.Success.ToString();
                     // The service's raw response body is kept on the record for both outcomes.
                     reqobj.Content = apiinfo.Content;
                     
@@ -180,7 +181,7 @@ namespace Ellano.Platform.Communications.Whatsapp.Managers
         {
             // Relies on a single sender marked isDefault within the caller's filter;
             // GetSingleAsync picks the result.
-            Exp filter = Exp.Eq(WhatsAppSender.property.isDefault.ToString(), true);
+            Exp filter = Exp.Eq(WhatsAppSender.property.IsDefault.ToString(), true);
 
             if (srequest.Filter() != null)
             { filter = srequest.Filter() & filter; }

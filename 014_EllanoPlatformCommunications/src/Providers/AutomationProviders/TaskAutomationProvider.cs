@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Threading.Tasks;
 using Ellano.Dependency;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Automation.Providers;
@@ -11,13 +10,15 @@ using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Communications.Enums;
 using Ellano.Platform.Communications.Managers;
 using Ellano.Platform.Communications.Requests;
-using Ellano.Platform.Core.MQ;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Reminders.Infos;
 using Ellano.Platform.Templates.Helpers;
 using R = Ellano.Platform.Communications.Resources.Resources;
+using Event = Ellano.Platform.Automation.Infos.Event;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
+using RuleAction = Ellano.Platform.Automation.Infos.RuleAction;
 
 namespace Ellano.Platform.Communications.Providers.AutomationProviders
 {

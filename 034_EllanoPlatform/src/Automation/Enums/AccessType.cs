@@ -6,6 +6,7 @@ namespace Ellano.Platform.Automation.Enums
     public enum AccessType
     {
         Public = 1,
-        Private = 2
+        Private = 2,
+        System = 3
     }
 }

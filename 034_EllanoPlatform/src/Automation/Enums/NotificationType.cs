@@ -27,6 +27,7 @@ namespace Ellano.Platform.Automation.Enums
         [FriendlyName("DashBoard", Constants.Actions.Dashboard)]
         DashBoard = 8,
         [FriendlyName("Report", Constants.Actions.Report)]
-        Report = 9
+        Report = 9,
+        WebView = 10
     }
 }

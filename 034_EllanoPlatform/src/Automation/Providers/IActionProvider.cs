@@ -54,7 +54,7 @@ namespace Ellano.Platform.Automation.Providers
         /// <param name="listeners">This parameter contains the list of listeners registered for the action</param>
         /// <param name="activeRuleInfo">This parameter contains the details of the rule which has been executed before executing this action and which has encountered an error which is not recoverable. In such cases, this will be send to "HandleErrorRecovery" action for the user to take decision to either retry or recover the same with some other value or cancel the error reporting. This param will be null at all other cases.</param>
         /// <returns>Dictionary which combines the events together</returns>
-        Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, RuleAction ruleactioninfo, List<Listener> listeners, ActiveRule activeRuleInfo);
+        Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, Infos.RuleAction ruleactioninfo, List<Listener> listeners, ActiveRule activeRuleInfo);
         /// <summary>
         /// This method provides the action execution process for the instant actions.
         /// </summary>

@@ -23,6 +23,10 @@ namespace Ellano.Platform.Communications.Enums
 		/// <summary>
 		/// Represents the Hold
 		/// </summary>
-		Hold = 4
+		Hold = 4,
+		Accepted = 5,
+		Rejected = 6,
+		Cancelled = 7,
+		OnHold = 8
 	}
 }

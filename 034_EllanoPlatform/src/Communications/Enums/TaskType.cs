@@ -33,7 +33,9 @@ namespace Ellano.Platform.Communications.Enums
 		/// <summary>
 		/// Represents the Recurring
 		/// </summary>
-		Recurring = 6
+		Recurring = 6,
+		General = 7,
+		Approval = 8
 
 	}
 }

@@ -38,7 +38,7 @@ namespace Ellano.Platform.Communications.Hubs
             }
             return _reminderManager;
         }
-        public void Connect_check(NotificationUserDetail userDetail)
+        public void Connect(NotificationUserDetail userDetail)
         {
             var _identity = GetIdentity(userDetail.SessionId);
             if (_identity == null)
@@ -85,7 +85,7 @@ namespace Ellano.Platform.Communications.Hubs
         }
         private readonly static Object _userLock = new Object();
         private static List<NotificationUserDetail> ConnectedUsers = new List<NotificationUserDetail>();
-        public async Task OnDisconnectedAsync_check(Exception stopCalled)
+        public override async Task OnDisconnectedAsync(Exception stopCalled)
         {
             lock (_userLock)
             {
@@ -137,7 +137,7 @@ namespace Ellano.Platform.Communications.Hubs
             return userinfo;
 
         }
-        public async Task ClearOnlineUsers_check(string sessionId)
+        public async Task ClearOnlineUsers(string sessionId)
         {
             var _identity = GetIdentity(sessionId);
             if (_identity == null)

@@ -11,5 +11,8 @@ public enum ReminderStatus
 	Delivered = 5,
 	Started = 6,
 	InProgress = 7,
-	Completed = 8
+	Completed = 8,
+	Created = 9,
+	Scheduled = 10,
+	Runnning = 11
 }

@@ -35,6 +35,8 @@ using Ellano.Data.Sql;
 
 using Ellano.Data;
 using Ellano.Platform.Tenants.Localization;
+using User = Ellano.Platform.Membership.Infos.User;
+using AndroidNotification = Ellano.Platform.Reminders.Requests.AndroidNotification;
 
 
 namespace Ellano.Platform.Reminders.Managers
@@ -380,7 +382,7 @@ namespace Ellano.Platform.Reminders.Managers
             {
                 IRuleManager rulemanager = DependencyConfig.Resolve<IRuleManager>();
                 var ruleaction = await rulemanager.GetRuleActionAsync(request, Reminderinfo.RuleActionId);
-                if (ruleaction.Result != null && !(ruleaction.Result.ExecuteStatusId == (int)ExecuteStatus.Approved))
+                if (ruleaction.Result != null && !(ruleaction.Result.ExecuteStatusId == (int)ExecuteActionStatus.Approved))
                 {
                     IsActionApproved = false;
                 }
@@ -425,7 +427,7 @@ namespace Ellano.Platform.Reminders.Managers
                     var devices = await commonManager.GetUserDevicesAsync(request, contactinfo.Result.EllanoId);
                     foreach (UserDevice deviceinfo in devices)
                     {
-                        if (deviceinfo.DeviceTypeId == (int)DeviceType.Android)
+                        if (deviceinfo.DeviceTypeId == (int)Ellano.Platform.Common.Enums.UserDeviceTypes.Android)
                         {
                             if (!string.IsNullOrEmpty(deviceinfo.Token))
                                 Androidtokens.Add(deviceinfo.Token);
@@ -661,7 +663,7 @@ namespace Ellano.Platform.Reminders.Managers
                 if (remindertype == ReminderType.Task)
                     filter = filter & Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Task);
                 else if (remindertype == ReminderType.Notification)
-                    filter = filter & Exp.Or(Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Notification), Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Popup));
+                    filter = filter & Exp.Or(Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Notification), Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.PopUpNotification));
                 else if (remindertype == ReminderType.Process)
                 {
                     filter = filter & Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Process);
@@ -730,7 +732,7 @@ namespace Ellano.Platform.Reminders.Managers
                 if (TasksOnly)
                     filter = filter & Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Task);
                 else
-                    filter = filter & Exp.Or(Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Notification), Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Popup));
+                    filter = filter & Exp.Or(Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.Notification), Exp.Eq(Reminder.Property.ReminderTypeId.ToString(), (int)ReminderType.PopUpNotification));
 
                 var reminder = new Reminder();
                 filter = (request.Filter() != null) ? request.Filter() & filter : filter;
@@ -897,7 +899,7 @@ namespace Ellano.Platform.Reminders.Managers
         //online user related methods
         public async Task<ActionResponse<OnlineUser>> SaveOnlineUserAsync(ActionRequest request, Ellano.Platform.Reminders.Requests.OnlineUser obj)
         {
-            var srequest = SelectRequest.FromRequest(request);
+            var srequest = Ellano.Platform.Data.SelectRequest.FromRequest(request);
             var filter = Exp.Eq(User.Property.UserId.ToString(), obj.UserId);
             filter = (srequest.Filter() != null) ? srequest.Filter() & filter : filter;
             srequest.Filter(filter);

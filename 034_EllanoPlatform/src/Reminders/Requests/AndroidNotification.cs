@@ -16,5 +16,14 @@ namespace Ellano.Platform.Reminders.Requests
         public string ReceipentToken { get; set; }
         public string ReminderId { get; set; }
         public List<string> ReceipentTokenlist { get; set; }
+        public string UrlType { get; set; }
+        public string ReminderUrl { get; set; }
+        public string ReminderType { get; set; }
+        public string IconUrl { get; set; }
+        public long NotificationCount { get; set; }
+        public long TasksCount { get; set; }
+        public long ChatsCount { get; set; }
+        public long BadgeCount { get; set; }
+        public Ellano.Core.Helpers.Reminder.Requests.AndroidRedirectOptions RedirectOptions { get; set; }
     }
 }

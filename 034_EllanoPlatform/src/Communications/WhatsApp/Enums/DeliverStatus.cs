@@ -18,6 +18,11 @@ namespace Ellano.Platform.Communications.Whatsapp.Enums
 		/// <summary>
 		/// Represents failed status
 		/// </summary>
-		Failed = 3
+		Failed = 3,
+
+		/// <summary>
+		/// Represents sent status (handed to the sender's service, no answer yet)
+		/// </summary>
+		Sent = 4
 	}
 }

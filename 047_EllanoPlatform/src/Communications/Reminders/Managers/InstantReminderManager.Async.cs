@@ -1,9 +1,7 @@
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Core.SmartSearch.Expressions;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
-using Ellano.Platform.Analytics.Exceptions;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Providers;
@@ -16,13 +14,10 @@ using Ellano.Platform.Common.Managers;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Reminders.Entities;
-using Ellano.Platform.Reminders.Exceptions;
 using Ellano.Platform.Reminders.Infos;
 using Ellano.Platform.Reminders.Managers;
 using Action = Ellano.Platform.Automation.Infos.Action;
 using File = Ellano.Core.Helpers.Files.Infos.File;
-using Requests = Ellano.Platform.Reminders.Requests;
-using Ellano.Platform.Automation.Exceptions;
 using System.Xml.Serialization;
 using System.IO;
 using System.Xml;
@@ -38,6 +33,11 @@ using System.Dynamic;
 
 namespace Ellano.Platform.Communications.Reminders.Managers
 {
+    using Requests = Ellano.Platform.Reminders.Requests;
+    using DynamicFilters = Ellano.Platform.Analytics.Requests.DynamicFilters;
+    using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
+    using Report = Ellano.Platform.Analytics.Infos.Report;
+    using Tenant = Ellano.Platform.Common.Infos.Tenant;
     /// <summary>
     /// Manages one-off reminders, their column filters and each user's default report. It also runs
     /// due reminders through action providers and moves reminders between tenants as XML matched by
@@ -184,7 +184,7 @@ namespace Ellano.Platform.Communications.Reminders.Managers
         {
             // Active here means the stage name is "Active", not the ReminderStatus number. The two
             // can differ when no stage matched during a status update.
-            Exp filter = Exp.Eq(InstantReminder.Property.ActiveStageName.ToString(), InstantReminderStatus.Active.ToString());
+            Exp filter = Exp.Eq(InstantReminder.Property.StageName.ToString(), InstantReminderStatus.Active.ToString());
             filter &= Exp.Le(InstantReminder.Property.ExecutionDate.ToString(), DateTime.UtcNow);
             filter = request.Filter() == null ? filter : request.Filter() & filter;
             return await GetListAsync<InstantReminder>(request.Filter(filter));
@@ -255,7 +255,7 @@ namespace Ellano.Platform.Communications.Reminders.Managers
                         dynamicFilters.Add(new DynamicFilters()
                         {
                             ParameterName = reminderFilter.ColumnName,
-                            ExpOp = ExpOperator.In,
+                            ExpOp = (int)Ellano.Data.Enums.ExpOp.In,
                             ParameterValues = reminderFilter.ColumnValues.Split('|', StringSplitOptions.None).Where(x => x != string.Empty).Select(x => (object)x).ToList()
                         });
                     }
@@ -270,7 +270,7 @@ namespace Ellano.Platform.Communications.Reminders.Managers
             List<ExpandoObject> rowsdata = new List<ExpandoObject>();
             List<object> datainfo = new List<object>();
             List<object> filterlist = new List<object>();
-            var dt = await _reportManager.GetReportDataAsDataTableAsync(srequest, reportviewer, reportInfo.Result);
+            var dt = (DataTable)await _reportManager._GetReportDataFromRDBAsync(srequest, reportviewer, reportInfo.Result, false);
             // Without duplicates, only the first row for each distinct contact value is kept.
             // CopyToDataTable throws when the report returns no rows, and it also fails if the
             // contact column does not exist.
@@ -505,7 +505,7 @@ namespace Ellano.Platform.Communications.Reminders.Managers
                                 dynamicFilters.Add(new DynamicFilters()
                                 {
                                     ParameterName = reminderFilter.ColumnName,
-                                    ExpOp = ExpOperator.In,
+                                    ExpOp = (int)Ellano.Data.Enums.ExpOp.In,
                                     ParameterValues = reminderFilter.ColumnValues.Split('|', StringSplitOptions.None).Where(x => x != string.Empty).Select(x => (object)x).ToList()
                                 });
                             }
@@ -514,7 +514,7 @@ namespace Ellano.Platform.Communications.Reminders.Managers
                     reportviewer.DatalistId = reportInfo.Result.DataListId;
                     reportviewer.ReportId = reportInfo.Result.ReportId;
                     reportviewer.Filter = dynamicFilters;
-                    var dt = await _reportManager.GetReportDataAsDataTableAsync(srequest, reportviewer, reportInfo.Result);
+                    var dt = (DataTable)await _reportManager._GetReportDataFromRDBAsync(srequest, reportviewer, reportInfo.Result, false);
                     var ireminder = new Requests.InstantReminder();
                     ireminder.InstantReminderId = instantReminder.InstantReminderId;
                     // The reminder is moved to InProgress before any rows are sent. Once its stage

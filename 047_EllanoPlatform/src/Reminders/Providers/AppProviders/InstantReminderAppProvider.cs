@@ -6,7 +6,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Reminders;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Data.Enums;
-using Ellano.Platform.Messaging.Providers;
 
 namespace Ellano.Platform.Reminders.Providers.AppProviders
 {
