@@ -6377,3 +6377,11 @@ alter table ellanoutilities_conflicts add column if not exists iscomparison bool
 alter table ellanoutilities_conflicts add column if not exists iscomparisonconflict boolean default false;
 alter table ellanoutilities_conflicts add column if not exists query text;
 alter table ellanoutilities_conflicts add column if not exists stageid bigint default 0;
+
+-- J1 (031 CommonManager.EmployeeChildTenantMapping): the child tenants mapped to an employee.
+create table if not exists ellano_childtenantmapping (
+    childtenantmappingid bigserial primary key,
+    mappedemployeeid bigint default 0,
+    childtenantid bigint default 0,
+    isdefault boolean default false
+);

@@ -29,7 +29,7 @@ namespace Ellano.Platform.Common.Managers
             bool isCommon = srequest.IsCommonRequest;
             srequest.IsCommonRequest = true;
             var exp = srequest.Filter();
-            exp &= Exp.Eq(UserConnectedTenant.Fields.IsSupport, true);
+            exp &= Exp.Eq(UserConnectedTenant.Property.SupportEnabled.ToString(), true);
             srequest.Filter(exp);
             var info = await this.GetSingleAsync<UserConnectedTenant>(srequest);
             srequest.IsCommonRequest = isCommon;

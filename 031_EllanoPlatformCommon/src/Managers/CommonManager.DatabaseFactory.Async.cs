@@ -33,10 +33,9 @@ namespace Ellano.Platform.Common.Managers
             {
 
 
-                using (var db = _repository.DbContext.CreateContext(request.Identity))
                 {
-                    var tenantidexist = db.Delete<ChildTenantMapping>(Exp.Eq(ChildTenantMapping.Fields.MappedEmployeeId, employeeId));
-                    if (!tenantidexist.Status)
+                    var tenantidexist = await _repository.ExecuteAsync(request, new Ellano.Data.Sql.Delete("ellano_childtenantmapping").Where(Exp.Eq("mappedemployeeid", Convert.ToInt64(employeeId))));
+                    if (tenantidexist.Status != ResponseStatus.Success)
                     {
                         return tenantidexist;
                     }
@@ -44,13 +43,13 @@ namespace Ellano.Platform.Common.Managers
                     {
                         foreach (var tenant in tenantList)
                         {
-                            var info = new ChildTenantMapping
+                            var info = new Dictionary<string, object>
                             {
-                                MappedEmployeeId = Convert.ToInt64(employeeId),
-                                ChildTenantId = Convert.ToInt64(tenant.childtenantid),
-                                IsDefault = tenant.isdefault
+                                ["mappedemployeeid"] = Convert.ToInt64(employeeId),
+                                ["childtenantid"] = Convert.ToInt64(tenant.childtenantid),
+                                ["isdefault"] = (bool)tenant.isdefault
                             };
-                            var result = await db.SaveAsync<ChildTenantMapping>(request, info);
+                            var result = await _repository.SaveAsync(request, new EntityOptions { IsIdentity = true, IsNewEntity = true, TableName = "ellano_childtenantmapping", PkColumn = "childtenantmappingid" }, info);
                             if (result.Status == ResponseStatus.Error)
                             {
                                 var output = ActionResponse.CreateErrorResponse("", result.Message);

@@ -19,21 +19,21 @@ namespace Ellano.Platform.Common.Managers
         public async Task<SelectResponse<List<Domainsettings>>> GetDomainSettingsAsync(SelectRequest srequest, string DomainUrl)
         {
             var exp = srequest.Filter();
-            exp = Exp.Eq(Domainsettings.Fields.DomainUrl, DomainUrl);
+            exp = Exp.Eq(Domainsettings.Property.DomainUrl.ToString(), DomainUrl);
             srequest.Filter(exp);
             return await this.GetListAsync<Domainsettings>(srequest);
         }
         public async Task<SelectResponse<Domains>> GetDomainsAsync(SelectRequest request, long domainid)
         {
             var exp = request.Filter();
-            exp &= Exp.Eq(Domains.Fields.__Id, domainid);
+            exp &= Exp.Eq(Domains.Property.DomainId.ToString(), domainid);
             request.Filter(exp);
             return await this.GetSingleAsync<Domains>(request);
         }
         public async Task<SelectResponse<Domains>> GetDomainsByUrlAsync(SelectRequest request, string domainurl)
         {
             var exp = request.Filter();
-            exp &= Exp.Eq(Domains.Fields.DomainUrl, domainurl);
+            exp &= Exp.Eq(Domains.Property.DomainUrl.ToString(), domainurl);
             request.Filter(exp);
             return await this.GetSingleAsync<Domains>(request);
         }
@@ -41,7 +41,7 @@ namespace Ellano.Platform.Common.Managers
         public async Task<SelectResponse<SettingType>> GetSettingTypeByNameAsync(SelectRequest request, string settingTypeId)
         {
             var exp = request.Filter();
-            exp &= Exp.Eq(SettingType.Fields.SettingType, settingTypeId);
+            exp &= Exp.Eq(SettingType.Property.SettingTypeName.ToString(), settingTypeId);
             request.Filter(exp);
             return await this.GetSingleAsync<SettingType>(request);
         }
@@ -49,7 +49,7 @@ namespace Ellano.Platform.Common.Managers
         public async Task<SelectResponse<SettingType>> GetSettingTypeAsync(SelectRequest request, long settingTypeId)
         {
             var exp = request.Filter();
-            exp &= Exp.Eq(SettingType.Fields.__Id, settingTypeId);
+            exp &= Exp.Eq(SettingType.Property.SettingTypeId.ToString(), settingTypeId);
             request.Filter(exp);
             return await this.GetSingleAsync<SettingType>(request);
         }
@@ -69,7 +69,7 @@ namespace Ellano.Platform.Common.Managers
         public async Task<SelectResponse<Domainsettings>> GetDomainSettingAsync(SelectRequest request, long domainId, long settingTypeId)
         {
             var exp = request.Filter();
-            exp &= Exp.And(Exp.Eq(Domainsettings.Fields.DomainId, domainId), Exp.Eq(Domainsettings.Fields.SettingTypeId, settingTypeId));
+            exp &= Exp.And(Exp.Eq(Domainsettings.Property.DomainId.ToString(), domainId), Exp.Eq(Domainsettings.Property.SettingTypeId.ToString(), settingTypeId));
             request.Filter(exp);
             return await this.GetSingleAsync<Domainsettings>(request);
         }
@@ -77,7 +77,7 @@ namespace Ellano.Platform.Common.Managers
         public async Task<SelectResponse<Domainsettings>> GetDomainSettingByIdAsync(SelectRequest request, long domainSettingId)
         {
             var exp = request.Filter();
-            exp &= Exp.Eq(Domainsettings.Fields.__Id, domainSettingId);
+            exp &= Exp.Eq(Domainsettings.Property.DomainSettingId.ToString(), domainSettingId);
             request.Filter(exp);
             return await this.GetSingleAsync<Domainsettings>(request);
         }

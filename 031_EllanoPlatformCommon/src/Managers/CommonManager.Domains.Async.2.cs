@@ -168,11 +168,11 @@ namespace Ellano.Platform.Common.Managers
             if (!string.IsNullOrEmpty(term) && term != "undefined")
             {
                 exp = srequest.Filter();
-                exp &= Exp.Like(Domains.Property.Name.ToString(), term);
+                exp &= Exp.Like(Domains.Property.DomainUrl.ToString(), term);
                 srequest.Filter(exp);
             }
             // The active-only filter is always added, with or without a search term.
-            exp &= Exp.Eq(Domains.Property.IsActive.ToString(), 1);
+            exp &= Exp.Eq(Domains.Property.StatusId.ToString(), 1);
             srequest.Filter(exp);
             SelectResponse<List<Domains>> data = await GetDomainsAsync(srequest);
 
@@ -197,11 +197,11 @@ namespace Ellano.Platform.Common.Managers
             if (!string.IsNullOrEmpty(term) && term != "undefined")
             {
                 exp = srequest.Filter();
-                exp &= Exp.Like(Common.Infos.SettingType.Property.Name.ToString(), term);
+                exp &= Exp.Like(Common.Infos.SettingType.Property.SettingTypeName.ToString(), term);
                 srequest.Filter(exp);
             }
             // The active-only filter is always added, with or without a search term.
-            exp &= Exp.Eq(Common.Infos.SettingType.Property.IsActive.ToString(), 1);
+            exp &= Exp.Eq(Common.Infos.SettingType.Property.StatusId.ToString(), 1);
             srequest.Filter(exp);
             SelectResponse<List<Common.Infos.SettingType>> data = await GetSettingTypesAsync(srequest);
 
@@ -348,7 +348,7 @@ namespace Ellano.Platform.Common.Managers
                 ActionResponse<Infos.Tenant> res = await UpdateTenantDataAsync(request, userRequest);
 
                 //Share tenant data to common tenant shared table
-                ActionResponse<Infos.Tenant> sharedTenantInfo = await savecommonsharedtenantsAsync(request, commonData.TenantId);
+                ActionResponse<Infos.Tenant> sharedTenantInfo = await SaveCommonSharedTenantAsync(request, commonData.TenantId);
 
                 // Default data is loaded only when IsDefaultData is false, and a failure returns
                 // an error after the tenant has already been allocated and updated.

@@ -140,7 +140,7 @@ namespace Ellano.Platform.Common.Managers
                         FromUserId = request.Identity.UserId,
                         ToUserId = request.Identity.UserId,
                         ReminderStatusId = 1,
-                        ReminderTypeId = (int)EReminderType.Notifications,
+                        ReminderTypeId = (int)Ellano.Platform.Reminders.Enums.ReminderType.Notification,
                         UrlType = NotificationType.SubscribedView.ToString(),
                         RedirectOptions = redirectOptions,
                         ReminderDate = DateTime.Now,
@@ -148,7 +148,7 @@ namespace Ellano.Platform.Common.Managers
                         Message = logMessage
                     };
 
-                    await reminderManager.SendReminderAsync(request, reminder);
+                    await reminderManager.SendReminderAsync(aRequest, reminder);
 
                     // The status name and the numeric status id both come from the same enum
                     // value, so they stay consistent.

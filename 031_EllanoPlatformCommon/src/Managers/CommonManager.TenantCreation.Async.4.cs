@@ -142,59 +142,5 @@ namespace Ellano.Platform.Common.Managers
 					transaction.Dispose();
 			}
 		}
-
-		/// <summary>
-		/// Inserts or updates a connected-tenant link and returns the request object, carrying its
-		/// id, on success.
-		/// </summary>
-		public async Task<ActionResponse<ConnectedTenant>> SaveConnectedTenantAsync(Requests.ConnectedTenant obj, ActionRequest request)
-		{
-			var transaction = await request.BeginTransactionAsync();
-			
-			try
-			{
-                AppIdentity currentIdentity = request.Identity;
-
-				ConnectedTenantEntity objentity = new ConnectedTenantEntity();
-
-				objentity.appname = obj.appname;
-				objentity.baseurl = obj.baseurl;
-				objentity.clientid = obj.clientid;
-				objentity.islocal = obj.islocal;
-				objentity.secret = obj.secret;
-				objentity.tenantid = obj.tenantid;
-				objentity.tenantname = obj.tenantname;
-
-				// Zero marks a new link. After insert, the generated id is copied back onto obj so
-				// the caller receives it in the success response.
-				if (obj.ConnectedTenantId == 0)
-				{
-					var o = await BaseEntityHandler.Instance.InsertAsync<ConnectedTenantEntity>(request, objentity);
-					obj.ConnectedTenantId = o.Entity.ConnectedTenantId;
-				}
-				else
-				{
-					// A nonzero ConnectedTenantId updates the existing row matched by that id; the
-					// request's own fields overwrite the entity's values.
-					var o = await BaseEntityHandler.Instance.UpdateAsync<ConnectedTenantEntity>(request, objentity, @where: "ConnectedTenantId == " + obj.ConnectedTenantId);
-				}
-            
-				if (transaction.StartedLocal)
-					await request.CommitTransactionAsync();
-
-				return ActionResponse.CreateSuccessResponse(obj, "Data Saved Successfully");
-			}
-			catch (Exception ex)
-			{
-				if (transaction.StartedLocal)
-					await request.RollbackTransactionAsync();
-				return ActionResponse.CreateErrorResponse<ConnectedTenant>(this.GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
-			}
-			finally
-			{
-				if (transaction != null)
-					transaction.Dispose();
-			}
-		}
 	}
 }

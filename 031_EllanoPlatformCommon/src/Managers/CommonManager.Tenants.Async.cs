@@ -340,5 +340,14 @@ namespace Ellano.Platform.Common.Managers
             request.IsCommonRequest = isCommon;
             return result;
         }
+
+        public async Task<SelectResponse<AllocatedTenant>> GetIsAllocateDbAsync(SelectRequest request, bool Allocated, bool IsSuccess)
+        {
+            var filter = request.Filter();
+            request.Filter(Exp.Eq(AllocatedTenant.Property.IsSuccess.ToString(), IsSuccess));
+            var result = await GetAllocateTenantAsync(request, Allocated);
+            request.Filter(filter);
+            return result;
+        }
     }
 }

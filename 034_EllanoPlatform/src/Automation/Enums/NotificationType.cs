@@ -28,6 +28,7 @@ namespace Ellano.Platform.Automation.Enums
         DashBoard = 8,
         [FriendlyName("Report", Constants.Actions.Report)]
         Report = 9,
-        WebView = 10
+        WebView = 10,
+        SubscribedView = 11
     }
 }
