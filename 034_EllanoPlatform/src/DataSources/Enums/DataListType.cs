@@ -28,6 +28,22 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// This List Returns data with the help of Api.
         /// </summary>
-        ExternalApi = 5
+        ExternalApi = 5,
+        CustomQuery = 6,
+        Database = 7,
+        Default = 8,
+        Dynamic = 9,
+        FilterView = 10,
+        InternalImplementation = 11,
+        List = 12,
+        Lists = 13,
+        Lookup = 14,
+        Platform = 15,
+        SingleSelect = 16,
+        Standard = 17,
+        StoreProcedure = 18,
+        System = 19,
+        Tables = 20,
+        UAC = 21
     }
 }

@@ -7,6 +7,16 @@ namespace Ellano.Platform.Themes.Enums
     {
         DashboardWidget = 1,
         AppWidget = 2,
-        CommonWidget = 3
+        CommonWidget = 3,
+        Component = 4,
+        Default = 5,
+        Detail = 6,
+        Details = 7,
+        Grid = 8,
+        Html = 9,
+        ImageText = 10,
+        Report = 11,
+        UC = 12,
+        Widget = 13
     }
 }
