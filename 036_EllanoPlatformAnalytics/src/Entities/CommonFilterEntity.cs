@@ -2,7 +2,6 @@ using System;
 using Ellano.Platform.Data;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Platform.Application;
 
 namespace Ellano.Platform.Analytics.Entities
 {

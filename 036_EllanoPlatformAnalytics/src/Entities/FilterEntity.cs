@@ -1,7 +1,6 @@
 using Ellano.Platform.Data;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Platform.Application;
 
 namespace Ellano.Platform.Analytics.Entities
 {

@@ -3,8 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Ellano.Platform.Data;
 using Ellano.Data.Sql;
-using Ellano.Platform.Common.SqlBuilder;
-using Ellano.Core.Services;
 
 
 namespace Ellano.Platform.Analytics.Entities

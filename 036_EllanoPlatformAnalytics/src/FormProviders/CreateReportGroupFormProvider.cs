@@ -1,21 +1,9 @@
-using Ellano.Core.Providers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Enums;
 using Ellano.Platform.Forms;
-using Ellano.Platform.Forms.Models;
-using Ellano.Platform.Forms.Providers.Constants;
-using Ellano.Platform.FormTypes.Requests;
-using Ellano.Platform.Indexing.Filtering;
-using Ellano.Platform.Indexing.Sorting;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Responses.ActionResults;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Requests;
-using Ellano.Platform.Themes.WidgetProviders;
-using Ellano.Platform.Web.Enums;
-using Ellano.Platform.Web.Providers.Form;
-using Ellano.Platform.Web.Providers.Widget;
 
 namespace Ellano.Platform.Analytics.FormProviders
 {

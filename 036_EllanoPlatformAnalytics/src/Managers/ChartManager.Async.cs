@@ -12,18 +12,9 @@ using Ellano.Platform;
 using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Core.Extensions;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Objects;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Managers.Data;
-using Ellano.Platform.Security.Requests;
-using Ellano.Platform.Security.Infos;
-using Ellano.Platform.UI.Requests;
-using Ellano.Platform.UI.Infos;
-using Ellano.Platform.UI.Services;
 
 namespace Ellano.Platform.Analytics.Managers
 {

@@ -1,11 +1,9 @@
 namespace Ellano.Platform.Analytics.Managers
 {
-    using Ellano.Core.Extensions;
     using Ellano.Core.Helpers;
     using Ellano.Dependency;
     using Ellano.Platform.Apps.Infos;
     using Ellano.Platform.Apps.Managers;
-    using Ellano.Platform.Analytics.Exceptions;
     using Ellano.Platform.Analytics.Infos;
     using Ellano.Platform.Analytics.Managers;
     using Ellano.Platform.Analytics.Providers;
@@ -23,8 +21,6 @@ namespace Ellano.Platform.Analytics.Managers
     using Infos = Infos;
     using System.Xml.Serialization;
     using Ellano.Core.Helpers.Files.Infos;
-    using Ellano.Helpers.ExcelHelper;
-    using Ellano.Platform.Identities.Managers;
     using System.IO;
     using System.Linq;
     using Newtonsoft.Json;
@@ -32,10 +28,6 @@ namespace Ellano.Platform.Analytics.Managers
     using Ellano.Data.Expressions;
     using Ellano.Data;
     using System.Dynamic;
-    using Ellano.Platform.Connectors.Infos;
-    using Ellano.Platform.Connectors.Managers;
-    using IdentityManagers = Ellano.Platform.Identities.Managers;
-    using Ellano.Platform.Apps.Exceptions;
     using Ellano.Core;
     using System.Text.Json;
     using Ellano.Data.Sorting;

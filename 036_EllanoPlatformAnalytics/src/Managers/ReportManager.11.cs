@@ -1,4 +1,3 @@
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers;
 using Ellano.Data;
 using Ellano.Data.Enums;
@@ -13,13 +12,13 @@ using Ellano.Platform.Data.Enums;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Objects.Actions;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 
 namespace Ellano.Platform.Analytics.Managers;
 
 internal partial class ReportManager : BaseManager, IReportManager
 {
-    public async Task<SelectResponse<ViewerOptions>> GetUserReport(SelectRequest srequest, ReportEdit info, ReportViewer obj,
+    public async Task<SelectResponse<ViewerOptions>> GetUserReport(SelectRequest srequest, Infos.Report info, ReportViewer obj,
         Dictionary<long, string> rolesettings, List<Parameter> parameters, SelectOptions options)
     {
         obj.page = obj.page - 1;

@@ -10,23 +10,20 @@ using System.Globalization;
 
 using Ellano.Configurations;
 using Ellano.Data;
-using Ellano.Core.Extensions;
 using Ellano.Dependency;
 using Ellano.Core.Helpers;
-using Ellano.Exceptions;
 
 using Ellano.Platform.Data;
 using Ellano.Platform.Common;
-using Ellano.Platform.Security;
 using Ellano.Platform.Automation;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Platform.Analytics.Contexts;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.Reminders.Requests;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 
 namespace Ellano.Platform.Analytics.Managers
 {

@@ -9,11 +9,8 @@ using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
 using Ellano.Helpers;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Core;
-using Ellano.Platform.Core.Faults;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Web.Serialization;
 
 namespace Ellano.Platform.Analytics.Managers
 {

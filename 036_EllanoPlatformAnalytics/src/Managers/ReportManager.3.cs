@@ -7,19 +7,16 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using System.Web;
 using Ellano.Data;
-using Ellano.Data.Calculations;
 using Ellano.Data.Expressions;
 using Ellano.Helpers;
-using Ellano.Platform.Analytics.Identities;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.DataSources.Helper;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Notification;
-using Filter = Ellano.Platform.Data.Filter;
+using Report = Ellano.Platform.Analytics.Requests.Report;
+using CommonFilter = Ellano.Platform.Analytics.Infos.CommonFilter;
 
 namespace Ellano.Platform.Analytics.Managers
 {

@@ -7,25 +7,16 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Managers;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Platform.ResourceAccess.Managers;
 using Ellano.Dependency;
-using Ellano.IO;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Ellano.Platform.Messaging.Helper.Helpers;
 using Microsoft.Extensions.Configuration;
 using System.Xml.Serialization;
 using System.Xml;
 using System.IO;
 using Ellano.Data.Sorting;
-using Ellano.Helpers.PdfHelper;
-using Ellano.Helpers.ExcelHelper;
 using System.ComponentModel;
-using Ellano.Platform.Services;
-using Ellano.Platform.Configuration.Managers;
-using Ellano.Platform.Messaging.Constants;
-using Ellano.Platform.Configurations.Attributes;
 using Ellano.Platform.DataSources.Attributes;
 namespace Ellano.Platform.Analytics.Managers   
 {

@@ -10,16 +10,10 @@ using System.Xml.Serialization;
 using Task = System.Threading.Tasks.Task;
 using Ellano.Platform.Data;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Analytics.ClientProxy;
-using Ellano.Platform.Objects.Import;
-using Ellano.Platform.Objects.Export;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Analytics.Providers;
-using Ellano.Platform.DataSources.Managers.Implementations;
-using Ellano.Platform.Helpers.ReportHelpers;
-using Ellano.Platform.Validation;
 using Ellano.Platform.Membership.Managers;
 using TemplateViewInfo = Ellano.Platform.Analytics.Infos.TemplateView;
 using MapViewInfo = Ellano.Platform.Analytics.Infos.MapView;
@@ -27,6 +21,10 @@ using CardViewInfo = Ellano.Platform.Analytics.Infos.CardView;
 using CalendarViewInfo = Ellano.Platform.Analytics.Infos.CalendarView;
 using DynamicFilterInfo = Ellano.Platform.Analytics.Infos.DynamicFilter;
 using FilterRoleInfo = Ellano.Platform.Analytics.Infos.FilterRole;
+using CardView = Ellano.Platform.Analytics.Providers.CardView;
+using CalendarView = Ellano.Platform.Analytics.Providers.CalendarView;
+using MapView = Ellano.Platform.Analytics.Providers.MapView;
+using DynamicFilters = Ellano.Platform.Analytics.Providers.DynamicFilters;
 
 namespace Ellano.Platform.Analytics.Managers
 {

@@ -19,6 +19,7 @@ using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.DataSources.Attributes;
 using DataProvider = Ellano.Platform.DataSources.Enums.DataProvider;
+using DynamicFilters = Ellano.Platform.Analytics.Requests.DynamicFilters;
 
 namespace Ellano.Platform.Analytics.Managers
 {

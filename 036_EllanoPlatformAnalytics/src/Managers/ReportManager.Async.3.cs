@@ -1,10 +1,6 @@
 using System;
 using System.Linq;
 using Ellano.Data.Enums;
-using Ellano.Data.Queues;
-using Ellano.Data.Schema;
-using Ellano.Data.Sql.Compilers;
-using Ellano.Data.Services;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Portability.Requests;
 using System.Threading.Tasks;
@@ -12,40 +8,13 @@ using Ellano.Data;
 using Ellano.Platform.Data;
 using Ellano.Platform.Requests;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Approvals.Entities;
-using Ellano.Platform.Mappings.Entities;
-using Ellano.Platform.Helpers;
-using Ellano.Platform.Configurations;
-using Ellano.Platform.Exceptions;
-using Ellano.Platform.Emailing.Data;
 using Ellano.Platform.Communications.Infos;
 using Ellano.Platform.Communications.Entities;
 using Ellano.Platform.Communications.Requests;
 using Ellano.Platform.Communications.Enums;
-using Ellano.Platform.Approvals.Data;
-using Ellano.Platform.Approvals.Infos;
-using Ellano.Platform.Approvals.Managers;
-using Ellano.Platform.Billing.Requests;
-using Ellano.Platform.Addresses.Infos;
-using Ellano.Platform.Contacts.Infos;
-using Ellano.Platform.Applications.Data;
-using Ellano.Platform.Applications.Infos;
-using Ellano.Platform.Applications.Requests;
-using Ellano.Platform.Mappings.Enums;
-using Ellano.Platform.Applications.Enums;
-using Ellano.Platform.Qualities.Data;
-using Ellano.Platform.Qualities.Infos;
-using Ellano.Platform.Qualities.Entities;
-using Ellano.Platform.Qualities.Requests;
-using Ellano.Platform.Qualities.Enums;
-using Ellano.Platform.Scorecards.Data;
-using Ellano.Platform.Scorecards.Infos;
-using Ellano.Platform.Scorecards.Entities;
-using Ellano.Platform.Scorecards.Requests;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Requests;
-using Ellano.Platform.Emailing;
 
 
 
@@ -55,9 +24,8 @@ using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Managers;
-using Ellano.Platform.Analytics.Data;
-using Ellano.Helpers.PdfHelper.Modals;
 using System.Collections.Generic;
+using Task = System.Threading.Tasks.Task;
 
 
 namespace Ellano.Platform.Analytics.Managers

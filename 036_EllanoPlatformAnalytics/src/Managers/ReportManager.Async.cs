@@ -6,13 +6,11 @@ using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Data;
-using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Requests;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
-using Ellano.File;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Core.Helpers;
 

@@ -6,33 +6,16 @@ using System.Threading.Tasks;
 using Ellano.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
-using Ellano.Platform.Analytics.Builders;
 using Ellano.Platform.Analytics.Delegates;
 using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Platform.Analytics.ViewModels;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Exceptions;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Utilities;
-using static Ellano.Platform.Analytics.Constants.AnalyticsContants;
 using Microsoft.Extensions.Configuration;
 using System.Web;
-using Ellano.Platform.Analytics.TreeView.Models;
-using Ellano.Platform.Analytics.TreeView.Configurations;
 using Ellano.Data.Sorting;
-using Ellano.Platform.Analytics.TreeView.Enums;
-using Ellano.Platform.Analytics.DataSources.Delegates;
-using Ellano.Configuration;
-using Ellano.Platform.Analytics.Models;
-using Ellano.Platform.Data.Providers;
-using Ellano.Platform.Analytics.SystemViews.Models;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Analytics.ExportReport.Providers;
-using Ellano.Platform.Objects.Reports;
-using Ellano.Auth.Objects;
-using Ellano.Platform.Objects.Attributes;
 
 namespace Ellano.Platform.Analytics.Managers
 {

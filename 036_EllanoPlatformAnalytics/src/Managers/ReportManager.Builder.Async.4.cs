@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Platform.Analytics.Interfaces;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Data;

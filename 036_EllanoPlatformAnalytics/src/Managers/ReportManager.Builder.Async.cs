@@ -17,11 +17,7 @@ namespace Ellano.Platform.Analytics.Managers
     using global::Ellano.Core.Helpers;
     using global::Ellano.Dependency;
     using global::Ellano.Platform.Common.Resources;
-    using global::Ellano.Platform.Core.Extentions;
     using global::Ellano.Platform.DataSources.Infos;
-    using global::Ellano.Platform.Objects.Common.EnumTypes;
-    using global::Ellano.Platform.Objects.Entities;
-    using global::Ellano.Platform.Objects.Responses;
     using Newtonsoft.Json;
     using Ellano.Platform.Apps.Enums;
     using Ellano.Platform.Apps.Infos;

@@ -9,28 +9,24 @@ using System.Threading.Tasks;
 using Ellano.Core;
 using Ellano.Data;
 using I = Ellano.Data.Expressions;
-using t = Ellano.Data.Queries;
 using Ellano.Data.Sql;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Data;
-using Ellano.Platform.Core;
 using Ellano.Platform.Entities;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
-using Ellano.Core.Logging;
 using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.Communications.Entities;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.DataSources.Infos;
-using Ellano.Platform.DataSources.Entities;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Core.Helpers.AutoComplete;
-using Ellano.Core.Helpers.JsTree;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Data.Enums;
 using CommonFilter = Ellano.Platform.Analytics.Infos.CommonFilter;
+using CommonFilterColumn = Ellano.Platform.Analytics.Infos.CommonFilterColumn;
 
 namespace Ellano.Platform.Analytics.Managers
 {

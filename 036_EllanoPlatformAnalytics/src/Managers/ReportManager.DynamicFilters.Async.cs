@@ -4,7 +4,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Helpers.DateHelper;
 using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
@@ -13,12 +12,9 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Collections;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.Managers;
 using Ellano.Data;
-using Ellano.Platform.Core.Data;
-using Ellano.Data.Json;
 using Ellano.Dependency;
 
 namespace Ellano.Platform.Analytics.Managers

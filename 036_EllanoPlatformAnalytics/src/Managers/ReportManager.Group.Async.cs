@@ -1,40 +1,29 @@
 using Ellano.Data;
-using Ellano.Data.Database;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Platform.Common;
 using Ellano.Platform.Common.Resources;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Analytics.Entities;
-using Ellano.Platform.Analytics.DataSources;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Entities;
 using Ellano.Platform.Membership.Entities;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Metadata.Entities;
-using Ellano.Platform.Object.Entities;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Tenants;
 using Ellano.Platform.Tenants.Localization;
-using Ellano.Platform.Objects.Infos;
-using Ellano.Platform.Relations.Entities;
-using Ellano.Platform.TaskAutomation.Entities;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Platform.Data;
 using Microsoft.Extensions.Caching.Distributed;
-using Ellano.Core.Helpers.Files.Components;
 using File = Ellano.Core.Helpers.Files.Infos.File;
 using TA = Ellano.Platform.Analytics.Infos;
-using TM = Ellano.Platform.Messaging.Infos;
 using TT = Ellano.Platform.Tenants.Infos;
-using Ellano.Core.Helpers.Extensions;
 using Ellano.Core;
 using System.Xml.Serialization;
 using System.IO;
 using Ellano.Core.Helpers;
-using Ellano.Platform.Data.Database;
 
 namespace Ellano.Platform.Analytics.Managers
 {

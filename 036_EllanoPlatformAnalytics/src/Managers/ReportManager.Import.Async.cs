@@ -12,7 +12,6 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Data;
-using Ellano.Helpers.DateHelper;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.Analytics.Resources;
 using CoreJson=Ellano.Core.Helpers.JsonHelper;

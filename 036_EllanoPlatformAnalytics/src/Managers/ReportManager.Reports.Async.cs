@@ -17,9 +17,7 @@ using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Data;
 using Newtonsoft.Json;
-using Ellano.Platform.Analytics.Infos.RelatedReport;
-using Ellano.Platform.Storages.Infos;
-using Ellano.Utilities.Attributes;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 
 namespace Ellano.Platform.Analytics.Managers
 {

@@ -13,7 +13,6 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Objects;
-using static Ellano.Platform.Core.Identity;
 
 namespace Ellano.Platform.Analytics.Managers
 {

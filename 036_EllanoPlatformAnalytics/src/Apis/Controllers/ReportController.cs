@@ -8,6 +8,8 @@ using Ellano.Dependency;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Data;
+using Report = Ellano.Platform.Analytics.Infos.Report;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 
 namespace Ellano.Platform.Analytics.Apis.Controllers
 {

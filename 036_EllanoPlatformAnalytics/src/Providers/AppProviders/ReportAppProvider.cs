@@ -1,7 +1,5 @@
-using Ellano.Platform.Analytics.Reports;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Cache;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.Objects;
@@ -14,7 +12,7 @@ namespace Ellano.Platform.Analytics.Providers.AppProviders
     /// grid and toolbar, the permission levels that can be granted, and the panels on a report's
     /// page. Each getter builds a new list on every call, so callers may change what they get back.
     /// </summary>
-    public class ReportAppProvider : IAppProvider
+    public class ReportAppProvider : IAppProvider, IAppConfiguration
     {
         #region IAppProvider
         public string FriendlyName { get { return "Report Builder"; } }
@@ -400,6 +398,12 @@ namespace Ellano.Platform.Analytics.Providers.AppProviders
             List.Add(widget5);
 
             return List;
+        }
+
+        public ActionResponse SeedData(ActionRequest request, long InstalledAppId)
+        {
+            // Seeds no rows: reports are built by the user.
+            return ActionResponse.CreateSuccessResponse("Installed successfully", null);
         }
 
         /// <summary>

@@ -1,7 +1,5 @@
-using Ellano.Platform.Analytics.Reports;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Cache;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.Objects;
@@ -13,7 +11,7 @@ namespace Ellano.Platform.Analytics.Providers.AppProviders
     /// Registers the report group app, which sits under the report builder app through
     /// ParentAppKey.
     /// </summary>
-    public class ReportGroupAppProvider : IAppProvider
+    public class ReportGroupAppProvider : IAppProvider, IAppConfiguration
     {
         #region IAppProvider
         public string FriendlyName { get { return "Report Group"; } }
@@ -193,6 +191,12 @@ namespace Ellano.Platform.Analytics.Providers.AppProviders
         {
             var List = new List<PortletWidget>();
             return List;
+        }
+
+        public ActionResponse SeedData(ActionRequest request, long InstalledAppId)
+        {
+            // Seeds no rows: reports are built by the user.
+            return ActionResponse.CreateSuccessResponse("Installed successfully", null);
         }
 
         public List<string> GetDependencies()

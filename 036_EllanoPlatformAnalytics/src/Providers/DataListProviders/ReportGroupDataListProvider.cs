@@ -2,10 +2,8 @@ using System.Linq;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Database.Models;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.Analytics.Resources;
-using Ellano.Platform.Analytics.Objects;
 using Ellano.Platform.Analytics.Requests;
 
 namespace Ellano.Platform.Analytics.Providers.DataListProviders

@@ -1,19 +1,10 @@
-using Ellano.Core.Enums;
-using Ellano.Core.Logging;
-using Ellano.Core.Providers;
 using Ellano.Data;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Requests;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 using Ellano.Platform.Analytics.Resources;
-using Ellano.Platform.Enums;
-using Ellano.Platform.Extensions;
-using Ellano.Platform.Indexing.Filtering;
-using Ellano.Platform.Indexing.Filtering.Helpers;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Web.Caching;
-using Ellano.Platform.Web.Providers.Reporting;
 
-using DataExtensions = Ellano.Platform.Extensions.DataExtensions;
 
 namespace Ellano.Platform.Analytics.Providers.ReportProviders
 {

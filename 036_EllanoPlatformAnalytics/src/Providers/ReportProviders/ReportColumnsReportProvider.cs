@@ -1,5 +1,6 @@
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Requests;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 using Ellano.Platform.Keys;
 
 namespace Ellano.Platform.Analytics.Providers.ReportProviders

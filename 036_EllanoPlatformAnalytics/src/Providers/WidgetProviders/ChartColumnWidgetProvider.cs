@@ -1,27 +1,12 @@
-using Ellano.Bins.Providers.Widgets;
-using Ellano.Core.Enums;
-using Ellano.Core.Migrations;
-using Ellano.Core.Providers;
-using Ellano.Core.RequestModels;
-using Ellano.Core.ResourceModels;
 using Ellano.Platform.Analytics.Resources;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps.Resources;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Enums;
-using Ellano.Platform.Indexing.Filtering;
-using Ellano.Platform.Indexing.Providers;
-using Ellano.Platform.Indexing.Resources;
-using Ellano.Platform.Interfaces;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Responses.ActionResults;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Themes.Resources;
-using Ellano.Platform.Themes.ResourceViewModels;
-using Ellano.Platform.Themes.Widget.Base;
-using Ellano.Platform.Themes.WidgetProviders;
-using IEntity = Ellano.Platform.Interfaces.IEntity;
 
 namespace Ellano.Platform.Analytics.Providers.WidgetProviders
 {

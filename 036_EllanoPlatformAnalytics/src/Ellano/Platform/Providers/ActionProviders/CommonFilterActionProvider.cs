@@ -11,7 +11,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
