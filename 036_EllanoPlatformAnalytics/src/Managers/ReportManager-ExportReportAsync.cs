@@ -10,6 +10,8 @@ using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.Managers;
 using Ellano.Core.Helpers;
 using Ellano.Data;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using ViewerType = Ellano.Platform.Analytics.Infos.ViewerType;
 
 
 namespace Ellano.Platform.Analytics.Managers;

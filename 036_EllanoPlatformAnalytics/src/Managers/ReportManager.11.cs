@@ -13,6 +13,7 @@ using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
 using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
+using ReportColumn = Ellano.Platform.Analytics.Infos.ReportColumn;
 
 namespace Ellano.Platform.Analytics.Managers;
 

@@ -24,6 +24,9 @@ using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.Reminders.Requests;
 using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
+using Report = Ellano.Platform.Analytics.Infos.Report;
+using ReportColumn = Ellano.Platform.Analytics.Infos.ReportColumn;
+using TemplateView = Ellano.Platform.Analytics.Infos.TemplateView;
 
 namespace Ellano.Platform.Analytics.Managers
 {

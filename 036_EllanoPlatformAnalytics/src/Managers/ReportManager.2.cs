@@ -28,6 +28,8 @@ using System.Data;
 using System.Text.Json;
 using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 using Report = Ellano.Platform.Analytics.Requests.Report;
+using ReportColumn = Ellano.Platform.Analytics.Requests.ReportColumn;
+using DataList = Ellano.Platform.DataSources.Infos.DataList;
 
 namespace Ellano.Platform.Analytics.Managers
 {

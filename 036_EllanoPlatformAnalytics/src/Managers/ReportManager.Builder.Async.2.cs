@@ -26,6 +26,8 @@ using Ellano.Platform.Analytics.Helpers;
 using System.Text.Json;
 using System.Data.Common;
 using System.Text.Json.Serialization;
+using Variables = Ellano.Platform.Analytics.Resources.Variables;
+using Op = Ellano.Data.Expressions.Exp.Op;
 
 namespace Ellano.Platform.Analytics.Managers
 {

@@ -1,3 +1,4 @@
+using Apps = Ellano.Platform.Apps;
 namespace Ellano.Platform.Analytics.Managers
 {
     using global::Ellano.Data.Expressions;

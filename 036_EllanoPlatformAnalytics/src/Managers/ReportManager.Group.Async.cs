@@ -129,10 +129,10 @@ namespace Ellano.Platform.Analytics.Managers
                 // role ids.
                 rExp &= Exp.Or(
                             Exp.And(
-                                Exp.Eq(TA.Report.Property.ViewAllRoles.ToString(), false, "ReportViewAll0"),
+                                Exp.Eq(TA.Report.Property.ViewAll.ToString(), false, "ReportViewAll0"),
                                 Exp.In(TA.ReportRole.Property.RoleId.ToString(), RoleIds)
                             ),
-                            Exp.Eq(TA.Report.Property.ViewAllRoles.ToString(), true, "ReportViewAll1")
+                            Exp.Eq(TA.Report.Property.ViewAll.ToString(), true, "ReportViewAll1")
                         );
             }
 
@@ -141,13 +141,13 @@ namespace Ellano.Platform.Analytics.Managers
             // the left join.
             rExp &= Exp.Or(
                         // view all roles is true
-                        Exp.Eq(TA.Report.Property.ViewAllRoles.ToString(), true, "ReportViewAll2"),
+                        Exp.Eq(TA.Report.Property.ViewAll.ToString(), true, "ReportViewAll2"),
 
                         // or role entity's view all roles is true
                         // if all roles is false next check if role is null
                         Exp.Or(
-                            Exp.Eq(TA.ReportRole.Property.ViewAllRoles.ToString(), true),
-                            Exp.Null(TA.ReportRole.Property.ViewAllRoles.ToString())
+                            Exp.Eq(TA.ReportRole.Property.ViewAll.ToString(), true),
+                            Exp.Null(TA.ReportRole.Property.ViewAll.ToString())
                         )
                     );
 

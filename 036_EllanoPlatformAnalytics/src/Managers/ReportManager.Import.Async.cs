@@ -15,6 +15,7 @@ using Ellano.Data;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.Analytics.Resources;
 using CoreJson=Ellano.Core.Helpers.JsonHelper;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Analytics.Managers
 {

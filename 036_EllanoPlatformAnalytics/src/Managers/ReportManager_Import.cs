@@ -12,6 +12,7 @@ using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Membership.Managers;
+using Report = Ellano.Platform.Analytics.Infos.Report;
 
 namespace Ellano.Platform.Analytics.Managers
 {

@@ -93,9 +93,14 @@ namespace Ellano.Platform.Data
 
         }
 
+        // Forms that name the calling method (036, 027, 031, 014 managers); the name labels the call only.
+        public async Task<RequestTransaction> BeginTransactionAsync(string name) { return await this.BeginTransactionAsync(); }
+        public async Task<bool> CommitTransactionAsync(string name) { return await this.CommitTransactionAsync(); }
+        public async Task<bool> RollbackTransactionAsync(string name) { return await this.RollbackTransactionAsync(); }
+
         public async Task<RequestTransaction> BeginTransactionAsync() {
 
-            return await this.BeginTransactionAsync(null);
+            return await this.BeginTransactionAsync((IDictionary<string, object>)null);
 
         }
 

@@ -18,7 +18,14 @@ namespace Ellano.Platform.Data
         // Other names callers read the same statuses under.
         Ok = Success,
         Fail = Error,
-        Failure = Error
+        Failure = Error,
+        None = 3,
+        NotFound = 4,
+        Exception = 5,
+        NoContent = 6,
+        NoRecords = 7,
+        NullParams = 8,
+        Failed = Error
     }
 
     /// <summary>

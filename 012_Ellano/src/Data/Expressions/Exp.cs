@@ -28,6 +28,20 @@ namespace Ellano.Data.Expressions
         public enum Op
         {
             Eq = 1,
+            Is = 1,
+            Isnt = 2,
+            EqualsColumn = 3,
+            NotEqualsColumn = 4,
+            Gt = 5,
+            Ge = 6,
+            Lt = 7,
+            Le = 8,
+            LessThanColumn = 9,
+            LessThanOrEqualsColumn = 10,
+            GreaterThanColumn = 11,
+            GreaterThanOrEqualsColumn = 12,
+            Contains = 15,
+            NotIn = 29
         }
 
         protected Exp()

@@ -8,6 +8,10 @@ namespace Ellano.Platform.Analytics.Enums
         Top = 1,
         Right = 2,
         Bottom = 3,
-        Left = 4
+        Left = 4,
+        Simple = 5,
+        Pageable = 6,
+        Popup = 7,
+        Google = 8
     }
 }

@@ -11,6 +11,8 @@ namespace Ellano.Platform.Analytics.Enums
         KPI = 3,
         API = 4,
         Rdlc =5,
-        View = 6
+        View = 6,
+        Report = 7,
+        Pivot = 8
     }
 }

@@ -13,5 +13,6 @@ public enum SettingType
     Import = 6,
     Export = 7,
     Administrate = 8,
-    IncludeShowApp = 9
+    IncludeShowApp = 9,
+    Add = 10
 }

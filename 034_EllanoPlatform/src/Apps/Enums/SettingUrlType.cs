@@ -16,5 +16,7 @@ public enum SettingUrlType
     App = 9,
     Dashboard = 10,
     Dashboardgroup = 11,
-    Procedure = 12
+    Procedure = 12,
+    Resource = 13,
+    Dynamic = 14
 }

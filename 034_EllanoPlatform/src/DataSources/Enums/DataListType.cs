@@ -28,6 +28,7 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// This List Returns data with the help of Api.
         /// </summary>
-        ExternalApi = 5
+        ExternalApi = 5,
+        Database = 6
     }
 }

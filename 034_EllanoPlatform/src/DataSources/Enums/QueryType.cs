@@ -13,6 +13,7 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// The Query in QueryType
         /// </summary>
-        Query = 2
+        Query = 2,
+        Custom = 3
     }
 }

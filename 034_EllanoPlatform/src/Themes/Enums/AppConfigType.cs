@@ -15,6 +15,8 @@ namespace Ellano.Platform.Themes.Enums
         AutoComplete = 8,
         Print = 9,
         Status = 10,
-        SubForm = 11
+        SubForm = 11,
+        Add = 12,
+        GridColumn = 13
     }
 }

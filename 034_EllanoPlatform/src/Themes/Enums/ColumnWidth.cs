@@ -18,7 +18,8 @@ namespace Ellano.Platform.Themes.Enums
         Ten = 10,
         Eleven = 11,
         Twelve = 12,
-        None= 13
+        None= 13,
+        Full = 14
     }
 
 

@@ -6,6 +6,7 @@ namespace Ellano.Platform.Themes.Enums
     public enum WidgetFormat
     {
         File = 1,
-        EmbeddedResource = 2
+        EmbeddedResource = 2,
+        List = 3
     }
 }

@@ -7,6 +7,7 @@ namespace Ellano.Platform.Themes.Enums
     {
         DashboardWidget = 1,
         AppWidget = 2,
-        CommonWidget = 3
+        CommonWidget = 3,
+        Widget = 4
     }
 }

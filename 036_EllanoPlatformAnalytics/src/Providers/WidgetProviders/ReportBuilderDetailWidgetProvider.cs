@@ -10,6 +10,9 @@ using Ellano.Platform.Themes.Enums;
 using ColumnWidth = Ellano.Platform.Themes.Enums.ColumnWidth;
 using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Themes.Resources;
+using WidgetKeys = Ellano.Platform.Themes.Resources.WidgetKeys;
+using Reports = Ellano.Platform.Analytics.Resources.Reports;
+using Widgets = Ellano.Platform.Analytics.Resources.Widgets;
 
 namespace Ellano.Platform.Analytics.Providers.WidgetProviders
 {

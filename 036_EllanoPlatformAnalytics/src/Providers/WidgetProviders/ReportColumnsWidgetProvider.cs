@@ -7,6 +7,9 @@ using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Themes.Resources;
+using WidgetKeys = Ellano.Platform.Themes.Resources.WidgetKeys;
+using Reports = Ellano.Platform.Analytics.Resources.Reports;
+using Widgets = Ellano.Platform.Analytics.Resources.Widgets;
 
 namespace Ellano.Platform.Analytics.Providers.WidgetProviders
 {

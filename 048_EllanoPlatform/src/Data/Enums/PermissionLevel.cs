@@ -18,7 +18,13 @@ namespace Ellano.Platform.Data.Enums
 
         Admin = 4,
 
-        Allow = 5
-    
+        Allow = 5,
+        NoAccess = 6,
+        ViewByUser = 7,
+        ViewBySameSite = 8,
+        ViewByTenant = 9,
+        ViewByAllSites = 10,
+        Full = 11,
+        NoPermission = 12
     }
 }
