@@ -59,7 +59,7 @@ namespace Ellano.Platform.Analytics.Managers
                     // flags are set on the caller's ReportViewer and remain set after the call.
                     obj.IsJson = false;
                     obj.IsDownload = true;
-                    DataTable rptData = await this.GetTableDataAsync(sactionrequest, obj);
+                    DataTable rptData = (DataTable)await this.GetTableDataAsync(sactionrequest, obj);
                     Reportname = reportdetails.Result!=null?reportdetails.Result.DisplayName: string.Empty;
                     rptName = reportdetails.Result?.ReportName ?? string.Empty;
 

@@ -160,7 +160,7 @@ namespace Ellano.Platform.Analytics.Managers
                 dynamic jsonData;
                 try
                 {
-                    jsonData = await GetJsonAsync(srequest, OverrideColumns: new Dictionary<long, string>(), options);
+                    jsonData = await GetJsonAsync(srequest, new Dictionary<long, string>(), options);
                 }
                 catch (Exception ex)
                 {
@@ -228,7 +228,7 @@ namespace Ellano.Platform.Analytics.Managers
             srequest.SortBy(new SortList {
                     new Ellano.Data.Sorting.Sort { Field = "fn_updatedatalistcolumnidsintoreportcolumnvalues", Order = SortOrder.Ascending }
                 });
-            return await GetJsonAsync(srequest, OverrideTableNames: "", options);
+            return await GetJsonAsync(srequest, "", options);
         }
         public async Task<object> UpdateReportJsonAsync(SelectRequest srequest, long ReportId)
         {
@@ -237,7 +237,7 @@ namespace Ellano.Platform.Analytics.Managers
             srequest.SortBy(new SortList {
                     new Ellano.Data.Sorting.Sort { Field = "fn_updatereportjson", Order = SortOrder.Ascending }
                 });
-            return await GetJsonAsync(srequest, OverrideTableNames: "", options);
+            return await GetJsonAsync(srequest, "", options);
         }
         [ActionMethodAttribute(ApiName = "update report status", AppName = "platform", Description = "update reportstatus", UniqueName = "ellano_navigation_reports_updatereportstatus", MethodName = "updatereportstatus", ModuleName = "analytics", PackageName = "ellano", ParamName1 = "reportid", ParamName2 = "statusid")]
         public async Task<ActionResponse> UpdateReportStatusAsync(ActionRequest request, long ReportId, int StatusId)
