@@ -8,13 +8,11 @@ using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Dependency;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Providers;
-using Ellano.Platform.Analytics.Shared;
-using Ellano.Platform.Atributes;
-using Ellano.Platform.Core.Helpers.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Membership.Managers;
+using Report = Ellano.Platform.Analytics.Infos.Report;
 
 namespace Ellano.Platform.Analytics.Managers
 {

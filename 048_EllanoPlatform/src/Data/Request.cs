@@ -95,7 +95,7 @@ namespace Ellano.Platform.Data
 
         public async Task<RequestTransaction> BeginTransactionAsync() {
 
-            return await this.BeginTransactionAsync(null);
+            return await this.BeginTransactionAsync((IDictionary<string, object>)null);
 
         }
 
