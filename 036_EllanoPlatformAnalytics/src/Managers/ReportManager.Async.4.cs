@@ -15,45 +15,18 @@ using System.Data.SqlTypes;
 using System.ComponentModel.DataAnnotations;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Security.Managers;
-using Ellano.Platform.Utilities.Date;
 using Ellano.Core.Helpers;
-using Ellano.Helpers.PdfHelper;
-using Ellano.Helpers.ExcelHelper;
 using Ellano.Platform.Objects;
 using Ellano.Data.Enums;
-using Ellano.Data.ORM;
 using Ellano.Data.Sorting;
-using Ellano.Data.Entities.Sys;
-using Ellano.Data.Entities.Navigation;
-using UAParser;
 using System.Web;
 using System.IO.Compression;
-using Ellano.Data.Entities.Accounting;
-using Ellano.Data.Entities.File;
-using Ellano.Data.Entities.MessageGroups;
-using Ellano.Data.Entities.Base;
 using Ellano.Platform.Analytics.Entities;
-using Ellano.Platform.Analytics.Common.Utilities;
-using Ellano.Data.Extensions;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Analytics.Translators;
-using Ellano.Platform.Analytics.Extensions;
 using Ellano.Platform.Analytics.Enums;
-using Ellano.Platform.Email;
-using Ellano.Platform.Email.Data;
-using Ellano.Platform.Analytics.Data;
-using Ellano.Platform.Analytics.Todos.Data;
-using Ellano.Platform.Analytics.Common;
-using Ellano.Platform.Analytics.Data.Todos;
-using Ellano.Helpers.DateHelper;
-using ClosedXML.Excel;
-using Ellano.Platform.DataSources.Serializers;
-using Ellano.Platform.Analytics.Entities.Common;
 using Ellano.Platform.Common;
-using DocumentFormat.OpenXml.Bibliography;
 
 namespace Ellano.Platform.Analytics.Managers
 {
@@ -187,7 +160,7 @@ namespace Ellano.Platform.Analytics.Managers
                 dynamic jsonData;
                 try
                 {
-                    jsonData = await GetJsonAsync(srequest, OverrideColumns: new Dictionary<long, string>(), options);
+                    jsonData = await GetJsonAsync(srequest, new Dictionary<long, string>(), options);
                 }
                 catch (Exception ex)
                 {
@@ -255,7 +228,7 @@ namespace Ellano.Platform.Analytics.Managers
             srequest.SortBy(new SortList {
                     new Ellano.Data.Sorting.Sort { Field = "fn_updatedatalistcolumnidsintoreportcolumnvalues", Order = SortOrder.Ascending }
                 });
-            return await GetJsonAsync(srequest, OverrideTableNames: "", options);
+            return await GetJsonAsync(srequest, "", options);
         }
         public async Task<object> UpdateReportJsonAsync(SelectRequest srequest, long ReportId)
         {
@@ -264,7 +237,7 @@ namespace Ellano.Platform.Analytics.Managers
             srequest.SortBy(new SortList {
                     new Ellano.Data.Sorting.Sort { Field = "fn_updatereportjson", Order = SortOrder.Ascending }
                 });
-            return await GetJsonAsync(srequest, OverrideTableNames: "", options);
+            return await GetJsonAsync(srequest, "", options);
         }
         [ActionMethodAttribute(ApiName = "update report status", AppName = "platform", Description = "update reportstatus", UniqueName = "ellano_navigation_reports_updatereportstatus", MethodName = "updatereportstatus", ModuleName = "analytics", PackageName = "ellano", ParamName1 = "reportid", ParamName2 = "statusid")]
         public async Task<ActionResponse> UpdateReportStatusAsync(ActionRequest request, long ReportId, int StatusId)

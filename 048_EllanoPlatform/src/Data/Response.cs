@@ -22,8 +22,13 @@ namespace Ellano.Platform.Data
         Failed = Error,
 
         // Statuses callers test for that no repository call sets.
-        NotFound = 3,
-        Busy = 4
+        None = 3,
+        NotFound = 4,
+        Busy = 5,
+        Exception = 6,
+        NoContent = 7,
+        NoRecords = 8,
+        NullParams = 9
     }
 
     /// <summary>
