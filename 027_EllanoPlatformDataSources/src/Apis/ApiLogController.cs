@@ -1,8 +1,6 @@
 using Microsoft.AspNetCore.Mvc;
 using Ellano.Platform.Apis;
 using Ellano.Platform.DataSources.Entities;
-using Ellano.Platform.DataSources.Objects;
-using Ellano.Platform.Services;
 
 namespace Ellano.Platform.DataSources.Apis
 {

@@ -6,7 +6,6 @@ using Ellano.Platform.DataSources.Infos;
 using Ellano.Data.Enums;
 using Ellano.Data.Sorting;
 using Ellano.Data.Expressions;
-using Ellano.Core.Extensions;
 using Ellano.Platform.Common;
 using Ellano.Platform.DataSources.Attributes;
 
@@ -84,5 +83,27 @@ internal partial class DataApiManager : BaseManager, IDataApiManager
         // record total.
         response.TotalRecords = list.Count;
         return response;
+    }
+
+    /// <summary>
+    /// Reads the call log (DataApiLog) filtered by the keys the caller fills: RemoteId, ErrorMessage,
+    /// RefId, FromDate, ToDate and StatusCode; an empty or missing key (RefId "0") adds no condition.
+    /// The rows come back as a JSON array.
+    /// </summary>
+    public async Task<ActionResponse<string>> GetDataApiLogItemsforFilterAsync(ActionRequest request, ExpandoObject obj)
+    {
+        var values = (IDictionary<string, object>)obj;
+        string Value(string key) => values.ContainsKey(key) && values[key] != null ? values[key].ToString() : "";
+        var srequest = SelectRequest.FromRequest(request);
+        Exp exp = srequest.Filter();
+        if (Value("RemoteId") != "") exp &= Exp.EqString(DataApiLog.Property.RemotePkId.ToString(), Value("RemoteId"));
+        if (Value("ErrorMessage") != "") exp &= Exp.Like(DataApiLog.Property.ExceptionMessage.ToString(), Value("ErrorMessage"));
+        if (Value("RefId") != "" && Value("RefId") != "0") exp &= Exp.Eq(DataApiLog.Property.RefId.ToString(), Convert.ToInt64(Value("RefId")));
+        if (Value("FromDate") != "") exp &= Exp.Ge("createddate", Convert.ToDateTime(Value("FromDate")));
+        if (Value("ToDate") != "") exp &= Exp.Le("createddate", Convert.ToDateTime(Value("ToDate")));
+        if (Value("StatusCode") != "") exp &= Exp.Eq(DataApiLog.Property.StatusCode.ToString(), Convert.ToInt32(Value("StatusCode")));
+        srequest.Filter(exp);
+        var list = await _nsRepository.GetListAsync(srequest, new GetOptions() { TableName = new DataApiLog().__TableName });
+        return ActionResponse<string>.CreateSuccessResponse("Success", list.Data);
     }
 }

@@ -15,12 +15,12 @@ using Ellano.Platform.DataSources.Entities;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Requests;
-using Ellano.Platform.DataSources.Responses;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Utilities;
+using DataApiLog = Ellano.Platform.DataSources.Requests.DataApiLog;
 namespace Ellano.Platform.DataSources.Managers
 {
     internal partial class DataApiManager : BaseManager, IDataApiManager
@@ -46,7 +46,7 @@ namespace Ellano.Platform.DataSources.Managers
             // The re-run is handed to the reminder task runner. The response below only confirms
             // that it was queued, not that the calls succeeded.
             IReminderManager _reminderManager = DependencyConfig.Resolve<IReminderManager>();
-            await _reminderManager.RunEllanoTaskAsync(request, "Refresh All Api's", () => _ExecuteFailedApisByFilterAsync(request, obj), true);
+            await _reminderManager.RunEllanoTaskAsync(request, "Refresh All Api's", () => ExecuteFailedApiLogsAsync(request, obj), true, 0);
             return ActionResponse.CreateSuccessResponse("You will get notification once refresh complete");
         }
         [SelectMethodAttribute(ApiName = "Get apilogitem", 
@@ -91,7 +91,7 @@ namespace Ellano.Platform.DataSources.Managers
             var exp = request.Filter();
 
             // This instance is created only to read the table name for the count query.
-            DataApiLog info = new DataApiLog();
+            Infos.DataApiLog info = new Infos.DataApiLog();
             ConnectionInfo connection = GetConnection(request);
             // Only TotalRecords is set on the response.
             long count = await _nsdbContext.CountAsync(connection, info.__TableName, exp);

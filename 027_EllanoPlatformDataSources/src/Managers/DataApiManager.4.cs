@@ -1,30 +1,18 @@
 using Ellano.Core;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.AutoComplete;
-using Ellano.Core.Security;
 using Ellano.Data;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
-using Ellano.FileStorage;
-using Ellano.Logging;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.DataSources.Delegates;
 using Ellano.Platform.DataSources.Entities;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.DataSources.Resources;
-using Ellano.Platform.DataSources.Tasks;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Integrations.Managers;
-using Ellano.Platform.Integrations.Tasks;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Notifications.Managers;
-using Ellano.Platform.Utils.Managers;
-using Ellano.Platform.Utils.Tasks;
-using Ellano.Platform.Workflow.Managers;
-using Ellano.Platform.Workflow.Tasks;
 using Ellano.Platform.Data;
 using System;
 using System.Linq;
@@ -36,6 +24,8 @@ using System.Net.Http;
 using System.Dynamic;
 using System.ComponentModel;
 
+using UrlOptions = Ellano.Platform.DataSources.Infos.UrlOptions;
+using ApiQueue = Ellano.Platform.DataSources.Infos.ApiQueue;
 namespace Ellano.Platform.DataSources.Managers
 {
     internal partial class DataApiManager : BaseManager, IDataApiManager

@@ -3,34 +3,23 @@ using System.Dynamic;
 using System.Runtime;
 using System.Text.Json;
 using Microsoft.AspNetCore.Http;
-using QS.Plugins.Abstractions;
 using Ellano.Core.Helpers;
+using Ellano.Dependency;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Core.Infos;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Helpers.ReflectionHelper;
-using Ellano.Managers;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Platform.DataSources.Infos;
-using Ellano.Platform.DataSources.Provider;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.Data;
-using Ellano.Platform.Factories;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Options;
-using Ellano.Platform.Repositories;
 using File = Ellano.Core.Helpers.Files.Infos.File;
-using Ellano.Platform.Common.Helpers;
 
 namespace Ellano.Platform.DataSources.Managers
 {
-    [PluginDescriptor(interfaceName = typeof(IDataApiManager))]
-    internal class DataApiManager : BaseManager, IDataApiManager
+    internal partial class DataApiManager : BaseManager, IDataApiManager
     {
-        protected override string Key => "7B6C90E9-E7A1-4E4C-AED7-B34025F4E547";
+        protected string Key => "7B6C90E9-E7A1-4E4C-AED7-B34025F4E547";
 
-        async public Task<SelectResponse<Infos.DataApiOptions>> Invoke(SelectRequest request, Requests.DataApiOptions obj)
+        async public Task<SelectResponse<Infos.DataApiOptions>> BuildRequest(SelectRequest request, Requests.DataApiOptions obj)
         {
             var dataApiOption = new Infos.DataApiOptions()
             {
@@ -68,10 +57,7 @@ namespace Ellano.Platform.DataSources.Managers
                         ReqSetOptionData = null;
                     }
                     string data = JsonSerializer.Serialize(setOptionData, typeof(ExpandoObject));
-                    object convertedData = JsonHelper.DeserializeJson(data, ptype, new JsonSerializerOptions
-                    {
-                        PropertyNameCaseInsensitive = true
-                    });
+                    object convertedData = JsonHelper.DeserializeJson(data, ptype);
                     dataApiOption.RequestParameters.Add(convertedData);
                     data = null;
                     convertedData = null;
@@ -144,8 +130,8 @@ namespace Ellano.Platform.DataSources.Managers
             {
                 while (items.MoveNext())
                 {
-                    IFileHelper fileHelper = Qx.GetFactory<IPluginFactory>().GetService<IFileHelper>(Client.Core.Helpers.Files.Providers.FileProvider.Local);
-                    File Path = await fileHelper.SaveFile(request, items);
+                    IFileHelper fileHelper = DependencyConfig.Resolve<IFileHelper>();
+                    File Path = await fileHelper.GetFileInfoAsync(await fileHelper.SaveFileFromFormAsync(items.Current.Value, request.Identity.TenantId));
                     Paths.Add(Path);
                 }
             }
@@ -154,8 +140,8 @@ namespace Ellano.Platform.DataSources.Managers
                 var ReqData = Files as IFormCollection;
                 foreach (var data in ReqData.Files as IEnumerable<IFormFile>)
                 {
-                    IFileHelper fileHelper = Qx.GetFactory<IPluginFactory>().GetService<IFileHelper>(Client.Core.Helpers.Files.Providers.FileProvider.Local);
-                    File Path = await fileHelper.SaveFile(request, data);
+                    IFileHelper fileHelper = DependencyConfig.Resolve<IFileHelper>();
+                    File Path = await fileHelper.GetFileInfoAsync(await fileHelper.SaveFileFromFormAsync(data, request.Identity.TenantId));
                     Paths.Add(Path);
                 }
             }

@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Xml.Serialization;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Data;
-using Ellano.Platform.DataSources.Interfaces;
 using Ellano.Platform.Managers;
 using Microsoft.Extensions.Configuration;
 using System.Dynamic;

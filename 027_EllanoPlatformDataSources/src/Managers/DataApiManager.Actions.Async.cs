@@ -15,7 +15,6 @@ using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Entities;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Requests;
-using Ellano.Platform.Integrations.Entities;
 using Ellano.Platform.Integrations.Enums;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Integrations.Managers;
@@ -97,13 +96,13 @@ namespace Ellano.Platform.DataSources.Managers
                         if (providerInfo.Result.Service != null)
                             serviceSettings = providerInfo.Result.Service[0].ServiceSettings != null ? providerInfo.Result.Service[0].ServiceSettings : new List<ServiceSetting>();
 
-                        string fileName = serviceSettings.Where(s => s.SettingTypeId == (short)FileSettings.File_Name).Select(s => s.SettingValue).FirstOrDefault();
-                        short fileMode = Convert.ToInt16(serviceSettings.Where(s => s.SettingTypeId == (short)FileSettings.File_Mode).Select(s => s.SettingValue).FirstOrDefault());
+                        string fileName = serviceSettings.Where(s => s.SettingTypeId == (short)Integrations.Enums.SettingType.FileName).Select(s => s.SettingValue).FirstOrDefault();
+                        short fileMode = Convert.ToInt16(serviceSettings.Where(s => s.SettingTypeId == (short)Integrations.Enums.SettingType.FileMode).Select(s => s.SettingValue).FirstOrDefault());
                         if (fileMode == (short)FileMode.Unique)
                             fileName += "_" + DateTime.Now.ToString("dd.MM.yyyy_HH.mm.ss");
-                        short fileType = Convert.ToInt16(serviceSettings.Where(s => s.SettingTypeId == (short)FileSettings.File_Type).Select(s => s.SettingValue).FirstOrDefault());
-                        string hostname = pSettings.Where(s => s.SettingTypeId == (short)Integrations.Enums.SettingType.Hostname).Select(s => s.SettingValue).FirstOrDefault();
-                        string remoteFolder = hostname + "/" + serviceSettings.Where(s => s.SettingTypeId == (short)FileSettings.RemoteFolder).Select(s => s.SettingValue).FirstOrDefault();
+                        short fileType = Convert.ToInt16(serviceSettings.Where(s => s.SettingTypeId == (short)Integrations.Enums.SettingType.FileType).Select(s => s.SettingValue).FirstOrDefault());
+                        string hostname = pSettings.Where(s => s.SettingTypeId == (short)Integrations.Enums.SettingType.FTP).Select(s => s.SettingValue).FirstOrDefault();
+                        string remoteFolder = hostname + "/" + serviceSettings.Where(s => s.SettingTypeId == (short)Integrations.Enums.SettingType.RemotePath).Select(s => s.SettingValue).FirstOrDefault();
                         remotePath = remoteFolder + "/" + fileName + "." + Enum.GetName(typeof(Integrations.Enums.FileType), fileType);
 
                     }
@@ -295,8 +294,8 @@ namespace Ellano.Platform.DataSources.Managers
                             {
                                 apiQueueEntity = await _nsRepository.GetAsync<ApiQueueEntity>(sreq, item.ApiQueueId);
                                 apiQueueEntity.__Id = apiQueueEntity.ApiQueueId;
-                                apiQueueEntity.ApiStatus = ApiStatus.InProgress.ToString();
-                                apiQueueEntity.ApiStatusId = (short)ApiStatus.InProgress;
+                                apiQueueEntity.ApiStatus = ApiStatus.Inprogress.ToString();
+                                apiQueueEntity.ApiStatusId = (short)ApiStatus.Inprogress;
                                 var updateStatus = await _nsRepository.SaveAsync<ApiQueueEntity>(areq, apiQueueEntity);
 
                                 if (updateStatus.Status == ResponseStatus.Success)

@@ -5,15 +5,11 @@ using Ellano.Platform.Entities;
 using Ellano.Platform.Objects;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Entities;
-using Ellano.Platform.Utilities.Base;
-using Ellano.Platform.Helpers;
 using System.Threading.Tasks;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Managers;
-using Ellano.Helpers.Api;
+using Ellano.Platform.Managers;
 using Ellano.Core;
-using Ellano.Core.Json;
-using Ellano.Platform.NetService;
 using System.Text.Json;
 using System.Security.AccessControl;
 

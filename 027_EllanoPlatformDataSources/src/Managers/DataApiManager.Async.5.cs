@@ -19,7 +19,7 @@ namespace Ellano.Platform.DataSources.Managers
         /// its own transaction, so one failure does not undo the others. Each failed method adds a
         /// "Type - Method" entry to the returned error list.
         /// </summary>
-        public async Task<ActionResponse> RefreshDataApisAsync(ActionRequest request)
+        public async Task<ActionResponse> RefreshDataApisAsync(ActionRequest request, string Manager)
         {
             List<string> errorMessages = new List<string>();
             // The type is resolved from the Manager string. If it cannot be resolved, nothing is

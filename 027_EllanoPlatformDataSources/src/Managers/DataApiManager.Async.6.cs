@@ -19,7 +19,10 @@ using Ellano.Platform.Integrations.Managers;
 using Ellano.Platform.Integrations.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Security.Principal;
-using Telronex.APILogHelper;
+
+using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
+using DataApiLog = Ellano.Platform.DataSources.Requests.DataApiLog;
+using UrlOptions = Ellano.Platform.DataSources.Infos.UrlOptions;
 
 namespace Ellano.Platform.DataSources.Managers
 {
@@ -35,7 +38,7 @@ namespace Ellano.Platform.DataSources.Managers
         /// <param name="request">Action Request</param>
         /// <param name="options">Api Options</param>
         /// <returns>Action Response</returns>
-        public async Task<ActionResponse> SetAsync(ActionRequest request, ApiOptions options)
+        public async Task<ActionResponse> SetAsync(ActionRequest request, Set_ApiOptions options)
         {
             if (request.Identity == null)
                 return ActionResponse.CreateErrorResponse("417", "User Authentication Failed");
@@ -63,7 +66,7 @@ namespace Ellano.Platform.DataSources.Managers
             try
             {
                 dynamic res = null;
-                Identity identity = request.Identity == null ? new AppIdentity("", 0) : request.Identity;
+                IAppIdentity identity = request.Identity == null ? new AppIdentity("", 0) : request.Identity;
                 SelectRequest req2 = SelectRequest.FromRequest(request);
                 IFormManager formManager = DependencyConfig.Resolve<IFormManager>();
                 if (!string.IsNullOrEmpty(options.SourceName))

@@ -7,21 +7,16 @@ using System.Threading.Tasks;
 using Ellano.Data;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Ellano.Data.Transactions;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Caching;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Core.Helpers;
-using Ellano.Core.Application;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Dependency;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Forms.Helpers;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Helpers.JsonHelper;
 using System.Text.Json;
 using Ellano.Platform.DataSources.Attributes;
 
@@ -153,12 +148,12 @@ namespace Ellano.Platform.DataSources.Managers
 		}
 
 		/// <summary>
-		/// Despite the parameter name, this matches on UniqueName.
+		/// Matches on UniqueId, the column that holds the endpoint's unique name.
 		/// </summary>
 		public async Task<SelectResponse<DataApi>> GetDataApiAsync(SelectRequest request, string UniqueId)
 		{
 			var exp = request.Filter();
-			exp = exp & Exp.Eq(DataApi.Property.UniqueName.ToString(), UniqueId);
+			exp = exp & Exp.Eq(DataApi.Property.UniqueId.ToString(), UniqueId);
 			request.Filter(exp);
 			return await base.GetSingleAsync<DataApi>(request);
 		}
@@ -173,7 +168,7 @@ namespace Ellano.Platform.DataSources.Managers
 			UniqueName = "ellano_platform_dataapis_deletedataapis")]
 		public async Task<ActionResponse> DeleteAsync(ActionRequest request, long Id)
 		{
-			using var requestTrans = await request.BeginTransactionAsync("DeleteAsync");
+			using var requestTrans = await request.BeginTransactionAsync();
 			var selectRequest = SelectRequest.FromRequest(request);
 			var info = await GetDataApiAsync(selectRequest, Id);
 			// System-generated endpoints (IsDefault) are refused. A missing record is not refused,
@@ -187,7 +182,7 @@ namespace Ellano.Platform.DataSources.Managers
 
 			// Only the call that opened the transaction commits it, so an outer caller's
 			// transaction stays under that caller's control.
-			if (requestTrans.StartedLocal) await request.CommitTransactionAsync("DeleteAsync");
+			if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
 			return ActionResponse.CreateSuccessResponse("Deleted", null);
 		}
 
@@ -243,7 +238,7 @@ namespace Ellano.Platform.DataSources.Managers
 		public async Task<SelectResponse<MethodProvider>> GetMethodProviderAsync(SelectRequest request, string UniqueId)
 		{
 			var exp = request.Filter();
-			exp = exp & Exp.Eq(MethodProvider.Property.UniqueName.ToString(), UniqueId);
+			exp = exp & Exp.Eq(MethodProvider.Property.UniqueId.ToString(), UniqueId);
 			request.Filter(exp);
 			return await base.GetSingleAsync<MethodProvider>(request);
 		}
@@ -396,9 +391,9 @@ namespace Ellano.Platform.DataSources.Managers
 			// "A.B.Manager, Asm" shows as "Manager". The value keeps the full name.
 			foreach (var item in options)
 			{
-				var systemName = item.SelectText.Split(',');
+				var systemName = item.label.Split(',');
 				var text = systemName[0].Split('.');
-				item.SelectText = text[text.Length - 1];
+				item.label = text[text.Length - 1];
 			}
 
 			var responseResult = new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };

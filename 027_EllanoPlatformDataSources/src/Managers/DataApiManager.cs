@@ -6,28 +6,24 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Reflection;
 using System.Text.Json;
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Integrations.Managers;
 using Ellano.Platform.Integrations.Requests;
 using Ellano.Security.Principal;
-using Ellano.Extensions.ConfigExtensions;
-using Ellano.Platform.APILog.Handlers;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.DataSources.Resources;
 using Ellano.Platform.Data;
-using Ellano.Platform.Security.Managers;
-using Ellano.Platform.Security.Requests;
-using Ellano.Platform.Security.Responses;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Helpers.ApiLogHelpers;
-using Ellano.Helpers.JsonHelpers;
 using Ellano.Dependency;
 #endregion
+
+using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
+using DataApiLog = Ellano.Platform.DataSources.Requests.DataApiLog;
+using UrlOptions = Ellano.Platform.DataSources.Infos.UrlOptions;
 
 namespace Ellano.Platform.DataSources.Managers
 {

@@ -1148,7 +1148,7 @@ namespace Ellano.Platform.DataSources.Managers
         [SelectMethod(ApiName = "get setting option by uniqueid and providerid", AppName = "platform", Description = "uniqueid(string) and providerid is required", UniqueName = "ellano_datasources_settingoptions_getbyuniqueidandProviderId", MethodName = "settingoptions", ModuleName = "datasources", PackageName = "ellano", ParamName1 = "uniqueid", ParamName2 = "providerid")]
         public async Task<SelectResponse<SourceSettingOption>> GetSourceSettingOptionsAsync(SelectRequest request, string UniqueId, long DataSourceProviderId)
         {
-            Exp exp = Exp.Eq(SourceSettingOption.Property.UniqueKey.ToString(), UniqueId) & Exp.Eq(SourceSettingOption.Property.DataSourceProviderId.ToString(), DataSourceProviderId);
+            Exp exp = Exp.Eq(SourceSettingOption.Property.UniqueId.ToString(), UniqueId) & Exp.Eq(SourceSettingOption.Property.DataSourceProviderId.ToString(), DataSourceProviderId);
             Exp filter = request.Filter();
             exp = filter == null ? exp : exp &= filter;
             request.Filter(exp);

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Ellano.Core.Db;
-using Ellano.Platform.Data.Managers;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.DataSources.Resources;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ellano.Platform.DataSources.Enums;
-using Ellano.Platform.DataSources.Interfaces;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.Keys;
 using DataLists = Ellano.Platform.DataSources.Resources.DataLists;

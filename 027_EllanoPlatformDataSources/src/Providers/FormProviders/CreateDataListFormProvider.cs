@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ellano.Platform.Data.Requests;
 using Ellano.Platform.DataSources.Entities;
 using Ellano.Platform.DataSources.Resources;
 using Ellano.Platform.Entities;

@@ -5,6 +5,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.DataSources.Resources;
 using Ellano.Platform.Keys;
 
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 namespace Ellano.Platform.DataSources.Providers.ReportProviders
 {
     /// <summary>
@@ -47,35 +48,35 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
             {
                 List<ReportColumn> reportColumns = new List<ReportColumn>();
 
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiName", DataType = DataType.SingleLineText, SortIndex = 0, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RemotePkId", DataType = DataType.SingleLineText, SortIndex = 1, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiName", DataType = (int)DataType.SingleLineText, SortIndex = 0, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RemotePkId", DataType = (int)DataType.SingleLineText, SortIndex = 1, Isvisible = true });
                 // SortIndex values are not in the order the columns are added: Status is 3 and
                 // RequestType is 2. Display order is taken from SortIndex, not from list position.
-                reportColumns.Add(new ReportColumn { ReportColumnName = "Status", DataType = DataType.Number, SortIndex = 3, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestType", DataType = DataType.Number, SortIndex = 2, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestUrl", DataType = DataType.SingleLineText, SortIndex = 4, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "Status", DataType = (int)DataType.Number, SortIndex = 3, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestType", DataType = (int)DataType.Number, SortIndex = 2, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestUrl", DataType = (int)DataType.SingleLineText, SortIndex = 4, Isvisible = true });
                 // This is the only column with a SortType, so rows are listed newest first.
-                reportColumns.Add(new ReportColumn { ReportColumnName = "createddate", DataType = DataType.DateTime, SortIndex = 5, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortType = Ellano.Data.Enums.SortOrder.Descending.ToString(), Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ResponseObject", DataType = DataType.SingleLineText, SortIndex = 6, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ExceptionMessage", DisplayText = "ExceptionMessage", DataType = DataType.SingleLineText, SortIndex = 7, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "StackTrace", DataType = DataType.SingleLineText, SortIndex = 8, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestObject", DataType = DataType.SingleLineText, SortIndex = 9, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "InnerException", DataType = DataType.SingleLineText, SortIndex = 10, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "Headers", DataType = DataType.SingleLineText, SortIndex = 11, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ErrorCode", DataType = DataType.SingleLineText, SortIndex = 12, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiType", DataType = DataType.Number, SortIndex = 13, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "versionguid", DataType = DataType.SingleLineText, SortIndex = 14, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "DataApiLogId", DataType = DataType.SingleLineText, SortIndex = 15, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiLogItemId", DataType = DataType.SingleLineText, SortIndex = 16, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefGuid", DataType = DataType.SingleLineText, SortIndex = 17, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefId", DataType = DataType.UniqueIdentifier, SortIndex = 18, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestTypeId", DataType = DataType.Number, SortIndex = 19, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiTypeId", DataType = DataType.Number, SortIndex = 20, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "StatusCode", DataType = DataType.Number, SortIndex = 21, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "DataApiId", DataType = DataType.UniqueIdentifier, SortIndex = 22, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "DataApiLogUniqueId", DataType = DataType.UniqueIdentifier, SortIndex = 23, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "UniqueId", DataType = DataType.UniqueIdentifier, SortIndex = 24, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "Identity", DataType = DataType.SingleLineText, SortIndex = 25, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 5, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortType = Ellano.Data.Enums.SortOrder.Descending.ToString(), Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ResponseObject", DataType = (int)DataType.SingleLineText, SortIndex = 6, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ExceptionMessage", DisplayText = "ExceptionMessage", DataType = (int)DataType.SingleLineText, SortIndex = 7, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "StackTrace", DataType = (int)DataType.SingleLineText, SortIndex = 8, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestObject", DataType = (int)DataType.SingleLineText, SortIndex = 9, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "InnerException", DataType = (int)DataType.SingleLineText, SortIndex = 10, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "Headers", DataType = (int)DataType.SingleLineText, SortIndex = 11, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ErrorCode", DataType = (int)DataType.SingleLineText, SortIndex = 12, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiType", DataType = (int)DataType.Number, SortIndex = 13, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "versionguid", DataType = (int)DataType.SingleLineText, SortIndex = 14, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "DataApiLogId", DataType = (int)DataType.SingleLineText, SortIndex = 15, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiLogItemId", DataType = (int)DataType.SingleLineText, SortIndex = 16, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefGuid", DataType = (int)DataType.SingleLineText, SortIndex = 17, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefId", DataType = (int)DataType.UniqueIdentifier, SortIndex = 18, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestTypeId", DataType = (int)DataType.Number, SortIndex = 19, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiTypeId", DataType = (int)DataType.Number, SortIndex = 20, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "StatusCode", DataType = (int)DataType.Number, SortIndex = 21, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "DataApiId", DataType = (int)DataType.UniqueIdentifier, SortIndex = 22, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "DataApiLogUniqueId", DataType = (int)DataType.UniqueIdentifier, SortIndex = 23, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "UniqueId", DataType = (int)DataType.UniqueIdentifier, SortIndex = 24, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "Identity", DataType = (int)DataType.SingleLineText, SortIndex = 25, Isvisible = false });
 
                 return reportColumns;
             }

@@ -5,6 +5,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.DataSources.Resources;
 using Ellano.Platform.Keys;
 
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 namespace Ellano.Platform.DataSources.Providers.ReportProviders
 {
     /// <summary>
@@ -44,29 +45,29 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
 
                 // RemotePkId is typed UniqueIdentifier here, while the log items report types the
                 // same column as text.
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RemotePkId", DataType = DataType.UniqueIdentifier, SortIndex = 0, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiStatus", DataType = DataType.SingleLineText, SortIndex = 1, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ResponseStatus", DataType = DataType.SingleLineText, SortIndex = 2, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RemotePkId", DataType = (int)DataType.UniqueIdentifier, SortIndex = 0, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiStatus", DataType = (int)DataType.SingleLineText, SortIndex = 1, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ResponseStatus", DataType = (int)DataType.SingleLineText, SortIndex = 2, Isvisible = true });
                 // This is the only column with a SortType, so queue entries are listed newest
                 // first.
-                reportColumns.Add(new ReportColumn { ReportColumnName = "createddate", DataType = DataType.DateTime, SortIndex = 3, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortType = Ellano.Data.Enums.SortOrder.Descending.ToString(), Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName1", DataType = DataType.SingleLineText, SortIndex = 4, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue1", DataType = DataType.SingleLineText, SortIndex = 5, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestObject", DataType = DataType.SingleLineText, SortIndex = 6, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "MethodName", DataType = DataType.SingleLineText, SortIndex = 7, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestUrl", DataType = DataType.SingleLineText, SortIndex = 8, Isvisible = true });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "Identity", DataType = DataType.SingleLineText, SortIndex = 9, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "TenantName", DataType = DataType.SingleLineText, SortIndex = 10, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiQueueId", DataType = DataType.SingleLineText, SortIndex = 11, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "versionguid", DataType = DataType.SingleLineText, SortIndex = 12, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiStatusId", DataType = DataType.Number, SortIndex = 13, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName2", DataType = DataType.SingleLineText, SortIndex = 14, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue2", DataType = DataType.SingleLineText, SortIndex = 15, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName3", DataType = DataType.SingleLineText, SortIndex = 16, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue3", DataType = DataType.SingleLineText, SortIndex = 17, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName4", DataType = DataType.SingleLineText, SortIndex = 18, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue4", DataType = DataType.SingleLineText, SortIndex = 19, Isvisible = false });
-                reportColumns.Add(new ReportColumn { ReportColumnName = "RefId", DataType = DataType.UniqueIdentifier, SortIndex = 20, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 3, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortType = Ellano.Data.Enums.SortOrder.Descending.ToString(), Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName1", DataType = (int)DataType.SingleLineText, SortIndex = 4, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue1", DataType = (int)DataType.SingleLineText, SortIndex = 5, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestObject", DataType = (int)DataType.SingleLineText, SortIndex = 6, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "MethodName", DataType = (int)DataType.SingleLineText, SortIndex = 7, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RequestUrl", DataType = (int)DataType.SingleLineText, SortIndex = 8, Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "Identity", DataType = (int)DataType.SingleLineText, SortIndex = 9, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "TenantName", DataType = (int)DataType.SingleLineText, SortIndex = 10, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiQueueId", DataType = (int)DataType.SingleLineText, SortIndex = 11, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "versionguid", DataType = (int)DataType.SingleLineText, SortIndex = 12, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "ApiStatusId", DataType = (int)DataType.Number, SortIndex = 13, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName2", DataType = (int)DataType.SingleLineText, SortIndex = 14, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue2", DataType = (int)DataType.SingleLineText, SortIndex = 15, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName3", DataType = (int)DataType.SingleLineText, SortIndex = 16, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue3", DataType = (int)DataType.SingleLineText, SortIndex = 17, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName4", DataType = (int)DataType.SingleLineText, SortIndex = 18, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue4", DataType = (int)DataType.SingleLineText, SortIndex = 19, Isvisible = false });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "RefId", DataType = (int)DataType.UniqueIdentifier, SortIndex = 20, Isvisible = false });
 
                 return reportColumns;
             }

@@ -6,6 +6,7 @@ using Ellano.Platform.DataSources.Resources;
 using Ellano.Platform.Keys;
 using Ellano.Data.Enums;
 
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 namespace Ellano.Platform.DataSources.Providers.ReportProviders
 {
     /// <summary>

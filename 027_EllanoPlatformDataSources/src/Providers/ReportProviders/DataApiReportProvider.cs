@@ -6,6 +6,7 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Data.Enums;
 
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 namespace Ellano.Platform.DataSources.Providers.ReportProviders
 {
     /// <summary>

@@ -8,6 +8,7 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
     using System.Collections.Generic;
     using Ellano.Platform.Analytics.Providers;
     using Ellano.Platform.Analytics.Requests;
+    using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 
     /// <summary>

@@ -4,6 +4,7 @@ using Ellano.Platform.DataSources.Resources;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 using Ellano.Platform.Themes.Resources;
 using static Ellano.Platform.DataSources.Resources.Reports;
 using static Ellano.Platform.DataSources.Resources.Widgets;
@@ -40,7 +41,7 @@ namespace Ellano.Platform.DataSources.Providers.WidgetProviders
 
         public string Title => "DataApi Details";
 
-        public override UniqueKey ReportUniqueId => DataApiReport;
+        public UniqueKey ReportUniqueId => DataApiReport;
 
         /// <summary>
         /// The filter string is split on colons; the exact meaning of each field is set by the code
@@ -125,19 +126,19 @@ namespace Ellano.Platform.DataSources.Providers.WidgetProviders
 
         #region BaseWidgetProvider Members
 
-        public override UniqueKey UniqueKey => DataApiDetails;
+        public UniqueKey UniqueKey => Widgets.DataApiDetails;
 
-        public override string IsFilterable => null;
+        public string IsFilterable => null;
 
-        public override WidgetFormat WidgetFormat => WidgetFormat.Detail;
+        public WidgetFormat WidgetFormat => WidgetFormat.Detail;
 
-        public override WidgetType WidgetType => WidgetType.Default;
+        public WidgetType WidgetType => WidgetType.Default;
 
-        public override ColumnWidth Width => ColumnWidth.Full;
+        public ColumnWidth Width => ColumnWidth.Full;
 
-        public override string WidgetLayoutUniqueName => WidgetLayouts.Details;
+        public string WidgetLayoutUniqueName => WidgetLayouts.Details;
 
-        public override string WidgetDesignName => WidgetKeys.Details_DoubleColumn;
+        public string WidgetDesignName => WidgetKeys.Details_DoubleColumn;
 
         #endregion BaseWidgetProvider Members
 
@@ -147,7 +148,7 @@ namespace Ellano.Platform.DataSources.Providers.WidgetProviders
         /// AppUniqueId reuses the widget's own key, DataApiDetails, rather than the DataApi app key
         /// listed in AppProviders.
         /// </summary>
-        public override UniqueKey AppUniqueId => DataApiDetails;
+        public UniqueKey AppUniqueId => Widgets.DataApiDetails;
 
         /// <summary>
         /// Returns a new empty list each call, so no app settings are offered for this widget.

@@ -5,6 +5,7 @@ using Ellano.Platform.DataSources.Resources;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 using Ellano.Platform.Themes.Resources;
 using static Ellano.Platform.DataSources.Resources.Reports;
 using static Ellano.Platform.DataSources.Resources.Widgets;
@@ -41,7 +42,7 @@ namespace Ellano.Platform.DataSources.Providers.WidgetProviders
 
         public string Title => "DataList Details";
 
-        public override UniqueKey ReportUniqueId => DataListReport;
+        public UniqueKey ReportUniqueId => DataListReport;
 
         /// <summary>
         /// This filter is written in PascalCase, while the data API widget's filter is lowercase;
@@ -144,19 +145,19 @@ namespace Ellano.Platform.DataSources.Providers.WidgetProviders
 
         #region BaseWidgetProvider Members
 
-        public override UniqueKey UniqueKey => DataListDetails;
+        public UniqueKey UniqueKey => Widgets.DataListDetails;
 
-        public override string IsFilterable => null;
+        public string IsFilterable => null;
 
-        public override WidgetFormat WidgetFormat => WidgetFormat.Detail;
+        public WidgetFormat WidgetFormat => WidgetFormat.Detail;
 
-        public override WidgetType WidgetType => WidgetType.Default;
+        public WidgetType WidgetType => WidgetType.Default;
 
-        public override ColumnWidth Width => ColumnWidth.Full;
+        public ColumnWidth Width => ColumnWidth.Full;
 
-        public override string WidgetLayoutUniqueName => WidgetLayouts.Details;
+        public string WidgetLayoutUniqueName => WidgetLayouts.Details;
 
-        public override string WidgetDesignName => WidgetKeys.Details_DoubleColumn;
+        public string WidgetDesignName => WidgetKeys.Details_DoubleColumn;
 
         #endregion BaseWidgetProvider Members
 
@@ -166,7 +167,7 @@ namespace Ellano.Platform.DataSources.Providers.WidgetProviders
         /// AppUniqueId reuses the widget's own key, DataListDetails, rather than the DataLists app
         /// key listed in AppProviders.
         /// </summary>
-        public override UniqueKey AppUniqueId => DataListDetails;
+        public UniqueKey AppUniqueId => Widgets.DataListDetails;
 
         public List<AppConfiguration> GetAppConfigurations()
         {

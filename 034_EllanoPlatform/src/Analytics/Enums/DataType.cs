@@ -17,6 +17,11 @@ namespace Ellano.Platform.Analytics.Enums
         DateTime = 7,
         Byte = 8,
         Boolean = 9,
-        Object = 10
+        Object = 10,
+
+        // Other names 027's providers use.
+        SingleLineText = String,
+        Number = Int64,
+        UniqueIdentifier = String
     }
 }

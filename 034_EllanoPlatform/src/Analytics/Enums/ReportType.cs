@@ -11,6 +11,10 @@ namespace Ellano.Platform.Analytics.Enums
         KPI = 3,
         API = 4,
         Rdlc =5,
-        View = 6
+        View = 6,
+
+        // Other names 027's providers use.
+        Dynamic = 7,
+        SqlQuery = 8
     }
 }

@@ -23,8 +23,9 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// Represents the Completed in ApiStatus
         /// </summary>
-        Completed = 4
+        Completed = 4,
 
-
+        // Other names 027's providers use.
+        InProgress = Inprogress
     }
 }

@@ -28,6 +28,11 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// This List Returns data with the help of Api.
         /// </summary>
-        ExternalApi = 5
+        ExternalApi = 5,
+
+        // Other members 027 names: lists built from a typed query, lists its own code implements, UAC lists.
+        CustomQuery = 6,
+        InternalImplementation = 7,
+        UAC = 8
     }
 }

@@ -13,6 +13,10 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// The NoSql in DataListProvider
         /// </summary>
-        NoSql = 2
+        NoSql = 2,
+
+        // Other sources 027's data-list providers name.
+        EllanoDataListProvider = 3,
+        Logs = 4
     }
 }

@@ -38,6 +38,11 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// Represents the ReportJson in ExecutionType
         /// </summary>
-        ReportJson = 6
+        ReportJson = 6,
+
+        // Other names 027 uses: DataApi is the method-provider kind; MetaQuery and Script have no kind here.
+        DataApi = Method,
+        MetaQuery = 7,
+        Script = 8
     }
 }

@@ -13,6 +13,10 @@ namespace Ellano.Platform.DataSources.Enums
         /// <summary>
         /// The Query in QueryType
         /// </summary>
-        Query = 2
+        Query = 2,
+
+        // Other kinds 027's data-list providers name.
+        Sql = 3,
+        View = 4
     }
 }

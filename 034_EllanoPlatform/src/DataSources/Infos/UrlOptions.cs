@@ -5,6 +5,7 @@ using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.Entities;
 using System.Collections.Generic;
+using System.Linq;
 namespace Ellano.Platform.DataSources.Infos
 {
 
@@ -44,6 +45,34 @@ namespace Ellano.Platform.DataSources.Infos
 
         #endregion
 
+
+        /// <summary>
+        /// True when the request URL is a call of this tenant's template: after "v4/" it names the
+        /// same package, app, module and method, then this template's parameter names in order
+        /// (each followed by its value) and, with HasIdValue, one id value. Values are not compared.
+        /// </summary>
+        public bool CheckUrl(string requestUrl, long tenantId)
+        {
+            if (TenantId != tenantId || string.IsNullOrEmpty(requestUrl)) return false;
+            var path = (Uri.TryCreate(requestUrl, UriKind.Absolute, out var uri) ? uri.AbsolutePath : requestUrl).Trim('/').Split('/').ToList();
+            var v4 = path.FindIndex(s => s.Equals("v4", StringComparison.OrdinalIgnoreCase));
+            var segments = path.Skip(v4 + 1).ToList();
+            var names = new[] { PackageName, AppName, ModuleName, MethodName };
+            if (segments.Count < names.Length) return false;
+            for (int i = 0; i < names.Length; i++)
+                if (!string.Equals(segments[i], names[i], StringComparison.OrdinalIgnoreCase)) return false;
+            var rest = segments.Skip(names.Length).ToList();
+            if (HasIdValue)
+            {
+                if (rest.Count == 0) return false;
+                rest.RemoveAt(rest.Count - 1);
+            }
+            var keys = Parameters == null ? new List<string>() : Parameters.Keys.ToList();
+            if (rest.Count != keys.Count * 2) return false;
+            for (int i = 0; i < keys.Count; i++)
+                if (!string.Equals(rest[2 * i], keys[i], StringComparison.OrdinalIgnoreCase)) return false;
+            return true;
+        }
 
         /// <summary>
         /// Builds a bare select on the table with no columns or filters added here.

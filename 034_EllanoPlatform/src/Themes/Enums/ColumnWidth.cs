@@ -18,7 +18,10 @@ namespace Ellano.Platform.Themes.Enums
         Ten = 10,
         Eleven = 11,
         Twelve = 12,
-        None= 13
+        None= 13,
+
+        // Other names 027's providers use.
+        Full = Twelve
     }
 
 

@@ -6,6 +6,9 @@ namespace Ellano.Platform.Themes.Enums
     public enum WidgetFormat
     {
         File = 1,
-        EmbeddedResource = 2
+        EmbeddedResource = 2,
+
+        // Other names 027's providers use.
+        Detail = 3
     }
 }

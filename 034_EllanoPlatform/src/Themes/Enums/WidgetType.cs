@@ -7,6 +7,9 @@ namespace Ellano.Platform.Themes.Enums
     {
         DashboardWidget = 1,
         AppWidget = 2,
-        CommonWidget = 3
+        CommonWidget = 3,
+
+        // Other names 027's providers use.
+        Default = 0
     }
 }

@@ -7,12 +7,8 @@ using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.DataSources.Models;
-using Ellano.Platform.Forms.Models;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Objects.Models.DataApis;
-using Ellano.Platform.Objects.Models.Objects;
 using static Ellano.Platform.DataSources.Resources.DataLists;
 
 namespace Ellano.Platform.Forms.Managers
