@@ -6365,6 +6365,19 @@ create table if not exists ellanonotify_chatrecipients (
     tenantid bigint default 0
 );
 
+-- J11/J12 (014 tasks): TaskEntity writes points and a numeric duration.
+alter table ellanocommunications_tasks add column if not exists points numeric default 0;
+alter table ellanocommunications_tasks alter column duration type numeric using nullif(duration, '')::numeric;
+
+-- 008 Conflicts: the columns the Conflict/ConflictLog infos read that ellanoutilities_conflicts lacks.
+alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false;
+alter table ellanoutilities_conflicts add column if not exists countreportid bigint default 0;
+alter table ellanoutilities_conflicts add column if not exists datareportid bigint default 0;
+alter table ellanoutilities_conflicts add column if not exists iscomparison boolean default false;
+alter table ellanoutilities_conflicts add column if not exists iscomparisonconflict boolean default false;
+alter table ellanoutilities_conflicts add column if not exists query text;
+alter table ellanoutilities_conflicts add column if not exists stageid bigint default 0;
+
 -- J2 (027 data sources): the columns the 027 entities write (their own and BaseEntity's) that the
 -- tables above lack; unique ids hold the endpoint's unique name (text); the source-setting-options table.
 alter table ellanodatasources_dataapis

@@ -29,10 +29,21 @@ namespace Ellano.Platform.DataSources.Enums
         /// This List Returns data with the help of Api.
         /// </summary>
         ExternalApi = 5,
-
-        // Other members 027 names: lists built from a typed query, lists its own code implements, UAC lists.
         CustomQuery = 6,
-        InternalImplementation = 7,
-        UAC = 8
+        Database = 7,
+        Default = 8,
+        Dynamic = 9,
+        FilterView = 10,
+        InternalImplementation = 11,
+        List = 12,
+        Lists = 13,
+        Lookup = 14,
+        Platform = 15,
+        SingleSelect = 16,
+        Standard = 17,
+        StoreProcedure = 18,
+        System = 19,
+        Tables = 20,
+        UAC = 21
     }
 }

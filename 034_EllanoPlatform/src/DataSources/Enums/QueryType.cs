@@ -14,9 +14,13 @@ namespace Ellano.Platform.DataSources.Enums
         /// The Query in QueryType
         /// </summary>
         Query = 2,
-
-        // Other kinds 027's data-list providers name.
-        Sql = 3,
-        View = 4
+        Custom = 3,
+        Database = 4,
+        DynamicQuery = 5,
+        Generated = 6,
+        Sql = 7,
+        TSqlDynamic = 8,
+        Text = 9,
+        View = 10
     }
 }

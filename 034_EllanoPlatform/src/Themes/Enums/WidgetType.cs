@@ -8,8 +8,15 @@ namespace Ellano.Platform.Themes.Enums
         DashboardWidget = 1,
         AppWidget = 2,
         CommonWidget = 3,
-
-        // Other names 027's providers use.
-        Default = 0
+        Component = 4,
+        Default = 5,
+        Detail = 6,
+        Details = 7,
+        Grid = 8,
+        Html = 9,
+        ImageText = 10,
+        Report = 11,
+        UC = 12,
+        Widget = 13
     }
 }
