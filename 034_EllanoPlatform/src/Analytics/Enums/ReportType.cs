@@ -13,6 +13,10 @@ namespace Ellano.Platform.Analytics.Enums
         Rdlc =5,
         View = 6,
         Report = 7,
-        Pivot = 8
+        Pivot = 8,
+
+        // Other names 027's providers use.
+        Dynamic = 9,
+        SqlQuery = 10
     }
 }

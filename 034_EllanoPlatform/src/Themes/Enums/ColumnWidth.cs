@@ -19,7 +19,9 @@ namespace Ellano.Platform.Themes.Enums
         Eleven = 11,
         Twelve = 12,
         None= 13,
-        Full = 14
+
+        // Other names 027's providers use.
+        Full = Twelve
     }
 
 

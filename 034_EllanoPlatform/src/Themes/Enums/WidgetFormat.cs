@@ -7,6 +7,9 @@ namespace Ellano.Platform.Themes.Enums
     {
         File = 1,
         EmbeddedResource = 2,
-        List = 3
+        List = 3,
+
+        // Other names 027's providers use.
+        Detail = 4
     }
 }
