@@ -6365,6 +6365,10 @@ create table if not exists ellanonotify_chatrecipients (
     tenantid bigint default 0
 );
 
+-- J11/J12 (014 tasks): TaskEntity writes points and a numeric duration.
+alter table ellanocommunications_tasks add column if not exists points numeric default 0;
+alter table ellanocommunications_tasks alter column duration type numeric using nullif(duration, '')::numeric;
+
 -- 008 Conflicts: the columns the Conflict/ConflictLog infos read that ellanoutilities_conflicts lacks.
 alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false;
 alter table ellanoutilities_conflicts add column if not exists countreportid bigint default 0;
@@ -6373,3 +6377,201 @@ alter table ellanoutilities_conflicts add column if not exists iscomparison bool
 alter table ellanoutilities_conflicts add column if not exists iscomparisonconflict boolean default false;
 alter table ellanoutilities_conflicts add column if not exists query text;
 alter table ellanoutilities_conflicts add column if not exists stageid bigint default 0;
+
+-- J1 (031 CommonManager.EmployeeChildTenantMapping): the child tenants mapped to an employee.
+create table if not exists ellano_childtenantmapping (
+    childtenantmappingid bigserial primary key,
+    mappedemployeeid bigint default 0,
+    childtenantid bigint default 0,
+    isdefault boolean default false
+);
+
+-- J2 (027 data sources): the columns the 027 entities write (their own and BaseEntity's) that the
+-- tables above lack; unique ids hold the endpoint's unique name (text); the source-setting-options table.
+alter table ellanodatasources_dataapis
+    alter column uniqueid type text,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_datalistcolumns
+    add column if not exists docpropertyid bigint default 0,
+    add column if not exists doctypeid bigint default 0,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_datalistconditiongroups
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_datalistconditions
+    add column if not exists conditiontype integer default 0,
+    add column if not exists datalistid bigint default 0,
+    add column if not exists relationaloperatortype integer default 0,
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_datalists
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists remoteid text,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_datalistjoins
+    add column if not exists jointypeid bigint default 0,
+    add column if not exists leftdoctablealiasname text,
+    add column if not exists rightdoctablealiasname text,
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_datalisttables
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_datasources
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_datasourceproviders
+    add column if not exists providerclass text,
+    add column if not exists providertype text,
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_settings
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+alter table ellanodatasources_methodproviders
+    alter column uniqueid type text,
+    add column if not exists versionguid text,
+    add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0,
+    add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0,
+    add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text,
+    add column if not exists ownerid bigint default 0,
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0,
+    add column if not exists tenantid bigint default 0;
+create table if not exists ellanodatasources_sourcesettingoption (
+    sourcesettingoptionid bigserial primary key,
+    datasourceproviderid bigint default 0,
+    settingname text,
+    uniqueid text,
+    value text,
+    versionguid text,
+    createddate timestamp default now(),
+    createdby bigint default 0,
+    lastupdateddate timestamp default now(),
+    lastupdatedby bigint default 0,
+    statusid integer default 0,
+    latid numeric default 0,
+    lngid numeric default 0,
+    sourceid bigint default 0,
+    remoteid text,
+    ownerid bigint default 0,
+    ipaddress text,
+    deviceid bigint default 0,
+    tenantid bigint default 0
+);

@@ -95,7 +95,7 @@ namespace Ellano.Platform.Data
 
         public async Task<RequestTransaction> BeginTransactionAsync() {
 
-            return await this.BeginTransactionAsync(null);
+            return await this.BeginTransactionAsync((IDictionary<string, object>)null);
 
         }
 
@@ -192,6 +192,14 @@ namespace Ellano.Platform.Data
             return await this.CommitTransactionAsync(true);
         }
 
+        /// <summary>
+        /// Commits with auditing on; the name says which step commits (callers pass their method's).
+        /// </summary>
+        public async Task<bool> CommitTransactionAsync(string name)
+        {
+            return await this.CommitTransactionAsync(true);
+        }
+
         public void SendNotification(Request request, long __Id) {
 
             if ((OnNotificationCreated != null)) OnNotificationCreated(request,__Id);
@@ -245,6 +253,23 @@ namespace Ellano.Platform.Data
             if ((OnTransactionRolledBack != null))
                 OnTransactionRolledBack(this);
             return true;
+        }
+
+        // The forms callers write naming the calling method (and its file and line); the
+        // transaction log takes its stack trace itself.
+        public async Task<RequestTransaction> BeginTransactionAsync(string caller, string file = null, int line = 0)
+        {
+            return await this.BeginTransactionAsync();
+        }
+
+        public async Task<bool> CommitTransactionAsync(bool audit, string caller, string file = null, int line = 0)
+        {
+            return await this.CommitTransactionAsync(audit);
+        }
+
+        public async Task<bool> RollbackTransactionAsync(string caller, string file = null, int line = 0)
+        {
+            return await this.RollbackTransactionAsync();
         }
 
         public delegate void OnTransactionComittingHandler(Request request);

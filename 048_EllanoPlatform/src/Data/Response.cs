@@ -18,7 +18,17 @@ namespace Ellano.Platform.Data
         // Other names callers read the same statuses under.
         Ok = Success,
         Fail = Error,
-        Failure = Error
+        Failure = Error,
+        Failed = Error,
+
+        // Statuses callers test for that no repository call sets.
+        None = 3,
+        NotFound = 4,
+        Busy = 5,
+        Exception = 6,
+        NoContent = 7,
+        NoRecords = 8,
+        NullParams = 9
     }
 
     /// <summary>
