@@ -20,6 +20,7 @@ namespace Ellano.Platform.Data
         Fail = Error,
         Failure = Error,
         Failed = Error,
+        Successful = Success,
 
         // Statuses callers test for that no repository call sets.
         None = 3,
@@ -28,7 +29,8 @@ namespace Ellano.Platform.Data
         Exception = 6,
         NoContent = 7,
         NoRecords = 8,
-        NullParams = 9
+        NullParams = 9,
+        AlreadyExist = 10
     }
 
     /// <summary>

@@ -52,7 +52,7 @@ namespace Ellano.Platform.Forms.Managers
             List<DynamicFilters> parameters = new List<DynamicFilters>();
             // This call passes no column filters. Only the search text and the requested page
             // narrow the rows.
-            var jsondata = await this.GetDynamicReportDataAsync(srequest, autocompleteinfo.Result.ReportId, parameters, search, PageIndex, Pagesize, "", idColumn, true);
+            SelectResponse<dynamic> jsondata = await this.GetDynamicReportDataAsync(srequest, autocompleteinfo.Result.ReportId, parameters, search, PageIndex, Pagesize, "", idColumn, true);
             if (jsondata.Status == ResponseStatus.Error)
             {
                 return SelectResponse<Json>.CreateErrorResponse("error", jsondata.Message);
@@ -132,7 +132,7 @@ namespace Ellano.Platform.Forms.Managers
                 additionaldatacolumn = autocompleteinfo.Result.AdditionalDataColumn;
                 // The first page of at most 10 rows is fetched, filtered by the parsed column
                 // values and the search term.
-                var jsondata = await this.GetDynamicReportDataAsync(request, autocompleteinfo.Result.ReportId, dynfilters, term, 0, 10, BindedData, idColumn, false);
+                SelectResponse<dynamic> jsondata = await this.GetDynamicReportDataAsync(request, autocompleteinfo.Result.ReportId, dynfilters, term, 0, 10, BindedData, idColumn, false);
                 if (jsondata.Status == ResponseStatus.Error)
                 {
                     // On error the table stays empty rather than null. The list then shows this

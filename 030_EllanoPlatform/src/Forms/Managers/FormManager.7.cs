@@ -362,8 +362,8 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<ActionResponse> UpdateLockTableAsync(ActionRequest request, long InstalledAppId, DateTime FromDate, DateTime ToDate, bool IsLock)
         {
             SelectRequest srequest = SelectRequest.FromRequest(request);
-            var tablequery = new Select("CoreDocType","DocTypeTableName").From("CoreDocType").Where(Exp.Eq("installedappid", InstalledAppId));       
-            var tables = await GetValuesAsync(SelectRequest.FromRequest(request), tablequery);
+            var tablequery = new Select("CoreDocType").Columns("DocTypeTableName").Where(Exp.Eq("installedappid", InstalledAppId));       
+            var tables = (await GetDataTableAsync(SelectRequest.FromRequest(request), tablequery)).Rows.Cast<DataRow>().Select(r => r[0].ToString());
 
             foreach (var table in tables)
             {
@@ -371,8 +371,8 @@ namespace Ellano.Platform.Forms.Managers
                 // when their CreatedDateTime date falls from FromDate to ToDate inclusive. The
                 // time of day in the arguments is dropped, and the dates are formatted invariantly
                 // as yyyy-MM-dd for the ::date casts.
-                Raw query = Raw.Query("UPDATE " + table + " SET IsLock = " + (IsLock == true ? 1 : 0) + " WHERE \"CreatedDateTime\"::date BETWEEN'" + FromDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "'::date AND '" + ToDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "'::date; ");
-                await _dbcontext.ExecuteQueryAsync(srequest.ConnectionDetail, query);
+                string query = ("UPDATE " + table + " SET IsLock = " + (IsLock == true ? 1 : 0) + " WHERE \"CreatedDateTime\"::date BETWEEN'" + FromDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "'::date AND '" + ToDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "'::date; ");
+                await ExecuteAsync(srequest, query);
             }          
 
             return ActionResponse.CreateSuccessResponse("Success", "data");    

@@ -30,7 +30,7 @@ using System.Xml.Serialization;
 using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
 using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
 using ValidationSetting = Ellano.Platform.Forms.Infos.ValidationSetting;
-using ReportViewer = Ellano.Platform.Analytics.Infos.ReportViewer;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 using FormValidation = Ellano.Platform.Forms.Infos.FormValidation;
 
 namespace Ellano.Platform.Forms.Managers

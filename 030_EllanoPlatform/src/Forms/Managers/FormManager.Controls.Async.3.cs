@@ -357,5 +357,197 @@ namespace Ellano.Platform.Forms.Managers
 
 
         #endregion
-    }
+    
+
+        #region CheckBoxColumns, DropDownColumns, text editor, scan and series settings
+        public async Task<SelectResponse<List<CheckBoxColumn>>> GetCheckBoxColumnbydocpropidAsync(SelectRequest request, long DocPropertyId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(CheckBoxColumn.Property.DocPropertyId.ToString(), DocPropertyId));
+            return await GetListAsync<CheckBoxColumn>(request);
+        }
+
+        public async Task<SelectResponse<CheckBoxColumn>> GetCheckBoxColumnAsync(SelectRequest request, long CheckBoxColumnId)
+        {
+            request.Filter(Exp.Eq(CheckBoxColumn.Property.CheckBoxColumnId.ToString(), CheckBoxColumnId));
+            return await GetSingleAsync<CheckBoxColumn>(request);
+        }
+
+        public async Task<ActionResponse<CheckBoxColumn>> DeleteOptionForCheckBoxControlAsync(ActionRequest request, long CheckBoxColumnId)
+        {
+            var info = await GetCheckBoxColumnAsync(SelectRequest.FromRequest(request), CheckBoxColumnId);
+            if (info.Result == null)
+                return ActionResponse<CheckBoxColumn>.CreateSuccessResponse("Option does not exist", null);
+            var result = await _repository.DeleteAsync<Entities.CheckBoxColumnEntity>(request, CheckBoxColumnId);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<CheckBoxColumn>.CreateErrorResponse("417", result.Message);
+            return ActionResponse<CheckBoxColumn>.CreateSuccessResponse("Option deleted successfully", info.Result);
+        }
+
+        /// <summary>
+        /// Saves the check box options in one transaction; an id of 0 creates the option.
+        /// </summary>
+        public async Task<ActionResponse<List<CheckBoxColumn>>> SaveCheckBoxForControlAsync(ActionRequest request, List<Ellano.Platform.Forms.Requests.CheckBoxColumn> reqobj)
+        {
+            List<CheckBoxColumn> info = new List<CheckBoxColumn>();
+            using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
+            {
+                SelectRequest srequest = SelectRequest.FromRequest(request);
+                foreach (var obj in reqobj)
+                {
+                    Entities.CheckBoxColumnEntity entity = obj.CheckBoxColumnId == 0 ? new Entities.CheckBoxColumnEntity { __IsNewEntity = true } : await _repository.GetAsync<Entities.CheckBoxColumnEntity>(srequest, obj.CheckBoxColumnId);
+                    entity.DocPropertyId = obj.DocPropertyId;
+                    entity.ColumnText = obj.ColumnText;
+                    entity.ColumnValue = obj.ColumnValue;
+                    entity.ControlId = obj.ControlId;
+                    entity.IndexNumber = obj.IndexNumber;
+                    entity.IsMultiple = obj.IsMultiple;
+                    entity.IsSwitch = obj.IsSwitch;
+                    entity.FormPropertyId = obj.FormPropertyId;
+                    var result = await _repository.SaveAsync(request, entity);
+                    if (result.Status != ResponseStatus.Success)
+                    {
+                        if (requestTrans.StartedLocal)
+                            await request.RollbackTransactionAsync();
+                        return ActionResponse<List<CheckBoxColumn>>.CreateErrorResponse("417", result.Message);
+                    }
+                    var checkboxinfo = await GetCheckBoxColumnAsync(srequest, result.Result.__Id);
+                    if (checkboxinfo.Result != null)
+                        info.Add(checkboxinfo.Result);
+                }
+                if (requestTrans.StartedLocal)
+                    await request.CommitTransactionAsync();
+            }
+            return ActionResponse<List<CheckBoxColumn>>.CreateSuccessResponse("CheckBox options saved successfully", info);
+        }
+
+        public async Task<SelectResponse<List<DropDownColumn>>> GetDropDownColumnsAsync(SelectRequest request, long DocPropertyId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DropDownColumn.Property.DocPropertyId.ToString(), DocPropertyId));
+            return await GetListAsync<DropDownColumn>(request);
+        }
+
+        public async Task<SelectResponse<DropDownColumn>> GetDropDownColumnAsync(SelectRequest request, long DocPropertyId, string ColumnText)
+        {
+            request.Filter(Exp.Eq(DropDownColumn.Property.DocPropertyId.ToString(), DocPropertyId) & Exp.Eq(DropDownColumn.Property.ColumnText.ToString(), ColumnText));
+            return await GetSingleAsync<DropDownColumn>(request);
+        }
+
+        public async Task<SelectResponse<DropDownColumn>> GetDropDownColumnAsync(SelectRequest request, long DropDownColumnId)
+        {
+            request.Filter(Exp.Eq(DropDownColumn.Property.DropDownColumnId.ToString(), DropDownColumnId));
+            return await GetSingleAsync<DropDownColumn>(request);
+        }
+
+        /// <summary>
+        /// Saves a text editor's token report; an id of 0 creates the setting.
+        /// </summary>
+        public async Task<ActionResponse<SummerNoteProperty>> SaveSummerNotePropertiesAsync(ActionRequest request, Ellano.Platform.Forms.Requests.SummerNoteProperty reqobj)
+        {
+            SelectRequest srequest = SelectRequest.FromRequest(request);
+            Entities.SummerNotePropertyEntity entity = reqobj.TextEditorPropertyId == 0 ? new Entities.SummerNotePropertyEntity { __IsNewEntity = true } : await _repository.GetAsync<Entities.SummerNotePropertyEntity>(srequest, reqobj.TextEditorPropertyId);
+            entity.tokenreportid = reqobj.TokenReportId;
+            entity.DocPropertyId = reqobj.DocPropertyId;
+            entity.FormPropertyId = reqobj.FormPropertyId;
+            var result = await _repository.SaveAsync(request, entity);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<SummerNoteProperty>.CreateErrorResponse("417", result.Message);
+            var info = await GetSummerNotePropertyByIdAsync(srequest, result.Result.__Id);
+            return ActionResponse<SummerNoteProperty>.CreateSuccessResponse("Text editor property saved successfully", info.Result);
+        }
+
+        public async Task<SelectResponse<SummerNoteProperty>> GetSummerNotePropertyByIdAsync(SelectRequest request, long SummerNotePropertyId)
+        {
+            request.Filter(Exp.Eq(SummerNoteProperty.Property.TextEditorPropertyId.ToString(), SummerNotePropertyId));
+            return await GetSingleAsync<SummerNoteProperty>(request);
+        }
+
+        public async Task<SelectResponse<SummerNoteProperty>> GetSummerNotePropertyAsync(SelectRequest request, long DocPropertyId)
+        {
+            request.Filter(Exp.Eq(SummerNoteProperty.Property.DocPropertyId.ToString(), DocPropertyId));
+            return await GetSingleAsync<SummerNoteProperty>(request);
+        }
+
+        /// <summary>
+        /// The rows of a text editor's token report for one page: the parameters filter by column,
+        /// the term searches, Ids (else the bound data) are the selected ids.
+        /// </summary>
+        public DataTable GetSummerNoteTokensAsync(ref SelectRequest request, string term, long DocPropertyId, string Ids, Dictionary<string, string> ParametersList, string bindedData, int PageIndex, int PageSize)
+        {
+            request.Filter(Exp.Eq(SummerNoteProperty.Property.DocPropertyId.ToString(), DocPropertyId));
+            var summernoteinfo = GetSingle<SummerNoteProperty>(request);
+            if (summernoteinfo.Result == null)
+                return new DataTable();
+            var filters = (ParametersList ?? new Dictionary<string, string>()).Select(p => new Ellano.Platform.Analytics.Requests.DynamicFilters { ParameterName = p.Key, ParameterValue = p.Value, ExpOp = 1 }).ToList();
+            var tokens = GetDynamicReportDataAsync(request, summernoteinfo.Result.TokenReportId, filters, term, PageIndex, PageSize, string.IsNullOrEmpty(Ids) ? bindedData : Ids, summernoteinfo.Result.TokenIdColumn, false).GetAwaiter().GetResult();
+            if (tokens.Status == ResponseStatus.Error || tokens.Result == null || string.IsNullOrEmpty(((Ellano.Data.Json)tokens.Result).Data))
+                return new DataTable();
+            return (DataTable)Newtonsoft.Json.JsonConvert.DeserializeObject(((Ellano.Data.Json)tokens.Result).Data, typeof(DataTable)) ?? new DataTable();
+        }
+
+        /// <summary>
+        /// Saves a scan control's settings; an id of 0 creates them.
+        /// </summary>
+        public async Task<ActionResponse<ScanProperty>> SaveScanPropertiesAsync(ActionRequest request, Ellano.Platform.Forms.Requests.ScanProperty reqobj)
+        {
+            SelectRequest srequest = SelectRequest.FromRequest(request);
+            Entities.ScanPropertyEntity entity = reqobj.ScanPropertyId == 0 ? new Entities.ScanPropertyEntity { __IsNewEntity = true } : await _repository.GetAsync<Entities.ScanPropertyEntity>(srequest, reqobj.ScanPropertyId);
+            entity.SettingMethod = reqobj.SettingMethod;
+            entity.DocPropertyId = reqobj.DocPropertyId;
+            entity.FormPropertyId = reqobj.FormPropertyId;
+            entity.MinLength = reqobj.MinLength;
+            entity.MaxLength = reqobj.MaxLength;
+            entity.JsUrl = reqobj.JsUrl;
+            entity.ReportId = reqobj.ReportId;
+            entity.FilterColumn = reqobj.FilterColumn;
+            entity.TemplateText = reqobj.TemplateText;
+            entity.SumColumn = reqobj.SumColumn;
+            entity.EnableCount = reqobj.EnableCount;
+            entity.DisplayText = reqobj.DisplayText;
+            entity.ActionProviderId = reqobj.ActionProviderId;
+            var result = await _repository.SaveAsync(request, entity);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<ScanProperty>.CreateErrorResponse("417", result.Message);
+            var info = await GetScanPropertyByIdAsync(srequest, result.Result.__Id);
+            return ActionResponse<ScanProperty>.CreateSuccessResponse("Scan property saved successfully", info.Result);
+        }
+
+        public async Task<SelectResponse<ScanProperty>> GetScanPropertyByIdAsync(SelectRequest request, long ScanPropertyId)
+        {
+            request.Filter(Exp.Eq(ScanProperty.Property.ScanPropertyId.ToString(), ScanPropertyId));
+            return await GetSingleAsync<ScanProperty>(request);
+        }
+
+        public async Task<SelectResponse<ScanProperty>> GetScanPropertyByFormPropertyIdAsync(SelectRequest request, long FormPropertyId)
+        {
+            request.Filter(Exp.Eq(ScanProperty.Property.FormPropertyId.ToString(), FormPropertyId));
+            return await GetSingleAsync<ScanProperty>(request);
+        }
+
+        public async Task<SelectResponse<SeriesSetting>> GetSerieSettingByDocpropertyIdAsync(SelectRequest request, long DocpropertyId)
+        {
+            request.Filter(Exp.Eq(SeriesSetting.Property.DocpropertyId.ToString(), DocpropertyId));
+            return await GetSingleAsync<SeriesSetting>(request);
+        }
+
+        /// <summary>
+        /// Saves a series setting; an id of 0 creates it.
+        /// </summary>
+        public async Task<ActionResponse<SeriesSetting>> SaveSerieSettingsAsync(ActionRequest request, Ellano.Platform.Forms.Requests.SeriesSetting reqobj)
+        {
+            SelectRequest srequest = SelectRequest.FromRequest(request);
+            Entities.SeriesSetting entity = reqobj.SeriesSettingPropertyId == 0 ? new Entities.SeriesSetting { __IsNewEntity = true } : await _repository.GetAsync<Entities.SeriesSetting>(srequest, reqobj.SeriesSettingPropertyId);
+            entity.FormPropertyId = reqobj.FormPropertyId;
+            entity.DocPropertyId = reqobj.DocPropertyId;
+            entity.FormPropertyName = reqobj.FormPropertyName;
+            entity.IsManualSeries = reqobj.IsManualSeries;
+            entity.RefFormPropertyId = reqobj.RefFormPropertyId;
+            var result = await _repository.SaveAsync(request, entity);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<SeriesSetting>.CreateErrorResponse("417", result.Message);
+            srequest.Filter(Exp.Eq(SeriesSetting.Property.SeriesSettingPropertyId.ToString(), result.Result.__Id));
+            var info = await GetSingleAsync<SeriesSetting>(srequest);
+            return ActionResponse<SeriesSetting>.CreateSuccessResponse("Series setting saved successfully", info.Result);
+        }
+        #endregion
+}
 }

@@ -34,7 +34,7 @@ namespace Ellano.Platform.Forms.Managers
         /// Finds the id for a shown text by filtering the lookup report on the text column and
         /// reading the id column.
         /// </summary>
-        public async Task<string> GetAutocompleteIdDataAsync(SelectRequest srequest, string ColumnValue, AutoCompleteProperty autocompleteinfo)
+        public async Task<string> GetAutocompleteIdDataAsync(SelectRequest srequest, string ColumnValue, Requests.AutoCompleteProperty autocompleteinfo)
         {
             // An empty string is the result for both a failed report call and no matching row.
             string data = "";
@@ -195,8 +195,8 @@ namespace Ellano.Platform.Forms.Managers
             if (obj != null)
             {
                 // DocPropertyId is taken from the argument, not from the json.
-                var deserializeObj = Ellano.Core.Helpers.JsonHelper.DeserializeJson<SummerNoteProperty>(obj);
-                var Autoreq = new SummerNoteProperty()
+                var deserializeObj = Ellano.Core.Helpers.JsonHelper.DeserializeJson<Requests.SummerNoteProperty>(obj);
+                var Autoreq = new Requests.SummerNoteProperty()
                 {
                     TokenReportId = deserializeObj.TokenReportId,
                     DocPropertyId = DocPropertyId,
@@ -238,7 +238,7 @@ namespace Ellano.Platform.Forms.Managers
 			// A null or empty obj skips every step and returns success with an empty json string.
 			if (!string.IsNullOrEmpty(obj))
 			{
-				var deserializeObj = Ellano.Core.Helpers.JsonHelper.DeserializeJson<AutoCompleteProperty>(obj);
+				var deserializeObj = Ellano.Core.Helpers.JsonHelper.DeserializeJson<Requests.AutoCompleteProperty>(obj);
 
                 //update formpropertyid for autocomplete if exists
                 long autocompletepropertyid = 0;
@@ -323,7 +323,7 @@ namespace Ellano.Platform.Forms.Managers
                 if (deserializeObj.ReportId != 0) {
                     // If ReportId is still 0 here, nothing is saved and the method still returns
                     // success with an empty json string.
-                    var Autoreq = new AutoCompleteProperty()
+                    var Autoreq = new Requests.AutoCompleteProperty()
                     {
                         AutoCompleteIdColumn = deserializeObj.AutoCompleteIdColumn,
                         AutoCompleteTextColumn = deserializeObj.AutoCompleteTextColumn,
@@ -358,7 +358,7 @@ namespace Ellano.Platform.Forms.Managers
                         AutoCompleteProperty data = result.Result;
                         // Parameters comes from the incoming json and FormPropertyId from the
                         // argument, not from the saved row.
-                        var reqForJson = new AutoCompleteProperty
+                        var reqForJson = new Requests.AutoCompleteProperty
                         {
                             AutoCompleteIdColumn = data.AutoCompleteIdColumn,
                             AutoCompleteTextColumn = data.AutoCompleteTextColumn,

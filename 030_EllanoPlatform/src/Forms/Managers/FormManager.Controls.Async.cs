@@ -20,7 +20,7 @@ using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Data;
 using Ellano.Dependency;
-using ReportViewer = Ellano.Platform.Analytics.Infos.ReportViewer;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -184,7 +184,7 @@ namespace Ellano.Platform.Forms.Managers
             await RefreshAutocompletesAsync(arequest);
         }
 
-        public async Task<SelectResponse<object>> GetDynamicReportDataAsync(SelectRequest srequest, long ReportId, List<DynamicFilters> Parameters, string SearchTerm, int Page, int PageSize, string SelectedIds, string IdColumn, bool IsEnableCount)
+        public async Task<SelectResponse<object>> GetDynamicReportDataAsync(SelectRequest srequest, long ReportId, List<DynamicFilters> Parameters, string SearchTerm = "", int Page = 0, int PageSize = 0, string SelectedIds = "", string IdColumn = "", bool IsEnableCount = false)
         {
             IReportManager manager = DependencyConfig.Resolve<IReportManager>();
 

@@ -11,6 +11,11 @@ using Exp = Ellano.Data.Expressions.Exp;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
 using System.Threading.Tasks;
+using Ellano.Dependency;
+using Ellano.Platform.Managers;
+using Ellano.Data;
+using Ellano.Data.Enums;
+using Ellano.Platform.Forms.Enums;
 using DocType = Ellano.Platform.Forms.Infos.DocType;
 using DocProperty = Ellano.Platform.Forms.Infos.DocProperty;
 #pragma warning disable 1591
@@ -48,7 +53,7 @@ namespace Ellano.Platform.Forms.Managers
                         {
                             Identity = request.Identity
                         };
-                        entity = await BaseManager._repository.GetAsync<FormEntity>(entityRequest, obj.FormId);
+                        entity = await _repository.GetAsync<FormEntity>(entityRequest, obj.FormId);
                         Id = entity.__Id;
                     }
 
@@ -77,7 +82,7 @@ namespace Ellano.Platform.Forms.Managers
                         entity.remoteid = obj.RemoteId;
                     }
 
-                    response = await BaseManager._repository.SaveAsync<FormEntity>(request, entity);
+                    response = await _repository.SaveAsync<FormEntity>(request, entity);
 
                     if (response.Status == ResponseStatus.Success)
                     {
@@ -118,8 +123,8 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<ActionResponse> GetFormsAsync(ActionRequest request,long InstalledAppId, DateTime FromDate, DateTime ToDate, bool IsLock)
         {
             SelectRequest selectRequest = SelectRequest.FromRequest(request);
-            Apps.Managers.IAppManager appManager = new Apps.Managers.AppManager(request, selectRequest);
-            SelectResponse<Apps.Infos.InstalledApp> appResponse = await appManager.GetInstalledAppAsync(InstalledAppId);
+            Apps.Managers.IAppManager appManager = DependencyConfig.Resolve<Apps.Managers.IAppManager>();
+            SelectResponse<Apps.Infos.InstalledApp> appResponse = await appManager.GetInstalledAppAsync(selectRequest, InstalledAppId);
             var resultObjects = new Dictionary<string, object>()
             {
                 { "Total", 0 },
@@ -128,10 +133,9 @@ namespace Ellano.Platform.Forms.Managers
             if (appResponse.Status == ResponseStatus.Success)
             {
                 string remoteId = appResponse.Result.RemoteId;
-                Exp remoteIdClause = Exp.And.Equal("reg::remoteid", remoteId);
-                string remoteIdCondition = (remoteIdClause as Sql).ToString().Substring(4);
-                SelectResponse<DocType> docTypes = await BaseManager._repository.SelectAsync<DocType>("SELECT reg::remoteid, reg::market, reg::doctypename FROM docstypes reg"+
-                    " WHERE" + remoteIdCondition + " AND (reg::doctypename != ''  )" , 1, 50, "asc");
+                Exp remoteIdClause = Exp.Eq("reg.remoteid", remoteId);
+                Select docTypesSql = new Select("docstypes reg").Columns("reg.remoteid", "reg.market", "reg.doctypename").Where(remoteIdClause & !Exp.Eq("reg.doctypename", "")).SetMaxResults(50);
+                SelectResponse<List<DocType>> docTypes = new SelectResponse<List<DocType>> { Result = await _dbContext.GetListAsync<DocType>(GetConnection(selectRequest), docTypesSql.ToString(_dbContext.Dialect), InstructionType.Sql, docTypesSql.GetParameters(_dbContext.Dialect)) };
 
                 //Get all doc type IDs
                 var listDocTypeIDs = docTypes.Result.Select(x => x.DocTypeId.ToString()).ToArray();
@@ -142,16 +146,15 @@ namespace Ellano.Platform.Forms.Managers
 
                     if (!string.IsNullOrEmpty(formTypeIds))
                     {
-                        Exp wExp = Exp.And.Equal("FormTypeId", 2).In("FormTypeId", Exp.Int(formTypeIds));
-                        whereClause = whereClause != null ? whereClause.And(wExp) : wExp;
+                        Exp wExp = Exp.Eq("FormTypeId", 2) & Exp.In("FormTypeId", listDocTypeIDs.Select(long.Parse));
+                        whereClause = whereClause != null ? whereClause & wExp : wExp;
                     }    
-                    Update up = new Update()
-                    .Update(selectRequest.version, "FormEntity")
-                    .Set("islock", "true");
+                    Update up = new Update(new FormEntity().__TableName)
+                    .Value("islock", true);
                     if (whereClause != null)
                         up.Where(whereClause);
 
-                    var updateresult = await BaseManager._repository.ExecuteAsync(up.Constrain(selectRequest));
+                    var updateresult = await _repository.ExecuteAsync(request, up);
                     if (updateresult.Status == ResponseStatus.Error)
                     {
                         return updateresult;
@@ -159,25 +162,18 @@ namespace Ellano.Platform.Forms.Managers
                 }
                 foreach (DocType docType in docTypes.Result)
                 {
-                    SelectResponse<DocProperty> docTypeProperties = await BaseManager._repository.SelectAsync<DocProperty>("SELECT reg::fieldname, reg::datatype, reg::recorderindex" +
-                    " FROM docproperties reg"+
-                    " WHERE (reg::doctypeid = "+docType.DocTypeId+"  ) AND (( ( reg::isreferenceddatafield = false  ) AND ( reg::recorderindex >= 0  ) AND ( reg::isvisible = true  ) AND ( reg::isdeleted = false  ))) AND" + remoteIdCondition + " ORDER BY reg::recorderindex asc", 1, 50, "asc");
-                    if (docTypeProperties.Status == ResponseStatus.Error)
-                    {
-                        return docTypeProperties;
-                    }
+                    Select docPropertiesSql = new Select("docproperties reg").Columns("reg.fieldname as docpropertyname", "reg.datatype", "reg.recorderindex")
+                    .Where(Exp.Eq("reg.doctypeid", docType.DocTypeId) & Exp.Eq("reg.isreferenceddatafield", false) & Exp.Ge("reg.recorderindex", 0) & Exp.Eq("reg.isvisible", true) & Exp.Eq("reg.isdeleted", false) & remoteIdClause).OrderBy("reg.recorderindex", true).SetMaxResults(50);
+                    SelectResponse<List<DocProperty>> docTypeProperties = new SelectResponse<List<DocProperty>> { Result = await _dbContext.GetListAsync<DocProperty>(GetConnection(selectRequest), docPropertiesSql.ToString(_dbContext.Dialect), InstructionType.Sql, docPropertiesSql.GetParameters(_dbContext.Dialect)) };
 
-                    StringBuilder sb = new StringBuilder();
-                    Exp whereClause = null;
-                    string fields = string.Join(",", docTypeProperties.Result.Select(x => x.FieldName.ToString()).ToList().Select(f => $"reg::{f}"));
-                    sb.Append($"SELECT reg::postedon, {fields}, reg::remoteid FROM {docType.DocTypeName} reg");
+                    List<string> fields = docTypeProperties.Result.Select(x => "reg." + x.DocPropertyName).ToList();
+                    Select docsSql = new Select($"{docType.DocTypeName} reg").Columns(fields.Prepend("reg.postedon").Append("reg.remoteid").ToArray());
 
-                    Exp wExp = Exp.And.Equal("reg::doctypeid", docType.DocTypeId).Equal("reg::remoteid", remoteId).
-                                Equal("reg::isdeleted", false).Less("reg::postedon", ToDate).Greater("reg::postedon", FromDate);
+                    Exp whereClause = Exp.Eq("reg.doctypeid", docType.DocTypeId) & remoteIdClause &
+                                Exp.Eq("reg.isdeleted", false) & Exp.Lt("reg.postedon", ToDate) & Exp.Gt("reg.postedon", FromDate);
 
-                    whereClause = whereClause != null ? whereClause.And(wExp) : wExp;
-
-                    SelectResponse<dynamic> docs = await BaseManager._repository.SelectAsync<dynamic>(sb + " WHERE" + (whereClause as Sql).ToString().Substring(4) + "ORDER BY reg::postedon asc", 1, 10, "asc");
+                    docsSql.Where(whereClause).OrderBy("reg.postedon", true).SetMaxResults(10);
+                    SelectResponse<List<dynamic>> docs = new SelectResponse<List<dynamic>> { Result = await _dbContext.GetListAsync<dynamic>(GetConnection(selectRequest), docsSql.ToString(_dbContext.Dialect), InstructionType.Sql, docsSql.GetParameters(_dbContext.Dialect)) };
 
                     docType.Docs = new List<dynamic>();
                     foreach (dynamic d in docs.Result)
@@ -192,7 +188,7 @@ namespace Ellano.Platform.Forms.Managers
             }
             else
             {
-                return appResponse;
+                return ActionResponse.CreateErrorResponse(appResponse.Code, appResponse.Message);
             }
         }
 
@@ -206,7 +202,7 @@ namespace Ellano.Platform.Forms.Managers
             SelectResponse<Infos.Form> response = new SelectResponse<Infos.Form>();
             try
             {
-                response = await BaseManager._repository.SelectAsync<Infos.Form>(selectRequest);
+                response = await GetSingleAsync<Infos.Form>(selectRequest);
             }
             catch (Exception ex)
             {
@@ -226,8 +222,8 @@ namespace Ellano.Platform.Forms.Managers
             SelectResponse<Infos.Form> response = new SelectResponse<Infos.Form>();
             try
             {
-                Sql sql = new Sql("SELECT * FROM FormRecords WHERE __Id=" + formId);
-                response = await BaseManager._repository.ExecuteReaderAsync<Infos.Form>(selectRequest, sql);
+                selectRequest.Filter(selectRequest.Filter() & Exp.Eq(Infos.Form.Property.FormId.ToString(), formId));
+                response = await GetSingleAsync<Infos.Form>(selectRequest);
             }
             catch (Exception ex)
             {
@@ -235,5 +231,100 @@ namespace Ellano.Platform.Forms.Managers
             }
             return response;
         }
-    }
+    
+
+        /// <summary>
+        /// Gets a form by id. With IsUpdate the form's cached save layout is dropped, so the next
+        /// save of the form rebuilds it.
+        /// </summary>
+        public async Task<SelectResponse<Infos.Form>> GetFormAsync(SelectRequest request, long FormId, bool IsUpdate)
+        {
+            if (IsUpdate)
+                cacheHelper.Remove(new CacheKey { Id = FormId.ToString(), UniqueKey = Resources.Variables.CacheUniqueKey, TenantId = request.Identity.TenantId });
+            return await GetFormAsync(request, FormId);
+        }
+
+        /// <summary>
+        /// Gets a form by its unique id in any app.
+        /// </summary>
+        public async Task<SelectResponse<Infos.Form>> GetFormAsync(SelectRequest request, string FormUniqueId)
+        {
+            return await GetFormAsync(request, 0, FormUniqueId);
+        }
+
+        public async Task<SelectResponse<List<Infos.Form>>> GetFormsAsync(SelectRequest request, long DocTypeId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(Infos.Form.Property.DocTypeId.ToString(), DocTypeId));
+            return await GetListAsync<Infos.Form>(request);
+        }
+
+        public async Task<SelectResponse<List<Infos.Form>>> GetFormsAsync(SelectRequest request)
+        {
+            return await GetListAsync<Infos.Form>(request);
+        }
+
+        public async Task<SelectResponse<List<Infos.Form>>> GetAppFormsAsync(SelectRequest request, long InstalledAppId)
+        {
+            return await GetFormsByInstalledAppIdAsync(request, InstalledAppId);
+        }
+
+        /// <summary>
+        /// Saves the default form of an app's doc type: the form, one section and a form property
+        /// per doc property in the given order; with an app configuration its form role too.
+        /// </summary>
+        public async Task<ActionResponse<Infos.Form>> SaveDefaultFormAsync(ActionRequest request, Apps.Infos.InstalledApp appInfo, long AppConfigurationId, long DocTypeId, List<Requests.DocProperty> docProperties, FormType formType)
+        {
+            using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
+            {
+                var formResult = await SaveFormAsync(request, new Requests.Form
+                {
+                    DocTypeId = DocTypeId,
+                    FormTypeId = formType,
+                    FormName = appInfo.AppTitle,
+                    FormUniqueId = appInfo.UniqueId,
+                    FormInstalledAppId = appInfo.InstalledAppId,
+                    IsDefault = true
+                });
+                if (formResult.Status == ResponseStatus.Error || formResult.Result == null)
+                {
+                    if (requestTrans.StartedLocal)
+                        await request.RollbackTransactionAsync();
+                    return formResult;
+                }
+                long FormId = formResult.Result.FormId;
+                var sectionResult = await SaveSectionAsync(request, new Requests.Section { FormId = FormId, SectionName = appInfo.AppTitle });
+                if (sectionResult.Result == null)
+                {
+                    if (requestTrans.StartedLocal)
+                        await request.RollbackTransactionAsync();
+                    return ActionResponse<Infos.Form>.CreateErrorResponse("417", sectionResult.Message);
+                }
+                long RowIndex = 0;
+                foreach (var docProperty in docProperties ?? new List<Requests.DocProperty>())
+                {
+                    var propResult = await SaveFormPropertyAsync(request, new Requests.FormProperty
+                    {
+                        FormId = FormId,
+                        SectionId = sectionResult.Result.SectionId,
+                        DocPropertyId = docProperty.DocPropertyId,
+                        ControlId = docProperty.ControlId,
+                        DocTypeId = DocTypeId,
+                        LabelName = docProperty.DocPropertyName,
+                        RowIndex = RowIndex++
+                    });
+                    if (propResult.Status == ResponseStatus.Error)
+                    {
+                        if (requestTrans.StartedLocal)
+                            await request.RollbackTransactionAsync();
+                        return ActionResponse<Infos.Form>.CreateErrorResponse("417", propResult.Message);
+                    }
+                }
+                if (AppConfigurationId != 0)
+                    await SaveFormRoleAsync(request, new Requests.FormRole { FormId = FormId, AppConfigurationId = AppConfigurationId });
+                if (requestTrans.StartedLocal)
+                    await request.CommitTransactionAsync();
+                return formResult;
+            }
+        }
+}
 }

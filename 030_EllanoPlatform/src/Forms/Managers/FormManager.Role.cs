@@ -43,7 +43,7 @@ namespace  Ellano.Platform.Forms.Managers
 
         public async Task<SelectResponse<FormRole>> GetFormRoleAsync(SelectRequest request,string UniqueId,string AppUniqueId)
         {
-            request.Filter(Exp.Eq(FormRole.Property.UniqueId.ToString(), UniqueId));
+            request.Filter(Exp.Eq(FormRole.Property.FormUniqueId.ToString(), UniqueId));
             request.Filter(Exp.Eq(FormRole.Property.AppUniqueId.ToString(), AppUniqueId));
             return await this.GetSingleAsync<FormRole>(request);
         }
@@ -179,12 +179,99 @@ namespace  Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<List<Form>>> GetFormsByInstalledappidAsync(SelectRequest srequest, long installedappid)
         {
             Exp exp = srequest.Filter();
-            exp &= Exp.Eq(Form.Property.InstalledAppId.ToString(), installedappid);
+            exp &= Exp.Eq(Form.Property.FormInstalledAppId.ToString(), installedappid);
             srequest.Filter(exp);
             var info = await GetListAsync<Form>(srequest);
 
             return info;
         }
         #endregion
-    }
+    
+
+        /// <summary>
+        /// Saves a form role; a FormRoleId of 0 creates it.
+        /// </summary>
+        public async Task<ActionResponse<FormRole>> SaveFormRoleAsync(ActionRequest request, Requests.FormRole fromRole)
+        {
+            using (var requestTrans = await request.BeginTransactionAsync())
+            {
+                SelectRequest srequest = SelectRequest.FromRequest(request);
+                FormRoleEntity entity = fromRole.FormRoleId == 0 ? new FormRoleEntity { __IsNewEntity = true } : await _repository.GetAsync<FormRoleEntity>(srequest, fromRole.FormRoleId);
+                entity.FormId = fromRole.FormId;
+                entity.RoleId = fromRole.RoleId;
+                entity.AppConfigurationId = fromRole.AppConfigurationId;
+                entity.IsDuplicateForm = fromRole.IsDuplicateForm;
+                entity.DefaultSaveSetting = fromRole.DefaultSaveSetting;
+                entity.JsText = fromRole.JsText;
+                entity.RefUniqueId = fromRole.RefUniqueId;
+                var result = await _repository.SaveAsync<FormRoleEntity>(request, entity);
+                if (result.Status != ResponseStatus.Success)
+                {
+                    if (requestTrans.StartedLocal)
+                        await request.RollbackTransactionAsync();
+                    return ActionResponse<FormRole>.CreateErrorResponse("417", result.Message);
+                }
+                if (requestTrans.StartedLocal)
+                    await request.CommitTransactionAsync();
+                var info = await GetFormRoleByIdAsync(srequest, result.Result.__Id);
+                return ActionResponse<FormRole>.CreateSuccessResponse("Form role saved successfully", info.Result);
+            }
+        }
+
+        /// <summary>
+        /// Stores the default save setting on the form role of the configuration, form and role
+        /// (or on the one FormRoleId names).
+        /// </summary>
+        public async Task<ActionResponse<FormRole>> SaveDefaultSaveSettingAsync(ActionRequest actionRequest, Requests.FormRole obj)
+        {
+            SelectRequest srequest = SelectRequest.FromRequest(actionRequest);
+            if (obj.FormRoleId == 0)
+            {
+                var formrole = await GetFormRoleAsync(srequest, obj.AppConfigurationId, obj.FormId, obj.RoleId);
+                if (formrole.Result == null)
+                    return ActionResponse<FormRole>.CreateErrorResponse("404", "Form role not found");
+                obj.FormRoleId = formrole.Result.FormRoleId;
+            }
+            FormRoleEntity entity = await _repository.GetAsync<FormRoleEntity>(srequest, obj.FormRoleId);
+            if (entity == null)
+                return ActionResponse<FormRole>.CreateErrorResponse("404", "Form role not found");
+            entity.DefaultSaveSetting = obj.DefaultSaveSetting;
+            var result = await _repository.SaveAsync<FormRoleEntity>(actionRequest, entity);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<FormRole>.CreateErrorResponse("417", result.Message);
+            var info = await GetFormRoleByIdAsync(SelectRequest.FromRequest(actionRequest), obj.FormRoleId);
+            return ActionResponse<FormRole>.CreateSuccessResponse("Default save setting saved successfully", info.Result);
+        }
+
+        public async Task<ActionResponse<FormRole>> DeleteFormRoleAsync(ActionRequest request, long FormRoleId)
+        {
+            var info = await GetFormRoleByIdAsync(SelectRequest.FromRequest(request), FormRoleId);
+            if (info.Result == null)
+                return ActionResponse<FormRole>.CreateSuccessResponse("Form role does not exist", null);
+            var result = await _repository.DeleteAsync<FormRoleEntity>(request, FormRoleId);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<FormRole>.CreateErrorResponse("417", result.Message);
+            return ActionResponse<FormRole>.CreateSuccessResponse("Form role deleted successfully", info.Result);
+        }
+
+        public async Task<SelectResponse<List<FormRole>>> GetformrolebyconfigurationAsync(SelectRequest srequest, long AppConfigurationId)
+        {
+            return await GetFormRolesbyconfigidAsync(srequest, AppConfigurationId);
+        }
+
+        /// <summary>
+        /// The form role (and so the form) of an app configuration, whatever its role.
+        /// </summary>
+        public async Task<SelectResponse<FormRole>> GetFormByAppConfigurationAsync(SelectRequest srequest, long AppConfigurationId)
+        {
+            srequest.Filter(srequest.Filter() & Exp.Eq(FormRole.Property.AppConfigurationId.ToString(), AppConfigurationId));
+            return await GetSingleAsync<FormRole>(srequest);
+        }
+
+        private async Task<SelectResponse<FormRole>> GetFormRoleByIdAsync(SelectRequest request, long FormRoleId)
+        {
+            request.Filter(Exp.Eq(FormRole.Property.FormRoleId.ToString(), FormRoleId));
+            return await GetSingleAsync<FormRole>(request);
+        }
+}
 }

@@ -455,5 +455,18 @@ namespace Ellano.Platform.Forms.Managers
             return response;
         }
 
-    }
+    
+
+        public async Task<SelectResponse<List<Infos.Section>>> GetSectionsAsync(SelectRequest request, long FormId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(Infos.Section.Property.FormId.ToString(), FormId));
+            return await GetListAsync<Infos.Section>(request);
+        }
+
+        public async Task<SelectResponse<Infos.Section>> GetSectionAsync(SelectRequest request, long SectionId)
+        {
+            request.Filter(Exp.Eq(Infos.Section.Property.SectionId.ToString(), SectionId));
+            return await GetSingleAsync<Infos.Section>(request);
+        }
+}
 }

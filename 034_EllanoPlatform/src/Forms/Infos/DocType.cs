@@ -153,6 +153,14 @@ namespace Ellano.Platform.Forms.Infos
             set;
         }
 
+        /// <summary>
+        /// Records of the doc type read by FormManager.GetFormsAsync
+        /// </summary>
+        public System.Collections.Generic.List<dynamic> Docs
+        {
+            get;
+            set;
+        }
 
         #endregion
 
