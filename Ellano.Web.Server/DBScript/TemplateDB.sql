@@ -6575,3 +6575,12 @@ create table if not exists ellanodatasources_sourcesettingoption (
     deviceid bigint default 0,
     tenantid bigint default 0
 );
+
+-- 030 Forms: the columns the doc-type and form managers filter on that the tables above lack
+-- (DocProperty ShowOnForm/IsMetaInfo, FormProperty ControlTypeId); the doc-type relations info reads
+-- the unique ids of its doc properties from ellanoforms_docproperties.uniqueid.
+alter table ellanoforms_docproperties
+    add column if not exists showonform boolean default false,
+    add column if not exists ismetainfo boolean default false;
+alter table ellanoforms_formproperties
+    add column if not exists controltypeid integer default 0;

@@ -573,7 +573,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<SeriesSetting>> GetSerieSettingByRefFormpropertyIdAsync(SelectRequest request, long FormpropertyId)
         {
             Exp filter = request.Filter();
-            filter &= Exp.Eq(SeriesSetting.Property.ReferenceFormPropertyId.ToString(), FormpropertyId);
+            filter &= Exp.Eq(SeriesSetting.Property.RefFormPropertyId.ToString(), FormpropertyId);
 
             request.Filter(filter);
             return await base.GetSingleAsync<SeriesSetting>(request);

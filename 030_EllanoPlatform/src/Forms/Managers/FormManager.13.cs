@@ -21,7 +21,7 @@ internal partial class FormManager : BaseManager, IFormManager
         // request is changed.
         var exp = srequest.Filter();
         // Matches with Like, unlike the exact Eq used for action providers.
-        exp &= Exp.Like(Entity.Form.Property.NAME.ToString(), name);
+        exp &= Exp.Like(Entity.Form.Property.FormName.ToString(), name);
         srequest.Filter(exp);
         return await GetSingleAsync<Entity.Form>(srequest).ConfigureAwait(false);
     }
@@ -47,7 +47,7 @@ internal partial class FormManager : BaseManager, IFormManager
     public async Task<SelectResponse<Entity.ActionProvider>> GetFormActionAsync(SelectRequest srequest, string UniqueId)
     {
         var exp = srequest.Filter();
-        exp &= Exp.Eq(Entity.ActionProvider.Property.UNIQUEID.ToString(), UniqueId);
+        exp &= Exp.Eq(Entity.ActionProvider.Property.UniqueId.ToString(), UniqueId);
         srequest.Filter(exp);
         return await GetSingleAsync<Entity.ActionProvider>(srequest).ConfigureAwait(false);
     }

@@ -231,7 +231,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<AutoCompleteProperty>> GetAutoCompletePropByAutoCompleteIdAsync(SelectRequest request, long AutoCompletePropertyId)
         {
             // The filter is added to the given request before the single-row fetch.
-            request.Filter(Exp.Eq(AutoCompleteProperty.Property.AUTOCOMPLETEPROPERTYID.ToString(), AutoCompletePropertyId));
+            request.Filter(Exp.Eq(AutoCompleteProperty.Property.AutoCompletePropertyId.ToString(), AutoCompletePropertyId));
             return await GetSingleAsync<AutoCompleteProperty>(request);
         }
         /// <summary>
@@ -239,7 +239,7 @@ namespace Ellano.Platform.Forms.Managers
         /// </summary>
         public async Task<SelectResponse<AutoCompleteProperty>> GetAutoCompletePropertyByIdAsync(SelectRequest request, long TextFormPropertyId)
         {
-            request.Filter(Exp.Eq(AutoCompleteProperty.Property.TEXTFORMPROPERTYID.ToString(), TextFormPropertyId));
+            request.Filter(Exp.Eq(AutoCompleteProperty.Property.TextFormPropertyId.ToString(), TextFormPropertyId));
             return await GetSingleAsync<AutoCompleteProperty>(request);
         }
     }

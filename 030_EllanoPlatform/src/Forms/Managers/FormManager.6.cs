@@ -111,8 +111,8 @@ namespace Ellano.Platform.Forms.Managers
                         // The old text value lives in a form property whose control is the
                         // hidden-field control, so the name lookup below is narrowed to that
                         // control.
-                        var controlexp = Exp.Eq(Control.Property.Name.ToString(), "Ellano_Platform_Forms_Forms_Control_HiddenField");
-                        var select = new Select().Where(controlexp).Columns(Control.Property.Id.ToString());
+                        var controlexp = Exp.Eq(Control.Property.ControlName.ToString(), "Ellano_Platform_Forms_Forms_Control_HiddenField");
+                        var select = new Select().Where(controlexp).Columns(Control.Property.ControlId.ToString());
 
 
                         var textexp = Exp.In(FormProperty.Property.ControlId.ToString(), select);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
@@ -36,7 +37,7 @@ namespace Ellano.Platform.Forms.Managers
             // These conditions are ANDed onto the caller's filter, and only active links are
             // returned.
             exp &= Exp.Eq(FormActionProvider.Property.FormId.ToString(), FormId);
-            exp &= Exp.Eq(FormActionProvider.Property.ActionProviderTypeId.ToString(), actionprovidertypeid);
+            exp &= Exp.Eq(FormActionProvider.Property.ActionType.ToString(), actionprovidertypeid);
             exp &= Exp.Eq(FormActionProvider.Property.IsActive.ToString(), true);
             request.Filter(exp);
             return await GetListAsync<FormActionProvider>(request);
@@ -48,7 +49,7 @@ namespace Ellano.Platform.Forms.Managers
         /// </summary>
         public List<Providers.IFormActionProvider> GetActionProvidersAsync()
         {
-            var actionproviders=reflectionHelper.ResolveAll<Providers.IFormActionProvider>();
+            var actionproviders=reflectionHelper.ResolveAll<Providers.IFormActionProvider>().ToList();
             return actionproviders;
         }
 
@@ -127,7 +128,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             var exp = srequest.Filter();
             // Matches on UniqueName and expects a single row.
-            exp &= Exp.Eq(ActionProvider.Property.UniqueName.ToString(), actionproviderUniqueId);
+            exp &= Exp.Eq(ActionProvider.Property.UniqueId.ToString(), actionproviderUniqueId);
             srequest.Filter(exp);
             return await GetSingleAsync<ActionProvider>(srequest);
         }
@@ -154,7 +155,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<List<ActionProvider>>> GetActionProvidersByActionProviderTypeAsync(SelectRequest srequest, int ProviderType)
         {
             var exp = srequest.Filter();
-            exp &= Exp.Eq(ActionProvider.Property.ActionProviderTypeId.ToString(), ProviderType);
+            exp &= Exp.Eq(ActionProvider.Property.ActionProviderType.ToString(), ProviderType);
             srequest.Filter(exp);
             return await GetListAsync<ActionProvider>(srequest);
         }

@@ -231,14 +231,14 @@ namespace Ellano.Platform.Forms.Managers
             // The result is the app's controls (the caller's filter AND (StaticCheck false OR
             // DataSourceId like the app id)), followed by the controls with DataSourceId "0".
             Exp exp = request.Filter();
-            exp &= Exp.Or(Exp.Eq(Control.Property.StaticCheck.ToString(), false),
-                            Exp.Like(Control.Property.DataSourceId.ToString(), InstalledAppId.ToString()));
+            exp &= Exp.Or(Exp.Eq(Control.Property.IsStaticControl.ToString(), false),
+                            Exp.Like(Control.Property.InstalledAppIds.ToString(), InstalledAppId.ToString()));
 
             request.Filter(exp);
 
             var controlsInfo = await GetListAsync<Control>(request);
 
-            Exp exp2 = Exp.Eq(Control.Property.DataSourceId.ToString(), "0");
+            Exp exp2 = Exp.Eq(Control.Property.InstalledAppIds.ToString(), "0");
             // This sets the filter rather than adding to it. The second query therefore ignores
             // the caller's filter, and the request stays filtered by DataSourceId "0" afterwards.
             request.Filter(exp2);
@@ -290,7 +290,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<Control>> GetControlAsync(SelectRequest request, string UniqueId)
         {
             // Unlike GetControlByUniqueIdAsync, this replaces any filter already on the request.
-            request.Filter(Exp.Eq(Control.Property.UniqueName.ToString(), UniqueId));
+            request.Filter(Exp.Eq(Control.Property.ControlUniqueId.ToString(), UniqueId));
             return await GetSingleAsync<Control>(request);
         }
 
@@ -411,14 +411,14 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<Control>> GetControlByUniqueIdAsync(SelectRequest request, string UniqueId)
         {
             Exp exp = request.Filter();
-            exp &= Exp.Eq(Control.Property.UniqueName.ToString(), UniqueId);
+            exp &= Exp.Eq(Control.Property.ControlUniqueId.ToString(), UniqueId);
             request.Filter(exp);
             return await GetSingleAsync<Control>(request);
         }
 
         public async Task<SelectResponse<ActionProvider>> GetActionAsync(SelectRequest request, string UniqueId)
         {
-            request.Filter(Exp.Eq(ActionProvider.Property.UniqueName.ToString(), UniqueId));
+            request.Filter(Exp.Eq(ActionProvider.Property.UniqueId.ToString(), UniqueId));
             return await GetSingleAsync<ActionProvider>(request);
         }
 

@@ -32,7 +32,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             // The parent condition is ANDed onto the caller's filter instead of replacing it.
             Exp exp = request.Filter();
-            exp &= Exp.Eq(SubForm.Property.PARENTFORMID.ToString(), ParentFormId);
+            exp &= Exp.Eq(SubForm.Property.ParentFormId.ToString(), ParentFormId);
             request.Filter(exp);
             return await base.GetListAsync<SubForm>(request);
         }

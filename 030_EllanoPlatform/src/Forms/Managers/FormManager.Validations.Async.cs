@@ -33,8 +33,8 @@ namespace Ellano.Platform.Forms.Managers
             // The rule must match both the exact pattern text and the form property, ANDed onto
             // the caller's filter.
             exp &= Exp.And(
-                    Exp.Eq(Validation.Property.REGULAREXP.ToString(), RegularExpression),
-                    Exp.Eq(Validation.Property.FORMPROPERTYID.ToString(), FormPropertyId)
+                    Exp.Eq(Validation.Property.RegularExp.ToString(), RegularExpression),
+                    Exp.Eq(Validation.Property.FormPropertyId.ToString(), FormPropertyId)
                 );
             request.Filter(exp);
             return await base.GetSingleAsync<Validation>(request);
@@ -43,7 +43,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<Validation>> GetValidationAsync(SelectRequest request, long ValidationId)
         {
             // Replaces any filter already on the request instead of adding to it.
-            request.Filter(Exp.Eq(Validation.Property.VALIDATIONID.ToString(), ValidationId));
+            request.Filter(Exp.Eq(Validation.Property.ValidationId.ToString(), ValidationId));
             return await base.GetSingleAsync<Validation>(request);
         }
 
@@ -56,7 +56,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             Exp exp = request.Filter();
             // DocPropertyId is matched against the FORMPROPERTYID column.
-            exp &= Exp.Eq(Validation.Property.FORMPROPERTYID.ToString(), DocPropertyId);
+            exp &= Exp.Eq(Validation.Property.FormPropertyId.ToString(), DocPropertyId);
             request.Filter(exp);
             return await base.GetListAsync<Validation>(request);
         }

@@ -86,7 +86,12 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Specifies the rule-action provider.
         /// </summary>
-        RuleAction = 3
+        RuleAction = 3,
+
+        /// <summary>
+        /// Email provider: it gets the doc parameters and the request object (FormManager).
+        /// </summary>
+        EmailDocument = 4
     }
 
     /// <summary>
@@ -154,7 +159,17 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Represents an autocomplete text.
         /// </summary>
-        AutoCompleteText = 4
+        AutoCompleteText = 4,
+
+        /// <summary>
+        /// Plain HTML, bound to no doc property.
+        /// </summary>
+        PlainHtml = 5,
+
+        // Other names callers use for the same types.
+        NormalProperty = Property,
+        TextBox = Property,
+        SectionProperty = Section
     }
 
     /// <summary>

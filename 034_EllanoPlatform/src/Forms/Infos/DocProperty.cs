@@ -80,6 +80,7 @@ namespace Ellano.Platform.Forms.Infos
             return new Select("ellanoforms_docproperties").Columns(new string[] {
             "ellanoforms_docproperties.docpropertyid","ellanoforms_docproperties.doctypeid","ellanoforms_docproperties.docpropertyname",
             "ellanoforms_docproperties.isrequired","ellanoforms_docproperties.controlid"   ,"ellanoforms_docproperties.tenantid",
+            "ellanoforms_docproperties.showonform","ellanoforms_docproperties.ismetainfo",
             "ellanoforms_docproperties.propertywidth","ellanoforms_docproperties.proptablename","ellanoforms_docproperties.uniqueid",
             "ellanoforms_docproperties.propcolumnname", "ellanoforms_docproperties.isexcludefromaudit","ellanoforms_doctypes.doctypename",
             "ellanoforms_doctypes.primarykeycolumn","ellanoforms_docproperties.isdefault" ,"ellanoforms_docproperties.ismultiple",

@@ -163,7 +163,9 @@ namespace Ellano.Platform.Forms.Infos
                 "ellanoforms_doctypes.uniqueid AS doctypeuniqueid",
                 "ellanoforms_doctyperelations.indexnumber",
                 "ellanoforms_doctyperelations.relationtypeid",
-                "parentdoctypes.uniqueid AS parentdoctypeuniqueid" };
+                "parentdoctypes.uniqueid AS parentdoctypeuniqueid",
+                "ellanoforms_docproperties.uniqueid AS docpropertyuniqueid",
+                "parentdocproperty.uniqueid AS parentdocpropertyuniqueid" };
 
             // ellanoforms_doctypes is joined twice. The second copy is aliased parentdoctypes so
             // the child and parent names can be told apart, and docproperties is doubled the same

@@ -137,6 +137,7 @@ namespace Ellano.Platform.Forms.Infos
                 "ellanoforms_forms.formuniqueid",
                 "ellanoforms_docproperties.docpropertyname",
                 "ellanoforms_formproperties.formpropertyid" ,
+                "ellanoforms_formproperties.controltypeid" ,
                 "ellanoforms_formproperties.docpropertyid" ,
                 "ellanoforms_formproperties.tenantid" ,
                 "ellanoforms_formproperties.versionguid" ,
