@@ -10,23 +10,23 @@ using System.Globalization;
 
 using Ellano.Configurations;
 using Ellano.Data;
-using Ellano.Core.Extensions;
 using Ellano.Dependency;
 using Ellano.Core.Helpers;
-using Ellano.Exceptions;
 
 using Ellano.Platform.Data;
 using Ellano.Platform.Common;
-using Ellano.Platform.Security;
 using Ellano.Platform.Automation;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Platform.Analytics.Contexts;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.Reminders.Requests;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
+using Report = Ellano.Platform.Analytics.Infos.Report;
+using ReportColumn = Ellano.Platform.Analytics.Infos.ReportColumn;
+using TemplateView = Ellano.Platform.Analytics.Infos.TemplateView;
 
 namespace Ellano.Platform.Analytics.Managers
 {
@@ -59,7 +59,7 @@ namespace Ellano.Platform.Analytics.Managers
                     // flags are set on the caller's ReportViewer and remain set after the call.
                     obj.IsJson = false;
                     obj.IsDownload = true;
-                    DataTable rptData = await this.GetTableDataAsync(sactionrequest, obj);
+                    DataTable rptData = (DataTable)await this.GetTableDataAsync(sactionrequest, obj);
                     Reportname = reportdetails.Result!=null?reportdetails.Result.DisplayName: string.Empty;
                     rptName = reportdetails.Result?.ReportName ?? string.Empty;
 

@@ -12,10 +12,10 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Data;
-using Ellano.Helpers.DateHelper;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.Analytics.Resources;
 using CoreJson=Ellano.Core.Helpers.JsonHelper;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Analytics.Managers
 {

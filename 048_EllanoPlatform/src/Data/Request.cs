@@ -95,7 +95,7 @@ namespace Ellano.Platform.Data
 
         public async Task<RequestTransaction> BeginTransactionAsync() {
 
-            return await this.BeginTransactionAsync(null);
+            return await this.BeginTransactionAsync((IDictionary<string, object>)null);
 
         }
 
@@ -192,6 +192,15 @@ namespace Ellano.Platform.Data
             return await this.CommitTransactionAsync(true);
         }
 
+        /// <summary>
+        /// Commits with auditing on; the name says which step commits (callers pass their method's,
+        /// some its file and line too).
+        /// </summary>
+        public async Task<bool> CommitTransactionAsync(string name, string file = null, int line = 0)
+        {
+            return await this.CommitTransactionAsync(true);
+        }
+
         public void SendNotification(Request request, long __Id) {
 
             if ((OnNotificationCreated != null)) OnNotificationCreated(request,__Id);
@@ -252,11 +261,6 @@ namespace Ellano.Platform.Data
         public async Task<RequestTransaction> BeginTransactionAsync(string caller, string file = null, int line = 0)
         {
             return await this.BeginTransactionAsync();
-        }
-
-        public async Task<bool> CommitTransactionAsync(string caller)
-        {
-            return await this.CommitTransactionAsync();
         }
 
         public async Task<bool> CommitTransactionAsync(bool audit, string caller, string file = null, int line = 0)

@@ -20,18 +20,23 @@ namespace Ellano.Platform.Data
         Fail = Error,
         Failure = Error,
         Failed = Error,
+        Successful = Success,
 
         // Statuses callers test for that no repository call sets.
-        NotFound = 3,
-        Busy = 4,
+        None = 3,
+        NotFound = 4,
+        Busy = 5,
+        Exception = 6,
+        NoContent = 7,
+        NoRecords = 8,
+        NullParams = 9,
+        AlreadyExist = 10,
 
         // Statuses the 030 app managers return (Info: done with remarks; Partial: some items failed).
         OK = Success,
-        None = 5,
-        Info = 6,
-        Partial = 7,
-        NoData = 8,
-        Exception = 9
+        Info = 11,
+        Partial = 12,
+        NoData = 13
     }
 
     /// <summary>

@@ -18,6 +18,12 @@ namespace Ellano.Platform.Analytics.Enums
         Byte = 8,
         Boolean = 9,
         Object = 10,
+
+        // Other names 027's providers use.
+        SingleLineText = String,
+        Number = Int64,
+        UniqueIdentifier = String,
+
         // Names the 030 app report providers cast (DataTypes.Long/Int, DataColumnType.Integer).
         Long = Int64,
         Int = Int32,

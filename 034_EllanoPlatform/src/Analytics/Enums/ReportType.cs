@@ -14,10 +14,16 @@ namespace Ellano.Platform.Analytics.Enums
         View = 6,
         Report = 7,
         Pivot = 8,
-        DataSource = 9,
-        Server = 10,
-        Datalist = 11,
-        ReportList = 12,
-        Listing = 13
+
+        // Other names 027's providers use.
+        Dynamic = 9,
+        SqlQuery = 10,
+
+        // Names the 030 app report providers use.
+        DataSource = 11,
+        Server = 12,
+        Datalist = 13,
+        ReportList = 14,
+        Listing = 15
     }
 }

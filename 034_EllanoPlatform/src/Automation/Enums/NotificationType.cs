@@ -28,6 +28,8 @@ namespace Ellano.Platform.Automation.Enums
         DashBoard = 8,
         [FriendlyName("Report", Constants.Actions.Report)]
         Report = 9,
-        Template = 10
+        WebView = 10,
+        SubscribedView = 11,
+        Template = 12
     }
 }

@@ -29,12 +29,21 @@ namespace Ellano.Platform.DataSources.Enums
         /// This List Returns data with the help of Api.
         /// </summary>
         ExternalApi = 5,
-        Database = 6,
-        Default = 7,
-        Lookup = 8,
-        Lists = 9,
-        Tables = 10,
-        Dynamic = 11,
-        List = 12
+        CustomQuery = 6,
+        Database = 7,
+        Default = 8,
+        Dynamic = 9,
+        FilterView = 10,
+        InternalImplementation = 11,
+        List = 12,
+        Lists = 13,
+        Lookup = 14,
+        Platform = 15,
+        SingleSelect = 16,
+        Standard = 17,
+        StoreProcedure = 18,
+        System = 19,
+        Tables = 20,
+        UAC = 21
     }
 }

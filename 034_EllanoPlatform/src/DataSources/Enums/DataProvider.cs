@@ -14,6 +14,10 @@ namespace Ellano.Platform.DataSources.Enums
         /// The NoSql in DataListProvider
         /// </summary>
         NoSql = 2,
-        SqLite = 3
+
+        // Other sources 027's data-list providers name.
+        EllanoDataListProvider = 3,
+        Logs = 4,
+        SqLite = 5
     }
 }

@@ -15,9 +15,12 @@ namespace Ellano.Platform.DataSources.Enums
         /// </summary>
         Query = 2,
         Custom = 3,
-        Sql = 4,
-        Generated = 5,
-        Text = 6,
-        TSqlDynamic = 7
+        Database = 4,
+        DynamicQuery = 5,
+        Generated = 6,
+        Sql = 7,
+        TSqlDynamic = 8,
+        Text = 9,
+        View = 10
     }
 }

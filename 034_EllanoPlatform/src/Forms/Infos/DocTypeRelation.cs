@@ -163,7 +163,9 @@ namespace Ellano.Platform.Forms.Infos
                 "ellanoforms_doctypes.uniqueid AS doctypeuniqueid",
                 "ellanoforms_doctyperelations.indexnumber",
                 "ellanoforms_doctyperelations.relationtypeid",
-                "parentdoctypes.uniqueid AS parentdoctypeuniqueid" };
+                "parentdoctypes.uniqueid AS parentdoctypeuniqueid",
+                "ellanoforms_docproperties.uniqueid AS docpropertyuniqueid",
+                "parentdocproperty.uniqueid AS parentdocpropertyuniqueid" };
 
             // ellanoforms_doctypes is joined twice. The second copy is aliased parentdoctypes so
             // the child and parent names can be told apart, and docproperties is doubled the same
@@ -205,7 +207,11 @@ namespace Ellano.Platform.Forms.Infos
             ParentDoctypeName,
             DocPropertyName,
             DocTypeName,
-            RelationTypeId
+            RelationTypeId,
+            ParentDocTypeUniqueId,
+            ParentDocPropertyUniqueId,
+            DocTypeUniqueId,
+            DocPropertyUniqueId
         }
         #endregion
     }

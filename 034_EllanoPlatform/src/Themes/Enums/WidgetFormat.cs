@@ -8,8 +8,10 @@ namespace Ellano.Platform.Themes.Enums
         File = 1,
         EmbeddedResource = 2,
         List = 3,
-        Named = 4,
-        Detail = 5,
+
+        // Other names 027's providers use.
+        Detail = 4,
+        Named = 5,
         Modern = 6
     }
 }

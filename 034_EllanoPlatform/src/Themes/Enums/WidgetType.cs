@@ -8,11 +8,15 @@ namespace Ellano.Platform.Themes.Enums
         DashboardWidget = 1,
         AppWidget = 2,
         CommonWidget = 3,
-        Widget = 4,
-        Grid = 5,
-        Html = 6,
-        Component = 7,
-        Default = 8,
-        Details = 9
+        Component = 4,
+        Default = 5,
+        Detail = 6,
+        Details = 7,
+        Grid = 8,
+        Html = 9,
+        ImageText = 10,
+        Report = 11,
+        UC = 12,
+        Widget = 13
     }
 }
