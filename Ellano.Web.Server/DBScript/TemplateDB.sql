@@ -6584,3 +6584,8 @@ alter table ellanoforms_docproperties
     add column if not exists ismetainfo boolean default false;
 alter table ellanoforms_formproperties
     add column if not exists controltypeid integer default 0;
+
+-- 030 Apps: the columns the app import/export reads that the tables above lack
+alter table ellanoanalytics_filters
+    add column if not exists basefilter boolean default false,
+    add column if not exists defaultfilteronuser text;

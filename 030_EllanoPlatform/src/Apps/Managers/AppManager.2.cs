@@ -50,14 +50,9 @@ namespace Ellano.Platform.Apps.Managers
             #region AppPermissions
             if (IsAppPermissionExport==true)
             {
-                // A role setting is picked when it is not yet marked exported and is marked
-                // add-field, or when its app permission belongs to this app at organisation-unit
-                // level. The subquery result joins the first condition with OR, so it overrides
-                // it.
-                Exp exp = !Exp.Eq(AppRoleSetting.Property.IsExported.ToString(), 1);
-                exp &= Exp.Eq(AppRoleSetting.Property.IsAddField.ToString(), 1);
-                exp = Exp.Or(exp, Exp.In("apppermissionid", new Ellano.Data.Sql.Select("ellanopermissions_apppermissions").Columns(new[] { "apppermissionid" })
-                .Where(Exp.And(Exp.Eq("installedappid", AppInfo.InstalledAppId), Exp.Eq("permissionlevelid", (int)PermissionLevels.OrganisationUnit)))));
+                // A role setting is picked when its app permission belongs to this app.
+                Exp exp = Exp.In("apppermissionid", new Ellano.Data.Sql.Select("ellanopermissions_apppermissions").Columns(new[] { "apppermissionid" })
+                .Where(Exp.Eq("installedappid", AppInfo.InstalledAppId)));
 
                 // This filter stays on srequest, which the stage and portlet queries below receive
                 // next.
@@ -66,21 +61,14 @@ namespace Ellano.Platform.Apps.Managers
                 // With no matches AppRolesettings stays the empty list made above.
                 if (approlesettings.Result.Count > 0)
                 {
-                    // AppPermissionLevelId comes from the setting's own level. PermissionLevel is
-                    // the level name on the permission definition, so the two can differ.
+                    // SettingValue is the level the role holds; SettingName is the permission's
+                    // system name. These and the role name are what ImportAppPermissionsAsync reads.
                     AppRolesettings = approlesettings.Result.Select(m => new AppRolesettings()
                     {
-                        AppPermissionName = m.AppPermissionInfo.AppPermissionName,
-                        AppPermissionLevelId = (int)m.PermissionLevel,
-                        Description = m.AppPermissionInfo.Description,
-                        PermissionLevel = m.AppPermissionInfo.PermissionLevel.PermissionLevelName,
-                        UniqueId = m.AppPermissionInfo.UniqueId,
-                        IsAppPermission=m.IsApplicationPermission,
-                        IsApp=m.IsAppRole,
-                        IsChildOrg=m.IsChildOrgRole,
-                        IsDefaultForAll=m.IsDefaultForAll,
-                        IsExportable= m.IsExported,
-                        IsAddField=m.IsAddField
+                        SettingName = m.SettingName,
+                        SettingValue = m.SettingValue,
+                        RoleName = m.RoleName,
+                        AppUniqueId = AppInfo.UniqueId
                 }).ToList();
                 }
             }
@@ -95,12 +83,11 @@ namespace Ellano.Platform.Apps.Managers
                 {
                     // Stage roles and default stage roles are each read once for the app. They are
                     // grouped per stage in memory below, not queried stage by stage.
-                    Exp exp2 = Exp.Eq(StageRole.Property.IsExportable.ToString(), 1);
-                    exp2 &= Exp.Eq(StageRole.Property.StageId.ToString(), AppInfo.InstalledAppId);
+                    Exp exp2 = Exp.Eq(StageRole.Property.InstalledAppId.ToString(), AppInfo.InstalledAppId);
                     srequest.Filter(exp2);
                     var stageRoleInfos = await _stageManager.GetStageRolesAsync(srequest);
-                    // This call gets the same srequest, still carrying the exportable filter set
-                    // just above.
+                    // This call gets the same srequest, still carrying the app filter set just
+                    // above.
                     var defaultStageRoleInfos = await _stageManager.GetDefaultStageRolesAsync(srequest,AppInfo.InstalledAppId);
                     for (var i = 0; i < stages.Result.Count; i++)
                     {
@@ -115,15 +102,12 @@ namespace Ellano.Platform.Apps.Managers
                         if (stageRoles.Count > 0)
                             stageRolesList = stageRoles.Select(m => new Ellano.Platform.Apps.Providers.StageRole()
                             {
-                                RoleTitle = m.RoleInfo.RoleName,
-                                View = m.View,
-                                Change = m.Update,
-                                UniqueId = m.UniqueId,
-                                IsDefaultForAll = m.IsDefault,
-                                IsAppRole = m.IsAppRole,
-                                IsChildOrgRole = m.IsChildOrgRole,
-                                IsExportable = m.IsExportable,
-                                IsAddField = m.IsAddField
+                                RoleName = m.RoleName,
+                                StageName = stages.Result[i].StageName,
+                                ViewStage = m.ViewStage,
+                                ChangeStage = m.ChangeStage,
+                                ExcludeViewRole = m.ExcludeViewRole,
+                                ExcludeChangeRole = m.ExcludeChangeRole
                             }).ToList();
                         List<DefaultStageRole> defaultStageRoles = new List<DefaultStageRole>();
                         if (defaultStageRoleInfos.Result.Count > 0 && defaultStageRoleInfos.Result.Any(s => s.StageId == stages.Result[i].StageId))
@@ -134,11 +118,10 @@ namespace Ellano.Platform.Apps.Managers
                         if (defaultStageRoles.Count > 0)
                             defaultStageRolesList = defaultStageRoles.Select(m => new Ellano.Platform.Apps.Providers.DefaultStageRole()
                             {
-                                UniqueId = m.UniqueId,
-                                IsAppRole = m.IsAppRole,
-                                IsChildOrgRole = m.IsChildOrgRole,
-                                IsExportable = m.IsExportable,
-                                IsAddField = m.IsAddField
+                                RoleName = m.RoleName,
+                                StageName = stages.Result[i].StageName,
+                                IsExclude = m.IsExclude,
+                                AppUniqueId = AppInfo.UniqueId
                             }).ToList();
                         // Every stage gets an entry, even with no roles. The entry holds names,
                         // flags and unique ids, not database keys.
@@ -163,13 +146,12 @@ namespace Ellano.Platform.Apps.Managers
                 // Portlets are read before srequest is filtered for roles, stages and widgets
                 // below.
                 var portletInfos = await _portletManager.GetPortletsAsync(srequest,AppInfo.InstalledAppId);
-                // Portlet roles and portlet stages are limited to exportable rows of this app.
-                // Portlet widgets below are limited only by app.
-                srequest.Filter(Exp.And(Exp.Eq(PortletRole.Property.AppId.ToString(), AppInfo.InstalledAppId), Exp.Eq(PortletRole.Property.IsExportable.ToString(), 1)));
+                // Portlet roles, portlet stages and portlet widgets are limited to rows of this app.
+                srequest.Filter(Exp.Eq(PortletRole.Property.InstalledAppId.ToString(), AppInfo.InstalledAppId));
                 var portletRoleInfos = await _portletManager.GetPortletRolesAsync(srequest);
-                srequest.Filter(Exp.And(Exp.Eq(PortletStage.Property.AppId.ToString(), AppInfo.InstalledAppId), Exp.Eq(PortletStage.Property.IsExportable.ToString(), 1)));
+                srequest.Filter(Exp.Eq(PortletStage.Property.InstalledAppId.ToString(), AppInfo.InstalledAppId));
                 var portletStageInfos = await _portletManager.GetPortletStagesAsync(srequest);
-                srequest.Filter(Exp.Eq(PortletWidget.Property.AppId.ToString(), AppInfo.InstalledAppId));
+                srequest.Filter(Exp.Eq(PortletWidget.Property.InstalledAppId.ToString(), AppInfo.InstalledAppId));
                 var portletWidgetInfos = await _layoutManager.GetPortletWidgetsAsync(srequest);
                 // Each portlet gets an entry even when it has no roles, stages or widgets.
                 for (var j = 0; j < portletInfos.Result.Count; j++)
@@ -183,13 +165,9 @@ namespace Ellano.Platform.Apps.Managers
                     if (portletRoles.Count > 0)
                         portletRoleList = portletRoles.Select(m => new Ellano.Platform.Themes.Providers.PortletRole()
                         {
-                            RoleTitle = m.RoleInfo.RoleName,
-                            UniqueId= m.UniqueId,
-                            IsDefaultForAll=m.IsDefault,
-                            IsAppRole=m.IsAppRole,
-                            IsChildOrgRole=m.IsChildOrgRole,
-                            IsExportable=m.IsExportable,
-                            IsAddField=m.IsAddField
+                            RoleName = m.RoleName,
+                            PortletName = m.PortletName,
+                            IsExclude = m.IsExclude
                         }).ToList();
                     List<PortletStage> portletStages = new List<PortletStage>();
                     if (portletStageInfos.Result.Count > 0 && portletStageInfos.Result.Any(s => s.PortletId == portletInfos.Result[j].PortletId))
@@ -200,11 +178,8 @@ namespace Ellano.Platform.Apps.Managers
                     if (portletStages.Count > 0)
                         portletStagesList = portletStages.Select(m => new Ellano.Platform.Themes.Providers.PortletStage()
                         {
-                            UniqueId=m.UniqueId,
-                            IsAppRole = m.IsAppRole,
-                            IsChildOrgRole = m.IsChildOrgRole,
-                            IsExportable = m.IsExportable,
-                            IsAddField = m.IsAddField
+                            PortletName = m.PortletName,
+                            StageName = m.StageName
                         }).ToList();
 
                     // Widget roles and stages are queried only for a portlet that has widgets. A
@@ -217,11 +192,11 @@ namespace Ellano.Platform.Apps.Managers
                         // Both widget queries reuse srequest and run once per portlet with
                         // widgets. Widgets of that portlet then pick their rows by WidgetId in
                         // memory.
-                        Exp exp = Exp.Eq(WidgetRole.Property.WidgetId.ToString(), portletInfos.Result[j].PortletId);
-                        srequest.Filter(Exp.And(exp,Exp.Eq(WidgetRole.Property.IsExportable.ToString(),1)));
+                        Exp exp = Exp.Eq(WidgetRole.Property.PortletId.ToString(), portletInfos.Result[j].PortletId);
+                        srequest.Filter(exp);
                         var widgetRoleInfos = await _layoutManager.GetWidgetRolesAsync(srequest);
-                        exp = Exp.Eq(WidgetStage.Property.AppId.ToString(), portletInfos.Result[j].PortletId);
-                        srequest.Filter(Exp.And(exp,Exp.Eq(WidgetStage.Property.IsExportable.ToString(),1)));
+                        exp = Exp.Eq(WidgetStage.Property.PortletId.ToString(), portletInfos.Result[j].PortletId);
+                        srequest.Filter(exp);
                         var widgetStageInfos = await _layoutManager.GetWidgetStagesAsync(srequest);
                         // WidgetPermissionsReq collects this portlet's widgets until the portlet
                         // entry is built below.
@@ -237,13 +212,11 @@ namespace Ellano.Platform.Apps.Managers
                             {
                                 widgetRolesList = widgetRoles.Select(m => new Ellano.Platform.Themes.Providers.WidgetRole()
                                 {
-                                    RoleTitle = m.RoleInfo.RoleName,
-                                    UniqueId=m.UniqueId,
-                                    IsDefaultForAll=m.IsDefault,
-                                    IsAppRole = m.IsAppRole,
-                                    IsChildOrgRole = m.IsChildOrgRole,
-                                    IsExportable = m.IsExportable,
-                                    IsAddField = m.IsAddField
+                                    RoleName = m.RoleName,
+                                    WidgetName = m.WidgetName,
+                                    PortletName = m.PortletName,
+                                    UniqueId = m.UniqueId,
+                                    IsExclude = m.IsExclude
                                 }).ToList();
                             }
                             List<Ellano.Platform.Themes.Providers.WidgetStage> widgetStagesList = new List<Ellano.Platform.Themes.Providers.WidgetStage>();
@@ -257,11 +230,9 @@ namespace Ellano.Platform.Apps.Managers
 
                                 widgetStagesList = widget_Stages.Select(m => new Ellano.Platform.Themes.Providers.WidgetStage()
                                 {
-                                    UniqueId = m.UniqueId,
-                                    IsAppRole = m.IsAppRole,
-                                    IsChildOrgRole = m.IsChildOrgRole,
-                                    IsExportable = m.IsExportable,
-                                    IsAddField = m.IsAddField
+                                    WidgetName = m.WidgetName,
+                                    PortletName = portletInfos.Result[j].PortletName,
+                                    StageName = m.StageName
                                 }).ToList();
                             }
                             // The widget's unique id is wrapped in a UniqueKey; the other fields

@@ -30,7 +30,7 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using RestSharp;
 using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
-using AppVersionQuery = Ellano.Platform.Apps.Infos.AppVersionQuery;
+using AppVersionQuery = Ellano.Platform.Apps.Requests.AppVersionQuery;
 
 namespace Ellano.Platform.Apps.Managers
 {

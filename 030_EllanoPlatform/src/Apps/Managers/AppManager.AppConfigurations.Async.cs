@@ -146,7 +146,7 @@ namespace Ellano.Platform.Apps.Managers
                         // caller's FormRoleId is used only when none is found.
                         Formrole.FormRoleId = formRoleResult.Result == null ? configurationform.FormRoleId : formRoleResult.Result.FormRoleId;
 
-                        ActionResponse result2 = await _formManager.SaveFormRoleAsync(request, Formrole);
+                        var result2 = await _formManager.SaveFormRoleAsync(request, Formrole);
                         if (result2.Status == ResponseStatus.Error)
                         {
                             if (transaction.StartedLocal)

@@ -12,7 +12,7 @@ using Ellano.Data.Sql;
 using AppPermission = Ellano.Platform.Apps.Infos.AppPermission;
 using Stage = Ellano.Platform.Apps.Infos.Stage;
 using InstalledApp = Ellano.Platform.Apps.Infos.InstalledApp;
-using StageRole = Ellano.Platform.Apps.Infos.StageRole;
+using StageRole = Ellano.Platform.Apps.Requests.StageRole;
 
 namespace Ellano.Platform.Apps.Managers;
 internal partial class AppManager
@@ -693,7 +693,7 @@ internal partial class AppManager
 
 
                                                         //TO Delete Widget Roles
-                                                        var options1 = new EntityOptions()
+                                                        var widgetRoleoptions = new EntityOptions()
                                                         {
                                                             TableName = "ellano_widgetroles",
                                                             PkColumn = "portletwidgetid",
@@ -702,7 +702,7 @@ internal partial class AppManager
 
                                                         // Widget roles are replaced rather than merged. All
                                                         // rows for this portlet widget are deleted first.
-                                                        permissionResponse = await _repository.DeleteAsync(request, options1);
+                                                        permissionResponse = await _repository.DeleteAsync(request, widgetRoleoptions);
 
                                                         if (permissionResponse.Status == ResponseStatus.Error)
                                                         {

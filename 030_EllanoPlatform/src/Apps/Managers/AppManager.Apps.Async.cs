@@ -60,7 +60,7 @@ using Widget = Ellano.Platform.Themes.Requests.Widget;
 using PortletWidget = Ellano.Platform.Themes.Requests.PortletWidget;
 using DetailsWidgetProperty = Ellano.Platform.Themes.Requests.DetailsWidgetProperty;
 using SettingType = Ellano.Platform.Apps.Enums.SettingType;
-using DocTypeRelation = Ellano.Platform.Forms.Infos.DocTypeRelation;
+using DocTypeRelation = Ellano.Platform.Forms.Requests.DocTypeRelation;
 using DataType = Ellano.Data.Enums.DataType;
 using AggregateFunctions = Ellano.Platform.Analytics.Enums.AggregateFunction;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
@@ -69,6 +69,94 @@ namespace Ellano.Platform.Apps.Managers
 {
     partial class AppManager
     {
+        /// <summary>
+        /// Saves the installed app row from the request (a new row when InstalledAppId is 0) and
+        /// returns the saved app. An image in FileData is stored and its path kept as ImageUrl.
+        /// </summary>
+        public async Task<ActionResponse<InstalledApp>> SaveInstalledAppAsync(ActionRequest request, Requests.InstalledApp obj)
+        {
+            ActionResponse validateResult = await obj.ValidateAsync(request);
+            if (validateResult.Status == ResponseStatus.Error)
+            {
+                return ActionResponse<InstalledApp>.CreateErrorResponse("1", validateResult.Message);
+            }
+
+            var srequest = SelectRequest.FromRequest(request);
+            InstalledAppEntity entity;
+            if (obj.InstalledAppId == 0)
+            {
+                entity = new InstalledAppEntity { __IsNewEntity = true };
+            }
+            else
+            {
+                entity = await _repository.GetAsync<InstalledAppEntity>(srequest, obj.InstalledAppId);
+                if (entity == null)
+                    return ActionResponse<InstalledApp>.CreateErrorResponse("404", "App not found");
+            }
+
+            if (obj.FileData != null && (!string.IsNullOrEmpty(obj.FileData.FileData) || obj.FileData.ByteData != null))
+            {
+                obj.ImageUrl = await _fileHelper.SaveFileAsync(obj.FileData, request.Identity.TenantId);
+            }
+
+            entity.AppTitle = obj.AppTitle;
+            entity.Description = obj.Description;
+            entity.AppColor = obj.AppColor;
+            entity.AppIndex = obj.AppIndex;
+            entity.DisplayIndex = obj.DisplayIndex;
+            entity.RefId = obj.RefId;
+            entity.IsDynamic = obj.IsDynamic;
+            entity.ParentAppId = obj.ParentAppId;
+            entity.AppGroupId = obj.AppGroupId;
+            entity.ReportId = obj.ReportId;
+            entity.DefaultWidgetTemplateText = obj.DefaultWidgetTemplateText;
+            entity.DefaultWidgetParameters = obj.DefaultWidgetParameters;
+            entity.AppKeyId = obj.AppKeyId;
+            entity.UniqueId = obj.UniqueId;
+            entity.IconName = obj.IconName;
+            entity.ModuleId = obj.ModuleId;
+            entity.AppProviderTypeId = obj.AppProviderTypeId;
+            entity.ViewRoleSetting = obj.ViewRoleSetting;
+            entity.IsDuplicate = obj.IsDuplicate;
+            entity.DuplicateId = obj.DuplicateId;
+            entity.AppVersion = obj.AppVersion;
+            entity.AppPermissionId = obj.AppPermissionId;
+            entity.EnableStage = obj.EnableStage;
+            entity.DefaultDoctypeId = obj.DefaultDoctypeId;
+            entity.ImageUrl = obj.ImageUrl;
+            entity.DisplayText = obj.DisplayText;
+            entity.ReverseText = obj.ReverseText;
+            entity.RoleIds = obj.RoleIds;
+            entity.IsSystemLock = obj.IsSystemLock;
+            entity.LockAppliedOn = obj.LockAppliedOn;
+            entity.IsSyncEnabled = obj.IsSyncEnabled;
+            entity.EnableSeriesExport = obj.EnableSeriesExport;
+            entity.EnablePermissionsExport = obj.EnablePermissionsExport;
+            entity.AppTypeId = obj.AppTypeId;
+            entity.VersionFilePath = obj.VersionFilePath;
+            entity.IsUpdateAvailable = obj.IsUpdateAvailable;
+            entity.ProviderType = obj.ProviderType;
+            entity.SvgIconUrl = obj.SvgIconUrl;
+            entity.IsPublic = obj.IsPublic;
+            entity.EnableBackwardStage = obj.EnableBackwardStage;
+            entity.remoteid = obj.RemoteId;
+
+            ActionResponse<InstalledAppEntity> result = await _repository.SaveAsync<InstalledAppEntity>(request, entity);
+            if (result.Status == ResponseStatus.Error || result.Result == null)
+            {
+                return ActionResponse<InstalledApp>.CreateErrorResponse("1", result.Message);
+            }
+
+            // An update of an existing app lets the subscribers (AppStartupProvider) rebuild its forms.
+            if (obj.InstalledAppId != 0)
+            {
+                Requests.InstalledApp.AppUpdate_Action(request, obj);
+            }
+
+            var info = await GetInstalledAppAsync(srequest, result.Result.__Id);
+            return ActionResponse<InstalledApp>.CreateSuccessResponse("App Saved Successfully", info.Result);
+        }
+
         public async Task<ActionResponse<InstalledApp>> SaveDynamicAppAsync(ActionRequest request, Requests.InstalledApp obj)
         {
             using (RequestTransaction transaction = await request.BeginTransactionAsync())
@@ -369,7 +457,7 @@ namespace Ellano.Platform.Apps.Managers
                         // Only string-typed properties are kept for the default form. The
                         // comparison is done on the enum names as text, so both sides must format
                         // the same way.
-                        var docPropList= doctypePropertyReponse.Where(w => w.DataType.ToString()==DataType.String.ToString()).ToList();
+                        var docPropList= doctypePropertyReponse.Where(w => w.DataTypeName==DataType.String.ToString()).ToList();
  
                         // The data list selects every column of the new table. Its UniqueId is
                         // built from uniqueId, so it is repeatable for the same title, unlike the

@@ -75,11 +75,11 @@ namespace Ellano.Platform.Apps.Managers
 
                 // The Like is ANDed onto whatever filter the request already holds, rather than
                 // replacing it.
-                exp &= Exp.Like(AppKeys.AppKey.Property.AppKey.ToString(), term);
+                exp &= Exp.Like(AppKeys.Infos.AppKey.Property.AppKeyName.ToString(), term);
                 srequest.Filter(exp);
             }
 
-            SelectResponse<List<AppKeys.AppKey>> data = await _appkeyManager.GetAppKeysAsync(srequest);
+            SelectResponse<List<AppKeys.Infos.AppKey>> data = await _appkeyManager.GetAppKeysAsync(srequest);
 
 
             List<Option> options = new List<Option>();
@@ -307,7 +307,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse> ExportAppAsync(SelectRequest srequest, long InstalledAppId)
         {
             // Delegates to the overload with false, the same flag the duplicate flow sets to true.
-            return await ExportAppAsync(srequest, InstalledAppId, false);
+            return (SelectResponse)await ExportAppAsync(srequest, InstalledAppId, false);
         }
 
 

@@ -27,8 +27,8 @@ using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Requests;
 using Ellano.Platform.Series.Infos;
 using Ellano.Platform.Series.Requests;
-using FilterRole = Ellano.Platform.Analytics.Infos.FilterRole;
-using File = Ellano.Platform.Apps.Providers.File;
+using FilterRole = Ellano.Platform.Analytics.Requests.FilterRole;
+using File = Ellano.Core.Helpers.Files.Requests.File;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -384,11 +384,11 @@ namespace Ellano.Platform.Apps.Managers
                         // and renames them, so role settings with another system name are dropped
                         // for this permission on a clone.
                         approlesettings = approlesettings
-                            .Where(e => e.SettingName == apppermission.SettingName && e.SystemName ==
+                            .Where(e => e.SettingName == apppermission.SettingName && e.SettingName ==
                                 apppermission.SystemName.StaticKey)
                             .Select(e =>
                             {
-                                e.SystemName = settingname;
+                                e.SettingName = settingname;
                                 return e;
                             }).ToList();
 
@@ -1405,13 +1405,13 @@ namespace Ellano.Platform.Apps.Managers
                     docpropertyactionproviders.Result.Count > 0)
                 {
                     // Otherwise only the existing providers whose key fields match a packaged one
-                    // are deleted, so they can be re-created. This relies on value equality in
-                    // DocPropertyActionProvider.
+                    // are deleted, so they can be re-created. The key fields are the table, the
+                    // doc property, the action provider, the name, the type and the index.
                     hasdocpropertyactionproviders = docpropertyactionproviders.Result
                         .Where(e => obj.DocPropertyActionProviders
-                            .Contains(new Ellano.Platform.Forms.Providers.DocPropertyActionProvider(
-                                e.DocTypeTableName, e.DocPropertyUniqueId, e.RefUniqueId, e.ActionName,
-                                e.ActionType, e.ActionIndex))).ToList();
+                            .Any(p => p.DocTypeTableName == e.DocTypeTableName && p.DocPropertyUniqueId == e.DocPropertyUniqueId &&
+                                p.ActionProviderUniqueId == e.ActionProviderUniqueId && p.ActionName == e.ActionName &&
+                                (int)p.ActionType == e.ActionType && p.ActionIndex == e.ActionIndex)).ToList();
                 }
 
                 for (int j = 0; j < hasdocpropertyactionproviders.Count; j++)

@@ -253,8 +253,10 @@ MethodName = "getconfigurationsappsallapptypes")]
             Exp filter = request.Filter();
             if (!request.Identity.IsAdmin) {
                 var expr = Exp.Eq("userid", request.Identity.UserId);
-                Exp expr1 = expr & Exp.Eq("settingvalue", SettingValue.Yes);
-                Ellano.Data.Expressions.Exp expr2 = expr1 & Exp.Eq(AppPermission.Property.SettingId.ToString(), SettingId.AppAccessPermission);
+                // App access is the app's View permission (SaveDynamicAppAsync), granted by any of
+                // the values it offers.
+                Exp expr1 = expr & Exp.In("settingvalue", new[] { (int)Ellano.Platform.Data.Enums.PermissionLevel.Read, (int)Ellano.Platform.Data.Enums.PermissionLevel.Write, (int)Ellano.Platform.Data.Enums.PermissionLevel.Create, (int)Ellano.Platform.Data.Enums.PermissionLevel.Delete });
+                Ellano.Data.Expressions.Exp expr2 = expr1 & Exp.Eq(AppPermission.Property.PermissionLevelId.ToString(), (int)SettingType.View);
                 // Collects each installed app id once. An app qualifies when a role setting grants
                 // AppAccessPermission with value Yes to the requesting user. Role settings are
                 // matched to permissions by settingname = systemname and to installed apps by

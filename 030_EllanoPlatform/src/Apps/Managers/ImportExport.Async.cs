@@ -9,6 +9,7 @@ using Ellano.Data.Expressions;
 using Ellano.Platform.Apps;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Providers;
+using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Attributes;
@@ -21,12 +22,19 @@ namespace Ellano.Platform.Apps.Managers
 {
     internal partial class AppManager
     {
-        public async Task<ActionResponse> ExportAllAppsAsync(ActionRequest request)
+        // User apps are saved with AppType External (AppManager.Apps.Async); the rest are system apps.
+        public Task<ActionResponse> ExportExternalAppsAsync(ActionRequest request)
+            => ExportAllAppsAsync(request, Exp.Eq(InstalledApp.Property.AppTypeId.ToString(), (int)AppType.External));
+
+        public Task<ActionResponse> ExportInternalAppsAsync(ActionRequest request)
+            => ExportAllAppsAsync(request, !Exp.Eq(InstalledApp.Property.AppTypeId.ToString(), (int)AppType.External));
+
+        public async Task<ActionResponse> ExportAllAppsAsync(ActionRequest request, Exp appFilter = null)
         {
             List<string> errors = new List<string>();
 
             var srequest = SelectRequest.FromRequest(request);
-            srequest.Filter(Exp.Eq(InstalledApp.Property.IsLatestVersion.ToString(), true));
+            srequest.Filter(Exp.Eq(InstalledApp.Property.IsLatestVersion.ToString(), true) & (appFilter ?? Exp.True));
             var appsList = await GetParentAppsAsync(srequest);
             var appExportPath = @"_files/documents/AppsXml/";
 
@@ -34,7 +42,7 @@ namespace Ellano.Platform.Apps.Managers
             {
                 try
                 {
-                    var appResponse = await ExportAppAsync(srequest, app.InstalledAppId, false);
+                    var appResponse = (SelectResponse)await ExportAppAsync(srequest, app.InstalledAppId, false);
                     if (appResponse.Status == ResponseStatus.Error)
                     {
                         errors.Add(app.AppTitle + " - " + appResponse.Message);

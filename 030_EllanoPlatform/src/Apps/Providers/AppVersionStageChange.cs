@@ -24,7 +24,7 @@ namespace Ellano.Platform.Apps.Providers
 
         public int ActionType => 2;
 
-        public Keys.UniqueKey UniqueId => ActionProviders.AppVersionStageChange;
+        public Keys.UniqueKey UniqueId => Resources.ActionProviders.AppVersionStageChange;
 
         public string ControllerClass => "Apps.Providers.AppVersionStageChange";
 

@@ -28,7 +28,7 @@ namespace Ellano.Platform.Providers.WidgetProviders
         /// Identifies the report this widget renders, unlike the details widget, whose UniqueId is
         /// null.
         /// </summary>
-        public UniqueKey UniqueId => Reports.DependentApps;
+        public UniqueKey UniqueId => Ellano.Platform.Apps.Resources.Reports.DependentApps;
         /// <summary>
         /// Filter expression in "field:operator:value" form, binding installedappid to the current
         /// record's id.

@@ -10,7 +10,7 @@ using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Themes.Resources;
 using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 using Widgets = Ellano.Platform.Forms.Resources.Widgets;
-using RoleSettings = Ellano.Platform.Apps.Resources.RoleSettings;
+using RoleSettings = Ellano.Platform.Forms.Resources.RoleSettings;
 using AppConfigurations = Ellano.Platform.Forms.Resources.AppConfigurations;
 
 #nullable enable
@@ -36,7 +36,7 @@ namespace Ellano.Platform.Providers.WidgetProviders
         /// Report key shared with FormBuilderWidgetProvider.ReportUniqueId, which ties the detail
         /// view to this report. UniqueKey below is the separate widget key.
         /// </summary>
-        public UniqueKey UniqueId => Reports.FormBuilder;
+        public UniqueKey UniqueId => Ellano.Platform.Forms.Resources.Reports.FormBuilder;
         public string Parameter => "forminstalledappid:=:installedappid:1";
         public static string LinkUrl => "";
         public List<UniqueKey> AppProviders => new List<UniqueKey> { Ellano.Platform.Apps.Resources.Apps.AppBuilder };

@@ -28,7 +28,7 @@ namespace Ellano.Platform.Providers.WidgetProviders
         /// Must equal FormBuilderReportWidgetProvider.UniqueId so that this detail view belongs to
         /// that report.
         /// </summary>
-        public UniqueKey ReportUniqueId => Reports.FormBuilder;
+        public UniqueKey ReportUniqueId => Ellano.Platform.Forms.Resources.Reports.FormBuilder;
         public string Parameter => "formid:=:formid:1";
         public string LinkUrl => "";
         public List<UniqueKey> AppProviders => new List<UniqueKey> { Ellano.Platform.Apps.Resources.Apps.AppBuilder };

@@ -11,7 +11,7 @@ using Ellano.Platform.Themes.Resources;
 using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 using AppConfigurations = Ellano.Platform.Forms.Resources.AppConfigurations;
 using Widgets = Ellano.Platform.Forms.Resources.Widgets;
-using RoleSettings = Ellano.Platform.Apps.Resources.RoleSettings;
+using RoleSettings = Ellano.Platform.Forms.Resources.RoleSettings;
 
 #nullable enable
 namespace Ellano.Platform.Providers.WidgetProviders
@@ -29,7 +29,7 @@ namespace Ellano.Platform.Providers.WidgetProviders
         public string IconName => "";
         public bool IsMandatory => false;
         public string Title => "FormValidations";
-        public UniqueKey UniqueId => Reports.FormValidation;
+        public UniqueKey UniqueId => Ellano.Platform.Forms.Resources.Reports.FormValidation;
         /// <summary>
         /// Same formid parameter as the FormBuilder detail widget.
         /// </summary>

@@ -37,6 +37,10 @@ namespace Ellano.Platform.Analytics.Infos
         public long ReportId {get;set;}
         public long RefId {get;set;}
         public bool IsStage {get;set;}
+        /// <summary>
+        /// Name of the role this base filter is the default for (read by the app import).
+        /// </summary>
+        public string DefaultFilteronUser { get; set; }
         #endregion
         
         public string __TableName => "ellanoanalytics_filters";
@@ -97,6 +101,7 @@ namespace Ellano.Platform.Analytics.Infos
                 "f.deviceid",
                 "f.refid",
                 "f.isstage",
+                "f.defaultfilteronuser",
                 "coalesce (s.stageid,0)",
             };
             // The left join on versionguid keeps filters that are not linked to any stage.

@@ -30,6 +30,7 @@ namespace Ellano.Platform.Apps.Infos
         public Int64 DefaultStageRoleId { get; set; }
         public Int64 RoleId { get; set; }
         public string RoleName { get; set; }
+        public string StageName { get; set; }
         public bool IsExclude { get; set; }
         public Int64 InstalledAppId { get; set; }
         public Int64 InternalRoleId { get; set; }

@@ -115,7 +115,8 @@ namespace Ellano.Platform.Apps.Infos
             IsDisplay,
             IsHided,
             IsLatestVersion,
-            IsSyncEnabled
+            IsSyncEnabled,
+            AppTypeId
         }
         public string __TableName
         {

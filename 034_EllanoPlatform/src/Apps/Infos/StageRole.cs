@@ -24,8 +24,7 @@ namespace Ellano.Platform.Apps.Infos
             ExcludeChangeRole,
             ExcludeViewRole,
             StatusId,
-            IsActive,
-            IsExportable
+            IsActive
         }
 
 

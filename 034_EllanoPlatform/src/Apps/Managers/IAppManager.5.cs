@@ -52,6 +52,11 @@ namespace Ellano.Platform.Apps.Managers
         /// </summary>
         Task<SelectResponse> ExportAppAsync(SelectRequest srequest,long InstalledAppId);
         /// <summary>
+        /// Exports the user-made (External) apps, or the system (all other) apps, as ExportAllAppsAsync does.
+        /// </summary>
+        Task<ActionResponse> ExportExternalAppsAsync(ActionRequest request);
+        Task<ActionResponse> ExportInternalAppsAsync(ActionRequest request);
+        /// <summary>
         /// appindex is the app's position within a multi-app build, as passed in by the caller.
         /// </summary>
         Task<SelectResponse<Providers.App>> BuildAppRequestAsync(SelectRequest srequest, long InstalledAppId,bool IsDuplicate, int appindex);

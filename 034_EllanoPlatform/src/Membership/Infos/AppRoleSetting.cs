@@ -37,9 +37,7 @@ namespace Ellano.Platform.Membership.Infos
             /// These are the filterable properties. StatusId and TenantId appear here even though
             /// this class has no property of that name.
             /// </summary>
-            RoleId, SettingName, TenantId, RefId, RefGuid, SettingValue, Stage_Id, AppRoleSettingId,AppPermissionId,StatusId,
-            IsExported,
-            IsAddField
+            RoleId, SettingName, TenantId, RefId, RefGuid, SettingValue, Stage_Id, AppRoleSettingId,AppPermissionId,StatusId
         }
 
         public override Select GetQuery()

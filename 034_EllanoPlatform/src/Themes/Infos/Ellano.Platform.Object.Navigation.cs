@@ -418,6 +418,7 @@ namespace Ellano.Platform.Themes.Infos
 		public long PortletWidgetId { get; set; }
 		public long Widget_StageId { get; set; }
 		public long PortletId { get; set; }
+		public string StageName { get; set; }
 
         public string __TableName
 		{

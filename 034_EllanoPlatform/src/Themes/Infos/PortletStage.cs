@@ -34,6 +34,7 @@ namespace Ellano.Platform.Themes.Infos
 
         public string PortletName { get; set; }
         public long InstalledAppId { get; set; }
+        public string StageName { get; set; }
 
         #endregion
 

@@ -86,14 +86,14 @@ namespace Ellano.Platform.Apps.Providers.ActionProviders
 
                 string _path = string.Empty;
                 string FileMapPath = string.Empty;
-                var _appInfo = _appManager.GetInstalledApp(srequest, appId);
+                var _appInfo = _appManager.GetInstalledAppAsync(srequest, appId).GetAwaiter().GetResult();
                 if (_appInfo.Result != null)
                 {
                  // The installed app's UniqueId wins, and the appuniqueid already stored on the
                  // row is kept only when no installed app is found.
                  appid= _appInfo.Result.UniqueId;
                 }
-                var _fileInfo = _fileManager.GetDocument(srequest, documentId);
+                var _fileInfo = _fileManager.GetDocumentAsync(srequest, documentId).GetAwaiter().GetResult();
                 // This replaces the path read from the version row with the document's first file
                 // path. DocumentFiles must hold at least one entry, or indexing throws.
                 _versionPath = _fileInfo.Result.DocumentFiles[0].DocumentFilePath;

@@ -19,13 +19,13 @@ namespace Ellano.Platform.Providers.AppProviders.Apps
         public string Description => "Form Builder";
         public string BackgroudColor => "bg-info dker";
         public bool InstallByDefault => true;
-        public UniqueKey ParentReport => Reports.FormBuilder;
+        public UniqueKey ParentReport => Ellano.Platform.Forms.Resources.Reports.FormBuilder;
         /// <summary>
         /// ViewRoleSetting points at the same ViewForms setting declared in GetAppPermissions; both
         /// must name the same key.
         /// </summary>
         public UniqueKey ViewRoleSetting => RoleSettings.ViewForms;
-        public UniqueKey AppKey => AppKeys.Forms;
+        public UniqueKey AppKey => Ellano.Platform.Forms.Resources.AppKeys.Forms;
         public UniqueKey DefaultWidget => Widgets.FormDetails;
         public string DefaultWidgetTemplateText => "<div class='app_defaultwidget'><h5 class='biz-header-main-text' id='Column1'>{{formname}}</h5></div>";
         /// <summary>
