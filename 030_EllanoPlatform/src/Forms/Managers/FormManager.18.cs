@@ -69,7 +69,7 @@ namespace Ellano.Platform.Forms.Managers
                                 // type. An empty value, which is what a database null gives, fails
                                 // the Int64 conversion, so the raw text from above stays.
                                 var type = "System.Int64";
-                                if (property.DataTypeId == (long)DataTypeEnum.String) type = "System.String";
+                                if (property.DataTypeId == (long)Ellano.Data.Enums.DataType.String) type = "System.String";
                                 var dbValue = dt.Rows[0][property.DocPropertyName.ToLower()].ToString();
                                 var value = Convert.ChangeType(dbValue, Type.GetType(type));
                                 var textValue = "";
@@ -84,9 +84,9 @@ namespace Ellano.Platform.Forms.Managers
                                         {
                                             ParameterName = autocompleteObject.AutoCompleteIdColumn,
                                             ParameterValue = value.ToString(),
-                                            ExpOp = (int)Op.Eq
+                                            ExpOp = (int)Exp.Op.Eq
                                         });
-                                    var res = await GetDynamicReportDataAsync(srequest, autocompleteObject.ReportId, dynamicFilters);
+                                    SelectResponse<dynamic> res = await GetDynamicReportDataAsync(srequest, autocompleteObject.ReportId, dynamicFilters);
                                     if (res.Status == ResponseStatus.Successful && res.Result.Data != "")
                                     {
                                         // The report data arrives as JSON and is rebuilt as a
@@ -145,9 +145,9 @@ namespace Ellano.Platform.Forms.Managers
                                         {
                                             ParameterName = cascCntrl.ReportColumnValue, // ReportColumnValue means ReportColumnName altually. I know it's confusing.
                                             ParameterValue = reportColumnValueId.ToString(),
-                                            ExpOp = (int)Op.Eq
+                                            ExpOp = (int)Exp.Op.Eq
                                         });
-                                    var res = await GetDynamicReportDataAsync(srequest, cascCntrl.ReportId, dynamicFilters);
+                                    SelectResponse<dynamic> res = await GetDynamicReportDataAsync(srequest, cascCntrl.ReportId, dynamicFilters);
                                     if (res.Status == ResponseStatus.Successful && res.Result.Data != "")
                                     {
                                         var dtReportColumnValue = (DataTable)JsonConvert.DeserializeObject(res.Result.Data, typeof(DataTable));

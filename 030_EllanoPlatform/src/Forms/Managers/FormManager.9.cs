@@ -183,7 +183,7 @@ namespace Ellano.Platform.Forms.Managers
                                         Transaction = srequest.Transaction
                                     };
 
-                                    var reportData1 = await reportManager.GetTableDataAsync(aRequest, reportObj);
+                                    dynamic reportData1 = await reportManager.GetTableDataAsync(aRequest, reportObj);
 
                                     dynamic reportData = reportData1.Result;
                                     if (reportData != null)

@@ -61,8 +61,8 @@ namespace Ellano.Platform.Forms.Managers
                     foreach (string id in IdValuesArray)
                     {
                         AutoCompleteProperty? select2Obj = JsonHelper.DeserializeJson<AutoCompleteProperty>(FormPropertyObj.PropertyHtmlText);
-                        List<DynamicFilters>? Filter = new List<DynamicFilters>();
-                        Filter.Add(new DynamicFilters() { ParameterName = select2Obj.AutoCompleteIdColumn, ParameterValue = id, ExpOp = ExpressionOperatorTypes.EqualTo });
+                        List<Ellano.Platform.Analytics.Requests.DynamicFilters>? Filter = new List<Ellano.Platform.Analytics.Requests.DynamicFilters>();
+                        Filter.Add(new Ellano.Platform.Analytics.Requests.DynamicFilters() { ParameterName = select2Obj.AutoCompleteIdColumn, ParameterValue = id, ExpOp = (int)Exp.Op.Eq });
 
                         // The query filters on the id column with equality, and only the first
                         // returned row is read below.

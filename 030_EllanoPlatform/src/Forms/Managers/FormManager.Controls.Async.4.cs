@@ -266,7 +266,7 @@ namespace Ellano.Platform.Forms.Managers
                     if (deserializeObj.ReportRequest != null) {
 
                         //import report
-                        var reportdata = await reportManager.ImportReportAsync(request, deserializeObj.ReportRequest);
+                        var reportdata = await reportManager.ImportReportAsync(request, deserializeObj.ReportRequest, false);
                         // An import failure returns before anything is saved, so no setup points
                         // at a missing report.
                         if (reportdata.Result == null)
@@ -310,7 +310,7 @@ namespace Ellano.Platform.Forms.Managers
                 if (deserializeObj.ShowTotalReportData && deserializeObj.TotalReportDataReportRequest != null) {
 
                     //import report and get the reportId from uniqueid
-                    var reportdata = await reportManager.ImportReportAsync(request, deserializeObj.TotalReportDataReportRequest);
+                    var reportdata = await reportManager.ImportReportAsync(request, deserializeObj.TotalReportDataReportRequest, false);
                     if (reportdata.Result == null)
                     {
                         return ActionResponse<string>.CreateErrorResponse("error", "Error while importing " + docpropertyinfo.Result.DocPropertyName + "show total data AutoComplete Report");
