@@ -166,7 +166,7 @@ namespace Ellano.Platform.Forms.Managers
                                                     // filter that srequest already carries, and the
                                                     // combined filter is stored back on srequest.
                                                     var exp = srequest.Filter();
-                                                    exp &= Exp.Eq(Validation.Property.ValidationSource.ToString(), finfo.FormPropertyId);
+                                                    exp &= Exp.Eq(Validation.Property.FormPropertyId.ToString(), finfo.FormPropertyId);
                                                     srequest.Filter(exp);
                                                     var validationinfo = await GetValidationsAsync(srequest);
                                                     var model = new List<Validation>();

@@ -50,7 +50,7 @@ namespace Ellano.Platform.Forms.Managers
             if (autocompleteinfo.Result != null)
             {
                 List<DynamicFilters> Filter = new List<DynamicFilters>();
-                Filter.Add(new DynamicFilters { ParameterName = paramname, ParameterValue = IdColumnValue, ExpOp = (int)Exp.Op.Eq });
+                Filter.Add(new DynamicFilters { ParameterName = paramname, ParameterValue = IdColumnValue, ExpOp = (int)Ellano.Data.Expressions.Exp.Op.Eq });
                 SelectResponse<object> autodata = await GetDynamicReportDataAsync(srequest, autocompleteinfo.Result.ReportId, Filter, "", 0, 10, "", "", false);
                 // A warning becomes the only entry, with its message as text and empty value and
                 // id.
@@ -136,7 +136,7 @@ namespace Ellano.Platform.Forms.Managers
                 long reportId = cascInfo.Result.ReportId;
 
                 List<DynamicFilters> Filter = new List<DynamicFilters>();
-                Filter.Add(new DynamicFilters { ParameterName = ParentIdColumn, ParameterValue = ParentColumnValue, ExpOp = (int)Exp.Op.Eq });
+                Filter.Add(new DynamicFilters { ParameterName = ParentIdColumn, ParameterValue = ParentColumnValue, ExpOp = (int)Ellano.Data.Expressions.Exp.Op.Eq });
                 SelectResponse<object> autoData = await GetDynamicReportDataAsync(srequest, reportId, Filter, term, 0, 0, "", "", false);
                 if (autoData.Status == ResponseStatus.Warning)
                 {

@@ -42,7 +42,7 @@ namespace Ellano.Platform.Forms.Managers
                 // A term of "undefined" is treated like no term, so an unset client-side value
                 // does not filter everything out.
                 if (!String.IsNullOrEmpty(term) && (!term.Equals("undefined"))) exp &= Exp.Like(FormProperty.Property.FormPropertyName.ToString(), term);
-                exp = exp & Exp.And(Exp.Eq(FormProperty.Property.FormId.ToString(), formid), Exp.In(FormProperty.Property.FormPropertyType.ToString(), new string[] { "AutoComplete", "DropDown", "CascadingDropDown" }));
+                exp = exp & Exp.And(Exp.Eq(FormProperty.Property.FormId.ToString(), formid), Exp.In(FormProperty.Property.ControlName.ToString(), new string[] { "AutoComplete", "DropDown", "CascadingDropDown" }));
                 // The field being edited is excluded so a cascading field cannot be offered itself
                 // as its own parent choice.
                 exp &= !Exp.Eq(FormProperty.Property.FormPropertyId.ToString(), docpropertyid);
@@ -91,7 +91,7 @@ namespace Ellano.Platform.Forms.Managers
             var exp = request.Filter();
             // Only DropDown and CascadingDropDown fields are returned; AutoComplete fields are
             // left out here, unlike the cascading autocomplete lookup.
-            exp = exp & Exp.And(Exp.Eq(FormProperty.Property.FormId.ToString(), FormId), Exp.In(FormProperty.Property.FormPropertyType.ToString(), new string[] { "DropDown", "CascadingDropDown" }));
+            exp = exp & Exp.And(Exp.Eq(FormProperty.Property.FormId.ToString(), FormId), Exp.In(FormProperty.Property.ControlName.ToString(), new string[] { "DropDown", "CascadingDropDown" }));
             request.Filter(exp);
             return await this.GetListAsync<FormProperty>(request);
         }

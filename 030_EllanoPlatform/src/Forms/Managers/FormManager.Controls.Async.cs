@@ -489,7 +489,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             // Matches dropdown columns whose autocomplete doc property is DocPropertyId. This
             // replaces the request filter.
-            request.Filter(Exp.Eq(DropDownColumn.Property.AutoCompleteDocPropertyId.ToString(), DocPropertyId));
+            request.Filter(Exp.Eq(DropDownColumn.Property.ParentDocPropertyId.ToString(), DocPropertyId));
             return await GetListAsync<DropDownColumn>(request);
         }
 
