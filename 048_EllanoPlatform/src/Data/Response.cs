@@ -30,7 +30,13 @@ namespace Ellano.Platform.Data
         NoContent = 7,
         NoRecords = 8,
         NullParams = 9,
-        AlreadyExist = 10
+        AlreadyExist = 10,
+
+        // Statuses the 030 app managers return (Info: done with remarks; Partial: some items failed).
+        OK = Success,
+        Info = 11,
+        Partial = 12,
+        NoData = 13
     }
 
     /// <summary>

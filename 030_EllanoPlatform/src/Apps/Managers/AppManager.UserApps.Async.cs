@@ -13,6 +13,7 @@ using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Reminders.Requests;
+using Ellano.Platform.Reminders.Enums;
 namespace Ellano.Platform.Apps.Managers
 {
     internal partial class AppManager : Ellano.Platform.Managers.BaseManager_Ext, IAppManager
@@ -67,9 +68,9 @@ namespace Ellano.Platform.Apps.Managers
                 Message = Message,
                 ToEllanoId = arequest.Identity.EllanoId,
                 ToUserId = arequest.Identity.UserId,
-                ReminderStatusId = (int)ReminderStatus.NotMarked,
+                ReminderStatusId = (int)ReminderStatus.UnRead,
                 RefGuid = "",
-                ReminderTypeId = (int)ReminderType.Notify,
+                ReminderTypeId = (int)ReminderType.Notification,
                 ReminderDate = System.DateTime.Now
             };
             await remindermanager.SendReminderAsync(arequest, reminderObj);
@@ -171,7 +172,7 @@ MethodName = "getconfigurationsappsallapptypes")]
         {
             Exp filter = request.Filter();
             // Covers all three admin-side app types in one IN condition.
-            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { AppType.Configuration, AppType.Setting, AppType.Developer });
+            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { (int)AppType.Configuration, (int)AppType.Setting, (int)AppType.Developer });
             request.Filter(filter);
             return await GetActiveUserAppsAsync(request);
         }
@@ -380,7 +381,7 @@ MethodName = "getconfigurationsappsallapptypes")]
             // Admins get true without any query.
             if (request.Identity.IsAdmin) { return new Ellano.Platform.Data.SelectResponse<bool> { Result = true }; }
             Exp filter = request.Filter();
-            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { AppType.Configuration, AppType.Setting, AppType.Developer });
+            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { (int)AppType.Configuration, (int)AppType.Setting, (int)AppType.Developer });
             request.Filter(filter);
             // One row is enough, because only the existence of an app matters.
             request.SetPaging(0, 1);

@@ -22,6 +22,19 @@ namespace Ellano.Platform.Analytics.Enums
         // Other names 027's providers use.
         SingleLineText = String,
         Number = Int64,
-        UniqueIdentifier = String
+        UniqueIdentifier = String,
+
+        // Names the 030 app report providers cast (DataTypes.Long/Int, DataColumnType.Integer).
+        Long = Int64,
+        Int = Int32,
+        Integer = Int32
+    }
+
+    /// <summary>
+    /// Report column data types as the ints ReportColumn.DataType holds (030 app report providers).
+    /// </summary>
+    public static class EntityAttributeType
+    {
+        public const int String = (int)DataType.String, Int = (int)DataType.Int32, Byte = (int)DataType.Byte;
     }
 }

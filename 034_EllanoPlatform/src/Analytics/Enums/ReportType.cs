@@ -17,6 +17,13 @@ namespace Ellano.Platform.Analytics.Enums
 
         // Other names 027's providers use.
         Dynamic = 9,
-        SqlQuery = 10
+        SqlQuery = 10,
+
+        // Names the 030 app report providers use.
+        DataSource = 11,
+        Server = 12,
+        Datalist = 13,
+        ReportList = 14,
+        Listing = 15
     }
 }

@@ -29,6 +29,7 @@ namespace Ellano.Platform.Automation.Enums
         [FriendlyName("Report", Constants.Actions.Report)]
         Report = 9,
         WebView = 10,
-        SubscribedView = 11
+        SubscribedView = 11,
+        Template = 12
     }
 }

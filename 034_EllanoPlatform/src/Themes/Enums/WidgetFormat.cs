@@ -10,6 +10,8 @@ namespace Ellano.Platform.Themes.Enums
         List = 3,
 
         // Other names 027's providers use.
-        Detail = 4
+        Detail = 4,
+        Named = 5,
+        Modern = 6
     }
 }
