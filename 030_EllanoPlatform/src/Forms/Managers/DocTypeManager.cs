@@ -491,5 +491,201 @@ namespace Ellano.Platform.Forms.Managers
         {
             return await _repository.DeleteAsync<DocTypeEntity>(request, DocTypeId);
         }
+
+        #region data types and doc type lists
+
+        /// <summary>
+        /// Stores every data type found by reflection (IDataType), under the provider's own id:
+        /// the stored row is updated, else one is added; nothing is deleted.
+        /// </summary>
+        public async Task<ActionResponse> RefreshDataTypesAsync(ActionRequest request)
+        {
+            var reflection = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Core.Helpers.IReflectionHelper>();
+            foreach (var type in reflection.FindClassesOfType<Providers.IDataType>())
+            {
+                var provider = (Providers.IDataType)System.Activator.CreateInstance(type, true);
+                var stored = await GetDataTypeAsync(SelectRequest.FromRequest(request), provider.DataTypeId);
+                var entity = new DataTypeEntity
+                {
+                    __IsNewEntity = stored.Result == null,
+                    __Id = provider.DataTypeId,
+                    DataTypeId = provider.DataTypeId,
+                    DataTypeName = provider.DataTypeName,
+                    DataTypeUniqueId = provider.DataTypeUniqueId,
+                    DbDataType = provider.DbDataType
+                };
+                var result = await _repository.SaveAsync(request, entity);
+                if (result.Status != ResponseStatus.Success)
+                    return ActionResponse.CreateErrorResponse("417", provider.DataTypeName + " : " + result.Message);
+            }
+            return ActionResponse.CreateSuccessResponse("Data types configured");
+        }
+
+        public async Task<SelectResponse<List<Apps.Infos.AppDoctype>>> GetAppDocTypesAsync(SelectRequest request)
+        {
+            return await GetListAsync<Apps.Infos.AppDoctype>(request);
+        }
+
+        public async Task<SelectResponse<List<Apps.Infos.AppDoctype>>> GetAppDocTypesByIdAsync(SelectRequest request, long DocTypeId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(Apps.Infos.AppDoctype.Property.Doctypeid.ToString(), DocTypeId));
+            return await GetListAsync<Apps.Infos.AppDoctype>(request);
+        }
+
+        /// <summary>
+        /// Drops the tenant's cached form save objects, which carry the doc types and their
+        /// relations, so the next save reads them again.
+        /// </summary>
+        public ActionResponse RefreshDocTypesAsync(ActionRequest request)
+        {
+            Ellano.Dependency.DependencyConfig.Resolve<Ellano.Core.Helpers.ICacheHelper>().Clear(Resources.Variables.CacheUniqueKey, request.Identity.TenantId);
+            return ActionResponse.CreateSuccessResponse("Doc types refreshed");
+        }
+
+        /// <summary>
+        /// Stores what the doc types are built on (the data types) and refreshes the cached doc
+        /// types; synchronous, as the contract has it.
+        /// </summary>
+        public ActionResponse SaveDoctypesAsync(ActionRequest request)
+        {
+            var result = RefreshDataTypesAsync(request).GetAwaiter().GetResult();
+            return result.Status == ResponseStatus.Success ? RefreshDocTypesAsync(request) : result;
+        }
+
+        public async Task<SelectResponse<List<Option>>> DoctypesAutoCompleteAsync(SelectRequest request, string term, string authtoken)
+        {
+            if (!string.IsNullOrEmpty(term) && term != "undefined")
+                request.Filter(request.Filter() & Exp.Like(DocType.Property.DocTypeName.ToString(), term));
+            var data = await GetListAsync<DocType>(request);
+            List<Option> options = data.Result != null && data.Result.Count > 0
+                ? data.Result.Select(obj => new Option(obj.DocTypeName, obj.DocTypeId.ToString())).ToList()
+                : new List<Option> { new Option("No Data found", "", "") };
+            return new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
+        }
+
+        public SelectResponse<List<DocType>> GetDocTypesListAsync(SelectRequest request)
+        {
+            return GetList<DocType>(request);
+        }
+
+        public SelectResponse<List<DocType>> GetDocTypesAsync(SelectRequest request, long DocTypeGroupId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocType.Property.DocTypeGroupId.ToString(), DocTypeGroupId));
+            return GetList<DocType>(request);
+        }
+
+        /// <summary>
+        /// The doc types related to the given one as child or parent.
+        /// </summary>
+        public SelectResponse<List<DocType>> GetLinkedDocTypesAsync(SelectRequest request, long DocTypeId)
+        {
+            var relations = GetList<DocTypeRelation>(new SelectRequest(request.Transaction) { Identity = request.Identity }
+                .Filter(Exp.Eq(DocTypeRelation.Property.ParentDocTypeId.ToString(), DocTypeId) | Exp.Eq(DocTypeRelation.Property.DocTypeId.ToString(), DocTypeId)));
+            var ids = (relations.Result ?? new List<DocTypeRelation>())
+                .Select(r => r.DocTypeId == DocTypeId ? r.ParentDocTypeId : r.DocTypeId).Distinct().ToList();
+            if (ids.Count == 0)
+                return new SelectResponse<List<DocType>> { Result = new List<DocType>() };
+            request.Filter(request.Filter() & Exp.In(DocType.Property.DocTypeId.ToString(), ids.Cast<object>().ToArray()));
+            return GetList<DocType>(request);
+        }
+
+        /// <summary>
+        /// Creates (or replaces) the form's view, vw_ and the form name in lower case with
+        /// anything but letters and digits as _, over its doc type's table. A form without a doc
+        /// type table gets none.
+        /// </summary>
+        public async Task<ActionResponse> CreateOrAlterViewAsync(ActionRequest request, long FormId, string FormName)
+        {
+            try
+            {
+                var srequest = SelectRequest.FromRequest(request);
+                var form = await Ellano.Dependency.DependencyConfig.Resolve<IFormManager>().GetFormAsync(srequest, FormId);
+                if (form.Result == null || form.Result.DocTypeId == 0)
+                    return ActionResponse.CreateSuccessResponse("No view");
+                var docType = await GetDocTypeAsync(SelectRequest.FromRequest(request), form.Result.DocTypeId);
+                if (docType.Result == null || string.IsNullOrEmpty(docType.Result.DocTypeTableName))
+                    return ActionResponse.CreateSuccessResponse("No view");
+
+                string viewName = "vw_" + System.Text.RegularExpressions.Regex.Replace((FormName ?? FormId.ToString()).ToLower(), "[^a-z0-9]", "_");
+                string table = System.Text.RegularExpressions.Regex.Replace(docType.Result.DocTypeTableName.ToLower(), "[^a-z0-9_.]", "");
+                await ExecuteAsync(srequest, "drop view if exists " + viewName + "; create view " + viewName + " as select * from " + table + ";");
+                return ActionResponse.CreateSuccessResponse("View " + viewName + " created");
+            }
+            catch (System.Exception ex)
+            {
+                return ActionResponse.CreateErrorResponse("417", ex.Message);
+            }
+        }
+
+        #endregion
+
+        #region doc property action providers
+
+        public async Task<SelectResponse<List<DocPropertyActionProvider>>> DocPropertyActionProvidersAsync(SelectRequest request, long InstalledAppId, int type)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocPropertyActionProvider.Property.ActionType.ToString(), type));
+            return await DocPropertyActionProvidersAsync(request, InstalledAppId);
+        }
+
+        public async Task<SelectResponse<List<DocPropertyActionProvider>>> DocPropertyActionProvidersAsync(SelectRequest request, long InstalledAppId)
+        {
+            request.Filter(request.Filter() & Exp.Eq(DocPropertyActionProvider.Property.InstalledAppId.ToString(), InstalledAppId));
+            return await GetListAsync<DocPropertyActionProvider>(request);
+        }
+
+        /// <summary>
+        /// Stores every doc property action provider found by reflection in the action provider
+        /// table (type DocPropertyActionProvider).
+        /// </summary>
+        public async Task<ActionResponse> RefreshDocPropertyActionProvidersAsync(ActionRequest request)
+        {
+            var reflection = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Core.Helpers.IReflectionHelper>();
+            foreach (var type in reflection.FindClassesOfType<Providers.IDocPropertyActionProvider>())
+            {
+                var provider = (Providers.IDocPropertyActionProvider)System.Activator.CreateInstance(type, true);
+                var response = await FormManager.SaveActionProviderAsync(request, new ActionProviderEntity
+                {
+                    ActionName = provider.FormActionName,
+                    Description = provider.Description,
+                    UniqueId = provider.UniqueId.ToString(),
+                    ControllerClass = provider.ControllerClass,
+                    ActionType = provider.ActionType,
+                    ActionProviderType = (int)Enums.ActionProviderType.DocPropertyActionProvider
+                });
+                if (response.Status == ResponseStatus.Error)
+                    return response;
+            }
+            return ActionResponse.CreateSuccessResponse("Doc property action providers configured");
+        }
+
+        /// <summary>
+        /// Links an action provider to a doc property of an installed app: a new row for id 0, else
+        /// the stored one.
+        /// </summary>
+        public async Task<ActionResponse> SaveDocPropertyActionProviderAsync(ActionRequest request, Requests.DocPropertyActionProvider obj)
+        {
+            var entity = obj.DocPropertyActionProviderId == 0
+                ? new DocPropertyActionProviderEntity { __IsNewEntity = true }
+                : await _repository.GetAsync<DocPropertyActionProviderEntity>(SelectRequest.FromRequest(request), obj.DocPropertyActionProviderId);
+            entity.InstalledAppId = obj.InstalledAppId;
+            entity.DocPropertyId = obj.DocPropertyId;
+            entity.ActionProviderId = obj.ActionProviderId;
+            entity.ActionType = obj.ActionType;
+            entity.ActionIndex = obj.ActionIndex;
+            var result = await _repository.SaveAsync(request, entity);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse.CreateErrorResponse("417", result.Message);
+            return ActionResponse.CreateSuccessResponse("Doc property action provider saved", result.Result.__Id);
+        }
+
+        public async Task<ActionResponse<DocPropertyActionProvider>> DeletedocpropertyactionproviderAsync(ActionRequest request, long id)
+        {
+            var result = await _repository.DeleteAsync<DocPropertyActionProviderEntity>(request, id);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<DocPropertyActionProvider>.CreateErrorResponse("417", result.Message);
+            return ActionResponse<DocPropertyActionProvider>.CreateSuccessResponse("Doc property action provider deleted", null);
+        }
+
+        #endregion
 }
 }

@@ -26,14 +26,28 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Dependency;
 using Ellano.Platform.Managers;
 using System.Xml.Linq;
-using SeriesSetting = Ellano.Platform.Forms.Infos.SeriesSetting;
-using SubForm = Ellano.Platform.Forms.Infos.SubForm;
-using FormActionProvider = Ellano.Platform.Forms.Enums.FormActionProvider;
+using Ellano.Data.Expressions;
+using SeriesSetting = Ellano.Platform.Forms.Requests.SeriesSetting;
+using SubForm = Ellano.Platform.Forms.Requests.SubForm;
+using FormActionProvider = Ellano.Platform.Forms.Requests.FormActionProvider;
 using Report = Ellano.Platform.Analytics.Infos.Report;
 namespace Ellano.Platform.Forms.Managers
 {
     internal partial class FormManager : BaseManager, IFormManager
     {
+        /// <summary>
+        /// Old-to-new form unique ids of the app being duplicated (set by the app import).
+        /// </summary>
+        public static List<FormRoleExport> AppFormUniqueIdList { get; set; }
+
+        /// <summary>
+        /// Forms whose unique id starts with the given one.
+        /// </summary>
+        public async Task<SelectResponse<List<Infos.Form>>> GetFormsByUniqueIdAsync(SelectRequest request, string FormUniqueId)
+        {
+            request.Filter(request.Filter() & Exp.Like(Infos.Form.Property.FormUniqueId.ToString(), FormUniqueId, Ellano.Data.Enums.SqlLikes.StartsWith));
+            return await GetListAsync<Infos.Form>(request);
+        }
        
         /// <summary>
         /// Import Form

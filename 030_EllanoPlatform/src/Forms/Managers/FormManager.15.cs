@@ -177,6 +177,24 @@ namespace Ellano.Platform.Forms.Managers
             return newResult;
         }
 
+        /// <summary>
+        /// Deletes a cross-form validation with its settings.
+        /// </summary>
+        public async Task<ActionResponse<FormValidation>> DeleteFormValidationAsync(ActionRequest request, long FormValidationId)
+        {
+            var settings = await GetValidationSettingsAsync(SelectRequest.FromRequest(request), FormValidationId);
+            foreach (ValidationSetting setting in settings.Result ?? new List<ValidationSetting>())
+            {
+                var deleted = await _repository.DeleteAsync<Entities.ValidationSettingEntity>(request, setting.ValidationSettingId);
+                if (deleted.Status != ResponseStatus.Success)
+                    return ActionResponse<FormValidation>.CreateErrorResponse("417", deleted.Message);
+            }
+            var result = await _repository.DeleteAsync<Entities.FormValidationEntity>(request, FormValidationId);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<FormValidation>.CreateErrorResponse("417", result.Message);
+            return ActionResponse<FormValidation>.CreateSuccessResponse("Form validation deleted successfully", null);
+        }
+
         public async Task<SelectResponse<List<FormValidation>>> GetFormValidationsAsync(SelectRequest srequest, long FormId)
         {
             Exp exp = srequest.Filter();

@@ -32,6 +32,34 @@ namespace Ellano.Platform.Forms.Managers
     internal partial class FormManager : BaseManager, IFormManager
     {
         /// <summary>
+        /// A form with its FormJson filled from one record of its doc type table. A record id of 0,
+        /// or a record not found, gives the form as stored.
+        /// </summary>
+        public async Task<SelectResponse<Form>> GetFormDataAsync(SelectRequest srequest, long FormId, long RecordId)
+        {
+            var request = new SelectRequest(srequest.Transaction) { Identity = srequest.Identity };
+            var formRes = await GetFormAsync(request, FormId);
+            var form = formRes.Result;
+            if (form == null || RecordId == 0 || string.IsNullOrEmpty(form.FormJson) || string.IsNullOrEmpty(form.PrimaryKeyColumn))
+                return formRes;
+
+            var docType = await doctypeManager.GetDocTypeAsync(new SelectRequest(srequest.Transaction) { Identity = srequest.Identity }, form.DocTypeId);
+            if (docType.Result == null)
+                return formRes;
+
+            var sql = new Select(docType.Result.DocTypeTableName).AllColumns().Where(Exp.Eq(form.PrimaryKeyColumn, RecordId));
+            DataTable dt = await GetDataTableAsync(request, sql);
+            if (dt == null || dt.Rows.Count == 0)
+                return formRes;
+
+            var formJson = JsonHelper.DeserializeJson<FormJson>(form.FormJson);
+            await CreateDocModel(formJson, dt, request, form.PrimaryKeyColumn, RecordId, new List<Infos.CascadingAutocomplete>());
+            form.FormJson = System.Text.Json.JsonSerializer.Serialize(formJson);
+            form.Pk_Value = RecordId;
+            return formRes;
+        }
+
+        /// <summary>
         /// Fills every property of JsonData in place from the first row of dt, which is the only
         /// row read. Appends to the caller's cascProps list rather than a copy, and returns a
         /// one-entry dictionary pairing the same JsonData with that list.

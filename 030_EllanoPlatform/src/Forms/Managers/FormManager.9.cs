@@ -97,13 +97,13 @@ namespace Ellano.Platform.Forms.Managers
                         {
                             int FormType = formValidationInfo.FormTypeId;
                             int ApplyType = formValidationInfo.ValidationTypeId;
-                            if (FormType == (int)Form_Type.Insert || (isCreateForm && FormType == (int)Form_Type.Create) || (!isCreateForm && FormType == (int)Form_Type.Edit))
+                            if (FormType == (int)Forms.Enums.FormType.Both || (isCreateForm && FormType == (int)Forms.Enums.FormType.Create) || (!isCreateForm && FormType == (int)Forms.Enums.FormType.Edit))
                             {
                                 srequest.Filter(Exp.Eq(ValidationSetting.Property.FormValidationId.ToString(), formValidationInfo.FormValidationId));
                                 var validationSettingsInfo = await GetListAsync<ValidationSetting>(srequest);
                                 formValidationInfo.ValidationSettings = validationSettingsInfo.Result;
 
-                                if (formValidationInfo.ExecutionTypeId == (int)Validation_Exectype.API)
+                                if (formValidationInfo.ExecutionTypeId == (int)DataSources.Enums.ExecutionType.DataApi)
                                 {
                                     List<FormProperty> formPropsInfo = formInfo.Result.FormProperties;
 
@@ -122,8 +122,8 @@ namespace Ellano.Platform.Forms.Managers
 
                                     IDataApiManager _dataApiManager = DependencyConfig.Resolve<IDataApiManager>();
 
-                                    srequest.Filter(Exp.And(Exp.Eq(DataApi.Property.UniqueKey.ToString(), formValidationInfo.MethodProviderId),
-                                        Exp.Eq(DataApi.Property.IsVersionLocked.ToString(), true)));
+                                    srequest.Filter(Exp.And(Exp.Eq(DataApi.Property.MethodProviderId.ToString(), formValidationInfo.MethodProviderId),
+                                        Exp.Eq(DataApi.Property.IsDefault.ToString(), true)));
                                     var dataApiInfo = await GetSingleAsync<DataApi>(srequest);
 
                                     Get_ApiOptions getApiOptions = new Get_ApiOptions
@@ -160,7 +160,7 @@ namespace Ellano.Platform.Forms.Managers
                                     }
                                 }
 
-                                else if (formValidationInfo.ExecutionTypeId == (int)Validation_Exectype.Report)
+                                else if (formValidationInfo.ExecutionTypeId == (int)DataSources.Enums.ExecutionType.Report)
                                 {
                                     string filter = ((string)formValidationInfo.StaticFilter);
                                     if (filter.Contains('{'))
@@ -193,7 +193,7 @@ namespace Ellano.Platform.Forms.Managers
                                             IDictionary<string, object>[] jsonRes = JsonHelper.DeserializeJson(reportData.Data, 
                                                 typeof(IDictionary<string, object>[])) as IDictionary<string, object>[];
 
-                                            if (formValidationInfo.ValidationTypeId == (int)Validation_Type.Hidden)
+                                            if (formValidationInfo.ValidationTypeId == (int)Forms.Enums.ValidationType.Result)
                                             {
                                                 foreach (ValidationSetting validationSetting in formValidationInfo.ValidationSettings)
                                                 {
@@ -209,7 +209,7 @@ namespace Ellano.Platform.Forms.Managers
                                                     }
                                                 }
                                             }
-                                            else if (formValidationInfo.ValidationTypeId == (int)Validation_Type.Alert)
+                                            else if (formValidationInfo.ValidationTypeId == (int)Forms.Enums.ValidationType.Validation)
                                             {
                                                 string formValidationErrorMsg = formValidationInfo.ErrorMessage;
                                                 if (formValidationErrorMsg.Contains("{{"))
@@ -228,7 +228,7 @@ namespace Ellano.Platform.Forms.Managers
                                     }
 
                                 }
-                                else if (formValidationInfo.ExecutionTypeId == (int)Validation_Exectype.Property)
+                                else if (formValidationInfo.ExecutionTypeId == (int)DataSources.Enums.ExecutionType.Form)
                                 {
                                     List<FormProperty> formPropsInfo = formInfo.Result.FormProperties;
                                     foreach (ValidationSetting validationSetting in formValidationInfo.ValidationSettings)
@@ -253,7 +253,7 @@ namespace Ellano.Platform.Forms.Managers
 
                                         if (tableformprop.DataTypeId == tableformprop2.DataTypeId)
                                         {
-                                            if (ApplyType == (int)Validation_Type.Alert)
+                                            if (ApplyType == (int)Forms.Enums.ValidationType.Validation)
                                             {
 
 
@@ -308,7 +308,7 @@ namespace Ellano.Platform.Forms.Managers
                                                         break;
                                                 }
                                             }
-                                            else if (ApplyType == (int)Validation_Type.Hidden)
+                                            else if (ApplyType == (int)Forms.Enums.ValidationType.Result)
                                             {
                                                 ((IDictionary<string, object>)obj)[validationSetting.FormPropertyName] = req_obj[validationSetting.FormPropertyName2];
                                             }

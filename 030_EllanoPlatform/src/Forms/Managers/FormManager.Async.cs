@@ -371,6 +371,197 @@ namespace Ellano.Platform.Forms.Managers
 
 
         /// <summary>
+        /// Fills a hidden field that has no column of its own from its parent property's control
+        /// type: the values that type's GetIdColumnForPortability gives are written into the
+        /// posted object. A control type that gives none leaves the object as posted.
+        /// </summary>
+        private async Task<ActionResponse<ExpandoObject>> GetIdColumnForPortabilityAsync(ActionRequest request, List<SimpleFormProperty> formProperties, ExpandoObject reqObj, SimpleFormProperty formProperty, FormSaveObject formObj)
+        {
+            try
+            {
+                IDictionary<string, object> objDict = reqObj;
+                var parentProperty = formProperties.Find(x => x.FormPropertyId == formProperty.ParentFormPropertyId);
+                if (parentProperty == null || string.IsNullOrEmpty(parentProperty.Assembly))
+                    return ActionResponse<ExpandoObject>.CreateSuccessResponse("Success", reqObj);
+
+                var provider = reflectionHelper.Create<Ellano.Platform.Forms.Providers.FormProperty>(parentProperty.Assembly);
+                var values = provider?.GetIdColumnForPortability(SelectRequest.FromRequest(request), formProperty.ParentFormPropertyId, objDict, formProperty);
+                if (values != null)
+                {
+                    foreach (var value in values)
+                        objDict[value.Key] = value.Value;
+                }
+                await Task.CompletedTask;
+                return ActionResponse<ExpandoObject>.CreateSuccessResponse("Success", reqObj);
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse<ExpandoObject>.CreateErrorResponse("417", formProperty.LabelName + " : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The FileDragNDrop values of this doc type's table as the document id (long) the upload
+        /// gave, which the link to the saved record reads after the save; an empty value is 0.
+        /// </summary>
+        private async Task<IDictionary<string, object>> PrepareFileDragNDropObjAsync(SelectRequest srequest, List<SimpleFormProperty> formProperties, AppDoctype appDoctype, IDictionary<string, object> objDict, long installedAppId)
+        {
+            return await PrepareDragNDropObjAsync("FileDragNDrop", formProperties, appDoctype, objDict);
+        }
+
+        /// <summary>
+        /// The FolderDragNDrop values of this doc type's table as the document id (long), as for
+        /// files.
+        /// </summary>
+        private async Task<IDictionary<string, object>> PrepareFolderDragNDropObjAsync(SelectRequest srequest, List<SimpleFormProperty> formProperties, AppDoctype appDoctype, IDictionary<string, object> objDict, long installedAppId)
+        {
+            return await PrepareDragNDropObjAsync("FolderDragNDrop", formProperties, appDoctype, objDict);
+        }
+
+        private async Task<IDictionary<string, object>> PrepareDragNDropObjAsync(string controlName, List<SimpleFormProperty> formProperties, AppDoctype appDoctype, IDictionary<string, object> objDict)
+        {
+            foreach (var property in formProperties.FindAll(x => x.ControlName == controlName && x.DocTypeTableName == appDoctype.DocTypeName))
+            {
+                if (!objDict.ContainsKey(property.FormPropertyName))
+                    continue;
+                var value = objDict[property.FormPropertyName]?.ToString();
+                long documentId = 0;
+                if (!string.IsNullOrEmpty(value) && !long.TryParse(value, out documentId))
+                {
+                    // A posted document object (or a list of them) carries its id.
+                    var document = value.TrimStart().StartsWith("[")
+                        ? JsonHelper.DeserializeJson<List<Ellano.Platform.Files.Infos.Document>>(value)?.FirstOrDefault()
+                        : JsonHelper.DeserializeJson<Ellano.Platform.Files.Infos.Document>(value);
+                    documentId = document == null ? 0 : document.DocumentId;
+                }
+                objDict[property.FormPropertyName] = documentId;
+            }
+            await Task.CompletedTask;
+            return objDict;
+        }
+
+        /// <summary>
+        /// Saves the posted values of one doc type's table: an update of the record whose key was
+        /// posted and exists, else a new record. Values are written under the doc property names,
+        /// converted to their data types; parent keys come from the doc type relations. The saved
+        /// parameters are added to docParameters for the tables and sub forms after it, and the
+        /// record key is written back into the posted object.
+        /// </summary>
+        private async Task<ActionResponse<SaveAsync>> saveAsync(ActionRequest request, AppDoctype appDoctype, List<SimpleFormProperty> formProperties, long FormId, IDictionary<string, object> objDict, List<DocParameter> docParameters, FormSaveObject forminfo, long installedAppId, bool isCreateForm, string defaultPkColumnName, long defaultPkColumnValue, bool FromForm)
+        {
+            try
+            {
+                SelectRequest srequest = SelectRequest.FromRequest(request);
+                docParameters = docParameters ?? new List<DocParameter>();
+                var tableformprops = formProperties.FindAll(a => a.DocTypeTableName == appDoctype.DocTypeName);
+                if (tableformprops.Count == 0)
+                    return ActionResponse<SaveAsync>.CreateSuccessResponse("Success", new SaveAsync { DocParameter = docParameters, IsCreateForm = isCreateForm });
+
+                var first = tableformprops[0];
+                string table = first.DocTypeTableName;
+                string pkcolumn = first.PrimaryKeyColumn;
+                var pkprop = tableformprops.Find(a => a.DocPropertyName == pkcolumn);
+                string pkType = string.IsNullOrEmpty(pkprop?.DataTypeUniqueId) ? "System.Int64" : pkprop.DataTypeUniqueId;
+                string pkKey = pkprop != null && objDict.ContainsKey(pkprop.FormPropertyName) ? pkprop.FormPropertyName : pkcolumn;
+
+                var parameters = new Dictionary<string, object>();
+                foreach (var prop in tableformprops)
+                {
+                    if (prop.DocPropertyId == 0 || prop.DocPropertyName == pkcolumn || prop.ControlName == "SubForm")
+                        continue;
+                    string key = objDict.ContainsKey(prop.FormPropertyName) ? prop.FormPropertyName : prop.DocPropertyName;
+                    if (!objDict.ContainsKey(key))
+                        continue;
+                    parameters[prop.DocPropertyName] = ToColumnValue(objDict[key], prop.DataTypeUniqueId);
+                }
+                var relations = forminfo.DocTypeRelations?.FindAll(x => x.DocTypeId == appDoctype.DocTypeId) ?? new();
+                parameters = CheckDocTypeRelationsAsync(srequest, parameters, docParameters, relations, ref objDict, formProperties);
+
+                // An existing record is one whose posted key is found in the table.
+                object pkValue = objDict.ContainsKey(pkKey) ? ToColumnValue(objDict[pkKey], pkType) : null;
+                int entityCount = 0;
+                if (pkValue != null && pkValue.ToString() != "0")
+                {
+                    var entity = await GetTableDataAsync(srequest, new Dictionary<string, object> { { pkcolumn, pkValue } }, pkcolumn, pkType, table, first.DbTypeId);
+                    if (entity != null && entity.Rows.Count > 0)
+                    {
+                        entityCount = entity.Rows.Count;
+                        parameters = await AssignPrevEntityDataAsync(srequest, parameters, entity, pkValue);
+                    }
+                }
+                if (entityCount == 0)
+                {
+                    parameters["__IsNewEntity"] = true;
+                    parameters["__Id"] = 0;
+                    if (!parameters.ContainsKey("statusid"))
+                        parameters["statusid"] = 0;
+                }
+
+                bool isIdentity = pkprop != null ? pkprop.IsIdentity : first.IsIdentity;
+                var entityOptions = new EntityOptions
+                {
+                    TableName = table,
+                    PkColumn = pkcolumn,
+                    IsIdentity = isIdentity,
+                    IsNewEntity = entityCount == 0,
+                    Id = entityCount == 0 && isIdentity ? 0 : pkValue,
+                    IsExcludeFromAudit = first.IsExcludeFromAudit,
+                    IsSyncEnabled = appDoctype.IsSyncEnabled,
+                    IsDynamicSave = true,
+                    UserColumns = await GetContactColumnsAsync(srequest, table, forminfo)
+                };
+                parameters = await SaveTableDataAsync(request, parameters, entityOptions, entityCount, pkType, first.EnablePartition, first.DbTypeId);
+                if (!parameters.ContainsKey(pkcolumn))
+                    parameters[pkcolumn] = pkValue;
+                objDict[pkKey] = parameters[pkcolumn];
+
+                docParameters.Add(new DocParameter
+                {
+                    DocType = appDoctype.DocTypeName,
+                    PrimaryKeyColumn = pkcolumn,
+                    Pk_DatatypeUniqueKey = pkType,
+                    Parameters = parameters
+                });
+                if (appDoctype.DocTypeName == forminfo.DocTypeName)
+                    isCreateForm = entityCount == 0;
+
+                var subformprops = tableformprops.FindAll(a => a.ControlName == "SubForm");
+                if (subformprops.Count > 0)
+                {
+                    var subformResult = await SaveDynamicSubformDataAsync(request, subformprops, FormId, objDict, forminfo, docParameters, FromForm);
+                    if (subformResult.Status == ResponseStatus.Error)
+                        return ActionResponse<SaveAsync>.CreateErrorResponse("417", subformResult.Message?.ToString());
+                }
+                return ActionResponse<SaveAsync>.CreateSuccessResponse("Success", new SaveAsync { DocParameter = docParameters, IsCreateForm = isCreateForm });
+            }
+            catch (Exception ex)
+            {
+                return ActionResponse<SaveAsync>.CreateErrorResponse("417", appDoctype.DocTypeName + " : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// A posted value in the CLR type its data type names ("System.Int64", ...); empty is null,
+        /// a value that does not convert is kept as posted.
+        /// </summary>
+        private static object ToColumnValue(object value, string dataTypeUniqueId)
+        {
+            if (value == null || value is JsonElement { ValueKind: JsonValueKind.Null }) return null;
+            var text = value is JsonElement element && element.ValueKind != JsonValueKind.String ? element.GetRawText() : value.ToString();
+            var type = string.IsNullOrEmpty(dataTypeUniqueId) ? null : Type.GetType(dataTypeUniqueId);
+            if (type == null) return value is JsonElement ? text : value;
+            if (string.IsNullOrEmpty(text)) return type == typeof(string) ? text : null;
+            try
+            {
+                return type == typeof(Guid) ? Guid.Parse(text) : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (Exception)
+            {
+                return value is JsonElement ? text : value;
+            }
+        }
+
+        /// <summary>
         /// This is registered as an API action whose parameters are named id and appconfigid.
         /// </summary>
         [ActionMethod(ApiName = "Dynamic Delete", AppName = "platform", ParamName1 = "id", ParamName2 = "appconfigid", Description = "Delete",

@@ -168,9 +168,9 @@ namespace Ellano.Platform.Forms.Managers
             var data = await GetDynamicAutoCompleteAsync(srequest, Select2Data.DocPropertyId, Select2Data.ColumnName, Select2Data.Value, Select2Data.FormPropertyId, 0, Select2Data.SelectedIds, Select2Data.term, "");
             // Exclusion is a substring test of each Value against the whole SelectedIds string, so
             // with SelectedIds "12" the values "12" and "112" are both dropped.
-            var exclededData = (Select2Data.SelectedIds != "" && Select2Data.SelectedIds != null) ? data.Result.Where(x => !x.Value.Contains(Select2Data.SelectedIds)).Select(x => x).ToList() : data.Result;
+            var exclededData = (Select2Data.SelectedIds != "" && Select2Data.SelectedIds != null) ? data.Result.Where(x => !x.value.Contains(Select2Data.SelectedIds)).Select(x => x).ToList() : data.Result;
             List<Tag> options = new List<Tag>();
-            if (exclededData.Count > 0) options = exclededData.Select(row=>new Tag(row.SelectText,row.Value)).ToList();
+            if (exclededData.Count > 0) options = exclededData.Select(row=>new Tag(row.label,row.value)).ToList();
             else
             {
                 // An empty result still yields one option with value "0", so the dropdown is never

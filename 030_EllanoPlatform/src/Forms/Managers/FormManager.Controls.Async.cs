@@ -184,6 +184,16 @@ namespace Ellano.Platform.Forms.Managers
             await RefreshAutocompletesAsync(arequest);
         }
 
+        /// <summary>
+        /// Drops the cached autocomplete setups (one per doc property), so the next lookups read
+        /// them again from the database after the delete procedures changed them.
+        /// </summary>
+        private async Task RefreshAutocompletesAsync(ActionRequest request)
+        {
+            cacheHelper.Clear(_autoCompleteUniqueId, 0);
+            await Task.CompletedTask;
+        }
+
         public async Task<SelectResponse<object>> GetDynamicReportDataAsync(SelectRequest srequest, long ReportId, List<DynamicFilters> Parameters, string SearchTerm = "", int Page = 0, int PageSize = 0, string SelectedIds = "", string IdColumn = "", bool IsEnableCount = false)
         {
             IReportManager manager = DependencyConfig.Resolve<IReportManager>();

@@ -742,5 +742,25 @@ namespace Ellano.Platform.Forms.Managers
                 }
             }
         }
+
+        /// <summary>
+        /// Stores the image of a "defaultimage" setting in the file store and gives the setting
+        /// back with the stored file's path in place of its content. A value with no file content
+        /// (already stored) comes back unchanged; a store that gives no path gives null.
+        /// </summary>
+        private async Task<Ellano.Platform.Forms.Requests.PropertySetting> PrepareImageObjForPropertySettingsAsync(ActionRequest request, Ellano.Platform.Forms.Requests.PropertySetting propertySetting)
+        {
+            var imageFile = propertySetting.ControlPropertyValue.DeserializeJson<File>();
+            if (imageFile == null || string.IsNullOrEmpty(imageFile.FileData))
+                return propertySetting;
+
+            var path = await fileHelper.SaveFileAsync(new File(imageFile.FileData, imageFile.FileName), request.Identity.TenantId);
+            if (string.IsNullOrEmpty(path))
+                return null;
+            imageFile.FileData = string.Empty;
+            imageFile.FilePath = path;
+            propertySetting.ControlPropertyValue = JsonSerializer.Serialize(imageFile);
+            return propertySetting;
+        }
     }
 }

@@ -68,5 +68,70 @@ namespace Ellano.Platform.Forms.Managers
             return ActionResponse.CreateSuccessResponse("Providers successfully configured");
         }
         #endregion
+
+        /// <summary>
+        /// Stores every form action provider found by reflection (see SaveActionProviderAsync).
+        /// </summary>
+        private async Task<ActionResponse> RefreshFormActionProvidersAsync(ActionRequest request)
+        {
+            foreach (var type in reflectionHelper.FindClassesOfType<IFormActionProvider>())
+            {
+                var provider = (IFormActionProvider)Activator.CreateInstance(type, true);
+                var response = await SaveActionProviderAsync(request, new ActionProviderEntity
+                {
+                    ActionName = provider.FormActionName,
+                    Description = provider.Description,
+                    UniqueId = provider.UniqueId.ToString(),
+                    ControllerClass = provider.ControllerClass,
+                    AppliedApps = provider.AppliedApps == null ? null : string.Join(",", provider.AppliedApps),
+                    ActionType = provider.ActionType,
+                    ActionProviderType = (int)Enums.ActionProviderType.FormActionProvider
+                });
+                if (response.Status == ResponseStatus.Error)
+                    return response;
+            }
+            return ActionResponse.CreateSuccessResponse("Form action providers configured");
+        }
+
+        /// <summary>
+        /// Stores every scan action provider found by reflection; its Assembly is the controller
+        /// class.
+        /// </summary>
+        private async Task<ActionResponse> RefreshScanActionProvidersAsync(ActionRequest request)
+        {
+            foreach (var type in reflectionHelper.FindClassesOfType<IScanActionProvider>())
+            {
+                var provider = (IScanActionProvider)Activator.CreateInstance(type, true);
+                var response = await SaveActionProviderAsync(request, new ActionProviderEntity
+                {
+                    ActionName = provider.ScanActionName,
+                    Description = provider.Description,
+                    UniqueId = provider.UniqueId.ToString(),
+                    ControllerClass = provider.Assembly,
+                    ActionType = provider.ActionType,
+                    ActionProviderType = (int)Enums.ActionProviderType.ScanActionProvider
+                });
+                if (response.Status == ResponseStatus.Error)
+                    return response;
+            }
+            return ActionResponse.CreateSuccessResponse("Scan action providers configured");
+        }
+
+        /// <summary>
+        /// Stores an action provider in ellano_actionproviders: the row with its unique id is
+        /// updated, else one is added. Form, doc property and scan action providers share the
+        /// table, told apart by ActionProviderType; nothing is deleted.
+        /// </summary>
+        internal static async Task<ActionResponse> SaveActionProviderAsync(ActionRequest request, ActionProviderEntity provider)
+        {
+            var stored = await DependencyConfig.Resolve<IFormManager>().GetActionProviderByUnqueIdAsync(SelectRequest.FromRequest(request), provider.UniqueId);
+            provider.__IsNewEntity = stored.Result == null;
+            if (stored.Result != null)
+                provider.__Id = stored.Result.ActionProviderId;
+            var result = await _repository.SaveAsync(request, provider);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse.CreateErrorResponse("417", provider.ActionName + " : " + result.Message);
+            return ActionResponse.CreateSuccessResponse("Action provider saved", result.Result.__Id);
+        }
     }
 }

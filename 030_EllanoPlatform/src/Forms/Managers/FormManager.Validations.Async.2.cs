@@ -114,7 +114,7 @@ namespace Ellano.Platform.Forms.Managers
             var _dataApiManager = DependencyConfig.Resolve<IDataApiManager>();
             // Selects the data API of the configured provider that is flagged as a method. This
             // filter is applied to the caller's select request.
-            srequest.Filter(Exp.And(Exp.Eq(DataApi.Property.DataProviderId.ToString(), FormValidationInfo.MethodProviderId), Exp.Eq(DataApi.Property.IsMethod.ToString(), true)));
+            srequest.Filter(Exp.And(Exp.Eq(DataApi.Property.MethodProviderId.ToString(), FormValidationInfo.MethodProviderId), Exp.Eq(DataApi.Property.IsDefault.ToString(), true)));
             var dataApiInfo = await GetSingleAsync<DataApi>(srequest);
             var getApiOptions = new Get_ApiOptions { DataApiId = dataApiInfo.Result.DataApiId, Parameters = parameters };
             var res = await _dataApiManager.GetAsync(srequest, getApiOptions);
@@ -147,6 +147,56 @@ namespace Ellano.Platform.Forms.Managers
             }
 
             return InfoObj;
+        }
+
+        /// <summary>
+        /// Runs the form's validations held in the save object on the posted values, those whose
+        /// form type applies (both, create for a new record, edit for an existing one), in order.
+        /// Method and report validations may fill values; the first failing one ends the run with
+        /// its error. A sub form row first gets its parent's key from the parent's parameters.
+        /// </summary>
+        private async Task<ActionResponse<ExpandoObject>> FormValidationAsync(SelectRequest srequest, long FormId, ExpandoObject obj, List<Requests.DocParameter> docParameters, long subFormId, FormSaveObject FormObj)
+        {
+            IDictionary<string, object> reqObj = obj;
+            if (FormObj.FormValidations == null || FormObj.FormValidations.Count == 0)
+                return ActionResponse<ExpandoObject>.CreateSuccessResponse("Success", obj);
+
+            var pkProperty = FormObj.FormProperties.Find(x => x.DocPropertyName == FormObj.PrimaryKeyColumn);
+            bool isCreateForm = pkProperty == null || !reqObj.ContainsKey(pkProperty.FormPropertyName)
+                || reqObj[pkProperty.FormPropertyName] == null || reqObj[pkProperty.FormPropertyName].ToString() == "0";
+
+            if (subFormId != 0 && docParameters != null && docParameters.Count > 0)
+            {
+                var subFormInfo = await GetSubFormAsync(srequest, subFormId);
+                var relation = subFormInfo.Result == null || FormObj.DocTypeRelations == null ? null
+                    : FormObj.DocTypeRelations.Find(x => x.DocPropertyId == subFormInfo.Result.RelationPropertyId);
+                var parent = relation == null ? null : docParameters.Find(a => a.DocType == relation.ParentDoctypeName);
+                if (parent != null && reqObj.ContainsKey(parent.PrimaryKeyColumn))
+                    reqObj[parent.PrimaryKeyColumn] = Convert.ChangeType(parent.Parameters[parent.PrimaryKeyColumn].ToString(), Type.GetType(parent.Pk_DatatypeUniqueKey));
+            }
+
+            foreach (var formValidation in FormObj.FormValidations)
+            {
+                int formType = formValidation.FormTypeId;
+                if (!(formType == (int)FormType.Both || (isCreateForm && formType == (int)FormType.Create) || (!isCreateForm && formType == (int)FormType.Edit)))
+                    continue;
+
+                if (formValidation.ExecutionTypeId == (int)DataSources.Enums.ExecutionType.DataApi)
+                {
+                    obj = await ExecuteMethodValidationAsync(srequest, FormObj, formValidation, reqObj, obj);
+                }
+                else
+                {
+                    var result = formValidation.ExecutionTypeId == (int)DataSources.Enums.ExecutionType.Report
+                        ? await ExecuteReportValidationAsync(srequest, formValidation, reqObj, obj)
+                        : await ExecuteFormValidationAsync(srequest, formValidation, reqObj, obj, FormObj);
+                    if (result.Status == ResponseStatus.Error)
+                        return result;
+                    obj = result.Result ?? obj;
+                }
+                reqObj = obj;
+            }
+            return ActionResponse<ExpandoObject>.CreateSuccessResponse("Success", obj);
         }
 
         #endregion execute validation method Async
@@ -228,6 +278,38 @@ namespace Ellano.Platform.Forms.Managers
                     return ActionResponse<FormValidation>.CreateErrorResponse(GetErrorCode(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
                 }
             }
+        }
+
+        /// <summary>
+        /// Saves one setting of a form validation: a new row for id 0, else the stored one.
+        /// </summary>
+        public async Task<ActionResponse<ValidationSetting>> SaveValidationSettingAsync(ActionRequest request, Requests.ValidationSetting obj)
+        {
+            var sRequest = new SelectRequest(request.Transaction) { Identity = request.Identity };
+            var entity = new ValidationSettingEntity();
+            if (obj.ValidationSettingId == 0)
+                entity.__IsNewEntity = true;
+            else
+            {
+                entity = await _repository.GetAsync<ValidationSettingEntity>(sRequest, obj.ValidationSettingId);
+                entity.__IsNewEntity = false;
+            }
+
+            entity.FormValidationId = obj.FormValidationId;
+            entity.ExecutionTypeId = obj.ExecutionTypeId;
+            entity.FormPropertyId = obj.FormPropertyId;
+            entity.FormPropertyId2 = obj.FormPropertyId2;
+            entity.InfoPropertyName = obj.InfoPropertyName;
+            entity.ReportColumnId = obj.ReportColumnId;
+            entity.ExpOperator = obj.ExpOperator;
+            entity.ErrorMessage = obj.ErrorMessage;
+            entity.ValidationText = obj.ValidationText;
+            var result = await _repository.SaveAsync(request, entity);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse<ValidationSetting>.CreateErrorResponse("417", result.Message);
+
+            var info = await GetValidationSettingAsync(sRequest, result.Result.__Id);
+            return ActionResponse<ValidationSetting>.CreateSuccessResponse("Validation setting saved successfully", info.Result);
         }
 
         #endregion Save FormValidation Async

@@ -257,6 +257,11 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Validation is performed on the form.
         /// </summary>
-        FormValidation = 2
+        FormValidation = 2,
+
+        // What a form validation does with its result (FormValidation.ValidationTypeId):
+        // 1 sets form values from it, 2 refuses the save with the error message.
+        Result = 1,
+        Validation = 2
     }
 }

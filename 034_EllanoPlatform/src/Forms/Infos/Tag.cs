@@ -14,6 +14,17 @@ namespace Ellano.Platform.Forms.Infos
     /// </summary>
     public class Tag : BaseInfo, IInfo
     {
+        public Tag() { }
+
+        /// <summary>
+        /// A select2 option: the text shown and the value picked (kept as TagName).
+        /// </summary>
+        public Tag(string displayText, string tagName)
+        {
+            DisplayText = displayText;
+            TagName = tagName;
+        }
+
         public long TagId { get; set; }
 
         public string TagName { get; set; }
