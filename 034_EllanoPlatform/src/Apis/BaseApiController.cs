@@ -97,7 +97,7 @@ namespace Ellano.Platform.Apis
         /// Builds a select request carrying the caller's identity and its secure-data flag; null
         /// means the caller is unauthorised.
         /// </summary>
-        protected async Task<SelectRequest> _GetSelectRequest()
+        protected async Task<SelectRequest> GetSelectRequestAsync()
         {
             var _identity = await GetIdentityAsync();
             if (_identity != null)
@@ -117,7 +117,7 @@ namespace Ellano.Platform.Apis
         /// Identity with empty name and zero id, for calls that need a request object without a
         /// signed-in caller; the secure-data flag is left at its default.
         /// </summary>
-        protected SelectRequest _GetSelectRequestWithEmptyIdty()
+        protected SelectRequest GetSelectRequestWithEmptyIdentity()
         {
             AppIdentity _identity = new AppIdentity("", 0);
             var request = new SelectRequest();
@@ -125,7 +125,7 @@ namespace Ellano.Platform.Apis
             return request;
         }
 
-        protected ActionRequest _GetActionRequestWithEmptyIdty()
+        protected ActionRequest GetActionRequestWithEmptyIdentity()
         {
             AppIdentity _identity = new AppIdentity("", 0);
             var request = new ActionRequest();
@@ -134,9 +134,9 @@ namespace Ellano.Platform.Apis
         }
 
         /// <summary>
-        /// Same as _GetSelectRequest but for actions; callers must handle a null result.
+        /// Same as GetSelectRequestAsync but for actions; callers must handle a null result.
         /// </summary>
-        protected async Task<ActionRequest> _GetActionRequest()
+        protected async Task<ActionRequest> GetActionRequestAsync()
         {
             var _identity = await GetIdentityAsync();
 

@@ -64,6 +64,15 @@ namespace Ellano.Platform.Data
     /// </summary>
     public class ActionResponse<T> : Response<T>
     {
+        /// <summary>
+        /// A typed response read as a plain one (e.g. returned where a Task&lt;ActionResponse&gt; is expected).
+        /// </summary>
+        public static implicit operator ActionResponse(ActionResponse<T> response)
+        {
+            if (response == null) return null;
+            return new ActionResponse { Code = response.Code, Message = response.Message, Status = response.Status, Errors = response.Errors, TotalRecords = response.TotalRecords, Result = response.Result };
+        }
+
         public static ActionResponse<T> CreateErrorResponse(string code, IEnumerable<string> errors)
         {
             return CreateErrorResponse(code, "Failed", errors);

@@ -18,7 +18,8 @@ namespace Ellano.Platform.Data
         // Other names callers read the same statuses under.
         Ok = Success,
         Fail = Error,
-        Failure = Error
+        Failure = Error,
+        Failed = Error
     }
 
     /// <summary>

@@ -28,6 +28,7 @@ using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Providers;
 using System.Text.Json;
 using Ellano.Security.Principal;
+using Tenant = Ellano.Platform.Common.Infos.Tenant;
 
 namespace Ellano.Platform.Apis
 {
@@ -1228,7 +1229,7 @@ namespace Ellano.Platform.Apis
                             InstalledAppId = 0
                         };
                         var controlResult = await providerObj.ExecuteAsync(arequest, obj1);
-                        var controldata = controlResult.Result.Obj;//save retailor 
+                        IDictionary<string, object> controldata = controlResult.Result.Obj;//save retailor 
                         //get orgid 
                         //savespoc
                         long orgid = Convert.ToInt64(controldata["organizationid"].ToString());
@@ -1261,7 +1262,7 @@ namespace Ellano.Platform.Apis
                                 return ActionResponse.CreateErrorResponse("3", "PhoneNumber Or Email Already Exists");
                             }
                         }
-                        var spoccontroldata = spoccontrolResult.Result.Obj; //save spoc
+                        IDictionary<string, object> spoccontroldata = spoccontrolResult.Result.Obj; //save spoc
                         Forms.Requests.TagItem tagitem = new Forms.Requests.TagItem();
                         var usermanager = DependencyConfig.Resolve<IUserManager>();
 
@@ -1399,7 +1400,7 @@ namespace Ellano.Platform.Apis
                             InstalledAppId = 0
                         };
                         var controlResult = await providerObj.ExecuteAsync(arequest, obj1);
-                        var controldata = controlResult.Result.Obj;//save retailor 
+                        IDictionary<string, object> controldata = controlResult.Result.Obj;//save retailor 
                         //get orgid 
                         //savespoc
                         long orgid = Convert.ToInt64(controldata["organizationid"].ToString());
@@ -1432,7 +1433,7 @@ namespace Ellano.Platform.Apis
                                 return ActionResponse.CreateErrorResponse("3", "PhoneNumber Or Email Already Exists");
                             }
                         }
-                        var spoccontroldata = spoccontrolResult.Result.Obj; //save spoc
+                        IDictionary<string, object> spoccontroldata = spoccontrolResult.Result.Obj; //save spoc
                         Forms.Requests.TagItem tagitem = new Forms.Requests.TagItem();
                         var usermanager = DependencyConfig.Resolve<IUserManager>();
 

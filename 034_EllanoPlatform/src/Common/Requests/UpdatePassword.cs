@@ -86,7 +86,7 @@ namespace Ellano.Platform.Common.Requests
         /// <summary>
         /// The password and old password can only be set through this constructor.
         /// </summary>
-        public UpdatePassword(string UserName, string Password, string EllanoId, string OldPassword)
+        public UpdatePassword(string UserName, string Password, string EllanoId, string OldPassword = null)
         {
             this.Password = Password;
             this.UserName = UserName;

@@ -182,7 +182,7 @@ public class ApiControllerAsync : BaseApiController
             MethodName = methodname,
             ModuleName = modulename,
             PackageName = packagename,
-            RequestTypeId = (int)RequestType.GET,
+            RequestTypeId = (int)RequestType.Get,
             RequestUrl = HttpContext.Request.Scheme + "://" + HttpContext.Request.Host.Value + HttpContext.Request.Path.Value
         };
 
@@ -224,7 +224,7 @@ public class ApiControllerAsync : BaseApiController
             ModuleName = modulename,
             PackageName = packagename,
             IdValue = idvalue,
-            RequestTypeId = (int)RequestType.GET,
+            RequestTypeId = (int)RequestType.Get,
             HasIdValue = true,
             RequestUrl = HttpContext.Request.Scheme + "://" + HttpContext.Request.Host.Value + HttpContext.Request.Path.Value
         };

@@ -10,8 +10,6 @@ using System.Text.Json.Serialization;
 using Microsoft.AspNetCore.SignalR;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Communications;
-using Ellano.Core.Models;
-using Ellano.Core.Services;
 
 namespace Ellano.Platform.Web.Controllers
 {

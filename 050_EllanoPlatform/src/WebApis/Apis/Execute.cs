@@ -2,10 +2,8 @@ using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
 
-using Ellano.Core.Helpers.Models;
 using Ellano.Dependency;
 
-using Ellano.Platform.Actions.Managers;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Automation.Managers;
@@ -14,14 +12,12 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Files.Managers;
 using Ellano.Platform.Integrations.Managers;
-using Ellano.Platform.Events.Managers;
 
 using Ellano.Platform.Templates.Managers;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Portability.Managers;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.DataSources.Managers;
-using Ellano.Platform.Sandbox.Managers;
 using Ellano.Core.Helpers.Files.Infos;
 
 namespace Ellano.Platform.WebApis.Apis
@@ -72,7 +68,8 @@ namespace Ellano.Platform.WebApis.Apis
         /// <summary>
         /// Starts the import of one uploaded file into all child tenants. ProviderType picks the
         /// importer and is matched without regard to case. A null ProviderType throws on ToLower.
-        /// concurrency and clustercode are passed unchanged to each per-tenant importer.
+        /// Each per-tenant importer takes the request and the file (concurrency and clustercode are
+        /// not passed on: the importers have no such parameters).
         /// </summary>
         public async Task<ActionResponse> ImportAsync(ActionRequest request,
                                             string ProviderType,
@@ -153,10 +150,10 @@ namespace Ellano.Platform.WebApis.Apis
             // The task name carries the file name so the running job can be told apart from
             // imports of other files.
             await _reminderManager.RunEllanoTaskAsync(request, $"App Importing for child Tenants - {fileInfo.FileName}", () =>
-                                                            _appManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
+                                                            _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                              {
-                                                                 return await _appManager.ImportAsync(arequest, fileInfo, concurrency, clustercode);
-                                                             }, request));
+                                                                 return await _appManager.ImportAppAsync(arequest, fileInfo);
+                                                             }, request), true, 0);
         }
 
         private async Task ExecuteAppPermissionsAsync(ActionRequest request,
@@ -164,14 +161,13 @@ namespace Ellano.Platform.WebApis.Apis
                                             int concurrency,
                                             string clustercode)
         {
-            // Permissions fan out through the common manager, not the app manager, yet still call
-            // the app manager's importer, which loads both app and report permissions.
+            // Permissions use the app manager's permission importer.
             await _reminderManager.RunEllanoTaskAsync(request,
                                                        $"App Permissions Importing for child Tenants - {fileInfo.FileName}",
                                                        () => _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
             {
-                return await _appManager.ImportAppPermissionAndReportPermissionsAsync(arequest, fileInfo, concurrency, clustercode);
-            }, request));
+                return await _appManager.ImportAppPermissionsAsync(arequest, fileInfo);
+            }, request), true, 0);
         }
 
         private async Task ExecuteReportAsync(ActionRequest request,
@@ -180,10 +176,10 @@ namespace Ellano.Platform.WebApis.Apis
                                             string clustercode)
         {
             await _reminderManager.RunEllanoTaskAsync(request, $"Report Importing for child Tenants - {fileInfo.FileName}", () =>
-                                                             _appManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
+                                                             _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                              {
-                                                                 return await _reportManager.ImportAsync(arequest, fileInfo, concurrency, clustercode);
-                                                             }, request));
+                                                                 return await _reportManager.ImportAllReportsAsync(arequest, fileInfo);
+                                                             }, request), true, 0);
         }
 
         private async Task ExecuteFormAsync(ActionRequest request,
@@ -192,10 +188,10 @@ namespace Ellano.Platform.WebApis.Apis
                                             string clustercode)
         {
             await _reminderManager.RunEllanoTaskAsync(request, $"Form Importing for child Tenants - {fileInfo.FileName}", () =>
-                                                             _appManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
+                                                             _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                              {
-                                                                 return await _formManager.ImportAsync(arequest, fileInfo, concurrency, clustercode);
-                                                             }, request));
+                                                                 return await _formManager.ImportFormAsync(arequest, fileInfo);
+                                                             }, request), true, 0);
         }
 
         private async Task ExecuteDoctypeAsync(ActionRequest request,
@@ -207,10 +203,10 @@ namespace Ellano.Platform.WebApis.Apis
             // the per-tenant lambda.
             var _docTypeManager = DependencyConfig.Resolve<IDocTypeManager>();
             await _reminderManager.RunEllanoTaskAsync(request, $"DocType Importing for child Tenants - {fileInfo.FileName}", () =>
-                                                             _appManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
+                                                             _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                              {
-                                                                 return await _docTypeManager.ImportDocTypeAsync(arequest, fileInfo, concurrency, clustercode);
-                                                             }, request));
+                                                                 return await _docTypeManager.ImportDoctypeAsync(arequest, fileInfo);
+                                                             }, request), true, 0);
         }
 
         private async Task ExecuteWidgetAsync(ActionRequest request,
@@ -219,10 +215,10 @@ namespace Ellano.Platform.WebApis.Apis
                                             string clustercode)
         {
             await _reminderManager.RunEllanoTaskAsync(request, $"Widget Importing for child Tenants - {fileInfo.FileName}", () =>
-                                                             _appManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
+                                                             _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                              {
-                                                                 return await _formManager.ImportWidgetAsync(arequest, fileInfo, concurrency, clustercode);
-                                                             }, request));
+                                                                 return await _layoutManager.ImportWidgetAsync(arequest, fileInfo);
+                                                             }, request), true, 0);
         }
 
         private async Task ExecuteDashBoardGroupAsync(ActionRequest request,
@@ -231,10 +227,10 @@ namespace Ellano.Platform.WebApis.Apis
                                             string clustercode)
         {
             await _reminderManager.RunEllanoTaskAsync(request, $"DashBoardGroup Importing for child Tenants - {fileInfo.FileName}", () =>
-                                                             _appManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
+                                                             _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                              {
-                                                                 return await _formManager.ImportDashBoardGroupAsync(arequest, fileInfo, concurrency, clustercode);
-                                                             }, request));
+                                                                 return await _portletManager.ImportDashboardAsync(arequest, fileInfo);
+                                                             }, request), true, 0);
         }
 
         private async Task ExecuteDashBoardAsync(ActionRequest request,
@@ -243,10 +239,10 @@ namespace Ellano.Platform.WebApis.Apis
                                             string clustercode)
         {
             await _reminderManager.RunEllanoTaskAsync(request, $"DashBoard Importing for child Tenants - {fileInfo.FileName}", () =>
-                                                             _appManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
+                                                             _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                              {
-                                                                 return await _formManager.ImportDashBoardAsync(arequest, fileInfo, concurrency, clustercode);
-                                                             }, request));
+                                                                 return await _portletManager.ImportPortletAsync(arequest, fileInfo);
+                                                             }, request), true, 0);
         }
 
         private async Task ExecuteIntegrationsAsync(ActionRequest request,
@@ -254,16 +250,14 @@ namespace Ellano.Platform.WebApis.Apis
                                                     int concurrency,
                                                     string clustercode)
         {
-            // Integrations, rule providers, rules, portlets, portability and event templates fan
-            // out through the common manager; apps, reports, forms, doctypes, widgets and
-            // dashboards use the app manager's fan-out.
+            // Every job fans out through the common manager's ExecuteForAllChildTenantsAsync.
             await _reminderManager.RunEllanoTaskAsync(request,
                                                        $"Integrations Importing for child Tenants - {fileInfo.FileName}",
                                                        () =>
                                                        _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
             {
-                return await _providerManager.ImportIntegrationProvidersAsync(arequest, fileInfo, concurrency, clustercode);
-            }, request));
+                return await _providerManager.ImportProviderAsync(arequest, fileInfo);
+            }, request), true, 0);
         }
 
         /// <summary>
@@ -280,8 +274,8 @@ namespace Ellano.Platform.WebApis.Apis
                                                       () =>
                                                       _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
             {
-                return await _ruleManager.ImportRuleProvidersAsync(arequest, fileInfo, concurrency, clustercode);
-            }, request));
+                return await _ruleManager.ImportRuleProvidersAsync(arequest, fileInfo);
+            }, request), true, 0);
         }
 
         private async Task ExecuteRulesAsync(ActionRequest request,
@@ -294,8 +288,8 @@ namespace Ellano.Platform.WebApis.Apis
                                                       () =>
                                                       _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                       {
-                                                          return await _ruleManager.ImportRulesAsync(arequest, fileInfo, concurrency, clustercode);
-                                                      }, request));
+                                                          return await _ruleManager.ImportRulesAsync(arequest, fileInfo);
+                                                      }, request), true, 0);
         }
 
         private async Task ExecutePortletAsync(ActionRequest request,
@@ -308,8 +302,8 @@ namespace Ellano.Platform.WebApis.Apis
                                                     () =>
                                                     _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                     {
-                                                        return await _portletManager.ImportAsync(arequest, fileInfo, concurrency, clustercode);
-                                                    }, request));
+                                                        return await _portletManager.ImportPortletAsync(arequest, fileInfo);
+                                                    }, request), true, 0);
         }
 
         private async Task ExecutePortabilityAsync(ActionRequest request,
@@ -322,12 +316,9 @@ namespace Ellano.Platform.WebApis.Apis
                                                       () =>
                                                       _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                       {
-                                                          // The portability import takes the file id as a
-                                                          // string, not the File object, plus an extra false
-                                                          // flag ahead of concurrency and clustercode; keep
-                                                          // that argument order if this call changes.
-                                                          return await _portabilityManager.ImportAsync(arequest, fileInfo.Id.ToString(), false, concurrency, clustercode);
-                                                      }, request));
+                                                          // The portability providers are imported from the file.
+                                                          return await _portabilityManager.ImportProviderAsync(arequest, fileInfo);
+                                                      }, request), true, 0);
         }
 
         private async Task ExecuteEventTemplatesAsync(ActionRequest request,
@@ -342,23 +333,9 @@ namespace Ellano.Platform.WebApis.Apis
                                                       () =>
                                                       _commonManager.ExecuteForAllChildTenantsAsync(async (arequest) =>
                                                       {
-                                                          // IEventManager is resolved inside the per-tenant
-                                                          // lambda, so a resolve happens once for each child
-                                                          // tenant the lambda runs for.
-                                                          var _eventManager = DependencyConfig.Resolve<IEventManager>();
-
-                                                          // The event import takes its inputs packed in a
-                                                          // FileUploadModel rather than as separate arguments;
-                                                          // FileId, ClusterCode and Concurrency carry the same
-                                                          // values the other importers get directly.
-                                                          return await _eventManager.ImportAsync(arequest,
-                                                           new Ellano.Core.Helpers.FileUploadModel()
-                                                           {
-                                                               FileId = fileInfo.Id.ToString(),
-                                                               ClusterCode = clustercode,
-                                                               Concurrency = concurrency
-                                                           });
-                                                      }, request));
+                                                          // Event templates are imported by the rule manager.
+                                                          return await _ruleManager.ImportEventTemplatesAsync(arequest, fileInfo);
+                                                      }, request), true, 0);
         }
 
         #endregion
@@ -413,7 +390,7 @@ namespace Ellano.Platform.WebApis.Apis
                                 "Reports Refresh has been initiated !",
                                 async (_request) =>
             {
-                var result = await _reportManager.RefreshAsync(_request);
+                var result = await _reportManager.RefreshProviderAsync(_request);
                 return result;
             });
 
@@ -425,7 +402,7 @@ namespace Ellano.Platform.WebApis.Apis
                                 "Controls Refresh has been initiated !",
                                 async (_request) =>
             {
-                var result = await _appManager.RefreshControlAsync(_request);
+                var result = await _formManager.RefreshControlsAsync(_request);
                 return result;
             });
 
@@ -437,9 +414,8 @@ namespace Ellano.Platform.WebApis.Apis
                                 "Action Providers Refresh has been initiated !",
                                 async (_request) =>
             {
-                // The refresh result is a count, so it is wrapped in a success response; with 12
-                // records changed the tenant's message reads "Affected Records : 12".
-                var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _appManager.RefreshActionProviderAsync(_request));
+                // The refresh result is wrapped in a success response whose message names it.
+                var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _formManager.RefreshActionProvidersAsync(_request));
                 return result;
             });
 
@@ -453,7 +429,7 @@ namespace Ellano.Platform.WebApis.Apis
             {
                 // Resolved inside the lambda, so a new resolve happens for each tenant.
                 var _dataApiManager = DependencyConfig.Resolve<IDataApiManager>();
-                var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _dataApiManager.RefreshAsync(_request));
+                var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _dataApiManager.RefreshDataApisAsync(_request));
                 return result;
             });
 
@@ -469,7 +445,7 @@ namespace Ellano.Platform.WebApis.Apis
                                     // Resolved once per tenant for the same reason as the data API
                                     // manager above.
                                     var _templateManager = DependencyConfig.Resolve<ITemplateManager>();
-                                    var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _templateManager.RefreshAsync(_request));
+                                    var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _templateManager.RefreshProvidersAsync(_request));
                                     return result;
                                 });
         }
@@ -500,7 +476,7 @@ namespace Ellano.Platform.WebApis.Apis
             await _reminderManager.RunEllanoTaskAsync(arequest,
                                                       processName,
                                                       () =>
-                                                      _commonManager.ExecuteForAllChildTenantsAsync(function, arequest));
+                                                      _commonManager.ExecuteForAllChildTenantsAsync(function, arequest), true, 0);
 
         }
 

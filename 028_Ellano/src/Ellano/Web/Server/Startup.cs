@@ -1,8 +1,12 @@
 using System.IO;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 using gs = Ellano.Dependency.ServiceConfig;
 using Microsoft.AspNetCore.Cors.Infrastructure;
 using Microsoft.Extensions.FileProviders;
-using Ellano.Attributes.UNICommon;
 using Ellano.Configurations;
 using Ellano.Platform.Server;
 using Galmelio.Server.Web.Models;
@@ -13,7 +17,7 @@ using Ellano.Platform.Forms.Resources;
 
 namespace Ellano.Web.Server;
 
-public class Startup : StartupBase
+public class Startup : Ellano.Platform.Server.StartupBase
 {
     private readonly string AllowSpecificOrigins = "_AllowSpecificOrigins";
     private readonly string AllowAllOrigins = "_AllowAllOrigins";
@@ -25,6 +29,7 @@ public class Startup : StartupBase
     public void ConfigureServices(IServiceCollection services)
     {
         AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+        AppContext.SetSwitch("Npgsql.DisableDateTimeInfinityConversions", true);
         if (!ConfigurationRegistry.IsInMaintenance())
         {
             bool.TryParse(this.Configuration["CorsSettings:enabled"], out bool corsEnabled);

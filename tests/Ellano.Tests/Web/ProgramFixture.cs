@@ -1,0 +1,125 @@
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using System.Text.Json;
+using Ellano.Configurations;
+using Ellano.Core.Loggers;
+using Ellano.Data;
+using Ellano.Dependency;
+using Ellano.Web.Server;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
+using MongoDB.Driver;
+using Npgsql;
+using Xunit;
+
+namespace Ellano.Tests.Web
+{
+    /// <summary>
+    /// The program in process: 028's Program/Startup as written, against PostgreSQL and the MongoDB
+    /// stand-in on 127.0.0.1, with a common database of its own (dropped first, so the sandbox
+    /// bootstrap creates it, the template tenant and its admin). Shared by every HTTP test through
+    /// the "Program" collection.
+    /// </summary>
+    public class ProgramFixture : WebApplicationFactory<Program>
+    {
+        public const string CommonDb = "ellano_test_common";
+        public const string CommonNsDb = "ellano_test_common_nsdb";
+        public const string TemplatePrefix = "ellanotest";
+        public const string Postgres = "Server=127.0.0.1;Port=5432;Database={0};User Id=postgres;Password=postgres";
+        public const string Mongo = "mongodb://127.0.0.1:27017/";
+
+        /// <summary>The admin the bootstrap creates (031 CommonManager.CreateTemplateDBAsync).</summary>
+        public const string AdminUserName = CommonDb + "@tenant.example";
+        public const string AdminPassword = "<admin-password>";
+
+        private IConfiguration _configuration;
+        private readonly string[] _databaseIds = { "0", "-1", "nsdb_0" };
+        private readonly Dictionary<string, (string Connection, string Name)> _databases = new();
+
+        public ProgramFixture()
+        {
+            DropDatabases();
+            _ = Server;
+            // What the start set in the program's statics, for Restore.
+            _configuration = ConfigurationRegistry.Configuration;
+            foreach (var id in _databaseIds.Where(DbRegistry.IsDatabaseRegistered))
+                _databases[id] = (DbRegistry.GetConnectionString(id), DbRegistry.GetNsDbName(id.Replace("nsdb_", "")));
+        }
+
+        protected override void ConfigureWebHost(IWebHostBuilder builder)
+        {
+            builder.ConfigureAppConfiguration((_, config) => config.AddInMemoryCollection(new Dictionary<string, string>
+            {
+                ["ConnectionStrings:common"] = string.Format(Postgres, CommonDb),
+                ["ConnectionStrings:common_nsdb"] = CommonNsDb,
+                ["TemplateSettings:Prefix"] = TemplatePrefix,
+                ["AppSettings:Environment"] = "sandbox",
+                ["AppSettings:IsInMaintenance"] = "false",
+            }));
+        }
+
+        private static void DropDatabases()
+        {
+            using (var connection = new NpgsqlConnection(string.Format(Postgres, "postgres")))
+            {
+                connection.Open();
+                var names = new List<string>();
+                using (var command = new NpgsqlCommand("select datname from pg_database where datname = @common or datname like @prefix", connection))
+                {
+                    command.Parameters.AddWithValue("common", CommonDb);
+                    command.Parameters.AddWithValue("prefix", TemplatePrefix + "\\_%");
+                    using var reader = command.ExecuteReader();
+                    while (reader.Read()) names.Add(reader.GetString(0));
+                }
+                foreach (var name in names)
+                    using (var drop = new NpgsqlCommand($"drop database if exists \"{name}\" with (force)", connection))
+                        drop.ExecuteNonQuery();
+            }
+            new MongoClient(Mongo).DropDatabase(CommonNsDb);
+        }
+
+        /// <summary>
+        /// Puts back what the program set in its statics (settings, common databases, the common log
+        /// writer), which other test classes set for themselves.
+        /// </summary>
+        public void Restore()
+        {
+            ConfigurationRegistry.Config(_configuration);
+            foreach (var (id, db) in _databases)
+                DbRegistry.RegisterDatabase(id, db.Connection, db.Name);
+            LogManager.Instance.Initialize(new LogFormatter(), new List<ILogWriter> { DependencyConfig.Resolve<ILogWriter>("common") }, new List<ILogFilter>());
+        }
+
+        public HttpClient Anonymous()
+        {
+            Restore();
+            return CreateClient();
+        }
+
+        /// <summary>
+        /// Logs in as the admin (POST Account/ValidateAndLogin) and returns a client that sends the
+        /// session id as "Authorization: Bearer &lt;id&gt;".
+        /// </summary>
+        public async Task<HttpClient> LoginAsAdminAsync() => await LoginAsync(AdminUserName, AdminPassword);
+
+        public async Task<HttpClient> LoginAsync(string userName, string password)
+        {
+            var client = Anonymous();
+            var response = await client.PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password });
+            var body = await response.Content.ReadAsStringAsync();
+            using var json = JsonDocument.Parse(body);
+            var session = json.RootElement.EnumerateObject().FirstOrDefault(p => p.Name.Equals("currentSession", StringComparison.OrdinalIgnoreCase)).Value;
+            if (session.ValueKind != JsonValueKind.Object)
+                throw new InvalidOperationException("Login failed: " + body);
+            var sessionId = session.EnumerateObject().First(p => p.Name.Equals("sessionId", StringComparison.OrdinalIgnoreCase)).Value.ToString();
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", sessionId);
+            return client;
+        }
+    }
+
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<ProgramFixture>
+    {
+    }
+}

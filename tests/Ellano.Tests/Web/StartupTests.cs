@@ -1,0 +1,42 @@
+using System.Net;
+using System.Net.Http.Json;
+using System.Text.Json;
+using MongoDB.Bson;
+using MongoDB.Driver;
+using Xunit;
+
+namespace Ellano.Tests.Web
+{
+    [Collection("Program")]
+    public class StartupTests
+    {
+        private readonly ProgramFixture _program;
+
+        public StartupTests(ProgramFixture program) => _program = program;
+
+        [Fact]
+        public async Task AppPerformanceStatsAnswer()
+        {
+            var response = await _program.Anonymous().GetAsync("AppPerformance/stats");
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
+            Assert.True(json.RootElement.TryGetProperty("users", out _));
+        }
+
+        [Fact]
+        public async Task PostedClientLogIsStoredInTheCommonLogDatabase()
+        {
+            var message = "client failed " + Guid.NewGuid();
+
+            var response = await _program.Anonymous().PostAsJsonAsync("api/logs",
+                new { tenantId = 3, timestamp = DateTime.UtcNow, severity = 3, message, refId = "page-7", source = 7 });
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            var stored = new MongoClient(ProgramFixture.Mongo).GetDatabase(ProgramFixture.CommonNsDb)
+                .GetCollection<BsonDocument>("ellanologs_apps").Find(Builders<BsonDocument>.Filter.Eq("message", "page-7: " + message)).SingleOrDefault();
+            Assert.NotNull(stored);
+            Assert.Equal((3L, "Error", "UI"), (stored["tenantid"].AsInt64, stored["LogSeverity"].AsString, stored["LogSource"].AsString));
+        }
+    }
+}
