@@ -3,6 +3,8 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using MongoDB.Bson;
 using MongoDB.Driver;
+using Ellano.Platform.Communications.Core;
+using TelroNex.Chats.Hubs;
 using Xunit;
 
 namespace Ellano.Tests.Web
@@ -22,6 +24,15 @@ namespace Ellano.Tests.Web
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
             Assert.True(json.RootElement.TryGetProperty("users", out _));
+        }
+
+        [Fact]
+        public async Task HubsAreMappedAndTheirContextsRegistered()
+        {
+            var response = await _program.Anonymous().PostAsync("chathub/negotiate?negotiateVersion=1", null);
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.NotNull(HubHelper.Get<ChatHub>());
         }
 
         [Fact]

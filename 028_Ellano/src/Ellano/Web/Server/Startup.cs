@@ -145,6 +145,13 @@ public class Startup : Ellano.Platform.Server.StartupBase
             app.UseAuthorization();
 
             RegisterDependencies();
+            // Before the endpoints, so the first request fills the hub registry (a routed request
+            // never reaches a middleware added after UseEndpoints).
+            app.Use(async (context, next) =>
+            {
+                context.RequestServices.GetEllanoHubServices();
+                await next();
+            });
             app.UseEndpoints(endpoints =>
             {
 
@@ -152,11 +159,6 @@ public class Startup : Ellano.Platform.Server.StartupBase
                 endpoints.MapEllanoHubs();
             });
 
-            app.Use(async (context, next) =>
-            {
-                context.RequestServices.GetEllanoHubServices();
-                await next();
-            });
             RegisterRequiredServices();
             RegisterCommonDataBases();
             RegisterEvents();
