@@ -19,7 +19,11 @@ namespace Ellano.Platform.Data
         Ok = Success,
         Fail = Error,
         Failure = Error,
-        Failed = Error
+        Failed = Error,
+
+        // Statuses callers test for that no repository call sets.
+        NotFound = 3,
+        Busy = 4
     }
 
     /// <summary>
