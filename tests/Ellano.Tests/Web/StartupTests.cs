@@ -4,6 +4,9 @@ using System.Text.Json;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using Ellano.Platform.Communications.Core;
+using Ellano.Web.Server;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
 using TelroNex.Chats.Hubs;
 using Xunit;
 
@@ -48,6 +51,24 @@ namespace Ellano.Tests.Web
                 .GetCollection<BsonDocument>("ellanologs_apps").Find(Builders<BsonDocument>.Filter.Eq("message", "page-7: " + message)).SingleOrDefault();
             Assert.NotNull(stored);
             Assert.Equal((3L, "Error", "UI"), (stored["tenantid"].AsInt64, stored["LogSeverity"].AsString, stored["LogSource"].AsString));
+        }
+
+        [Fact]
+        public async Task MaintenanceModeServesOnlyItsPage()
+        {
+            using var maintenance = new WebApplicationFactory<Program>().WithWebHostBuilder(builder => builder.ConfigureAppConfiguration((_, config) =>
+                config.AddInMemoryCollection(new Dictionary<string, string> { ["AppSettings:IsInMaintenance"] = "true" })));
+            try
+            {
+                var client = maintenance.CreateClient();
+
+                Assert.Contains("maintenance", await client.GetStringAsync("/"), StringComparison.OrdinalIgnoreCase);
+                Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("AppPerformance")).StatusCode);
+            }
+            finally
+            {
+                _program.Restore();
+            }
         }
     }
 }
