@@ -12,7 +12,7 @@ using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Communications.Core;
-//using Ellano.Platform.Communications.Hubs; (F7: until J11 brings NotificationHub in)
+using Ellano.Platform.Communications.Hubs;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Reminders;
@@ -272,7 +272,7 @@ namespace Ellano.Platform.Server
             //NotificationHub
             try
             {
-                //var hubContext = HubHelper.Get<Ellano.Platform.Communications.Hubs.NotificationHub>(); (F7: until J11 brings NotificationHub in)
+                var hubContext = HubHelper.Get<Ellano.Platform.Communications.Hubs.NotificationHub>();
                 // The hub URL is the two settings joined directly, e.g. "…/hubs/" +
                 // "notification". Any separator must already be in one of them.
                 string notificationhuburl = ConfigurationRegistry.Configuration["notificationhuburl"] + ConfigurationRegistry.Configuration["hubname"];

@@ -36,6 +36,7 @@ namespace Ellano.Tests.Web
 
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             Assert.NotNull(HubHelper.Get<ChatHub>());
+            Assert.NotNull(HubHelper.Get<Ellano.Platform.Communications.Hubs.NotificationHub>());
         }
 
         [Fact]
