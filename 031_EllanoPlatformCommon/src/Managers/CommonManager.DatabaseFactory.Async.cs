@@ -203,7 +203,8 @@ namespace Ellano.Platform.Common.Managers
             var request = new ActionRequest { Identity = identity };
             try
             {
-                var password = "<admin-password>";
+                // The literal (a placeholder) fails the password rule; TemplateSettings:AdminPassword sets it.
+                var password = ConfigurationRegistry.Configuration["TemplateSettings:AdminPassword"] ?? "<admin-password>";
                 var contactnumber = "123456789";
                 var dbName = connString.Split(";")[2].Split("=")[1];
                 var requestObj = new RegisterTenantUser("", password, contactnumber, Convert.ToInt32(databaseId))
@@ -246,7 +247,8 @@ namespace Ellano.Platform.Common.Managers
             var request = new ActionRequest { Identity = identity };
             try
             {
-                var password = "<admin-password>";
+                // The literal (a placeholder) fails the password rule; TemplateSettings:AdminPassword sets it.
+                var password = ConfigurationRegistry.Configuration["TemplateSettings:AdminPassword"] ?? "<admin-password>";
                 var contactnumber = "123456789";
                 var dbName = connString.Split(";")[2].Split("=")[1];
                 var prefix = connString.Split("&")[1];
@@ -289,7 +291,7 @@ namespace Ellano.Platform.Common.Managers
             var request = new ActionRequest { Identity = identity };
             try
             {
-                var requestObj = new RegisterTenantUser("", "<admin-password>", "123456789", 0)
+                var requestObj = new RegisterTenantUser("", ConfigurationRegistry.Configuration["TemplateSettings:AdminPassword"] ?? "<admin-password>", "123456789", 0)
                 {
                     FirstName = "Test",
                     LastName = "User",

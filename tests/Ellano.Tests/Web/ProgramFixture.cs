@@ -29,9 +29,10 @@ namespace Ellano.Tests.Web
         public const string Postgres = "Server=127.0.0.1;Port=5432;Database={0};User Id=postgres;Password=postgres";
         public const string Mongo = "mongodb://127.0.0.1:27017/";
 
-        /// <summary>The admin the bootstrap creates (031 CommonManager.CreateTemplateDBAsync).</summary>
+        /// <summary>The admin the bootstrap creates (031 CommonManager.CreateTemplateDBAsync), with the
+        /// password TemplateSettings:AdminPassword gives it.</summary>
         public const string AdminUserName = CommonDb + "@tenant.example";
-        public const string AdminPassword = "<admin-password>";
+        public const string AdminPassword = "Ellano@Test1";
 
         private IConfiguration _configuration;
         private readonly string[] _databaseIds = { "0", "-1", "nsdb_0" };
@@ -54,6 +55,7 @@ namespace Ellano.Tests.Web
                 ["ConnectionStrings:common"] = string.Format(Postgres, CommonDb),
                 ["ConnectionStrings:common_nsdb"] = CommonNsDb,
                 ["TemplateSettings:Prefix"] = TemplatePrefix,
+                ["TemplateSettings:AdminPassword"] = AdminPassword,
                 ["AppSettings:Environment"] = "sandbox",
                 ["AppSettings:IsInMaintenance"] = "false",
             }));
