@@ -3,7 +3,6 @@ using Ellano.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Keys;
@@ -18,7 +17,7 @@ namespace Ellano.Platform.AutomationUtilities.ActionProviders
         public string Description => "WorkFlowToDo";
         public UniqueKey UniqueId => Actions.WorkFlowToDo;
         public int ActionType => 1;
-        public List<UniqueKey> AppliedApps => new List<UniqueKey>() { Keys.Actions.WorkFlowAutomation };
+        public List<UniqueKey> AppliedApps => new List<UniqueKey>() { Actions.WorkFlowAutomation };
 
         public async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject)
         {

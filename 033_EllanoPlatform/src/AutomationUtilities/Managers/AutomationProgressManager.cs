@@ -12,7 +12,6 @@ using Ellano.Platform;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.AutomationUtilities.Infos;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Client.Modules.AutomationUtilities;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;

@@ -32,7 +32,9 @@ namespace Ellano.Platform.AutomationUtilities.Infos
 			Exclude,
 			TaskOpen,
 			PKItemGroup,
-			StatusId
+			StatusId,
+			IsPreTask,
+			IsCompleted
 
 
 		}

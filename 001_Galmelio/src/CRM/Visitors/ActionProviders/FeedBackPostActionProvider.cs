@@ -17,9 +17,10 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Infos;
 using System.Data;
-using Ellano.Platform.Core;
 using Ellano.Platform.Keys;
 using Galmelio.CRM;
+using Galmelio.CRM.Visitors;
+using ProviderExecutionType = Ellano.Platform.Forms.Enums.FormActionProvider;
 
 namespace CRM.Visitors.ActionProviders
 {
@@ -31,13 +32,13 @@ namespace CRM.Visitors.ActionProviders
         public UniqueKey UniqueId => Actions.FeedBack;
         public int ActionType => (int)ProviderExecutionType.PostAction;
 
-        public override ActionResponse<ExpandoObject> Execute(ActionRequest request, object IdValue, ExpandoObject obj, List<DocParameter> docParametersList, ref long defaultPKValue)
+        public ActionResponse<ExpandoObject> Execute(ActionRequest request, object IdValue, ExpandoObject obj, List<DocParameter> docParametersList, ref long defaultPKValue)
         {
             // This provider does its work only in ExecuteAsync. The synchronous overload always
             // returns null.
             return null;
         }
-        public override async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject)
+        public async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject)
         {
             // The stage updates and the check-out insert share this transaction, so a failed save
             // can undo the stage change.
@@ -100,7 +101,7 @@ namespace CRM.Visitors.ActionProviders
                         for (var i = 0; i < visitorDataSetResult.Rows.Count; i++)
                         {
                             var installedAppID = Convert.ToInt64(visitorDataSetResult.Rows[i]["installedAppId"]);
-                            var stageResponse = stageManager.GetStageByStageStatus(selectRequest, installedAppID, StageStatusName);
+                            var stageResponse = await stageManager.GetStageByStageStatusAsync(selectRequest, installedAppID, StageStatusName);
                             var stageIDSet = stageResponse.Result.StageId;
                             var stageUpdate5 = new Update("galmeliocrm_visitors").Value("stageid", stageIDSet).Where(Exp.Eq("visitorId", visitorId));
                             _repository.Execute(request, stageUpdate5);

@@ -1,10 +1,5 @@
 using System.Text.Json.Serialization;
-using Ellano.Platform.Utilities;
 using Ellano.Platform.Data;
-using Ellano.Core.Data;
-using Ellano.Core.Utilities;
-using Ellano.Platform.Core.Utilities;
-using Ellano.Platform.Core;
 using Ellano.Platform.Objects;
 using System.Text.Json;
 

@@ -10,11 +10,9 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
-using Ellano.Util;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Forms;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.CRM.AppAccess.Delegates;
 
 namespace Galmelio.CRM.Visitors.ActionProviders
 {

@@ -3,32 +3,22 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using Galmelio.CRM.Apps.Apis;
 using Ellano.Data.Sql;
 using Ellano.Data.Expressions;
-using Galmelio.CRM.Apps.Managers;
 using Ellano.Platform.Apps;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Common.Extensions;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Api;
-using Ellano.Platform.Utilities.Extensions;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Dependency;
 
 
 using Ellano.Data;
-using Ellano.Data.ObjectMapping;
 
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Storage;
 using Ellano.Platform.Apps.Requests;
-using Galmelio.CRM.Objects;
-using Galmelio.CRM.Common.Apis;
-using Galmelio.CRM.Managers;
 using Ellano.Platform;
 using Galmelio.CRM.Visitors.ActionProviders;
 using Galmelio.CRM.Visitors;
@@ -161,9 +151,8 @@ namespace Galmelio.CRM.Visitors.ActionProviders {
                                     _photoUrl = Convert.ToString(_dtVisitor.Rows[j]["photourl"]);
 
                                     // The stage is looked up per installed app, so the same status
-                                    // name can map to a different stage id in each app. Reading
-                                    // .Result blocks on the task instead of awaiting it.
-                                    var stage = _stageManager.GetStageByStageStatus(curRequest, installedappId, _stagestatus);
+                                    // name can map to a different stage id in each app.
+                                    var stage = await _stageManager.GetStageByStageStatusAsync(curRequest, installedappId, _stagestatus);
                                     var _stageId = stage.Result.StageId;
                                     var updateVisitor = new Update("galmeliocrm_visitors")
                                                         .Value("stageid", _stageId)
