@@ -6161,7 +6161,7 @@ create table if not exists galmeliocrm_visitors (
     code text,
     emailid text,
     fullname text,
-    title text,
+    title integer default 0,
     futureinvitation boolean default false,
     timeofvisit timestamp default now(),
     dateofvisit timestamp default now(),
@@ -6364,3 +6364,43 @@ create table if not exists ellanonotify_chatrecipients (
     deviceid bigint default 0,
     tenantid bigint default 0
 );
+
+-- 001 Galmelio CRM visitors (J15): the visitor agreement and contact link, the contact a checked-in
+-- visitor becomes, and the check-out record FeedBackPostActionProvider writes.
+alter table galmeliocrm_visitors add column if not exists agreement boolean default false;
+alter table galmeliocrm_visitors add column if not exists contactid bigint default 0;
+alter table galmeliocrm_contacts add column if not exists photourl text;
+alter table galmeliocrm_contacts add column if not exists installedappid bigint default 0;
+alter table galmeliocrm_contacts add column if not exists createdby bigint default 0;
+alter table galmeliocrm_contacts add column if not exists createddate timestamp default now();
+alter table galmeliocrm_contacts add column if not exists versionguid text;
+alter table galmeliocrm_contacts add column if not exists statusid integer default 0;
+create table if not exists galmeliocrm_visitorcheckout (
+    visitorcheckoutid bigserial primary key,
+    visitorid bigint default 0,
+    uniqueid text,
+    checkoutdate timestamp default now(),
+    comments text,
+    rating integer default 0,
+    installedappid bigint default 0,
+    createdby bigint default 0,
+    createddate timestamp default now(),
+    versionguid text,
+    statusid integer default 0
+);
+
+-- 033 AutomationUtilities (J15): the workflow columns AutomationWorkFlow reads and the to-do flags
+-- the overall percentage filters on.
+alter table ellanoautomationutilities_workflows add column if not exists name text;
+alter table ellanoautomationutilities_workflows add column if not exists description text;
+alter table ellanoautomationutilities_workflows add column if not exists appgroup text;
+alter table ellanoautomationutilities_workflows add column if not exists dashboardgroup text;
+alter table ellanoautomationutilities_workflows add column if not exists reportgroup text;
+alter table ellanoautomationutilities_workflows add column if not exists preactive boolean default false;
+alter table ellanoautomationutilities_workflows add column if not exists installedappid bigint default 0;
+alter table ellanoautomationutilities_workflows add column if not exists stageid bigint default 0;
+alter table ellanoautomationutilities_workflows add column if not exists statusid integer default 0;
+alter table ellanoautomationutilities_workflows add column if not exists createddate timestamp default now();
+alter table ellanoautomationutilities_workflows add column if not exists versionguid text;
+alter table ellanoautomationutilities_progesstodos add column if not exists ispretask integer default 0;
+alter table ellanoautomationutilities_progesstodos add column if not exists iscompleted boolean default false;

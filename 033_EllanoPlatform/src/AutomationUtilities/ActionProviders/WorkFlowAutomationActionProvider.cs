@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Threading.Tasks;
 
-namespace Ellano.Platform.AutomationUtilities.ActionProviders
+namespace Ellano.Platform.AutomationUtilities.Providers.ActionProviders
 {
     public class WorkFlowAutomationActionProvider : BaseFormActionProvider, IFormActionProvider
     {

@@ -8,7 +8,7 @@ using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
 
-namespace Ellano.Platform.AutomationUtilities.ActionProviders
+namespace Ellano.Platform.AutomationUtilities.Providers.ActionProviders
 {
     public class WorkFlowToDoActionProvider : BaseFormActionProvider, IFormActionProvider
     {

@@ -19,10 +19,9 @@ using Ellano.Platform.Apps.Infos;
 using System.Data;
 using Ellano.Platform.Keys;
 using Galmelio.CRM;
-using Galmelio.CRM.Visitors;
 using ProviderExecutionType = Ellano.Platform.Forms.Enums.FormActionProvider;
 
-namespace CRM.Visitors.ActionProviders
+namespace Galmelio.CRM.Visitors.ActionProviders
 {
     internal class FeedBackPostActionProvider : BaseFormActionProvider, IFormActionProvider
     {

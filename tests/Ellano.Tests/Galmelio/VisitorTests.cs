@@ -1,0 +1,165 @@
+using System.Dynamic;
+using Ellano.Core.Helpers;
+using Ellano.Data;
+using Ellano.Dependency;
+using Ellano.Platform.AutomationUtilities.Managers;
+using Ellano.Platform.Data;
+using Ellano.Platform.Forms.Providers;
+using Ellano.Security.Principal;
+using Galmelio.CRM.Visitors.Managers;
+using Npgsql;
+using Xunit;
+
+namespace Ellano.Tests.Galmelio
+{
+    /// <summary>
+    /// A tenant database (tenant 15) made from the tenant script, with a host employee, the visitor
+    /// stage statuses and three visitors: checked in, checked out, and one to be updated.
+    /// </summary>
+    public class VisitorFixture
+    {
+        private const string Server = "Server=127.0.0.1;Port=5432;User Id=postgres;Password=postgres;";
+
+        public VisitorFixture()
+        {
+            var conn = Server + "Database=ellano_test_j15";
+            using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
+            {
+                pg.Open();
+                new NpgsqlCommand("drop database if exists ellano_test_j15 with (force); create database ellano_test_j15", pg).ExecuteNonQuery();
+            }
+            using (var db = new NpgsqlConnection(conn))
+            {
+                db.Open();
+                new NpgsqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")), db).ExecuteNonQuery();
+                new NpgsqlCommand(@"insert into galmeliocrm_employees (employeeid, firstname, lastname) values (1, 'Ann', 'Lee');
+                    insert into ellano_stagestatus (stagestatusid, stagestatusname, refstatusid) values (1, 'CheckIn', 1), (2, 'CheckOut', 2);
+                    insert into ellano_stages (stageid, stagename, stagestatusid, installedappid) values (1, 'In', 1, 5), (2, 'Out', 2, 5);
+                    insert into galmeliocrm_visitors (visitorid, fullname, mobilenumber, code, employeeid, stageid, installedappid, purposeofvisit, title)
+                        values (1, 'Bob Day', '9000000001', 'V-IN', 1, 1, 5, 2, 1), (2, 'Cy Fox', '9000000002', 'V-OUT', 1, 2, 5, 4, 2),
+                               (3, 'Di Gray', '9000000003', 'V-NEW', 1, 1, 5, 1, 2);
+                    insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Visitors', 0);
+                    insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid) values (1, 'Onboarding', '5', 1);
+                    insert into ellanoautomationutilities_progesstodos (todoid, workflowid, name, query, ""index"", taskopen, todoopencount)
+                        values (1, 1, 'has visitors', 'select 1 from galmeliocrm_visitors', 1, false, 0),
+                               (2, 1, 'has contacts', 'select 1 from galmeliocrm_contacts', 2, false, 0),
+                               (3, 1, 'opened task', null, 3, true, 0);", db).ExecuteNonQuery();
+            }
+            DbRegistry.RegisterDatabase("15", conn, "ellano_test_j15");
+            var container = DependencyConfig.GetContainer();
+            container.RegisterType<IRepository, Repository>();
+            container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
+            container.RegisterType<IDbContext, Ellano.Data.DbProviders.PgSqlDbProvider.DbContext>();
+            container.RegisterType<INsDbContext, Ellano.Data.DbProviders.MongoDbProvider.DbContext>();
+            DependencyConfig.Register();
+        }
+
+        public static AppIdentity Identity() => new AppIdentity("tester", 1) { TenantId = 15, IsAdmin = true };
+
+        public static object Scalar(string sql)
+        {
+            using var db = new NpgsqlConnection(Server + "Database=ellano_test_j15");
+            db.Open();
+            return new NpgsqlCommand(sql, db).ExecuteScalar();
+        }
+
+        public static ExpandoObject Obj(params (string, object)[] values)
+        {
+            var obj = new ExpandoObject();
+            foreach (var (key, value) in values) ((IDictionary<string, object>)obj)[key] = value;
+            return obj;
+        }
+    }
+
+    [CollectionDefinition("j15")]
+    public class VisitorCollection : ICollectionFixture<VisitorFixture> { }
+
+    [Collection("j15")]
+    public class VisitorTests
+    {
+        private readonly IVisitorManager _visitors = DependencyConfig.Resolve<IVisitorManager>();
+        private static SelectRequest Read() => SelectRequest.NewRequest(VisitorFixture.Identity());
+        private static ActionRequest Act() => ActionRequest.NewRequest(VisitorFixture.Identity());
+
+        [Fact]
+        public async Task VisitorIsFoundByCodeWithItsHostAndStageUnlessCheckedOutOrUnknown()
+        {
+            var found = await _visitors.GetpreVisitorsAsync(Read(), "V-IN");
+            Assert.Equal(("Bob Day", "AnnLee", "Official Meeting", "Mr", "CheckIn"), (found.Result.FullName, found.Result.HostName, found.Result.PurposeOfVisitType, found.Result.TitleName, found.Result.StageStatusName));
+
+            Assert.Equal("you have been already checked out", (await _visitors.GetpreVisitorsAsync(Read(), "V-OUT")).Message);
+            Assert.Equal("404", (await _visitors.GetpreVisitorsAsync(Read(), "NOPE")).Code);
+        }
+
+        [Fact]
+        public async Task VisitorIsFoundByMobileNumber()
+        {
+            var found = await _visitors.VisitorsbyMobileNumberAsync(Read(), "9000000002");
+            Assert.Equal((2L, "Cy Fox", "Package Delivery"), (found.Result.VisitorId, found.Result.FullName, found.Result.PurposeOfVisitType));
+        }
+
+        [Fact]
+        public async Task AgreementIsRecordedForAKnownVisitorOnly()
+        {
+            Assert.Equal(ResponseStatus.Success, (await _visitors.VisitorAgreementAsync(Act(), 3)).Status);
+            Assert.Equal(true, VisitorFixture.Scalar("select agreement from galmeliocrm_visitors where visitorid = 3"));
+            Assert.Equal("Visitor Not Found", (await _visitors.VisitorAgreementAsync(Act(), 99)).Message);
+        }
+
+        [Fact]
+        public void CapturedImageBecomesTheVisitorsPhoto()
+        {
+            // An action method outside the interface: the generic route reaches it by reflection.
+            _visitors.GetType().GetMethod("SaveVisitorImageAsync").Invoke(_visitors, new object[] { Act(), VisitorFixture.Obj(("visitorid", "2"), ("image", "files/cy.png")) });
+            Assert.Equal("files/cy.png", VisitorFixture.Scalar("select photourl from galmeliocrm_visitors where visitorid = 2"));
+        }
+
+        [Fact]
+        public async Task PhoneVerifyStopsAnUnverifiedWalkInButNotAPreInvite()
+        {
+            var provider = new ReflectionHelper().Create<IFormActionProvider>("Galmelio.CRM.Visitors.ActionProviders.Visitorphoneverifypreaction");
+            var walkIn = await provider.ExecuteAsync(Act(), new FormActionProviderObject { RequestObject = VisitorFixture.Obj(("visitortypeid", 1), ("isverified", "false")), DefaultPKValue = 4 });
+            var preInvite = await provider.ExecuteAsync(Act(), new FormActionProviderObject { RequestObject = VisitorFixture.Obj(("visitortypeid", 2), ("isverified", "false")), DefaultPKValue = 4 });
+
+            Assert.Equal("Please Verify Mobile Number", walkIn.Message);
+            Assert.Equal((ResponseStatus.Success, 4L), (preInvite.Status, preInvite.Result.PkValue));
+        }
+    }
+
+    [Collection("j15")]
+    public class AutomationProgressTests
+    {
+        // The generic route calls the registered manager's attributed methods, some of them outside the interface.
+        private readonly AutomationProgressManager _progress = (AutomationProgressManager)DependencyConfig.Resolve<IAutomationProgressManager>();
+
+        [Fact]
+        public async Task WorkflowProgressCountsToDosWhoseQueryFindsRows()
+        {
+            var details = (await _progress.GetWorkFlowToDosDetailsAsync(SelectRequest.NewRequest(VisitorFixture.Identity()), 1)).Result;
+
+            Assert.Equal(new[] { "has visitors" }, ((List<Ellano.Platform.AutomationUtilities.Infos.AutomationToDo>)details["completedTodos"]).Select(t => t.Name));
+            Assert.Equal(100m / 3, (decimal)details["percentage"], 10);
+        }
+
+        [Fact]
+        public async Task OpenCountChangesOnlyForOpenTaskToDos()
+        {
+            var request = ActionRequest.NewRequest(VisitorFixture.Identity());
+            Assert.Equal(ResponseStatus.Success, (await _progress.UpdateToDoOpenCountAsync(request, 3, true)).Status);
+            Assert.Equal(1, VisitorFixture.Scalar("select todoopencount from ellanoautomationutilities_progesstodos where todoid = 3"));
+            Assert.Equal("Work Flow ToDo is not Open Task Type", (await _progress.UpdateToDoOpenCountAsync(request, 1, true)).Message);
+        }
+
+        [Fact]
+        public async Task WorkflowActionSwitchesTheWorkflowAndItsAppGroups()
+        {
+            var provider = new ReflectionHelper().Create<IFormActionProvider>("Ellano.Platform.AutomationUtilities.Providers.ActionProviders.WorkFlowAutomationActionProvider");
+            var obj = VisitorFixture.Obj(("appgroup", "5"), ("dashboardgroup", ""), ("reportgroup", ""), ("workflowid", "1"));
+            var response = await provider.ExecuteAsync(ActionRequest.NewRequest(VisitorFixture.Identity()), new FormActionProviderObject { RequestObject = obj });
+
+            Assert.Equal((ResponseStatus.Success, 1L), (response.Status, response.Result.PkValue));
+            Assert.Equal(2, VisitorFixture.Scalar("select statusid from ellanoautomationutilities_workflows where workflowid = 1"));
+            Assert.Equal(1, VisitorFixture.Scalar("select statusid from ellano_installedapps where installedappid = 5"));
+        }
+    }
+}
