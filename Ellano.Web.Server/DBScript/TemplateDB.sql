@@ -6404,3 +6404,12 @@ alter table ellanoautomationutilities_workflows add column if not exists created
 alter table ellanoautomationutilities_workflows add column if not exists versionguid text;
 alter table ellanoautomationutilities_progesstodos add column if not exists ispretask integer default 0;
 alter table ellanoautomationutilities_progesstodos add column if not exists iscompleted boolean default false;
+
+-- 008 Conflicts: the columns the Conflict/ConflictLog infos read that ellanoutilities_conflicts lacks.
+alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false;
+alter table ellanoutilities_conflicts add column if not exists countreportid bigint default 0;
+alter table ellanoutilities_conflicts add column if not exists datareportid bigint default 0;
+alter table ellanoutilities_conflicts add column if not exists iscomparison boolean default false;
+alter table ellanoutilities_conflicts add column if not exists iscomparisonconflict boolean default false;
+alter table ellanoutilities_conflicts add column if not exists query text;
+alter table ellanoutilities_conflicts add column if not exists stageid bigint default 0;
