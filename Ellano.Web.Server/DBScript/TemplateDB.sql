@@ -5341,7 +5341,7 @@ create table if not exists galmeliocommunications_templateproviders (
     groupname text,
     viewname text,
     seriesid bigint default 0,
-    appproviderid bigint default 0,
+    appproviderid text,
     versionguid text,
     createddate timestamp default now(),
     createdby bigint default 0,

@@ -38,6 +38,8 @@ namespace Ellano.Tests.Galmelio
                     insert into galmeliocrm_visitors (visitorid, fullname, mobilenumber, code, employeeid, stageid, installedappid, purposeofvisit, title)
                         values (1, 'Bob Day', '9000000001', 'V-IN', 1, 1, 5, 2, 1), (2, 'Cy Fox', '9000000002', 'V-OUT', 1, 2, 5, 4, 2),
                                (3, 'Di Gray', '9000000003', 'V-NEW', 1, 1, 5, 1, 2);
+                    insert into galmeliocommunications_templateproviders (templateproviderid, systemname) values (1, 'Galmelio_Extension_CRM_CRM_TemplateProvider_Visitors');
+                    insert into galmeliocommunications_templates (templateid, templateproviderid, templatetext) values (1, 1, '<p>{{fullname}} meets {{HostName}}: {{purposeofvisit}} %28{{code}}%29</p>');
                     insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Visitors', 0);
                     insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid) values (1, 'Onboarding', '5', 1);
                     insert into ellanoautomationutilities_progesstodos (todoid, workflowid, name, query, ""index"", taskopen, todoopencount)
@@ -96,6 +98,14 @@ namespace Ellano.Tests.Galmelio
         {
             var found = await _visitors.VisitorsbyMobileNumberAsync(Read(), "9000000002");
             Assert.Equal((2L, "Cy Fox", "Package Delivery"), (found.Result.VisitorId, found.Result.FullName, found.Result.PurposeOfVisitType));
+        }
+
+        [Fact]
+        public async Task VisitorPassFillsTheVisitorTemplate()
+        {
+            var pass = await _visitors.GetVisitorshtmlAsync(Read(), 1);
+            Assert.Equal("<p>Bob Day meets AnnLee: Official Meeting (V-IN)</p>", pass.Result.PrintHTML);
+            Assert.Equal("visitor  Not Found", (await _visitors.GetVisitorshtmlAsync(Read(), 99)).Message);
         }
 
         [Fact]
