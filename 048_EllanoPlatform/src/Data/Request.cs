@@ -192,6 +192,14 @@ namespace Ellano.Platform.Data
             return await this.CommitTransactionAsync(true);
         }
 
+        /// <summary>
+        /// Commits with auditing on; the name says which step commits (callers pass their method's).
+        /// </summary>
+        public async Task<bool> CommitTransactionAsync(string name)
+        {
+            return await this.CommitTransactionAsync(true);
+        }
+
         public void SendNotification(Request request, long __Id) {
 
             if ((OnNotificationCreated != null)) OnNotificationCreated(request,__Id);
@@ -252,11 +260,6 @@ namespace Ellano.Platform.Data
         public async Task<RequestTransaction> BeginTransactionAsync(string caller, string file = null, int line = 0)
         {
             return await this.BeginTransactionAsync();
-        }
-
-        public async Task<bool> CommitTransactionAsync(string caller)
-        {
-            return await this.CommitTransactionAsync();
         }
 
         public async Task<bool> CommitTransactionAsync(bool audit, string caller, string file = null, int line = 0)
