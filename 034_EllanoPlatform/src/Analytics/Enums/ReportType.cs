@@ -11,6 +11,12 @@ namespace Ellano.Platform.Analytics.Enums
         KPI = 3,
         API = 4,
         Rdlc =5,
-        View = 6
+        View = 6,
+        Report = 7,
+        Pivot = 8,
+
+        // Other names 027's providers use.
+        Dynamic = 9,
+        SqlQuery = 10
     }
 }
