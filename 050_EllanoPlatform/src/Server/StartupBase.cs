@@ -30,6 +30,9 @@ using System.Net.Http;
 using Ellano.Core;
 using Ellano.Web.Server;
 using System.Collections.Generic;
+using SqlDialect = Ellano.Data.Sql.SqlDialect;
+using NoSqlDialect = Ellano.Data.NoSql.NoSqlDialect;
+using ConnectionInfo = Ellano.Data.ConnectionInfo;
 
 namespace Ellano.Platform.Server
 {
