@@ -87,7 +87,7 @@ namespace Ellano.Platform.Analytics.Managers
                     // A shown column matches an existing one when any of name, alias or label is
                     // equal; the first match wins, so two existing columns sharing a label resolve
                     // to the earlier one.
-                    var idx = existingColumns.FindIndex(t => t.Name == rpCol.Name || t.AliasName == rpCol.AliasName || t.Label == rpCol.Label);
+                    var idx = existingColumns.FindIndex(t => t.ReportColumnName == rpCol.ReportColumnName || t.AliasName == rpCol.AliasName || t.DisplayText == rpCol.DisplayText);
                     if (idx > -1)
                     {
                         var col = existingColumns[idx];

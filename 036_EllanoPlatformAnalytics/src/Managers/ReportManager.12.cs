@@ -1,4 +1,5 @@
 using System;
+using Ellano.Platform.Reminders.Enums;
 using System.IO;
 using System.Data;
 using System.Linq;
@@ -237,7 +238,7 @@ namespace Ellano.Platform.Analytics.Managers
                             FromUserId = sactionrequest.Identity.UserId,
                             ReminderTypeId = (int)ReminderType.File,
                             ReminderDate = DateTime.UtcNow,
-                            UrlType=NotificationType.File.ToString()
+                            UrlType=NotificationType.FileDownload.ToString()
                         };
                     }
                     else

@@ -51,7 +51,7 @@ namespace Ellano.Platform.Analytics.Managers
 			{
 				string applied_column = cardResponse.Result.AppliedColumn.Trim();
 				Exp f = srequest.Filter();
-				var ReportColumnDataType = await GetReportColumnDataTypeAsync(srequest, obj.ReportId, applied_column);
+				var ReportColumnDataType = (int)await GetReportColumnDataTypeAsync(srequest, obj.ReportId, applied_column);
 				// Data types 3 and 4 compare the board value as a long; any other type compares it
 				// as a string.
 				if (ReportColumnDataType == 3 || ReportColumnDataType == 4 && obj.BoardName != null)

@@ -1,4 +1,5 @@
 using Ellano.Data;
+using DotNetType = Ellano.Platform.Analytics.Enums.DataType;
 using Ellano.Data.Enums;
 using Ellano.Data.Sql;
 using Ellano.Helpers;

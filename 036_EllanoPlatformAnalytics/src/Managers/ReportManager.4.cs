@@ -1,4 +1,5 @@
 using System;
+using Ellano.Platform.DataSources.Enums;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -25,6 +26,7 @@ using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Common.Infos;
 using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 using Report = Ellano.Platform.Analytics.Infos.Report;
+using DataList = Ellano.Platform.DataSources.Infos.DataList;
 
 namespace Ellano.Platform.Analytics.Managers
 {

@@ -1,4 +1,5 @@
 using Ellano.Data;
+using SubReportTypes = Ellano.Platform.Analytics.Enums.SubReportType;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Data;
@@ -86,7 +87,7 @@ namespace Ellano.Platform.Analytics.Managers
 
                 if (sr.ChildReportId != 0)
                 {
-                    report = await ExportReportAsync(request, sr.ChildReportId);
+                    report = await ExportReportAsync(request, sr.ChildReportId, null);
                 }
 
                 var aliasName = "";

@@ -21,9 +21,9 @@ using CardViewInfo = Ellano.Platform.Analytics.Infos.CardView;
 using CalendarViewInfo = Ellano.Platform.Analytics.Infos.CalendarView;
 using DynamicFilterInfo = Ellano.Platform.Analytics.Infos.DynamicFilter;
 using FilterRoleInfo = Ellano.Platform.Analytics.Infos.FilterRole;
-using CardView = Ellano.Platform.Analytics.Providers.CardView;
-using CalendarView = Ellano.Platform.Analytics.Providers.CalendarView;
-using MapView = Ellano.Platform.Analytics.Providers.MapView;
+using CardView = Ellano.Platform.Analytics.Requests.CardView;
+using CalendarView = Ellano.Platform.Analytics.Requests.CalendarView;
+using MapView = Ellano.Platform.Analytics.Requests.MapView;
 using DynamicFilters = Ellano.Platform.Analytics.Providers.DynamicFilters;
 
 namespace Ellano.Platform.Analytics.Managers
@@ -272,11 +272,11 @@ namespace Ellano.Platform.Analytics.Managers
                 for (int i = 0; i < dynamicfilters.Count; i++)
                 {
                     DynamicFilterInfo dfill = dynamicfilters[i];
-                    var isDateFilter = dfill.DataType == (int)FilterTypes.DateFilter;
-                    var isTextBox = dfill.ControlTypeId == (int)DynamicFilterControlTypes.TextBox;
+                    var isDateFilter = dfill.DataType == (int)Ellano.Platform.Analytics.Enums.DataType.DateTime;
+                    var isTextBox = dfill.ControlTypeId == (int)Ellano.Platform.Analytics.Enums.ControlType.Textbox;
                     DataList datalistExported = null;
                     // Date filters never get a data list, even when they carry a DatalistId.
-                    if (dfill.DatalistId > 0 && dfill.DataType != (int)FilterTypes.DateFilter)
+                    if (dfill.DatalistId > 0 && dfill.DataType != (int)Ellano.Platform.Analytics.Enums.DataType.DateTime)
                     {
                         // Data lists are deduplicated by DataListName, not by id, so a list
                         // already exported for an earlier filter is reused without another export

@@ -502,7 +502,7 @@ namespace Ellano.Platform.Analytics.Managers
 					                };
 					                // Providers with any templates get the template viewer; all
 					                // others get the table viewer.
-					                reportReq.ViewerTypeId = repProvider?.Templates?.Any()==true ? (long) ViewerTypes.Template : (long) ViewerTypes.Table;
+					                reportReq.ViewerTypeId = repProvider?.Templates?.Any()==true ? (long) Ellano.Platform.Analytics.Enums.ViewerType.Template : (long) Ellano.Platform.Analytics.Enums.ViewerType.Table;
 					                //save report
 					                var reportcolumnlist = new List<Ellano.Platform.Analytics.Requests.ReportColumn>();
 					                if(repProvider.ReportColumns.Count>0)

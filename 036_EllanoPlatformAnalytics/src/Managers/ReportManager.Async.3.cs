@@ -65,7 +65,7 @@ namespace Ellano.Platform.Analytics.Managers
 								// Zero means no display mode was chosen; it defaults to landscape
 								// before saving.
 								if (Template.DisplayModeTypeId == 0)
-									Template.DisplayModeTypeId = (int)DisplayModeType.Landscape;
+									Template.DisplayModeTypeId = (int)Ellano.Platform.Analytics.Enums.DisplayModeType.Landscape;
 
 								var tempViewresult = await _viewerManager.SaveTemplateViewAsync(request, Template);
 								if (tempViewresult.Result != null)
@@ -106,7 +106,7 @@ namespace Ellano.Platform.Analytics.Managers
 							// A stored viewer is kept only if both its viewer id and viewer type
 							// match a template saved above; every match is removed from
 							// TemplateDelList, so what remains is deleted next.
-							var Template = TemplateDelList.Find(x => x.ViewerId == Templates[i].TemplateViewId && x.ViewerTypeId == Templates[i].ViewerTypeId);
+							var Template = TemplateDelList.Find(x => x.ViewerId == Templates[i].TemplateViewId && x.ViewerTypeId == (int)Ellano.Platform.Analytics.Enums.ViewerType.Template);
 							if (Template != null)
 							{
 								TemplateDelList.Remove(Template);
@@ -223,7 +223,7 @@ namespace Ellano.Platform.Analytics.Managers
 			{
 				var srequest = SelectRequest.FromRequest(aRequest);
 				srequest.Filter(workerRequest.Filter);
-				await GetReportDataForExportAsync(srequest, obj, workerRequest.AutoDownLoad, workerRequest.FilePath);
+				await GenerateReport(srequest, obj, workerRequest.AutoDownLoad, workerRequest.FilePath);
 			}
 
 

@@ -133,7 +133,7 @@ namespace Ellano.Platform.Analytics.Managers
                 }
                 if (query.Contains("{rolesetting"))
                 {
-                    query = GetRoleSetting(query);
+                    query = GetRoleSetting(query, "", "");
                 }
                 query = _datalistManager.ReplaceCurrencyParametersAsync(srequest, query);
                 int decimals = srequest.Identity.GetSetting<int>("roundoff");
@@ -226,7 +226,7 @@ namespace Ellano.Platform.Analytics.Managers
             // and as the explicit sort.
             SelectOptions options = new SelectOptions { DefaultSort = "fn_updatedatalistcolumnidsintoreportcolumnvalues", Parameters = null, Query = sql, __TableName = "" };
             srequest.SortBy(new SortList {
-                    new Ellano.Data.Sorting.Sort { Field = "fn_updatedatalistcolumnidsintoreportcolumnvalues", Order = SortOrder.Ascending }
+                    new Ellano.Data.Sorting.Sort("fn_updatedatalistcolumnidsintoreportcolumnvalues", SortOrder.Ascending)
                 });
             return await GetJsonAsync(srequest, "", options);
         }
@@ -235,7 +235,7 @@ namespace Ellano.Platform.Analytics.Managers
             string sql = "select * from fn_updatereportjson(" + ReportId + ")";
             SelectOptions options = new SelectOptions { DefaultSort = "fn_updatereportjson", Parameters = null, Query = sql, __TableName = "" };
             srequest.SortBy(new SortList {
-                    new Ellano.Data.Sorting.Sort { Field = "fn_updatereportjson", Order = SortOrder.Ascending }
+                    new Ellano.Data.Sorting.Sort("fn_updatereportjson", SortOrder.Ascending)
                 });
             return await GetJsonAsync(srequest, "", options);
         }

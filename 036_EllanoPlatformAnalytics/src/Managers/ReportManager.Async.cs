@@ -325,7 +325,7 @@ namespace Ellano.Platform.Analytics.Managers
 
                 var filter = srequest.Filter();
                 var installedappidss = installedappids.Select(x => x.InstalledAppId).ToList().ToArray();
-                filter &= Exp.In(Apps.Infos.InstalledApp.Property.InstalledAppid.ToString(), installedappidss);
+                filter &= Exp.In(Apps.Infos.InstalledApp.Property.InstalledAppId.ToString(), installedappidss);
                 IAppManager appmanager = DependencyConfig.Resolve<IAppManager>();
                 srequest.Filter(filter);
                 var installedapps = await appmanager.GetInstalledAppsAsync(srequest, 0);

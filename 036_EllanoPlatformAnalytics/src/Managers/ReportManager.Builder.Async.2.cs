@@ -1,4 +1,5 @@
 using System;
+using Ellano.Security.Principal;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

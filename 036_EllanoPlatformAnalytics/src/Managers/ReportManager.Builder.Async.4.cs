@@ -25,7 +25,7 @@ internal partial class ReportManager
     {
         SelectRequest srequest = SelectRequest.FromRequest(request);
         SelectResponse<Infos.Report> reportInfoResponse = await GetFullReportInfoAsync(srequest, duplicateReport.ReportId);
-        if (reportInfoResponse != null && reportInfoResponse.IsSuccess())
+        if (reportInfoResponse != null && reportInfoResponse.Status == ResponseStatus.Success)
         {
             Infos.Report reportInfo = reportInfoResponse.Result;
 
@@ -173,7 +173,7 @@ internal partial class ReportManager
                     // All four viewer kinds are imported in one call, and only after every kind
                     // has been collected.
                     ActionResponse<List<Infos.ViewerType>> viewersRes = await this.ImportViewersAsync(request, reportViewers, reportId, saveReportResponse.Result.ReportName);
-                    if (!viewersRes.IsSuccess())
+                    if (viewersRes.Status != ResponseStatus.Success)
                     {
                         // Rollback and commit run only when this call started the transaction. An
                         // outer caller that owns the transaction decides the outcome itself.
@@ -224,7 +224,7 @@ internal partial class ReportManager
                             Requests.Filter fil = requestObj.Filters[i];
                             fil.ReportId = reportId;
                             ActionResponse<Infos.Filter> saveResponse = await this._filterManager.SaveFilterAsync(request, fil);
-                            if (!saveResponse.IsSuccess())
+                            if (saveResponse.Status != ResponseStatus.Success)
                             {
                                 if (trasacation.StartedLocal)
                                     await request.RollbackTransactionAsync();

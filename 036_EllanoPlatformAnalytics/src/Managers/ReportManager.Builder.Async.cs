@@ -340,7 +340,7 @@ namespace Ellano.Platform.Analytics.Managers
                         var _reportVersionInfo = await appManager.GetUniqueIdAsync(srequest, reportEntity.UniqueId);
                         if (_reportVersionInfo.Result == null)
                         {
-                            var versionReq = new Apps.Requests.AppVersion()
+                            var versionReq = new Ellano.Platform.Apps.Requests.AppVersion()
                             {
                                 ReportId = _Reportresult.Result.__Id,
                                 Description = _Reportresult.Result.Description,
@@ -352,7 +352,7 @@ namespace Ellano.Platform.Analytics.Managers
                                 ProviderType = DependentType.Report.ToString()
                             };
 
-                            var saveversion = await appManager.SaveDefaultVersionWithFileAsync(request, versionReq, Apps.Enums.DependentType.Report);
+                            var saveversion = await appManager.SaveDefaultVersionWithFileAsync(request, versionReq, Ellano.Platform.Apps.Enums.DependentType.Report);
                             // A failed version save rolls back the report as well.
                             if (saveversion.Status == ResponseStatus.Error)
                             {

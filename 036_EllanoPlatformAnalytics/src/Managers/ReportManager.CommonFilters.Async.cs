@@ -113,7 +113,7 @@ namespace Ellano.Platform.Analytics.Managers
                     DynamicFilters Fil = new DynamicFilters();
                     Fil.ParameterName = commonFilter.ApplyFor;
                     Fil.ParameterValue = commonFilter.CasCadingValue;
-                    Fil.ExpOp = (long)Ellano.Data.Expressions.Exp.Op.Eq;
+                    Fil.ExpOp = (int)Ellano.Data.Expressions.Exp.Op.Eq;
                     Fil.FontCaseTypeId = 1;
                     var FilExp = await GetParametersAsync(srequest, Fil, 0L, false, datalistColInfo.Result.DataTypeId, Parameters);
 
@@ -378,7 +378,7 @@ namespace Ellano.Platform.Analytics.Managers
         private async Task<SelectResponse<CommonFilter>> GetCommonFilterAsync(SelectRequest request, long DataListId, string TextColumn)
         {
             var exp = request.Filter();
-            exp &= I.Exp.Eq(CommonFilter.Property.DataListId.ToString(), DataListId);
+            exp &= I.Exp.Eq(CommonFilter.Property.DatalistId.ToString(), DataListId);
             exp &= I.Exp.Eq(CommonFilter.Property.TextColumn.ToString(), TextColumn);
 
             request.Filter(exp);

@@ -1,4 +1,5 @@
 using System;
+using ColumnDataType = Ellano.Platform.Analytics.Enums.DataType;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading.Tasks;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DataType = Ellano.Platform.Analytics.Enums.DataType;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
@@ -144,7 +145,7 @@ namespace Ellano.Platform.Analytics.Managers
             {
                 // Filters of data-list type drop any DataListId and ValueColumn from the file,
                 // since ids from another system do not apply here.
-                if (dfills.DataType == DataType.DataList)
+                if (dfills.DataType == (int)DataType.DataList)
                 {
                     dfills.DataListId = 0;
                     dfills.ValueColumn = "";
@@ -175,13 +176,13 @@ namespace Ellano.Platform.Analytics.Managers
                 {
                     List<DynamicFilter> getDynamicFilters = getDynamicFiltersResponse.Result;
 
-                    var colsList = dynamicFilters.Select(i => i.DataColumn).ToList();
+                    var colsList = dynamicFilters.Select(i => i.IsFilterableColumn).ToList();
                     dynamicFilters.ForEach(
                         obj =>
                         {
                             // Display names are put into title form before saving, but only when
                             // the report already has dynamic filters.
-                            obj.DisplayName = Humanizer.AsTitle(obj.DisplayName);
+                            obj.DisplayName = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(obj.DisplayName);
                         });
                     // New indexes start at the count of filters the report already has. With 3
                     // existing filters, the imported ones get 3, 4, 5 in list order.
@@ -192,7 +193,7 @@ namespace Ellano.Platform.Analytics.Managers
                         // FindIndex returns the first filter with this DataColumn, so when two
                         // imported filters share a column that first one is renumbered twice and
                         // the later duplicate keeps its imported Index.
-                        int idx = dynamicFilters.FindIndex(p => p.DataColumn == colsList[i]);
+                        int idx = dynamicFilters.FindIndex(p => p.IsFilterableColumn == colsList[i]);
                         if (idx > -1)
                         {
                             Requests.DynamicFilter by = dynamicFilters[idx];

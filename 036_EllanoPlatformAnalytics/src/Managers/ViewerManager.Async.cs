@@ -847,7 +847,7 @@ namespace Ellano.Platform.Analytics.Managers
 
             if (ReportId != 0)
                 exp &= Exp.Eq(ViewerType.Property.ReportId.ToString(), ReportId);
-            exp &= Exp.Eq(ViewerType.Property.Status.ToString(), 1);
+            exp &= Exp.Eq(ViewerType.Property.StatusId.ToString(), 1);
             request.Filter(exp);
             return await GetListAsync<ViewerType>(request);
         }

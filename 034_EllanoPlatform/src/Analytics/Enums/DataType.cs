@@ -18,6 +18,7 @@ namespace Ellano.Platform.Analytics.Enums
         Byte = 8,
         Boolean = 9,
         Object = 10,
+        DataList = 11,
 
         // Other names 027's providers use.
         SingleLineText = String,

@@ -13,6 +13,15 @@ namespace Ellano.Platform.Analytics.Infos
     [Serializable]
     public class CommonFilter : BaseInfo,IInfo
     {
+        /// <summary>
+        /// Cascading control types of a common filter (ControlTypeId); 4 is the cascading autocomplete.
+        /// </summary>
+        public enum ControlType
+        {
+            Cascading = 4,
+            Cascading2 = 7
+        }
+
         #region Get Properties
 
         public long CommonFilterId{ get; set; }

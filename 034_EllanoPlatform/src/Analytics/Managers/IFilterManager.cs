@@ -46,8 +46,6 @@ namespace Ellano.Platform.Analytics.Managers
         Task<ActionResponse<Infos.Filter>>
             DeleteFilterAsync(ActionRequest request, long Id);
 
-        Task<ActionResponse> UpdateFilterIndexeAsync(ActionRequest request, long FilterId, int DefaultIndex);
-
         Task<ActionResponse<Infos.DefaultFilter>>
             DeleteDefaultFilterAsync(ActionRequest request, long Id);
 
@@ -61,9 +59,6 @@ namespace Ellano.Platform.Analytics.Managers
         Task<ActionResponse>
             RemoveViewRoleAsync(ActionRequest request, FilterRole obj);
 
-        Task<SelectResponse<List<Infos.FilterRole>>>
-            GetFilterRolesAsync(SelectRequest request, long FilterId);
-
         /// <summary>
         /// IsView chooses whether the role is given view or change access to the filter.
         /// </summary>
@@ -72,8 +67,6 @@ namespace Ellano.Platform.Analytics.Managers
 
         Task<SelectResponse<List<Infos.FilterRole>>>
             GetFilterRolesByReportIdAsync(SelectRequest request, long reportId);
-
-        Task<SelectResponse<List<Infos.FilterOption>>> GetOptionsAsync(SelectRequest request, long FilterId);
 
         /// <summary>
         /// Get Express OptionsAsync.
@@ -85,8 +78,6 @@ namespace Ellano.Platform.Analytics.Managers
         /// <returns></returns>
         Task<SelectResponse<Infos.FilterOption>> GetOptionAsync(SelectRequest request, long FilterId,
             string OptionName, int expoptid);
-
-        Task<ActionResponse> RemoveFilterOptionAsync(ActionRequest request, Requests.FilterOption obj);
 
         /// <summary>
         /// Deletes the listed options of the given filter in one call.

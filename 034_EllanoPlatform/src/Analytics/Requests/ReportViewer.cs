@@ -117,6 +117,8 @@ namespace Ellano.Platform.Analytics.Requests
         public bool IsUnLimited { get; set; }
         public string Formula { get; set; }
         public bool IsCustomFilter { get; set; }
+        public string FilterName { get; set; }
+        public bool IsStatic { get; set; }
     }
 
     public class CustomFilters

@@ -17,6 +17,8 @@ namespace Ellano.Platform.DataSources.Enums
 
         // Other sources 027's data-list providers name.
         EllanoDataListProvider = 3,
-        Logs = 4
+        Logs = 4,
+        Mysql = 5,
+        Druid = 6
     }
 }

@@ -12,5 +12,6 @@ public enum ReminderType
 	Notification = 6,
 	Process = 7,
 	Chat = 8,
-	PopUpNotification = 9
+	PopUpNotification = 9,
+	File = 10
 }

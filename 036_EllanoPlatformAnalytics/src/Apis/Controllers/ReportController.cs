@@ -74,7 +74,7 @@ namespace Ellano.Platform.Analytics.Apis.Controllers
         {
             var request = await GetSelectRequestAsync();
             if (request == null) return GetUnAuthorizeSelectResponse();
-            return await _reportManager.ExportUserDefinedReportsAsync(request);
+            return await _reportManager.ExportNonInternalReportsAsync(request);
         }
 
         [HttpPost]

@@ -1,4 +1,5 @@
 using System;
+using DataTypes = Ellano.Platform.Data.Enums.DataTypes;
 using System.Collections.Generic;
 using System.Linq;
 using Ellano.Platform.DataSources.Requests;
