@@ -257,7 +257,7 @@ namespace Ellano.Platform.Data
 
         // The forms callers write naming the calling method (and its file and line); the
         // transaction log takes its stack trace itself.
-        public async Task<RequestTransaction> BeginTransactionAsync(string caller, string file = null, int line = 0)
+        public async Task<RequestTransaction> BeginTransactionAsync(string methodName, string file = null, int line = 0)
         {
             return await this.BeginTransactionAsync();
         }

@@ -25,15 +25,15 @@ namespace Ellano.Platform.Data
             return new SelectResponse<T> { Code = code, Errors = errors, Message = "Failed", Status = ResponseStatus.Error };
         }
 
-        public static SelectResponse<T> CreateErrorResponse(string code, string error)
+        public static SelectResponse<T> CreateErrorResponse(string code, string message)
         {
-            return new SelectResponse<T> { Code = code, Errors = null, Message = error, Status = ResponseStatus.Error };
+            return new SelectResponse<T> { Code = code, Errors = null, Message = message, Status = ResponseStatus.Error };
         }
 
         /// <summary>
         /// On success Code is "" here, unlike the "0" used by ActionResponse.
         /// </summary>
-        public static SelectResponse<T> CreateSuccessResponse(string message, T returnObject, long totalRecords = 0)
+        public static SelectResponse<T> CreateSuccessResponse(string message, T result, long totalRecords = 0)
         {
             return new SelectResponse<T>
             {
@@ -41,7 +41,7 @@ namespace Ellano.Platform.Data
                 Errors = null,
                 Message = message,
                 Status = ResponseStatus.Success,
-                Result = returnObject,
+                Result = result,
                 TotalRecords = totalRecords
             };
         }

@@ -20,6 +20,8 @@ using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Tenants.Managers;
 using Ellano.Security.Principal;
 using Sql = Ellano.Data.Sql;
+using DataTable = System.Data.DataTable;
+using StatusCodes = Ellano.Platform.Data.RowStatus;
 
 namespace Ellano.Platform.Membership.Managers
 {
@@ -365,7 +367,7 @@ namespace Ellano.Platform.Membership.Managers
                         InternalRoleName = role.Text,
                         Description = role.Text,
                     };
-                    if (role.Text == Ellano.Platform.Membership.Enums.InternalRole.Administrator.ToString())
+                    if (role.Text == Ellano.Platform.Membership.Enums.InternalRole.Super_Administrators.ToString())
                     {
                         internalrolerequest.IsAdminRole = true;
                     }
@@ -389,7 +391,7 @@ namespace Ellano.Platform.Membership.Managers
                             IsPublic = false,
                             SecurityMode = (int)Enums.RoleSecurityMode.Normal
                         };
-                        if (role.Text == Ellano.Platform.Membership.Enums.InternalRole.Administrator.ToString())
+                        if (role.Text == Ellano.Platform.Membership.Enums.InternalRole.Super_Administrators.ToString())
                         {
                             rolerequest.RoleName = "Administrators";
                             rolerequest.Description = "Administrators, Cannot be renamed or removed. System defined";
@@ -608,7 +610,7 @@ namespace Ellano.Platform.Membership.Managers
 
         public async Task<SelectResponse<AppRoleSetting>> GetAppRoleSettingAsync(SelectRequest request, long RoleId, string RefGuid, string SettingName, long? StageId) {
 			Exp exp = request.Filter() & Exp.Eq(AppRoleSetting.Property.RoleId.ToString() , RoleId ) & Exp.Eq(AppRoleSetting.Property.SettingName.ToString() , SettingName );
-            if (StageId.HasValue) exp &= Exp.Eq(AppRoleSetting.Property.StageId.ToString() , StageId.Value );
+            if (StageId.HasValue) exp &= Exp.Eq(AppRoleSetting.Property.Stage_Id.ToString() , StageId.Value );
 			if (!string.IsNullOrEmpty(RefGuid)) exp &= Exp.Eq(AppRoleSetting.Property.RefGuid.ToString() , RefGuid );
 			request.Filter(exp);
 			return await GetSingleAsync<AppRoleSetting>(request);

@@ -9,7 +9,6 @@ using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Membership.Entities;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Requests;
-using Ellano.Platform.Membership.Validation;
 using Ellano.Security.Principal;
 using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Common.Infos;
@@ -18,10 +17,8 @@ using Ellano.Dependency;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Core.Helpers.Extensions;
 using System.Dynamic;
 using System.Linq;
-using Ellano.Helpers.JsonHelper;
 using User = Ellano.Platform.Membership.Infos.User;
 using NsUser = Ellano.Platform.Membership.Infos.NsUser;
 
@@ -369,7 +366,7 @@ namespace Ellano.Platform.Membership.Managers
 
             await _nsRepository.SaveAsync<NsUserEntity>(request, entity);
 
-            SelectResponse<NsUser> Userinfo = await GetNsUserAsync(srequest, (long)entity.__Id);
+            SelectResponse<NsUser> Userinfo = await GetNsUserAsync(srequest, entity.__Id);
             NsUser sobj = Userinfo.Result;
             request.Identity.TenantId = tenantid;
             return ActionResponse<NsUser>.CreateSuccessResponse("saved success", sobj);

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using System.Dynamic;
 using System.ComponentModel;
 
-using Ellano.Core.Objects;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Data;
 using Ellano.Data.Sql;
 using Ellano.Data.Enums;
@@ -25,6 +23,7 @@ using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Membership.Requests;
 using Ellano.Platform.Membership.Entities;
+using Resources = Ellano.Platform.Common.Resources;
 
 namespace Ellano.Platform.Providers.ActionProviders
 {

@@ -41,7 +41,8 @@ namespace Ellano.Platform.Membership.Enums
         /// A separate value from None, which is 0.
         /// </summary>
         No_Match=28,
-        Admin=29
+        Admin=29,
+        GuestRole=30
 
 
     }

@@ -33,6 +33,7 @@ namespace Ellano.Security.Principal
         public long DeviceId { get; set; }
         public bool IsRestrictedUser { get; set; }
         public string PhotoUrl { get; set; }
+        public bool IsRedirectToChat { get; set; }
 
         public string AppUrl { get;  set; }
 
