@@ -8,7 +8,12 @@ namespace Ellano.Platform.Portability.Enums
         Draft = 1,
         Process = 2,
         Aborted = 3,
-        Complete = 4
+        Complete = 4,
+
+        // Other names 037's PortabilityManager uses.
+        Running = Process,
+        Failed = Aborted,
+        Passed = Complete
     }
 
 }

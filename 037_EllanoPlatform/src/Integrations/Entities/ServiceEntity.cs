@@ -1,7 +1,5 @@
 using System;
-using Ellano.Core.Model.Common.Common;
 using Ellano.Platform.Data;
-using Ellano.Platform.Security.Base;
 
 namespace Ellano.Platform.Integrations.Entities
 {

@@ -1,9 +1,7 @@
 using System;
-using Ellano.Core.Model.Common.Common;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
 using Ellano.Platform.Data;
-using Ellano.Platform.Security.Base;
 
 namespace Ellano.Platform.Integrations.Entities
 {

@@ -1,12 +1,10 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Ellano.Core.Model.Common.Common;
 
 #nullable enable
 
 using Ellano.Platform.Data;
-using Ellano.Platform.Security.Base;
 
 namespace Ellano.Platform.Integrations.Entities
 {

@@ -29,6 +29,8 @@ using System.Threading.Tasks;
 using Ellano.Platform.Membership;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Integrations.Enums;
+using Setting = Ellano.Platform.Integrations.Infos.Setting;
+using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
 
 namespace Ellano.Platform.Integrations.Managers
 {

@@ -1,41 +1,14 @@
 #region Imports
 
-using ChoETL;
 using System.Dynamic;
 using System.IO.Compression;
 using System.Threading.Tasks;
 using System.Xml.XPath;
 using RestSharp;
 using RestSharp.Authenticators;
-using Ellano.Helpers.ExcelHelper;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Helpers.Xml;
-using Ellano.Platform.Contractors.Contractors;
-using Ellano.Platform.Core;
-using Ellano.Platform.Core.Reports;
-using Ellano.Platform.Core.Providers.FTP;
-using Ellano.Platform.Core.Providers.RestApi;
-using Ellano.Platform.Core.Providers.Sftp;
-using Ellano.Platform.Core.ScriptExecution.Providers.Api.Minio;
-using Ellano.Platform.Core.ScriptExecution.Providers.Docker;
-using Ellano.Platform.Core.ScriptExecution.ScriptExecution;
-using Ellano.Platform.Core.Services.Request;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Validation;
-using Ellano.Platform.Infos;
-using Ellano.Platform.Infos.Base;
-using Ellano.Platform.Infos.Command;
-using Ellano.Platform.Infos.Data;
-using Ellano.Platform.Infos.Json;
-using Ellano.Platform.Infos.Xml;
-using Ellano.Platform.Integrations.Data;
-using Ellano.Platform.Integrations.DTOs;
 using Ellano.Platform.Integrations.Infos;
-using Ellano.Platform.Integrations.Infos.Providers.DocuMake;
-using Ellano.Platform.Integrations.Infos.Retry.Providers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Managers.Events;
-using Ellano.Utils.Standard;
 
 #endregion
 

@@ -18,7 +18,7 @@ namespace Ellano.Platform.Integrations.Managers
 {
     internal partial class ProviderManager : BaseManager, IProviderManager
     {
-        public async Task<ActionResponse> CallServiceAsync(IRequest request, CallService obj)
+        public async Task<ActionResponse> CallServiceAsync(IRequest request, ExecuteService obj)
         {
             DataApiLog apiLog = new DataApiLog()
             {

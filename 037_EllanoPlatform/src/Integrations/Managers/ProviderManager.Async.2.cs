@@ -1,37 +1,25 @@
 using Ellano.Core;
 using Ellano.Core.Helpers.AutoComplete;
-using Ellano.Core.Localization;
-using Ellano.Data.Entities;
 using Ellano.Data.Expressions;
-using Ellano.Helpers.SerializationHelper;
 using Ellano.Platform.Common;
 using Ellano.Platform.Common.Resources;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Integrations.Entities;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Requests;
-using Ellano.Platform.Tenants.Exceptions;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Integrations.Requests;
-using Ellano.Security.Cryptography;
-using Ellano.Platform.Setup.Infos;
 using Ellano.Helpers;
-using Ellano.Platform.Integrations.Helpers;
 using Newtonsoft.Json;
 using Ellano.Data;
 using Ellano.Security.Principal;
 using Ellano.Platform.Data;
 using Ellano.Platform.Tenants.Localization;
-using Ellano.Platform.MetaData.Managers;
 using System.Data;
 using System.Net.Mail;
 
 using System.Runtime.CompilerServices;
-using Ellano.BD.Http;
-using Ellano.Helpers.ConfigurationHelper;
 
-using Ellano.Helpers.ExcelHelper;
-using Attachment = Ellano.Platform.Setup.Infos.Attachment;
 using RowStatus = Ellano.Platform.Data.RowStatus;
 using Service = Ellano.Platform.Integrations.Infos.Service;
 using ProviderSetting = Ellano.Platform.Integrations.Infos.ProviderSetting;
@@ -40,7 +28,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Ellano.Platform.Browsers.Entities;
 
 namespace Ellano.Platform.Integrations.Managers
 {

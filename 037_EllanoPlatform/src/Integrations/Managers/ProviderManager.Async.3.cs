@@ -12,8 +12,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Integrations.Entities;
 using Ellano.Platform.Integrations.Requests;
-using Ellano.Platform.Integrations.Helpers;
-using Ellano.Platform.Apps.Helpers;
 using ProviderSetting = Ellano.Platform.Integrations.Requests.ProviderSetting;
 using ServiceSetting = Ellano.Platform.Integrations.Requests.ServiceSetting;
 using ServiceResponse = Ellano.Platform.Integrations.Requests.ServiceResponse;

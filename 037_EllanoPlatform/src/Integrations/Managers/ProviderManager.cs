@@ -1,7 +1,4 @@
 using System.Dynamic;
-using Ellano.DotNetCore.Helpers;
-using Ellano.IO;
-using Ellano.IO.Models.XAdESDotNet.ExcC14N;
 
 namespace Ellano.Platform.Integrations.Managers
 {
@@ -23,12 +20,9 @@ namespace Ellano.Platform.Integrations.Managers
     using System.Text.Json;
     using System.Threading.Tasks;
     using Helpers;
-    using Helpers.Files.Requests;
     using RestSharp;
     using RestSharp.Authenticators;
     using RestSharp.Serializers.Json;
-    using ChoETL;
-    using Excels;
 
     internal partial class ProviderManager : BaseManager, IProviderManager
     {

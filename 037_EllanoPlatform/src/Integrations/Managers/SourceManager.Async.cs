@@ -6,25 +6,17 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Entities;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Core.Extensions;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Objects.Indexes;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Core;
-using Ellano.Core.EmailHelpers.StructuredEmails;
-using Ellano.Platform.Objects.Infos;
 using Ellano.Data;
-using Ellano.Services;
-using Ellano.Data.SqlClient;
-using Ellano.Platform.Management.Managers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Security.Managers;
 using Ellano.Dependency;
-using Ellano.Core.Paging;
 using Ellano.Platform.DataSources.Attributes;
 
 using Ellano.Core.Helpers;
+using AutoComplete = Ellano.Core.Helpers.AutoComplete;
 
 namespace Ellano.Platform.Integrations.Managers
 {

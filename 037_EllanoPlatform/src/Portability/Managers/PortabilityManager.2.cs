@@ -1,19 +1,14 @@
 using System.Xml;
 using System.Xml.Serialization;
-using ChoETL;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
 using Ellano.Core;
 using Ellano.Core.Helpers;
-using Ellano.Core.Helpers.Files.Enums;
 using Ellano.Core.Helpers.Files.Requests;
-using Ellano.Core.Helpers.Serializers;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
-using Ellano.Platform.Core.Classes;
-using Ellano.Platform.Core.Extentions;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.Managers;
@@ -24,6 +19,7 @@ using System.Net.Http.Headers;
 using System.Net.Http;
 using System.Net.Mime;
 using static System.Net.Mime.MediaTypeNames;
+using System.IO;
 
 namespace Ellano.Platform.Portability.Managers
 {
@@ -176,7 +172,7 @@ namespace Ellano.Platform.Portability.Managers
             // The request's filter is narrowed in place, so a reused request keeps this Id
             // condition for later calls.
             Exp exp = request.Filter(); ;
-            exp &= Exp.Eq(nameof(PortabilityProvider.Property.Id), Id);
+            exp &= Exp.Eq(nameof(PortabilityProvider.Property.PortabilityProviderId), Id);
             request.Filter(exp);
             return await this.GetSingleAsync<PortabilityProvider>(request);
         }
@@ -192,7 +188,7 @@ namespace Ellano.Platform.Portability.Managers
         public async Task<SelectResponse<PortabilityProvider>> GetPortabilityProviderByNameAsync(Platform.Data.SelectRequest request, string PortabilityName)
         {
             Exp exp = request.Filter();
-            exp &= Exp.Eq(nameof(PortabilityProvider.Property.PortabilityName), PortabilityName);
+            exp &= Exp.Eq(nameof(PortabilityProvider.Property.PortabilityProviderName), PortabilityName);
             request.Filter(exp);
             return await this.GetSingleAsync<PortabilityProvider>(request);
         }
@@ -205,7 +201,7 @@ namespace Ellano.Platform.Portability.Managers
         {
             Exp exp = request.Filter(); ;
             // Matches ReportId against the PortabilityId property, not against Id.
-            exp &= Exp.Eq(nameof(PortabilityProvider.Property.PortabilityId), ReportId);
+            exp &= Exp.Eq(nameof(PortabilityProvider.Property.ReportId), ReportId);
             request.Filter(exp);
             return await this.GetListAsync<PortabilityProvider>(request);
         }
@@ -215,7 +211,7 @@ namespace Ellano.Platform.Portability.Managers
         public async Task<SelectResponse<ImportColumn>> GetImportColumnAsync(Platform.Data.SelectRequest request, long Id)
         {
             Exp exp = request.Filter(); ;
-            exp &= Exp.Eq(nameof(ImportColumn.Property.Id), Id);
+            exp &= Exp.Eq(nameof(ImportColumn.Property.ImportColumnId), Id);
             request.Filter(exp);
             return await this.GetSingleAsync<ImportColumn>(request);
         }
@@ -247,7 +243,7 @@ namespace Ellano.Platform.Portability.Managers
         public async Task<SelectResponse<ConnectedForm>> GetConnectedFormAsync(Platform.Data.SelectRequest request, long Id)
         {
             Exp exp = request.Filter();
-            exp &= Exp.Eq(nameof(ConnectedForm.Property.Id), Id);
+            exp &= Exp.Eq(nameof(ConnectedForm.Property.ConnectedFormId), Id);
             request.Filter(exp);
             return await this.GetSingleAsync<ConnectedForm>(request);
         }
@@ -255,7 +251,7 @@ namespace Ellano.Platform.Portability.Managers
         public async Task<SelectResponse<Import>> GetImportAsync(Platform.Data.SelectRequest request, long Id)
         {
             Exp exp = request.Filter();
-            exp &= Exp.Eq(nameof(Import.Property.Id), Id);
+            exp &= Exp.Eq(nameof(Import.Property.ImportId), Id);
             request.Filter(exp);
             return await this.GetSingleAsync<Import>(request);
         }

@@ -9,7 +9,6 @@ using System.IO;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Data;
-using Ellano.Data.Patterns;
 using Ellano.Dependency;
 using Ellano.Helpers;
 using Ellano.Platform.Analytics.Managers;
@@ -18,43 +17,25 @@ using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Metadata.Managers;
-using Ellano.Platform.Exceptions;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Portability.Entities;
-using Ellano.Platform.Portability.Entities.Extensions;
 using Ellano.Platform.Portability.Infos;
 using Ellano.Platform.Portability.Providers;
 using Ellano.Platform.Portability.Requests;
-using Ellano.Platform.Workflows.Managers;
-using Ellano.Platform.Workflows.Requests;
-using Ellano.Core.Extensions;
 using Ellano.Core;
-using Ellano.Platform.Forms.Extensions;
 using Ellano.Platform.Forms.Infos;
 
 
 using File = Ellano.Core.Helpers.Files.Infos.File;
 using System.Transactions;
-using Ellano.Helpers.ExcelHelper;
-using Nest;
-using Ellano.Platform.Workflows.Infos;
-using Ellano.Platform.DataSources.Common.Infos;
 using Ellano.Platform.DataSources.Infos;
-using Ellano.Platform.DataSources.Common.Requests;
-using Ellano.Platform.DataSources.Extensions;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Common.Requests;
 using Ellano.Platform.Analytics;
-using Ellano.Platform.Notifications.Managers;
-using Ellano.Platform.Notifications.Requests;
-using Ellano.Platform.Notifications;
 using Npgsql;
 using NpgsqlTypes;
-using DocumentFormat.OpenXml.Spreadsheet;
 using System.IO.Compression;
-using ChoETL;
 
 
 namespace Ellano.Platform.Portability.Managers

@@ -13,11 +13,11 @@ using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Platform.Interfaces;
 using Ellano.Platform.Portability.Infos;
 using Ellano.Platform.Portability.Providers;
+using ImportRow = Ellano.Platform.Portability.Providers.ImportRow;
+using ImportColumn = Ellano.Platform.Portability.Infos.ImportColumn;
 using Ellano.Platform.Reminders.Managers;
-using Ellano.Platform.Utilities.Helpers;
 using Ellano.Data.Sql;
 using File = Ellano.Core.Helpers.Files.Infos.File;
 
@@ -386,11 +386,11 @@ namespace Ellano.Platform.Portability.Managers
 							var areq = ffo;
 							await _reminderManager.RunEllanoTaskAsync<Task<string>>(
 								request: areq,
-								description: $"{portabilityInfo.Result.PortabilityProviderName} import ",
-								func: () => ImportAsync(areq, PortabilityId, dt, importRes.Result, DateFormat, ImageFilePath),
-								isThread: true,
-								installedAppId: portabilityInfo.Result.InstalledAppId,
-								relationObjectId: portabilityInfo.Result.PortabilityProviderId
+								ProcessName: $"{portabilityInfo.Result.PortabilityProviderName} import ",
+								function: () => ImportAsync(areq, PortabilityId, dt, importRes.Result, DateFormat, ImageFilePath),
+								RemindOnCompleted: true,
+								InstalledAppId: portabilityInfo.Result.InstalledAppId,
+								PrimaryKeyKId: portabilityInfo.Result.PortabilityProviderId
 								);
 								return ActionResponse<List<string>>.CreateSuccessResponse("You will get notification once data imported");
 						}

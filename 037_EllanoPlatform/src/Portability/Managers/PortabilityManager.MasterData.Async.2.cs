@@ -5,21 +5,22 @@ using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Data;
-using Ellano.Data.Models;
 using Ellano.Dependency;
-using Ellano.Platform.Api;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Objects.Infos;
 using Ellano.Platform.Portability.Entities;
-using Ellano.Platform.Portability.Extentions;
 using Ellano.Platform.Portability.Infos;
-using Ellano.Platform.Portability.Mappers;
 using Ellano.Platform.Portability.Providers;
+using ImportRow = Ellano.Platform.Portability.Providers.ImportRow;
+using ImportColumn = Ellano.Platform.Portability.Infos.ImportColumn;
+using ConnectedForm = Ellano.Platform.Portability.Infos.ConnectedForm;
+using Query = Ellano.Platform.Portability.Providers.Query;
+using LogStatus = Ellano.Platform.Data.ResponseStatus;
+using ApiType = Ellano.Platform.DataSources.Enums.ApiType;
 
 namespace Ellano.Platform.Portability.Managers
 {
@@ -30,7 +31,7 @@ namespace Ellano.Platform.Portability.Managers
         /// Returns one ImportRow per successful row, then a final ImportRow that carries only the
         /// ImportId.
         /// </summary>
-        public async Task<List<ImportRow>> ImportAsync(ActionRequest request, ImportData obj)
+        public async Task<List<ImportRow>> ImportAsync(ActionRequest request, Requests.ImportMaster obj, bool IsParentTenant)
         {
             bool isRowError = false;
             bool isExistingRecord = false;
@@ -122,7 +123,7 @@ namespace Ellano.Platform.Portability.Managers
                                         erroCnt += 1;
                                         isRowError = true;
                                         resultError = column.FormPropertyName + "- FormProperty is Null";
-                                        dataApiLog.StatusCode = LogStatus.Warning;
+                                        dataApiLog.StatusCode = (int)LogStatus.Warning;
                                         if (tr.StartedLocal)
                                         {
                                             var result1 = await request.RollbackTransactionAsync();
@@ -146,7 +147,7 @@ namespace Ellano.Platform.Portability.Managers
                                         foreach (var item in jsonObject as Dictionary<string, object>)
                                         {
                                             var aliasName = item.Value.ToString();
-                                            var column1 = columns.Where(a => a.AliasName == aliasName).FirstOrDefault();
+                                            var column1 = columns.Where(a => a.ColumnName == aliasName).FirstOrDefault();
                                                     
                                             object value = "";
                                             if (excelData.Columns.Contains(aliasName))
@@ -187,7 +188,7 @@ namespace Ellano.Platform.Portability.Managers
                                     {
                                         var sql = new Ellano.Data.Sql.Select(fProperty.DocTypeName).AllColumns().Where(fProperty.DocPropertyName, excelData.Rows[excelRowId][column.ColumnName]);
                                         List<Parameter> parameters1 = new List<Parameter> { new Parameter(fProperty.DocPropertyName, excelData.Rows[excelRowId][column.ColumnName]) };
-                                        var dt = await _repository.GetDataTableAsync(formRequest, sql, parameters1);
+                                        var dt = await GetDataTableAsync(formRequest, sql, parameters1);
 
                                         Dictionary<string, object> fData1 = new Dictionary<string, object>();
 
@@ -218,7 +219,7 @@ namespace Ellano.Platform.Portability.Managers
                                                     isExistingRecord = true;
                                                     ((IDictionary<string, object>)fData)["versionguid"] = dt.Rows[0]["versionguid"].ToString();
 
-                                                    if (!this.IsParentTenant)
+                                                    if (!IsParentTenant)
                                                         break;
                                                 }
                                             }
@@ -292,7 +293,7 @@ namespace Ellano.Platform.Portability.Managers
                                     // Row numbers in messages are 1-based; RowId in the result is
                                     // 0-based.
                                     resultError = "RowId " + (excelRowId + 1) + " --" + result1.Message;
-                                    dataApiLog.StatusCode = LogStatus.Warning;
+                                    dataApiLog.StatusCode = (int)LogStatus.Warning;
                                     if (tr.StartedLocal)
                                     {
                                         var result2 = await request.RollbackTransactionAsync();
@@ -335,7 +336,7 @@ namespace Ellano.Platform.Portability.Managers
                         dataApiLog.InnerException = Ex.InnerException == null ? "" : Ex.InnerException.Message;
 
 
-                        dataApiLog.StatusCode = LogStatus.Warning;
+                        dataApiLog.StatusCode = (int)LogStatus.Warning;
                     }
                     finally
                     {
@@ -355,7 +356,7 @@ namespace Ellano.Platform.Portability.Managers
                             dataApiLog.ApiName = "Portability - " + import.PortabilityProviderName;
                             dataApiLog.ExceptionMessage = resultError;
 
-                            dataApiLog.ApiTypeId = ApiType.Portability;
+                            dataApiLog.ApiTypeId = (int)ApiType.Portability;
 
                             dataApiLog.RefColumnName2 = "Tenant Name";
                             dataApiLog.RefColumnValue2 = request.Identity.Name;

@@ -23,6 +23,11 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.Portability.Entities;
 using Ellano.Platform.Portability.Infos;
 using Ellano.Platform.Portability.Requests;
+using FileData = Ellano.Core.Helpers.Files.Infos.File;
+using ImportInfo = Ellano.Platform.Portability.Infos.Import;
+using ImportColumn = Ellano.Platform.Portability.Infos.ImportColumn;
+using ConnectedForm = Ellano.Platform.Portability.Infos.ConnectedForm;
+using ImportMaster = Ellano.Platform.Portability.Requests.ImportMaster;
 
 namespace Ellano.Platform.Portability.Managers
 {
@@ -33,7 +38,7 @@ namespace Ellano.Platform.Portability.Managers
         /// transaction. Returns the halting message when a fatal problem stops the run, otherwise
         /// "Error Count - n".
         /// </summary>
-        public async Task<string> ImportAsync(ActionRequest request, long PortabilityId, DataTable dt, FileData ImageFilePath, string DateFormat, ImportInfo ImportInfo)
+        public async Task<string> ImportAsync(ActionRequest request, long PortabilityId, DataTable dt, ImportInfo ImportInfo, string DateFormat, FileData ImageFilePath)
         {
             int errorCount = 0;
             bool isError = false;
@@ -47,7 +52,7 @@ namespace Ellano.Platform.Portability.Managers
             string directoryName = string.Empty;
             Dictionary<string, object> fileDictionary = new Dictionary<string, object>();
             List<ZipArchiveEntry> zipEntries = null;
-            ActionRequest selectRequest = SelectRequest.FromRequest(request);
+            SelectRequest selectRequest = SelectRequest.FromRequest(request);
             IFormManager formManager = DependencyConfig.Resolve<IFormManager>();
             IFileHelper fileHelper = DependencyConfig.Resolve<IFileHelper>();
 
@@ -129,7 +134,7 @@ namespace Ellano.Platform.Portability.Managers
                     {
                         try
                         {
-                            ActionRequest actionRequest = SelectRequest.FromRequest(request);
+                            SelectRequest actionRequest = SelectRequest.FromRequest(request);
                             for (int formIndex = 0; formIndex < connectedForms.Count; formIndex++)
                             {
                                 bool hasDocument = false;

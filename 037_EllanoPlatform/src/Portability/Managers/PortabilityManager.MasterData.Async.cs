@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using ChoETL;
-using Ellano.Core.Extensions;
 using Ellano.Platform.Common.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Managers;
@@ -13,6 +11,10 @@ using Ellano.Platform.Objects;
 using Ellano.Platform.Portability.Entities;
 using Ellano.Platform.Portability.Infos;
 using Ellano.Platform.Portability.Providers;
+using ImportRow = Ellano.Platform.Portability.Providers.ImportRow;
+using PortabilityProvider = Ellano.Platform.Portability.Infos.PortabilityProvider;
+using ConnectedForm = Ellano.Platform.Portability.Infos.ConnectedForm;
+using Query = Ellano.Platform.Portability.Providers.Query;
 using Ellano.Platform.Forms.Infos;
 
 namespace Ellano.Platform.Portability.Managers
@@ -129,13 +131,13 @@ namespace Ellano.Platform.Portability.Managers
 						// skipped.
 						if (identity == null)
 						{
-							dataApiLogReq.StatusCode = Objects.Enums.StatusCodes.Failed;
+							dataApiLogReq.StatusCode = (int)ResponseStatus.Failed;
 							dataApiLogReq.ExceptionMessage = tenantName + " - Tenant Not Found";
 							isError = true;
 						}
 						else
 						{
-							dataApiLogReq.StatusCode = Objects.Enums.StatusCodes.Success;
+							dataApiLogReq.StatusCode = (int)ResponseStatus.Success;
 						}
 						string dataApiLogid = string.Empty;
 						dataApiLogReq.RefId = importId;
@@ -269,7 +271,7 @@ namespace Ellano.Platform.Portability.Managers
 													totalChildErrorCount = errorCount;
 													isException = true;
 													Error = tenantName + " - RowId " + (formImports[x].RowId + 1) + " --" + formResult.Message;
-													dataApiLogReq.StatusCode = Objects.Enums.StatusCodes.Failed;
+													dataApiLogReq.StatusCode = (int)ResponseStatus.Failed;
 													dataApiLogReq.ErrorCount = errorCount;
 													dataApiLogReq.DataApiLogId = dataApiLogid;
 													dataApiLogReq.RefColumnValue1 = Portability.Enums.ImportStatus.Failed.ToString();
@@ -302,7 +304,7 @@ namespace Ellano.Platform.Portability.Managers
 										// failure is logged and the next row runs.
 										importEntity = await _repository.GetAsync<ImportEntity>(srequest, formImports[formImports.Count - 1].ImportId);
 
-										importEntity.ImportStatusId = Portability.Enums.ImportStatus.Passed;
+										importEntity.ImportStatusId = (int)Portability.Enums.ImportStatus.Passed;
 										importEntity.ChildTenantsErrorCount = totalChildErrorCount;
 										var _importResult = await _repository.SaveAsync(request, importEntity);
 										isException = true;
@@ -312,7 +314,7 @@ namespace Ellano.Platform.Portability.Managers
 										dataApiLogReq.TenantName = tenantName;
 										dataApiLogReq.StackTrace = ex.InnerException == null ? ex.StackTrace : ex.InnerException.StackTrace;
 										dataApiLogReq.InnerException = ex.InnerException == null ? "" : ex.InnerException.Message;
-										dataApiLogReq.StatusCode = Objects.Enums.StatusCodes.Failed;
+										dataApiLogReq.StatusCode = (int)ResponseStatus.Failed;
 										continue;
 
 									}
@@ -363,7 +365,7 @@ namespace Ellano.Platform.Portability.Managers
 					portabilityImportEntity.__IsNewEntity = false;
 					portabilityImportEntity = await _repository.GetAsync<ImportEntity>(srequest, formImports[count - 1].ImportId);
 
-					portabilityImportEntity.ImportStatusId = Portability.Enums.ImportStatus.Passed;
+					portabilityImportEntity.ImportStatusId = (int)Portability.Enums.ImportStatus.Passed;
 					portabilityImportEntity.ChildTenantsErrorCount = totalChildErrorCount;
 					var _portabilityImportResult = await _repository.SaveAsync(request, portabilityImportEntity);
 				}
@@ -382,7 +384,7 @@ namespace Ellano.Platform.Portability.Managers
 
 			SelectRequest srequest = SelectRequest.FromRequest(request);
 			Core.Helpers.IFileHelper _fileHelper = Dependency.DependencyConfig.Resolve<Core.Helpers.IFileHelper>();
-			Requests.Import importReq = new Requests.Import { PortabilityProviderId = PortabilityInfo.PortabilityProviderId, ImportFilePath = FilePath.DirectoryName, ActualPath = Pathoffile, ImportStatusId = Portability.Enums.ImportStatus.Running };
+			Requests.Import importReq = new Requests.Import { PortabilityProviderId = PortabilityInfo.PortabilityProviderId, ImportFilePath = FilePath.DirectoryName, ActualPath = Pathoffile, ImportStatusId = (int)Portability.Enums.ImportStatus.Running };
 
 			// Execution type 4 loads the file into a flat table and saves the import record with
 			// the count that load returns, but returns no data, so the caller has nothing to copy.

@@ -8,19 +8,14 @@ using Ellano.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Utilities;
-using Ellano.Platform.Portability.Filterers;
 using Ellano.Platform.Portability.Requests;
 using Ellano.Platform.Portability.Entities;
 using Ellano.Platform.Portability.Infos;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Helpers.ExcelHelper;
 using Ellano.Core.Helpers.Files.Infos;
 using System.Linq.Expressions;
 using System.Text.RegularExpressions;
-using Ellano.Core.Helpers.Security;
-using Ellano.Helpers.JsonHelper.Linq;
 using RestSharp;
+using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
 
 namespace Ellano.Platform.Portability.Managers
 {
@@ -139,7 +134,7 @@ namespace Ellano.Platform.Portability.Managers
                             {
                                 // Stale links are deleted before the request's forms are saved, so
                                 // the provider ends with exactly the forms sent in the request.
-                                await this._repository.DeleteAsync<ConnectedFormEntity>(request, item.ConnectedFormId);
+                                await _repository.DeleteAsync<ConnectedFormEntity>(request, item.ConnectedFormId);
                             }
                         }
                         // An empty form list is an error rather than "remove all": the deletions
@@ -174,7 +169,7 @@ namespace Ellano.Platform.Portability.Managers
                             var del = obj.ImportColumns.Where(x => x.ImportColumnId == item.ImportColumnId).Select(x => x.ImportColumnId).FirstOrDefault();
                             if (del == 0)
                             {
-                                await this._repository.DeleteAsync<ImportColumnEntity>(request, item.ImportColumnId);
+                                await _repository.DeleteAsync<ImportColumnEntity>(request, item.ImportColumnId);
                             }
                         }
                         // At least one import column is required; with none, the whole save

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ellano.Platform.Access.Enums;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Data;
@@ -255,6 +254,11 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
         }
 
         public List<string> GetSearchResults(SelectRequest request)
+        {
+            return null;
+        }
+
+        public ActionResponse SeedData(ActionRequest request, long InstalledAppId)
         {
             return null;
         }

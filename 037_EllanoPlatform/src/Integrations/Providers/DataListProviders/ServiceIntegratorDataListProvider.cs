@@ -1,7 +1,6 @@
 using Ellano.Platform.Keys;
 using Ellano.Platform.Objects;
 using System.Collections.Generic;
-using Ellano.Platform.Common.Base;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.DataSources.Providers;

@@ -2,7 +2,6 @@ namespace Ellano.Platform.Integrations.Providers.FormProviders
 {
     using System.Collections.Generic;
 
-    using Ellano.Platform.Analytics.Common;
     using Ellano.Platform.Forms.Entities;
     using Ellano.Platform.Forms.Providers;
     using Ellano.Platform.Integrations.Resources;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace Ellano.Platform.Integrations.Providers.FormProviders
 {
-    using Ellano.Platform.Analytics.Common;
     using Ellano.Platform.Forms.Entities;
     using Ellano.Platform.Forms.Providers;
     using Ellano.Platform.Integrations.Resources;

@@ -1,12 +1,10 @@
 namespace Ellano.Platform.Integrations.Providers.FormProviders
 {
     using System.Collections.Generic;
-    using Ellano.Platform.Analytics.Common;
     using Ellano.Platform.Forms.Entities;
     using Ellano.Platform.Forms.Providers;
     using Ellano.Platform.Integrations.Resources;
     using Ellano.Platform.Keys;
-    using Ellano.Platform.Sources.Entities;
 
     /// <summary>
     /// Form for creating a source, bound to SourceEntity in the Sources namespace, with its script

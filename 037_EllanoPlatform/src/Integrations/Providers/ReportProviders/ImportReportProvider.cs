@@ -7,7 +7,7 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
     using Ellano.Platform.Analytics.Requests;
     using Ellano.Platform.Keys;
     using Ellano.Platform.Portability.Resources;
-    using Ellano.Platform.Validators.Attributes;
+    using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
     /// <summary>
     /// Table report of past data import runs, grouped under Portability, with no row click action

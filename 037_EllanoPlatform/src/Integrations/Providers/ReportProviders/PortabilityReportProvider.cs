@@ -6,6 +6,7 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
     using Ellano.Platform.Analytics.Requests;
     using Ellano.Platform.Keys;
     using Ellano.Platform.Portability.Resources;
+    using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
     /// <summary>
     /// Table report of data portability providers, grouped under Integrations and searchable by

@@ -7,7 +7,7 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
     using Ellano.Platform.Analytics.Requests;
     using Ellano.Platform.Integrations.Resources;
     using Ellano.Platform.Keys;
-    using Ellano.Platform.Validators.Attributes;
+    using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
     /// <summary>
     /// Table report listing source settings from the SourceSettings data list; clicking a row opens

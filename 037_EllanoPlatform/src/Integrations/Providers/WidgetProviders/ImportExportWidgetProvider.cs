@@ -5,6 +5,7 @@ using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Integrations.Providers.WidgetProviders
 {

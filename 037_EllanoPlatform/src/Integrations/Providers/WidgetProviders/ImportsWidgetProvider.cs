@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Portability.Models;
 using Ellano.Platform.Portability.Resources;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Integrations.Providers.WidgetProviders
 {

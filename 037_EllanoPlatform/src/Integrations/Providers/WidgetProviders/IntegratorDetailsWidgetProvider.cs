@@ -3,9 +3,9 @@ using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Themes.Resources;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Integrations.Providers.WidgetProviders
 {

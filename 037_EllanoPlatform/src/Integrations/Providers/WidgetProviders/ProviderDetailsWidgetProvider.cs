@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Common.Extensions;
-using Ellano.Platform.Common.Utility;
 using Ellano.Platform.Data.Enums;
-using Ellano.Platform.Integrations.Models;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Integrations.Providers.WidgetProviders
 {

@@ -1,15 +1,13 @@
 using System.Collections.Generic;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Common.Extensions;
-using Ellano.Platform.Common.Utility;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Platform.Data.Enums;
-using Ellano.Platform.Integrations.Models;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Integrations.Providers.WidgetProviders
 {
