@@ -8,5 +8,8 @@ namespace Ellano.Platform.Integrations.Enums
         None = 0,
         Internal = 1,
         External = 2,
+
+        // Other name 037's IntegratorManager uses for services that send a request out.
+        Request = External,
     }
 }

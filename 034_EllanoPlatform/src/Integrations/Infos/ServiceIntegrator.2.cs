@@ -74,7 +74,8 @@ public partial class ServiceIntegrator : BaseInfo, IInfo
         ServiceId,
         ProviderId,
         ToDate,
-        StatusId
+        StatusId,
+        IsUpdate
     }
 
     #endregion

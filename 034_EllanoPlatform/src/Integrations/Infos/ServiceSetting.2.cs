@@ -26,7 +26,8 @@ public partial class ServiceSetting : BaseInfo, IInfo
         IsInput,
         SettingName,
         SettingValue,
-        SettingTypeId
+        SettingTypeId,
+        StatusId
     }
 
     #endregion

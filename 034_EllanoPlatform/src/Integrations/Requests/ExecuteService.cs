@@ -32,7 +32,7 @@ namespace Ellano.Platform.Integrations.Requests
         /// </summary>
         public List<object> ParentResult { get; set; }
 
-        public object RequestData { get; set; }
+        public string RequestData { get; set; }
         public String RequestUrl { get; set; }
         public object PostData { get; set; }
 

@@ -31,6 +31,11 @@ using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Integrations.Enums;
 using Setting = Ellano.Platform.Integrations.Infos.Setting;
 using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
+using DataApiLog = Ellano.Platform.DataSources.Requests.DataApiLog;
+using SettingType = Ellano.Platform.Integrations.Enums.SettingType;
+using RequestType = Ellano.Platform.Data.Enums.RequestType;
+using ApiQueueStatus = Ellano.Platform.DataSources.Enums.ApiStatus;
+using QueueStatus = Ellano.Platform.Data.RowStatus;
 
 namespace Ellano.Platform.Integrations.Managers
 {
@@ -213,7 +218,7 @@ namespace Ellano.Platform.Integrations.Managers
         public async Task<SelectResponse<List<ServiceIntegrator>>> GetServiceIntegratorsAsync(SelectRequest request, string ServiceCode)
         {
             Exp filter = request.Filter();
-            filter &= Exp.Eq(ServiceIntegrator.Property.ServiceIntegratorCode.ToString(), ServiceCode);
+            filter &= Exp.Eq(ServiceIntegrator.Property.ServiceCode.ToString(), ServiceCode);
             request.Filter(filter);
             return await GetListAsync<ServiceIntegrator>(request);
         }
@@ -221,7 +226,7 @@ namespace Ellano.Platform.Integrations.Managers
         public async Task<SelectResponse<ServiceIntegrator>> GetServiceIntegratorAsync(SelectRequest request, string ServiceCode)
         {
             Exp filter = request.Filter();
-            filter &= Exp.Eq(ServiceIntegrator.Property.ServiceIntegratorCode.ToString(), ServiceCode);
+            filter &= Exp.Eq(ServiceIntegrator.Property.ServiceCode.ToString(), ServiceCode);
             // Only rows with IsUpdate false are matched, and the first match is returned.
             filter &= Exp.Eq(ServiceIntegrator.Property.IsUpdate.ToString(), false);
             request.Filter(filter);
@@ -231,7 +236,7 @@ namespace Ellano.Platform.Integrations.Managers
         public async Task<SelectResponse<ServiceIntegrator>> GetServiceIntegratorbyCodeAsync(SelectRequest request, string ServiceIntegratorCode)
         {
             Exp filter = request.Filter();
-            filter &= Exp.Eq(ServiceIntegrator.Property.UniqueId.ToString(), ServiceIntegratorCode);
+            filter &= Exp.Eq(ServiceIntegrator.Property.ServiceCode.ToString(), ServiceIntegratorCode);
             request.Filter(filter);
             return await GetSingleAsync<ServiceIntegrator>(request);
         }
@@ -660,7 +665,7 @@ namespace Ellano.Platform.Integrations.Managers
                 // request filter at this point still holds the service integrator filter.
                 Exp queueFilter = Exp.Empty;
                 queueFilter &= Exp.Eq(DataSources.Infos.ApiQueue.Property.RefId.ToString(), sintegrator.ServiceIntegratorId);                
-                queueFilter &= Exp.Between(DataSources.Infos.ApiQueue.Property.CreateDate.ToString(), fromDate, toDate);
+                queueFilter &= Exp.Between(DataSources.Infos.ApiQueue.Property.createddate.ToString(), fromDate, toDate);
                 // The text "undefined" coming from clients is treated the same as no plant code.
                 if (!string.IsNullOrEmpty(plantCode) && plantCode != "undefined")
                     queueFilter &= Exp.Eq(DataSources.Infos.ApiQueue.Property.RefColumnValue1.ToString(), plantCode);
@@ -670,7 +675,7 @@ namespace Ellano.Platform.Integrations.Managers
                 var apiQueueDraft = await _dataApiManager.GetApiQueueCountAsync(request);
 
                 filter = queueFilter;
-                filter &= Exp.Eq(DataSources.Infos.ApiQueue.Property.ApiStatusId.ToString(), (int)ApiQueueStatus.Success);
+                filter &= Exp.Eq(DataSources.Infos.ApiQueue.Property.ApiStatusId.ToString(), (int)ApiQueueStatus.Completed);
                 request.Filter(filter);
                 var apiQueueSuccess = await _dataApiManager.GetApiQueueCountAsync(request);
 
@@ -699,7 +704,7 @@ namespace Ellano.Platform.Integrations.Managers
         {
             Exp serviceIntegratorFilter = srequest.Filter();
             if (!string.IsNullOrEmpty(term) && term != "undefined")
-                serviceIntegratorFilter &= Exp.Like(ServiceIntegrator.Property.UniqueId.ToString(), term);
+                serviceIntegratorFilter &= Exp.Like(ServiceIntegrator.Property.ServiceCode.ToString(), term);
             if (IntegratorId != 0)
                 serviceIntegratorFilter &= Exp.Eq(ServiceIntegrator.Property.IntegratorId.ToString(), IntegratorId);
             // Only service integrators with IsUpdate set are offered.
@@ -1286,7 +1291,7 @@ namespace Ellano.Platform.Integrations.Managers
                     // DataApiLogid so the finally block updates that same row.
                     apiRequest.RefId = obj.ServiceIntegratorInfo.ServiceIntegratorId;
                     apiRequest.RefGuid = obj.ServiceIntegratorInfo.VersionGuid;
-                    apiRequest.ApiTypeId = (int)ApiType.Service_Integrator;
+                    apiRequest.ApiTypeId = (int)DataSources.Enums.ApiType.Integration;
                     apiRequest.ApiName = obj.ServiceIntegratorInfo.ServiceIntegratorName;
                     apiRequest.StatusCode = 0;
                     apiRequest.IsNew = true;

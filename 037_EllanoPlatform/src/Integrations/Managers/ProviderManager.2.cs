@@ -30,7 +30,7 @@ namespace Ellano.Platform.Integrations.Managers
             // The import result is never checked; success is reported regardless of what the
             // import returned.
             var result = await this.ImportAsync(request, true, r1.Result);
-            return ActionResponse.CreateSuccessResponse(typeof(ActionResponse), "Duplicate Provider '" + r1.Result.ProviderName + "' Created Successfully");
+            return ActionResponse.CreateSuccessResponse("Duplicate Provider '" + r1.Result.ProviderName + "' Created Successfully");
         }
     }
 }

@@ -18,6 +18,8 @@ using Ellano.Platform.DataSources.Requests;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Integrations.Requests;
 using Ellano.Platform.Managers;
+using DataApiLog = Ellano.Platform.DataSources.Requests.DataApiLog;
+using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
 
 namespace Ellano.Platform.Integrations.Managers
 {

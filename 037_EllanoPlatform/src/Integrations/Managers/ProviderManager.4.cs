@@ -13,12 +13,15 @@ using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Integrations.Providers;
 using Ellano.Platform.Integrations.Requests;
 using Ellano.Platform.Managers;
+using DataApiLog = Ellano.Platform.DataSources.Requests.DataApiLog;
+using ServiceSetting = Ellano.Platform.Integrations.Infos.ServiceSetting;
+using DataApi = Ellano.Platform.DataSources.Infos.DataApi;
 
 namespace Ellano.Platform.Integrations.Managers
 {
     internal partial class ProviderManager : BaseManager, IProviderManager
     {
-        public async Task<ActionResponse> CallServiceAsync(IRequest request, ExecuteService obj)
+        public async Task<ActionResponse> CallServiceAsync(ActionRequest request, ExecuteService obj)
         {
             DataApiLog apiLog = new DataApiLog()
             {
@@ -27,12 +30,12 @@ namespace Ellano.Platform.Integrations.Managers
                 RequestUrl = obj.RequestUrl,
                 ApiName = obj.ServiceIntegratorInfo.ServiceIntegratorName
             };
-            SelectRequest sreq = SelectRequest.FromRequest((Request)request);
+            SelectRequest sreq = SelectRequest.FromRequest(request);
             try
             {
                 try
                 {
-                    int providerId = obj.ServiceInfo.IntegrationProviderId;
+                    long providerId = obj.ServiceInfo.IntegrationProviderId;
                     DateTime lastExecutionDt = obj.ServiceIntegratorInfo.LastSyncDate;
                     bool isToDate = obj.ServiceIntegratorInfo.IsTodate;
                     DateTime toDate = obj.ServiceIntegratorInfo.ToDate;
@@ -52,7 +55,7 @@ namespace Ellano.Platform.Integrations.Managers
                         // the text unchanged.
                         dynamic matchFields = Regex.Matches(requestText, "{{[^{{}}\\d]*}}").Cast<Match>().Select(p => p.Value.Substring(2, p.Value.Length - 4))
                             .ToList();
-                        foreach (dynamic key in matchFields)
+                        foreach (string key in matchFields)
                         {
                             ServiceSetting keyMatch = obj.ServiceSettings.Where(s => s.SettingName == key).FirstOrDefault();
                             if (keyMatch != null)
@@ -105,7 +108,7 @@ namespace Ellano.Platform.Integrations.Managers
                         {
                             // Only rows that contain the final node contribute. The node's value
                             // is parsed again as an object, so rows without it are dropped.
-                            if (ChoETL.ChoDictionaryEx.ContainsKey((IDictionary<string, object>)(ExpandoObject)item, finalResponseNode, false, null))
+                            if (!string.IsNullOrEmpty(finalResponseNode) && ((IDictionary<string, object>)(ExpandoObject)item).ContainsKey(finalResponseNode))
                             {
                                 string responseString = ((ExpandoObject)item).FirstOrDefault(r => r.Key == finalResponseNode).Value.ToString();
                                 ExpandoObject convertedObject = JsonHelper.DeserializeJson(responseString, typeof(ExpandoObject)) as ExpandoObject;

@@ -376,13 +376,12 @@ namespace Ellano.Platform.Integrations.Managers
         }
 
         /// <summary>
-        /// Despite the parameter name, this matches on the service's UniqueName and does not load
-        /// settings or responses.
+        /// Matches on the service's UniqueId and does not load settings or responses.
         /// </summary>
         public async Task<SelectResponse<Service>> GetServiceAsync(SelectRequest request, string UniqueId)
         {
             var exp = request.Filter();
-            exp &= Exp.Eq(Service.Property.UniqueName.ToString(), UniqueId);
+            exp &= Exp.Eq(Service.Property.UniqueId.ToString(), UniqueId);
             request.Filter(exp);
 
             return await GetSingleAsync<Service>(request);

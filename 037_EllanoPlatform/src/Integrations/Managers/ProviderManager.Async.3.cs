@@ -27,7 +27,7 @@ namespace Ellano.Platform.Integrations.Managers
 
         //Provider Import
 
-        public async Task<ActionResponse> ImportAsync(Request request, bool IsDuplicate, Integrations.Providers.Provider obj)
+        public async Task<ActionResponse> ImportAsync(ActionRequest request, bool IsDuplicate, Integrations.Providers.Provider obj)
         {
 #pragma warning disable
             using RequestTransaction transaction = await request.BeginTransactionAsync();
@@ -253,7 +253,7 @@ namespace Ellano.Platform.Integrations.Managers
                     ProviderSettings = ProviderSettings,
                     Services = Services,
                     RefSourceId = RefSourceId,
-                    StatusId = (int)Status.Active,
+                    StatusId = (int)RowStatus.Active,
                     InstalledAppId = InstallAppId,
                     RemoteId = obj.RemoteId
                 };

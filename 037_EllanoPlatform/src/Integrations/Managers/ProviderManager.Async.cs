@@ -187,7 +187,7 @@ namespace Ellano.Platform.Integrations.Managers
             
             // Only providers with status 1 are offered. New providers are given statusid 1 when
             // created, though the mapping below then overwrites it with the request's StatusId.
-            exp &= Exp.Eq($"{Provider.Property.ProviderStatus}", 1);
+            exp &= Exp.Eq($"{Provider.Property.StatusId}", 1);
             srequest.Filter(exp);
             var data = await GetProvidersAsync(srequest);
             List<Option> options = new List<Option>();

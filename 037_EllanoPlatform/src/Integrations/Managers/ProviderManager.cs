@@ -23,6 +23,11 @@ namespace Ellano.Platform.Integrations.Managers
     using RestSharp;
     using RestSharp.Authenticators;
     using RestSharp.Serializers.Json;
+    using Ellano.Core.Helpers;
+    using ServiceSetting = Ellano.Platform.Integrations.Infos.ServiceSetting;
+    using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
+    using DataApiLogStatus = Ellano.Platform.Data.ResponseStatus;
+    using DataApiLog = Ellano.Platform.DataSources.Requests.DataApiLog;
 
     internal partial class ProviderManager : BaseManager, IProviderManager
     {
@@ -70,7 +75,7 @@ namespace Ellano.Platform.Integrations.Managers
                     {
                         var parentHeaders = obj.ServiceInfo.ServiceSettings.Where(s => s.SettingTypeId == 4).ToList();
                         var headerNames = parentHeaders.Select(x => x.SettingName).ToList();
-                        foreach (var param in obj.ParentRequest.Parameters)
+                        foreach (var param in ((RestRequest)obj.ParentRequest).Parameters)
                         {
                             if (headerNames.Contains(param.Name))
                             {
@@ -78,7 +83,7 @@ namespace Ellano.Platform.Integrations.Managers
                                 // This sets the value on the parent's own setting objects, not on
                                 // copies, so the parent service's header settings keep the values
                                 // of the first call's parameters.
-                                header.SettingValue = param.Value;
+                                header.SettingValue = param.Value?.ToString();
                             }
 
                         }
@@ -157,11 +162,11 @@ namespace Ellano.Platform.Integrations.Managers
                         obj.RequestData = obj.RequestData.ToString().Trim();
                         if(obj.RequestData.StartsWith("{") && obj.RequestData.EndsWith("}"))
                         {
-                            responseObj.Set_Options.Data = JsonHelper.DeserializeJson(obj.RequestData, typeof(ExpandoObject));
+                            responseObj.Set_Options.Data = JsonHelper.DeserializeJson<ExpandoObject>(obj.RequestData);
                         }
                         else if(obj.RequestData.StartsWith("[") && obj.RequestData.EndsWith("]"))
                         {
-                            responseObj.Set_Options.ListData = JsonHelper.DeserializeJson(obj.RequestData, typeof(List<ExpandoObject>));
+                            responseObj.Set_Options.ListData = JsonHelper.DeserializeJson<List<ExpandoObject>>(obj.RequestData);
                         }
 
                         responseObj.ServiceIntegratorInfo = obj.ServiceIntegratorInfo;

@@ -55,7 +55,7 @@ namespace Ellano.Platform.Integrations.Managers
 				// gives no stage. If the app is not installed or has no stages, stageId stays 0.
 				if(reqObj.StageId ==0 && AppInfo !=null)
 				{
-					var stageInfo = await StageManager.GetFirstStageAsync(selrequest,AppInfo.Result.InstalledAppId);
+					var stageInfo = await StageManager.GetFirstStageAsync(selrequest,AppInfo.Result.InstalledAppId, 1);
 					if(stageInfo.Result!=null)
 						stageId = stageInfo.Result.StageId;
 				}

@@ -20,7 +20,13 @@ namespace Ellano.Platform.Data.Enums
 
         Delete = 5,
 
-        CustomAction = 6
+        CustomAction = 6,
+
+        // Other names 037's IntegratorManager gives the data API request types.
+        HTTP_Get = Get,
+        HTTP_Post = Post,
+        HTTP_Put = Put,
+        Set_Data = CustomAction
     
     }
 }
