@@ -3,13 +3,12 @@ using Ellano.Data;
 using Ellano.Data.Enums;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Managers;
 
-namespace Ellano.Platform.AutomationUtilities.ActionProviders
+namespace Ellano.Platform.AutomationUtilities.Providers.ActionProviders
 {
     public class WorkFlowToDoActionProvider : BaseFormActionProvider, IFormActionProvider
     {
@@ -18,7 +17,7 @@ namespace Ellano.Platform.AutomationUtilities.ActionProviders
         public string Description => "WorkFlowToDo";
         public UniqueKey UniqueId => Actions.WorkFlowToDo;
         public int ActionType => 1;
-        public List<UniqueKey> AppliedApps => new List<UniqueKey>() { Keys.Actions.WorkFlowAutomation };
+        public List<UniqueKey> AppliedApps => new List<UniqueKey>() { Actions.WorkFlowAutomation };
 
         public async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject)
         {

@@ -18,6 +18,8 @@ namespace Ellano.Platform.DataSources.Enums
         // Other sources 027's data-list providers name.
         EllanoDataListProvider = 3,
         Logs = 4,
-        SqLite = 5
+        Mysql = 5,
+        Druid = 6,
+        SqLite = 7
     }
 }
