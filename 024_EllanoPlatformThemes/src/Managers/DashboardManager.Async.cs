@@ -2,7 +2,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Themes.Entities;
-using Ellano.Platform.Themes.Factories;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Core.Helpers.AutoComplete;
@@ -11,7 +10,6 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Enums;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.Analytics.Managers;
 using System;
 using System.Collections.Generic;
@@ -21,6 +19,10 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Requests;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Analytics.Infos;
+using Dashboard = Ellano.Platform.Themes.Infos.Dashboard;
+using DashboardGroup = Ellano.Platform.Themes.Infos.DashboardGroup;
+using DashboardGroupRole = Ellano.Platform.Themes.Infos.DashboardGroupRole;
+using DashboardRole = Ellano.Platform.Themes.Infos.DashboardRole;
 
 namespace Ellano.Platform.Themes.Managers
 {

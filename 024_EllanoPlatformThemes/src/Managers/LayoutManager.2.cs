@@ -1,29 +1,23 @@
 using System;
 using System.Linq;
-using Ellano.Data.DynamicQuery;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ellano.Core;
 using Ellano.Dependency;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Caching;
 using Ellano.Platform.Data;
-using Ellano.Platform.Employees.Managers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Themes.Configs;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Core.Helpers;
-using static Ellano.Platform.Themes.Infos.FileMapping;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Entity.Exceptions;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Data.Expressions;
-using static Ellano.Core.Logs.Log;
 using Ellano.Platform.Analytics.Infos;
 using System.Reflection.Emit;
 using System.IO.Compression;
+using PortletWidget = Ellano.Platform.Themes.Infos.PortletWidget;
+using DetailsWidgetProperty = Ellano.Platform.Themes.Infos.DetailsWidgetProperty;
 
 namespace Ellano.Platform.Themes.Managers
 {

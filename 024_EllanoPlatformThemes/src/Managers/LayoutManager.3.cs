@@ -13,12 +13,13 @@ using Ellano.Platform.Managers;
 using Ellano.Core.Helpers;
 using Ellano.Dependency;
 using System.Linq;
-using Ellano.Core.Helpers.Parsers.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Base.Managers;
+using KPI = Ellano.Platform.Themes.Infos.KPI;
+using KPIWidget = Ellano.Platform.Navigation.Infos.KPIWidget;
+using LinkDetails = Ellano.Data.LinkDetails;
 
 namespace Ellano.Platform.Themes.Managers
 {

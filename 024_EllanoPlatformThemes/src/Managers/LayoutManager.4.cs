@@ -2,14 +2,11 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Entities;
-using Ellano.Platform.Data.Filters;
 using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Data.Expressions;
 using System.Text.Json;
-using Ellano.Core.Attributes;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Core.Managers;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -17,23 +14,19 @@ using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Authentication.Managers;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Core.Helpers;
-using Ellano.Platform.Cms.Managers;
 using Ellano.Platform.Data.Enums;
 using Ellano.Dependency;
 using Ellano.Core;
-using Ellano.Core.Extensions;
-using Ellano.Platform.Core;
 using Ellano.Platform.Managers;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Attributes;
+using LinkDetails = Ellano.Data.LinkDetails;
+using ListWidget = Ellano.Platform.Navigation.Infos.ListWidget;
 
 namespace Ellano.Platform.Themes.Managers;
 public partial class LayoutManager : BaseManager, ILayoutManager
 {
-    private readonly IFormManager _formManager;
     #region DataSources
 
     [ActionMethod(ApiName = "KPI Widget",

@@ -5,11 +5,9 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.DataSources;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Platform.Commons;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.Utilities;
 using Ellano.Platform.DataSources.Attributes;
 using System.Linq;
 using Ellano.Dependency;
@@ -24,11 +22,8 @@ using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Managers;
-using Ellano.Platform.AI.Managers;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Platform.KnowledgeStore.Managers;
-using Ellano.Platform.KnowledgeStore.Enums;
-using Ellano.Platform.Themes.Builders;
+using WidgetSetting = Ellano.Platform.Themes.Infos.WidgetSetting;
 
 namespace Ellano.Platform.Themes.Managers
 {

@@ -1,58 +1,31 @@
 using Ellano.Core;
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
-using Ellano.JsonHelper;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.Apps.Services;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps;
-using Ellano.Platform.Base.Constants;
-using Ellano.Platform.Caching;
-using Ellano.Platform.Configuration;
-using Ellano.Platform.Context;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Services;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Logger;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Platform.Models;
-using Ellano.Platform.ServiceBus.DataQueues;
-using Ellano.Platform.Services;
-using Ellano.Platform.Tracking;
-using Ellano.Platform.Messages;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Security.Managers;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Platform.Tenants.Managers;
 using Ellano.Platform.Tenants.Requests;
 using Ellano.Platform.Tenants.Infos;
-using Ellano.Platform.Reflection;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Settings.Managers;
-using Ellano.Platform.Settings.Requests;
-using Ellano.Platform.Settings.Infos;
-using Ellano.Platform.Settings.Providers;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Providers;
-using Ellano.Platform.ServiceBus.MasterDataQueue;
-using Ellano.Platform.Analytics.Hubs;
-using Ellano.Platform.Analytics.Services;
-using Ellano.Platform.Analytics.Engines;
 using System.ComponentModel.DataAnnotations;
-using Ellano.Platform.Menus.Infos;
-using Ellano.Platform.DataSource.Sql.Engines;
-using Ellano.Platform.DataSources.Filter;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +38,7 @@ using File = Ellano.Core.Helpers.Files.Infos.File;
 using Report = Ellano.Platform.Analytics.Providers.Report;
 using Widget = Ellano.Platform.Themes.Providers.Widget;
 using WidgetInfo = Ellano.Platform.Themes.Infos.Widget;
+using WidgetLayout = Ellano.Platform.Themes.Infos.WidgetLayout;
 
 #nullable enable
 
@@ -74,7 +48,6 @@ namespace Ellano.Platform.Themes.Managers
 {
     public partial class LayoutManager: BaseManager, ILayoutManager
     {
-        private readonly IFileHelper _fileHelper = DependencyConfig.Resolve<IFileHelper>();
 
         #region Export Entities
 

@@ -2,22 +2,15 @@
 #pragma warning disable
 
 
-using Ellano.Collections.Generic;
 using Ellano.Core;
 using Ellano.Core.Helpers;
 using Ellano.Data;
 using Ellano.Platform.Data;
 using Ellano.Platform.Entities;
-using Ellano.Platform.Context;
-using Ellano.Platform.Data.Validation;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Security.Providers;
 using Ellano.Platform.Themes.Entities;
-using Ellano.Platform.Themes.Helpers;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Providers;
-using Ellano.Reflection;
 using Ellano.Security.Principal;
 
 using System;

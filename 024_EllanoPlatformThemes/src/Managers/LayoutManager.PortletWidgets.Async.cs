@@ -1,35 +1,21 @@
 using System; 
-using Ellano.Data.Models;
 using Ellano.Data.Expressions;
-using Ellano.Replication.Json;
-using Ellano.Platform.Logging;
-using Ellano.Platform.Exceptions;
 using Ellano.Platform.Data;
-using Ellano.Platform.ManagedServices;
-using Ellano.Platform.Configuration;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Lookup.Managers;
-using Ellano.Platform.Lookup.Infos;
-using Ellano.Platform.Logging;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Platform.Activities.Managers;
-using Ellano.Platform.Activities.Infos;
-using Ellano.Platform.Schemas.Managers;
-using Ellano.Platform.Schemas.Infos;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Entities;
-using Ellano.Platform.Accounts.Managers;
-using Ellano.Platform.Accounts.Infos;
 using Ellano.Data.Sql;
 using System.Linq;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Infos;
+using ReportWidget = Ellano.Platform.Themes.Infos.ReportWidget;
 
 namespace Ellano.Platform.Themes.Managers
 {

@@ -6,7 +6,6 @@ using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Entities;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Themes.Entities;
-using Ellano.Platform.Settings;
 
 using Ellano.Platform.Themes.Infos;
 

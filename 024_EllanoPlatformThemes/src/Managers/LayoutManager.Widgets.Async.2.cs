@@ -8,11 +8,8 @@ using Ellano.Data;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
 using Ellano.Helpers;
-using Ellano.Helpers.XmlHelper;
 using Ellano.Platform.Data;
-using Ellano.Platform.Core.Requests;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Core.Infos;
 using Ellano.Platform.Apps.Requests;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Files.Managers;
@@ -20,16 +17,10 @@ using Ellano.Platform.Files.Infos;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Objects.Constants;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Platform.Objects.Infos;
-using Ellano.Platform.Objects.Requests;
-using Ellano.Platform.Objects.Managers;
-using Ellano.Platform.Repository.Managers;
-using Ellano.Platform.Utilities;
 using AppConfiguration = Ellano.Platform.Apps.Infos.AppConfiguration;
 
 

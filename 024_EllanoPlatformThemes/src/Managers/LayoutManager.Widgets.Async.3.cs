@@ -1,4 +1,3 @@
-using Ellano.Core.Exceptions;
 using Ellano.Core.Helpers;
 using Ellano.Dependency;
 using Ellano.Platform.Analytics.Managers;
@@ -6,11 +5,8 @@ using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Requests;
 using Ellano.Platform.Data;
-using Ellano.Platform.Enums;
-using Ellano.Platform.Query;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Requests;
-using ActionFilterInfo = Ellano.Platform.Data.ActionFilterInfo;
 
 namespace Ellano.Platform.Themes.Managers
 {

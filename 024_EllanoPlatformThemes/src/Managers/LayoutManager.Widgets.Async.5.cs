@@ -3,24 +3,19 @@ using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Requests;
-using Ellano.Data.Entity;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Web;
-using Ellano.Platform.Web.Models;
-using Ellano.Core.Application;
 using Ellano.Data.Expressions;
-using Ellano.Data.Model;
-using Ellano.Core.Web.Http;
 using Ellano.Platform.Objects;
-using Ellano.Data.Objects.QueryBuilders;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Ellano.Platform.Themes.ScreenBindings;
-using Ellano.Platform.Web.Messages;
+using WidgetLayout = Ellano.Platform.Themes.Infos.WidgetLayout;
+using DetailsWidgetProperty = Ellano.Platform.Themes.Infos.DetailsWidgetProperty;
+using KPIWidget = Ellano.Platform.Navigation.Infos.KPIWidget;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -52,7 +47,7 @@ namespace Ellano.Platform.Themes.Managers
 			return await base.GetListAsync<DetailsWidgetProperty>(request);
 		}
 
-		public async Task<ActionResponse<Ellano.Platform.Themes.Infos.ListWidget>> SaveListWidgetAsync(ActionRequest request, Ellano.Platform.Themes.Requests.ListWidget obj)
+		public async Task<ActionResponse<Ellano.Platform.Navigation.Infos.ListWidget>> SaveListWidgetAsync(ActionRequest request, Ellano.Platform.Themes.Requests.ListWidget obj)
 		{
 			ListWidgetEntity entity;
 			using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
@@ -89,7 +84,7 @@ namespace Ellano.Platform.Themes.Managers
 					// Roll back only if this call opened the transaction; a transaction begun by
 					// an outer caller is left for that caller to end.
 					if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
-					return ActionResponse<Ellano.Platform.Themes.Infos.ListWidget>.CreateErrorResponse("417", "ListWidget Saving Failed");
+					return ActionResponse<Ellano.Platform.Navigation.Infos.ListWidget>.CreateErrorResponse("417", "ListWidget Saving Failed");
 				}
 				// Use the saved entity so that __Id holds the key assigned on insert, not the zero
 				// of a new entity.
@@ -98,9 +93,9 @@ namespace Ellano.Platform.Themes.Managers
 				// keeps control of the final commit.
 				if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
 			}
-			Ellano.Platform.Themes.Infos.ListWidget Winfo = new Ellano.Platform.Themes.Infos.ListWidget();
+			Ellano.Platform.Navigation.Infos.ListWidget Winfo = new Ellano.Platform.Navigation.Infos.ListWidget();
 			Winfo.ListWidgetId = entity.__Id;
-			return ActionResponse<Ellano.Platform.Themes.Infos.ListWidget>.CreateSuccessResponse("ListWidget Saved Successfully", Winfo);
+			return ActionResponse<Ellano.Platform.Navigation.Infos.ListWidget>.CreateSuccessResponse("ListWidget Saved Successfully", Winfo);
 		}
 
 		public async Task<ActionResponse<KPIWidget>> SaveKpiWidgetAsync(ActionRequest request, Ellano.Platform.Themes.Requests.KPI obj)

@@ -14,7 +14,6 @@ using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Entities;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Themes.Entities;
-using Ellano.Platform.Settings;
 using Ellano.Platform.Themes.Infos;
 
 namespace Ellano.Platform.Themes.Managers

@@ -17,8 +17,6 @@ using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Data.Expressions;
-using Ellano.Data.Sql.Expressions;
-using Ellano.Data.Sql.Extensions;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Themes.Providers;
 

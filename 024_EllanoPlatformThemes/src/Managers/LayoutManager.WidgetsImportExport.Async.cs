@@ -13,15 +13,11 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Platform.Core.Managers;
 using Map = System.Collections.Generic.Dictionary<string, object>;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Builders.Managers;
-using Ellano.Platform.Builders.Infos;
 using Ellano.Platform.Data;
 using Ellano.Helpers;
 using Newtonsoft.Json;
-using Ellano.Platform.Core.Classes;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
@@ -29,13 +25,11 @@ using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Themes.Providers;
-using AppConstants = Ellano.Platform.Core.Constants;
 
 namespace Ellano.Platform.Themes.Managers
 {
     public partial class LayoutManager : BaseManager, ILayoutManager
     {
-        private readonly IFormManager _formManager = DependencyConfig.Resolve<IFormManager>();
 
         /// <summary>
         /// Imports every widget in objList inside one transaction. An Error from any widget rolls

@@ -2,18 +2,11 @@ using Newtonsoft.Json;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using Ellano.Core.Helpers;
-using Ellano.Core.Models;
-using Ellano.Core.Models.Validations;
 using Ellano.Dependency;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Platform.Forms.Models;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Objects.Enums;
-using Ellano.Platform.Objects.ManagerResults;
-using Ellano.Platform.Objects.Models;
 
 namespace Ellano.Platform.Themes.Managers
 {

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Core.BaseApi.Enums;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Infos;
@@ -16,20 +15,11 @@ using Ellano.Platform.Membership.Managers;
 using Ellano.Core;
 using Ellano.Core.Helpers;
 using Ellano.Dependency;
-using Ellano.Platform.Games.Managers;
-using Ellano.Data.AutoQuery.Reports;
 using Ellano.Platform.Membership.Requests;
-using Ellano.Platform.Core.BaseApi;
 using Ellano.Data.Expressions;
-using Ellano.Platform.Core.BaseApi.Requests;
-using Ellano.Helpers.StringHelper;
-using Ellano.Caching.Manager;
 using System.Xml.Serialization;
-using Ellano.Platform.Licensing.Managers;
-using Ellano.Platform.Tasks.Managers;
-using Ellano.Platform.Licensing.Entities;
-using Ellano.Platform.Licensing.Infos;
 using Ellano.Platform.Forms.Managers;
+using Layout = Ellano.Platform.Navigation.Infos.Layout;
 
 namespace Ellano.Platform.Themes.Managers
 {

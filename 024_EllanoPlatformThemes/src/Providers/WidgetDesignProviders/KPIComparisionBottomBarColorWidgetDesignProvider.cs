@@ -1,5 +1,3 @@
-using Dawn;
-using Ellano.CMS.Common.WidgetDaigns;
 using Ellano.Platform.Themes.Resources;
 
 namespace Ellano.Platform.Themes.Providers.WidgetDesignProviders

@@ -1,6 +1,4 @@
-using Dawn;
 using System;
-using Ellano.CMS.Common.WidgetDaigns;
 using Ellano.Platform.Themes.Resources;
 
 namespace Ellano.Platform.Themes.Providers.WidgetDesignProviders

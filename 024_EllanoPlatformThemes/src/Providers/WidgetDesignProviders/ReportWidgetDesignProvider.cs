@@ -1,4 +1,3 @@
-using Ellano.Platform.Themes.Design;
 using Ellano.Platform.Themes.Resources;
 
 namespace Ellano.Platform.Themes.Providers.WidgetDesignProviders

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Data;
-using Ellano.Platform.Integration;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Infos;
