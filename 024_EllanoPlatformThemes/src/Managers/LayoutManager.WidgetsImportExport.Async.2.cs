@@ -30,7 +30,7 @@ namespace Ellano.Platform.Themes.Managers
         /// return an error; soft failures are collected in errors and the widget is still saved,
         /// returning Success with the joined messages in Result.
         /// </summary>
-        public async Task<ActionResponse> ImportWidgetAsync(IRequest request, WidgetImport obj)
+        public async Task<ActionResponse> ImportWidgetAsync(ActionRequest request, WidgetImport obj)
         {
             var errors = new List<string>();
             var reportInfoManager = DependencyConfig.Resolve<IReportManager>();

@@ -25,6 +25,7 @@ using Ellano.Dependency;
 using Ellano.Platform.Keys;
 using Ellano.Platform.DataSources.Attributes;
 using System.Data;
+using PortletWidget = Ellano.Platform.Themes.Providers.PortletWidget;
 
 namespace Ellano.Platform.Themes.Managers
 {
