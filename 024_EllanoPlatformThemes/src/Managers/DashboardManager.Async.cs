@@ -23,6 +23,8 @@ using Dashboard = Ellano.Platform.Themes.Infos.Dashboard;
 using DashboardGroup = Ellano.Platform.Themes.Infos.DashboardGroup;
 using DashboardGroupRole = Ellano.Platform.Themes.Infos.DashboardGroupRole;
 using DashboardRole = Ellano.Platform.Themes.Infos.DashboardRole;
+using Portlet = Ellano.Platform.Themes.Infos.Portlet;
+using PortletGroup = Ellano.Platform.Themes.Infos.PortletGroup;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -240,7 +242,7 @@ namespace Ellano.Platform.Themes.Managers
                 // Maps the dashboard-group request onto the portlet-group model, including view
                 // and exclude role lists and member dashboards. The portlet manager does the
                 // actual save.
-                PortletGroup prequest = new PortletGroup { DisplayIndex = obj.DisplayIndex, ExcludeRoles = obj.ExcludeRoles, IconName = obj.IconName, PortletGroupId = obj.DashboardGroupId, PortletGroupName = obj.DashboardGroupName, PortletsList = obj.Dashboards, ViewAll = obj.ViewAll, ViewRoles = obj.ViewRoles, InstalledAppId = obj.InstalledAppId };
+                Requests.PortletGroup prequest = new Requests.PortletGroup { DisplayIndex = obj.DisplayIndex, ExcludeRoles = obj.ExcludeRoles, IconName = obj.IconName, PortletGroupId = obj.DashboardGroupId, PortletGroupName = obj.DashboardGroupName, PortletsList = obj.Dashboards, ViewAll = obj.ViewAll, ViewRoles = obj.ViewRoles, InstalledAppId = obj.InstalledAppId };
                 ActionResponse<PortletGroup> response = await _portletManager.SaveGroupAsync(request, prequest);
                 if (response.Status == ResponseStatus.Failed)
                 {

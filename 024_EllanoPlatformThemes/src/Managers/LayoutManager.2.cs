@@ -18,6 +18,7 @@ using System.Reflection.Emit;
 using System.IO.Compression;
 using PortletWidget = Ellano.Platform.Themes.Infos.PortletWidget;
 using DetailsWidgetProperty = Ellano.Platform.Themes.Infos.DetailsWidgetProperty;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 
 namespace Ellano.Platform.Themes.Managers
 {

@@ -20,6 +20,8 @@ using Ellano.Platform.Analytics.Requests;
 using KPI = Ellano.Platform.Themes.Infos.KPI;
 using KPIWidget = Ellano.Platform.Navigation.Infos.KPIWidget;
 using LinkDetails = Ellano.Data.LinkDetails;
+using HiddenParameters = Ellano.Platform.Analytics.Requests.HiddenParameters;
+using DetailsWidgetProperty = Ellano.Platform.Themes.Infos.DetailsWidgetProperty;
 
 namespace Ellano.Platform.Themes.Managers
 {

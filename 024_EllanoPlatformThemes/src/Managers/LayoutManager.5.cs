@@ -11,6 +11,9 @@ using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Requests;
 using PortletWidget = Ellano.Platform.Themes.Infos.PortletWidget;
+using Portlet = Ellano.Platform.Themes.Infos.Portlet;
+using StructureDesign = Ellano.Platform.Themes.Infos.StructureDesign;
+using WidgetStage = Ellano.Platform.Themes.Infos.WidgetStage;
 
 namespace Ellano.Platform.Themes.Managers
 {

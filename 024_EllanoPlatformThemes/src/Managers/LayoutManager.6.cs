@@ -24,6 +24,8 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Infos;
 using WidgetSetting = Ellano.Platform.Themes.Infos.WidgetSetting;
+using WidgetLayout = Ellano.Platform.Themes.Enums.WidgetLayout;
+using PortletWidget = Ellano.Platform.Themes.Infos.PortletWidget;
 
 namespace Ellano.Platform.Themes.Managers
 {

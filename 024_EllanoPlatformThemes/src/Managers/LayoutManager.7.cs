@@ -39,6 +39,8 @@ using Report = Ellano.Platform.Analytics.Providers.Report;
 using Widget = Ellano.Platform.Themes.Providers.Widget;
 using WidgetInfo = Ellano.Platform.Themes.Infos.Widget;
 using WidgetLayout = Ellano.Platform.Themes.Infos.WidgetLayout;
+using InstalledApp = Ellano.Platform.Apps.Infos.InstalledApp;
+using AppPermission = Ellano.Platform.Apps.Infos.AppPermission;
 
 #nullable enable
 

@@ -7,6 +7,7 @@ using Ellano.Platform.Apps.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Requests;
+using AppConfiguration = Ellano.Platform.Apps.Requests.AppConfiguration;
 
 namespace Ellano.Platform.Themes.Managers
 {

@@ -17,6 +17,8 @@ using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Providers;
+using AppPermission = Ellano.Platform.Apps.Infos.AppPermission;
+using File = System.IO.File;
 
 namespace Ellano.Platform.Themes.Managers
 {

@@ -19,6 +19,9 @@ using Ellano.Platform.Apps.Infos;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Themes.Providers;
+using Form = Ellano.Platform.Forms.Infos.Form;
+using FormRole = Ellano.Platform.Forms.Requests.FormRole;
+using WidgetDesign = Ellano.Platform.Themes.Infos.WidgetDesign;
 
 namespace Ellano.Platform.Themes.Managers
 {

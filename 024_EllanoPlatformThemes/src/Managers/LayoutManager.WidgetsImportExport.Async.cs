@@ -25,6 +25,8 @@ using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Themes.Providers;
+using AppPermission = Ellano.Platform.Apps.Infos.AppPermission;
+using Form = Ellano.Platform.Forms.Infos.Form;
 
 namespace Ellano.Platform.Themes.Managers
 {
