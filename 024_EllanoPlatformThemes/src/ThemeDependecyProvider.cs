@@ -16,6 +16,8 @@ namespace Ellano.Platform.Themes
             container.RegisterType<IPortletManager, Managers.PortletManager>();
             container.RegisterType<IThemeManager, Managers.ThemeManager>();
             container.RegisterType<IStructureManager, Managers.StructureManager>();
+            container.RegisterType<IFavoriteManager, Managers.FavoriteManager>();
+            container.RegisterType<IWalkThroughManager, Managers.WalkThroughManager>();
         }
     }
 }

@@ -6615,3 +6615,6 @@ create table if not exists ellanodatasources_sourcesettingoption (
     deviceid bigint default 0,
     tenantid bigint default 0
 );
+
+-- J6 024 themes: columns the layout managers read that no table had.
+alter table ellano_widgets add column if not exists ispublic integer default 0;

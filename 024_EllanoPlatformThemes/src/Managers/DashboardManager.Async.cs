@@ -490,7 +490,7 @@ namespace Ellano.Platform.Themes.Managers
         {
             // Group id 0 is the marker for ungrouped dashboards. ChangeGroupAsync and the
             // GroupItems delete use the same value.
-            Exp exp = Exp.Eq(Dashboard.Property.PortletGroupId.ToString(), 0);
+            Exp exp = Exp.Eq(Dashboard.Property.DashboardGroupId.ToString(), 0);
             if (request.Filter() != null)
                 exp = request.Filter() & exp;
             request.Filter(exp);
@@ -507,7 +507,7 @@ namespace Ellano.Platform.Themes.Managers
         [SelectMethod(ApiName = "get dashboards", AppName = "platform", Description = "", UniqueName = "ellano_navigation_dashboards_getbygroup", MethodName = "getdashboardsbygroup", ModuleName = "dashboards", PackageName = "ellano", ParamName1 = "groupid")]
         public async Task<SelectResponse<List<Dashboard>>> GetDashboardsByGroupAsync(SelectRequest request, long GroupId)
         {
-            Exp exp = Exp.Eq(Dashboard.Property.PortletGroupId.ToString(), GroupId);
+            Exp exp = Exp.Eq(Dashboard.Property.DashboardGroupId.ToString(), GroupId);
             if (request.Filter() != null)
                 exp = request.Filter() & exp;
             request.Filter(exp);
@@ -522,7 +522,7 @@ namespace Ellano.Platform.Themes.Managers
         [SelectMethod(ApiName = "get dashboard by id", AppName = "platform", Description = "", UniqueName = "ellano_navigation_dashboard_getdashboardbyid", MethodName = "getdashboard", ModuleName = "dashboards", PackageName = "ellano", ParamName1 = "dashboardid")]
         public async Task<SelectResponse<Dashboard>> GetDashboardAsync(SelectRequest request, long DashboardId)
         {
-            Exp exp = Exp.Eq(Dashboard.Property.PortletId.ToString(), DashboardId);
+            Exp exp = Exp.Eq(Dashboard.Property.DashboardId.ToString(), DashboardId);
             if (request.Filter() != null)
                 exp = request.Filter() & exp;
             request.Filter(exp);
@@ -553,7 +553,7 @@ namespace Ellano.Platform.Themes.Managers
         {
             // Name lookup is scoped to the group, so the same name may exist in different groups.
             // SaveDashboardAsync relies on this for its duplicate check.
-            Exp exp = Exp.Eq(Dashboard.Property.PortletName.ToString(), DashboardName) & Exp.Eq(Dashboard.Property.PortletGroupId.ToString(), GroupId);
+            Exp exp = Exp.Eq(Dashboard.Property.DashboardName.ToString(), DashboardName) & Exp.Eq(Dashboard.Property.DashboardGroupId.ToString(), GroupId);
             if (request.Filter() != null)
                 exp = request.Filter() & exp;
             request.Filter(exp);
@@ -599,7 +599,7 @@ namespace Ellano.Platform.Themes.Managers
             if (!string.IsNullOrEmpty(term) && term != "undefined")
             {
                 Exp exp = srequest.Filter();
-                exp &= Exp.Like(Dashboard.Property.PortletName.ToString(), term);
+                exp &= Exp.Like(Dashboard.Property.DashboardName.ToString(), term);
                 srequest.Filter(exp);
             }
 
@@ -816,7 +816,7 @@ namespace Ellano.Platform.Themes.Managers
                 if (obj.DashboardId != 0)
                 {
                     SelectRequest rrequest = new SelectRequest(request.Transaction) { Identity = request.Identity };
-                    Exp exp = Exp.Eq(Dashboard.Property.PortletId.ToString(), obj.DashboardId);
+                    Exp exp = Exp.Eq(Portlet.Property.PortletId.ToString(), obj.DashboardId);
                     rrequest.Filter(exp);
                     entity = await _repository.GetAsync<PortletEntity>(rrequest, obj.DashboardId);
                 }

@@ -155,7 +155,7 @@ namespace Ellano.Platform.Themes.Managers
             var dt = await reportmanager.GetTableDataAsync(request, obj);
             // The report table goes through the JSON helper, and the result is cast to a list of
             // row dictionaries. The cast throws if the helper returns any other shape.
-            dynamic tabledata = Ellano.Core.Helpers.JsonHelper.ToJson(dt);
+            dynamic tabledata = Ellano.Core.Helpers.JsonHelper.ToJson((System.Data.DataTable)dt);
 
             Detaillist.Data = (List<Dictionary<string, object>>)tabledata;
             // This response is built directly, so only Result is set here.

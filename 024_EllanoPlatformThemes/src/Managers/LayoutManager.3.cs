@@ -151,7 +151,7 @@ namespace Ellano.Platform.Themes.Managers
                 // or non-table payload here makes the cast or ToJson throw rather than return an
                 // error response.
                 DataTable dts = (DataTable)JsonConvert.DeserializeObject(dt.Result.Data, typeof(DataTable));
-                var tabledata = dts.ToJson();
+                var tabledata = Ellano.Core.Helpers.JsonHelper.ToJson(dts);
                 Detaillist.Data = tabledata;
                 Detaillist.WidgetName = detailwidgetinfo.Result.WidgetName;
                 Detaillist.AppConfiguration = appconfiguration;
@@ -242,7 +242,7 @@ namespace Ellano.Platform.Themes.Managers
         /// </summary>
         public async Task<SelectResponse<KPIWidget>> GetKPIWidgetAsync(SelectRequest request, string UniqueKey)
         {
-            request.Filter(Ellano.Data.Expressions.Exp.Eq(KPIWidget.Property.UniqueKey.ToString(), UniqueKey));
+            request.Filter(Ellano.Data.Expressions.Exp.Eq(KPIWidget.Property.UniqueId.ToString(), UniqueKey));
             return await GetSingleAsync<KPIWidget>(request);
         }
         public async Task<SelectResponse<KPI>> GetKPIAsync(SelectRequest request, long WidgetId)

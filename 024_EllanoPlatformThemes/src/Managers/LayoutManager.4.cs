@@ -281,7 +281,7 @@ public partial class LayoutManager : BaseManager, ILayoutManager
                             if (widgetstages != null && widgetstages.Count != 0)
                             {
 
-                                var list = widgetstages.Where(a => a.StatusId == (long)Status.Active && a.StageId == StageId).ToList();
+                                var list = widgetstages.Where(a => a.StatusId == (long)RowStatus.Active && a.StageId == StageId).ToList();
 
                                 if (list.Count == 0)
                                 {

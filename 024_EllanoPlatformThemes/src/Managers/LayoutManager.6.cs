@@ -43,7 +43,7 @@ namespace Ellano.Platform.Themes.Managers
 
         public async Task<SelectResponse<WidgetSetting>> GetWidgetSettingAsync(SelectRequest request, string SettingName, long WidgetId)
         {
-            Exp exp = Exp.Eq(WidgetSetting.Property.Code.ToString(), SettingName);
+            Exp exp = Exp.Eq(WidgetSetting.Property.SettingName.ToString(), SettingName);
             // The setting code is ANDed with any caller filter first, then restricted to the
             // widget.
             exp = request.Filter() == null ? exp : request.Filter() & exp;
@@ -137,11 +137,11 @@ namespace Ellano.Platform.Themes.Managers
 				    exp &= Exp.Eq(Infos.Widget.Property.WidgetTypeId.ToString(), 3);
 
 			   if (WidgetLayoutId == 2)
-				    exp &= Exp.EqCaseInSensitive(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.KpiWidget.ToString());
+				    exp &= Exp.EqCaseInSensitive(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.Kpi.ToString());
 			   if (WidgetLayoutId == 1)
-				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.DetailWidget.ToString());
+				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.Detail.ToString());
 			   if (WidgetLayoutId == 4)
-				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.ReportWidget.ToString());
+				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.Report.ToString());
 			   if (WidgetLayoutId == 0)
 				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutId.ToString(), 0);
 			   request.Filter(exp);
@@ -328,11 +328,11 @@ namespace Ellano.Platform.Themes.Managers
 				    // blank.
 				    if (!string.IsNullOrEmpty(widgetinfo.Result.WidgetLayoutName))
 				    {
-					     if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.DetailWidget.ToString().ToLower())
+					     if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.Detail.ToString().ToLower())
 						      widgetParams = detailswidgetdesign.Parameters;
-					     else if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.KpiWidget.ToString().ToLower())
+					     else if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.Kpi.ToString().ToLower())
 						      widgetParams = kpiwidgetdesign.Parameters;
-					     else if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.ReportWidget.ToString().ToLower())
+					     else if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.Report.ToString().ToLower())
 						      widgetParams = reportwidgetdesign.Parameters;
 					     else
 						      widgetParams = string.Empty;

@@ -70,13 +70,13 @@ namespace Ellano.Platform.Themes.Managers
             if (widgetLayout.Result is not null)
             {
 
-                if (widgetLayout.Result.WidgetLayoutTypeId == (long)WidgetLayoutType.Details)
+                if (widgetLayout.Result.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Detail)
                     DetailWidgetDesign = await ExportDetailWidgetAsync(request, widgetLayout.Result, widgetId);
 
-                else if (widgetLayout.Result.WidgetLayoutTypeId == (long)WidgetLayoutType.KPI)
+                else if (widgetLayout.Result.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Kpi)
                     KpiWidgetDesign = await ExportKpilWidgetAsync(request, widgetLayout.Result, widgetId, WidgetReportId);
 
-                else if (widgetLayout.Result.WidgetLayoutTypeId == (long)WidgetLayoutType.Report)
+                else if (widgetLayout.Result.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Report)
                     ReportWidgetDesign = await ExportReportWidgetAsync(request, widgetLayout.Result, widgetId, Parameter);
                 
                 widgetProvider = new Widget()
@@ -99,7 +99,7 @@ namespace Ellano.Platform.Themes.Managers
      protected internal async Task<SelectResponse<DetailWidgetDesign>> ExportDetailWidgetAsync(SelectRequest request, WidgetLayout widgetLayout, long widgetId)
         {
             DetailWidgetDesign detailwidgetReq = new DetailWidgetDesign();
-            if(widgetLayout.WidgetLayoutTypeId == (long)WidgetLayoutType.Details)
+            if(widgetLayout.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Detail)
             {
                 var detailwidgetinfo = await GetDetailsWidgetAsync(request, widgetId);
 
@@ -157,7 +157,7 @@ namespace Ellano.Platform.Themes.Managers
             string appwidgetuniqueid = string.Empty;
             var reportmanager = DependencyConfig.Resolve<IReportManager>();
             KpiWidgetDesign kpiwidgetReq = new KpiWidgetDesign();
-            if (widgetLayout.WidgetLayoutTypeId == (long)WidgetLayoutType.KPI)
+            if (widgetLayout.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Kpi)
             {
                 var kpiinfo = await GetKPIWidgetAsync(request, widgetId);
                 File filerequest = new File();
@@ -238,7 +238,7 @@ namespace Ellano.Platform.Themes.Managers
         protected internal async Task<SelectResponse<ReportWidgetDesign>> ExportReportWidgetAsync(SelectRequest request, WidgetLayout widgetLayout, long widgetId, string Parameter)
         {
             ReportWidgetDesign reportwidgetReq = new ReportWidgetDesign();
-            if (widgetLayout.WidgetLayoutTypeId == (long)WidgetLayoutType.Report)
+            if (widgetLayout.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Report)
             {
                 var reportwidgetinfo = await GetReportWidgetAsync(request, widgetId);
                 if (reportwidgetinfo.Result is not null)

@@ -293,14 +293,14 @@ namespace Ellano.Platform.Themes.Managers
                     List<Ellano.Platform.Apps.Infos.AppConfiguration> detailconfigurations = await appmanager.ConfigurationswithpermissionAsync(request, appconfigurations.Result);
                     if (detailconfigurations.Count > 0)
                     {
-                        // Grouped and GridChartItem entries are each split by the Ungrouped flag.
-                        // Gridsettings entries are kept together whatever the flag is. Entries of
+                        // Widget and WidgetItem entries are each split by the Ungrouped flag.
+                        // WidgetSetting entries are kept together whatever the flag is. Entries of
                         // any other type end up in no list.
-                        widgetgrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.Grouped && x.Ungrouped == false).ToList();
-                        widgetUngrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.Grouped && x.Ungrouped == true).ToList();
-                        widgetitemgrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.GridChartItem && x.Ungrouped == false).ToList();
-                        widgetitemungrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.GridChartItem && x.Ungrouped == true).ToList();
-                        widgetSettings = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.Gridsettings).ToList();
+                        widgetgrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.Widget && x.Ungrouped == false).ToList();
+                        widgetUngrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.Widget && x.Ungrouped == true).ToList();
+                        widgetitemgrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.WidgetItem && x.Ungrouped == false).ToList();
+                        widgetitemungrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.WidgetItem && x.Ungrouped == true).ToList();
+                        widgetSettings = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.WidgetSetting).ToList();
                     }
                     // When the permission check leaves nothing, this is still set, with five empty
                     // lists rather than null.

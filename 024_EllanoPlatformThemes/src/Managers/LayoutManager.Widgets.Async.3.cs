@@ -1,5 +1,7 @@
 using Ellano.Core.Helpers;
 using Ellano.Dependency;
+using System.IO;
+using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Managers;
@@ -168,7 +170,7 @@ namespace Ellano.Platform.Themes.Managers
                 {
                     if (widgetLayoutInfo.Result != null)
                     {
-                        if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)LayoutTypeInfo.LayoutType.Details)
+                        if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)Enums.WidgetLayout.Detail)
                         {
                             detailWidgetInfo = await GetDetailsWidgetAsync(sRequest, widgetInfo.WidgetId);
 
@@ -183,12 +185,12 @@ namespace Ellano.Platform.Themes.Managers
                                 await _repository.DeleteAsync<DetailsWidgetEntity>(request, detailWidgetInfo.Result.DetailWidgetId);
                             }
                         }
-                        else if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)LayoutTypeInfo.LayoutType.Kpi)
+                        else if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)Enums.WidgetLayout.Kpi)
                         {
                             //delete kpi poperties
                             await _repository.DeleteAsync<KPIWidgetEntity>(request, widgetInfo.WidgetId);
                         }
-                        else if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)LayoutTypeInfo.LayoutType.List)
+                        else if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)Enums.WidgetLayout.List)
                         {
                             //delete list poperties
                             await _repository.DeleteAsync<ListWidgetEntity>(request, widgetInfo.WidgetId);
@@ -209,7 +211,7 @@ namespace Ellano.Platform.Themes.Managers
                     if (widgetLayoutInfo.Result != null)
                     {
                         //detail widget config
-                        if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)LayoutTypeInfo.LayoutType.Details)
+                        if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)Enums.WidgetLayout.Detail)
                         {
                             sRequest.Filter(null);
 
@@ -246,7 +248,7 @@ namespace Ellano.Platform.Themes.Managers
                         }
 
                         //kpi widget config
-                        if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)LayoutTypeInfo.LayoutType.Kpi)
+                        if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)Enums.WidgetLayout.Kpi)
                         {
                             // get
                             var kpiWidgetInfo = await GetKPIWidgetAsync(sRequest, widgetInfo.WidgetId);
@@ -325,7 +327,7 @@ namespace Ellano.Platform.Themes.Managers
                         }
 
                         //report widget config
-                        if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)LayoutTypeInfo.LayoutType.Report)
+                        if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)Enums.WidgetLayout.Report)
                         {
                             // get
                             var reportWidgetInfo = await GetReportWidgetAsync(sRequest, widgetInfo.WidgetId);

@@ -41,7 +41,7 @@ namespace Ellano.Platform.Themes.Managers
 		/// </summary>
 		public async Task<SelectResponse<List<DetailsWidgetProperty>>> GetPropertyDetailsAsync(SelectRequest request, long DetailsWidgetId)
 		{
-			Exp exp = Exp.Eq(Ellano.Platform.Themes.Infos.DetailsWidgetProperty.Property.DetailsWidgetId.ToString(), DetailsWidgetId);
+			Exp exp = Exp.Eq(Ellano.Platform.Themes.Infos.DetailsWidgetProperty.Property.DetailWidgetId.ToString(), DetailsWidgetId);
 			exp = (request.Filter() == null) ? exp : request.Filter() & exp;
 			request.Filter(exp);
 			return await base.GetListAsync<DetailsWidgetProperty>(request);
@@ -79,7 +79,7 @@ namespace Ellano.Platform.Themes.Managers
 				entity.Icon = obj.Icon;
 				entity.LinkUrl = obj.LinkUrl;
 				var result = await _repository.SaveAsync(request, entity);
-				if (result.Status == ResponseStatus.Conflict)
+				if (result.Status == ResponseStatus.Error)
 				{
 					// Roll back only if this call opened the transaction; a transaction begun by
 					// an outer caller is left for that caller to end.

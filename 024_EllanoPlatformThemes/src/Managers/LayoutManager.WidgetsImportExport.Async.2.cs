@@ -65,7 +65,7 @@ namespace Ellano.Platform.Themes.Managers
                 // Any non-default layout requires a report key, a design and a layout; the default
                 // layout skips all of these and saves with ReportId 0 and zero design and layout
                 // ids.
-                if (obj.WidgetObj.Layout != Enums.WidgetLayout.Default)
+                if (obj.WidgetObj.Layout != Enums.WidgetLayout.UserDesigned)
                 {
                     if (obj.WidgetObj.ReportUniqueKey == null || string.IsNullOrEmpty(obj.WidgetObj.ReportUniqueKey.StaticKey))
                     {
@@ -136,7 +136,7 @@ namespace Ellano.Platform.Themes.Managers
                 // Detail widgets store their properties twice: as a generic object list in Data,
                 // built through a JSON round trip, and as typed DetailsWidgetProperty entries in
                 // DetailWidgetData.
-                if (obj.WidgetObj.Layout == Enums.WidgetLayout.DetailWidget)
+                if (obj.WidgetObj.Layout == Enums.WidgetLayout.Detail)
                 {
                     var detailWidgetdesignjson = JsonSerializer.Serialize(obj.WidgetObj.DetailWidgetDesign.WidgetProperties);
                     widgetData = JsonHelper.DeserializeJson<List<object>>(detailWidgetdesignjson);
@@ -168,11 +168,11 @@ namespace Ellano.Platform.Themes.Managers
 
                 if (obj.WidgetObj.AppProviders != null && obj.WidgetObj.AppProviders.Count > 0)
                 {
-                    // Preloaded app infos matching the parent deployment guid take priority; only
-                    // when none match are providers resolved by unique key from the database.
-                    if (obj.AppInfos != null && obj.AppInfos.Count > 0 && obj.AppInfos.Any(c => c.DeploymentGuid == obj.WidgetObj.ParentGuid))
+                    // Preloaded app infos of the widget's app providers take priority; only when
+                    // none match are providers resolved by unique key from the database.
+                    if (obj.AppInfos != null && obj.AppInfos.Count > 0 && obj.AppInfos.Any(c => obj.WidgetObj.AppProviders.Contains(c.UniqueId)))
                     {
-                        appProviderIds = string.Join(",", obj.AppInfos.Where(c => c.DeploymentGuid == obj.WidgetObj.ParentGuid).Select(s => s.InstalledAppId).ToList());
+                        appProviderIds = string.Join(",", obj.AppInfos.Where(c => obj.WidgetObj.AppProviders.Contains(c.UniqueId)).Select(s => s.InstalledAppId).ToList());
                         if (string.IsNullOrEmpty(appProviderIds))
                             errors.Add($"Error for {obj.WidgetObj.WidgetName} - widget : App infos does not exist for appwidget providers");
                     }
@@ -180,7 +180,7 @@ namespace Ellano.Platform.Themes.Managers
                     {
                         // This filter is added to the shared req, so later lookups that use req
                         // also carry it.
-                        Expression appProviders = Exp.In(InstalledApp.Property.Alt_UniqueKey.ToString(), obj.WidgetObj.AppProviders);
+                        Exp appProviders = Exp.In(InstalledApp.Property.UniqueId.ToString(), obj.WidgetObj.AppProviders);
                         req.Filter(appProviders);
                         var selectAllInstalledAppResponse = await appManager.GetInstalledAppsAsync(req);
                         if (selectAllInstalledAppResponse.Result.Count > 0)
@@ -238,13 +238,13 @@ namespace Ellano.Platform.Themes.Managers
                                     // StatusId 1; a missing role gives RoleId 0.
                                     if (roleInfo == null || roleInfo.StatusId == 1)
                                     {
-                                        if (obj.FormInfos == null || obj.FormInfos.Count == 0 || !obj.FormInfos.Any(c => c.UniqueId == widgetconfig.FormRoles[i].FormUniqueId))
+                                        if (obj.FormInfos == null || obj.FormInfos.Count == 0 || !obj.FormInfos.Any(c => c.FormUniqueId == widgetconfig.FormRoles[i].FormUniqueId))
                                         {
                                             var selectform = await _formManager.GetFormAsync(req, widgetconfig.FormRoles[i].FormUniqueId);
                                             formInfo = selectform.Result;
                                         }
                                         else
-                                            formInfo = obj.FormInfos.Where(c => c.UniqueId == widgetconfig.FormRoles[i].FormUniqueId).FirstOrDefault();
+                                            formInfo = obj.FormInfos.Where(c => c.FormUniqueId == widgetconfig.FormRoles[i].FormUniqueId).FirstOrDefault();
                                         // A missing form only adds a message; the remaining roles
                                         // are still processed.
                                         if (formInfo == null)
@@ -415,7 +415,7 @@ namespace Ellano.Platform.Themes.Managers
 
                 if (scope.StartedLocal)
                     await request.CommitTransactionAsync();
-                return ActionResponse.CreateSuccessResponse();
+                return ActionResponse.CreateSuccessResponse("Sucess");
             }
         }
     }

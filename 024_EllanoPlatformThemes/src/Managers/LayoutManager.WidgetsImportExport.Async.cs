@@ -70,14 +70,13 @@ namespace Ellano.Platform.Themes.Managers
                     // Existing designs, layouts, apps, permissions, widgets, roles and forms are
                     // each loaded with one batched query. The per-widget import then matches
                     // against these lists in memory instead of querying once per widget.
-                    exp = Exp.In(WidgetDesign.Property.PortletWidgetId.ToString(),objList.Select(x => x.PortletWidgetId).ToList());
+                    exp = Exp.In(WidgetDesign.Property.UniqueName.ToString(),objList.Select(x => x.DesignKey?.StaticKey).ToList());
                     sRequest.Filter(exp);
                     SelectResponse<List<WidgetDesign>> designInfos =  await GetWidgetDesignsAsync(sRequest);
                     widgetDesignInfos = designInfos.Result;
 
-                    // Layouts are matched on their PortletWidgetId column using each widget's
-                    // LayoutId, not its PortletWidgetId.
-                    exp = Exp.In(WidgetLayout.Property.PortletWidgetId.ToString(),objList.Select(x => x.LayoutId).ToList());
+                    // Layouts are matched on their layout type, the number of each widget's Layout.
+                    exp = Exp.In(WidgetLayout.Property.WidgetLayoutTypeId.ToString(),objList.Select(x => (long)x.Layout).ToList());
                     sRequest.Filter(exp);
                     SelectResponse<List<WidgetLayout>> layoutInfos =  await GetWidgetLayoutAsync(sRequest);
                     widgetLayoutInfos = layoutInfos.Result;
@@ -87,7 +86,7 @@ namespace Ellano.Platform.Themes.Managers
                     // a single InstalledApp query. A null inner list from any widget would throw
                     // in AddRange.
                     List<string> appUniqueKeys = new List<string>();
-                    List<List<string>> appProviders = objList.Select(x => x.ApplicationRoleNames).ToList();
+                    List<List<string>> appProviders = objList.Select(x => x.AppProviders ?? new List<string>()).ToList();
                     if (appProviders.Count > 0)
                     {
                         for (int i = 0; i < appProviders.Count; i++)
@@ -95,7 +94,7 @@ namespace Ellano.Platform.Themes.Managers
                             appUniqueKeys.AddRange(appProviders[i]);
                         }
                     }
-                    List<IEnumerable<string>> configAppUniqueKeys = objList.Select(x => x.ConfigAppUniqueKey).ToList();
+                    List<IEnumerable<string>> configAppUniqueKeys = objList.Select(x => (x.WidgetConfigurations ?? new List<Apps.Providers.AppConfiguration>()).Select(c => c.AppName?.StaticKey)).ToList();
                     if (configAppUniqueKeys.Count > 0)
                     {
                         for (int i = 0; i < configAppUniqueKeys.Count; i++)
@@ -106,12 +105,12 @@ namespace Ellano.Platform.Themes.Managers
                     // When no keys were gathered, the query is skipped and appInfos stays empty
                     // rather than null.
                     if(appUniqueKeys.Count>0){
-                        exp = Exp.In(InstalledApp.Property.UniqueName.ToString(),appUniqueKeys);
+                        exp = Exp.In(InstalledApp.Property.UniqueId.ToString(),appUniqueKeys);
                         sRequest.Filter(exp);
                         SelectResponse<List<InstalledApp>> installedAppInfos =  await _appManager.GetInstalledAppsAsync(sRequest);
                         appInfos = installedAppInfos.Result;
                     }
-                    List<IEnumerable<string>> systemNames = objList.Select(x => x.PermissionUniqueKeys).ToList();
+                    List<IEnumerable<string>> systemNames = objList.Select(x => (x.WidgetConfigurations ?? new List<Apps.Providers.AppConfiguration>()).Select(c => c.SystemName)).ToList();
                     List<string> appPermissionKeys = new List<string>();
                     if (systemNames.Count > 0)
                     {
@@ -121,28 +120,28 @@ namespace Ellano.Platform.Themes.Managers
                         }
                     }
                     if(appPermissionKeys.Count>0){
-                        exp = Exp.In(AppPermission.Property.UniqueName.ToString(),appPermissionKeys);
+                        exp = Exp.In(AppPermission.Property.SystemName.ToString(),appPermissionKeys);
                         sRequest.Filter(exp);
                         SelectResponse<List<AppPermission>> appPermission_Infos =  await _appManager.GetAppPermissionsAsync(sRequest);
                         appPermissionInfos = appPermission_Infos.Result;
                     }
-                    exp = Exp.In(Infos.Widget.Property.Code.ToString(),objList.Select(x => x.WidgetCode).ToList());
+                    exp = Exp.In(Infos.Widget.Property.UniqueId.ToString(),objList.Select(x => x.UniqueKey?.StaticKey).ToList());
                     sRequest.Filter(exp);
                     SelectResponse<List<Infos.Widget>> widget_Infos =  await GetWidgetsAsync(sRequest);
                     widgetInfos = widget_Infos.Result;
 
-                    // Form keys come from V1 of every AllowedRoles entry across all configurations
-                    // of all widgets.
+                    // Form keys come from the FormUniqueId of every FormRoles entry across all
+                    // configurations of all widgets.
                     List<string> formUniqueKeys = new List<string>();
-                    List<List<AppConfiguration>> widgetConfigs = objList.Select(x => x.configurations).ToList();
+                    List<List<Apps.Providers.AppConfiguration>> widgetConfigs = objList.Select(x => x.WidgetConfigurations ?? new List<Apps.Providers.AppConfiguration>()).ToList();
                     if (widgetConfigs.Count > 0)
                     {
                         for (int i = 0; i < widgetConfigs.Count; i++)
                         {
-                            var formRoles = widgetConfigs[i].Select(x => x.AllowedRoles).ToList();
+                            var formRoles = widgetConfigs[i].Where(x => x.FormRoles != null).Select(x => x.FormRoles).ToList();
                             for (int j = 0; j < formRoles.Count; j++)
                             {
-                                formUniqueKeys.AddRange(formRoles[j].Select(x => x.V1));
+                                formUniqueKeys.AddRange(formRoles[j].Select(x => x.FormUniqueId));
                             }
                         }
                     }
@@ -152,7 +151,7 @@ namespace Ellano.Platform.Themes.Managers
                     roleInfos = role_Infos.Result;
 
                     if(formUniqueKeys.Count>0){
-                        exp = Exp.In(Form.Property.UniqueName.ToString(),formUniqueKeys);
+                        exp = Exp.In(Form.Property.FormUniqueId.ToString(),formUniqueKeys);
                         sRequest.Filter(exp);
                         SelectResponse<List<Form>> form_Infos =  await _formManager.GetFormsAsync(sRequest);
                         formInfos = form_Infos.Result;    
@@ -163,11 +162,11 @@ namespace Ellano.Platform.Themes.Managers
                     foreach (Providers.Widget widget in objList)
                     {
                         if (widgetInfos != null && widgetInfos.Count > 0)
-                            widgetInfo = widgetInfos.Where(x => x.Code == widget.WidgetCode).FirstOrDefault();
+                            widgetInfo = widgetInfos.Where(x => x.UniqueId == widget.UniqueKey?.StaticKey).FirstOrDefault();
                         if (widgetDesignInfos != null && widgetDesignInfos.Count > 0)
-                            widgetDesignInfo = widgetDesignInfos.Where(x => x.PortletWidgetId == widget.PortletWidgetId).FirstOrDefault();
+                            widgetDesignInfo = widgetDesignInfos.Where(x => x.UniqueName == widget.DesignKey?.StaticKey).FirstOrDefault();
                         if (widgetLayoutInfos != null && widgetLayoutInfos.Count > 0)
-                            widgetLayoutInfo = widgetLayoutInfos.Where(x => x.PortletWidgetId == widget.LayoutId).FirstOrDefault();
+                            widgetLayoutInfo = widgetLayoutInfos.Where(x => x.WidgetLayoutTypeId == (long)widget.Layout).FirstOrDefault();
                         Requests.WidgetImport req = new Requests.WidgetImport() 
                         { WidgetObj = widget, IsDuplicate = IsDuplicate, WidgetInfo = widgetInfo, WidgetDesignInfo = widgetDesignInfo, WidgetLayoutInfo = widgetLayoutInfo ,
                             AppInfos = appInfos, AppPermissionInfos = appPermissionInfos, RoleInfos = roleInfos, FormInfos =formInfos, IsFromAppImport = true};

@@ -215,6 +215,7 @@ namespace Ellano.Platform.Themes.Managers
         protected internal async Task<SelectResponse<List<PortletWidget>>> ExportPortletWidgetsAsync(SelectRequest request, long Id,bool IsStructure,bool IsDashBoard)
         {
             List<PortletWidget> PortletWidgets = new List<PortletWidget>();
+            var _layoutManager = DependencyConfig.Resolve<ILayoutManager>();
             var portletwidgetinfo = new SelectResponse<List<Ellano.Platform.Themes.Infos.PortletWidget>>();
             if (IsStructure)
             {
@@ -223,7 +224,7 @@ namespace Ellano.Platform.Themes.Managers
             else
             {
 
-                 portletwidgetinfo = await GetPortletWidgetsAsync(request, Id);
+                 portletwidgetinfo = await _layoutManager.GetPortletWidgetsAsync(request, Id);
             }
             // A lookup that returns null or no rows is treated as "no widgets", not as a failure.
             if (portletwidgetinfo.Result != null && portletwidgetinfo.Result.Count > 0)

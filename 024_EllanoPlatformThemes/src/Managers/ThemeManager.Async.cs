@@ -82,7 +82,7 @@ namespace Ellano.Platform.Themes.Managers
         public async Task<SelectResponse<Theme>> GetThemeAsync(SelectRequest srequest)
         {
             long tenantId = ((SelectRequest)srequest).Identity.TenantId;
-            Exp exp = Exp.Eq(Theme.Property.TenantId.ToString(), tenantId);
+            Exp exp = Exp.Eq(Theme.Property.tenantid.ToString(), tenantId);
             srequest.Filter(exp);
             return await base.GetSingleAsync<Theme>(srequest);
         }
@@ -152,7 +152,7 @@ namespace Ellano.Platform.Themes.Managers
             {
                 for (int i = 0; i < ((Response<List<Layout>>)layoutInfo).Result.Count; i++)
                 {
-                    SelectResponse<LayoutSettings> layoutSettingInfo = await GetLayoutSettingByLayoutIdAsync(srequest, ((Response<List<Layout>>)layoutInfo).Result[i].LayoutId);
+                    SelectResponse<LayoutSettings> layoutSettingInfo = await GetLayoutSettingByLayoutIdAsync(srequest, (long)((Response<List<Layout>>)layoutInfo).Result[i].LayoutId);
                     if (((Response<LayoutSettings>)layoutSettingInfo).Result != null)
                     {
                         layoutSettings.Add(((Response<LayoutSettings>)layoutSettingInfo).Result);
@@ -641,7 +641,7 @@ namespace Ellano.Platform.Themes.Managers
         {
             long tenantId = ((SelectRequest)srequest).Identity.TenantId;
             Exp exp = Exp.Eq(BackgroundImage.Property.IsDefault.ToString(), true);
-            exp |= Exp.And(!Exp.Eq(BackgroundImage.Property.IsDefault.ToString(), true), Exp.Eq(BackgroundImage.Property.TenantId.ToString(), tenantId));
+            exp |= Exp.And(!Exp.Eq(BackgroundImage.Property.IsDefault.ToString(), true), Exp.Eq(BackgroundImage.Property.tenantid.ToString(), tenantId));
             srequest.Filter(exp);
             return await base.GetListAsync<BackgroundImage>(srequest);
 
@@ -810,7 +810,7 @@ namespace Ellano.Platform.Themes.Managers
 
             Exp statusCnd = Exp.Eq("ellano_navigation.statusid", 1);
             Exp refIdCnd = Exp.In("ellano_navigation.refid", subQry);
-            Exp navTypeCnd = Exp.Eq(Navigation.Property.FunctionId.ToString(), 3);
+            Exp navTypeCnd = Exp.Eq(Infos.Navigation.Property.NavigationTypeId.ToString(), 3);
 
             Exp finalExp = Exp.And(statusCnd, refIdCnd | navTypeCnd);
 
@@ -820,7 +820,7 @@ namespace Ellano.Platform.Themes.Managers
                 .InnerJoin("ellano_navigationgroups", Exp.EqColumns("ellano_navigation.navigationid", "ellano_navigationgroups.navigationid"))
                 .InnerJoin("ellano_navigationitems", Exp.EqColumns("ellano_navigationgroups.navigationgroupid", "ellano_navigationitems.navigationgroupid"))
                 .Where(finalExp)
-                .OrderBy(Navigation.Property.FunctionId.ToString(), true);
+                .OrderBy(Infos.Navigation.Property.NavigationTypeId.ToString(), true);
 
             var data = await base.GetDataTableAsync(srequest, mainQuery, mainQuery.GetParameters(SqlDialect.Default()));
             if (data != null && data.Rows.Count > 0)

@@ -193,9 +193,10 @@ namespace Ellano.Platform.Data
         }
 
         /// <summary>
-        /// Commits with auditing on; the name says which step commits (callers pass their method's).
+        /// Commits with auditing on; the name says which step commits (callers pass their method's,
+        /// some its file and line too).
         /// </summary>
-        public async Task<bool> CommitTransactionAsync(string name)
+        public async Task<bool> CommitTransactionAsync(string name, string file = null, int line = 0)
         {
             return await this.CommitTransactionAsync(true);
         }

@@ -18,6 +18,6 @@ namespace Ellano.Platform.Themes.Providers.WidgetLayoutProviders
 
         public string ImageUrl { get { return ""; } }
 
-        public WidgetLayout WidgetLayoutTypeId { get { return WidgetLayout.Details; } }
+        public WidgetLayout WidgetLayoutTypeId { get { return WidgetLayout.Detail; } }
     }
 }

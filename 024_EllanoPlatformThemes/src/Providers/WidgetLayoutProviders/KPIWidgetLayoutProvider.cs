@@ -18,6 +18,6 @@ namespace Ellano.Platform.Themes.Providers.WidgetLayoutProviders
 
         public string ImageUrl { get { return ""; } }
 
-        public WidgetLayout WidgetLayoutTypeId { get { return WidgetLayout.KPI; } }
+        public WidgetLayout WidgetLayoutTypeId { get { return WidgetLayout.Kpi; } }
     }
 }

@@ -10,5 +10,8 @@ public enum DependentType
     Widget = 3,
     AppPortlet = 4,
     DashboardPortlet = 5,
-    ChildApp = 6
+    ChildApp = 6,
+    Portlet = 7,
+    Dashboard = 8,
+    Dynamic = 9
 }

@@ -85,6 +85,13 @@ namespace Ellano.Data
 
         public List<AppConfiguration> AppConfigurations { get => _AppConfigurations; set => _AppConfigurations = value; }
 
+        // The KPI widget's setting, script, static script path, custom html and date-filter flag.
+        public string KpiSetting { get; set; }
+        public string Js { get; set; }
+        public string StaticJsPath { get; set; }
+        public string CustomHtml { get; set; }
+        public bool DateFilterApplied { get; set; }
+
         public override string ToString()
         {
             // A null AppConfigurations list is written as JSON null, not as an empty array.

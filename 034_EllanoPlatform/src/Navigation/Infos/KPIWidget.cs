@@ -36,6 +36,7 @@ namespace Ellano.Platform.Navigation.Infos
 		public string Selected_Columns {get; set;}
 		public string Selected_Columns_Labels {get; set;}
 		public string KpiHeight {get; set;}
+		public string KpiSetting {get; set;}
 		/// <summary>
 		/// The file and name properties below have no column in the query, so they are not filled
 		/// from it.
@@ -88,7 +89,8 @@ namespace Ellano.Platform.Navigation.Infos
 				"tbl_linkreport.reportname AS linkreportname",
 				"subquery.cssproperty",
 				"subquery.selected_columns_labels",
-				"subquery.kpiheight"
+				"subquery.kpiheight",
+				"subquery.kpisetting"
 			};		/*End*/             
 							      
 
@@ -116,7 +118,8 @@ namespace Ellano.Platform.Navigation.Infos
 				"ellano_kpiwidgets.selected_columns",
 				"ellano_widgets.cssproperty",
 				"ellano_kpiwidgets.selected_columns_labels",
-				"ellano_kpiwidgets.kpiheight"
+				"ellano_kpiwidgets.kpiheight",
+				"ellano_kpiwidgets.kpisetting"
 			};		/*End*/ 
 						
 

@@ -42,7 +42,8 @@ namespace Ellano.Platform.Themes.Infos
             CssProperty,
             WidgetLayoutId,
             PortletId,
-            WidgetLayoutName
+            WidgetLayoutName,
+            IsPublic
 		}
 	
 		
@@ -163,7 +164,8 @@ namespace Ellano.Platform.Themes.Infos
                          "ellano_widgets.cssproperty",
                          "ellano_widgets.viewallstages",
                          "ellano_widgetdesigns.defaultsettings",
-                         "ellano_widgets.customhtml"
+                         "ellano_widgets.customhtml",
+                         "ellano_widgets.ispublic"
             };
             // Left outer joins keep a widget row even when it has no design, layout or report; the
             // columns from those tables then come back null, so readers must accept null for
@@ -625,7 +627,8 @@ namespace Ellano.Platform.Themes.Infos
             NavigationGroupId,
             NavigationGroupName,
             IsChild,
-            ParentGroupId
+            ParentGroupId,
+            MappingId
         }
 
 

@@ -26,7 +26,7 @@ namespace Ellano.Platform.Themes.Infos
 
         #endregion
 
-        public enum Property { PortletWidgetId, PortletId, WidgetId }
+        public enum Property { PortletWidgetId, PortletId, WidgetId, ReportId }
 
         #region Properties
 

@@ -32,7 +32,9 @@ namespace Ellano.Platform.Themes.Infos
             PortletId,
             strctWidgetIndex,
             DropOrderIndex,
-            IsCarouselEnabled
+            IsCarouselEnabled,
+            StructureHIndex,
+            StructureVIndex
         }
 
         #region Properties

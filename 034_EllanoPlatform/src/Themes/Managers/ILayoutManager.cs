@@ -81,6 +81,7 @@ namespace Ellano.Platform.Themes.Managers
         Task<ActionResponse<Infos.PortletWidget>> DeletePortletWidgetsByPortletIdAsync(ActionRequest request, long PortletId);
         Task<ActionResponse> SavePortletWidgetAsync(ActionRequest request, int PortletWidgetIndex, long InstalledAppId, Requests.PortletWidget ReqObj);
         Task<SelectResponse<List<Infos.PortletWidget>>> GetPortletWidgetsAsync(SelectRequest request);
+        Task<SelectResponse<List<Infos.PortletWidget>>> GetPortletWidgetsAsync(SelectRequest request, long PortletId);
 
 
         #region PortletWidgetRole

@@ -11,7 +11,7 @@ using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Data;
 
-namespace Platform.Themes.Managers
+namespace Ellano.Platform.Themes.Managers
 {
     /// <summary>
     /// Manages the current user's favourite items; single lookups and the own-list query add a

@@ -8,7 +8,7 @@ using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Resources;
 
-namespace Platform.Themes.Providers.Navigation
+namespace Ellano.Platform.Themes.Providers.Navigation
 {
     //Navigation
     public class NavigationPreActionProvider : BaseFormActionProvider, IFormActionProvider
