@@ -12,8 +12,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Integrations.Entities;
 using Ellano.Platform.Integrations.Requests;
-using Ellano.Platform.Integrations.Helpers;
-using Ellano.Platform.Apps.Helpers;
 using ProviderSetting = Ellano.Platform.Integrations.Requests.ProviderSetting;
 using ServiceSetting = Ellano.Platform.Integrations.Requests.ServiceSetting;
 using ServiceResponse = Ellano.Platform.Integrations.Requests.ServiceResponse;
@@ -29,7 +27,7 @@ namespace Ellano.Platform.Integrations.Managers
 
         //Provider Import
 
-        public async Task<ActionResponse> ImportAsync(Request request, bool IsDuplicate, Integrations.Providers.Provider obj)
+        public async Task<ActionResponse> ImportAsync(ActionRequest request, bool IsDuplicate, Integrations.Providers.Provider obj)
         {
 #pragma warning disable
             using RequestTransaction transaction = await request.BeginTransactionAsync();
@@ -255,7 +253,7 @@ namespace Ellano.Platform.Integrations.Managers
                     ProviderSettings = ProviderSettings,
                     Services = Services,
                     RefSourceId = RefSourceId,
-                    StatusId = (int)Status.Active,
+                    StatusId = (int)RowStatus.Active,
                     InstalledAppId = InstallAppId,
                     RemoteId = obj.RemoteId
                 };

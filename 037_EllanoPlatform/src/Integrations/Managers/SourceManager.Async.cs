@@ -6,25 +6,17 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Integrations.Entities;
 using Ellano.Platform.Integrations.Infos;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Core.Extensions;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Objects.Indexes;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Core;
-using Ellano.Core.EmailHelpers.StructuredEmails;
-using Ellano.Platform.Objects.Infos;
 using Ellano.Data;
-using Ellano.Services;
-using Ellano.Data.SqlClient;
-using Ellano.Platform.Management.Managers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Security.Managers;
 using Ellano.Dependency;
-using Ellano.Core.Paging;
 using Ellano.Platform.DataSources.Attributes;
 
 using Ellano.Core.Helpers;
+using AutoComplete = Ellano.Core.Helpers.AutoComplete;
 
 namespace Ellano.Platform.Integrations.Managers
 {
@@ -63,7 +55,7 @@ namespace Ellano.Platform.Integrations.Managers
 				// gives no stage. If the app is not installed or has no stages, stageId stays 0.
 				if(reqObj.StageId ==0 && AppInfo !=null)
 				{
-					var stageInfo = await StageManager.GetFirstStageAsync(selrequest,AppInfo.Result.InstalledAppId);
+					var stageInfo = await StageManager.GetFirstStageAsync(selrequest,AppInfo.Result.InstalledAppId, 1);
 					if(stageInfo.Result!=null)
 						stageId = stageInfo.Result.StageId;
 				}
