@@ -6629,3 +6629,6 @@ alter table ellanoforms_formproperties
 alter table ellanoanalytics_filters
     add column if not exists basefilter boolean default false,
     add column if not exists defaultfilteronuser text;
+
+-- J6 024 themes: columns the layout managers read that no table had.
+alter table ellano_widgets add column if not exists ispublic integer default 0;

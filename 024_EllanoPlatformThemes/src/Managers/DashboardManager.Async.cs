@@ -2,7 +2,6 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Themes.Entities;
-using Ellano.Platform.Themes.Factories;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Core.Helpers.AutoComplete;
@@ -11,7 +10,6 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Enums;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.Analytics.Managers;
 using System;
 using System.Collections.Generic;
@@ -21,6 +19,12 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Requests;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Analytics.Infos;
+using Dashboard = Ellano.Platform.Themes.Infos.Dashboard;
+using DashboardGroup = Ellano.Platform.Themes.Infos.DashboardGroup;
+using DashboardGroupRole = Ellano.Platform.Themes.Infos.DashboardGroupRole;
+using DashboardRole = Ellano.Platform.Themes.Infos.DashboardRole;
+using Portlet = Ellano.Platform.Themes.Infos.Portlet;
+using PortletGroup = Ellano.Platform.Themes.Infos.PortletGroup;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -238,7 +242,7 @@ namespace Ellano.Platform.Themes.Managers
                 // Maps the dashboard-group request onto the portlet-group model, including view
                 // and exclude role lists and member dashboards. The portlet manager does the
                 // actual save.
-                PortletGroup prequest = new PortletGroup { DisplayIndex = obj.DisplayIndex, ExcludeRoles = obj.ExcludeRoles, IconName = obj.IconName, PortletGroupId = obj.DashboardGroupId, PortletGroupName = obj.DashboardGroupName, PortletsList = obj.Dashboards, ViewAll = obj.ViewAll, ViewRoles = obj.ViewRoles, InstalledAppId = obj.InstalledAppId };
+                Requests.PortletGroup prequest = new Requests.PortletGroup { DisplayIndex = obj.DisplayIndex, ExcludeRoles = obj.ExcludeRoles, IconName = obj.IconName, PortletGroupId = obj.DashboardGroupId, PortletGroupName = obj.DashboardGroupName, PortletsList = obj.Dashboards, ViewAll = obj.ViewAll, ViewRoles = obj.ViewRoles, InstalledAppId = obj.InstalledAppId };
                 ActionResponse<PortletGroup> response = await _portletManager.SaveGroupAsync(request, prequest);
                 if (response.Status == ResponseStatus.Failed)
                 {
@@ -486,7 +490,7 @@ namespace Ellano.Platform.Themes.Managers
         {
             // Group id 0 is the marker for ungrouped dashboards. ChangeGroupAsync and the
             // GroupItems delete use the same value.
-            Exp exp = Exp.Eq(Dashboard.Property.PortletGroupId.ToString(), 0);
+            Exp exp = Exp.Eq(Dashboard.Property.DashboardGroupId.ToString(), 0);
             if (request.Filter() != null)
                 exp = request.Filter() & exp;
             request.Filter(exp);
@@ -503,7 +507,7 @@ namespace Ellano.Platform.Themes.Managers
         [SelectMethod(ApiName = "get dashboards", AppName = "platform", Description = "", UniqueName = "ellano_navigation_dashboards_getbygroup", MethodName = "getdashboardsbygroup", ModuleName = "dashboards", PackageName = "ellano", ParamName1 = "groupid")]
         public async Task<SelectResponse<List<Dashboard>>> GetDashboardsByGroupAsync(SelectRequest request, long GroupId)
         {
-            Exp exp = Exp.Eq(Dashboard.Property.PortletGroupId.ToString(), GroupId);
+            Exp exp = Exp.Eq(Dashboard.Property.DashboardGroupId.ToString(), GroupId);
             if (request.Filter() != null)
                 exp = request.Filter() & exp;
             request.Filter(exp);
@@ -518,7 +522,7 @@ namespace Ellano.Platform.Themes.Managers
         [SelectMethod(ApiName = "get dashboard by id", AppName = "platform", Description = "", UniqueName = "ellano_navigation_dashboard_getdashboardbyid", MethodName = "getdashboard", ModuleName = "dashboards", PackageName = "ellano", ParamName1 = "dashboardid")]
         public async Task<SelectResponse<Dashboard>> GetDashboardAsync(SelectRequest request, long DashboardId)
         {
-            Exp exp = Exp.Eq(Dashboard.Property.PortletId.ToString(), DashboardId);
+            Exp exp = Exp.Eq(Dashboard.Property.DashboardId.ToString(), DashboardId);
             if (request.Filter() != null)
                 exp = request.Filter() & exp;
             request.Filter(exp);
@@ -549,7 +553,7 @@ namespace Ellano.Platform.Themes.Managers
         {
             // Name lookup is scoped to the group, so the same name may exist in different groups.
             // SaveDashboardAsync relies on this for its duplicate check.
-            Exp exp = Exp.Eq(Dashboard.Property.PortletName.ToString(), DashboardName) & Exp.Eq(Dashboard.Property.PortletGroupId.ToString(), GroupId);
+            Exp exp = Exp.Eq(Dashboard.Property.DashboardName.ToString(), DashboardName) & Exp.Eq(Dashboard.Property.DashboardGroupId.ToString(), GroupId);
             if (request.Filter() != null)
                 exp = request.Filter() & exp;
             request.Filter(exp);
@@ -595,7 +599,7 @@ namespace Ellano.Platform.Themes.Managers
             if (!string.IsNullOrEmpty(term) && term != "undefined")
             {
                 Exp exp = srequest.Filter();
-                exp &= Exp.Like(Dashboard.Property.PortletName.ToString(), term);
+                exp &= Exp.Like(Dashboard.Property.DashboardName.ToString(), term);
                 srequest.Filter(exp);
             }
 
@@ -812,7 +816,7 @@ namespace Ellano.Platform.Themes.Managers
                 if (obj.DashboardId != 0)
                 {
                     SelectRequest rrequest = new SelectRequest(request.Transaction) { Identity = request.Identity };
-                    Exp exp = Exp.Eq(Dashboard.Property.PortletId.ToString(), obj.DashboardId);
+                    Exp exp = Exp.Eq(Portlet.Property.PortletId.ToString(), obj.DashboardId);
                     rrequest.Filter(exp);
                     entity = await _repository.GetAsync<PortletEntity>(rrequest, obj.DashboardId);
                 }
@@ -1016,6 +1020,17 @@ namespace Ellano.Platform.Themes.Managers
                 { if (requestTrans.StartedLocal) await request.CommitTransactionAsync(); }
                 return ActionResponse.CreateSuccessResponse("200", "Index Updated");
             }
+        }
+
+        /// <summary>
+        /// Gives each dashboard its new index; dashboards are portlets, so the portlet manager
+        /// stores the order.
+        /// </summary>
+        public ActionResponse ReOrderDashboardsAsync(ActionRequest request, List<Requests.Dashboard> DashboardList)
+        {
+            var portlets = DashboardList.Select(d => new Requests.Portlet { PortletId = d.DashboardId, PortletIndex = d.DashboardIndex }).ToList();
+            var response = _portletManager.ReOrderPortletsAsync(request, portlets).GetAwaiter().GetResult();
+            return response.Status == ResponseStatus.Success ? ActionResponse.CreateSuccessResponse("Dashboards re-arranged successfully") : response;
         }
     }
 

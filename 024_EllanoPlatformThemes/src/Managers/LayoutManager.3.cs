@@ -13,12 +13,15 @@ using Ellano.Platform.Managers;
 using Ellano.Core.Helpers;
 using Ellano.Dependency;
 using System.Linq;
-using Ellano.Core.Helpers.Parsers.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Base.Managers;
+using KPI = Ellano.Platform.Themes.Infos.KPI;
+using KPIWidget = Ellano.Platform.Navigation.Infos.KPIWidget;
+using LinkDetails = Ellano.Data.LinkDetails;
+using HiddenParameters = Ellano.Platform.Analytics.Requests.HiddenParameters;
+using DetailsWidgetProperty = Ellano.Platform.Themes.Infos.DetailsWidgetProperty;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -148,7 +151,7 @@ namespace Ellano.Platform.Themes.Managers
                 // or non-table payload here makes the cast or ToJson throw rather than return an
                 // error response.
                 DataTable dts = (DataTable)JsonConvert.DeserializeObject(dt.Result.Data, typeof(DataTable));
-                var tabledata = dts.ToJson();
+                var tabledata = Ellano.Core.Helpers.JsonHelper.ToJson(dts);
                 Detaillist.Data = tabledata;
                 Detaillist.WidgetName = detailwidgetinfo.Result.WidgetName;
                 Detaillist.AppConfiguration = appconfiguration;
@@ -239,7 +242,7 @@ namespace Ellano.Platform.Themes.Managers
         /// </summary>
         public async Task<SelectResponse<KPIWidget>> GetKPIWidgetAsync(SelectRequest request, string UniqueKey)
         {
-            request.Filter(Ellano.Data.Expressions.Exp.Eq(KPIWidget.Property.UniqueKey.ToString(), UniqueKey));
+            request.Filter(Ellano.Data.Expressions.Exp.Eq(KPIWidget.Property.UniqueId.ToString(), UniqueKey));
             return await GetSingleAsync<KPIWidget>(request);
         }
         public async Task<SelectResponse<KPI>> GetKPIAsync(SelectRequest request, long WidgetId)

@@ -5,11 +5,9 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.DataSources;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Platform.Commons;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.Utilities;
 using Ellano.Platform.DataSources.Attributes;
 using System.Linq;
 using Ellano.Dependency;
@@ -24,11 +22,10 @@ using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Managers;
-using Ellano.Platform.AI.Managers;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Platform.KnowledgeStore.Managers;
-using Ellano.Platform.KnowledgeStore.Enums;
-using Ellano.Platform.Themes.Builders;
+using WidgetSetting = Ellano.Platform.Themes.Infos.WidgetSetting;
+using WidgetLayout = Ellano.Platform.Themes.Enums.WidgetLayout;
+using PortletWidget = Ellano.Platform.Themes.Infos.PortletWidget;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -46,7 +43,7 @@ namespace Ellano.Platform.Themes.Managers
 
         public async Task<SelectResponse<WidgetSetting>> GetWidgetSettingAsync(SelectRequest request, string SettingName, long WidgetId)
         {
-            Exp exp = Exp.Eq(WidgetSetting.Property.Code.ToString(), SettingName);
+            Exp exp = Exp.Eq(WidgetSetting.Property.SettingName.ToString(), SettingName);
             // The setting code is ANDed with any caller filter first, then restricted to the
             // widget.
             exp = request.Filter() == null ? exp : request.Filter() & exp;
@@ -140,11 +137,11 @@ namespace Ellano.Platform.Themes.Managers
 				    exp &= Exp.Eq(Infos.Widget.Property.WidgetTypeId.ToString(), 3);
 
 			   if (WidgetLayoutId == 2)
-				    exp &= Exp.EqCaseInSensitive(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.KpiWidget.ToString());
+				    exp &= Exp.EqCaseInSensitive(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.Kpi.ToString());
 			   if (WidgetLayoutId == 1)
-				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.DetailWidget.ToString());
+				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.Detail.ToString());
 			   if (WidgetLayoutId == 4)
-				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.ReportWidget.ToString());
+				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutName.ToString(), WidgetLayout.Report.ToString());
 			   if (WidgetLayoutId == 0)
 				    exp &= Exp.Eq(Infos.Widget.Property.WidgetLayoutId.ToString(), 0);
 			   request.Filter(exp);
@@ -331,11 +328,11 @@ namespace Ellano.Platform.Themes.Managers
 				    // blank.
 				    if (!string.IsNullOrEmpty(widgetinfo.Result.WidgetLayoutName))
 				    {
-					     if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.DetailWidget.ToString().ToLower())
+					     if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.Detail.ToString().ToLower())
 						      widgetParams = detailswidgetdesign.Parameters;
-					     else if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.KpiWidget.ToString().ToLower())
+					     else if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.Kpi.ToString().ToLower())
 						      widgetParams = kpiwidgetdesign.Parameters;
-					     else if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.ReportWidget.ToString().ToLower())
+					     else if (widgetinfo.Result.WidgetLayoutName.ToLower() == WidgetLayout.Report.ToString().ToLower())
 						      widgetParams = reportwidgetdesign.Parameters;
 					     else
 						      widgetParams = string.Empty;

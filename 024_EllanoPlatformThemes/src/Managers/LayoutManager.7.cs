@@ -1,58 +1,31 @@
 using Ellano.Core;
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Data.Expressions;
 using Ellano.Dependency;
-using Ellano.JsonHelper;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.Apps.Services;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps;
-using Ellano.Platform.Base.Constants;
-using Ellano.Platform.Caching;
-using Ellano.Platform.Configuration;
-using Ellano.Platform.Context;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Services;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Logger;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Platform.Models;
-using Ellano.Platform.ServiceBus.DataQueues;
-using Ellano.Platform.Services;
-using Ellano.Platform.Tracking;
-using Ellano.Platform.Messages;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Security.Managers;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Platform.Tenants.Managers;
 using Ellano.Platform.Tenants.Requests;
 using Ellano.Platform.Tenants.Infos;
-using Ellano.Platform.Reflection;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Settings.Managers;
-using Ellano.Platform.Settings.Requests;
-using Ellano.Platform.Settings.Infos;
-using Ellano.Platform.Settings.Providers;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Providers;
-using Ellano.Platform.ServiceBus.MasterDataQueue;
-using Ellano.Platform.Analytics.Hubs;
-using Ellano.Platform.Analytics.Services;
-using Ellano.Platform.Analytics.Engines;
 using System.ComponentModel.DataAnnotations;
-using Ellano.Platform.Menus.Infos;
-using Ellano.Platform.DataSource.Sql.Engines;
-using Ellano.Platform.DataSources.Filter;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +38,9 @@ using File = Ellano.Core.Helpers.Files.Infos.File;
 using Report = Ellano.Platform.Analytics.Providers.Report;
 using Widget = Ellano.Platform.Themes.Providers.Widget;
 using WidgetInfo = Ellano.Platform.Themes.Infos.Widget;
+using WidgetLayout = Ellano.Platform.Themes.Infos.WidgetLayout;
+using InstalledApp = Ellano.Platform.Apps.Infos.InstalledApp;
+using AppPermission = Ellano.Platform.Apps.Infos.AppPermission;
 
 #nullable enable
 
@@ -74,7 +50,6 @@ namespace Ellano.Platform.Themes.Managers
 {
     public partial class LayoutManager: BaseManager, ILayoutManager
     {
-        private readonly IFileHelper _fileHelper = DependencyConfig.Resolve<IFileHelper>();
 
         #region Export Entities
 
@@ -95,13 +70,13 @@ namespace Ellano.Platform.Themes.Managers
             if (widgetLayout.Result is not null)
             {
 
-                if (widgetLayout.Result.WidgetLayoutTypeId == (long)WidgetLayoutType.Details)
+                if (widgetLayout.Result.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Detail)
                     DetailWidgetDesign = await ExportDetailWidgetAsync(request, widgetLayout.Result, widgetId);
 
-                else if (widgetLayout.Result.WidgetLayoutTypeId == (long)WidgetLayoutType.KPI)
+                else if (widgetLayout.Result.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Kpi)
                     KpiWidgetDesign = await ExportKpilWidgetAsync(request, widgetLayout.Result, widgetId, WidgetReportId);
 
-                else if (widgetLayout.Result.WidgetLayoutTypeId == (long)WidgetLayoutType.Report)
+                else if (widgetLayout.Result.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Report)
                     ReportWidgetDesign = await ExportReportWidgetAsync(request, widgetLayout.Result, widgetId, Parameter);
                 
                 widgetProvider = new Widget()
@@ -124,7 +99,7 @@ namespace Ellano.Platform.Themes.Managers
      protected internal async Task<SelectResponse<DetailWidgetDesign>> ExportDetailWidgetAsync(SelectRequest request, WidgetLayout widgetLayout, long widgetId)
         {
             DetailWidgetDesign detailwidgetReq = new DetailWidgetDesign();
-            if(widgetLayout.WidgetLayoutTypeId == (long)WidgetLayoutType.Details)
+            if(widgetLayout.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Detail)
             {
                 var detailwidgetinfo = await GetDetailsWidgetAsync(request, widgetId);
 
@@ -182,7 +157,7 @@ namespace Ellano.Platform.Themes.Managers
             string appwidgetuniqueid = string.Empty;
             var reportmanager = DependencyConfig.Resolve<IReportManager>();
             KpiWidgetDesign kpiwidgetReq = new KpiWidgetDesign();
-            if (widgetLayout.WidgetLayoutTypeId == (long)WidgetLayoutType.KPI)
+            if (widgetLayout.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Kpi)
             {
                 var kpiinfo = await GetKPIWidgetAsync(request, widgetId);
                 File filerequest = new File();
@@ -263,7 +238,7 @@ namespace Ellano.Platform.Themes.Managers
         protected internal async Task<SelectResponse<ReportWidgetDesign>> ExportReportWidgetAsync(SelectRequest request, WidgetLayout widgetLayout, long widgetId, string Parameter)
         {
             ReportWidgetDesign reportwidgetReq = new ReportWidgetDesign();
-            if (widgetLayout.WidgetLayoutTypeId == (long)WidgetLayoutType.Report)
+            if (widgetLayout.WidgetLayoutTypeId == (long)Enums.WidgetLayout.Report)
             {
                 var reportwidgetinfo = await GetReportWidgetAsync(request, widgetId);
                 if (reportwidgetinfo.Result is not null)

@@ -1,35 +1,21 @@
 using System; 
-using Ellano.Data.Models;
 using Ellano.Data.Expressions;
-using Ellano.Replication.Json;
-using Ellano.Platform.Logging;
-using Ellano.Platform.Exceptions;
 using Ellano.Platform.Data;
-using Ellano.Platform.ManagedServices;
-using Ellano.Platform.Configuration;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Lookup.Managers;
-using Ellano.Platform.Lookup.Infos;
-using Ellano.Platform.Logging;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Platform.Activities.Managers;
-using Ellano.Platform.Activities.Infos;
-using Ellano.Platform.Schemas.Managers;
-using Ellano.Platform.Schemas.Infos;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Entities;
-using Ellano.Platform.Accounts.Managers;
-using Ellano.Platform.Accounts.Infos;
 using Ellano.Data.Sql;
 using System.Linq;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Infos;
+using ReportWidget = Ellano.Platform.Themes.Infos.ReportWidget;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -307,14 +293,14 @@ namespace Ellano.Platform.Themes.Managers
                     List<Ellano.Platform.Apps.Infos.AppConfiguration> detailconfigurations = await appmanager.ConfigurationswithpermissionAsync(request, appconfigurations.Result);
                     if (detailconfigurations.Count > 0)
                     {
-                        // Grouped and GridChartItem entries are each split by the Ungrouped flag.
-                        // Gridsettings entries are kept together whatever the flag is. Entries of
+                        // Widget and WidgetItem entries are each split by the Ungrouped flag.
+                        // WidgetSetting entries are kept together whatever the flag is. Entries of
                         // any other type end up in no list.
-                        widgetgrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.Grouped && x.Ungrouped == false).ToList();
-                        widgetUngrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.Grouped && x.Ungrouped == true).ToList();
-                        widgetitemgrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.GridChartItem && x.Ungrouped == false).ToList();
-                        widgetitemungrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.GridChartItem && x.Ungrouped == true).ToList();
-                        widgetSettings = detailconfigurations.Where(x => x.AppConfigType == (int)Ellano.Platform.Apps.Entities.AppConfigurationType.Gridsettings).ToList();
+                        widgetgrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.Widget && x.Ungrouped == false).ToList();
+                        widgetUngrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.Widget && x.Ungrouped == true).ToList();
+                        widgetitemgrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.WidgetItem && x.Ungrouped == false).ToList();
+                        widgetitemungrouped = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.WidgetItem && x.Ungrouped == true).ToList();
+                        widgetSettings = detailconfigurations.Where(x => x.AppConfigType == (int)Enums.AppConfigType.WidgetSetting).ToList();
                     }
                     // When the permission check leaves nothing, this is still set, with five empty
                     // lists rather than null.

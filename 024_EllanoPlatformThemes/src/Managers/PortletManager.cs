@@ -2,47 +2,30 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Ellano.Platform.Themes.Exceptions;
 using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Themes.Resources;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Data;
-using Ellano.Platform.Filters;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Helpers.JsonHelper;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Ellano.Platform.Membership.Enums;
-using Ellano.FileProviders;
-using Ellano.Helpers.Splitter;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Core.Helpers.Files.Managers;
 using Ellano.Core.Helpers.Files;
 using Ellano.Core.Helpers;
-using Ellano.Core.Helpers.Newtonsoft.Json;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.BulkImports.Managers;
-using Ellano.Platform.BulkImports.Providers;
-using Ellano.Platform.Communication.Managers;
-using Ellano.Platform.Entities.Infos;
-using Ellano.Platform.NodeFilters.Infos;
-using Ellano.Platform.NodeFilters.Managers;
-using Ellano.Platform.Workflow.Managers;
-using Ellano.Platform.Workflow.Providers;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Data;
 using Ellano.Data.Sorting;
 using Ellano.Data.Enums;
-using Ellano.Data.Filters;
-using Ellano.Data.Filters.Enums;
 using Ellano.Dependency;
 using Ellano.Platform.Keys;
-using Ellano.Platform.Core.Resources;
 using Ellano.Platform.DataSources.Attributes;
 using System.Data;
+using PortletWidget = Ellano.Platform.Themes.Providers.PortletWidget;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -232,6 +215,7 @@ namespace Ellano.Platform.Themes.Managers
         protected internal async Task<SelectResponse<List<PortletWidget>>> ExportPortletWidgetsAsync(SelectRequest request, long Id,bool IsStructure,bool IsDashBoard)
         {
             List<PortletWidget> PortletWidgets = new List<PortletWidget>();
+            var _layoutManager = DependencyConfig.Resolve<ILayoutManager>();
             var portletwidgetinfo = new SelectResponse<List<Ellano.Platform.Themes.Infos.PortletWidget>>();
             if (IsStructure)
             {
@@ -240,7 +224,7 @@ namespace Ellano.Platform.Themes.Managers
             else
             {
 
-                 portletwidgetinfo = await GetPortletWidgetsAsync(request, Id);
+                 portletwidgetinfo = await _layoutManager.GetPortletWidgetsAsync(request, Id);
             }
             // A lookup that returns null or no rows is treated as "no widgets", not as a failure.
             if (portletwidgetinfo.Result != null && portletwidgetinfo.Result.Count > 0)

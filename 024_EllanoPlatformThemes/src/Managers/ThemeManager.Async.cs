@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Core.BaseApi.Enums;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Infos;
@@ -16,20 +15,11 @@ using Ellano.Platform.Membership.Managers;
 using Ellano.Core;
 using Ellano.Core.Helpers;
 using Ellano.Dependency;
-using Ellano.Platform.Games.Managers;
-using Ellano.Data.AutoQuery.Reports;
 using Ellano.Platform.Membership.Requests;
-using Ellano.Platform.Core.BaseApi;
 using Ellano.Data.Expressions;
-using Ellano.Platform.Core.BaseApi.Requests;
-using Ellano.Helpers.StringHelper;
-using Ellano.Caching.Manager;
 using System.Xml.Serialization;
-using Ellano.Platform.Licensing.Managers;
-using Ellano.Platform.Tasks.Managers;
-using Ellano.Platform.Licensing.Entities;
-using Ellano.Platform.Licensing.Infos;
 using Ellano.Platform.Forms.Managers;
+using Layout = Ellano.Platform.Navigation.Infos.Layout;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -92,7 +82,7 @@ namespace Ellano.Platform.Themes.Managers
         public async Task<SelectResponse<Theme>> GetThemeAsync(SelectRequest srequest)
         {
             long tenantId = ((SelectRequest)srequest).Identity.TenantId;
-            Exp exp = Exp.Eq(Theme.Property.TenantId.ToString(), tenantId);
+            Exp exp = Exp.Eq(Theme.Property.tenantid.ToString(), tenantId);
             srequest.Filter(exp);
             return await base.GetSingleAsync<Theme>(srequest);
         }
@@ -162,7 +152,7 @@ namespace Ellano.Platform.Themes.Managers
             {
                 for (int i = 0; i < ((Response<List<Layout>>)layoutInfo).Result.Count; i++)
                 {
-                    SelectResponse<LayoutSettings> layoutSettingInfo = await GetLayoutSettingByLayoutIdAsync(srequest, ((Response<List<Layout>>)layoutInfo).Result[i].LayoutId);
+                    SelectResponse<LayoutSettings> layoutSettingInfo = await GetLayoutSettingByLayoutIdAsync(srequest, (long)((Response<List<Layout>>)layoutInfo).Result[i].LayoutId);
                     if (((Response<LayoutSettings>)layoutSettingInfo).Result != null)
                     {
                         layoutSettings.Add(((Response<LayoutSettings>)layoutSettingInfo).Result);
@@ -651,7 +641,7 @@ namespace Ellano.Platform.Themes.Managers
         {
             long tenantId = ((SelectRequest)srequest).Identity.TenantId;
             Exp exp = Exp.Eq(BackgroundImage.Property.IsDefault.ToString(), true);
-            exp |= Exp.And(!Exp.Eq(BackgroundImage.Property.IsDefault.ToString(), true), Exp.Eq(BackgroundImage.Property.TenantId.ToString(), tenantId));
+            exp |= Exp.And(!Exp.Eq(BackgroundImage.Property.IsDefault.ToString(), true), Exp.Eq(BackgroundImage.Property.tenantid.ToString(), tenantId));
             srequest.Filter(exp);
             return await base.GetListAsync<BackgroundImage>(srequest);
 
@@ -820,7 +810,7 @@ namespace Ellano.Platform.Themes.Managers
 
             Exp statusCnd = Exp.Eq("ellano_navigation.statusid", 1);
             Exp refIdCnd = Exp.In("ellano_navigation.refid", subQry);
-            Exp navTypeCnd = Exp.Eq(Navigation.Property.FunctionId.ToString(), 3);
+            Exp navTypeCnd = Exp.Eq(Infos.Navigation.Property.NavigationTypeId.ToString(), 3);
 
             Exp finalExp = Exp.And(statusCnd, refIdCnd | navTypeCnd);
 
@@ -830,7 +820,7 @@ namespace Ellano.Platform.Themes.Managers
                 .InnerJoin("ellano_navigationgroups", Exp.EqColumns("ellano_navigation.navigationid", "ellano_navigationgroups.navigationid"))
                 .InnerJoin("ellano_navigationitems", Exp.EqColumns("ellano_navigationgroups.navigationgroupid", "ellano_navigationitems.navigationgroupid"))
                 .Where(finalExp)
-                .OrderBy(Navigation.Property.FunctionId.ToString(), true);
+                .OrderBy(Infos.Navigation.Property.NavigationTypeId.ToString(), true);
 
             var data = await base.GetDataTableAsync(srequest, mainQuery, mainQuery.GetParameters(SqlDialect.Default()));
             if (data != null && data.Rows.Count > 0)

@@ -5,14 +5,13 @@ using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Data;
-using Ellano.Platform.Integration;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Data;
 
-namespace Platform.Themes.Managers
+namespace Ellano.Platform.Themes.Managers
 {
     /// <summary>
     /// Manages the current user's favourite items; single lookups and the own-list query add a
