@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.DataSources.Infos;
+using DataListColumn = Ellano.Platform.DataSources.Requests.DataListColumn;
 using DataTypes = Ellano.Platform.Data.Enums.DataTypes;
 using QueryType = Ellano.Platform.DataSources.Enums.QueryType;
 using DataListType = Ellano.Platform.DataSources.Enums.DataListType;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Ellano.Platform.DataSources.Enums;
 using Ellano.Platform.DataSources.Infos;
+using DataListColumn = Ellano.Platform.DataSources.Requests.DataListColumn;
 using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.Keys;
 using DataTypes = Ellano.Platform.Data.Enums.DataTypes;

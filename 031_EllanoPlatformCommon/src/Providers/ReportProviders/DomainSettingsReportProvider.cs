@@ -1,6 +1,7 @@
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Requests;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 using Ellano.Platform.Common.Resources;
 using Ellano.Platform.Keys;
 using System.Collections.Generic;

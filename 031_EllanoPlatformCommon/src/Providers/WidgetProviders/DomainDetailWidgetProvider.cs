@@ -1,12 +1,11 @@
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Common.Functions;
 using Ellano.Platform.Common.Resources;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
 using Ellano.Platform.Entities;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 using System.Collections.Generic;
 using Ellano.Platform.Themes.Resources;
 
@@ -28,7 +27,7 @@ namespace Ellano.Platform.Common.Providers.WidgetProviders
         public string Description => "";
         public string IconName => "";
         public bool IsMandatory => false;
-        public WidgetFormat WidgetFormat => WidgetFormat.DetailView;
+        public WidgetFormat WidgetFormat => WidgetFormat.Detail;
         public WidgetType WidgetType => WidgetType.UC;
         public string FilePath => "";
         /// <summary>
@@ -36,7 +35,7 @@ namespace Ellano.Platform.Common.Providers.WidgetProviders
         /// any rename or move of the class, or loading by name fails.
         /// </summary>
         public string Assembly => "Ellano.Platform.Common.Providers.WidgetProviders.DomainDetailWidgetProvider,Ellano.Platform.Common";
-        public ColumnWidth Width => ColumnWidth.Wide;
+        public ColumnWidth Width => ColumnWidth.Full;
         public string WidgetLayoutUniqueName => WidgetLayouts.Details;
         public string WidgetDesignName => WidgetKeys.Details_DoubleColumn;
         public string Js => "";

@@ -23,6 +23,9 @@ namespace Ellano.Platform.Analytics.Enums
         // Other names 027's providers use.
         SingleLineText = String,
         Number = Int64,
-        UniqueIdentifier = String
+        UniqueIdentifier = String,
+
+        // Name the 037 portability report provider uses.
+        Short = 12
     }
 }

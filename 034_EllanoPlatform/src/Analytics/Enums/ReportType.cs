@@ -17,6 +17,10 @@ namespace Ellano.Platform.Analytics.Enums
 
         // Other names 027's providers use.
         Dynamic = 9,
-        SqlQuery = 10
+        SqlQuery = 10,
+
+        // Names the 031 and 037 report providers use (11-15 are taken on the 030 branch).
+        ListView = 16,
+        CustomReport = 17
     }
 }

@@ -48,5 +48,9 @@ public enum SettingUrlType
     StaticJS = 41,
     Url = 42,
     UrlWithJsFunction = 43,
-    VueRoute = 44
+    VueRoute = 44,
+
+    // Names the 037 integration app providers use (45-47 are taken on the 030 branch).
+    JsForm = 48,
+    Notifications = 49
 }

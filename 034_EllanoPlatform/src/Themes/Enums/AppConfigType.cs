@@ -38,6 +38,11 @@ namespace Ellano.Platform.Themes.Enums
         RecordControl = 31,
         RecordDetail = 32,
         RowAction = 33,
-        SettingPage = 34
+        SettingPage = 34,
+
+        // Names the 037 integration app/widget providers use (35/36 are taken on the 030 branch).
+        Menu = 37,
+        TopLink = 38,
+        DoubleEntryPopUp = 39
     }
 }

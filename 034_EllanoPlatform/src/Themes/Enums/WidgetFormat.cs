@@ -10,6 +10,10 @@ namespace Ellano.Platform.Themes.Enums
         List = 3,
 
         // Other names 027's providers use.
-        Detail = 4
+        Detail = 4,
+
+        // Names the 037 integration widget providers use (5/6 are taken on the 030 branch).
+        Html = 7,
+        Default = 8
     }
 }

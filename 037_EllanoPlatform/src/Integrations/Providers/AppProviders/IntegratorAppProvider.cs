@@ -6,6 +6,10 @@ using Ellano.Platform.Integrations.Resources;
 
 namespace Ellano.Platform.Integrations.Providers.AppProviders
 {
+    // Inside the namespace, so AppKeys/Forms are the integration keys, not the Ellano.Platform.AppKeys/Forms namespaces.
+    using AppKeys = Ellano.Platform.Integrations.Resources.AppKeys;
+    using Forms = Ellano.Platform.Integrations.Resources.Forms;
+
     /// <summary>
     /// Declares the Integrator app to the platform: its display details, admin menu and setting
     /// entries, permission levels and the widgets shown on a record's details page. The class holds
@@ -54,14 +58,14 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
             var appConfigurations = new List<AppConfiguration>();
             var appConfig = new AppConfiguration
             {
-                SettingName ="Permissions", RoleSetting = RoleSettings.AdministrateIntegrator, SettingUrl = "platform/permission/components/permissions.js", Permission = PermissionLevel.Administrator , UniqueKey = AppConfigurations.IntegratorPermissions, SettingUrlType = Apps.Enums.SettingUrlType.JsFunction, AppConfigType = Themes.Enums.AppConfigType.Setting,JsFunction = "Ellano.Platform.Permissions.Components.Permission.Instance()"
+                SettingName ="Permissions", RoleSetting = RoleSettings.AdministrateIntegrator, SettingUrl = "platform/permission/components/permissions.js", Permission = PermissionLevel.Administrator , UniqueKey = AppConfigurations.IntegratorPermissions, SettingUrlType = Apps.Enums.SettingUrlType.JsFunction, AppConfigType = Themes.Enums.AppConfigType.Settings,JsFunction = "Ellano.Platform.Permissions.Components.Permission.Instance()"
             };
             appConfigurations.Add(appConfig);
             // SettingUrl and JsFunction are empty strings rather than null, so the Notifications
             // handler receives no script to load.
             appConfig = new AppConfiguration
             {
-                SettingName = "Notifications", RoleSetting = RoleSettings.AdministrateIntegrator, SettingUrl = "", Permission = PermissionLevel.Administrator, UniqueKey = AppConfigurations.IntegratorNotifications, SettingUrlType = Apps.Enums.SettingUrlType.Notifications, JsFunction = "",AppConfigType= Themes.Enums.AppConfigType.Setting
+                SettingName = "Notifications", RoleSetting = RoleSettings.AdministrateIntegrator, SettingUrl = "", Permission = PermissionLevel.Administrator, UniqueKey = AppConfigurations.IntegratorNotifications, SettingUrlType = Apps.Enums.SettingUrlType.Notifications, JsFunction = "",AppConfigType= Themes.Enums.AppConfigType.Settings
             };
             appConfigurations.Add(appConfig);
             // The create entry is typed Setting with Ungrouped set, while the update entry below
@@ -74,7 +78,7 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
                 Permission = PermissionLevel.Administrator,
                 UniqueKey = AppConfigurations.CreateIntegrator,
                 IsDefault = true,
-                AppConfigType= Themes.Enums.AppConfigType.Setting,
+                AppConfigType= Themes.Enums.AppConfigType.Settings,
                 Icon = "fa fa-plus",
                 FormUniqueKey = Forms.CreateIntegrator,
                 SettingUrlType = Apps.Enums.SettingUrlType.JsForm,
@@ -125,7 +129,7 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
                 Permission = PermissionLevel.Administrator,
                 UniqueKey = AppConfigurations.ReInitiateApi,
                 IsDefault = true,
-                AppConfigType = Themes.Enums.AppConfigType.Setting,
+                AppConfigType = Themes.Enums.AppConfigType.Settings,
                 SettingUrlType = Apps.Enums.SettingUrlType.Notifications,
                 JsFunction = "Ellano.Platform.Integrations.Components.CreateIntegrator.Instance().reInitiateApi();"
 
@@ -141,7 +145,7 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
                 Permission = PermissionLevel.Administrator,
                 UniqueKey = AppConfigurations.ChangeQueueStatus,
                 IsDefault = true,
-                AppConfigType = Themes.Enums.AppConfigType.Setting,
+                AppConfigType = Themes.Enums.AppConfigType.Settings,
                 SettingUrlType = Apps.Enums.SettingUrlType.Notifications,
                 JsFunction = "Ellano.Platform.Integrations.Components.CreateIntegrator.Instance().changeQueueStatus();"
 

@@ -6,6 +6,10 @@ using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Integrations.Providers.AppProviders
 {
+    // Inside the namespace, so AppKeys/Forms are the integration keys, not the Ellano.Platform.AppKeys/Forms namespaces.
+    using AppKeys = Ellano.Platform.Integrations.Resources.AppKeys;
+    using Forms = Ellano.Platform.Integrations.Resources.Forms;
+
     /// <summary>
     /// Declares the Providers app, which the platform groups under Customization. It shares
     /// AppKeys.Integrations with the Integrator app and sits beneath it as a child.
@@ -51,12 +55,12 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
             var appConfigurations = new List<AppConfiguration>();
             var appConfig = new AppConfiguration
             {
-                SettingName ="Permissions", RoleSetting = RoleSettings.AdministrateProvider, SettingUrl = "platform/permission/components/permissions.js", Permission = PermissionLevel.Administrator , UniqueKey = AppConfigurations.ProviderPermissions, SettingUrlType = Apps.Enums.SettingUrlType.JsFunction, AppConfigType = Themes.Enums.AppConfigType.Setting,JsFunction = "Ellano.Platform.Permissions.Components.Permission.Instance()"
+                SettingName ="Permissions", RoleSetting = RoleSettings.AdministrateProvider, SettingUrl = "platform/permission/components/permissions.js", Permission = PermissionLevel.Administrator , UniqueKey = AppConfigurations.ProviderPermissions, SettingUrlType = Apps.Enums.SettingUrlType.JsFunction, AppConfigType = Themes.Enums.AppConfigType.Settings,JsFunction = "Ellano.Platform.Permissions.Components.Permission.Instance()"
             };
             appConfigurations.Add(appConfig);
             appConfig = new AppConfiguration
             {
-                SettingName = "Notifications", RoleSetting = RoleSettings.AdministrateProvider, SettingUrl = "", Permission = PermissionLevel.Administrator, UniqueKey = AppConfigurations.ProviderNotifications, SettingUrlType = Apps.Enums.SettingUrlType.Notifications, JsFunction = "",AppConfigType= Themes.Enums.AppConfigType.Setting
+                SettingName = "Notifications", RoleSetting = RoleSettings.AdministrateProvider, SettingUrl = "", Permission = PermissionLevel.Administrator, UniqueKey = AppConfigurations.ProviderNotifications, SettingUrlType = Apps.Enums.SettingUrlType.Notifications, JsFunction = "",AppConfigType= Themes.Enums.AppConfigType.Settings
             };
             appConfigurations.Add(appConfig);
             appConfig = new AppConfiguration
@@ -67,7 +71,7 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
                 Permission = PermissionLevel.Administrator,
                 UniqueKey = AppConfigurations.CreateProvider,
                 IsDefault = true,
-                AppConfigType= Themes.Enums.AppConfigType.Setting,
+                AppConfigType= Themes.Enums.AppConfigType.Settings,
                 Icon = "fa fa-plus",
                 FormUniqueKey = Forms.CreateProvider,
                 SettingUrlType = Apps.Enums.SettingUrlType.JsForm,
@@ -120,7 +124,7 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
                 Permission = PermissionLevel.Administrator,
                 UniqueKey = AppConfigurations.ImportProvider,
                 IsDefault = true,
-                AppConfigType = Themes.Enums.AppConfigType.Setting,
+                AppConfigType = Themes.Enums.AppConfigType.Settings,
                 SettingUrlType = Apps.Enums.SettingUrlType.Notifications,
                 JsFunction = "Ellano.Platform.Integrations.Components.ProviderImport.Instance().importProvider();",
                 Ungrouped = false

@@ -81,23 +81,23 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
                 var columnMappings = new List<ReportColumn>();
                 // importid is declared String, yet it is passed unquoted to downloadExcelData and
                 // quoted as RefId in the error-log filter, so it has to be a plain numeric value.
-                columnMappings.Add(new ReportColumn { ReportColumnName = "importid", DataType = DataType.String, SortIndex = 0 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "importedcount", DataType = DataType.Int, SortIndex = 1, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "errorcount", DataType = DataType.Int, SortIndex = 2, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "importstatus", DataType = DataType.Int, SortIndex = 3, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityproviderid", DataType = DataType.Int, SortIndex = 4 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "actualpath", DataType = DataType.Int, SortIndex = 5 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "branchid", DataType = DataType.Int, SortIndex = 6 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "createddate", DataType = DataType.DateTime, SortIndex = 7, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "createdby", DataType = DataType.Int, SortIndex = 8 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "versionguid", DataType = DataType.Int, SortIndex = 9 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "importid", DataType = (int)DataType.String, SortIndex = 0 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "importedcount", DataType = (int)DataType.Int32, SortIndex = 1, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "errorcount", DataType = (int)DataType.Int32, SortIndex = 2, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "importstatus", DataType = (int)DataType.Int32, SortIndex = 3, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityproviderid", DataType = (int)DataType.Int32, SortIndex = 4 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "actualpath", DataType = (int)DataType.Int32, SortIndex = 5 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "branchid", DataType = (int)DataType.Int32, SortIndex = 6 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 7, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "createdby", DataType = (int)DataType.Int32, SortIndex = 8 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "versionguid", DataType = (int)DataType.Int32, SortIndex = 9 });
                 // createdbyname is declared Int even though the template prints it as a name.
-                columnMappings.Add(new ReportColumn { ReportColumnName = "createdbyname", DataType = DataType.Int, SortIndex = 10, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "importstatusid", DataType = DataType.Int, SortIndex = 11, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "createdbyname", DataType = (int)DataType.Int32, SortIndex = 10, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "importstatusid", DataType = (int)DataType.Int32, SortIndex = 11, Isvisible = true });
                 // This is the only column here with a ColumnFormat; createddate is instead
                 // formatted in the browser by the template script.
-                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdateddate", DataType = DataType.DateTime, SortIndex = 12, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "importfilepath", DataType = DataType.String, SortIndex = 13 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdateddate", DataType = (int)DataType.DateTime, SortIndex = 12, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "importfilepath", DataType = (int)DataType.String, SortIndex = 13 });
                 return columnMappings;
             }
         }

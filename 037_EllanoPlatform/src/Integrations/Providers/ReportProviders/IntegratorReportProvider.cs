@@ -6,6 +6,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Platform.Keys;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataTypeEnum = Ellano.Platform.Analytics.Enums.DataType;
 
 namespace Ellano.Platform.Integrations.Providers.ReportProviders
 {
@@ -44,18 +45,18 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
         public List<ReportColumn>? ReportColumns => new List<ReportColumn>
                     {
             new ReportColumn{ ReportColumnName = "integratorname", DataType = 1, SortIndex = 0, Isvisible = true },
-            new ReportColumn{ ReportColumnName = "integratorid", DataType = (int)DataTypeEnum.GUID, SortIndex = 1 },
+            new ReportColumn{ ReportColumnName = "integratorid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 1 },
             new ReportColumn{ ReportColumnName = "authtoken", DataType = 1, SortIndex = 2},
             new ReportColumn{ ReportColumnName = "description", DataType = 1, SortIndex = 3, Isvisible = true},
             new ReportColumn{ ReportColumnName = "uniqueid", DataType = 1, SortIndex = 4},
             new ReportColumn{ ReportColumnName = "userid", DataType = 4, SortIndex = 5 },
-            new ReportColumn{ ReportColumnName = "integratorid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.GUID, SortIndex = 6 },
+            new ReportColumn{ ReportColumnName = "integratorid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 6 },
             new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime,  SortIndex =7, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss"},            
-            new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.GUID, SortIndex = 8 },
+            new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 8 },
             new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime,  SortIndex =9, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss"},
-            new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.GUID, SortIndex = 10 },
-            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int, SortIndex=11 },
-            new ReportColumn{ ReportColumnName = "userid", DisplayText = "contactid", DataType = (int)DataTypeEnum.GUID, SortIndex = 12 }
+            new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 10 },
+            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int32, SortIndex=11 },
+            new ReportColumn{ ReportColumnName = "userid", DisplayText = "contactid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 12 }
         };
         /// <summary>
         /// The template writes the {{onclick}} value into an unquoted onclick attribute. Any space

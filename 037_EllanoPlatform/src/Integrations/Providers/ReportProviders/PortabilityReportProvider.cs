@@ -78,16 +78,16 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
             {
                 // Add new column mappings in the same order as columns in the report
                 var columnMappings = new List<ReportColumn>();
-                columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityproviderid", DataType = DataType.Int, SortIndex = 0 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityprovidername", DataType = DataType.String, SortIndex = 1, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityproviderid", DataType = (int)DataType.Int32, SortIndex = 0 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityprovidername", DataType = (int)DataType.String, SortIndex = 1, Isvisible = true });
                 // Maps portabilityproviderid a second time under the alias pk_id, so the same
                 // value is exposed both by its own name and as pk_id.
-                columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityproviderid", DisplayText = "pk_id", AliasName = "pk_id", DataType = DataType.Int, SortIndex = 2 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "createddate", DataType = DataType.DateTime, SortIndex = 3, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "createdby", DataType = DataType.Int, SortIndex = 4 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdateddate", DataType = DataType.DateTime, SortIndex = 5, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdatedby", DataType = DataType.Int, SortIndex = 6 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "statusid", DataType = DataType.Short, SortIndex = 7 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityproviderid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataType.Int32, SortIndex = 2 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 3, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "createdby", DataType = (int)DataType.Int32, SortIndex = 4 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdateddate", DataType = (int)DataType.DateTime, SortIndex = 5, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdatedby", DataType = (int)DataType.Int32, SortIndex = 6 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "statusid", DataType = (int)DataType.Short, SortIndex = 7 });
                 return columnMappings;
             }
         }

@@ -6,6 +6,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Platform.Keys;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataTypeEnum = Ellano.Platform.Analytics.Enums.DataType;
 
 namespace Ellano.Platform.Integrations.Providers.ReportProviders
 {
@@ -40,17 +41,17 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
         public List<ReportColumn>? ReportColumns => new List<ReportColumn>
                     {
             new ReportColumn{ ReportColumnName = "providername", DataType =1, SortIndex = 0 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "providerid", DataType = (int)DataTypeEnum.GUID, SortIndex = 1 },
+            new ReportColumn{ ReportColumnName = "providerid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 1 },
             new ReportColumn{ ReportColumnName = "integratortypename", DataType = 1, SortIndex = 2 , Isvisible = true},
             new ReportColumn{ ReportColumnName = "sourcename", DataType = 1, SortIndex = 2 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int, SortIndex=3 },
+            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int32, SortIndex=3 },
             new ReportColumn{ ReportColumnName = "statuscolor", DataType = 1, SortIndex = 4 },
-            new ReportColumn{ ReportColumnName = "integratortype", DataType = (int)DataTypeEnum.GUID, SortIndex = 5 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "providerid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.GUID, SortIndex = 6 },
+            new ReportColumn{ ReportColumnName = "integratortype", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 5 , Isvisible = true},
+            new ReportColumn{ ReportColumnName = "providerid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 6 },
             new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat= "dd/mm/yyyy hh:mm:ss", SortIndex = 7, Isvisible = true},
-            new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.GUID, SortIndex = 8 },
+            new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 8 },
             new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime, SortIndex = 9, ColumnFormat = "dd/mm/yyyy hh:mm:ss", Isvisible = true },
-            new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.GUID, SortIndex = 10 }
+            new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 10 }
         };
         /// <summary>
         /// The template uses {{statusname}} as a CSS class for the status dot, but statusname is

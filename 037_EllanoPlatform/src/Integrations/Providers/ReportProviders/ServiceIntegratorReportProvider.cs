@@ -6,6 +6,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Platform.Keys;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataTypeEnum = Ellano.Platform.Analytics.Enums.DataType;
 
 namespace Ellano.Platform.Integrations.Providers.ReportProviders
 {
@@ -39,13 +40,13 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
             new ReportColumn{ ReportColumnName = "servicename", DataType =1, SortIndex = 1 , Isvisible = true},
             new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortIndex = 2, Isvisible = true },
             new ReportColumn{ ReportColumnName = "url", DataType =1, SortIndex = 3, Isvisible = true},
-            new ReportColumn{ ReportColumnName = "serviceid", DataType = (int)DataTypeEnum.GUID, SortIndex = 4 },
-            new ReportColumn{ ReportColumnName = "serviceintegratorid", DataType = (int)DataTypeEnum.GUID, SortIndex = 5 },
-            new ReportColumn{ ReportColumnName = "integratorid", DataType = (int)DataTypeEnum.GUID, SortIndex = 6 },
-            new ReportColumn{ ReportColumnName = "providerid", DataType = (int)DataTypeEnum.GUID, SortIndex = 7 },
-            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int, SortIndex=8 },
-            new ReportColumn{ ReportColumnName = "tenantid", DataType = (int)DataTypeEnum.GUID, SortIndex = 9 },
-            new ReportColumn{ ReportColumnName = "integratortype", DataType = (int)DataTypeEnum.Int, SortIndex = 10 , Isvisible = true},
+            new ReportColumn{ ReportColumnName = "serviceid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 4 },
+            new ReportColumn{ ReportColumnName = "serviceintegratorid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 5 },
+            new ReportColumn{ ReportColumnName = "integratorid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 6 },
+            new ReportColumn{ ReportColumnName = "providerid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 7 },
+            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int32, SortIndex=8 },
+            new ReportColumn{ ReportColumnName = "tenantid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 9 },
+            new ReportColumn{ ReportColumnName = "integratortype", DataType = (int)DataTypeEnum.Int32, SortIndex = 10 , Isvisible = true},
             new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortIndex = 11, Isvisible = true},
             new ReportColumn{ ReportColumnName = "serviceintegratorname", DataType =1, SortIndex = 12, Isvisible = true},
             new ReportColumn{ ReportColumnName = "displaytext", DataType =1, SortIndex = 13 , Isvisible = true},

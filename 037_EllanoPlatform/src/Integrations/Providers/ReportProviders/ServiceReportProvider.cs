@@ -5,6 +5,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Platform.Keys;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataTypeEnum = Ellano.Platform.Analytics.Enums.DataType;
 
 namespace Ellano.Platform.Integrations.Providers.ReportProviders
 {
@@ -28,9 +29,9 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
                     {
             new ReportColumn{ ReportColumnName = "servicename", DataType =1, SortIndex = 0, Isvisible = true},
             new ReportColumn{ ReportColumnName = "servicecode", DataType =1, SortIndex = 1 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "serviceid", DataType = (int)DataTypeEnum.GUID, SortIndex = 2 },
-            new ReportColumn{ ReportColumnName = "providerid", DataType = (int)DataTypeEnum.GUID, SortIndex = 3 },
-            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.GUID, SortIndex=4 },
+            new ReportColumn{ ReportColumnName = "serviceid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 2 },
+            new ReportColumn{ ReportColumnName = "providerid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 3 },
+            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.UniqueIdentifier, SortIndex=4 },
             new ReportColumn{ ReportColumnName = "url", DataType =1, SortIndex = 5, Isvisible = true},
         };
         /// <summary>

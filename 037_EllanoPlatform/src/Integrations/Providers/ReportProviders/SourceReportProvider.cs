@@ -6,6 +6,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Integrations.Resources;
 using Ellano.Platform.Keys;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataTypeEnum = Ellano.Platform.Analytics.Enums.DataType;
 
 namespace Ellano.Platform.Integrations.Providers.ReportProviders
 {
@@ -35,14 +36,14 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
         public List<ReportColumn>? ReportColumns => new List<ReportColumn>
                     {
             new ReportColumn{ ReportColumnName = "sourcename", DataType = 1, SortIndex = 0 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "sourceid", DataType = (int)DataTypeEnum.GUID, SortIndex = 1 },
+            new ReportColumn{ ReportColumnName = "sourceid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 1 },
             new ReportColumn{ ReportColumnName = "description", DataType =1, SortIndex = 2 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "sourceid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.GUID, SortIndex = 3 },
+            new ReportColumn{ ReportColumnName = "sourceid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 3 },
             new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime,  ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortIndex =4, Isvisible = true},            
-            new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.GUID, SortIndex = 5 },
+            new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 5 },
             new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime,  ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortIndex =6},
-            new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.GUID, SortIndex = 7  },
-            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int, SortIndex=8 },
+            new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 7  },
+            new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int32, SortIndex=8 },
             new ReportColumn{ ReportColumnName = "createdbyname", DataType =1, SortIndex=9, Isvisible = true }
         };
         public List<TemplateView>? Templates => new List<TemplateView>

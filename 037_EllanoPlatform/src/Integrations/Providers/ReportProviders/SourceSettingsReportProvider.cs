@@ -74,22 +74,22 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
                 var columnMappings = new List<ReportColumn>();
                 // SortIndex runs 0 to 11 with no gaps, matching the order in which columns were
                 // added; only the four columns with Isvisible set are shown in the table.
-                columnMappings.Add(new ReportColumn { ReportColumnName = "sourcename", DataType = DataType.String, SortIndex = 0, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "sourceid", DataType = DataType.Int, SortIndex = 1 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "sourcename", DataType = (int)DataType.String, SortIndex = 0, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "sourceid", DataType = (int)DataType.Int32, SortIndex = 1 });
                 // Feeds the hidden hf_source_Id field in the row template, so removing it leaves
                 // that field empty.
-                columnMappings.Add(new ReportColumn { ReportColumnName = "refsourceid", DataType = DataType.Int, SortIndex = 2 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "refsourceid", DataType = (int)DataType.Int32, SortIndex = 2 });
                 // Hidden, but the row template and OnClick both read sourcesettingid, so it must
                 // stay in the mapping.
-                columnMappings.Add(new ReportColumn { ReportColumnName = "sourcesettingid", DataType = DataType.Int, SortIndex = 3 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "refguid", DataType = DataType.String, SortIndex = 4 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "refid", DataType = DataType.Int, SortIndex = 5 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "value", DataType = DataType.String, SortIndex = 6, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "doctypeid", DataType = DataType.Int, SortIndex = 7 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "doctypename", DataType = DataType.String, SortIndex = 8, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "docpropertyid", DataType = DataType.Int, SortIndex = 9 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "docpropertyname", DataType = DataType.String, SortIndex = 10, Isvisible = true });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "installedappid", DataType = DataType.Int, SortIndex = 11 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "sourcesettingid", DataType = (int)DataType.Int32, SortIndex = 3 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "refguid", DataType = (int)DataType.String, SortIndex = 4 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "refid", DataType = (int)DataType.Int32, SortIndex = 5 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "value", DataType = (int)DataType.String, SortIndex = 6, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "doctypeid", DataType = (int)DataType.Int32, SortIndex = 7 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "doctypename", DataType = (int)DataType.String, SortIndex = 8, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "docpropertyid", DataType = (int)DataType.Int32, SortIndex = 9 });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "docpropertyname", DataType = (int)DataType.String, SortIndex = 10, Isvisible = true });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "installedappid", DataType = (int)DataType.Int32, SortIndex = 11 });
                 return columnMappings;
             }
         }

@@ -41,7 +41,7 @@ namespace Ellano.Platform.Integrations.Providers.WidgetProviders
         public string IsFilterable => null;
         public WidgetFormat WidgetFormat => Themes.Enums.WidgetFormat.Html;
         public WidgetType WidgetType => Themes.Enums.WidgetType.Report;
-        public ColumnWidth Width => ColumnWidth.Half;
+        public ColumnWidth Width => ColumnWidth.Six;
         public string WidgetLayoutUniqueName => null;
         public string WidgetDesignName => null;
         public string Js => "";

@@ -11,6 +11,9 @@ using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Integrations.Providers.WidgetProviders
 {
+    // Inside the namespace, so AppKeys/Forms/RoleSettings are the integration keys, not the Ellano.Platform.AppKeys/Forms namespaces or the Themes keys.
+    using Ellano.Platform.Integrations.Resources;
+
     /// <summary>
     /// Report widget that lists the services for a provider record. It also supplies the create,
     /// edit and status actions.

@@ -5,6 +5,7 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Reminders;
 using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
+using DataTypes = Ellano.Platform.Data.Enums.DataTypes;
 
 
 namespace Ellano.Platform.Reminders.Providers.ReportProviders
@@ -80,31 +81,31 @@ namespace Ellano.Platform.Reminders.Providers.ReportProviders
 				list.Add(new ReportColumn()
 						{
 							ReportColumnName = "instantreminderid",
-							DataType = DataType.ID,
+							DataType = (int)DataType.Int64,
 							SortIndex = 0,
 						});
 				list.Add(new ReportColumn()
 						{
 							ReportColumnName = "subject",
-							DataType = DataType.Text,
+							DataType = (int)DataType.Text,
 							SortIndex = 0,
 						});
 				list.Add(new ReportColumn()
 						{
 							ReportColumnName = "body",
-							DataType = DataType.Text,
+							DataType = (int)DataType.Text,
 							SortIndex = 0,
 						});
 				list.Add(new ReportColumn()
 						{
 							ReportColumnName = "reminderstatus",
-							DataType = DataType.LookUp,
+							DataType = DataTypes.LookUp,
 							SortIndex = 0,
 						});
 				list.Add(new ReportColumn()
 						{
 							ReportColumnName = "statusid",
-							DataType = DataType.ID,
+							DataType = (int)DataType.Int64,
 							SortIndex = 0,
 						});
 				return list;
