@@ -5,11 +5,12 @@ using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.DevOrgs;
+using Resources = Ellano.Platform.DevOrgs.Resources;
 using Ellano.Platform.Keys;
-using Ellano.Data.Tree;
 
 namespace Ellano.Platform.FormProviders
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the form for creating a development organization, which is bound to the
     /// DevOrgEntity document type and driven by the script at DefaultJsUrl.

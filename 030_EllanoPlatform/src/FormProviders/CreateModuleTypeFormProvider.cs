@@ -6,11 +6,12 @@ using System;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.DevOrgs;
+using Resources = Ellano.Platform.DevOrgs.Resources;
 using Ellano.Platform.Keys;
-using Ellano.Data.Tree;
 
 namespace Ellano.Platform.FormProviders
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the form for creating a module type, which is bound to ModuleTypeEntity and driven
     /// by createmoduletype.js.

@@ -1,51 +1,24 @@
-using Solar.Essentials;
-using Solar.Essentials.RestClient;
-using Solar.Essentials.RestClient.Proxy;
-using Solar.Essentials.RestClient.Request;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Auth.Managers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Journals.Managers;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Notifications.Managers;
-using Ellano.Platform.Permissions.Managers;
 using Ellano.Platform.Themes.Providers;
-using Ellano.Platform.Tools;
 using System.Dynamic;
-using Ellano.Platform.Auth.Providers;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Contents.Infos;
-using Ellano.Platform.Contents.Managers;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Directories.Infos;
-using Ellano.Platform.Directories.Managers;
-using Ellano.Platform.DynFiles.Managers;
-using Ellano.Platform.Extensions.Managers;
-using Ellano.Platform.Extensions.Providers;
-using Ellano.Platform.Journals.Infos;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Platform.Notifications.Infos;
-using Ellano.Platform.Notifications.Providers;
-using Ellano.Platform.Permissions.Infos;
-using Ellano.Platform.Views.Infos;
-using Ellano.Platform.Views.Managers;
 using System.Security.Cryptography;
 using System.Text.Json;
 using Ellano.Core;
-using Ellano.Platform.Core;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Permissions.Providers;
 using Ellano.Platform.Themes.Infos;
 using File = Ellano.Core.Helpers.Files.Infos.File;
-using FileOptions = Ellano.Platform.Contents.Providers.FileOptions;
-using Node = Ellano.Platform.Contents.Infos.Node;
-using Token = Ellano.Core.Helpers.Files.Infos.Token;
 using StageRole = Ellano.Platform.Apps.Infos.StageRole;
 using DefaultStageRole = Ellano.Platform.Apps.Infos.DefaultStageRole;
 using PortletRole = Ellano.Platform.Themes.Infos.PortletRole;
@@ -53,7 +26,6 @@ using PortletStage = Ellano.Platform.Themes.Infos.PortletStage;
 using PortletWidget = Ellano.Platform.Themes.Infos.PortletWidget;
 using WidgetRole = Ellano.Platform.Themes.Infos.WidgetRole;
 using WidgetStage = Ellano.Platform.Themes.Infos.WidgetStage;
-using static Ellano.Platform.Permissions.StaticPermissionRoles;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -78,14 +50,9 @@ namespace Ellano.Platform.Apps.Managers
             #region AppPermissions
             if (IsAppPermissionExport==true)
             {
-                // A role setting is picked when it is not yet marked exported and is marked
-                // add-field, or when its app permission belongs to this app at organisation-unit
-                // level. The subquery result joins the first condition with OR, so it overrides
-                // it.
-                Exp exp = !Exp.Eq(AppRoleSetting.Property.IsExported.ToString(), 1);
-                exp &= Exp.Eq(AppRoleSetting.Property.IsAddField.ToString(), 1);
-                exp = Exp.Or(exp, Exp.In("apppermissionid", new Ellano.Data.Sql.Select("ellanopermissions_apppermissions").Columns(new[] { "apppermissionid" })
-                .Where(Exp.And(Exp.Eq("installedappid", AppInfo.InstalledAppId), Exp.Eq("permissionlevelid", (int)PermissionLevels.OrganisationUnit)))));
+                // A role setting is picked when its app permission belongs to this app.
+                Exp exp = Exp.In("apppermissionid", new Ellano.Data.Sql.Select("ellanopermissions_apppermissions").Columns(new[] { "apppermissionid" })
+                .Where(Exp.Eq("installedappid", AppInfo.InstalledAppId)));
 
                 // This filter stays on srequest, which the stage and portlet queries below receive
                 // next.
@@ -94,21 +61,14 @@ namespace Ellano.Platform.Apps.Managers
                 // With no matches AppRolesettings stays the empty list made above.
                 if (approlesettings.Result.Count > 0)
                 {
-                    // AppPermissionLevelId comes from the setting's own level. PermissionLevel is
-                    // the level name on the permission definition, so the two can differ.
+                    // SettingValue is the level the role holds; SettingName is the permission's
+                    // system name. These and the role name are what ImportAppPermissionsAsync reads.
                     AppRolesettings = approlesettings.Result.Select(m => new AppRolesettings()
                     {
-                        AppPermissionName = m.AppPermissionInfo.AppPermissionName,
-                        AppPermissionLevelId = (int)m.PermissionLevel,
-                        Description = m.AppPermissionInfo.Description,
-                        PermissionLevel = m.AppPermissionInfo.PermissionLevel.PermissionLevelName,
-                        UniqueId = m.AppPermissionInfo.UniqueId,
-                        IsAppPermission=m.IsApplicationPermission,
-                        IsApp=m.IsAppRole,
-                        IsChildOrg=m.IsChildOrgRole,
-                        IsDefaultForAll=m.IsDefaultForAll,
-                        IsExportable= m.IsExported,
-                        IsAddField=m.IsAddField
+                        SettingName = m.SettingName,
+                        SettingValue = m.SettingValue,
+                        RoleName = m.RoleName,
+                        AppUniqueId = AppInfo.UniqueId
                 }).ToList();
                 }
             }
@@ -123,12 +83,11 @@ namespace Ellano.Platform.Apps.Managers
                 {
                     // Stage roles and default stage roles are each read once for the app. They are
                     // grouped per stage in memory below, not queried stage by stage.
-                    Exp exp2 = Exp.Eq(StageRole.Property.IsExportable.ToString(), 1);
-                    exp2 &= Exp.Eq(StageRole.Property.StageId.ToString(), AppInfo.InstalledAppId);
+                    Exp exp2 = Exp.Eq(StageRole.Property.InstalledAppId.ToString(), AppInfo.InstalledAppId);
                     srequest.Filter(exp2);
                     var stageRoleInfos = await _stageManager.GetStageRolesAsync(srequest);
-                    // This call gets the same srequest, still carrying the exportable filter set
-                    // just above.
+                    // This call gets the same srequest, still carrying the app filter set just
+                    // above.
                     var defaultStageRoleInfos = await _stageManager.GetDefaultStageRolesAsync(srequest,AppInfo.InstalledAppId);
                     for (var i = 0; i < stages.Result.Count; i++)
                     {
@@ -143,15 +102,12 @@ namespace Ellano.Platform.Apps.Managers
                         if (stageRoles.Count > 0)
                             stageRolesList = stageRoles.Select(m => new Ellano.Platform.Apps.Providers.StageRole()
                             {
-                                RoleTitle = m.RoleInfo.RoleName,
-                                View = m.View,
-                                Change = m.Update,
-                                UniqueId = m.UniqueId,
-                                IsDefaultForAll = m.IsDefault,
-                                IsAppRole = m.IsAppRole,
-                                IsChildOrgRole = m.IsChildOrgRole,
-                                IsExportable = m.IsExportable,
-                                IsAddField = m.IsAddField
+                                RoleName = m.RoleName,
+                                StageName = stages.Result[i].StageName,
+                                ViewStage = m.ViewStage,
+                                ChangeStage = m.ChangeStage,
+                                ExcludeViewRole = m.ExcludeViewRole,
+                                ExcludeChangeRole = m.ExcludeChangeRole
                             }).ToList();
                         List<DefaultStageRole> defaultStageRoles = new List<DefaultStageRole>();
                         if (defaultStageRoleInfos.Result.Count > 0 && defaultStageRoleInfos.Result.Any(s => s.StageId == stages.Result[i].StageId))
@@ -162,11 +118,10 @@ namespace Ellano.Platform.Apps.Managers
                         if (defaultStageRoles.Count > 0)
                             defaultStageRolesList = defaultStageRoles.Select(m => new Ellano.Platform.Apps.Providers.DefaultStageRole()
                             {
-                                UniqueId = m.UniqueId,
-                                IsAppRole = m.IsAppRole,
-                                IsChildOrgRole = m.IsChildOrgRole,
-                                IsExportable = m.IsExportable,
-                                IsAddField = m.IsAddField
+                                RoleName = m.RoleName,
+                                StageName = stages.Result[i].StageName,
+                                IsExclude = m.IsExclude,
+                                AppUniqueId = AppInfo.UniqueId
                             }).ToList();
                         // Every stage gets an entry, even with no roles. The entry holds names,
                         // flags and unique ids, not database keys.
@@ -191,13 +146,12 @@ namespace Ellano.Platform.Apps.Managers
                 // Portlets are read before srequest is filtered for roles, stages and widgets
                 // below.
                 var portletInfos = await _portletManager.GetPortletsAsync(srequest,AppInfo.InstalledAppId);
-                // Portlet roles and portlet stages are limited to exportable rows of this app.
-                // Portlet widgets below are limited only by app.
-                srequest.Filter(Exp.And(Exp.Eq(PortletRole.Property.AppId.ToString(), AppInfo.InstalledAppId), Exp.Eq(PortletRole.Property.IsExportable.ToString(), 1)));
+                // Portlet roles, portlet stages and portlet widgets are limited to rows of this app.
+                srequest.Filter(Exp.Eq(PortletRole.Property.InstalledAppId.ToString(), AppInfo.InstalledAppId));
                 var portletRoleInfos = await _portletManager.GetPortletRolesAsync(srequest);
-                srequest.Filter(Exp.And(Exp.Eq(PortletStage.Property.AppId.ToString(), AppInfo.InstalledAppId), Exp.Eq(PortletStage.Property.IsExportable.ToString(), 1)));
+                srequest.Filter(Exp.Eq(PortletStage.Property.InstalledAppId.ToString(), AppInfo.InstalledAppId));
                 var portletStageInfos = await _portletManager.GetPortletStagesAsync(srequest);
-                srequest.Filter(Exp.Eq(PortletWidget.Property.AppId.ToString(), AppInfo.InstalledAppId));
+                srequest.Filter(Exp.Eq(PortletWidget.Property.InstalledAppId.ToString(), AppInfo.InstalledAppId));
                 var portletWidgetInfos = await _layoutManager.GetPortletWidgetsAsync(srequest);
                 // Each portlet gets an entry even when it has no roles, stages or widgets.
                 for (var j = 0; j < portletInfos.Result.Count; j++)
@@ -211,13 +165,9 @@ namespace Ellano.Platform.Apps.Managers
                     if (portletRoles.Count > 0)
                         portletRoleList = portletRoles.Select(m => new Ellano.Platform.Themes.Providers.PortletRole()
                         {
-                            RoleTitle = m.RoleInfo.RoleName,
-                            UniqueId= m.UniqueId,
-                            IsDefaultForAll=m.IsDefault,
-                            IsAppRole=m.IsAppRole,
-                            IsChildOrgRole=m.IsChildOrgRole,
-                            IsExportable=m.IsExportable,
-                            IsAddField=m.IsAddField
+                            RoleName = m.RoleName,
+                            PortletName = m.PortletName,
+                            IsExclude = m.IsExclude
                         }).ToList();
                     List<PortletStage> portletStages = new List<PortletStage>();
                     if (portletStageInfos.Result.Count > 0 && portletStageInfos.Result.Any(s => s.PortletId == portletInfos.Result[j].PortletId))
@@ -228,11 +178,8 @@ namespace Ellano.Platform.Apps.Managers
                     if (portletStages.Count > 0)
                         portletStagesList = portletStages.Select(m => new Ellano.Platform.Themes.Providers.PortletStage()
                         {
-                            UniqueId=m.UniqueId,
-                            IsAppRole = m.IsAppRole,
-                            IsChildOrgRole = m.IsChildOrgRole,
-                            IsExportable = m.IsExportable,
-                            IsAddField = m.IsAddField
+                            PortletName = m.PortletName,
+                            StageName = m.StageName
                         }).ToList();
 
                     // Widget roles and stages are queried only for a portlet that has widgets. A
@@ -245,11 +192,11 @@ namespace Ellano.Platform.Apps.Managers
                         // Both widget queries reuse srequest and run once per portlet with
                         // widgets. Widgets of that portlet then pick their rows by WidgetId in
                         // memory.
-                        Exp exp = Exp.Eq(WidgetRole.Property.WidgetId.ToString(), portletInfos.Result[j].PortletId);
-                        srequest.Filter(Exp.And(exp,Exp.Eq(WidgetRole.Property.IsExportable.ToString(),1)));
+                        Exp exp = Exp.Eq(WidgetRole.Property.PortletId.ToString(), portletInfos.Result[j].PortletId);
+                        srequest.Filter(exp);
                         var widgetRoleInfos = await _layoutManager.GetWidgetRolesAsync(srequest);
-                        exp = Exp.Eq(WidgetStage.Property.AppId.ToString(), portletInfos.Result[j].PortletId);
-                        srequest.Filter(Exp.And(exp,Exp.Eq(WidgetStage.Property.IsExportable.ToString(),1)));
+                        exp = Exp.Eq(WidgetStage.Property.PortletId.ToString(), portletInfos.Result[j].PortletId);
+                        srequest.Filter(exp);
                         var widgetStageInfos = await _layoutManager.GetWidgetStagesAsync(srequest);
                         // WidgetPermissionsReq collects this portlet's widgets until the portlet
                         // entry is built below.
@@ -265,13 +212,11 @@ namespace Ellano.Platform.Apps.Managers
                             {
                                 widgetRolesList = widgetRoles.Select(m => new Ellano.Platform.Themes.Providers.WidgetRole()
                                 {
-                                    RoleTitle = m.RoleInfo.RoleName,
-                                    UniqueId=m.UniqueId,
-                                    IsDefaultForAll=m.IsDefault,
-                                    IsAppRole = m.IsAppRole,
-                                    IsChildOrgRole = m.IsChildOrgRole,
-                                    IsExportable = m.IsExportable,
-                                    IsAddField = m.IsAddField
+                                    RoleName = m.RoleName,
+                                    WidgetName = m.WidgetName,
+                                    PortletName = m.PortletName,
+                                    UniqueId = m.UniqueId,
+                                    IsExclude = m.IsExclude
                                 }).ToList();
                             }
                             List<Ellano.Platform.Themes.Providers.WidgetStage> widgetStagesList = new List<Ellano.Platform.Themes.Providers.WidgetStage>();
@@ -285,11 +230,9 @@ namespace Ellano.Platform.Apps.Managers
 
                                 widgetStagesList = widget_Stages.Select(m => new Ellano.Platform.Themes.Providers.WidgetStage()
                                 {
-                                    UniqueId = m.UniqueId,
-                                    IsAppRole = m.IsAppRole,
-                                    IsChildOrgRole = m.IsChildOrgRole,
-                                    IsExportable = m.IsExportable,
-                                    IsAddField = m.IsAddField
+                                    WidgetName = m.WidgetName,
+                                    PortletName = portletInfos.Result[j].PortletName,
+                                    StageName = m.StageName
                                 }).ToList();
                             }
                             // The widget's unique id is wrapped in a UniqueKey; the other fields

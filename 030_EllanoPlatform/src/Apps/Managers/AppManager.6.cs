@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 
 using Ellano.Core;
 using Ellano.Core.Helpers;
-using Ellano.Core.Json;
 using Ellano.Dependency;
 
 using Ellano.Platform.Data;
@@ -18,7 +17,6 @@ using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Entities;
 
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Linq;
 
 using Ellano.Platform.Apps.Infos;
 
@@ -28,7 +26,6 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Data.Interfaces;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Themes.Infos;
@@ -114,7 +111,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<AppVersion>> GetCurrentVersionAsync(SelectRequest srequest, long InstalledAppId)
         {
             Exp exp = srequest.Filter();
-            exp &= Exp.Eq(AppVersion.Property.InstalledAppId.ToString(), InstalledAppId);
+            exp &= Exp.Eq(AppVersion.Property.AppId.ToString(), InstalledAppId);
             exp &= Exp.Eq(AppVersion.Property.IsHistory.ToString(), false);
             srequest.Filter(exp);
             // Caller filters are kept and narrowed to non-history versions of this app. Sorting by
@@ -449,7 +446,7 @@ namespace Ellano.Platform.Apps.Managers
         {
             Exp exp = srequest.Filter();
 
-            exp &= Exp.Eq(Apps.Infos.ManipulationSettings.Property.InstalledAppId.ToString(), installedAppId);
+            exp &= Exp.Eq(Apps.Infos.ManipulationSettings.Property.AppId.ToString(), installedAppId);
 
             srequest.Filter(exp);
 

@@ -2,13 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Ellano.Core.Enums.Keys;
-using Ellano.Data.Applications.Enums;
-using Ellano.Data.Applications.Extensions;
-using Ellano.Data.Exceptions;
-using Ellano.Core.Helpers.Files.Enums;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Data.Files.Enums;
 using Ellano.Dependency;
 using Ellano.Data.Expressions;
 using Ellano.Platform.AppKeys.Infos;
@@ -20,12 +14,10 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
-using Ellano.Platform.Data.Extentions;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.DataSources.Providers;
 using Ellano.Platform.DevOrgs.Infos;
 using Ellano.Platform.Files.Managers;
-using Ellano.Platform.Forms.Extensions;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Integrations.Infos;
@@ -46,11 +38,11 @@ using Ellano.Platform.Themes.Providers;
 using Ellano.Platform.Files.Infos;
 using Ellano.Platform.Files.Providers;
 using File = Ellano.Core.Helpers.Files.Infos.File;
-using Ellano.Data.Extensions;
-using Ellano.Platform.Core.Providers;
 using Ellano.Platform.Forms.Enums;
-using Ellano.Platform.Linker.Providers;
 using Ellano.Platform.Forms.Managers;
+using AppPermission = Ellano.Platform.Apps.Infos.AppPermission;
+using Role = Ellano.Platform.Membership.Infos.Role;
+using InternalRole = Ellano.Platform.Membership.Infos.InternalRole;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -187,7 +179,7 @@ namespace Ellano.Platform.Apps.Managers
             // The version clause is added to whatever filter the caller put on srequest. The
             // request keeps the combined filter for the calls that follow.
             var exp = srequest.Filter();
-            exp &= Exp.Eq(Infos.AppVersion.Property.InstalledAppId.ToString(), installedAppInfo.InstalledAppId);
+            exp &= Exp.Eq(Infos.AppVersion.Property.AppId.ToString(), installedAppInfo.InstalledAppId);
             srequest.Filter(exp);
             SelectResponse<List<Infos.AppVersion>> versioninfo = await GetVersionsAsync(srequest);
             foreach(var version in versioninfo.Result)

@@ -7,20 +7,10 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web;
 
-using Ellano.Platform.Apps.Data;
-using Ellano.Platform.Apps.Requests.InstalledApp;
-using Ellano.Platform.Apps.Responses;
-using Ellano.Platform.Apps.Responses.InstalledApp;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Helper.PathHelper;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Core.Common;
-using Ellano.Platform.Apps.Models;
-using Ellano.Helpers.JsonHelper;
-using UnisalesPlatform.Objects.MasterApp;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.Core.Common.Apps;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -31,7 +21,7 @@ namespace Ellano.Platform.Apps.Managers
         /// them again. The outcome is reported to the user by notification only; the returned
         /// response is always Success, even when export or import failed.
         /// </summary>
-        public async Task<ActionResponse<List<string>>>DuplicateAppAsync(ActionRequest request, InstalledAppDuplicateRequest obj)
+        public async Task<ActionResponse<List<string>>>DuplicateAppAsync(ActionRequest request, Requests.InstalledApp obj)
         {
                 var requestObj = SelectRequest.FromRequest(request);
                 string notification_title = string.Empty;

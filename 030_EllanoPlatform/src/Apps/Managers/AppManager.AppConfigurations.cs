@@ -140,15 +140,6 @@ namespace Ellano.Platform.Apps.Managers
             return configInfo;
         }
 
-        // Save
-        [ActionMethod(ApiName = "Save AppConfiguration", AppName = "platform",
-        Description = "save Appconfiguration", UniqueName = "ellano_navigation_appconfiguration_save",
-        MethodName = "saveappconfiguration",
-        ModuleName = "apps", PackageName = "ellano")]
-        public async Task<ActionResponse<Infos.AppConfiguration>> SaveAppConfigurationAsync(ActionRequest request, Requests.AppConfiguration appconfiguration)
-        {
-            return await SaveAppConfigurationAsync(request, (appconfiguration as BaseEntityInfo).ToEntity<AppConfigurationEntity>());
-        }
         // Status
         [ActionMethod(ApiName = "Update AppConfiguration Status", Description = "update appconfiguration status by appconfigurationid", UniqueName = "ellano_navigation_apps_updateeappconfigurationstatus", PackageName = "ellano", AppName = "platform", ModuleName = "apps", MethodName = "updatestatus", ParamName1 = "appconfigurationid", ParamName2 = "statusid")]
         public async Task<ActionResponse<Infos.AppConfiguration>> UpdateAppConfigurationStatusAsync(ActionRequest request, long AppConfigurationId, int StatusId)
@@ -206,8 +197,8 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<List<Infos.AppDependent>>> GetAppDependentbydependentAsync(SelectRequest request, long InstalledAppId, int dependentytype)
         {
             Ellano.Data.Expressions.Exp exp = request.Filter();
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId);
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependenttype.ToString(), dependentytype);
+            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId);
+            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentType.ToString(), dependentytype);
             request.Filter(exp);
             return await GetListAsync<Infos.AppDependent>(request);
         }
@@ -215,9 +206,9 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<List<Infos.AppDependent>>> GetAppDependentsbydependenttypeAsync(SelectRequest request, long InstalledAppId)
         {
             Ellano.Data.Expressions.Exp exp = request.Filter();
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId);
-            exp &= Ellano.Data.Expressions.Exp.Or(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependenttype.ToString(), 1),
-            Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependenttype.ToString(), 6));
+            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId);
+            exp &= Ellano.Data.Expressions.Exp.Or(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentType.ToString(), 1),
+            Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentType.ToString(), 6));
             request.Filter(exp);
             return await GetListAsync<Infos.AppDependent>(request);
         }
@@ -225,7 +216,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<List<Infos.AppDependent>>> GetDependentAppsAsync(SelectRequest request, long InstalledAppId)
         {
             Ellano.Data.Expressions.Exp exp = request.Filter();
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId);
+            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId);
             request.Filter(exp);
             return await GetListAsync<Infos.AppDependent>(request);
         }
@@ -234,9 +225,9 @@ namespace Ellano.Platform.Apps.Managers
         {
             if (request.Filter() == null)
             {
-                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId));
+                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId));
             }
-            request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependentid.ToString(), DependentId));
+            request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentId.ToString(), DependentId));
             return await GetSingleAsync<Infos.AppDependent>(request);
         }
 
@@ -249,7 +240,7 @@ namespace Ellano.Platform.Apps.Managers
         {
             if (request.Filter() == null)
             {
-                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.installedappid.ToString(), InstalledAppId));
+                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId));
             }
             return await GetListAsync<Infos.AppDependent>(request);
 
@@ -263,7 +254,7 @@ namespace Ellano.Platform.Apps.Managers
         {
             if (request.Filter() == null)
             {
-                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.dependentid.ToString(), dependentid));
+                request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentId.ToString(), dependentid));
             }
             return await GetListAsync<Infos.AppDependent>(request);
 
@@ -324,7 +315,7 @@ namespace Ellano.Platform.Apps.Managers
         PackageName = "ellano", ParamName1 = "groupname")]
         public async Task<SelectResponse<AppGroup>> GetAppGroupAsync(SelectRequest request, string AppGroupName)
         {
-            request.Filter(Ellano.Data.Expressions.Exp.Eq(AppGroup.Property.appgroupname.ToString(), AppGroupName));
+            request.Filter(Ellano.Data.Expressions.Exp.Eq(AppGroup.Property.AppGroupName.ToString(), AppGroupName));
             return await GetSingleAsync<AppGroup>(request);
         }
 
@@ -336,7 +327,7 @@ namespace Ellano.Platform.Apps.Managers
         {
             if (request.Identity.IsAdmin == false)
             {
-                request.Filter(Ellano.Data.Expressions.Exp.Eq(AppGroup.Property.userid.ToString(), UserId));
+                request.Filter(Ellano.Data.Expressions.Exp.Eq(AppGroup.Property.UserId.ToString(), UserId));
             }
             return await GetListAsync<AppGroup>(request);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Ellano.Core.Common;
 using Ellano.Core.Helpers.Files.Requests;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
@@ -21,8 +20,6 @@ using Ellano.Platform.Themes.Managers;
 using Entities = Ellano.Platform.Apps.Entities;
 using Infos = Ellano.Platform.Apps.Infos;
 using Requests = Ellano.Platform.Apps.Requests;
-using Responses = Ellano.Platform.Apps.Responses;
-using Ellano.Core.Storage;
 using Ellano.Core;
 using Ellano.Core.Helpers.Files;
 using Ellano.Core.Helpers;
@@ -66,7 +63,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<List<Infos.AppVersion>>> GetVersionsAsync(SelectRequest request, long InstalledAppId)
         {
             if (request.Filter() == null)
-                request.Filter(Exp.Eq(Infos.AppVersion.Property.InstalledAppId.ToString(), InstalledAppId));
+                request.Filter(Exp.Eq(Infos.AppVersion.Property.AppId.ToString(), InstalledAppId));
 
             return await GetListAsync<Infos.AppVersion>(request);
         }

@@ -9,27 +9,15 @@ using Ellano.Data.Sql;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.Apps.Resx;
-using Ellano.Platforms.Core.Entities;
-using Ellano.Data.Entity.QueryWrapper;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.AppKeys.Infos;
 using Ellano.Platform.AppKeys.Managers;
-using Ellano.Platform.AppPermissions.Infos;
 using Ellano.Platform.Files.Managers;
-using Ellano.Platform.Apps.Helpers;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Platform.Themes.Infos;
-using Ellano.Platform.Navigations.Infos;
-using Ellano.Platform.Navigations.Managers;
-using Ellano.Platform.Navigations.Requests;
-using Ellano.Platform.Navigations.Resources;
 using Ellano.Platform.DataSources.Enums;
-using Ellano.Platform.Users.Infos;
-using Ellano.Platform.Akka;
 using Ellano.Platform.Files.Requests;
 using Ellano.Core.Helpers;
-using static Ellano.Platform.Navigations.Resx.Constants;
 using Ellano.Platform.Apps.Resources;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.DataSources.Requests;
@@ -37,25 +25,19 @@ using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Data.Enums;
-using MaxLength = Ellano.Platform.DataSources.Enums.MaxLength;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Resources;
 using Ellano.Platform.Themes.Enums;
-using Ellano.Platform.Apps.Infos.Wrapper;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Themes.Requests;
 using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Common.Requests;
 using Ellano.Platform.Analytics.Helpers;
-using Ellano.Platform.AppPermissions.Requests;
-using Ellano.Platform.Analytics.Attributes;
 using Ellano.Platform.Series.Requests;
 using Ellano.Platform.Series.Infos;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Platform.Object.Infos;
 using Ellano.Dependency;
 using Newtonsoft.Json;
 using InstalledApp = Ellano.Platform.Apps.Infos.InstalledApp;
@@ -77,12 +59,105 @@ using Portlet = Ellano.Platform.Themes.Requests.Portlet;
 using Widget = Ellano.Platform.Themes.Requests.Widget;
 using PortletWidget = Ellano.Platform.Themes.Requests.PortletWidget;
 using DetailsWidgetProperty = Ellano.Platform.Themes.Requests.DetailsWidgetProperty;
+using SettingType = Ellano.Platform.Apps.Enums.SettingType;
+using DocTypeRelation = Ellano.Platform.Forms.Requests.DocTypeRelation;
+using DataType = Ellano.Data.Enums.DataType;
+using AggregateFunctions = Ellano.Platform.Analytics.Enums.AggregateFunction;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Apps.Managers
 {
     partial class AppManager
     {
-        public async Task<ActionResponse<InstalledApp>> SaveDynamicAppAsync(IPlatformRequest request, Requests.InstalledApp obj)
+        /// <summary>
+        /// Saves the installed app row from the request (a new row when InstalledAppId is 0) and
+        /// returns the saved app. An image in FileData is stored and its path kept as ImageUrl.
+        /// </summary>
+        public async Task<ActionResponse<InstalledApp>> SaveInstalledAppAsync(ActionRequest request, Requests.InstalledApp obj)
+        {
+            ActionResponse validateResult = await obj.ValidateAsync(request);
+            if (validateResult.Status == ResponseStatus.Error)
+            {
+                return ActionResponse<InstalledApp>.CreateErrorResponse("1", validateResult.Message);
+            }
+
+            var srequest = SelectRequest.FromRequest(request);
+            InstalledAppEntity entity;
+            if (obj.InstalledAppId == 0)
+            {
+                entity = new InstalledAppEntity { __IsNewEntity = true };
+            }
+            else
+            {
+                entity = await _repository.GetAsync<InstalledAppEntity>(srequest, obj.InstalledAppId);
+                if (entity == null)
+                    return ActionResponse<InstalledApp>.CreateErrorResponse("404", "App not found");
+            }
+
+            if (obj.FileData != null && (!string.IsNullOrEmpty(obj.FileData.FileData) || obj.FileData.ByteData != null))
+            {
+                obj.ImageUrl = await _fileHelper.SaveFileAsync(obj.FileData, request.Identity.TenantId);
+            }
+
+            entity.AppTitle = obj.AppTitle;
+            entity.Description = obj.Description;
+            entity.AppColor = obj.AppColor;
+            entity.AppIndex = obj.AppIndex;
+            entity.DisplayIndex = obj.DisplayIndex;
+            entity.RefId = obj.RefId;
+            entity.IsDynamic = obj.IsDynamic;
+            entity.ParentAppId = obj.ParentAppId;
+            entity.AppGroupId = obj.AppGroupId;
+            entity.ReportId = obj.ReportId;
+            entity.DefaultWidgetTemplateText = obj.DefaultWidgetTemplateText;
+            entity.DefaultWidgetParameters = obj.DefaultWidgetParameters;
+            entity.AppKeyId = obj.AppKeyId;
+            entity.UniqueId = obj.UniqueId;
+            entity.IconName = obj.IconName;
+            entity.ModuleId = obj.ModuleId;
+            entity.AppProviderTypeId = obj.AppProviderTypeId;
+            entity.ViewRoleSetting = obj.ViewRoleSetting;
+            entity.IsDuplicate = obj.IsDuplicate;
+            entity.DuplicateId = obj.DuplicateId;
+            entity.AppVersion = obj.AppVersion;
+            entity.AppPermissionId = obj.AppPermissionId;
+            entity.EnableStage = obj.EnableStage;
+            entity.DefaultDoctypeId = obj.DefaultDoctypeId;
+            entity.ImageUrl = obj.ImageUrl;
+            entity.DisplayText = obj.DisplayText;
+            entity.ReverseText = obj.ReverseText;
+            entity.RoleIds = obj.RoleIds;
+            entity.IsSystemLock = obj.IsSystemLock;
+            entity.LockAppliedOn = obj.LockAppliedOn;
+            entity.IsSyncEnabled = obj.IsSyncEnabled;
+            entity.EnableSeriesExport = obj.EnableSeriesExport;
+            entity.EnablePermissionsExport = obj.EnablePermissionsExport;
+            entity.AppTypeId = obj.AppTypeId;
+            entity.VersionFilePath = obj.VersionFilePath;
+            entity.IsUpdateAvailable = obj.IsUpdateAvailable;
+            entity.ProviderType = obj.ProviderType;
+            entity.SvgIconUrl = obj.SvgIconUrl;
+            entity.IsPublic = obj.IsPublic;
+            entity.EnableBackwardStage = obj.EnableBackwardStage;
+            entity.remoteid = obj.RemoteId;
+
+            ActionResponse<InstalledAppEntity> result = await _repository.SaveAsync<InstalledAppEntity>(request, entity);
+            if (result.Status == ResponseStatus.Error || result.Result == null)
+            {
+                return ActionResponse<InstalledApp>.CreateErrorResponse("1", result.Message);
+            }
+
+            // An update of an existing app lets the subscribers (AppStartupProvider) rebuild its forms.
+            if (obj.InstalledAppId != 0)
+            {
+                Requests.InstalledApp.AppUpdate_Action(request, obj);
+            }
+
+            var info = await GetInstalledAppAsync(srequest, result.Result.__Id);
+            return ActionResponse<InstalledApp>.CreateSuccessResponse("App Saved Successfully", info.Result);
+        }
+
+        public async Task<ActionResponse<InstalledApp>> SaveDynamicAppAsync(ActionRequest request, Requests.InstalledApp obj)
         {
             using (RequestTransaction transaction = await request.BeginTransactionAsync())
             {
@@ -112,7 +187,7 @@ namespace Ellano.Platform.Apps.Managers
                     // value is kept as given.
                     if(obj.AppTypeId == 0)
                     {
-                        obj.AppTypeId = (long)AppType.External;
+                        obj.AppTypeId = (int)AppType.External;
                     }
                     obj.UniqueId = uniqueId + "_App_" + System.Guid.NewGuid().ToString();
                     var apigenResponse = await SaveInstalledAppAsync(request,obj);
@@ -360,7 +435,7 @@ namespace Ellano.Platform.Apps.Managers
                         // The default table is always created with the SQLite provider. DbType and
                         // DbTypeId must name the same provider.
                         requestTable.DbType = DataProvider.SqLite.ToString();
-                        requestTable.DbTypeId = (long)DataProvider.SqLite;
+                        requestTable.DbTypeId = (int)DataProvider.SqLite;
 
                         var createTableResponse = await _doctypeManager.CreateTableAsync(request, requestTable);
                         if (createTableResponse.Status == ResponseStatus.Error)
@@ -382,7 +457,7 @@ namespace Ellano.Platform.Apps.Managers
                         // Only string-typed properties are kept for the default form. The
                         // comparison is done on the enum names as text, so both sides must format
                         // the same way.
-                        var docPropList= doctypePropertyReponse.Where(w => w.DataType.ToString()==DataType.String.ToString()).ToList();
+                        var docPropList= doctypePropertyReponse.Where(w => w.DataTypeName==DataType.String.ToString()).ToList();
  
                         // The data list selects every column of the new table. Its UniqueId is
                         // built from uniqueId, so it is repeatable for the same title, unlike the
@@ -439,7 +514,7 @@ namespace Ellano.Platform.Apps.Managers
                         sortParams.Add(dict0);
 
                         report.ReportName = obj.AppTitle;
-                        report.ReportTypeId = (long)ReportType.Listing;
+                        report.ReportTypeId = (int)ReportType.Listing;
                         report.ReportIndex = 0;
                         report.ReportproviderId = 0;
                         report.EnableDefaultFilter = false;
@@ -475,7 +550,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px", 
                             GroupBy = false, 
                             GroupIndex = 0, 
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -496,7 +571,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -518,7 +593,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -539,7 +614,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -561,7 +636,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -583,7 +658,7 @@ namespace Ellano.Platform.Apps.Managers
                             WidthUnit = "15px",
                             GroupBy = false,
                             GroupIndex = 0,
-                            AggrFuncId = (long)AggregateFunctions.None,
+                            AggrFuncId = (int)AggregateFunctions.None,
                             Isvisible = true,
                             SortIndex = 1,
                             SortType = "Asc",
@@ -606,7 +681,7 @@ namespace Ellano.Platform.Apps.Managers
                                 WidthUnit = "15px",
                                 GroupBy = false,
                                 GroupIndex = 0,
-                                AggrFuncId = (long)AggregateFunctions.None,
+                                AggrFuncId = (int)AggregateFunctions.None,
                                 Isvisible = true,
                                 SortIndex = 1,
                                 SortType = "Asc",
@@ -756,8 +831,8 @@ namespace Ellano.Platform.Apps.Managers
                         widgetObj.Parameters = obj.PrimaryKeyName + ":=:recordid";
                         widgetObj.ReportId = reportResponse.Result != null ? reportResponse.Result.ReportId : 0;
                         widgetObj.WidgetLayoutId = layoutResponse.Result != null ? layoutResponse.Result.WidgetLayoutId : 0;
-                        widgetObj.WidgetTypeId = (long)WidgetType.Details;
-                        widgetObj.WidgetFormatId = (long)WidgetPresentationLayout.Normal;
+                        widgetObj.WidgetTypeId = (int)WidgetType.Details;
+                        widgetObj.WidgetFormatId = (int)WidgetPresentationLayout.Normal;
                         widgetObj.WidgetDesignId = widgetDesignReponse.Result != null ? widgetDesignReponse.Result.WidgetDesignId : 0;
                         // The Guid keeps the widget's UniqueId distinct for every app that has the
                         // same title.

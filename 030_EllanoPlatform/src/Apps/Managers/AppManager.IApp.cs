@@ -1,31 +1,16 @@
 using System.IO.Compression;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.AppStructure.Managers;
 using AppKeyManagers = Ellano.Platform.AppKeys.Managers;
-using PlatformReqest = Ellano.Platform.AppStructure.Requests;
 using Ellano.Platform.Data;
-using Ellano.Platform.USPs;
-using Ellano.Platform.Utils;
-using Ellano.Storage;
-using Ellano.Platform.Services;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
 using System.Data;
 using AppKeys = Ellano.Platform.AppKeys.Infos;
-using Ellano.Platform.App;
 using Ellano.Platform.AppKeys.Managers;
-using Ellano.Platform.Infos;
-using Ellano.Platform.Settings.Managers;
 using Ellano.Platform.Managers;
 using System.Dynamic;
-using Ellano.Platform.AppReport.Managers;
-using Ellano.Platform.User.Manager;
-using Ellano.Platform.Establishments.Manager;
-using Ellano.Platform.Exceptions;
-using Ellano.Platform.Files.Services;
-using Ellano.Platform.AppActions.Services;
 using Option = Ellano.Core.Helpers.AutoComplete.Option;
 
 namespace Ellano.Platform.Apps.Managers
@@ -90,11 +75,11 @@ namespace Ellano.Platform.Apps.Managers
 
                 // The Like is ANDed onto whatever filter the request already holds, rather than
                 // replacing it.
-                exp &= Exp.Like(AppKeys.AppKey.Property.AppKey.ToString(), term);
+                exp &= Exp.Like(AppKeys.Infos.AppKey.Property.AppKeyName.ToString(), term);
                 srequest.Filter(exp);
             }
 
-            SelectResponse<List<AppKeys.AppKey>> data = await _appkeyManager.GetAppKeysAsync(srequest);
+            SelectResponse<List<AppKeys.Infos.AppKey>> data = await _appkeyManager.GetAppKeysAsync(srequest);
 
 
             List<Option> options = new List<Option>();
@@ -322,7 +307,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse> ExportAppAsync(SelectRequest srequest, long InstalledAppId)
         {
             // Delegates to the overload with false, the same flag the duplicate flow sets to true.
-            return await ExportAppAsync(srequest, InstalledAppId, false);
+            return (SelectResponse)await ExportAppAsync(srequest, InstalledAppId, false);
         }
 
 
@@ -346,91 +331,7 @@ namespace Ellano.Platform.Apps.Managers
             return new ActionResponse() { Status = ResponseStatus.Success, Message = "Duplicate App Creation Process intiated" };
         }
 
-        public async Task<ActionResponse<List<string>>> DuplicateAppAsync(ActionRequest request, Ellano.Platform.Apps.Requests.InstalledApp obj)
-        {
-            #region Export Selected App
-
-            SelectRequest newSRequest = new SelectRequest();
-            newSRequest.Filter(Exp.Eq("installedappid", obj.InstalledAppId));
-
-            // Passes true for the third argument, while the public export endpoint passes false.
-            // The filter above limits the export to the source app's id.
-            SelectResponse sResp = await ExportAppAsync(newSRequest, obj.InstalledAppId, true);
-
-            if (((Response)sResp).Status == ResponseStatus.Success)
-            {
-                // Assumes a successful export carries an AppSerialization as its Result. Any other
-                // result type throws InvalidCastException here.
-                string jsonData = ((AppKeyManagers.AppSerialization)sResp.Result).AppData;
-
-                #endregion
-
-                #region Install For Targeted App Key
-
-                dynamic app = JsonHelper.Instance.ConvertToExpando(jsonData);
-
-                // The exported JSON must hold an APP array whose first entry is the app record and
-                // whose second is the installed-app record. The indexing below depends on that
-                // order.
-                dynamic app_data = app.APP;
-
-                //App Object
-                dynamic app_info = app_data[0];
-
-                // The exported record still holds the source app's ids. They are reset here, and
-                // the key is taken from socialapp rather than from the source app.
-                app_info.INSTALLEDAPPID = 0;
-                app_info.APPKEYID = socialapp.AppKeyId;
-                app_info.APPKEY = socialapp.AppKey;
-                app_info.APPTITLE = obj.AppTitle;
-                app_info.APPDESCRIPTION = obj.AppDescription;
-                app_info.APPVIEWNAME = obj.AppViewName;
-
-                // The app record is created first because its returned id becomes the installed
-                // app's PARENTAPPID below.
-                object appid = await CreateAppAsync(app_info);
-
-
-                //Installed App Object
-                var save_app = new dynamic[1];
-
-                dynamic installed_app_info = app_data[1];
-
-                installed_app_info.INSTALLEDAPPID = 0;
-                installed_app_info.APPKEYID = socialapp.AppKeyId;
-                installed_app_info.APPKEY = socialapp.AppKey;
-                installed_app_info.APPTITLE = obj.AppTitle;
-                installed_app_info.APPDESCRIPTION = obj.AppDescription;
-                // Only the installed app gets a new view name, unlike the app record above, which
-                // takes the requested AppViewName. The name is a GUID with its dashes removed,
-                // which is always 32 hex characters.
-                installed_app_info.APPVIEWNAME = Guid.NewGuid().ToString().Replace("-", "");
-                installed_app_info.PARENTAPPID = appid;
-
-                save_app[0] = installed_app_info;
-
-                // APP is replaced by a one-entry array, so the second create call receives only
-                // the installed-app record. The app record was already saved above.
-                app.APP = save_app;
-
-                // To Create Installed App
-                SelectResponse appRes=await CreateInstalledAppAsync(Newtonsoft.Json.JsonConvert.SerializeObject(app), false);
-
-                // The Result list is always empty, and appRes is not checked before Success is
-                // reported.
-                ActionResponse<List<string>> response = new ActionResponse<List<string>>();
-                response.Status = ResponseStatus.Success;
-                response.Message = "All Item installed";
-                response.Result = new List<string>();
-
-                return response;
-                #endregion
-            }
-            else
-            {
-                throw new EllanoException("Export Failed");
-            }
-        }
+        // DuplicateAppAsync is in AppManager.9.cs (the working version, on the export and import it calls).
 
 
         [ActionMethod(

@@ -10,30 +10,19 @@ using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files.Infos;
 using Ellano.Data;
 using Ellano.Data.Expressions;
-using Ellano.Data.Parameters;
 using Ellano.Data.Sql;
 using Ellano.Helpers;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Apps.Requests;
-using Ellano.Platform.AuditTrails.Managers;
-using Ellano.Platform.Categories.Managers;
-using Ellano.Platform.Configurations.Infos;
-using Ellano.Platform.Configurations.Managers;
-using Ellano.Platform.Contents.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Data.Enums;
-using Ellano.Platform.Entities.Infos;
-using Ellano.Platform.Entities.Managers;
+using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Permissions.Infos;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.Reminders.Requests;
-using Ellano.Platform.Roles.Infos;
-using Ellano.Platform.Roles.Managers;
-using Ellano.Platform.Users.Managers;
-using IUserManager = Ellano.Platform.Users.Managers.IUserManager;
+using Ellano.Platform.Reminders.Enums;
 using Task = System.Threading.Tasks.Task;
 using File = Ellano.Core.Helpers.Files.Infos.File;
 using App = Ellano.Platform.Apps.Infos.InstalledApp;
@@ -310,8 +299,8 @@ namespace Ellano.Platform.Apps.Managers
             {
                 FromUserId = request.Identity.UserId,
                 ToUserId = request.Identity.UserId,
-                ReminderStatusId = (int)ReminderStatus.Unread,
-                ReminderTypeId = (int)ReminderType.Other,
+                ReminderStatusId = (int)ReminderStatus.UnRead,
+                ReminderTypeId = (int)ReminderType.Notification,
                 ReminderDate = DateTime.Now
             };
             try

@@ -27,6 +27,8 @@ using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Requests;
 using Ellano.Platform.Series.Infos;
 using Ellano.Platform.Series.Requests;
+using FilterRole = Ellano.Platform.Analytics.Requests.FilterRole;
+using File = Ellano.Core.Helpers.Files.Requests.File;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -38,7 +40,7 @@ namespace Ellano.Platform.Apps.Managers
         /// error; recoverable failures are collected and returned together as a Warning after
         /// commit.
         /// </summary>
-        public async Task<ActionResponse<string>> BuildImportAppAsync(Request request, Platform.Apps.Providers.App obj, bool IsDuplicate = false)
+        public async Task<ActionResponse<string>> BuildImportAppAsync(ActionRequest request, bool IsDuplicate, Platform.Apps.Providers.App obj)
         {
             var errormessages = new List<string>();
             var errormessage = "";
@@ -382,11 +384,11 @@ namespace Ellano.Platform.Apps.Managers
                         // and renames them, so role settings with another system name are dropped
                         // for this permission on a clone.
                         approlesettings = approlesettings
-                            .Where(e => e.SettingName == apppermission.SettingName && e.SystemName ==
+                            .Where(e => e.SettingName == apppermission.SettingName && e.SettingName ==
                                 apppermission.SystemName.StaticKey)
                             .Select(e =>
                             {
-                                e.SystemName = settingname;
+                                e.SettingName = settingname;
                                 return e;
                             }).ToList();
 
@@ -732,7 +734,7 @@ namespace Ellano.Platform.Apps.Managers
                 // Replaces the filter entirely, which drops any earlier conditions held in
                 // selectRequest.
                 filter_exp = selectRequest.Filter();
-                filter_exp = Exp.Eq(Ellano.Platform.Forms.Infos.FormRole.Property.AppConfigId.ToString(), existingconfig.AppConfigurationId) &
+                filter_exp = Exp.Eq(Ellano.Platform.Forms.Infos.FormRole.Property.AppConfigurationId.ToString(), existingconfig.AppConfigurationId) &
                              Exp.Eq(Ellano.Platform.Forms.Infos.FormRole.Property.RoleId.ToString(), roleids1);
                 selectRequest.Filter(filter_exp);
                 var res = await _formManager.GetFormRoleAsync(selectRequest);
@@ -840,7 +842,7 @@ namespace Ellano.Platform.Apps.Managers
                     reportResponse.Result != null
                         ? reportResponse.Result.ReportId
                         : insertedAppId)
-                .Value(Platform.Apps.Infos.InstalledApp.Property.DefaultDoctypeId.ToString(),
+                .Value(Platform.Apps.Infos.InstalledApp.Property.DefaultDocTypeId.ToString(),
                     doctyperes1.Result != null
                         ? doctyperes1.Result.DocTypeId
                         : 0)
@@ -1274,7 +1276,7 @@ namespace Ellano.Platform.Apps.Managers
                     // filter builds on the conditions already left in selectRequest.
                     filter_exp = selectRequest.Filter();
                     filter_exp &=
-                        Exp.Eq(Platform.Apps.Infos.AppVersion.Property.ApplicationId.ToString(),
+                        Exp.Eq(Platform.Apps.Infos.AppVersion.Property.AppId.ToString(),
                             installeappRes.Result.InstalledAppId) &
                         Exp.Eq(Platform.Apps.Infos.AppVersion.Property.VersionNo.ToString(),
                             version.VersionNo) &
@@ -1320,7 +1322,7 @@ namespace Ellano.Platform.Apps.Managers
                         {
                             var filterquery = selectRequest.Filter();
                             filterquery &=
-                                Exp.Eq(Platform.Apps.Infos.AppVersion.Property.ApplicationId.ToString(),
+                                Exp.Eq(Platform.Apps.Infos.AppVersion.Property.AppId.ToString(),
                                     installeappRes.Result.InstalledAppId) &
                                 Exp.Eq(Platform.Apps.Infos.AppVersion.Property.VersionNo.ToString(),
                                     version.VersionNo);
@@ -1403,13 +1405,13 @@ namespace Ellano.Platform.Apps.Managers
                     docpropertyactionproviders.Result.Count > 0)
                 {
                     // Otherwise only the existing providers whose key fields match a packaged one
-                    // are deleted, so they can be re-created. This relies on value equality in
-                    // DocPropertyActionProvider.
+                    // are deleted, so they can be re-created. The key fields are the table, the
+                    // doc property, the action provider, the name, the type and the index.
                     hasdocpropertyactionproviders = docpropertyactionproviders.Result
                         .Where(e => obj.DocPropertyActionProviders
-                            .Contains(new Ellano.Platform.Forms.Providers.DocPropertyActionProvider(
-                                e.DocTypeTableName, e.DocPropertyUniqueId, e.RefUniqueId, e.ActionName,
-                                e.ActionType, e.ActionIndex))).ToList();
+                            .Any(p => p.DocTypeTableName == e.DocTypeTableName && p.DocPropertyUniqueId == e.DocPropertyUniqueId &&
+                                p.ActionProviderUniqueId == e.ActionProviderUniqueId && p.ActionName == e.ActionName &&
+                                (int)p.ActionType == e.ActionType && p.ActionIndex == e.ActionIndex)).ToList();
                 }
 
                 for (int j = 0; j < hasdocpropertyactionproviders.Count; j++)

@@ -10,12 +10,10 @@ using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Directory.Managers;
-using Ellano.Platform.Installers.Managers;
-using Ellano.Platform.Installers.Requests;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Reminders.Requests;
+using Ellano.Platform.Reminders.Enums;
 namespace Ellano.Platform.Apps.Managers
 {
     internal partial class AppManager : Ellano.Platform.Managers.BaseManager_Ext, IAppManager
@@ -70,9 +68,9 @@ namespace Ellano.Platform.Apps.Managers
                 Message = Message,
                 ToEllanoId = arequest.Identity.EllanoId,
                 ToUserId = arequest.Identity.UserId,
-                ReminderStatusId = (int)ReminderStatus.NotMarked,
+                ReminderStatusId = (int)ReminderStatus.UnRead,
                 RefGuid = "",
-                ReminderTypeId = (int)ReminderType.Notify,
+                ReminderTypeId = (int)ReminderType.Notification,
                 ReminderDate = System.DateTime.Now
             };
             await remindermanager.SendReminderAsync(arequest, reminderObj);
@@ -174,7 +172,7 @@ MethodName = "getconfigurationsappsallapptypes")]
         {
             Exp filter = request.Filter();
             // Covers all three admin-side app types in one IN condition.
-            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { AppType.Configuration, AppType.Setting, AppType.Developer });
+            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { (int)AppType.Configuration, (int)AppType.Setting, (int)AppType.Developer });
             request.Filter(filter);
             return await GetActiveUserAppsAsync(request);
         }
@@ -255,8 +253,10 @@ MethodName = "getconfigurationsappsallapptypes")]
             Exp filter = request.Filter();
             if (!request.Identity.IsAdmin) {
                 var expr = Exp.Eq("userid", request.Identity.UserId);
-                Exp expr1 = expr & Exp.Eq("settingvalue", SettingValue.Yes);
-                Ellano.Data.Expressions.Exp expr2 = expr1 & Exp.Eq(AppPermission.Property.SettingId.ToString(), SettingId.AppAccessPermission);
+                // App access is the app's View permission (SaveDynamicAppAsync), granted by any of
+                // the values it offers.
+                Exp expr1 = expr & Exp.In("settingvalue", new[] { (int)Ellano.Platform.Data.Enums.PermissionLevel.Read, (int)Ellano.Platform.Data.Enums.PermissionLevel.Write, (int)Ellano.Platform.Data.Enums.PermissionLevel.Create, (int)Ellano.Platform.Data.Enums.PermissionLevel.Delete });
+                Ellano.Data.Expressions.Exp expr2 = expr1 & Exp.Eq(AppPermission.Property.PermissionLevelId.ToString(), (int)SettingType.View);
                 // Collects each installed app id once. An app qualifies when a role setting grants
                 // AppAccessPermission with value Yes to the requesting user. Role settings are
                 // matched to permissions by settingname = systemname and to installed apps by
@@ -383,7 +383,7 @@ MethodName = "getconfigurationsappsallapptypes")]
             // Admins get true without any query.
             if (request.Identity.IsAdmin) { return new Ellano.Platform.Data.SelectResponse<bool> { Result = true }; }
             Exp filter = request.Filter();
-            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { AppType.Configuration, AppType.Setting, AppType.Developer });
+            filter &= Exp.In(MyApp.Property.AppTypeId.ToString(), new int[] { (int)AppType.Configuration, (int)AppType.Setting, (int)AppType.Developer });
             request.Filter(filter);
             // One row is enough, because only the existence of an app matters.
             request.SetPaging(0, 1);

@@ -1,59 +1,40 @@
-using BI.ETL.Sources.Types.SqlServer;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using Ellano.Core.Data.Events;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Base;
-using Ellano.Base.Providers;
 using Ellano.Core.Helpers;
-using Ellano.Data.Entities.Filters;
-using Ellano.Data.Entities.Filters.Enums;
-using Ellano.Data.Entities.Options;
-using Ellano.Data.Exceptions;
 using Ellano.Data.Expressions;
-using Ellano.Helpers.JsonHelper;
-using Ellano.NetDevPack.Data;
 using Ellano.Platform.Apps;
-using Ellano.Platform.Apps.Helper;
-using Ellano.Platform.Apps.Handlers;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.Apps.Objects;
 using Ellano.Platform.Apps.Providers;
-using Ellano.Platform.Apps.Providers.ViewModels;
-using Ellano.Platform.Enums;
+using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Events;
-using Ellano.Platform.Data.Source;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Recorders;
-using Ellano.Platform.Recorders.Infos;
-using Ellano.Platform.Recorders.Infos.Enums;
-using Ellano.Platform.Recorders.Providers;
-using Ellano.Platform.Recorders.Providers.ViewModels;
-using Ellano.Platform.Reflections;
-using Ellano.Platform.Reflections.Infos;
-using Ellano.Reflections;
-using Ellano.Settings;
 using System.Xml.Serialization;
 using System.Text.Json;
-using Ellano.Base.Objects.Actions;
-using Ellano.Tni.Objects;
+using File = Ellano.Core.Helpers.Files.Infos.File;
 
 namespace Ellano.Platform.Apps.Managers
 {
     internal partial class AppManager
     {
-        public async Task<ActionResponse> ExportAllAppsAsync(ActionRequest request)
+        // User apps are saved with AppType External (AppManager.Apps.Async); the rest are system apps.
+        public Task<ActionResponse> ExportExternalAppsAsync(ActionRequest request)
+            => ExportAllAppsAsync(request, Exp.Eq(InstalledApp.Property.AppTypeId.ToString(), (int)AppType.External));
+
+        public Task<ActionResponse> ExportInternalAppsAsync(ActionRequest request)
+            => ExportAllAppsAsync(request, !Exp.Eq(InstalledApp.Property.AppTypeId.ToString(), (int)AppType.External));
+
+        public async Task<ActionResponse> ExportAllAppsAsync(ActionRequest request, Exp appFilter = null)
         {
             List<string> errors = new List<string>();
 
             var srequest = SelectRequest.FromRequest(request);
-            srequest.Filter(Exp.Eq(InstalledApp.Property.IsLatestVersion.ToString(), true));
+            srequest.Filter(Exp.Eq(InstalledApp.Property.IsLatestVersion.ToString(), true) & (appFilter ?? Exp.True));
             var appsList = await GetParentAppsAsync(srequest);
             var appExportPath = @"_files/documents/AppsXml/";
 
@@ -61,7 +42,7 @@ namespace Ellano.Platform.Apps.Managers
             {
                 try
                 {
-                    var appResponse = await ExportAppAsync(srequest, app.InstalledAppId, false);
+                    var appResponse = (SelectResponse)await ExportAppAsync(srequest, app.InstalledAppId, false);
                     if (appResponse.Status == ResponseStatus.Error)
                     {
                         errors.Add(app.AppTitle + " - " + appResponse.Message);

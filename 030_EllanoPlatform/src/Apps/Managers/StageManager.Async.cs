@@ -5,7 +5,6 @@ using System.Net.Mail;
 using System.Threading.Tasks;
 using System.Text.Json;
 using System.Dynamic;
-using Ellano.Platform.Apps.Decorators;
 using Ellano.Platform.Apps.Entities;
 using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
@@ -22,13 +21,9 @@ using Ellano.Dependency;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Analytics.Managers;
-using static Ellano.Platform.Membership.ConstEntityFieldsInfo;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Automation.Managers;
-using Ellano.Platform.Security.Infos;
-using Ellano.Platform.Security.Managers;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Security.Principal;
@@ -40,6 +35,11 @@ using StageStatus = Ellano.Platform.Apps.Infos.StageStatus;
 using StageRole = Ellano.Platform.Apps.Infos.StageRole;
 using DefaultStageRole = Ellano.Platform.Apps.Infos.DefaultStageRole;
 using Filter = Ellano.Platform.Analytics.Infos.Filter;
+using AppConfiguration = Ellano.Platform.Apps.Infos.AppConfiguration;
+using FormRole = Ellano.Platform.Forms.Infos.FormRole;
+using InstalledApp = Ellano.Platform.Apps.Infos.InstalledApp;
+using AuditProcess = Ellano.Platform.Data.AuditProcess;
+using DocPropertyActionProvider = Ellano.Platform.Forms.Infos.DocPropertyActionProvider;
 
 namespace Ellano.Platform.Apps.Managers
 {
@@ -458,7 +458,7 @@ namespace Ellano.Platform.Apps.Managers
 				List<FilterOption> filterOptions = new List<FilterOption>();
 				// The stage filter holds a single option, stageid EqualTo this StageId, which
 				// narrows report rows to records in this stage.
-				FilterOption filterOptionReq = new FilterOption() { ExpOptId = (int)ExpressionOption.EqualTo, OptionName = "stageid", OptionValue1 = stageinfo.Result.StageId.ToString() };
+				FilterOption filterOptionReq = new FilterOption() { ExpOptId = (int)Ellano.Data.Enums.ExpOp.Equal, OptionName = "stageid", OptionValue1 = stageinfo.Result.StageId.ToString() };
 				filterOptions.Add(filterOptionReq);
 
 				if (filterInfo.Result != null)
@@ -466,7 +466,7 @@ namespace Ellano.Platform.Apps.Managers
 					// The stored option's id is reused so that SaveFilterAsync updates the option
 					// rather than adding a second stageid option. The id is 0 when the filter has
 					// no such option.
-					SelectResponse<Ellano.Platform.Analytics.Infos.FilterOption> filteroptioninfo = await _filterManager.GetOptionAsync(srequest, filterInfo.Result.FilterId, "stageid", (int)ExpressionOption.EqualTo);
+					SelectResponse<Ellano.Platform.Analytics.Infos.FilterOption> filteroptioninfo = await _filterManager.GetOptionAsync(srequest, filterInfo.Result.FilterId, "stageid", (int)Ellano.Data.Enums.ExpOp.Equal);
 					filterOptionReq.FilterOptionId = filteroptioninfo.Result == null ? 0 : filteroptioninfo.Result.FilterOptionId;
 				}
 				filterRequest.FilterOptions = filterOptions;

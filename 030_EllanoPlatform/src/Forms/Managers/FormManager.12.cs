@@ -5,11 +5,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
-using Ellano.Platform.Api.Managers;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.ControlPanel.Infos;
-using Ellano.Platform.Core.Constants;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Core.Helpers;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Data;
@@ -19,8 +15,6 @@ using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Messanger.Infos;
-using Ellano.Platform.Messanger.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Objects.Forms.Requests;
 using Ellano.Platform.Themes.Enums;
@@ -32,10 +26,28 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Dependency;
 using Ellano.Platform.Managers;
 using System.Xml.Linq;
+using Ellano.Data.Expressions;
+using SeriesSetting = Ellano.Platform.Forms.Requests.SeriesSetting;
+using SubForm = Ellano.Platform.Forms.Requests.SubForm;
+using FormActionProvider = Ellano.Platform.Forms.Requests.FormActionProvider;
+using Report = Ellano.Platform.Analytics.Infos.Report;
 namespace Ellano.Platform.Forms.Managers
 {
     internal partial class FormManager : BaseManager, IFormManager
     {
+        /// <summary>
+        /// Old-to-new form unique ids of the app being duplicated (set by the app import).
+        /// </summary>
+        public static List<FormRoleExport> AppFormUniqueIdList { get; set; }
+
+        /// <summary>
+        /// Forms whose unique id starts with the given one.
+        /// </summary>
+        public async Task<SelectResponse<List<Infos.Form>>> GetFormsByUniqueIdAsync(SelectRequest request, string FormUniqueId)
+        {
+            request.Filter(request.Filter() & Exp.Like(Infos.Form.Property.FormUniqueId.ToString(), FormUniqueId, Ellano.Data.Enums.SqlLikes.StartsWith));
+            return await GetListAsync<Infos.Form>(request);
+        }
        
         /// <summary>
         /// Import Form

@@ -14,20 +14,51 @@ using Ellano.Dependency;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Data;
-using Ellano.Platform.DataElements.Managers;
 using Ellano.Platform.Files;
 using Ellano.Platform.Files.Managers;
-using Ellano.Platform.Forms.Extensions;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Forms.Queries;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using ResponseStatus = Ellano.Platform.Data.ResponseStatus;
+using DataTable = System.Data.DataTable;
+using Form = Ellano.Platform.Forms.Infos.Form;
+using DocType = Ellano.Platform.Forms.Infos.DocType;
+using TagItem = Ellano.Platform.Forms.Infos.TagItem;
+using GroupWiseTag = Ellano.Platform.Forms.Infos.GroupWiseTag;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
 
 namespace Ellano.Platform.Forms.Managers
 {
     internal partial class FormManager : BaseManager, IFormManager
     {
+        /// <summary>
+        /// A form with its FormJson filled from one record of its doc type table. A record id of 0,
+        /// or a record not found, gives the form as stored.
+        /// </summary>
+        public async Task<SelectResponse<Form>> GetFormDataAsync(SelectRequest srequest, long FormId, long RecordId)
+        {
+            var request = new SelectRequest(srequest.Transaction) { Identity = srequest.Identity };
+            var formRes = await GetFormAsync(request, FormId);
+            var form = formRes.Result;
+            if (form == null || RecordId == 0 || string.IsNullOrEmpty(form.FormJson) || string.IsNullOrEmpty(form.PrimaryKeyColumn))
+                return formRes;
+
+            var docType = await doctypeManager.GetDocTypeAsync(new SelectRequest(srequest.Transaction) { Identity = srequest.Identity }, form.DocTypeId);
+            if (docType.Result == null)
+                return formRes;
+
+            var sql = new Select(docType.Result.DocTypeTableName).AllColumns().Where(Exp.Eq(form.PrimaryKeyColumn, RecordId));
+            DataTable dt = await GetDataTableAsync(request, sql);
+            if (dt == null || dt.Rows.Count == 0)
+                return formRes;
+
+            var formJson = JsonHelper.DeserializeJson<FormJson>(form.FormJson);
+            await CreateDocModel(formJson, dt, request, form.PrimaryKeyColumn, RecordId, new List<Infos.CascadingAutocomplete>());
+            form.FormJson = System.Text.Json.JsonSerializer.Serialize(formJson);
+            form.Pk_Value = RecordId;
+            return formRes;
+        }
+
         /// <summary>
         /// Fills every property of JsonData in place from the first row of dt, which is the only
         /// row read. Appends to the caller's cascProps list rather than a copy, and returns a
@@ -66,7 +97,7 @@ namespace Ellano.Platform.Forms.Managers
                                 // type. An empty value, which is what a database null gives, fails
                                 // the Int64 conversion, so the raw text from above stays.
                                 var type = "System.Int64";
-                                if (property.DataTypeId == (long)DataTypeEnum.String) type = "System.String";
+                                if (property.DataTypeId == (long)Ellano.Data.Enums.DataType.String) type = "System.String";
                                 var dbValue = dt.Rows[0][property.DocPropertyName.ToLower()].ToString();
                                 var value = Convert.ChangeType(dbValue, Type.GetType(type));
                                 var textValue = "";
@@ -81,9 +112,9 @@ namespace Ellano.Platform.Forms.Managers
                                         {
                                             ParameterName = autocompleteObject.AutoCompleteIdColumn,
                                             ParameterValue = value.ToString(),
-                                            ExpOp = (int)Op.Eq
+                                            ExpOp = (int)Exp.Op.Eq
                                         });
-                                    var res = await GetDynamicReportDataAsync(srequest, autocompleteObject.ReportId, dynamicFilters);
+                                    SelectResponse<dynamic> res = await GetDynamicReportDataAsync(srequest, autocompleteObject.ReportId, dynamicFilters);
                                     if (res.Status == ResponseStatus.Successful && res.Result.Data != "")
                                     {
                                         // The report data arrives as JSON and is rebuilt as a
@@ -142,9 +173,9 @@ namespace Ellano.Platform.Forms.Managers
                                         {
                                             ParameterName = cascCntrl.ReportColumnValue, // ReportColumnValue means ReportColumnName altually. I know it's confusing.
                                             ParameterValue = reportColumnValueId.ToString(),
-                                            ExpOp = (int)Op.Eq
+                                            ExpOp = (int)Exp.Op.Eq
                                         });
-                                    var res = await GetDynamicReportDataAsync(srequest, cascCntrl.ReportId, dynamicFilters);
+                                    SelectResponse<dynamic> res = await GetDynamicReportDataAsync(srequest, cascCntrl.ReportId, dynamicFilters);
                                     if (res.Status == ResponseStatus.Successful && res.Result.Data != "")
                                     {
                                         var dtReportColumnValue = (DataTable)JsonConvert.DeserializeObject(res.Result.Data, typeof(DataTable));

@@ -11,15 +11,11 @@ using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Forms.CustomRules;
-using Ellano.Platform.Forms.CustomRules.DevExtreme;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.IdentityManagement.User;
-using Ellano.Platform.IdentityManagement.Users.Infos;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Workflows.Infos;
-using Ellano.Platform.Workflows.Managers.Process;
+using DataTable = System.Data.DataTable;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -54,7 +50,7 @@ namespace Ellano.Platform.Forms.Managers
             if (autocompleteinfo.Result != null)
             {
                 List<DynamicFilters> Filter = new List<DynamicFilters>();
-                Filter.Add(new DynamicFilters { ParameterName = paramname, ParameterValue = IdColumnValue, ExpOp = ExpOperators.opEquals });
+                Filter.Add(new DynamicFilters { ParameterName = paramname, ParameterValue = IdColumnValue, ExpOp = (int)Ellano.Data.Expressions.Exp.Op.Eq });
                 SelectResponse<object> autodata = await GetDynamicReportDataAsync(srequest, autocompleteinfo.Result.ReportId, Filter, "", 0, 10, "", "", false);
                 // A warning becomes the only entry, with its message as text and empty value and
                 // id.
@@ -140,7 +136,7 @@ namespace Ellano.Platform.Forms.Managers
                 long reportId = cascInfo.Result.ReportId;
 
                 List<DynamicFilters> Filter = new List<DynamicFilters>();
-                Filter.Add(new DynamicFilters { ParameterName = ParentIdColumn, ParameterValue = ParentColumnValue, ExpOp = ExpOperators.opEquals });
+                Filter.Add(new DynamicFilters { ParameterName = ParentIdColumn, ParameterValue = ParentColumnValue, ExpOp = (int)Ellano.Data.Expressions.Exp.Op.Eq });
                 SelectResponse<object> autoData = await GetDynamicReportDataAsync(srequest, reportId, Filter, term, 0, 0, "", "", false);
                 if (autoData.Status == ResponseStatus.Warning)
                 {

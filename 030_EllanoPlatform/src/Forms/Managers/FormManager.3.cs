@@ -3,11 +3,8 @@ using System.Data;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
+using Ellano.Data;
 using Ellano.Data.Expressions;
-using Ellano.Helpers.JsonHelper;
-using Ellano.Web.JsonRpc;
-using Ellano.Platform.Common.Utils;
-using Ellano.Platform.Crm.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Managers;
@@ -16,13 +13,7 @@ using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Security.Authorization;
 using Ellano.Security.Principal;
-using Ellano.Web.Helpers;
-using Ellano.Core.Utils.Common;
-using Ellano.Web.Sessions;
-using Ellano.Core.Utils.Encryption;
-using Ellano.Core.Utils;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Primitives;
 using System.Threading.Tasks;
@@ -34,6 +25,8 @@ using System.Data.Common;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Platform.Analytics.Requests;
 using System.Xml.Serialization;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
+using DataTable = System.Data.DataTable;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -59,7 +52,7 @@ namespace Ellano.Platform.Forms.Managers
             List<DynamicFilters> parameters = new List<DynamicFilters>();
             // This call passes no column filters. Only the search text and the requested page
             // narrow the rows.
-            var jsondata = await this.GetDynamicReportDataAsync(srequest, autocompleteinfo.Result.ReportId, parameters, search, PageIndex, Pagesize, "", idColumn, true);
+            SelectResponse<dynamic> jsondata = await this.GetDynamicReportDataAsync(srequest, autocompleteinfo.Result.ReportId, parameters, search, PageIndex, Pagesize, "", idColumn, true);
             if (jsondata.Status == ResponseStatus.Error)
             {
                 return SelectResponse<Json>.CreateErrorResponse("error", jsondata.Message);
@@ -139,7 +132,7 @@ namespace Ellano.Platform.Forms.Managers
                 additionaldatacolumn = autocompleteinfo.Result.AdditionalDataColumn;
                 // The first page of at most 10 rows is fetched, filtered by the parsed column
                 // values and the search term.
-                var jsondata = await this.GetDynamicReportDataAsync(request, autocompleteinfo.Result.ReportId, dynfilters, term, 0, 10, BindedData, idColumn, false);
+                SelectResponse<dynamic> jsondata = await this.GetDynamicReportDataAsync(request, autocompleteinfo.Result.ReportId, dynfilters, term, 0, 10, BindedData, idColumn, false);
                 if (jsondata.Status == ResponseStatus.Error)
                 {
                     // On error the table stays empty rather than null. The list then shows this
@@ -238,7 +231,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<AutoCompleteProperty>> GetAutoCompletePropByAutoCompleteIdAsync(SelectRequest request, long AutoCompletePropertyId)
         {
             // The filter is added to the given request before the single-row fetch.
-            request.Filter(Exp.Eq(AutoCompleteProperty.Property.AUTOCOMPLETEPROPERTYID.ToString(), AutoCompletePropertyId));
+            request.Filter(Exp.Eq(AutoCompleteProperty.Property.AutoCompletePropertyId.ToString(), AutoCompletePropertyId));
             return await GetSingleAsync<AutoCompleteProperty>(request);
         }
         /// <summary>
@@ -246,7 +239,7 @@ namespace Ellano.Platform.Forms.Managers
         /// </summary>
         public async Task<SelectResponse<AutoCompleteProperty>> GetAutoCompletePropertyByIdAsync(SelectRequest request, long TextFormPropertyId)
         {
-            request.Filter(Exp.Eq(AutoCompleteProperty.Property.TEXTFORMPROPERTYID.ToString(), TextFormPropertyId));
+            request.Filter(Exp.Eq(AutoCompleteProperty.Property.TextFormPropertyId.ToString(), TextFormPropertyId));
             return await GetSingleAsync<AutoCompleteProperty>(request);
         }
     }

@@ -6,39 +6,23 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Ellano.Data;
 using Ellano.Data.Sql;
-using Ellano.Data.Models;
-using Ellano.Data.Helpers;
 using Ellano.Data.Expressions;
-using Ellano.Data.Mappings;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Managers.Base;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Core.Helpers;
-using Ellano.Platform.Analytics.Factory;
-using Ellano.Platform.Forms.Factory;
-using Ellano.Platform.Forms.Parameters;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Forms.Repositories;
 using Ellano.Platform.Analytics.Requests;
-using Ellano.Platform.Contacts;
-using Ellano.Platform.Analytics.Enums.Analytics;
 using Ellano.Platform.Portability.Managers;
-using Ellano.Platform.Analytics.Requests.Analytics;
-using Ellano.Platform.Analytics.Requests.AnalyticsQuery;
-using Ellano.Platform.Analytics.Requests.ColumnType;
-using Ellano.Platform.Analytics.Requests.DependentColumn;
-using Ellano.Platform.Analytics.Requests.FilterValue;
 using Ellano.Data.Enums;
 using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Portability.Enums;
 using Ellano.Platform.Portability.Infos;
 using Ellano.Utilities;
-using Ellano.Platform.Automation.Factory;
 using System.Text.Json;
 using SeriesSetting = Ellano.Platform.Forms.Requests.SeriesSetting;
 using AutoCompleteProperty = Ellano.Platform.Forms.Requests.AutoCompleteProperty;
@@ -46,8 +30,6 @@ using CheckBoxColumn = Ellano.Platform.Forms.Requests.CheckBoxColumn;
 using DocProperty = Ellano.Platform.Forms.Requests.DocProperty;
 using Control = Ellano.Platform.Forms.Infos.Control;
 using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
-using Ellano.Platform.Automation.Infos.Triggers;
-using Ellano.Platform.Automation.Infos.Actions;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -129,8 +111,8 @@ namespace Ellano.Platform.Forms.Managers
                         // The old text value lives in a form property whose control is the
                         // hidden-field control, so the name lookup below is narrowed to that
                         // control.
-                        var controlexp = Exp.Eq(Control.Property.Name.ToString(), "Ellano_Platform_Forms_Forms_Control_HiddenField");
-                        var select = new Select().Where(controlexp).Columns(Control.Property.Id.ToString());
+                        var controlexp = Exp.Eq(Control.Property.ControlName.ToString(), "Ellano_Platform_Forms_Forms_Control_HiddenField");
+                        var select = new Select().Where(controlexp).Columns(Control.Property.ControlId.ToString());
 
 
                         var textexp = Exp.In(FormProperty.Property.ControlId.ToString(), select);

@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Data;
 using Ellano.Dependency;
-using Ellano.BackgroundJobs;
-using Ellano.BackgroundJobs.Notifications;
 using Ellano.Core;
 using Ellano.Data;
-using Ellano.Data.Expressions.Operators;
-using Ellano.SelectQueryBuilder;
-using Ellano.SelectQueryBuilder.Requests;
 using Ellano.Platform.Analytics;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
@@ -17,53 +12,26 @@ using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Requests;
-using Ellano.Platform.Identity.Providers.Notifications;
-using Ellano.Platform.Identity.Providers.Notifications.SystemAlerts;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Objects.Forms.Requests;
-using Ellano.Core.Providers;
-using Ellano.StorageFileManager.Providers;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
 using Ellano;
-using Ellano.Platform.Identity.Requests;
-using Ellano.Platform.Managers.MarketPlace;
-using Ellano.Platform.Core.Requests;
 using System.Dynamic;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Events.ResponseProviders;
-using Ellano.Platform.Identity.Providers.Notifications.FormBasedNotifications.SmsNotifcations;
-using Ellano.Platform.Identity.Providers.Notifications.FormBasedNotifications.EmailNotifcations;
-using Ellano.Platform.ResponseProviders;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Core.Entities;
-using Ellano.Platform.Objects.Core.Infos;
-using Ellano.Platform.Identity.Infos;
-using Ellano.Platform.Identity.Entities;
 using Ellano.Platform.Common.Infos;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Analytics.Helpers;
-using Ellano.Platform.Analytics.Entities;
-using Ellano.Platform.Identity;
 using Ellano.Platform.Apps.Entities;
-using Ellano.Entity.Hooks;
-using Ellano.Platform.Common.Entities;
-using Ellano.Platform.FormResponse.Providers;
-using Ellano.Platform.Common.Core.Enums;
-using Ellano.Platform.Common.Managers.FormLoaders;
 using Ellano.Platform.Common.Managers;
-using Ellano.Platform.Common.Providers;
-using Ellano.Platform.Core.Managers;
 using Ellano.Data.Expressions;
-using Ellano.EntityFilter.Hooks;
-using Ellano.Platform.Forms.Services;
-using Ellano.Platform.Services;
 using System.Text.Json;
-using Ellano.Helpers.JsonHelper;
 using Newtonsoft.Json;
 using Ellano.Platform.Apps.Infos;
-using Ellano.Platform.DataSources.Services;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
+using DataTable = System.Data.DataTable;
 namespace Ellano.Platform.Forms.Managers
 {
     internal partial class FormManager
@@ -93,8 +61,8 @@ namespace Ellano.Platform.Forms.Managers
                     foreach (string id in IdValuesArray)
                     {
                         AutoCompleteProperty? select2Obj = JsonHelper.DeserializeJson<AutoCompleteProperty>(FormPropertyObj.PropertyHtmlText);
-                        List<DynamicFilters>? Filter = new List<DynamicFilters>();
-                        Filter.Add(new DynamicFilters() { ParameterName = select2Obj.AutoCompleteIdColumn, ParameterValue = id, ExpOp = ExpressionOperatorTypes.EqualTo });
+                        List<Ellano.Platform.Analytics.Requests.DynamicFilters>? Filter = new List<Ellano.Platform.Analytics.Requests.DynamicFilters>();
+                        Filter.Add(new Ellano.Platform.Analytics.Requests.DynamicFilters() { ParameterName = select2Obj.AutoCompleteIdColumn, ParameterValue = id, ExpOp = (int)Exp.Op.Eq });
 
                         // The query filters on the id column with equality, and only the first
                         // returned row is read below.

@@ -9,19 +9,22 @@ using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.AutoComplete;
 using Ellano.Dependency;
 using Ellano.Helpers;
-using Ellano.Platform.Analytics.Entities;
 using Ellano.Platform.Analytics.Infos;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.DataSources.Constants;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Forms.Responses;
 using Ellano.Platform.Managers;
+using AutoCompleteProperty = Ellano.Platform.Forms.Infos.AutoCompleteProperty;
+using Tag = Ellano.Platform.Forms.Infos.Tag;
+using SummerNoteProperty = Ellano.Platform.Forms.Infos.SummerNoteProperty;
+using Report = Ellano.Platform.Analytics.Infos.Report;
+using FormProperty = Ellano.Platform.Forms.Infos.FormProperty;
+using DataTable = System.Data.DataTable;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -31,7 +34,7 @@ namespace Ellano.Platform.Forms.Managers
         /// Finds the id for a shown text by filtering the lookup report on the text column and
         /// reading the id column.
         /// </summary>
-        public async Task<string> GetAutocompleteIdDataAsync(SelectRequest srequest, string ColumnValue, AutoCompleteProperty autocompleteinfo)
+        public async Task<string> GetAutocompleteIdDataAsync(SelectRequest srequest, string ColumnValue, Requests.AutoCompleteProperty autocompleteinfo)
         {
             // An empty string is the result for both a failed report call and no matching row.
             string data = "";
@@ -54,7 +57,7 @@ namespace Ellano.Platform.Forms.Managers
             return data;
         }
 
-        public async Task<ActionResponse<AutoCompleteProperty>> SaveAutocompletePropertiesAsync(ActionRequest request, AutoCompleteProperty reqobj)
+        public async Task<ActionResponse<AutoCompleteProperty>> SaveAutocompletePropertiesAsync(ActionRequest request, Requests.AutoCompleteProperty reqobj)
         {
 			try
 			{
@@ -165,9 +168,9 @@ namespace Ellano.Platform.Forms.Managers
             var data = await GetDynamicAutoCompleteAsync(srequest, Select2Data.DocPropertyId, Select2Data.ColumnName, Select2Data.Value, Select2Data.FormPropertyId, 0, Select2Data.SelectedIds, Select2Data.term, "");
             // Exclusion is a substring test of each Value against the whole SelectedIds string, so
             // with SelectedIds "12" the values "12" and "112" are both dropped.
-            var exclededData = (Select2Data.SelectedIds != "" && Select2Data.SelectedIds != null) ? data.Result.Where(x => !x.Value.Contains(Select2Data.SelectedIds)).Select(x => x).ToList() : data.Result;
+            var exclededData = (Select2Data.SelectedIds != "" && Select2Data.SelectedIds != null) ? data.Result.Where(x => !x.value.Contains(Select2Data.SelectedIds)).Select(x => x).ToList() : data.Result;
             List<Tag> options = new List<Tag>();
-            if (exclededData.Count > 0) options = exclededData.Select(row=>new Tag(row.SelectText,row.Value)).ToList();
+            if (exclededData.Count > 0) options = exclededData.Select(row=>new Tag(row.label,row.value)).ToList();
             else
             {
                 // An empty result still yields one option with value "0", so the dropdown is never
@@ -192,8 +195,8 @@ namespace Ellano.Platform.Forms.Managers
             if (obj != null)
             {
                 // DocPropertyId is taken from the argument, not from the json.
-                var deserializeObj = Ellano.Core.Helpers.JsonHelper.DeserializeJson<SummerNoteProperty>(obj);
-                var Autoreq = new SummerNoteProperty()
+                var deserializeObj = Ellano.Core.Helpers.JsonHelper.DeserializeJson<Requests.SummerNoteProperty>(obj);
+                var Autoreq = new Requests.SummerNoteProperty()
                 {
                     TokenReportId = deserializeObj.TokenReportId,
                     DocPropertyId = DocPropertyId,
@@ -235,7 +238,7 @@ namespace Ellano.Platform.Forms.Managers
 			// A null or empty obj skips every step and returns success with an empty json string.
 			if (!string.IsNullOrEmpty(obj))
 			{
-				var deserializeObj = Ellano.Core.Helpers.JsonHelper.DeserializeJson<AutoCompleteProperty>(obj);
+				var deserializeObj = Ellano.Core.Helpers.JsonHelper.DeserializeJson<Requests.AutoCompleteProperty>(obj);
 
                 //update formpropertyid for autocomplete if exists
                 long autocompletepropertyid = 0;
@@ -263,7 +266,7 @@ namespace Ellano.Platform.Forms.Managers
                     if (deserializeObj.ReportRequest != null) {
 
                         //import report
-                        var reportdata = await reportManager.ImportReportAsync(request, deserializeObj.ReportRequest);
+                        var reportdata = await reportManager.ImportReportAsync(request, deserializeObj.ReportRequest, false);
                         // An import failure returns before anything is saved, so no setup points
                         // at a missing report.
                         if (reportdata.Result == null)
@@ -307,7 +310,7 @@ namespace Ellano.Platform.Forms.Managers
                 if (deserializeObj.ShowTotalReportData && deserializeObj.TotalReportDataReportRequest != null) {
 
                     //import report and get the reportId from uniqueid
-                    var reportdata = await reportManager.ImportReportAsync(request, deserializeObj.TotalReportDataReportRequest);
+                    var reportdata = await reportManager.ImportReportAsync(request, deserializeObj.TotalReportDataReportRequest, false);
                     if (reportdata.Result == null)
                     {
                         return ActionResponse<string>.CreateErrorResponse("error", "Error while importing " + docpropertyinfo.Result.DocPropertyName + "show total data AutoComplete Report");
@@ -320,7 +323,7 @@ namespace Ellano.Platform.Forms.Managers
                 if (deserializeObj.ReportId != 0) {
                     // If ReportId is still 0 here, nothing is saved and the method still returns
                     // success with an empty json string.
-                    var Autoreq = new AutoCompleteProperty()
+                    var Autoreq = new Requests.AutoCompleteProperty()
                     {
                         AutoCompleteIdColumn = deserializeObj.AutoCompleteIdColumn,
                         AutoCompleteTextColumn = deserializeObj.AutoCompleteTextColumn,
@@ -355,7 +358,7 @@ namespace Ellano.Platform.Forms.Managers
                         AutoCompleteProperty data = result.Result;
                         // Parameters comes from the incoming json and FormPropertyId from the
                         // argument, not from the saved row.
-                        var reqForJson = new AutoCompleteProperty
+                        var reqForJson = new Requests.AutoCompleteProperty
                         {
                             AutoCompleteIdColumn = data.AutoCompleteIdColumn,
                             AutoCompleteTextColumn = data.AutoCompleteTextColumn,

@@ -13,16 +13,14 @@ using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Interface;
 using Ellano.Data.Sorting;
 using Newtonsoft.Json;
-using Ellano.Platform.Managers.Interface;
 using Ellano.Data.Enums;
-using Ellano.Business.Managers;
 using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Data;
 using Ellano.Dependency;
+using ReportViewer = Ellano.Platform.Analytics.Requests.ReportViewer;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -186,7 +184,17 @@ namespace Ellano.Platform.Forms.Managers
             await RefreshAutocompletesAsync(arequest);
         }
 
-        public async Task<SelectResponse<object>> GetDynamicReportDataAsync(SelectRequest srequest, long ReportId, List<DynamicFilters> Parameters, string SearchTerm, int Page, int PageSize, string SelectedIds, string IdColumn, bool IsEnableCount)
+        /// <summary>
+        /// Drops the cached autocomplete setups (one per doc property), so the next lookups read
+        /// them again from the database after the delete procedures changed them.
+        /// </summary>
+        private async Task RefreshAutocompletesAsync(ActionRequest request)
+        {
+            cacheHelper.Clear(_autoCompleteUniqueId, 0);
+            await Task.CompletedTask;
+        }
+
+        public async Task<SelectResponse<object>> GetDynamicReportDataAsync(SelectRequest srequest, long ReportId, List<DynamicFilters> Parameters, string SearchTerm = "", int Page = 0, int PageSize = 0, string SelectedIds = "", string IdColumn = "", bool IsEnableCount = false)
         {
             IReportManager manager = DependencyConfig.Resolve<IReportManager>();
 
@@ -233,14 +241,14 @@ namespace Ellano.Platform.Forms.Managers
             // The result is the app's controls (the caller's filter AND (StaticCheck false OR
             // DataSourceId like the app id)), followed by the controls with DataSourceId "0".
             Exp exp = request.Filter();
-            exp &= Exp.Or(Exp.Eq(Control.Property.StaticCheck.ToString(), false),
-                            Exp.Like(Control.Property.DataSourceId.ToString(), InstalledAppId.ToString()));
+            exp &= Exp.Or(Exp.Eq(Control.Property.IsStaticControl.ToString(), false),
+                            Exp.Like(Control.Property.InstalledAppIds.ToString(), InstalledAppId.ToString()));
 
             request.Filter(exp);
 
             var controlsInfo = await GetListAsync<Control>(request);
 
-            Exp exp2 = Exp.Eq(Control.Property.DataSourceId.ToString(), "0");
+            Exp exp2 = Exp.Eq(Control.Property.InstalledAppIds.ToString(), "0");
             // This sets the filter rather than adding to it. The second query therefore ignores
             // the caller's filter, and the request stays filtered by DataSourceId "0" afterwards.
             request.Filter(exp2);
@@ -292,7 +300,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<Control>> GetControlAsync(SelectRequest request, string UniqueId)
         {
             // Unlike GetControlByUniqueIdAsync, this replaces any filter already on the request.
-            request.Filter(Exp.Eq(Control.Property.UniqueName.ToString(), UniqueId));
+            request.Filter(Exp.Eq(Control.Property.ControlUniqueId.ToString(), UniqueId));
             return await GetSingleAsync<Control>(request);
         }
 
@@ -413,14 +421,14 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<Control>> GetControlByUniqueIdAsync(SelectRequest request, string UniqueId)
         {
             Exp exp = request.Filter();
-            exp &= Exp.Eq(Control.Property.UniqueName.ToString(), UniqueId);
+            exp &= Exp.Eq(Control.Property.ControlUniqueId.ToString(), UniqueId);
             request.Filter(exp);
             return await GetSingleAsync<Control>(request);
         }
 
         public async Task<SelectResponse<ActionProvider>> GetActionAsync(SelectRequest request, string UniqueId)
         {
-            request.Filter(Exp.Eq(ActionProvider.Property.UniqueName.ToString(), UniqueId));
+            request.Filter(Exp.Eq(ActionProvider.Property.UniqueId.ToString(), UniqueId));
             return await GetSingleAsync<ActionProvider>(request);
         }
 
@@ -491,7 +499,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             // Matches dropdown columns whose autocomplete doc property is DocPropertyId. This
             // replaces the request filter.
-            request.Filter(Exp.Eq(DropDownColumn.Property.AutoCompleteDocPropertyId.ToString(), DocPropertyId));
+            request.Filter(Exp.Eq(DropDownColumn.Property.ParentDocPropertyId.ToString(), DocPropertyId));
             return await GetListAsync<DropDownColumn>(request);
         }
 

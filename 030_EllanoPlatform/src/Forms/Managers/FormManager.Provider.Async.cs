@@ -1,13 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using Ellano.Dependency;
-using Ellano.BackgroundJobs;
-using Ellano.BackgroundJobs.Notifications;
 using Ellano.Core;
 using Ellano.Data;
-using Ellano.Data.Expressions.Operators;
-using Ellano.SelectQueryBuilder;
-using Ellano.SelectQueryBuilder.Requests;
 using Ellano.Platform.Analytics;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
@@ -15,49 +10,21 @@ using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Requests;
-using Ellano.Platform.Identity.Providers.Notifications;
-using Ellano.Platform.Identity.Providers.Notifications.SystemAlerts;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Objects.Forms.Requests;
-using Ellano.Core.Providers;
-using Ellano.StorageFileManager.Providers;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
 using Ellano;
-using Ellano.Platform.Identity.Requests;
-using Ellano.Platform.Managers.MarketPlace;
-using Ellano.Platform.Core.Requests;
 using System.Dynamic;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Events.ResponseProviders;
-using Ellano.Platform.Identity.Providers.Notifications.FormBasedNotifications.SmsNotifcations;
-using Ellano.Platform.Identity.Providers.Notifications.FormBasedNotifications.EmailNotifcations;
-using Ellano.Platform.ResponseProviders;
 using Ellano.Platform.Forms.Providers;
-using Ellano.Platform.Core.Entities;
-using Ellano.Platform.Objects.Core.Infos;
-using Ellano.Platform.Identity.Infos;
-using Ellano.Platform.Identity.Entities;
 using Ellano.Platform.Common.Infos;
 using Ellano.Platform.DataSources;
 using Ellano.Platform.DataSources.Infos;
 using Ellano.Platform.Analytics.Helpers;
-using Ellano.Platform.Analytics.Entities;
-using Ellano.Platform.Identity;
 using Ellano.Platform.Apps.Entities;
-using Ellano.Entity.Hooks;
-using Ellano.Platform.Common.Entities;
-using Ellano.Platform.FormResponse.Providers;
-using Ellano.Platform.Common.Core.Enums;
-using Ellano.Platform.Common.Managers.FormLoaders;
 using Ellano.Platform.Common.Managers;
-using Ellano.Platform.Common.Providers;
-using Ellano.Platform.Core.Managers;
-using Ellano.EntityFilter.Hooks;
-using Ellano.Platform.Forms.Services;
-using Ellano.Platform.Services;
 using System.Text.Json;
-using Ellano.Helpers.JsonHelper;
 using Newtonsoft.Json;
 using Ellano.Platform.Apps.Infos;
 namespace Ellano.Platform.Forms.Managers
@@ -101,5 +68,70 @@ namespace Ellano.Platform.Forms.Managers
             return ActionResponse.CreateSuccessResponse("Providers successfully configured");
         }
         #endregion
+
+        /// <summary>
+        /// Stores every form action provider found by reflection (see SaveActionProviderAsync).
+        /// </summary>
+        private async Task<ActionResponse> RefreshFormActionProvidersAsync(ActionRequest request)
+        {
+            foreach (var type in reflectionHelper.FindClassesOfType<IFormActionProvider>())
+            {
+                var provider = (IFormActionProvider)Activator.CreateInstance(type, true);
+                var response = await SaveActionProviderAsync(request, new ActionProviderEntity
+                {
+                    ActionName = provider.FormActionName,
+                    Description = provider.Description,
+                    UniqueId = provider.UniqueId.ToString(),
+                    ControllerClass = provider.ControllerClass,
+                    AppliedApps = provider.AppliedApps == null ? null : string.Join(",", provider.AppliedApps),
+                    ActionType = provider.ActionType,
+                    ActionProviderType = (int)Enums.ActionProviderType.FormActionProvider
+                });
+                if (response.Status == ResponseStatus.Error)
+                    return response;
+            }
+            return ActionResponse.CreateSuccessResponse("Form action providers configured");
+        }
+
+        /// <summary>
+        /// Stores every scan action provider found by reflection; its Assembly is the controller
+        /// class.
+        /// </summary>
+        private async Task<ActionResponse> RefreshScanActionProvidersAsync(ActionRequest request)
+        {
+            foreach (var type in reflectionHelper.FindClassesOfType<IScanActionProvider>())
+            {
+                var provider = (IScanActionProvider)Activator.CreateInstance(type, true);
+                var response = await SaveActionProviderAsync(request, new ActionProviderEntity
+                {
+                    ActionName = provider.ScanActionName,
+                    Description = provider.Description,
+                    UniqueId = provider.UniqueId.ToString(),
+                    ControllerClass = provider.Assembly,
+                    ActionType = provider.ActionType,
+                    ActionProviderType = (int)Enums.ActionProviderType.ScanActionProvider
+                });
+                if (response.Status == ResponseStatus.Error)
+                    return response;
+            }
+            return ActionResponse.CreateSuccessResponse("Scan action providers configured");
+        }
+
+        /// <summary>
+        /// Stores an action provider in ellano_actionproviders: the row with its unique id is
+        /// updated, else one is added. Form, doc property and scan action providers share the
+        /// table, told apart by ActionProviderType; nothing is deleted.
+        /// </summary>
+        internal static async Task<ActionResponse> SaveActionProviderAsync(ActionRequest request, ActionProviderEntity provider)
+        {
+            var stored = await DependencyConfig.Resolve<IFormManager>().GetActionProviderByUnqueIdAsync(SelectRequest.FromRequest(request), provider.UniqueId);
+            provider.__IsNewEntity = stored.Result == null;
+            if (stored.Result != null)
+                provider.__Id = stored.Result.ActionProviderId;
+            var result = await _repository.SaveAsync(request, provider);
+            if (result.Status != ResponseStatus.Success)
+                return ActionResponse.CreateErrorResponse("417", provider.ActionName + " : " + result.Message);
+            return ActionResponse.CreateSuccessResponse("Action provider saved", result.Result.__Id);
+        }
     }
 }

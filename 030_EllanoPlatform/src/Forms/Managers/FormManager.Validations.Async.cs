@@ -8,17 +8,15 @@ using System.Threading.Tasks;
 
 using Ellano.Data;
 using Ellano.Data.Expressions;
-using Ellano.Data.Sql.Actions;
 using Ellano.Core.Helpers;
-using Ellano.Console;
 using Ellano.Data.Sql;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Entities;
-using Ellano.Platform.Forms.EntityMapers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
 using Validation = Ellano.Platform.Forms.Infos.Validation;
+using DataTable = System.Data.DataTable;
 
 namespace Ellano.Platform.Forms.Managers
 {
@@ -35,8 +33,8 @@ namespace Ellano.Platform.Forms.Managers
             // The rule must match both the exact pattern text and the form property, ANDed onto
             // the caller's filter.
             exp &= Exp.And(
-                    Exp.Eq(Validation.Property.REGULAREXP.ToString(), RegularExpression),
-                    Exp.Eq(Validation.Property.FORMPROPERTYID.ToString(), FormPropertyId)
+                    Exp.Eq(Validation.Property.RegularExp.ToString(), RegularExpression),
+                    Exp.Eq(Validation.Property.FormPropertyId.ToString(), FormPropertyId)
                 );
             request.Filter(exp);
             return await base.GetSingleAsync<Validation>(request);
@@ -45,7 +43,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<Validation>> GetValidationAsync(SelectRequest request, long ValidationId)
         {
             // Replaces any filter already on the request instead of adding to it.
-            request.Filter(Exp.Eq(Validation.Property.VALIDATIONID.ToString(), ValidationId));
+            request.Filter(Exp.Eq(Validation.Property.ValidationId.ToString(), ValidationId));
             return await base.GetSingleAsync<Validation>(request);
         }
 
@@ -58,7 +56,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             Exp exp = request.Filter();
             // DocPropertyId is matched against the FORMPROPERTYID column.
-            exp &= Exp.Eq(Validation.Property.FORMPROPERTYID.ToString(), DocPropertyId);
+            exp &= Exp.Eq(Validation.Property.FormPropertyId.ToString(), DocPropertyId);
             request.Filter(exp);
             return await base.GetListAsync<Validation>(request);
         }

@@ -12,6 +12,8 @@ using Ellano.Platform.Forms.Enums;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Platform.Forms.Requests;
+using TagCategory = Ellano.Platform.Forms.Requests.TagCategory;
+using Tag = Ellano.Platform.Forms.Requests.Tag;
 
 namespace Ellano.Platform.Providers.ActionProviders
 {
@@ -22,7 +24,7 @@ namespace Ellano.Platform.Providers.ActionProviders
         /// TabulatorControl, or one tag built from individual form fields. When both control keys
         /// hold data, TagControl is the one used.
         /// </summary>
-        public async override Task<ActionResponse<FormActionResponse>> RunAsync(ActionRequest request)
+        public async Task<ActionResponse<FormActionResponse>> ExecuteAsync(ActionRequest request, FormActionProviderObject providerObject)
         {
             var selectRequest = SelectRequest.FromRequest(request);
             List<string> errMsgs = new List<string>();
@@ -30,7 +32,7 @@ namespace Ellano.Platform.Providers.ActionProviders
             int rowId = 1;
             var tagManager = DependencyConfig.Resolve<ITagManager>();
 
-            var requestObject = providerObject.RequestObject;
+            IDictionary<string, dynamic> requestObject = providerObject.RequestObject;
 
             requestObject["PkValue"] = providerObject.DefaultPKValue;
             var PkValue = providerObject.DefaultPKValue;

@@ -5,10 +5,12 @@ using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.DevOrgs;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Analytics.Requests;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the module listing: its columns, a list template and a card template, with row
     /// clicks opening the module's detail view.

@@ -6,9 +6,11 @@ using Ellano.Platform.DevOrgs;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Apps;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Resources = Ellano.Platform.DevOrgs.Resources;
     /// <summary>
     /// Describes the module type listing, which has a single list template that opens the type's
     /// detail view on click.

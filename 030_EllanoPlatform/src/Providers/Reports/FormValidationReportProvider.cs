@@ -6,9 +6,11 @@ using System;
 using Ellano.Platform.Analytics.Enums;
 using Ellano.Platform.Forms;
 using Ellano.Platform.Keys;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Providers.Reports
 {
+    using Resources = Ellano.Platform.Forms.Resources;
     /// <summary>
     /// Describes the form validation listing, which has one template and an empty OnClick, so rows
     /// carry no click navigation.

@@ -4,6 +4,7 @@ using Ellano.Platform.Apps.Resources;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Providers.WidgetProviders
 {
@@ -27,7 +28,7 @@ namespace Ellano.Platform.Providers.WidgetProviders
         /// Identifies the report this widget renders, unlike the details widget, whose UniqueId is
         /// null.
         /// </summary>
-        public UniqueKey UniqueId => Reports.DependentApps;
+        public UniqueKey UniqueId => Ellano.Platform.Apps.Resources.Reports.DependentApps;
         /// <summary>
         /// Filter expression in "field:operator:value" form, binding installedappid to the current
         /// record's id.

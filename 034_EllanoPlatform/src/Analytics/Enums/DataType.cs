@@ -25,7 +25,20 @@ namespace Ellano.Platform.Analytics.Enums
         Number = Int64,
         UniqueIdentifier = String,
 
+        // Names the 030 app report providers cast (DataTypes.Long/Int, DataColumnType.Integer).
+        Long = Int64,
+        Int = Int32,
+        Integer = Int32,
+
         // Name the 037 portability report provider uses.
         Short = 12
+    }
+
+    /// <summary>
+    /// Report column data types as the ints ReportColumn.DataType holds (030 app report providers).
+    /// </summary>
+    public static class EntityAttributeType
+    {
+        public const int String = (int)DataType.String, Int = (int)DataType.Int32, Byte = (int)DataType.Byte;
     }
 }

@@ -19,7 +19,14 @@ namespace Ellano.Platform.Analytics.Enums
         Dynamic = 9,
         SqlQuery = 10,
 
-        // Names the 031 and 037 report providers use (11-15 are taken on the 030 branch).
+        // Names the 030 app report providers use.
+        DataSource = 11,
+        Server = 12,
+        Datalist = 13,
+        ReportList = 14,
+        Listing = 15,
+
+        // Names the 031 and 037 report providers use.
         ListView = 16,
         CustomReport = 17
     }

@@ -49,8 +49,11 @@ public enum SettingUrlType
     Url = 42,
     UrlWithJsFunction = 43,
     VueRoute = 44,
+    LinkDashboard = 45,
+    LinkGroupDashboard = 46,
+    LinkApp = 47,
 
-    // Names the 037 integration app providers use (45-47 are taken on the 030 branch).
+    // Names the 037 integration app providers use.
     JsForm = 48,
     Notifications = 49
 }

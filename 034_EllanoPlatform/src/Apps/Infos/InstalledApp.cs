@@ -104,7 +104,19 @@ namespace Ellano.Platform.Apps.Infos
             LockAppliedOn,
             EnableSeriesExport,
             EnablePermissionsExport,
-            DisplayIndex
+            DisplayIndex,
+            AppStatusId,
+            DefaultPermissionId,
+            DefaultReportId,
+            Enabled,
+            InstalledStatus,
+            IsArchived,
+            IsDevelopment,
+            IsDisplay,
+            IsHided,
+            IsLatestVersion,
+            IsSyncEnabled,
+            AppTypeId
         }
         public string __TableName
         {

@@ -23,7 +23,8 @@ namespace Ellano.Platform.Apps.Infos
             InstalledAppId,
             ExcludeChangeRole,
             ExcludeViewRole,
-            StatusId
+            StatusId,
+            IsActive
         }
 
 

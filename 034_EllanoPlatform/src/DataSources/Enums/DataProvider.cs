@@ -19,6 +19,7 @@ namespace Ellano.Platform.DataSources.Enums
         EllanoDataListProvider = 3,
         Logs = 4,
         Mysql = 5,
-        Druid = 6
+        Druid = 6,
+        SqLite = 7
     }
 }

@@ -86,7 +86,12 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Specifies the rule-action provider.
         /// </summary>
-        RuleAction = 3
+        RuleAction = 3,
+
+        /// <summary>
+        /// Email provider: it gets the doc parameters and the request object (FormManager).
+        /// </summary>
+        EmailDocument = 4
     }
 
     /// <summary>
@@ -128,7 +133,8 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Both edit and create form types.
         /// </summary>
-        Both = 3
+        Both = 3,
+        Dynamic = 4
     }
 
     /// <summary>
@@ -154,7 +160,17 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Represents an autocomplete text.
         /// </summary>
-        AutoCompleteText = 4
+        AutoCompleteText = 4,
+
+        /// <summary>
+        /// Plain HTML, bound to no doc property.
+        /// </summary>
+        PlainHtml = 5,
+
+        // Other names callers use for the same types.
+        NormalProperty = Property,
+        TextBox = Property,
+        SectionProperty = Section
     }
 
     /// <summary>
@@ -202,7 +218,9 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Checkbox tag show type.
         /// </summary>
-        Checkbox = 2
+        Checkbox = 2,
+
+        Dropdown = 3
     }
 
     /// <summary>
@@ -239,6 +257,11 @@ namespace Ellano.Platform.Forms.Enums
         /// <summary>
         /// Validation is performed on the form.
         /// </summary>
-        FormValidation = 2
+        FormValidation = 2,
+
+        // What a form validation does with its result (FormValidation.ValidationTypeId):
+        // 1 sets form values from it, 2 refuses the save with the error message.
+        Result = 1,
+        Validation = 2
     }
 }

@@ -113,7 +113,8 @@ namespace Ellano.Platform.Forms.Infos
              DocTypeName = 11 , 
              FormUniqueId = 12,
 			 ParentFormPropertyId = 13,
-             SectionName = 14
+             SectionName = 14,
+             ControlTypeId = 15
          }
 
 		#region ITable Interface
@@ -136,6 +137,7 @@ namespace Ellano.Platform.Forms.Infos
                 "ellanoforms_forms.formuniqueid",
                 "ellanoforms_docproperties.docpropertyname",
                 "ellanoforms_formproperties.formpropertyid" ,
+                "ellanoforms_formproperties.controltypeid" ,
                 "ellanoforms_formproperties.docpropertyid" ,
                 "ellanoforms_formproperties.tenantid" ,
                 "ellanoforms_formproperties.versionguid" ,

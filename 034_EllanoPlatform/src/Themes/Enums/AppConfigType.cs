@@ -39,8 +39,10 @@ namespace Ellano.Platform.Themes.Enums
         RecordDetail = 32,
         RowAction = 33,
         SettingPage = 34,
+        Lead = 35,
+        DynamicAction = 36,
 
-        // Names the 037 integration app/widget providers use (35/36 are taken on the 030 branch).
+        // Names the 037 integration app/widget providers use.
         Menu = 37,
         TopLink = 38,
         DoubleEntryPopUp = 39

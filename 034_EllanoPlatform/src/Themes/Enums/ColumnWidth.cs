@@ -21,7 +21,9 @@ namespace Ellano.Platform.Themes.Enums
         None= 13,
 
         // Other names 027's providers use.
-        Full = Twelve
+        Full = Twelve,
+        TwelveColumn = Twelve,
+        TwelveInches = Twelve
     }
 
 
