@@ -28,7 +28,10 @@ namespace Ellano.Platform.Analytics.Enums
         // Names the 030 app report providers cast (DataTypes.Long/Int, DataColumnType.Integer).
         Long = Int64,
         Int = Int32,
-        Integer = Int32
+        Integer = Int32,
+
+        // Name the 037 portability report provider uses.
+        Short = 12
     }
 
     /// <summary>

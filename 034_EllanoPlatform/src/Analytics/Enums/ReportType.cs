@@ -24,6 +24,10 @@ namespace Ellano.Platform.Analytics.Enums
         Server = 12,
         Datalist = 13,
         ReportList = 14,
-        Listing = 15
+        Listing = 15,
+
+        // Names the 031 and 037 report providers use.
+        ListView = 16,
+        CustomReport = 17
     }
 }

@@ -51,5 +51,9 @@ public enum SettingUrlType
     VueRoute = 44,
     LinkDashboard = 45,
     LinkGroupDashboard = 46,
-    LinkApp = 47
+    LinkApp = 47,
+
+    // Names the 037 integration app providers use.
+    JsForm = 48,
+    Notifications = 49
 }

@@ -40,6 +40,11 @@ namespace Ellano.Platform.Themes.Enums
         RowAction = 33,
         SettingPage = 34,
         Lead = 35,
-        DynamicAction = 36
+        DynamicAction = 36,
+
+        // Names the 037 integration app/widget providers use.
+        Menu = 37,
+        TopLink = 38,
+        DoubleEntryPopUp = 39
     }
 }

@@ -12,6 +12,10 @@ namespace Ellano.Platform.Themes.Enums
         // Other names 027's providers use.
         Detail = 4,
         Named = 5,
-        Modern = 6
+        Modern = 6,
+
+        // Names the 037 integration widget providers use.
+        Html = 7,
+        Default = 8
     }
 }
