@@ -69,6 +69,26 @@ namespace Ellano.Platform.Automation.Managers
             }
         }
 
+        /// <summary>
+        /// Counts the audits recorded for one record version.
+        /// </summary>
+        public async Task<int> GetAuditCountByRefGuidAsync(ActionRequest request, string VersionGuid)
+        {
+            return (int)await _nsdbContext.CountAsync(GetConnection(request), new AuditEntity().__TableName, Exp.Eq("RefGuId", VersionGuid));
+        }
+
+        #region Sync forms (the same work as the async methods)
+        public void SaveAuditObject(ActionRequest request, AuditProcess obj) => SaveAuditObjectAsync(request, obj).GetAwaiter().GetResult();
+
+        public void ProcessAuditObjects(ActionRequest request) => ProcessAuditObjectsAsync(request).GetAwaiter().GetResult();
+
+        public void UpdateTransactionAudits(ActionRequest request) => UpdateTransactionAuditsAsync(request).GetAwaiter().GetResult();
+
+        public void SyncSecondaryData(ActionRequest aRequest) => SyncSecondaryDataAsync(aRequest).GetAwaiter().GetResult();
+
+        public void SaveAudits(ActionRequest request) => SaveAuditsAsync(request).GetAwaiter().GetResult();
+        #endregion
+
         #region Private Methods
 
         /// <summary>

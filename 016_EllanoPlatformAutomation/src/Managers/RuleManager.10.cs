@@ -1,33 +1,17 @@
 using Ellano.Core;
-using Ellano.Platform.Attributes;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Platform.Constants;
-using Ellano.Platform.Contracts;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Infos;
 using System.Dynamic;
 using Ellano.Platform.Managers;
 using Ellano.Dependency;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.Data.Contracts;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Core.Queries;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Platform.Parameters;
-using Ellano.Platform.Parameters.Managers;
-using Ellano.Platform.Processes.Managers;
-using Ellano.Platform.Automation.Contracts;
-using Ellano.Platform.Parameters.Infos;
-using Ellano.Platform.Processes.Core;
-using Ellano.Platform.Processes.ProcessManagement.InstanceMigration;
-using Ellano.Platform.Processes.BaseProcess;
-using Ellano.Platform.Processes.Entities;
-using Ellano.Platform.Processes.Infos;
 using RuleProvider = Ellano.Platform.Automation.Infos.RuleProvider;
 
 

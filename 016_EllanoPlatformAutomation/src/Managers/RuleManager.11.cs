@@ -4,12 +4,10 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.Core;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Webutils.Helpers;
 
 namespace Ellano.Platform.Automation.Managers;
 internal partial class RuleManager : BaseManager_Ext, IRuleManager

@@ -14,17 +14,11 @@ using System.Xml.Serialization;
 using Ellano.Platform.Automation;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Platform.Automation.Persistence;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.BaseEntity;
-using Ellano.Platform.Core;
-using Ellano.Platform.Core.DynamicMethod;
-using Ellano.Platform.Core.PortableQueryParser;
 using Ellano.Platform.Data;
-using Ellano.Platform.DynamicMethod;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Objects.Mainframe;
+using EventLog = Ellano.Platform.Automation.Infos.EventLog;
 
 namespace Ellano.Platform.Automation.Managers
 {

@@ -7,11 +7,7 @@ using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Data;
-using Ellano.Platform.Enums;
-using Ellano.Platform.Helpers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Services;
-using static Ellano.Platform.Helpers.DataHelper;
 
 namespace Ellano.Platform.Automation.Managers
 {

@@ -1,11 +1,9 @@
 using Ellano.Data;
 using Ellano.Data.Sql;
-using Ellano.Data.Sql.Nodes;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
-using Ellano.Security.Authorization;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -18,9 +16,6 @@ using Ellano.Platform.Automation.Requests;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System;
-using Ellano.Utils;
-using Ellano.Platform.Automation.Managers.Rules;
-using Ellano.Platform.Automation.EventLogs;
 
 namespace Ellano.Platform.Automation.Managers
 {

@@ -7,7 +7,7 @@ using Ellano.Platform.Managers;
 
 namespace Ellano.Platform.Automation.Managers
 {
-    internal class RuleManager : BaseManager_Ext, IRuleManager
+    internal partial class RuleManager : BaseManager_Ext, IRuleManager
     {       
         public async Task<DataRow?> GetReportKeyDataAsync(SelectRequest srequest, dynamic expobj)
         {

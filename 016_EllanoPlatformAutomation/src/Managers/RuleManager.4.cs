@@ -13,7 +13,6 @@ using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Resources.Managers;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.DataSources.Attributes;

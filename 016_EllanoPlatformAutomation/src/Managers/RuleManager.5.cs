@@ -7,27 +7,16 @@ using System.Data.Common;
 using System.Xml;
 using System.Xml.Serialization;
 using Microsoft.Extensions.Configuration;
-using Ellano.Core.Data;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.Files.Infos;
-using Ellano.Core.Security;
 using Ellano.Dependency;
-using Ellano.Platform.Automation.Data.Dao;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Providers;
-using Ellano.Platform.Core.Configuration.Managers;
-using Ellano.Platform.Core.Schedules.Infos;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Documents.Managers;
-using Ellano.Platform.Forms.Data.Dao;
-using Ellano.Platform.Forms.Helpers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Setup.Managers;
-using Ellano.Platform.Setup.EventArguments;
-using Ellano.Platform.Utilities;
 using File = Ellano.Core.Helpers.Files.Infos.File;
 namespace Ellano.Platform.Automation.Managers
 {

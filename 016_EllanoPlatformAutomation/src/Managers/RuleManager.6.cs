@@ -19,11 +19,8 @@ using Action = Ellano.Platform.Automation.Infos.Action;
 namespace Ellano.Platform.Automation.Managers
 {
 
-    internal class RuleManager : BaseManager_Ext, IRuleManager
+    internal partial class RuleManager : BaseManager_Ext, IRuleManager
     {
-        private readonly IDocTypeManager _doctypeManager;
-        static List<Action> actions;
-        static AppIdentity AdminIdentity;
 
         public async Task<DataTable> GetDataTableAsync(SelectRequest srequest, string RefGuId, DateTime LastUpdatedDate, long DocTypeId, long ReportId, string SqlWhere)
         {

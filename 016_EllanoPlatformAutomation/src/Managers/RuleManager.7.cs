@@ -19,16 +19,11 @@ using Ellano.Core.Helpers.Files.Infos;
 using System.Reflection;
 using System.Security.Claims;
 using System.Data;
-using Ellano.Core.Permissions;
-using Ellano.Data.Helpers;
-using Ellano.Platform.Helpers;
-using Ellano.Platform.Exceptions;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Dependency;
 using Ellano.Platform.Automation.Enums;
-using Ellano.Platform.Enums;
 using Ellano.Platform.Integrations.Managers;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Infos;
@@ -176,7 +171,7 @@ namespace Ellano.Platform.Automation.Managers {
 						CreateErrorResponse("1", "Please try again");
 			}
 			//pass the list<Rule>
-			return await _ImportRulesAsync(aRequest, false, objList);
+			return await _ImportRulesAsync(aRequest, objList);
 		}
 
 		#endregion

@@ -4,9 +4,6 @@ using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Analytics.Managers;
-using Ellano.Platform.Common.Arguments;
-using Ellano.Platform.Communication;
-using Ellano.Platform.Core.Providers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Infos;
@@ -19,22 +16,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Core.Helpers.AutoComplete;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Automation.Enums;
-using Ellano.Platform.Automation.Helpers;
 using Ellano.Core.Helpers;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Recording;
 using Ellano.Platform.Forms.Enums;
-using Ellano.Platform.Forms.Helpers;
 using Ellano.Helpers;
-using Ellano.Integration;
 using Ellano.Platform.Automation;
-using Ellano.Platform.Automation.Filters;
-using Ellano.Platform.Common.Logging;
-using Ellano.Helpers.JsonHelper;
 
 namespace Ellano.Platform.Automation.Managers
 {

@@ -9,7 +9,6 @@ using Ellano.Platform.Automation;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Automation.Resources;
-using Ellano.Platform.Core.Extensions;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Managers;
@@ -18,7 +17,6 @@ namespace Ellano.Platform.Automation.Managers
 {
     internal partial class RuleManager : BaseManager_Ext, IRuleManager
     {
-        private static List<Infos.Action> actions;
         ///<summary>
         /// get action by actionid
         ///</summary>

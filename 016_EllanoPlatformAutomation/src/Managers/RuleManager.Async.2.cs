@@ -1,11 +1,9 @@
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Platform.Automation.Dtos;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.Core.Tenant;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Objects;
@@ -14,22 +12,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Dependency;
 using Newtonsoft.Json;
-using Ellano.Platform.Automation.Services;
 using Ellano.Platform.Automation.Resources;
-using Ellano.Platform.Jobs.Enums;
 using System.Transactions;
-using Ellano.Helpers.JWT;
-using Ellano.Platform.Identity;
-using Ellano.Helpers.PdfHelper;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Data;
 using System.Data;
 using System;
 using Ellano.Helpers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Reminders.Managers;
-using Ellano.Platform.Jobs.Managers;
-using Ellano.Platform.Jobs.Services;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
 
 
 namespace Ellano.Platform.Automation.Managers

@@ -1,7 +1,5 @@
 using System.Threading.Tasks;
-using Ellano.Connections.Enums;
 using Ellano.Core;
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers;
 using Ellano.Data;
 using Ellano.Data.Expressions;
@@ -9,27 +7,19 @@ using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Enums;
-using Ellano.Platform.Automation.Helpers;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Platform.Automation.Payloads;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.Core.Resources;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Environments;
-using Ellano.Platform.Environments.Helpers;
 using Ellano.Platform.Forms.Entities;
-using Ellano.Platform.Forms.Helpers;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Forms.Payloads;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Forms.Services;
-using Ellano.Platform.Connections.Providers;
 using Ellano.Platform.Forms.Enums;
 using System.Collections.Generic;
 using System.Dynamic;
 using Event = Ellano.Platform.Automation.Infos.Event;
+using RuleAction = Ellano.Platform.Automation.Infos.RuleAction;
 
 namespace Ellano.Platform.Automation.Managers
 {

@@ -8,9 +8,7 @@ using System.Linq;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Platform.Core;
 using Ellano.Core.Helpers;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Dependency;
@@ -19,7 +17,7 @@ namespace Ellano.Platform.Automation.Managers
 {
     internal partial class RuleManager : Ellano.Platform.Managers.BaseManager_Ext, IRuleManager
     {
-        public async Task<ActionResponse<ActiveEventLog>> SaveActiveEventLogAsync(Request request, ActiveEventLog obj, string entityobj = null)
+        public async Task<ActionResponse<ActiveEventLog>> SaveActiveEventLogAsync(ActionRequest request, Requests.ActiveEventLog obj, string entityobj = null)
         {
             ActionResponse response = null;
             if (request.Identity == null)

@@ -20,7 +20,7 @@ namespace Ellano.Platform.Automation.Managers
     internal partial class RuleManager : BaseManager_Ext, IRuleManager
     {
         #region "Method(s)"
-        public async Task<ActionResponse<EventLog>> SaveEventLogAsync(Request request, EventLog obj, string entityobj)
+        public async Task<ActionResponse<EventLog>> SaveEventLogAsync(ActionRequest request, Requests.Eventlog obj, string entityobj)
         {
             // With no identity the method returns null, not a failed response, so callers must
             // check for null.
@@ -156,32 +156,6 @@ namespace Ellano.Platform.Automation.Managers
 
         }
 
-
-        /// <summary>
-        /// Returns at most one template for the event, the one with the highest EventTemplateId
-        /// when several match.
-        /// </summary>
-        public async Task<SelectResponse<EventTemplate>> GetEventTemplateByEventIdAsync(SelectRequest request, long eventId)
-        {
-            return await _repository.GetAsync<EventTemplateEntity>(
-                request
-                .Select(x1 => new
-                {
-                    x1.EventTemplateId,
-                    x1.TemplateId,
-                    x1.EventId
-                })
-                .Top(1)
-                .Where(Op<EventTemplateEntity>.Equal(x1 => x1.EventId, eventId))
-                .OrderByDescending(x1 => x1.EventTemplateId),
-                kv => new EventTemplate()
-                {
-                    EventTemplateId = kv.ToInteger("EventTemplateId"),
-                    TemplateId = kv.ToInteger("TemplateId"),
-                    EventId = kv.ToInteger("EventId")
-
-                });
-        }
 
         /// <summary>
         /// Returns every key of the template, highest TemplateKeyId first. Because of this order,

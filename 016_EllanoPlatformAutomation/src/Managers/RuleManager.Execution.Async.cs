@@ -12,10 +12,8 @@ using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Membership;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Platform.Membership.Providers;
 using Ellano.Platform.Membership.Enums;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Membership.Providers.DocTypes;
 using Ellano.Security.Principal;
 using System.Text.Json;
 using Action = Ellano.Platform.Automation.Infos.Action;
@@ -23,6 +21,7 @@ using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
 using ExecuteAction = Ellano.Platform.Automation.Infos.ExecuteAction;
 using ExecuteActionItem = Ellano.Platform.Automation.Infos.ExecuteActionItem;
 using Microsoft.Extensions.Configuration;
+using Rule = Ellano.Platform.Automation.Infos.Rule;
 
 namespace Ellano.Platform.Automation.Managers
 {

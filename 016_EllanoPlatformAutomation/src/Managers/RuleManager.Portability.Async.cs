@@ -1,30 +1,33 @@
+using System;
+using System.Collections.Generic;
 using System.Dynamic;
+using System.Linq;
+using Ellano.Dependency;
+using Ellano.Platform.Data;
+using Ellano.Platform.Automation.Infos;
+using Ellano.Platform.Automation.Providers;
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 using Newtonsoft.Json.Linq;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.Apps.Objects;
-using Ellano.Platform.Automation.Objects;
 using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Integrations.Enums;
 using Ellano.Platform.Integrations.Managers;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Management.Managers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Objects;
 using Ellano.Platform.Themes.Managers;
 using Ellano.Security.Principal;
 using Assembly = System.Reflection.Assembly;
-using ActionResult = Ellano.Platform.Automation.Providers.ActionResult;
 using Task = System.Threading.Tasks.Task;
 
 namespace Ellano.Platform.Automation.Managers
 {
     partial class RuleManager
     {
-        async Task<ActionResponse<List<String>>> _ImportRulesAsync(ActionRequest aRequest, List<RuleProvider> ruleProviderList)
+        async Task<ActionResponse<List<String>>> _ImportRulesAsync(ActionRequest aRequest, List<Providers.Rule> ruleProviderList)
         {
             // One id is shared by every error log written during this run, so all failures from
             // one import can be grouped together.

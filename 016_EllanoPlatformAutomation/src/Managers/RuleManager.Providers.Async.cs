@@ -4,30 +4,25 @@ using System.IO;
 using System.Xml.Serialization;
 using Ellano.Data.Sql;
 using Ellano.Core;
-using Ellano.Core.Exceptions;
-using Ellano.Core.Extensions;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Data;
 using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Core.Attributes;
 using System.Collections.Concurrent;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Core.Helpers;
 using System.Linq;
-using Ellano.Core.Helpers.Strings;
 using System.Data;
 using Ellano.Platform.Forms.Managers;
 using Newtonsoft.Json;
-using Ellano.Core.Helpers.Linq;
 using Ellano.Core.Helpers.AutoComplete;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using Ellano.Core.Configuration;
 using Ellano.Dependency;
+using ActionRecipient = Ellano.Platform.Automation.Infos.ActionRecipient;
 
 namespace Ellano.Platform.Automation.Managers
 {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.Automation.Responses;
 using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;

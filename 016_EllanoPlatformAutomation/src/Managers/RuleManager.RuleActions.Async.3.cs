@@ -6,7 +6,6 @@ using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Managers;
 using Ellano.Data.Expressions;
-using static Ellano.Core.Logger;
 using System;
 
 namespace Ellano.Platform.Automation.Managers

@@ -15,6 +15,7 @@ using Ellano.Platform.Membership.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Membership.Managers;
+using Follower = Ellano.Platform.Forms.Infos.Follower;
 
 namespace Ellano.Platform.Automation.Managers
 {

@@ -7,7 +7,6 @@ using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Managers;
 using Ellano.Data.Expressions;
-using static Ellano.Core.Logger;
 using System;
 
 namespace Ellano.Platform.Automation.Managers

@@ -12,9 +12,7 @@ using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Comments.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.DataSources.Extensions;
 using Ellano.Platform.DataSources.Managers;
-using Ellano.Platform.Globalization.Managers;
 using Ellano.Platform.Managers;
 
 namespace Ellano.Platform.Automation.Managers

@@ -144,7 +144,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
             return result;
 
         }
-        public List<Requests.Event> GetResultActions()
+        public List<Infos.Event> GetResultActions()
         {
             return null;
         }

@@ -11,7 +11,8 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Reminders.Infos;
 using Ellano.Platform.Templates.Helpers;
-using Event = Ellano.Platform.Automation.Requests.Event;
+using Event = Ellano.Platform.Automation.Infos.Event;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
 using Parameter = Ellano.Data.Parameter;
 
 namespace Ellano.Platform.Automation.Providers.AutomationProviders
@@ -33,7 +34,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
 
         #endregion
         #region Public Methods
-        public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, RuleAction ruleActionInfo, List<Listener> Listeners, ActiveRule activeRuleInfo)
+        public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, Infos.RuleAction ruleActionInfo, List<Listener> Listeners, ActiveRule activeRuleInfo)
         {
             IRuleManager _ruleManager = DependencyConfig.Resolve<IRuleManager>();
            

@@ -17,7 +17,9 @@ using Ellano.Platform.Reminders.Infos;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.Reminders.Requests;
 using Ellano.Platform.Templates.Helpers;
-using Event = Ellano.Platform.Automation.Requests.Event;
+using Event = Ellano.Platform.Automation.Infos.Event;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
+using InstantReminder = Ellano.Platform.Reminders.Infos.InstantReminder;
 using Recipient = Ellano.Platform.Communications.Requests.Recipient;
 
 namespace Ellano.Platform.Automation.Providers.AutomationProviders
@@ -54,7 +56,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
         #endregion
 
         #region Public Methods
-        public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, RuleAction ruleActionInfo, List<Listener> Listeners, ActiveRule activeRuleInfo)
+        public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, Infos.RuleAction ruleActionInfo, List<Listener> Listeners, ActiveRule activeRuleInfo)
         {
             IRuleManager manager = DependencyConfig.Resolve<IRuleManager>();
             IReminderManager Mesmanager = DependencyConfig.Resolve<IReminderManager>();

@@ -15,7 +15,8 @@ using Ellano.Platform.Reminders.Infos;
 using Ellano.Platform.Membership.Managers;
 using Ellano.Platform.Reminders.Managers;
 using Ellano.Platform.Templates.Helpers;
-using Event = Ellano.Platform.Automation.Requests.Event;
+using Event = Ellano.Platform.Automation.Infos.Event;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
 using Ellano.Platform.Communications.Requests;
 using Ellano.Platform.Membership.Infos;
 using Recipient = Ellano.Platform.Communications.Requests.Recipient;
@@ -49,7 +50,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
         /// There is no transaction, lookup or token use. The arguments are ignored and success is
         /// always returned.
         /// </summary>
-        public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, RuleAction ruleactioninfo, List<Listener> listeners, ActiveRule activeRuleInfo)
+        public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, Infos.RuleAction ruleactioninfo, List<Listener> listeners, ActiveRule activeRuleInfo)
         {
             ActionResponse result = ActionResponse.CreateSuccessResponse("Success");
 

@@ -12,7 +12,8 @@ using Ellano.Platform.Communications.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Reminders.Infos;
-using Event = Ellano.Platform.Automation.Requests.Event;
+using Event = Ellano.Platform.Automation.Infos.Event;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Apps.Requests;
 
@@ -38,7 +39,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
 
         #endregion
         #region Public Methods
-        public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, RuleAction ruleActionInfo, List<Listener> listeners, ActiveRule activeRuleInfo)
+        public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, Infos.RuleAction ruleActionInfo, List<Listener> listeners, ActiveRule activeRuleInfo)
         {
             IRuleManager manager = DependencyConfig.Resolve<IRuleManager>();
             ITaskManager taskmanager= DependencyConfig.Resolve<ITaskManager>();

@@ -5,19 +5,17 @@ namespace Ellano.Platform.Automation.Providers.RecipientProviders
     using System.Linq;
     using System.Threading.Tasks;
     using Ellano.Dependency;
-    using Ellano.Platform.Communications.Configurations;
     using Ellano.Platform.Communications.Enums;
     using Ellano.Platform.Communications.Requests;
-    using Ellano.Platform.Communications.Attributes;
     using Ellano.Platform.Communications.Providers;
     using Ellano.Platform.Communications.Infos;
     using Ellano.Platform.Data;
-    using Ellano.Platform.Exceptions;
     using Ellano.Platform.Keys;
     using Ellano.Platform.Membership.Enums;
     using Ellano.Platform.Membership.Infos;
     using Membership = Membership.Resources;
     using Ellano.Platform.Membership.Managers;
+    using Recipient = Ellano.Platform.Communications.Requests.Recipient;
 
     /// <summary>
     /// Recipient lists are pipe-separated strings of role ids locally and of InternalRole names in

@@ -5,6 +5,7 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Automation.Resources;
 using Ellano.Platform.Keys;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Automation.Providers.ReportProviders
 {

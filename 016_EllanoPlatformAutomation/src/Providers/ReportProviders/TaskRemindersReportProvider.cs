@@ -4,6 +4,7 @@ using Ellano.Platform.Analytics.Providers;
 using Ellano.Platform.Analytics.Requests;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Reminders.Resources;
+using ReportType = Ellano.Platform.Analytics.Enums.ReportType;
 
 namespace Ellano.Platform.Automation.Providers.ReportProviders
 {

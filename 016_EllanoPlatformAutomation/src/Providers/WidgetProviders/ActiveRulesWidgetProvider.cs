@@ -4,6 +4,7 @@ using Ellano.Platform.Apps.Providers;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Themes.Enums;
 using Ellano.Platform.Themes.Providers;
+using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Automation.Providers.WidgetProviders
 {
