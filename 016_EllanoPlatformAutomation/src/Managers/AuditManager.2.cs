@@ -101,7 +101,7 @@ namespace Ellano.Platform.Automation.Managers
                                         string _newentity = audit.NewEntity;
                                         // A deleted record has no new entity, so the old entity is
                                         // saved as the payload instead.
-                                        if (log.EventType == EventType.RecordDeleted) _newentity = audit.OldEntity;
+                                        if (log.EventType == EventType.Deleted) _newentity = audit.OldEntity;
                                         // A stage change keyed to a RefGuId takes its display
                                         // values from StageName in both entity snapshots,
                                         // replacing the raw stage id values. If either snapshot
@@ -321,8 +321,8 @@ namespace Ellano.Platform.Automation.Managers
                             EventId = 0,
                             RefId = refId,
                             RefGuId = refguId.ToString(),
-                            EventName = await GetUniqueEventNameAsync(srequest, "", EventType.RecordAdded.ToString().ToLower(), doctypeinfo.DocTypeId),
-                            EventType = EventType.RecordAdded,
+                            EventName = await GetUniqueEventNameAsync(srequest, "", EventType.Created.ToString().ToLower(), doctypeinfo.DocTypeId),
+                            EventType = EventType.Created,
                             DocTypeId = doctypeinfo.DocTypeId
                         });
                     }
@@ -333,8 +333,8 @@ namespace Ellano.Platform.Automation.Managers
                             EventId = 0,
                             RefId = refId,
                             RefGuId = refguId.ToString(),
-                            EventName = await GetUniqueEventNameAsync(srequest, "", EventType.RecordDeleted.ToString().ToLower(), doctypeinfo.DocTypeId),
-                            EventType = EventType.RecordDeleted,
+                            EventName = await GetUniqueEventNameAsync(srequest, "", EventType.Deleted.ToString().ToLower(), doctypeinfo.DocTypeId),
+                            EventType = EventType.Deleted,
                             DocTypeId = doctypeinfo.DocTypeId
                         });
                     }
@@ -374,8 +374,8 @@ namespace Ellano.Platform.Automation.Managers
                                             RefId = refId,
                                             RefGuId = refguId.ToString(),
                                             UpdatedColumnName = propname,
-                                            EventName = await GetUniqueEventNameAsync(srequest, propname, EventType.PropertyValueChanged.ToString().ToLower(), doctypeinfo.DocTypeId),
-                                            EventType = propname == "stageid" ? EventType.StageChanged : EventType.PropertyValueChanged,
+                                            EventName = await GetUniqueEventNameAsync(srequest, propname, EventType.Updated.ToString().ToLower(), doctypeinfo.DocTypeId),
+                                            EventType = propname == "stageid" ? EventType.StageChanged : EventType.Updated,
                                             DocTypeId = doctypeinfo.DocTypeId
 
                                         });
@@ -505,8 +505,8 @@ namespace Ellano.Platform.Automation.Managers
                             RefId = refId,
                             RefGuId = refguId.ToString(),
                             OldRefGuId = obj.RefGuId,
-                            EventName = await GetUniqueEventNameAsync(srequest, "", EventType.RecordAdded.ToString().ToLower(), doctypeinfo.DocTypeId),
-                            EventType = EventType.RecordAdded,
+                            EventName = await GetUniqueEventNameAsync(srequest, "", EventType.Created.ToString().ToLower(), doctypeinfo.DocTypeId),
+                            EventType = EventType.Created,
                             DocTypeId = doctypeinfo.DocTypeId
                         });
                     }
@@ -518,8 +518,8 @@ namespace Ellano.Platform.Automation.Managers
                             RefId = refId,
                             RefGuId = refguId.ToString(),
                             OldRefGuId = obj.RefGuId,
-                            EventName = await GetUniqueEventNameAsync(srequest, "", EventType.RecordDeleted.ToString().ToLower(), doctypeinfo.DocTypeId),
-                            EventType = EventType.RecordDeleted,
+                            EventName = await GetUniqueEventNameAsync(srequest, "", EventType.Deleted.ToString().ToLower(), doctypeinfo.DocTypeId),
+                            EventType = EventType.Deleted,
                             DocTypeId = doctypeinfo.DocTypeId
                         });
                     }
@@ -587,8 +587,8 @@ namespace Ellano.Platform.Automation.Managers
                                             RefGuId = refguId.ToString(),
                                             OldRefGuId = obj.RefGuId,
                                             UpdatedColumnName = propname,
-                                            EventName = await GetUniqueEventNameAsync(srequest, propname, EventType.PropertyValueChanged.ToString().ToLower(), doctypeinfo.DocTypeId),
-                                            EventType = propname == "stageid" ? EventType.StageChanged : EventType.PropertyValueChanged,
+                                            EventName = await GetUniqueEventNameAsync(srequest, propname, EventType.Updated.ToString().ToLower(), doctypeinfo.DocTypeId),
+                                            EventType = propname == "stageid" ? EventType.StageChanged : EventType.Updated,
                                             DocTypeId = doctypeinfo.DocTypeId
 
                                         });

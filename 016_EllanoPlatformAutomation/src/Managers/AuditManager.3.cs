@@ -43,7 +43,7 @@ namespace Ellano.Platform.Automation.Managers
             string comment = "";
             if (docname != null)
             {
-                // For example, docname "Invoice" with EventType.Modified gives "Invoice modified".
+                // For example, docname "Invoice" with EventType.Updated gives "Invoice modified".
                 comment = docname + " " + eventtype.ToString().ToLower();
             }
             Comments.Requests.Comment commreq = new Comments.Requests.Comment()
@@ -392,9 +392,9 @@ namespace Ellano.Platform.Automation.Managers
             // Empty or null old JSON with new JSON present means the record was added. Old JSON
             // with no new JSON means it was deleted. Both present, or both empty, counts as
             // modified.
-            if (string.IsNullOrEmpty(oldobj) && !String.IsNullOrEmpty(newobj)) return EventType.Added;
+            if (string.IsNullOrEmpty(oldobj) && !String.IsNullOrEmpty(newobj)) return EventType.Created;
             if (!string.IsNullOrEmpty(oldobj) && string.IsNullOrEmpty(newobj)) return EventType.Deleted;
-            return EventType.Modified;
+            return EventType.Updated;
         }
 
         private async Task<CommentType> GetCommentTypeAsync(string oldobj, string newobj)

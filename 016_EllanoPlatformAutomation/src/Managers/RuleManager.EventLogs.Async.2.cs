@@ -90,7 +90,7 @@ namespace Ellano.Platform.Automation.Managers
                                     var autocompletereport = await reportmanager.GetReportAsync(query, Convert.ToInt64(autocompleteproperties["ReportId"]));
                                     if (autocompletereport?.Result != null)
                                     {
-                                        if (obj.EventType == EventType.PropertyChanged)
+                                        if (obj.EventType == EventType.Updated)
                                         {
                                             var textColumn = autocompleteproperties["TextColumn"].ToString();
                                             var valueColumn = autocompleteproperties["ValueColumn"].ToString();

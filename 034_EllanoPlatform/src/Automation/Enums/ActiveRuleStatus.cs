@@ -8,6 +8,10 @@ namespace Ellano.Platform.Automation.Enums
         Active = 1,
         InProgress = 2,
         Complete = 3,
-        InActive = 4
+        InActive = 4,
+
+        // Other names callers read the same members under.
+        _Active = Active,
+        _Completed = Complete
     }
 }

@@ -10,6 +10,9 @@ namespace Ellano.Platform.Automation.Enums
         [LocalizableString("NormalMode")]
         NormalMode = 1,
         [LocalizableString("AdvancedMode")]
-        AdvancedMode = 2
+        AdvancedMode = 2,
+
+        // Other names callers read the same members under.
+        Normal = NormalMode
     }
 }

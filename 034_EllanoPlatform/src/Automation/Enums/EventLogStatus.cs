@@ -7,6 +7,16 @@ namespace Ellano.Platform.Automation.Enums
     {
         Active = 1,
         InProgress = 2,
-        Complete = 3
+        Complete = 3,
+
+        // Other names callers read the same members under.
+        Initiated = Active,
+        Inprogress = InProgress,
+        Running = InProgress,
+        Completed = Complete,
+        _Complete = Complete,
+
+        // A log saved while rule actions are disabled; rules never pick it up.
+        Disabled = 4
     }
 }

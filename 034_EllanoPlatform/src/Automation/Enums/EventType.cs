@@ -26,6 +26,20 @@ namespace Ellano.Platform.Automation.Enums
         [FriendlyName("Deleted")]
         Deleted = 8,
         [FriendlyName("Result Action")]
-        ResultAction = 9
+        ResultAction = 9,
+
+        // Event types the automation (016) names.
+        [FriendlyName("Custom Event")]
+        CustomEvent = 10,
+        [FriendlyName("Deal Stage Change")]
+        DealStageChange = 11,
+
+        // Other names callers read the same members under.
+        StageChanged = CustomEvent,
+        DataChanged = CustomEvent,
+        ProviderEvent = ResultAction,
+        ActionResult = ResultAction,
+        Callback = ResultAction,
+        Others = Event
     }
 }

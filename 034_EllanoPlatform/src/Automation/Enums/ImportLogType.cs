@@ -6,6 +6,9 @@ namespace Ellano.Platform.Automation.Enums
     public enum ImportLogType
     {
         NotificationRules = 1,
-        EventTemplates =2
+        EventTemplates =2,
+
+        // An import step that failed (016 RuleManager).
+        Error = 3
     }
 }

@@ -29,6 +29,10 @@ namespace Ellano.Platform.Automation.Enums
         [FriendlyName("Report", Constants.Actions.Report)]
         Report = 9,
         WebView = 10,
-        SubscribedView = 11
+        SubscribedView = 11,
+
+        // Notification types the automation (016) sends.
+        PdfView = 12,
+        Workflow = 13
     }
 }

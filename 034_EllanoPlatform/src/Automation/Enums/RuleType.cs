@@ -6,7 +6,11 @@ namespace Ellano.Platform.Automation.Enums
     public enum RuleType
     {
         Event =1,
-        Scheduler = 2
-    }
+        Scheduler = 2,
+
+        // Other names callers read the same members under.
+        EventBased = Event,
+        ScheduleBased = Scheduler
+}
 
 }

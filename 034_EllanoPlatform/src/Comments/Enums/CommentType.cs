@@ -22,6 +22,11 @@ namespace Ellano.Platform.Comments.Enums
         /// Event is the highest value. Add any new member after it with a new number rather than
         /// reusing one.
         /// </summary>
-        Event = 9           //handles event invite requests as comment
+        Event = 9, //handles event invite requests as comment
+
+        // Other names callers read the same members under.
+        Added = Create,
+        Edited = Update,
+        Deleted = Delete
     }
 }

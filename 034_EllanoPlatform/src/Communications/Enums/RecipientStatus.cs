@@ -58,6 +58,10 @@ namespace Ellano.Platform.Communications.Enums
 		/// <summary>
 		/// Represents the Completed
 		/// </summary>
-		Completed = 11
-	}
+		Completed = 11,
+
+		// Other names callers read the same members under.
+		Open = UnRead,
+		NotSent = AwaitToSend
+    }
 }

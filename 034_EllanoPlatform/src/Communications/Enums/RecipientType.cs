@@ -18,6 +18,9 @@ namespace Ellano.Platform.Communications.Enums
 		/// <summary>
 		/// The BCC field.
 		/// </summary>
-		BCC = 3
+		BCC = 3,
+
+		// Other names callers read the same members under.
+		To = TO
     }
 }

@@ -12,5 +12,8 @@ public enum ReminderType
 	Notification = 6,
 	Process = 7,
 	Chat = 8,
-	PopUpNotification = 9
+	PopUpNotification = 9,
+
+	// Reminders sent by automation rules (016).
+	Automation = 10
 }

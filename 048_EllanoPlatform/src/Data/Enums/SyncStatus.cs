@@ -9,6 +9,9 @@ namespace Ellano.Platform.Data.Enums
         DeActive=2,
         InProgress=3,
         Success=4,
-        Error=5
+        Error=5,
+
+        // Other names callers read the same members under.
+        Failed = Error
     }
 }

@@ -40,7 +40,14 @@ namespace Ellano.Platform.Data.Enums
 
         Weekly = 15,
 
-        Daily = 16
-    
+        Daily = 16,
+
+        // Other names callers read the same members under.
+        Day = Days,
+        Hour = Hours,
+        Minute = Minutes,
+        Month = Months,
+        Year = Years,
+        Second = Seconds
     }
 }
