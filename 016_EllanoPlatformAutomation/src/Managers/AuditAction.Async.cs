@@ -64,7 +64,7 @@ namespace Ellano.Platform.Automation.Managers
                 // Only audit rows with IsSynced equal to 1 are picked up, at most 1000 per run,
                 // oldest createddate first, so changes are applied in the order they were
                 // recorded.
-                var filter = Exp.Eq(ErpInfos.AuditProcess.Property.IsSynced.ToString(), 1);
+                var filter = Exp.Eq(ErpInfos.AuditProcess.Property.SyncStatusId.ToString(), 1);
                 sRequest.SetPaging(0, 1000);
                 sRequest.SortBy(new Ellano.Data.Sorting.SortList { new Ellano.Data.Sorting.Sort("createddate", SortOrder.Ascending) });
                 var syncDataList = await _nsRepository.GetListAsync<AuditEntity>(sRequest.Filter(filter));

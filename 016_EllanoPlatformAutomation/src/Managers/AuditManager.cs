@@ -295,7 +295,7 @@ namespace Ellano.Platform.Automation.Managers
                 dbcontxt.GetType().GetMethod("RegisterDatabase").Invoke(dbcontxt, new string[] { tenantid.ToString() });
                 var srequest = SelectRequest.FromRequest(request);
                 Exp filter = Exp.Eq(AuditProperty.AuditStatusId.ToString(), (int)AuditStatus.COMPLETED);
-                filter &= Exp.Eq(AuditProperty.AssignedTenantId.ToString(), tenantid);
+                filter &= Exp.Eq(AuditProperty.tenantid.ToString(), tenantid);
                 srequest.SetPaging(0, limit);
                 // Oldest first, so the transaction cut off at the page end is always the most
                 // recent one and earlier transactions are processed whole.
@@ -346,7 +346,7 @@ namespace Ellano.Platform.Automation.Managers
                         // Only FAILED rows of this transaction and tenant whose LogStatusId is 2
                         // or 4 are archived and deleted; other rows stay in the audit collection.
                         Exp filter1 = Exp.Eq(AuditProperty.AuditStatusId.ToString(), (int)AuditStatus.FAILED);
-                        filter1 &= Exp.Eq(AuditProperty.AssignedTenantId.ToString(), tenantid);
+                        filter1 &= Exp.Eq(AuditProperty.tenantid.ToString(), tenantid);
                         filter1 &= Exp.Eq(AuditProperty.TransactionId.ToString(), item.Key);
                         Exp filter2 = Exp.Eq(AuditProperty.LogStatusId.ToString(), 2);
                         filter2 |= Exp.Eq(AuditProperty.LogStatusId.ToString(), 4);

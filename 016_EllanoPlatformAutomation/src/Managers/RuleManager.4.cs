@@ -274,7 +274,7 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<List<Infos.Event>>> GetAllEventsByDocTypeIdAsync(SelectRequest srequest, long doctypeid)
         {
-            var filter = Exp.Eq(Event.Property.DocTypeId.ToString(), doctypeid);
+            var filter = Exp.Eq(Event.Property.DoctypeId.ToString(), doctypeid);
             return await GetListAsync<Infos.Event>(srequest.Filter(filter));
         }
 

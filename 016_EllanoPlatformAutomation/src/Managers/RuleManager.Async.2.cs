@@ -169,7 +169,7 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<Infos.Rule>> GetRuleAsync(SelectRequest sRequest, string ruleName)
         {
-            Exp filter = Exp.Eq(Infos.Rule.Property.Name.ToString(), ruleName);
+            Exp filter = Exp.Eq(Infos.Rule.Property.RuleName.ToString(), ruleName);
             // Narrows the caller's filter to the rule name. GetSingleAsync returns one match.
             filter = sRequest.Filter() == null ? filter : sRequest.Filter() & filter;
 

@@ -122,7 +122,7 @@ namespace Ellano.Platform.Automation.Managers
         public async Task<SelectResponse<RuleAction>> GetRuleActionAsync(SelectRequest request,  long RuleId, string RuleActionName)  
         {
             var filter = Exp.Eq(RuleAction.Property.RuleId .ToString(), RuleId);
-            filter &= Exp.Eq(RuleAction.Property.Name.ToString(), RuleActionName);
+            filter &= Exp.Eq(RuleAction.Property.RuleActionName.ToString(), RuleActionName);
             // Any filter already on the request is ANDed with the rule and name match rather than
             // replaced by it. If the request has no filter, the new filter is used alone.
             filter = request.Filter() == null ? filter : request.Filter() & filter;

@@ -21,7 +21,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(ApiName = "get secondarylogrelation by doctypeid", AppName = "notificationrule", Description = "get secondary log reltion by doctypeid", UniqueName = "ellano_eventtemplate_getsecondarylogbydoctypeid", MethodName = "getsecondarylogrelationbydoctypeid", ModuleName = "platform", PackageName = "ellano", ParamName1 = "doctypeid")]
         public async Task<SelectResponse<List<SecondaryLog>>> GetSecondaryLogsByDoctypeIdAsync(SelectRequest selectRequest, long doctypeid)
         {
-            Exp filter = Exp.Eq(SecondaryLog.Property.RelationDocTypeId.ToString(), doctypeid);
+            Exp filter = Exp.Eq(SecondaryLog.Property.relationdoctypeid.ToString(), doctypeid);
             // This replaces any filter already on the request instead of combining with it, unlike
             // the lookups by id.
             selectRequest.Filter(filter);
@@ -138,7 +138,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(ApiName = "get secondarylogrelation", AppName = "notificationrule", Description = "get secondary log reltion", UniqueName = "ellano_eventtemplate_getsecondarylog", MethodName = "getsecondarylogrelation", ModuleName = "platform", PackageName = "ellano")]
         public async Task<SelectResponse<SecondaryLog>> GetSecondaryLogRelationById(SelectRequest request, long logrelationid)
         {
-            Exp filter = Exp.Eq(SecondaryLog.Property.LogRelationId.ToString(), logrelationid);
+            Exp filter = Exp.Eq(SecondaryLog.Property.logrelationid.ToString(), logrelationid);
             // Any caller-supplied filter is kept and ANDed with the id match.
             filter = request.Filter() == null ? filter : request.Filter() & filter;
             return await this.GetSingleAsync<SecondaryLog>(request.Filter(filter));
@@ -147,10 +147,10 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<SecondaryLog>> GetSecondaryLogDataByValuesAsync(SelectRequest selectRequest, long installedappid, long doctypeid, long docpropertyid)
         {
-            Exp filter = Exp.Eq(SecondaryLog.Property.InstalledAppId.ToString(), installedappid);
+            Exp filter = Exp.Eq(SecondaryLog.Property.installedappid.ToString(), installedappid);
             // The doc type is matched against RelationDocTypeId, while the property is matched
             // against the primary DocPropertyId.
-            Exp filter1 = Exp.Eq(SecondaryLog.Property.RelationDocTypeId.ToString(), doctypeid);
+            Exp filter1 = Exp.Eq(SecondaryLog.Property.relationdoctypeid.ToString(), doctypeid);
             Exp filter2 = Exp.Eq(SecondaryLog.Property.DocPropertyId.ToString(), docpropertyid);
             var filter3 = filter & filter1 & filter2;
             selectRequest.Filter(filter3);
@@ -159,18 +159,18 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<List<SecondaryLog>>> GetSecondaryLogsByInstalledAppIdAsync(SelectRequest selectRequest, long installedappid)
         {
-            Exp filter = Exp.Eq(SecondaryLog.Property.InstalledAppId.ToString(), installedappid);
+            Exp filter = Exp.Eq(SecondaryLog.Property.installedappid.ToString(), installedappid);
             selectRequest.Filter(filter);
             return await this.GetListAsync<SecondaryLog>(selectRequest);
         }
 
         public async Task<SelectResponse<List<SecondaryLog>>> GetPrimaryAndSecondaryLogsAsync(SelectRequest selectRequest, long installedappid, bool ispriority)
         {
-            Exp filter = Exp.Eq(SecondaryLog.Property.InstalledAppId.ToString(), installedappid);
+            Exp filter = Exp.Eq(SecondaryLog.Property.installedappid.ToString(), installedappid);
             // When ispriority is false no priority filter is applied, so all relations of the app
             // are returned, not only the non-priority ones.
             if (ispriority == true)
-                filter &= Exp.Eq(SecondaryLog.Property.IsPriority.ToString(), ispriority);
+                filter &= Exp.Eq(SecondaryLog.Property.ispriority.ToString(), ispriority);
             selectRequest.Filter(filter);
             return await this.GetListAsync<SecondaryLog>(selectRequest);
         }
@@ -209,7 +209,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(ApiName = "get eventtemplatekeys by doctypeid", AppName = "notificationrule", Description = "get eventtemplate keys by doctypeid", UniqueName = "ellano_eventtemplatekeysbydoctypeid_get", MethodName = "geteventtemplatekeysbydoctypeid", ModuleName = "platform", PackageName = "ellano", ParamName1 = "doctypeid")]
         public async Task<SelectResponse<List<EventTemplateKey>>> GetEventTemplateKeysByDocTypeIdAsync(SelectRequest request, long DocTypeId)
         {
-            Exp filter = Exp.Eq(EventTemplateKey.Property.DoctypeId.ToString(), DocTypeId);
+            Exp filter = Exp.Eq(EventTemplateKey.Property.EventDocTypeId.ToString(), DocTypeId);
             filter = request.Filter() == null ? filter : request.Filter() & filter;
             return await this.GetListAsync<EventTemplateKey>(request.Filter(filter));
         }

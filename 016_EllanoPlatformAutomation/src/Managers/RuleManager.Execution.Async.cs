@@ -22,6 +22,9 @@ using ExecuteAction = Ellano.Platform.Automation.Infos.ExecuteAction;
 using ExecuteActionItem = Ellano.Platform.Automation.Infos.ExecuteActionItem;
 using Microsoft.Extensions.Configuration;
 using Rule = Ellano.Platform.Automation.Infos.Rule;
+using RuleAction = Ellano.Platform.Automation.Infos.RuleAction;
+using ActionRecipient = Ellano.Platform.Automation.Infos.ActionRecipient;
+using RuleProvider = Ellano.Platform.Automation.Infos.RuleProvider;
 
 namespace Ellano.Platform.Automation.Managers
 {
@@ -97,7 +100,7 @@ namespace Ellano.Platform.Automation.Managers
                                 AppIdentity old_identity = request.Identity;
                                 Console.WriteLine("Executing rule : " + rule.Result.RuleName);
                                 //identity SCHEDULED
-                                if (rule.Result.RuleTypeId == (int)RuleTypes._Scheduled)
+                                if (rule.Result.RuleTypeId == (int)RuleType.Scheduler)
                                 {
                                     Console.WriteLine();
                                     Console.WriteLine("SCHEDULED rule : " + rule.Result.RuleName);
@@ -245,7 +248,7 @@ namespace Ellano.Platform.Automation.Managers
                                                     // example, FromStage 2 and ToStage 3 need OldValue
                                                     // "2" and NewValue "3". A non-numeric value throws,
                                                     // and the action-level catch handles it.
-                                                    if (activeRule.EventTypeId == (int)EventTypes._Modified && ruleAction.FromStage != 0 && ruleAction.ToStage != 0)
+                                                    if (activeRule.EventTypeId == (int)EventType.Updated && ruleAction.FromStage != 0 && ruleAction.ToStage != 0)
                                                         isexecute = ruleAction.FromStage == Convert.ToInt64(activeRule.OldValue) && ruleAction.ToStage == Convert.ToInt64(activeRule.NewValue);
                                                     if (isexecute)
                                                     {
@@ -356,7 +359,7 @@ namespace Ellano.Platform.Automation.Managers
                                 if (activeRuleId > 0)
                                 {
                                     DateTime previousSchedulerDate = activeRule.NextScheduleDate;
-                                    if (rule.Result.RuleTypeId == (int)RuleTypes._Scheduled)
+                                    if (rule.Result.RuleTypeId == (int)RuleType.Scheduler)
                                     {
                                         // Counted in memory only for this check. An Iterations
                                         // value of 0 means no limit. For example, with Iterations

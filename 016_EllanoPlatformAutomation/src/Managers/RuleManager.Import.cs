@@ -285,7 +285,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(UniqueName = "ellano_ruleprovider_get" , ModuleName = "platform" , PackageName = "ellano" , ApiName = "get ruleprovider" , MethodName = "getruleprovider" , AppName = "notificationrule" , Description = "get ruleprovider" , ParamName1 = "RuleProviderId")]
         public async Task<SelectResponse<RuleProvider>> GetRuleProviderAsync(SelectRequest request, long RuleProviderId)
         {
-            Exp filter = Exp.Eq(RuleProvider.Property.RULEPROVIDERID.ToString(), RuleProviderId);
+            Exp filter = Exp.Eq(RuleProvider.Property.RuleProviderId.ToString(), RuleProviderId);
             // The id condition is ANDed onto any caller filter, so the caller can narrow the
             // result but never widen it past this id.
             filter = request.Filter() == null ? filter : request.Filter()&filter;
@@ -300,7 +300,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(UniqueName = "ellano_ruleproviders_getbyappid" , ModuleName = "platform" , PackageName = "ellano" , ApiName = "get ruleproviders by appid" , MethodName = "getruleprovidersbyappid" , AppName = "notificationrule" , Description = "get ruleproviders" , ParamName1 = "InstalledAppId")]
         public async Task<SelectResponse<List<RuleProvider>>> GetRuleProvidersAsync(SelectRequest request, long InstalledAppId)
         {
-            Exp filter = Exp.Eq(RuleProvider.Property.INSTALLEDAPPID.ToString(), InstalledAppId);
+            Exp filter = Exp.Eq(RuleProvider.Property.InstalledAppId.ToString(), InstalledAppId);
             // As above, the app id condition is always added to the caller's filter.
             filter = request.Filter() == null ? filter : request.Filter()&filter;
             return await base.GetListAsync<RuleProvider>(request.Filter(filter));
@@ -401,7 +401,7 @@ namespace Ellano.Platform.Automation.Managers
                 Exp exp = srequest.Filter();
                 // The term must equal the provider name exactly; it is not a prefix or contains
                 // match.
-                exp &= Exp.Eq(RuleProvider.Property.RULEPROVIDERNAME.ToString(), term);
+                exp &= Exp.Eq(RuleProvider.Property.RuleProviderName.ToString(), term);
                 srequest.Filter(exp);
             }
             var data = await GetRuleProvidersAsync(srequest, InstalledAppId);

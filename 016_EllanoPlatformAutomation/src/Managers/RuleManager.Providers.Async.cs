@@ -50,7 +50,7 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<Infos.RuleProvider>> GetRuleProviderAsync(SelectRequest request, string RuleProviderName)
         {
-            var filter = Exp.Eq(Infos.RuleProvider.Property.RULEPROVIDERNAME.ToString(), RuleProviderName);
+            var filter = Exp.Eq(Infos.RuleProvider.Property.RuleProviderName.ToString(), RuleProviderName);
 
             // Keeps any filter already on the request and ANDs the name match onto it, instead of
             // replacing it.
@@ -175,7 +175,7 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<ActionRecipient>> GetExternalRecipientsAsync(SelectRequest request, long ruleactionid)
         {
-            var ex = Exp.Eq(ActionRecipient.Property.RULEACTIONID.ToString(), ruleactionid);
+            var ex = Exp.Eq(ActionRecipient.Property.RuleActionId.ToString(), ruleactionid);
 
 
             return await GetSingleAsync<ActionRecipient>(request.Filter(ex));
@@ -184,7 +184,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(ApiName = "Get ActionRecipient", AppName = "notificationrule", Description = "To get ActionRecipient", UniqueName = "ellano_ruleproviders_getactionrecipient", MethodName = "getactionrecipient", ModuleName = "platform", PackageName = "ellano", ParamName1 = "RuleActionId")]
         public async Task<SelectResponse<ActionRecipient>> GetActionRecipientAsync(SelectRequest request, long RuleActionId)
         {
-            var filter = Exp.Eq(ActionRecipient.Property.RULEACTIONID.ToString(), RuleActionId);
+            var filter = Exp.Eq(ActionRecipient.Property.RuleActionId.ToString(), RuleActionId);
 
             // Same pattern as above: combines the caller's filter with the rule action match.
             filter = request.Filter() == null ? filter : request.Filter() & filter;

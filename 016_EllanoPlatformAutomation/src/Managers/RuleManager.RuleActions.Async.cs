@@ -94,7 +94,7 @@ namespace Ellano.Platform.Automation.Managers
 			List<User> users = new List<User>();
 			IFollowerManager follwermanager = Dependency.DependencyConfig.Resolve<IFollowerManager>();
 			IIdentityManager getUsers = Dependency.DependencyConfig.Resolve<IIdentityManager>();
-			Exp filter = Exp.Eq(Follower.Property.EntityRecordId.ToString(), PrimaryKeyId);
+			Exp filter = Exp.Eq("RefId", PrimaryKeyId);
 			// The request filter is replaced, not combined, so any caller filter is dropped for
 			// the follower lookup.
 			srequest.Filter(filter);

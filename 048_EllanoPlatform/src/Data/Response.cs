@@ -20,6 +20,8 @@ namespace Ellano.Platform.Data
         Fail = Error,
         Failure = Error,
         Failed = Error,
+        ERROR = Error,
+        _Error = Error,
 
         // Statuses callers test for that no repository call sets.
         None = 3,
@@ -28,7 +30,8 @@ namespace Ellano.Platform.Data
         Exception = 6,
         NoContent = 7,
         NoRecords = 8,
-        NullParams = 9
+        NullParams = 9,
+        DataError = 10
     }
 
     /// <summary>

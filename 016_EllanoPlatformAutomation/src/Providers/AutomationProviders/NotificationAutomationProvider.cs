@@ -21,6 +21,10 @@ using Event = Ellano.Platform.Automation.Infos.Event;
 using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
 using InstantReminder = Ellano.Platform.Reminders.Infos.InstantReminder;
 using Recipient = Ellano.Platform.Communications.Requests.Recipient;
+using Reminder = Ellano.Platform.Reminders.Requests.Reminder;
+using RedirectOptions = Ellano.Platform.Reminders.Requests.RedirectOptions;
+using ReminderType = Ellano.Platform.Reminders.Enums.ReminderType;
+using ReminderStatus = Ellano.Platform.Reminders.Enums.ReminderStatus;
 
 namespace Ellano.Platform.Automation.Providers.AutomationProviders
 {
@@ -140,7 +144,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
                 // undefined name throws.
                 var urltype = (NotificationType)Enum.Parse(typeof(NotificationType), ruleActionInfo.String4.ToString());
 
-                Reminder messRequest = new Reminder { Message = body,Subject=subject,ReminderUrl=DetailsUrl, ReminderTypeId = (int)ReminderTypes.Info, FromUserId = request.Identity.UserId, FromEllanoId = request.Identity.EllanoId,ReminderDate = DateTime.UtcNow,ReminderStatusId = (int)ReminderStatuses.Initiated, RuleActionId= ruleActionInfo.RuleActionId,ExecutedActionId= ruleActionInfo.ExecuteActionId,UrlType= urltype.ToString(), RefGuid=refguid, RedirectOptions= redirectobj };
+                Reminder messRequest = new Reminder { Message = body,Subject=subject,ReminderUrl=DetailsUrl, ReminderTypeId = (int)ReminderType.Notification, FromUserId = request.Identity.UserId, FromEllanoId = request.Identity.EllanoId,ReminderDate = DateTime.UtcNow,ReminderStatusId = (int)ReminderStatus.Created, RuleActionId= ruleActionInfo.RuleActionId,ExecutedActionId= ruleActionInfo.ExecuteActionId,UrlType= urltype.ToString(), RefGuid=refguid, RedirectOptions= redirectobj };
 
 
                 ActionResponse result = ActionResponse.CreateSuccessResponse("Sent");
@@ -187,7 +191,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
                 // String4 carries the reminder type id, and a non-numeric value throws.
                 int remindertypeid = Convert.ToInt32(instantreminderinfo.String4);
 
-                Reminder messRequest = new Reminder { Message = body, Subject = subject, ReminderUrl = DetailsUrl, ReminderTypeId = remindertypeid, FromUserId = request.Identity.UserId, FromEllanoId = request.Identity.EllanoId, ReminderDate = DateTime.UtcNow, ReminderStatusId = (int)ReminderStatuses.Initiated ,RedirectOptions=new RedirectOptions() };
+                Reminder messRequest = new Reminder { Message = body, Subject = subject, ReminderUrl = DetailsUrl, ReminderTypeId = remindertypeid, FromUserId = request.Identity.UserId, FromEllanoId = request.Identity.EllanoId, ReminderDate = DateTime.UtcNow, ReminderStatusId = (int)ReminderStatus.Created ,RedirectOptions=new RedirectOptions() };
 
                 // UrlType is set to Details only when a URL resolved. Otherwise it stays unset.
                 if (!string.IsNullOrEmpty(DetailsUrl))

@@ -38,7 +38,8 @@ namespace Ellano.Platform.Automation.Infos
             /// <summary>
             /// The enum says RefGuid while the property is RefGuId; the case differs.
             /// </summary>
-            RefGuid
+            RefGuid,
+            AuditId
         }
         public string _id { get; set; }
         public string OldObject { get; set; }

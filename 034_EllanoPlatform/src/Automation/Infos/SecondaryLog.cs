@@ -25,7 +25,8 @@ namespace Ellano.Platform.Automation.Infos
             ispriority,
 			logrelationid,
 			DocTypeId,
-			DocPropertyId
+			DocPropertyId,
+			relationdoctypeid
         }		// end enum Property
 
         public Int64 LogRelationId { get; set; }
