@@ -36,6 +36,15 @@ namespace Ellano.Platform.Automation.Managers
 {
     internal partial class AuditManager : BaseManager, IAuditManager
     {
+        // Per-process caches the lookups below fill on a miss (tenant-checked on read).
+        private static List<DocType> doctypes = new List<DocType>();
+        private static List<DocProperty> docproperties = new List<DocProperty>();
+        private static List<DocPropertyRelation> docpropertyrelations = new List<DocPropertyRelation>();
+        private static List<AppDoctype> appDoctypes = new List<AppDoctype>();
+        private static List<AppDoctypeRelation> appDoctypeRelations = new List<AppDoctypeRelation>();
+        private static List<Ellano.Platform.Automation.Infos.Event> eventslist = new List<Ellano.Platform.Automation.Infos.Event>();
+        private static List<Tenant> commontenants = new List<Tenant>();
+
         private async Task<long> CreateCommentAsync(ActionRequest arequest, string docname, long refid, string refguid, EventType eventtype, CommentType commenttype)
         {
             // A null docname leaves the comment body and subject empty, but the comment is still

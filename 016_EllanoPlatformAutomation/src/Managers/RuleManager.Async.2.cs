@@ -21,6 +21,8 @@ using Ellano.Helpers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Reminders.Managers;
 using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
+using RuleProvider = Ellano.Platform.Automation.Infos.RuleProvider;
+using Event = Ellano.Platform.Automation.Infos.Event;
 
 
 namespace Ellano.Platform.Automation.Managers
@@ -197,7 +199,7 @@ namespace Ellano.Platform.Automation.Managers
         /// </summary>
         private async Task<SelectResponse<List<Infos.Rule>>> _GetActiveRuleConfigurationsAsync(SelectRequest sRequest)
         {
-            var filter = Exp.Eq(Infos.Rule.Property.StatusId.ToString(), (int)Ellano.Platform.Objects.RowStatus.Active);
+            var filter = Exp.Eq(Infos.Rule.Property.StatusId.ToString(), (int)Ellano.Platform.Data.RowStatus.Active);
             sRequest.Filter(filter);
             return await GetListAsync<Infos.Rule>(sRequest);
         }
@@ -252,7 +254,7 @@ namespace Ellano.Platform.Automation.Managers
                     RefId = 0,
                     RefGuId = "",
                     RuleId = ruleId,
-                    statusid = (int)Ellano.Platform.Objects.RowStatus.Active,
+                    statusid = (int)Ellano.Platform.Data.RowStatus.Active,
                     NextScheduleDate = ruleRequest.StartDate,
                     lastupdateddate = ruleRequest.StartDate,
                 };

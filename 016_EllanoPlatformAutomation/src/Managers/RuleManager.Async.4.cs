@@ -20,6 +20,7 @@ using System.Collections.Generic;
 using System.Dynamic;
 using Event = Ellano.Platform.Automation.Infos.Event;
 using RuleAction = Ellano.Platform.Automation.Infos.RuleAction;
+using FormRole = Ellano.Platform.Forms.Infos.FormRole;
 
 namespace Ellano.Platform.Automation.Managers
 {
@@ -33,7 +34,7 @@ namespace Ellano.Platform.Automation.Managers
             var filter = Exp.Eq(AppConfiguration.Property.InstalledAppId.ToString(), installedappid);
             // Only apps in Created or Published status are listed. Line 49 narrows this further to
             // each app's default configuration.
-            filter &= Exp.In(AppConfiguration.Property.Status.ToString(), new int[] { (int)AppStatus.Created, (int)AppStatus.Published });
+            filter &= Exp.In(AppConfiguration.Property.StatusId.ToString(), new int[] { (int)AppStatus.Created, (int)AppStatus.Published });
             filter &= Exp.Eq(AppConfiguration.Property.IsDefault.ToString(), 1);
             var res = await  GetListAsync<AppConfiguration>(srequest.Filter(filter));
            
@@ -44,7 +45,7 @@ namespace Ellano.Platform.Automation.Managers
                
                 foreach (var info in res.Result)
                 {
-                    var filter1 = Exp.Eq(FormRole.Property.ConfigurationIdProp.ToString(), info.AppConfigurationId);
+                    var filter1 = Exp.Eq(FormRole.Property.AppConfigurationId.ToString(), info.AppConfigurationId);
                     // Only the first FormRole for each default configuration is used. A
                     // configuration with no FormRole is left out of the list without any error.
                     var result = await GetSingleAsync<FormRole>(srequest.Filter(filter1));
@@ -96,7 +97,7 @@ namespace Ellano.Platform.Automation.Managers
             // reflection, and that provider supplies the result actions it offers.
             var Provider = helper.Create<IActionProvider>(Actioninfo.Result.AssemblyName);
 
-            foreach (Ellano.Platform.Automation.Requests.Event resultaction in Provider.GetResultActions())
+            foreach (Ellano.Platform.Automation.Infos.Event resultaction in Provider.GetResultActions())
             {
                 // Each result action is looked up by system and event name and created when
                 // missing, so the same call reuses the stored events. Entries that come back null

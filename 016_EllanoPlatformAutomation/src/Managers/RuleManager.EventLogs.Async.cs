@@ -67,7 +67,7 @@ namespace Ellano.Platform.Automation.Managers
 
 
                 request.DisableEventLog = true;
-                var subres = await this._repository.SaveAsync<ActiveEventLogEntity>(request, entity);
+                var subres = await _repository.SaveAsync<ActiveEventLogEntity>(request, entity);
                 entity = subres.Result;
 
                 if(requestTrans.StartedLocal) await ((Request)(request)).CommitTransactionAsync(false, "SaveActiveEventLogAsync", "/opt/galmelio/ellano/platform.automation/Platform.Automation/Managers/Rules/RuleManager.EventLogs.Async.cs", 558);

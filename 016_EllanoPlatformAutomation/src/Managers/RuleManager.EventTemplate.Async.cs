@@ -104,7 +104,7 @@ namespace Ellano.Platform.Automation.Managers
                 }
                 else
                 {
-                    entity = await this._repository.GetAsync<SecondaryLogEntity>(srequest, obj.LogRelationId);
+                    entity = await _repository.GetAsync<SecondaryLogEntity>(srequest, obj.LogRelationId);
 
                 }
                 // Event logging is turned off only around the save, so that storing the relation
@@ -118,7 +118,7 @@ namespace Ellano.Platform.Automation.Managers
                 entity.InstalledAppId = obj.InstalledAppId;
                 entity.IsPriority = obj.IsPriority;
 
-                var savedata = await this._repository.SaveAsync<SecondaryLogEntity>(request, entity);
+                var savedata = await _repository.SaveAsync<SecondaryLogEntity>(request, entity);
                 request.DisableEventLog = false;
 
                 // The commit happens before the read-back below, so the saved row is committed

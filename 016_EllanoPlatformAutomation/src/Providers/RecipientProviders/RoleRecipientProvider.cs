@@ -16,6 +16,7 @@ namespace Ellano.Platform.Automation.Providers.RecipientProviders
     using Membership = Membership.Resources;
     using Ellano.Platform.Membership.Managers;
     using Recipient = Ellano.Platform.Communications.Requests.Recipient;
+    using InternalRole = Ellano.Platform.Membership.Enums.InternalRole;
 
     /// <summary>
     /// Recipient lists are pipe-separated strings of role ids locally and of InternalRole names in

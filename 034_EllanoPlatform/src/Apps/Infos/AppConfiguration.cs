@@ -34,6 +34,7 @@ namespace Ellano.Platform.Apps.Infos
             StatusId,
             AppPermissionId,
             Ungrouped,
+            IsDefault,
         }
         #endregion
         #region #3 Constructors 'Public'
