@@ -157,45 +157,6 @@ namespace Ellano.Platform.Automation.Managers
         }
 
 
-        /// <summary>
-        /// Returns every key of the template, highest TemplateKeyId first. Because of this order,
-        /// the first key for a report is the one that fetches and caches its row.
-        /// </summary>
-        public async Task<SelectResponse<List<EventTemplateKey>>> GetEventTemplateKeysAsync(SelectRequest request, int templateId)
-        {
-            return await _repository.GetAsync<EventTemplateKeyEntity>(
-                request
-                 .Select(x1 => new
-                 {
-                     x1.TemplateKeyId,
-                     x1.KeyColumnName,
-                     x1.ReportColumnName,
-                     x1.KeyName,
-                     x1.ReportId,
-                     x1.DoctypeName,
-                     x1.DocpropertyName,
-                     x1.TableName,
-                     x1.TableColumnName,
-                     x1.ReportQuery
-                 })
-                 .Where(Op<EventTemplateKeyEntity>.Equal(x1 => x1.TemplateId, templateId))
-                 .OrderByDescending(x1 => x1.TemplateKeyId),
-                ked => new EventTemplateKey()
-                {
-                    TemplateKeyId = ked.ToInteger("TemplateKeyId"),
-                    KeyColumnName = ked.ToString("KeyColumnName"),
-                    ReportColumnName = ked.ToString("ReportColumnName"),
-                    KeyName = ked.ToString("KeyName"),
-                    ReportId = ked.ToInteger("ReportId"),
-                    DoctypeName = ked.ToString("DoctypeName"),
-                    DocpropertyName = ked.ToString("DocpropertyName"),
-                    TableName = ked.ToString("TableName"),
-                    TableColumnName = ked.ToString("TableColumnName"),
-                    ReportQuery = ked.ToString("ReportQuery"),
-                    TemplateId = templateId
-
-                });
-        }
 
         #endregion
     }

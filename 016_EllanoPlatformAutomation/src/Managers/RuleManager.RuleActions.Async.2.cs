@@ -167,7 +167,7 @@ namespace Ellano.Platform.Automation.Managers
                 {
                     var srequest = SelectRequest.FromRequest(request);
                     var rpinfo = await GetRecipientProvidersAsync(srequest);
-                    var dictObj = obj.RecipientsData;
+                    IDictionary<string, object> dictObj = obj.RecipientsData;
                     var isNewEntity = true;
                     var options = new EntityOptions
                     {
