@@ -13,7 +13,8 @@ public enum ReminderType
 	Process = 7,
 	Chat = 8,
 	PopUpNotification = 9,
+	File = 10,
 
 	// Reminders sent by automation rules (016).
-	Automation = 10
+	Automation = 11
 }
