@@ -33,7 +33,7 @@ namespace Ellano.Platform.Automation.Managers
         /// response. A report column, doc property or existing provider that is not found is
         /// skipped without logging, and the save still runs with that id left unset.
         /// </summary>
-        public async Task<ActionResponse<RuleProvider>> SaveRuleProviderAsync(ActionRequest request, RuleProvider item, string logProcessId)
+        public async Task<ActionResponse<RuleProvider>> SaveRuleProviderAsync(ActionRequest request, Providers.RuleProvider item, string logProcessId)
 
         {
 
@@ -78,7 +78,7 @@ namespace Ellano.Platform.Automation.Managers
 
                     logMessage.LogType = Convert.ToInt32(ImportLogType.Warning);
 
-                    await saveImportErrorLogAsync(this, request, logMessage);
+                    await saveImportErrorLogAsync(request, logMessage);
 
                     // Nothing has been saved yet, so returning here leaves no partial provider
                     // behind.
@@ -110,7 +110,7 @@ namespace Ellano.Platform.Automation.Managers
 
                     logMessage.LogType = Convert.ToInt32(ImportLogType.Warning);
 
-                    await saveImportErrorLogAsync(this, request, logMessage);
+                    await saveImportErrorLogAsync(request, logMessage);
 
                     // Returning here skips the provider name, doc type and save steps entirely.
                     return ActionResponse<RuleProvider>.CreateErrorResponse("501", "Failed to Import Report");
@@ -210,7 +210,7 @@ namespace Ellano.Platform.Automation.Managers
 
                     logMessage.LogType = Convert.ToInt32(ImportLogType.Warning);
 
-                    await saveImportErrorLogAsync(this, request, logMessage);
+                    await saveImportErrorLogAsync(request, logMessage);
 
                     return ActionResponse<RuleProvider>.CreateErrorResponse("1", item.DoctypeUniqueId + "Does Not Exist");
                 }
@@ -234,7 +234,7 @@ namespace Ellano.Platform.Automation.Managers
 
                 logMessage.LogType = Convert.ToInt32(ImportLogType.Warning);
 
-                await saveImportErrorLogAsync(this, request, logMessage);
+                await saveImportErrorLogAsync(request, logMessage);
 
                 // The caller gets the save's own message, while the import log only records the
                 // provider name.

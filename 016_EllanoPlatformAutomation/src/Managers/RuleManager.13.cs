@@ -17,7 +17,7 @@ namespace Ellano.Platform.Automation.Managers
 
 
         //Consumer Export Method
-        public async Task<SelectResponse<Rule>> ExportRuleAsync(SelectRequest sRequest, long ruleId)
+        public async Task<SelectResponse<Rule>> _ExportRuleAsync(SelectRequest sRequest, long ruleId)
         {
             // Built once up front because the error log needs an ActionRequest rather than the
             // SelectRequest.

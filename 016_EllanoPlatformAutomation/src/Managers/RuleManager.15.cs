@@ -18,7 +18,7 @@ namespace Ellano.Platform.Automation.Managers
         /// imported rule onto ids that exist in this installation. Lookups that find nothing leave
         /// the matching field at its default rather than failing.
         /// </summary>
-        public async Task<List<Requests.EventGroup>> _GetEventGroupsAsync(Request sRequest, long ruleId, Ellano.Platform.Automation.Providers.Rule rule, string ruleType)
+        public async Task<List<Requests.EventGroup>> _GetEventGroupsAsync(SelectRequest sRequest, long ruleId, Ellano.Platform.Automation.Providers.Rule rule, RuleType ruleType)
         {
             var appManager = Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IAppManager>();
             var formManager = Dependency.DependencyConfig.Resolve<Ellano.Platform.Forms.Managers.IFormManager>();

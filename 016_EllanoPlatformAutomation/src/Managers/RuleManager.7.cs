@@ -116,7 +116,7 @@ namespace Ellano.Platform.Automation.Managers {
 			// logType must be an ImportLogType member name or number; anything else makes
 			// Enum.Parse throw. The filter compares on the numeric id.
 			var logtypeid = (int)Enum.Parse(typeof(ImportLogType), logType);
-			Exp exp = Exp.Eq(ImportLog.Property.ImportLogTypeId.ToString(), logtypeid);
+			Exp exp = Exp.Eq(ImportLog.Property.LogType.ToString(), logtypeid);
 			sRequest.Filter(exp);
 			return await base.GetListAsync<ImportLog>(sRequest);
 		}

@@ -140,10 +140,10 @@ namespace Ellano.Platform.Automation.Managers
         private async Task<SelectResponse<List<I.RuleAction>>> _GetActiveRuleActionsAsync(SelectRequest request, long RuleId)
         {
             var filter = (nameof(I.RuleAction.RuleId)).Equal(RuleId);
-            filter &= (nameof(I.RuleAction.StatusIndication)).Equal((int)Record.Active);
+            filter &= (nameof(I.RuleAction.StatusId)).Equal((int)RowStatus.Active);
             // Only actions whose ExecuteStatus is 2 are returned, together with the rule and
             // active-record conditions.
-            filter &= (nameof(I.RuleAction.ExecuteStatus)).Equal(2);
+            filter &= (nameof(I.RuleAction.ExecuteStatusId)).Equal(2);
             // Any filter the caller already set is kept and ANDed with these conditions; the same
             // pattern is used by the other lookup helpers below.
             filter = request.Filter()==null ? filter : request.Filter() & filter;

@@ -136,7 +136,7 @@ namespace Ellano.Platform.Automation.Managers
                                     {
                                         if (!reportData.ContainsKey(key.ReportId))
                                         {
-                                            var reportDetails = await GetReportKeyDataAsync(this, query, reportKeyJson);
+                                            var reportDetails = await GetReportKeyDataAsync(query, reportKeyJson);
                                             if (reportDetails != null)
                                                 reportData.Add(key.ReportId, reportDetails);
                                         }
@@ -148,7 +148,7 @@ namespace Ellano.Platform.Automation.Managers
                                     }
                                     else
                                     {
-                                        var fetchedValue = await GetReportKeyDataAsync(this, query, reportKeyJson);
+                                        var fetchedValue = await GetReportKeyDataAsync(query, reportKeyJson);
                                         if (fetchedValue != null)
                                             entityObject.Add(key.KeyName, fetchedValue[key.KeyName].ToString());
                                     }

@@ -35,7 +35,7 @@ namespace Ellano.Platform.Automation.Managers
             IReminderManager _reminderManager = DependencyConfig.Resolve<IReminderManager>();
             // The refresh runs through the reminder manager as a task, so the success response
             // below is returned without reporting the refresh's own outcome.
-            await _reminderManager.RunEllanoTaskAsync<Task<ActionResponse>>(request, message, () => RefreshEventNotesAsync(request, DoctypeId, Isrefresh), true);
+            await _reminderManager.RunEllanoTaskAsync<Task<ActionResponse>>(request, message, () => RefreshEventNotesAsync(request, DoctypeId, Isrefresh), true, 0);
             return ActionResponse.CreateSuccessResponse("Notes Refreshed Successfully", null);
         }
 

@@ -161,14 +161,14 @@ namespace Ellano.Platform.Automation.Managers
                                 SelectResponse<List<RuleAction>> ruleActions = new SelectResponse<List<RuleAction>>();
 
                                 // A non-zero RuleActionId limits the run to that one action. It
-                                // must be active, have AuthEntityTypeId 2 and match the event. If
+                                // must be active, approved (ExecuteStatusId 2) and match the event. If
                                 // nothing matches, ruleActions.Result stays null and no action
                                 // runs.
                                 if (activeRule.RuleActionId != 0)
                                 {
-                                    Exp exp = Exp.Eq(RuleAction.Property.IsActive.ToString(), 1);
-                                    exp &= Exp.Eq(RuleAction.Property.AuthEntityTypeId.ToString(), 2);
-                                    exp &= Exp.Eq(RuleAction.Property.AuthEntityId.ToString(), activeRule.RuleActionId);
+                                    Exp exp = Exp.Eq(RuleAction.Property.StatusId.ToString(), 1);
+                                    exp &= Exp.Eq(RuleAction.Property.ExecuteStatusId.ToString(), 2);
+                                    exp &= Exp.Eq(RuleAction.Property.RuleActionId.ToString(), activeRule.RuleActionId);
                                     exp &= Exp.Eq(RuleAction.Property.EventId.ToString(), activeRule.EventId);
                                     srequest.Filter(exp);
                                     SelectResponse<List<RuleAction>> actions = await GetListAsync<RuleAction>(srequest);
@@ -187,8 +187,8 @@ namespace Ellano.Platform.Automation.Managers
                                 else
                                 {
                                     // Otherwise only the rule's general actions, those with
-                                    // AuthEntityId 0, are loaded.
-                                    srequest.Filter(Exp.Eq(RuleAction.Property.AuthEntityId.ToString(), 0));
+                                    // no parent action, are loaded.
+                                    srequest.Filter(Exp.Eq(RuleAction.Property.ParentActionId.ToString(), 0));
                                     ruleActions = await _GetActiveRuleActionsAsync(srequest, activeRule.RuleId); // used of SelectRequest
                                 }
                                 if (ruleActions.Result != null)

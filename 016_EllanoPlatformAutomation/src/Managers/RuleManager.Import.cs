@@ -73,7 +73,7 @@ namespace Ellano.Platform.Automation.Managers
                 if(rule.EventGroups.Count > 0)
                 {
                     // rulereq.RuleId is 0 here when no rule with this name existed yet.
-                    rulereq.EventGroupData = await _ImportRuleForNormalModeAsync(sRequest,rule,RuleType,rulereq.RuleId);
+                    rulereq.EventGroupData = await _GetEventGroupsAsync(sRequest,rulereq.RuleId,rule,RuleType);
                 }
                 
                 // Only this branch reports a failed save; in the other mode failures of the rule,
@@ -367,7 +367,7 @@ namespace Ellano.Platform.Automation.Managers
                 };
                 // Commit only when this method opened the transaction; when the caller started it,
                 // the caller commits.
-                if (requestTrans.StartedLocal) await request.CommitTransactionAsync("SaveRuleProviderAsync","/opt/galmelio/ellano/platform.automation/Platform.Automation/Managers/Rules/RuleManager.Providers.Async.cs",88);
+                if (requestTrans.StartedLocal) await request.CommitTransactionAsync("SaveRuleProviderAsync");
                 // A read-back id of 0 counts as a failed save.
                 if(info.Result.RuleProviderId == 0)
                 {

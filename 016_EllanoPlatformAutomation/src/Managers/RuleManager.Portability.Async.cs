@@ -6,6 +6,13 @@ using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Providers;
+using Ellano.Platform.Automation.Enums;
+using Ellano.Core.Helpers;
+using Rule = Ellano.Platform.Automation.Requests.Rule;
+using EventGroup = Ellano.Platform.Automation.Requests.EventGroup;
+using RuleEvent = Ellano.Platform.Automation.Requests.RuleEvent;
+using RuleAction = Ellano.Platform.Automation.Requests.RuleAction;
+using NotificationGroup = Ellano.Platform.Automation.Requests.NotificationGroup;
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 using Newtonsoft.Json.Linq;
@@ -133,7 +140,7 @@ namespace Ellano.Platform.Automation.Managers
                         {
                             if (ruleProvider.EventGroups.Count > 0)
                             {
-                                rule.EventGroupData = await _ImportRuleForNormalModeAsync(selectRequest, ruleProvider, ruleType, rule.RuleId);
+                                rule.EventGroupData = await _GetEventGroupsAsync(selectRequest, rule.RuleId, ruleProvider, ruleType);
                             }
 
                             var operationRule = await SaveRuleAsync(aRequest, rule);
@@ -274,13 +281,13 @@ namespace Ellano.Platform.Automation.Managers
                                                     break;
                                                 case "DashBoard":
                                                     {
-                                                        // The dashboard is matched on both its public id and
-                                                        // its external id from the export. The filter is
+                                                        // The dashboard is matched on both its group name and
+                                                        // its name from the export (Bstring12, Bstring11). The filter is
                                                         // added to the shared selectRequest and removed
                                                         // again after the query, so later lookups are not
                                                         // narrowed by it.
-                                                        var a = Ellano.Data.Expressions.Exp.Eq(Themes.Infos.Dashboard.Property.PublicId.ToString(), ruleAction.Bstring12);
-                                                        var c = Ellano.Data.Expressions.Exp.Eq(Themes.Infos.Dashboard.Property.ExternalId.ToString(), ruleAction.Bstring11);
+                                                        var a = Ellano.Data.Expressions.Exp.Eq(Themes.Infos.Dashboard.Property.DashboardGroupName.ToString(), ruleAction.Bstring12);
+                                                        var c = Ellano.Data.Expressions.Exp.Eq(Themes.Infos.Dashboard.Property.DashboardName.ToString(), ruleAction.Bstring11);
                                                         var m = a & c;
                                                         selectRequest.Filter(m);
 
@@ -507,7 +514,7 @@ namespace Ellano.Platform.Automation.Managers
                                                         if (resultAction.EventName.ToLower() == ruleAction.ResultActionName)
                                                         {
                                                             var existingEvent = await _GetOrCreateEventAsync(selectRequest, resultAction.SystemName,
-                                                                resultAction.EventName, EventType.Callback);
+                                                                resultAction.EventName, EventType.Callback, 0);
 
                                                             var existingResultEvent = existingEvent.Result;
 

@@ -97,20 +97,18 @@ namespace Ellano.Platform.Automation.Managers
             var ruleProviderManager = DependencyConfig.Resolve<IRuleManager>();
             // Lookup is by provider name, which acts as the uniqueness key for imports; an
             // existing name fails the item and, through the caller, the whole batch.
-            var ruleProviderdata = await ruleProviderManager.GetRuleProviderAsync(request, item.RuleProviderName);
+            var ruleProviderdata = await ruleProviderManager.GetRuleProviderAsync(SelectRequest.FromRequest(request), item.RuleProviderName);
 
             if (ruleProviderdata == null || ruleProviderdata.Result == null)
             {
 				if (logProcessId != "")
 					LogHelper.UpdateProcessLog(new { logprocessId = logProcessId, Message = "RuleProvider: ," + item.RuleProviderName + ", Created Successfully" });   
-				// Imported providers are re-bound to the importing app and tenant, replacing
-				// whatever the exported file carried.
-				item.APPUNIQUEID = request?.Header?.Records?.AppUniqueName ?? "";
-				item.TENANTID = request.UserSession.TenantId;  
+				// The save binds the provider to the app named by its AppUniqueId and to the
+				// request's tenant.
                 
 
                 // A failed insert is only logged, and the method still returns success.
-                var insertResult = await base.CreateAsync(request, item);
+                var insertResult = await SaveRuleProviderAsync(request, item, logProcessId);
                 if (insertResult.Status != ResponseStatus.Success)
                 {
                     LogHelper.Error("Error while inserting new formtemplate. " + insertResult.Message);
@@ -123,7 +121,7 @@ namespace Ellano.Platform.Automation.Managers
                     LogHelper.UpdateProcessLog(new { logprocessId = logProcessId, MessageType = "Error", Message = "RuleProvider: " + item.RuleProviderName + ", Already Exists.Records Failed" });
                 return ActionResponse<Infos.RuleProvider>.CreateErrorResponse("1", "RuleProvider: " + item.RuleProviderName + ", Already Exists.Records Failed");               
             }
-            return ActionResponse<Infos.RuleProvider>.CreateSuccessResponse();                
+            return ActionResponse<Infos.RuleProvider>.CreateSuccessResponse(null);                
 
         }
 
@@ -144,7 +142,7 @@ namespace Ellano.Platform.Automation.Managers
             {
                 // The linked report is exported with the provider so that importing the file can
                 // recreate both; a missing report aborts the export.
-                var reportinfo = await _reportManager.ExportReportAsync(request, ruleProviderData.Result.ReportId);
+                var reportinfo = await _reportManager.ExportReportAsync(request, ruleProviderData.Result.ReportId, ruleProviderData.Result.AppUniqueId);
 
                 if (reportinfo.Result == null)
                     return new SelectResponse<Providers.RuleProvider> { Message = "Report Not Found" };
@@ -205,7 +203,7 @@ namespace Ellano.Platform.Automation.Managers
             // Passes the search term through to the provider's report so filtering happens in the
             // report data; recipientinfo.Result is used without a null check, so an unknown
             // provider id throws.
-            var jsondata = await _formmanager.GetDynamicReportDataAsync(srequest, recipientinfo.Result.ReportId,null, term);
+            var jsondata = await _formmanager.GetDynamicReportDataAsync(srequest, recipientinfo.Result.ReportId,null, term, 0, 0, "", "", false);
             DataTable data = new DataTable();
 
             // An empty data string leaves an empty table, which leads to the no-rows branch below.
@@ -256,7 +254,7 @@ namespace Ellano.Platform.Automation.Managers
                 // ToLower.
                 if (AllOption.Contains(term.ToLower()))
                 {
-                    bool isexist = options.Any(x => x.DisplayText == "All");
+                    bool isexist = options.Any(x => x.label == "All");
                     if (!isexist)
                     {
 

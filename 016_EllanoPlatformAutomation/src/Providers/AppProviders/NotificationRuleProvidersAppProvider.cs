@@ -9,6 +9,9 @@ using Ellano.Platform.Themes.Enums;
 
 namespace Ellano.Platform.Automation.Providers.AppProviders
 {
+    using Apps = Ellano.Platform.Automation.Resources.Apps;
+    using AppKeys = Ellano.Platform.Automation.Resources.AppKeys;
+    using Forms = Ellano.Platform.Automation.Resources.Forms;
     /// <summary>
     /// Describes the Notification Rule Providers app to the platform: display details, keys, admin
     /// cards, role permissions and an install step that seeds nothing.

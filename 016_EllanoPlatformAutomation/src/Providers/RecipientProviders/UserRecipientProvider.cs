@@ -7,10 +7,10 @@ using Ellano.Platform.Communications.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Membership.Managers;
-using Resources = Ellano.Platform.Membership.Resources;
 
 namespace Ellano.Platform.Automation.Providers.RecipientProviders
 {
+    using Resources = Ellano.Platform.Membership.Resources;
     /// <summary>
     /// Resolves rule recipients stored as a pipe-delimited list of user ids, and converts that list
     /// to and from user names for export and import.

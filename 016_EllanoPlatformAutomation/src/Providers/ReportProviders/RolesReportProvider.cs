@@ -131,9 +131,9 @@ namespace Ellano.Platform.Automation.Providers.ReportProviders
                 List<ReportColumn> columns = new List<ReportColumn>();
                 // roleid is marked as the primary key. It also fills the hidden hf_list_Id field
                 // and the element id in the row template, so each role needs its own id.
-                columns.Add(new ReportColumn() { ReportColumnName = "roleid", DataType = DataType.@long, SortIndex = 0, IsPrimaryKey = true });
+                columns.Add(new ReportColumn() { ReportColumnName = "roleid", DataType = (int)DataType.Int64, SortIndex = 0, IsPrimaryKey = true });
                 // rolename is the only visible field and the one searched on.
-                columns.Add(new ReportColumn() { ReportColumnName = "rolename", DataType = DataType.@string, SortIndex = 0 });
+                columns.Add(new ReportColumn() { ReportColumnName = "rolename", DataType = (int)DataType.String, SortIndex = 0 });
                 return columns;
             }
         }

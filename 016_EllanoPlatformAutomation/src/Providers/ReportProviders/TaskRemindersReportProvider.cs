@@ -140,18 +140,18 @@ namespace Ellano.Platform.Automation.Providers.ReportProviders
                 // ReminderId builds the element ids in the row template, such as
                 // list-group-item-{{ReminderId}}. Each reminder therefore needs its own id for the
                 // ids to stay distinct.
-                columns.Add(new ReportColumn() { ReportColumnName = "ReminderId", DataType = DataType.@long, SortIndex = 0 });
-                columns.Add(new ReportColumn() { ReportColumnName = "Subject", DataType = DataType.@string, SortIndex = 1 });
-                columns.Add(new ReportColumn() { ReportColumnName = "Message", DataType = DataType.@string, SortIndex = 2 });
-                columns.Add(new ReportColumn() { ReportColumnName = "ReminderDate", DataType = DataType.date, SortIndex = 3 });
+                columns.Add(new ReportColumn() { ReportColumnName = "ReminderId", DataType = (int)DataType.Int64, SortIndex = 0 });
+                columns.Add(new ReportColumn() { ReportColumnName = "Subject", DataType = (int)DataType.String, SortIndex = 1 });
+                columns.Add(new ReportColumn() { ReportColumnName = "Message", DataType = (int)DataType.String, SortIndex = 2 });
+                columns.Add(new ReportColumn() { ReportColumnName = "ReminderDate", DataType = (int)DataType.Date, SortIndex = 3 });
                 // The hidden columns from here on are never shown. They exist so OnClick can read
                 // the redirect and URL values. Their names, dots included, must match the OnClick
                 // placeholders character for character.
-                columns.Add(new ReportColumn() { ReportColumnName = "RedirectOptions.RefId", DataType = DataType.@long, SortIndex = 4,Isvisible=false });
-                columns.Add(new ReportColumn() { ReportColumnName = "RedirectOptions.InstalledAppId", DataType = DataType.@long, SortIndex = 5,Isvisible=false });
-                columns.Add(new ReportColumn() { ReportColumnName = "UrlType", DataType = DataType.@string, SortIndex = 6,Isvisible=false });
-                columns.Add(new ReportColumn() { ReportColumnName = "ReminderUrl", DataType = DataType.@string, SortIndex = 7,Isvisible=false });
-                columns.Add(new ReportColumn() { ReportColumnName = "ReminderTypeId", DataType = DataType.@int, SortIndex = 7,Isvisible=false });
+                columns.Add(new ReportColumn() { ReportColumnName = "RedirectOptions.RefId", DataType = (int)DataType.Int64, SortIndex = 4,Isvisible=false });
+                columns.Add(new ReportColumn() { ReportColumnName = "RedirectOptions.InstalledAppId", DataType = (int)DataType.Int64, SortIndex = 5,Isvisible=false });
+                columns.Add(new ReportColumn() { ReportColumnName = "UrlType", DataType = (int)DataType.String, SortIndex = 6,Isvisible=false });
+                columns.Add(new ReportColumn() { ReportColumnName = "ReminderUrl", DataType = (int)DataType.String, SortIndex = 7,Isvisible=false });
+                columns.Add(new ReportColumn() { ReportColumnName = "ReminderTypeId", DataType = (int)DataType.Int32, SortIndex = 7,Isvisible=false });
                 return columns;
             }
         }

@@ -131,9 +131,9 @@ namespace Ellano.Platform.Automation.Providers.ReportProviders
                 List<ReportColumn> columns = new List<ReportColumn>();
                 // userid is marked as the primary key and identifies each row. Other parts of the
                 // report rely on it being unique per user.
-                columns.Add(new ReportColumn() { ReportColumnName = "userid", DataType = DataType.@long, SortIndex = 0, IsPrimaryKey = true });
+                columns.Add(new ReportColumn() { ReportColumnName = "userid", DataType = (int)DataType.Int64, SortIndex = 0, IsPrimaryKey = true });
                 // username is the only visible field and the one searched on.
-                columns.Add(new ReportColumn() { ReportColumnName = "username", DataType = DataType.@string, SortIndex = 0 });
+                columns.Add(new ReportColumn() { ReportColumnName = "username", DataType = (int)DataType.String, SortIndex = 0 });
                 return columns;
             }
         }

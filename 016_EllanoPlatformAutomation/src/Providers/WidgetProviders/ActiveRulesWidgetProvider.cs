@@ -8,6 +8,7 @@ using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Automation.Providers.WidgetProviders
 {
+    using Apps = Ellano.Platform.Automation.Resources.Apps;
     /// <summary>
     /// Dashboard widget for active rules, shown only with the notification rule app and rendered by
     /// the script named in FilePath.

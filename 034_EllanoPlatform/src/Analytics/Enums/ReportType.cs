@@ -17,6 +17,10 @@ namespace Ellano.Platform.Analytics.Enums
 
         // Other names 027's providers use.
         Dynamic = 9,
-        SqlQuery = 10
+        SqlQuery = 10,
+
+        // Other names 016's providers use: list reports with row templates, JSON-read reports.
+        List = 11,
+        JSON = 12
     }
 }

@@ -42,7 +42,10 @@ namespace Ellano.Platform.Automation.Enums
 
         TwoMinute = 18,
 
-        Yearly = 19
+        Yearly = 19,
+
+        // The rule import's name for rules run on their events, not on a schedule.
+        Immediate = Events
 
     }
 }

@@ -19,6 +19,9 @@ namespace Ellano.Platform.DataSources.Enums
         EllanoDataListProvider = 3,
         Logs = 4,
         Mysql = 5,
-        Druid = 6
+        Druid = 6,
+
+        // The source 016's reminder data lists name.
+        Dev = 7
     }
 }

@@ -21,7 +21,10 @@ namespace Ellano.Platform.Themes.Enums
         None= 13,
 
         // Other names 027's providers use.
-        Full = Twelve
+        Full = Twelve,
+
+        // 016's widgets: a third of the row, three side by side as LayoutTemplate.ThreeColumn lays them.
+        ThreeColumn = Four
     }
 
 

@@ -10,6 +10,9 @@ namespace Ellano.Platform.Themes.Enums
         List = 3,
 
         // Other names 027's providers use.
-        Detail = 4
+        Detail = 4,
+
+        // Chart widgets 016 draws with its script.
+        ApexChart = 5
     }
 }
