@@ -13,16 +13,11 @@ using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.DataSource;
 using Ellano.Platform.Data.Enums;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Requests;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Security.Managers;
-using Ellano.Platform.Security.Requests;
-using Ellano.Platform.Shells.Managers;
-using Ellano.Platform.Shells.Requests;
 using ApiInfos = Ellano.Platform.Apps.Infos;
 using ComInfos = Ellano.Platform.Common.Infos;
 using ErpInfos = Ellano.Platform.Automation.Infos;
@@ -69,7 +64,7 @@ namespace Ellano.Platform.Automation.Managers
                 // Only audit rows with IsSynced equal to 1 are picked up, at most 1000 per run,
                 // oldest createddate first, so changes are applied in the order they were
                 // recorded.
-                var filter = Exp.Eq(ErpInfos.AuditProcess.Property.IsSynced.ToString(), 1);
+                var filter = Exp.Eq(ErpInfos.AuditProcess.Property.SyncStatusId.ToString(), 1);
                 sRequest.SetPaging(0, 1000);
                 sRequest.SortBy(new Ellano.Data.Sorting.SortList { new Ellano.Data.Sorting.Sort("createddate", SortOrder.Ascending) });
                 var syncDataList = await _nsRepository.GetListAsync<AuditEntity>(sRequest.Filter(filter));

@@ -5,44 +5,46 @@ using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.Automation.Responses;
 using Ellano.Platform.Common.Infos;
 using Ellano.Platform.Comments.Enums;
 using Ellano.Platform.Comments.Requests;
-using Ellano.Platform.Comments.Snippets;
-using Ellano.Platform.Core.Attributes;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Responses;
 using Ellano.Platform.Entities;
-using Ellano.Platform.Enums;
 using Ellano.Platform.Forms.Entities;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Logs.Entities;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Notifications.Enums;
 using Ellano.Platform.Objects;
-using Ellano.Platform.Objects.Entities;
-using Ellano.Platform.Objects.Infos;
-using Ellano.Platform.Objects.Requests;
 using CommentManager = Ellano.Platform.Comments.Managers.CommentManager;
 using ICommentManager = Ellano.Platform.Comments.Managers.ICommentManager;
 using Ellano.Platform.Apps.Managers;
 using Ellano.Platform.Common.Managers;
-using Ellano.Platform.Core.Cloner;
 using System.Dynamic;
-using Ellano.Platform.Data.Infos;
 using Ellano.Platform.Apps.Requests;
 using Newtonsoft.Json;
 using Ellano.Dependency;
 using Ellano.Configurations;
 using System.Text.Json;
+using DocType = Ellano.Platform.Forms.Infos.DocType;
+using DocProperty = Ellano.Platform.Forms.Infos.DocProperty;
+using DocPropertyRelation = Ellano.Platform.Forms.Infos.DocPropertyRelation;
+using AppDoctype = Ellano.Platform.Apps.Infos.AppDoctype;
+using AuditProcess = Ellano.Platform.Data.AuditProcess;
 
 namespace Ellano.Platform.Automation.Managers
 {
     internal partial class AuditManager : BaseManager, IAuditManager
     {
+        // Per-process caches the lookups below fill on a miss (tenant-checked on read).
+        private static List<DocType> doctypes = new List<DocType>();
+        private static List<DocProperty> docproperties = new List<DocProperty>();
+        private static List<DocPropertyRelation> docpropertyrelations = new List<DocPropertyRelation>();
+        private static List<AppDoctype> appDoctypes = new List<AppDoctype>();
+        private static List<AppDoctypeRelation> appDoctypeRelations = new List<AppDoctypeRelation>();
+        private static List<Ellano.Platform.Automation.Infos.Event> eventslist = new List<Ellano.Platform.Automation.Infos.Event>();
+        private static List<Tenant> commontenants = new List<Tenant>();
+
         private async Task<long> CreateCommentAsync(ActionRequest arequest, string docname, long refid, string refguid, EventType eventtype, CommentType commenttype)
         {
             // A null docname leaves the comment body and subject empty, but the comment is still
@@ -50,7 +52,7 @@ namespace Ellano.Platform.Automation.Managers
             string comment = "";
             if (docname != null)
             {
-                // For example, docname "Invoice" with EventType.Modified gives "Invoice modified".
+                // For example, docname "Invoice" with EventType.Updated gives "Invoice modified".
                 comment = docname + " " + eventtype.ToString().ToLower();
             }
             Comments.Requests.Comment commreq = new Comments.Requests.Comment()
@@ -399,9 +401,9 @@ namespace Ellano.Platform.Automation.Managers
             // Empty or null old JSON with new JSON present means the record was added. Old JSON
             // with no new JSON means it was deleted. Both present, or both empty, counts as
             // modified.
-            if (string.IsNullOrEmpty(oldobj) && !String.IsNullOrEmpty(newobj)) return EventType.Added;
+            if (string.IsNullOrEmpty(oldobj) && !String.IsNullOrEmpty(newobj)) return EventType.Created;
             if (!string.IsNullOrEmpty(oldobj) && string.IsNullOrEmpty(newobj)) return EventType.Deleted;
-            return EventType.Modified;
+            return EventType.Updated;
         }
 
         private async Task<CommentType> GetCommentTypeAsync(string oldobj, string newobj)

@@ -1,33 +1,17 @@
 using Ellano.Core;
-using Ellano.Platform.Attributes;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Platform.Constants;
-using Ellano.Platform.Contracts;
 using Ellano.Platform.Data;
-using Ellano.Platform.Data.Infos;
 using System.Dynamic;
 using Ellano.Platform.Managers;
 using Ellano.Dependency;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.Data.Contracts;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Core.Queries;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Analytics.Infos;
-using Ellano.Platform.Parameters;
-using Ellano.Platform.Parameters.Managers;
-using Ellano.Platform.Processes.Managers;
-using Ellano.Platform.Automation.Contracts;
-using Ellano.Platform.Parameters.Infos;
-using Ellano.Platform.Processes.Core;
-using Ellano.Platform.Processes.ProcessManagement.InstanceMigration;
-using Ellano.Platform.Processes.BaseProcess;
-using Ellano.Platform.Processes.Entities;
-using Ellano.Platform.Processes.Infos;
 using RuleProvider = Ellano.Platform.Automation.Infos.RuleProvider;
 
 
@@ -49,7 +33,7 @@ namespace Ellano.Platform.Automation.Managers
         /// response. A report column, doc property or existing provider that is not found is
         /// skipped without logging, and the save still runs with that id left unset.
         /// </summary>
-        public async Task<ActionResponse<RuleProvider>> SaveRuleProviderAsync(ActionRequest request, RuleProvider item, string logProcessId)
+        public async Task<ActionResponse<RuleProvider>> SaveRuleProviderAsync(ActionRequest request, Providers.RuleProvider item, string logProcessId)
 
         {
 
@@ -94,7 +78,7 @@ namespace Ellano.Platform.Automation.Managers
 
                     logMessage.LogType = Convert.ToInt32(ImportLogType.Warning);
 
-                    await saveImportErrorLogAsync(this, request, logMessage);
+                    await saveImportErrorLogAsync(request, logMessage);
 
                     // Nothing has been saved yet, so returning here leaves no partial provider
                     // behind.
@@ -126,7 +110,7 @@ namespace Ellano.Platform.Automation.Managers
 
                     logMessage.LogType = Convert.ToInt32(ImportLogType.Warning);
 
-                    await saveImportErrorLogAsync(this, request, logMessage);
+                    await saveImportErrorLogAsync(request, logMessage);
 
                     // Returning here skips the provider name, doc type and save steps entirely.
                     return ActionResponse<RuleProvider>.CreateErrorResponse("501", "Failed to Import Report");
@@ -226,7 +210,7 @@ namespace Ellano.Platform.Automation.Managers
 
                     logMessage.LogType = Convert.ToInt32(ImportLogType.Warning);
 
-                    await saveImportErrorLogAsync(this, request, logMessage);
+                    await saveImportErrorLogAsync(request, logMessage);
 
                     return ActionResponse<RuleProvider>.CreateErrorResponse("1", item.DoctypeUniqueId + "Does Not Exist");
                 }
@@ -250,7 +234,7 @@ namespace Ellano.Platform.Automation.Managers
 
                 logMessage.LogType = Convert.ToInt32(ImportLogType.Warning);
 
-                await saveImportErrorLogAsync(this, request, logMessage);
+                await saveImportErrorLogAsync(request, logMessage);
 
                 // The caller gets the save's own message, while the import log only records the
                 // provider name.

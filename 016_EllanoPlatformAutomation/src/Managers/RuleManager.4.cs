@@ -13,7 +13,6 @@ using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Resources.Managers;
 using Ellano.Platform.Forms.Managers;
 using Ellano.Platform.Forms.Infos;
 using Ellano.Platform.DataSources.Attributes;
@@ -275,7 +274,7 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<List<Infos.Event>>> GetAllEventsByDocTypeIdAsync(SelectRequest srequest, long doctypeid)
         {
-            var filter = Exp.Eq(Event.Property.DocTypeId.ToString(), doctypeid);
+            var filter = Exp.Eq(Event.Property.DoctypeId.ToString(), doctypeid);
             return await GetListAsync<Infos.Event>(srequest.Filter(filter));
         }
 

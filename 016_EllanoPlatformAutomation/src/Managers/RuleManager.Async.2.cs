@@ -1,11 +1,9 @@
 using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
-using Ellano.Platform.Automation.Dtos;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.Core.Tenant;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Objects;
@@ -14,22 +12,17 @@ using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Dependency;
 using Newtonsoft.Json;
-using Ellano.Platform.Automation.Services;
 using Ellano.Platform.Automation.Resources;
-using Ellano.Platform.Jobs.Enums;
 using System.Transactions;
-using Ellano.Helpers.JWT;
-using Ellano.Platform.Identity;
-using Ellano.Helpers.PdfHelper;
-using Ellano.Helpers.JsonHelper;
 using Ellano.Data;
 using System.Data;
 using System;
 using Ellano.Helpers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Reminders.Managers;
-using Ellano.Platform.Jobs.Managers;
-using Ellano.Platform.Jobs.Services;
+using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
+using RuleProvider = Ellano.Platform.Automation.Infos.RuleProvider;
+using Event = Ellano.Platform.Automation.Infos.Event;
 
 
 namespace Ellano.Platform.Automation.Managers
@@ -178,7 +171,7 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<Infos.Rule>> GetRuleAsync(SelectRequest sRequest, string ruleName)
         {
-            Exp filter = Exp.Eq(Infos.Rule.Property.Name.ToString(), ruleName);
+            Exp filter = Exp.Eq(Infos.Rule.Property.RuleName.ToString(), ruleName);
             // Narrows the caller's filter to the rule name. GetSingleAsync returns one match.
             filter = sRequest.Filter() == null ? filter : sRequest.Filter() & filter;
 
@@ -206,7 +199,7 @@ namespace Ellano.Platform.Automation.Managers
         /// </summary>
         private async Task<SelectResponse<List<Infos.Rule>>> _GetActiveRuleConfigurationsAsync(SelectRequest sRequest)
         {
-            var filter = Exp.Eq(Infos.Rule.Property.StatusId.ToString(), (int)Ellano.Platform.Objects.RowStatus.Active);
+            var filter = Exp.Eq(Infos.Rule.Property.StatusId.ToString(), (int)Ellano.Platform.Data.RowStatus.Active);
             sRequest.Filter(filter);
             return await GetListAsync<Infos.Rule>(sRequest);
         }
@@ -261,7 +254,7 @@ namespace Ellano.Platform.Automation.Managers
                     RefId = 0,
                     RefGuId = "",
                     RuleId = ruleId,
-                    statusid = (int)Ellano.Platform.Objects.RowStatus.Active,
+                    statusid = (int)Ellano.Platform.Data.RowStatus.Active,
                     NextScheduleDate = ruleRequest.StartDate,
                     lastupdateddate = ruleRequest.StartDate,
                 };

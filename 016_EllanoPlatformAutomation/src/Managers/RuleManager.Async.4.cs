@@ -1,7 +1,5 @@
 using System.Threading.Tasks;
-using Ellano.Connections.Enums;
 using Ellano.Core;
-using Ellano.Core.Extensions;
 using Ellano.Core.Helpers;
 using Ellano.Data;
 using Ellano.Data.Expressions;
@@ -9,27 +7,20 @@ using Ellano.Platform.Apps.Enums;
 using Ellano.Platform.Apps.Infos;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Enums;
-using Ellano.Platform.Automation.Helpers;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Platform.Automation.Payloads;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.Core.Resources;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.Environments;
-using Ellano.Platform.Environments.Helpers;
 using Ellano.Platform.Forms.Entities;
-using Ellano.Platform.Forms.Helpers;
 using Ellano.Platform.Forms.Infos;
-using Ellano.Platform.Forms.Payloads;
 using Ellano.Platform.Forms.Requests;
-using Ellano.Platform.Forms.Services;
-using Ellano.Platform.Connections.Providers;
 using Ellano.Platform.Forms.Enums;
 using System.Collections.Generic;
 using System.Dynamic;
 using Event = Ellano.Platform.Automation.Infos.Event;
+using RuleAction = Ellano.Platform.Automation.Infos.RuleAction;
+using FormRole = Ellano.Platform.Forms.Infos.FormRole;
 
 namespace Ellano.Platform.Automation.Managers
 {
@@ -43,7 +34,7 @@ namespace Ellano.Platform.Automation.Managers
             var filter = Exp.Eq(AppConfiguration.Property.InstalledAppId.ToString(), installedappid);
             // Only apps in Created or Published status are listed. Line 49 narrows this further to
             // each app's default configuration.
-            filter &= Exp.In(AppConfiguration.Property.Status.ToString(), new int[] { (int)AppStatus.Created, (int)AppStatus.Published });
+            filter &= Exp.In(AppConfiguration.Property.StatusId.ToString(), new int[] { (int)AppStatus.Created, (int)AppStatus.Published });
             filter &= Exp.Eq(AppConfiguration.Property.IsDefault.ToString(), 1);
             var res = await  GetListAsync<AppConfiguration>(srequest.Filter(filter));
            
@@ -54,7 +45,7 @@ namespace Ellano.Platform.Automation.Managers
                
                 foreach (var info in res.Result)
                 {
-                    var filter1 = Exp.Eq(FormRole.Property.ConfigurationIdProp.ToString(), info.AppConfigurationId);
+                    var filter1 = Exp.Eq(FormRole.Property.AppConfigurationId.ToString(), info.AppConfigurationId);
                     // Only the first FormRole for each default configuration is used. A
                     // configuration with no FormRole is left out of the list without any error.
                     var result = await GetSingleAsync<FormRole>(srequest.Filter(filter1));
@@ -106,7 +97,7 @@ namespace Ellano.Platform.Automation.Managers
             // reflection, and that provider supplies the result actions it offers.
             var Provider = helper.Create<IActionProvider>(Actioninfo.Result.AssemblyName);
 
-            foreach (Ellano.Platform.Automation.Requests.Event resultaction in Provider.GetResultActions())
+            foreach (Ellano.Platform.Automation.Infos.Event resultaction in Provider.GetResultActions())
             {
                 // Each result action is looked up by system and event name and created when
                 // missing, so the same call reuses the stored events. Entries that come back null
@@ -132,7 +123,7 @@ namespace Ellano.Platform.Automation.Managers
         public async Task<SelectResponse<RuleAction>> GetRuleActionAsync(SelectRequest request,  long RuleId, string RuleActionName)  
         {
             var filter = Exp.Eq(RuleAction.Property.RuleId .ToString(), RuleId);
-            filter &= Exp.Eq(RuleAction.Property.Name.ToString(), RuleActionName);
+            filter &= Exp.Eq(RuleAction.Property.RuleActionName.ToString(), RuleActionName);
             // Any filter already on the request is ANDed with the rule and name match rather than
             // replaced by it. If the request has no filter, the new filter is used alone.
             filter = request.Filter() == null ? filter : request.Filter() & filter;

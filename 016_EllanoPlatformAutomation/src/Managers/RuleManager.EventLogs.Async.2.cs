@@ -8,9 +8,7 @@ using System.Linq;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Platform.Core;
 using Ellano.Core.Helpers;
-using Ellano.Platform.Core.Helpers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Dependency;
@@ -19,7 +17,7 @@ namespace Ellano.Platform.Automation.Managers
 {
     internal partial class RuleManager : Ellano.Platform.Managers.BaseManager_Ext, IRuleManager
     {
-        public async Task<ActionResponse<ActiveEventLog>> SaveActiveEventLogAsync(Request request, ActiveEventLog obj, string entityobj = null)
+        public async Task<ActionResponse<ActiveEventLog>> SaveActiveEventLogAsync(ActionRequest request, Requests.ActiveEventLog obj, string entityobj = null)
         {
             ActionResponse response = null;
             if (request.Identity == null)
@@ -92,7 +90,7 @@ namespace Ellano.Platform.Automation.Managers
                                     var autocompletereport = await reportmanager.GetReportAsync(query, Convert.ToInt64(autocompleteproperties["ReportId"]));
                                     if (autocompletereport?.Result != null)
                                     {
-                                        if (obj.EventType == EventType.PropertyChanged)
+                                        if (obj.EventType == EventType.Updated)
                                         {
                                             var textColumn = autocompleteproperties["TextColumn"].ToString();
                                             var valueColumn = autocompleteproperties["ValueColumn"].ToString();
@@ -138,7 +136,7 @@ namespace Ellano.Platform.Automation.Managers
                                     {
                                         if (!reportData.ContainsKey(key.ReportId))
                                         {
-                                            var reportDetails = await GetReportKeyDataAsync(this, query, reportKeyJson);
+                                            var reportDetails = await GetReportKeyDataAsync(query, reportKeyJson);
                                             if (reportDetails != null)
                                                 reportData.Add(key.ReportId, reportDetails);
                                         }
@@ -150,7 +148,7 @@ namespace Ellano.Platform.Automation.Managers
                                     }
                                     else
                                     {
-                                        var fetchedValue = await GetReportKeyDataAsync(this, query, reportKeyJson);
+                                        var fetchedValue = await GetReportKeyDataAsync(query, reportKeyJson);
                                         if (fetchedValue != null)
                                             entityObject.Add(key.KeyName, fetchedValue[key.KeyName].ToString());
                                     }

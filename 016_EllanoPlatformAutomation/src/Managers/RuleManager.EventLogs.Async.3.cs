@@ -20,7 +20,7 @@ namespace Ellano.Platform.Automation.Managers
     internal partial class RuleManager : BaseManager_Ext, IRuleManager
     {
         #region "Method(s)"
-        public async Task<ActionResponse<EventLog>> SaveEventLogAsync(Request request, EventLog obj, string entityobj)
+        public async Task<ActionResponse<EventLog>> SaveEventLogAsync(ActionRequest request, Requests.Eventlog obj, string entityobj)
         {
             // With no identity the method returns null, not a failed response, so callers must
             // check for null.
@@ -157,71 +157,6 @@ namespace Ellano.Platform.Automation.Managers
         }
 
 
-        /// <summary>
-        /// Returns at most one template for the event, the one with the highest EventTemplateId
-        /// when several match.
-        /// </summary>
-        public async Task<SelectResponse<EventTemplate>> GetEventTemplateByEventIdAsync(SelectRequest request, long eventId)
-        {
-            return await _repository.GetAsync<EventTemplateEntity>(
-                request
-                .Select(x1 => new
-                {
-                    x1.EventTemplateId,
-                    x1.TemplateId,
-                    x1.EventId
-                })
-                .Top(1)
-                .Where(Op<EventTemplateEntity>.Equal(x1 => x1.EventId, eventId))
-                .OrderByDescending(x1 => x1.EventTemplateId),
-                kv => new EventTemplate()
-                {
-                    EventTemplateId = kv.ToInteger("EventTemplateId"),
-                    TemplateId = kv.ToInteger("TemplateId"),
-                    EventId = kv.ToInteger("EventId")
-
-                });
-        }
-
-        /// <summary>
-        /// Returns every key of the template, highest TemplateKeyId first. Because of this order,
-        /// the first key for a report is the one that fetches and caches its row.
-        /// </summary>
-        public async Task<SelectResponse<List<EventTemplateKey>>> GetEventTemplateKeysAsync(SelectRequest request, int templateId)
-        {
-            return await _repository.GetAsync<EventTemplateKeyEntity>(
-                request
-                 .Select(x1 => new
-                 {
-                     x1.TemplateKeyId,
-                     x1.KeyColumnName,
-                     x1.ReportColumnName,
-                     x1.KeyName,
-                     x1.ReportId,
-                     x1.DoctypeName,
-                     x1.DocpropertyName,
-                     x1.TableName,
-                     x1.TableColumnName,
-                     x1.ReportQuery
-                 })
-                 .Where(Op<EventTemplateKeyEntity>.Equal(x1 => x1.TemplateId, templateId))
-                 .OrderByDescending(x1 => x1.TemplateKeyId),
-                ked => new EventTemplateKey()
-                {
-                    TemplateKeyId = ked.ToInteger("TemplateKeyId"),
-                    KeyColumnName = ked.ToString("KeyColumnName"),
-                    ReportColumnName = ked.ToString("ReportColumnName"),
-                    KeyName = ked.ToString("KeyName"),
-                    ReportId = ked.ToInteger("ReportId"),
-                    DoctypeName = ked.ToString("DoctypeName"),
-                    DocpropertyName = ked.ToString("DocpropertyName"),
-                    TableName = ked.ToString("TableName"),
-                    TableColumnName = ked.ToString("TableColumnName"),
-                    ReportQuery = ked.ToString("ReportQuery"),
-                    TemplateId = templateId
-
-                });
-        }
 
         #endregion
     }

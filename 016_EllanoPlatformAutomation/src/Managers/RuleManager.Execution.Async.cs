@@ -12,10 +12,8 @@ using Ellano.Platform.Automation.Requests;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Membership;
 using Ellano.Platform.Membership.Infos;
-using Ellano.Platform.Membership.Providers;
 using Ellano.Platform.Membership.Enums;
 using Ellano.Platform.Membership.Managers;
-using Ellano.Platform.Membership.Providers.DocTypes;
 using Ellano.Security.Principal;
 using System.Text.Json;
 using Action = Ellano.Platform.Automation.Infos.Action;
@@ -23,6 +21,10 @@ using ActiveRule = Ellano.Platform.Automation.Infos.ActiveRule;
 using ExecuteAction = Ellano.Platform.Automation.Infos.ExecuteAction;
 using ExecuteActionItem = Ellano.Platform.Automation.Infos.ExecuteActionItem;
 using Microsoft.Extensions.Configuration;
+using Rule = Ellano.Platform.Automation.Infos.Rule;
+using RuleAction = Ellano.Platform.Automation.Infos.RuleAction;
+using ActionRecipient = Ellano.Platform.Automation.Infos.ActionRecipient;
+using RuleProvider = Ellano.Platform.Automation.Infos.RuleProvider;
 
 namespace Ellano.Platform.Automation.Managers
 {
@@ -98,7 +100,7 @@ namespace Ellano.Platform.Automation.Managers
                                 AppIdentity old_identity = request.Identity;
                                 Console.WriteLine("Executing rule : " + rule.Result.RuleName);
                                 //identity SCHEDULED
-                                if (rule.Result.RuleTypeId == (int)RuleTypes._Scheduled)
+                                if (rule.Result.RuleTypeId == (int)RuleType.Scheduler)
                                 {
                                     Console.WriteLine();
                                     Console.WriteLine("SCHEDULED rule : " + rule.Result.RuleName);
@@ -159,14 +161,14 @@ namespace Ellano.Platform.Automation.Managers
                                 SelectResponse<List<RuleAction>> ruleActions = new SelectResponse<List<RuleAction>>();
 
                                 // A non-zero RuleActionId limits the run to that one action. It
-                                // must be active, have AuthEntityTypeId 2 and match the event. If
+                                // must be active, approved (ExecuteStatusId 2) and match the event. If
                                 // nothing matches, ruleActions.Result stays null and no action
                                 // runs.
                                 if (activeRule.RuleActionId != 0)
                                 {
-                                    Exp exp = Exp.Eq(RuleAction.Property.IsActive.ToString(), 1);
-                                    exp &= Exp.Eq(RuleAction.Property.AuthEntityTypeId.ToString(), 2);
-                                    exp &= Exp.Eq(RuleAction.Property.AuthEntityId.ToString(), activeRule.RuleActionId);
+                                    Exp exp = Exp.Eq(RuleAction.Property.StatusId.ToString(), 1);
+                                    exp &= Exp.Eq(RuleAction.Property.ExecuteStatusId.ToString(), 2);
+                                    exp &= Exp.Eq(RuleAction.Property.RuleActionId.ToString(), activeRule.RuleActionId);
                                     exp &= Exp.Eq(RuleAction.Property.EventId.ToString(), activeRule.EventId);
                                     srequest.Filter(exp);
                                     SelectResponse<List<RuleAction>> actions = await GetListAsync<RuleAction>(srequest);
@@ -185,8 +187,8 @@ namespace Ellano.Platform.Automation.Managers
                                 else
                                 {
                                     // Otherwise only the rule's general actions, those with
-                                    // AuthEntityId 0, are loaded.
-                                    srequest.Filter(Exp.Eq(RuleAction.Property.AuthEntityId.ToString(), 0));
+                                    // no parent action, are loaded.
+                                    srequest.Filter(Exp.Eq(RuleAction.Property.ParentActionId.ToString(), 0));
                                     ruleActions = await _GetActiveRuleActionsAsync(srequest, activeRule.RuleId); // used of SelectRequest
                                 }
                                 if (ruleActions.Result != null)
@@ -246,7 +248,7 @@ namespace Ellano.Platform.Automation.Managers
                                                     // example, FromStage 2 and ToStage 3 need OldValue
                                                     // "2" and NewValue "3". A non-numeric value throws,
                                                     // and the action-level catch handles it.
-                                                    if (activeRule.EventTypeId == (int)EventTypes._Modified && ruleAction.FromStage != 0 && ruleAction.ToStage != 0)
+                                                    if (activeRule.EventTypeId == (int)EventType.Updated && ruleAction.FromStage != 0 && ruleAction.ToStage != 0)
                                                         isexecute = ruleAction.FromStage == Convert.ToInt64(activeRule.OldValue) && ruleAction.ToStage == Convert.ToInt64(activeRule.NewValue);
                                                     if (isexecute)
                                                     {
@@ -357,7 +359,7 @@ namespace Ellano.Platform.Automation.Managers
                                 if (activeRuleId > 0)
                                 {
                                     DateTime previousSchedulerDate = activeRule.NextScheduleDate;
-                                    if (rule.Result.RuleTypeId == (int)RuleTypes._Scheduled)
+                                    if (rule.Result.RuleTypeId == (int)RuleType.Scheduler)
                                     {
                                         // Counted in memory only for this check. An Iterations
                                         // value of 0 means no limit. For example, with Iterations

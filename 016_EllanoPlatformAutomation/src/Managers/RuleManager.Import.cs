@@ -8,26 +8,16 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Automation.Enums;
 using Ellano.Platform.Automation.Infos;
-using Ellano.Platform.Doc.Entities;
 using Ellano.Core.Helpers;
 using Ellano.Core.Helpers.AutoComplete;
-using Ellano.Core.EventBus.Helpers;
 using Ellano.Dependency;
-using Ellano.Support.Reporting.InfoCollections;
-using Ellano.Support.Reporting.Helpers;
-using Ellano.Support.Reporting.Managers;
 using Ellano.Platform.Automation.Entities;
-using Ellano.Platform.Automation.NosEntities;
 using Ellano.Platform.Apps.Managers;
-using Ellano.Platform.Doc.Managers;
 // DocAttributes
-using Ellano.Platform.Apps.Attributes;
 // DataSourceAttributes
 using Ellano.Platform.DataSources.Attributes;
 // VersionAttributes
 using Ellano.Core;
-using Ellano.Core.Databuilders;
-using Ellano.Core.Databuilders.Chart;
 using Ellano.Core.Helpers;
 using System.IO;
 using System.Xml;
@@ -83,7 +73,7 @@ namespace Ellano.Platform.Automation.Managers
                 if(rule.EventGroups.Count > 0)
                 {
                     // rulereq.RuleId is 0 here when no rule with this name existed yet.
-                    rulereq.EventGroupData = await _ImportRuleForNormalModeAsync(sRequest,rule,RuleType,rulereq.RuleId);
+                    rulereq.EventGroupData = await _GetEventGroupsAsync(sRequest,rulereq.RuleId,rule,RuleType);
                 }
                 
                 // Only this branch reports a failed save; in the other mode failures of the rule,
@@ -295,7 +285,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(UniqueName = "ellano_ruleprovider_get" , ModuleName = "platform" , PackageName = "ellano" , ApiName = "get ruleprovider" , MethodName = "getruleprovider" , AppName = "notificationrule" , Description = "get ruleprovider" , ParamName1 = "RuleProviderId")]
         public async Task<SelectResponse<RuleProvider>> GetRuleProviderAsync(SelectRequest request, long RuleProviderId)
         {
-            Exp filter = Exp.Eq(RuleProvider.Property.RULEPROVIDERID.ToString(), RuleProviderId);
+            Exp filter = Exp.Eq(RuleProvider.Property.RuleProviderId.ToString(), RuleProviderId);
             // The id condition is ANDed onto any caller filter, so the caller can narrow the
             // result but never widen it past this id.
             filter = request.Filter() == null ? filter : request.Filter()&filter;
@@ -310,7 +300,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(UniqueName = "ellano_ruleproviders_getbyappid" , ModuleName = "platform" , PackageName = "ellano" , ApiName = "get ruleproviders by appid" , MethodName = "getruleprovidersbyappid" , AppName = "notificationrule" , Description = "get ruleproviders" , ParamName1 = "InstalledAppId")]
         public async Task<SelectResponse<List<RuleProvider>>> GetRuleProvidersAsync(SelectRequest request, long InstalledAppId)
         {
-            Exp filter = Exp.Eq(RuleProvider.Property.INSTALLEDAPPID.ToString(), InstalledAppId);
+            Exp filter = Exp.Eq(RuleProvider.Property.InstalledAppId.ToString(), InstalledAppId);
             // As above, the app id condition is always added to the caller's filter.
             filter = request.Filter() == null ? filter : request.Filter()&filter;
             return await base.GetListAsync<RuleProvider>(request.Filter(filter));
@@ -377,7 +367,7 @@ namespace Ellano.Platform.Automation.Managers
                 };
                 // Commit only when this method opened the transaction; when the caller started it,
                 // the caller commits.
-                if (requestTrans.StartedLocal) await request.CommitTransactionAsync("SaveRuleProviderAsync","/opt/galmelio/ellano/platform.automation/Platform.Automation/Managers/Rules/RuleManager.Providers.Async.cs",88);
+                if (requestTrans.StartedLocal) await request.CommitTransactionAsync("SaveRuleProviderAsync");
                 // A read-back id of 0 counts as a failed save.
                 if(info.Result.RuleProviderId == 0)
                 {
@@ -411,7 +401,7 @@ namespace Ellano.Platform.Automation.Managers
                 Exp exp = srequest.Filter();
                 // The term must equal the provider name exactly; it is not a prefix or contains
                 // match.
-                exp &= Exp.Eq(RuleProvider.Property.RULEPROVIDERNAME.ToString(), term);
+                exp &= Exp.Eq(RuleProvider.Property.RuleProviderName.ToString(), term);
                 srequest.Filter(exp);
             }
             var data = await GetRuleProvidersAsync(srequest, InstalledAppId);

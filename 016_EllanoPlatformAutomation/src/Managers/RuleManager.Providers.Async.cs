@@ -4,30 +4,25 @@ using System.IO;
 using System.Xml.Serialization;
 using Ellano.Data.Sql;
 using Ellano.Core;
-using Ellano.Core.Exceptions;
-using Ellano.Core.Extensions;
 using Ellano.Platform.Automation.Providers;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Data;
 using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Platform.Managers;
-using Ellano.Platform.Core.Attributes;
 using System.Collections.Concurrent;
 using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Analytics.Managers;
 using Ellano.Core.Helpers;
 using System.Linq;
-using Ellano.Core.Helpers.Strings;
 using System.Data;
 using Ellano.Platform.Forms.Managers;
 using Newtonsoft.Json;
-using Ellano.Core.Helpers.Linq;
 using Ellano.Core.Helpers.AutoComplete;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using Ellano.Core.Configuration;
 using Ellano.Dependency;
+using ActionRecipient = Ellano.Platform.Automation.Infos.ActionRecipient;
 
 namespace Ellano.Platform.Automation.Managers
 {
@@ -55,7 +50,7 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<Infos.RuleProvider>> GetRuleProviderAsync(SelectRequest request, string RuleProviderName)
         {
-            var filter = Exp.Eq(Infos.RuleProvider.Property.RULEPROVIDERNAME.ToString(), RuleProviderName);
+            var filter = Exp.Eq(Infos.RuleProvider.Property.RuleProviderName.ToString(), RuleProviderName);
 
             // Keeps any filter already on the request and ANDs the name match onto it, instead of
             // replacing it.
@@ -102,20 +97,18 @@ namespace Ellano.Platform.Automation.Managers
             var ruleProviderManager = DependencyConfig.Resolve<IRuleManager>();
             // Lookup is by provider name, which acts as the uniqueness key for imports; an
             // existing name fails the item and, through the caller, the whole batch.
-            var ruleProviderdata = await ruleProviderManager.GetRuleProviderAsync(request, item.RuleProviderName);
+            var ruleProviderdata = await ruleProviderManager.GetRuleProviderAsync(SelectRequest.FromRequest(request), item.RuleProviderName);
 
             if (ruleProviderdata == null || ruleProviderdata.Result == null)
             {
 				if (logProcessId != "")
 					LogHelper.UpdateProcessLog(new { logprocessId = logProcessId, Message = "RuleProvider: ," + item.RuleProviderName + ", Created Successfully" });   
-				// Imported providers are re-bound to the importing app and tenant, replacing
-				// whatever the exported file carried.
-				item.APPUNIQUEID = request?.Header?.Records?.AppUniqueName ?? "";
-				item.TENANTID = request.UserSession.TenantId;  
+				// The save binds the provider to the app named by its AppUniqueId and to the
+				// request's tenant.
                 
 
                 // A failed insert is only logged, and the method still returns success.
-                var insertResult = await base.CreateAsync(request, item);
+                var insertResult = await SaveRuleProviderAsync(request, item, logProcessId);
                 if (insertResult.Status != ResponseStatus.Success)
                 {
                     LogHelper.Error("Error while inserting new formtemplate. " + insertResult.Message);
@@ -128,7 +121,7 @@ namespace Ellano.Platform.Automation.Managers
                     LogHelper.UpdateProcessLog(new { logprocessId = logProcessId, MessageType = "Error", Message = "RuleProvider: " + item.RuleProviderName + ", Already Exists.Records Failed" });
                 return ActionResponse<Infos.RuleProvider>.CreateErrorResponse("1", "RuleProvider: " + item.RuleProviderName + ", Already Exists.Records Failed");               
             }
-            return ActionResponse<Infos.RuleProvider>.CreateSuccessResponse();                
+            return ActionResponse<Infos.RuleProvider>.CreateSuccessResponse(null);                
 
         }
 
@@ -149,7 +142,7 @@ namespace Ellano.Platform.Automation.Managers
             {
                 // The linked report is exported with the provider so that importing the file can
                 // recreate both; a missing report aborts the export.
-                var reportinfo = await _reportManager.ExportReportAsync(request, ruleProviderData.Result.ReportId);
+                var reportinfo = await _reportManager.ExportReportAsync(request, ruleProviderData.Result.ReportId, ruleProviderData.Result.AppUniqueId);
 
                 if (reportinfo.Result == null)
                     return new SelectResponse<Providers.RuleProvider> { Message = "Report Not Found" };
@@ -180,7 +173,7 @@ namespace Ellano.Platform.Automation.Managers
 
         public async Task<SelectResponse<ActionRecipient>> GetExternalRecipientsAsync(SelectRequest request, long ruleactionid)
         {
-            var ex = Exp.Eq(ActionRecipient.Property.RULEACTIONID.ToString(), ruleactionid);
+            var ex = Exp.Eq(ActionRecipient.Property.RuleActionId.ToString(), ruleactionid);
 
 
             return await GetSingleAsync<ActionRecipient>(request.Filter(ex));
@@ -189,7 +182,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethod(ApiName = "Get ActionRecipient", AppName = "notificationrule", Description = "To get ActionRecipient", UniqueName = "ellano_ruleproviders_getactionrecipient", MethodName = "getactionrecipient", ModuleName = "platform", PackageName = "ellano", ParamName1 = "RuleActionId")]
         public async Task<SelectResponse<ActionRecipient>> GetActionRecipientAsync(SelectRequest request, long RuleActionId)
         {
-            var filter = Exp.Eq(ActionRecipient.Property.RULEACTIONID.ToString(), RuleActionId);
+            var filter = Exp.Eq(ActionRecipient.Property.RuleActionId.ToString(), RuleActionId);
 
             // Same pattern as above: combines the caller's filter with the rule action match.
             filter = request.Filter() == null ? filter : request.Filter() & filter;
@@ -210,7 +203,7 @@ namespace Ellano.Platform.Automation.Managers
             // Passes the search term through to the provider's report so filtering happens in the
             // report data; recipientinfo.Result is used without a null check, so an unknown
             // provider id throws.
-            var jsondata = await _formmanager.GetDynamicReportDataAsync(srequest, recipientinfo.Result.ReportId,null, term);
+            var jsondata = await _formmanager.GetDynamicReportDataAsync(srequest, recipientinfo.Result.ReportId,null, term, 0, 0, "", "", false);
             DataTable data = new DataTable();
 
             // An empty data string leaves an empty table, which leads to the no-rows branch below.
@@ -261,7 +254,7 @@ namespace Ellano.Platform.Automation.Managers
                 // ToLower.
                 if (AllOption.Contains(term.ToLower()))
                 {
-                    bool isexist = options.Any(x => x.DisplayText == "All");
+                    bool isexist = options.Any(x => x.label == "All");
                     if (!isexist)
                     {
 

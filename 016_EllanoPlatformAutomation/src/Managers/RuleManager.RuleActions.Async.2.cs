@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Ellano.Platform.Automation.Entities;
 using Ellano.Platform.Automation.Infos;
 using Ellano.Platform.Automation.Requests;
-using Ellano.Platform.Automation.Responses;
 using Ellano.Platform.Common.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
@@ -168,7 +167,7 @@ namespace Ellano.Platform.Automation.Managers
                 {
                     var srequest = SelectRequest.FromRequest(request);
                     var rpinfo = await GetRecipientProvidersAsync(srequest);
-                    var dictObj = obj.RecipientsData;
+                    IDictionary<string, object> dictObj = obj.RecipientsData;
                     var isNewEntity = true;
                     var options = new EntityOptions
                     {

@@ -21,6 +21,8 @@ namespace Ellano.Platform.Data
         Failure = Error,
         Failed = Error,
         Successful = Success,
+        ERROR = Error,
+        _Error = Error,
 
         // Statuses callers test for that no repository call sets.
         None = 3,
@@ -36,7 +38,8 @@ namespace Ellano.Platform.Data
         OK = Success,
         Info = 11,
         Partial = 12,
-        NoData = 13
+        NoData = 13,
+        DataError = 14,
     }
 
     /// <summary>

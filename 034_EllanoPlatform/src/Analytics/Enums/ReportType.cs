@@ -28,6 +28,9 @@ namespace Ellano.Platform.Analytics.Enums
 
         // Names the 031 and 037 report providers use.
         ListView = 16,
-        CustomReport = 17
+        CustomReport = 17,
+        // Other names 016's providers use: list reports with row templates, JSON-read reports.
+        List = 18,
+        JSON = 19,
     }
 }

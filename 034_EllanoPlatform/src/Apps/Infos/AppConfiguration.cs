@@ -38,7 +38,8 @@ namespace Ellano.Platform.Apps.Infos
             AppStatusId,
             ConfigurationTypeId,
             DefaultForm,
-            IsActive
+            IsActive,
+            IsDefault,
         }
         #endregion
         #region #3 Constructors 'Public'

@@ -27,6 +27,19 @@ namespace Ellano.Platform.Automation.Enums
         Deleted = 8,
         [FriendlyName("Result Action")]
         ResultAction = 9,
-        DataChanged = 10
+        DataChanged = 10,
+
+        // Event types the automation (016) names.
+        [FriendlyName("Custom Event")]
+        CustomEvent = 11,
+        [FriendlyName("Deal Stage Change")]
+        DealStageChange = 12,
+
+        // Other names callers read the same members under.
+        StageChanged = CustomEvent,
+        ProviderEvent = ResultAction,
+        ActionResult = ResultAction,
+        Callback = ResultAction,
+        Others = Event,
     }
 }

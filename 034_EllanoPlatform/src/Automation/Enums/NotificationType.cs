@@ -30,6 +30,10 @@ namespace Ellano.Platform.Automation.Enums
         Report = 9,
         WebView = 10,
         SubscribedView = 11,
-        Template = 12
+        Template = 12,
+
+        // Notification types the automation (016) sends.
+        PdfView = 13,
+        Workflow = 14,
     }
 }

@@ -20,6 +20,9 @@ namespace Ellano.Platform.DataSources.Enums
         Logs = 4,
         Mysql = 5,
         Druid = 6,
-        SqLite = 7
+        SqLite = 7,
+
+        // The source 016's reminder data lists name.
+        Dev = 8,
     }
 }

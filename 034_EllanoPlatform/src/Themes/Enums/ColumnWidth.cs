@@ -23,7 +23,10 @@ namespace Ellano.Platform.Themes.Enums
         // Other names 027's providers use.
         Full = Twelve,
         TwelveColumn = Twelve,
-        TwelveInches = Twelve
+        TwelveInches = Twelve,
+
+        // 016's widgets: a third of the row, three side by side as LayoutTemplate.ThreeColumn lays them.
+        ThreeColumn = Four,
     }
 
 

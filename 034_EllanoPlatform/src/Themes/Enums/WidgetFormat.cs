@@ -16,6 +16,9 @@ namespace Ellano.Platform.Themes.Enums
 
         // Names the 037 integration widget providers use.
         Html = 7,
-        Default = 8
+        Default = 8,
+
+        // Chart widgets 016 draws with its script.
+        ApexChart = 9,
     }
 }
