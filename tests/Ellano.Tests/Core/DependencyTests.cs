@@ -39,5 +39,21 @@ namespace Ellano.Tests.Core
             Assert.IsType<NsDbRepository>(DependencyConfig.Resolve<IRepository>("dependency-test"));
             Assert.IsType<Repository>(DependencyConfig.Resolve<IRepository>());
         }
+
+        [Fact]
+        public void StartupConfigRunsEveryStartupProvider()
+        {
+            StartupConfig.Register();
+
+            // Each start-up provider subscribes its handler to a static event of the contracts.
+            Assert.Contains(Handlers(typeof(Ellano.Platform.Automation.Requests.ExecuteAction), "OnExecutedAction"),
+                d => d.Method.DeclaringType == typeof(Ellano.Platform.Automation.AutomationStartupProvider));
+            Assert.Contains(Handlers(typeof(Ellano.Platform.Apps.Requests.InstalledApp), "OnAppUpdateAction"),
+                d => d.Method.DeclaringType.Name == "AppStartupProvider");
+        }
+
+        private static Delegate[] Handlers(Type type, string eventName) =>
+            ((Delegate)type.GetField(eventName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))
+                ?.GetInvocationList() ?? Array.Empty<Delegate>();
     }
 }
