@@ -146,7 +146,8 @@ namespace Ellano.Platform.Common.Managers
 
                 try
                 {
-                    if (tempObj.IsImportApp)
+                    // Apps are imported from an export folder; with none given or set (ExportFilePath:XmlFilePath) there is nothing to import.
+                    if (tempObj.IsImportApp && (!string.IsNullOrEmpty(tempObj.XmlFilePath) || !string.IsNullOrEmpty(ConfigurationRegistry.Configuration["ExportFilePath:XmlFilePath"])))
                     {
                         IAppManager _appManager = DependencyConfig.Resolve<IAppManager>();
 

@@ -158,7 +158,8 @@ namespace Ellano.Platform.Server
             }
             else
             {
-                createCommonDb(connectionString);
+                // Waited for, so the start holds until the bootstrap is done and its errors surface.
+                createCommonDb(connectionString).GetAwaiter().GetResult();
             }
         }
 

@@ -6,18 +6,16 @@ using Xunit;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// The sandbox bootstrap and the first login. They need 032 (IdentityManager, which the first
-    /// tenant's admin user, the login and AccountController's constructor go through) in the build.
+    /// The sandbox bootstrap and the first login.
     /// </summary>
     [Collection("Program")]
     public class LoginTests
     {
-        private const string Needs032 = "Needs 032 (IIdentityManager) in the build; then StartupBase waits for createCommonDb";
         private readonly ProgramFixture _program;
 
         public LoginTests(ProgramFixture program) => _program = program;
 
-        [Fact(Skip = Needs032)]
+        [Fact]
         public void TheStartCreatesTheCommonDatabaseTheTemplateTenantAndItsAdmin()
         {
             using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
@@ -30,7 +28,7 @@ namespace Ellano.Tests.Web
             Assert.Equal(1L, (long)admin.ExecuteScalar());
         }
 
-        [Fact(Skip = Needs032)]
+        [Fact]
         public async Task TheAdminLogsInAndTheSessionIsAccepted()
         {
             var client = await _program.LoginAsAdminAsync();
@@ -38,7 +36,7 @@ namespace Ellano.Tests.Web
             Assert.True(await client.GetFromJsonAsync<bool>("Account/Session/Validate"));
         }
 
-        [Fact(Skip = Needs032)]
+        [Fact]
         public async Task AWrongPasswordGetsNoSession()
         {
             var response = await _program.Anonymous().PostAsJsonAsync("Account/ValidateAndLogin",
@@ -48,7 +46,7 @@ namespace Ellano.Tests.Web
             Assert.NotEqual(1, json.RootElement.GetProperty("status").GetInt32());
         }
 
-        [Fact(Skip = Needs032)]
+        [Fact]
         public async Task AnUnknownSessionIsNotAccepted()
         {
             var client = _program.Anonymous();

@@ -120,6 +120,20 @@ namespace Ellano.Tests.Web
         }
     }
 
+    /// <summary>
+    /// Npgsql reads these switches once, at its first use; the program sets them first thing
+    /// (028 Startup.ConfigureServices), so the test process sets them before any test touches it.
+    /// </summary>
+    internal static class NpgsqlSwitches
+    {
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Set()
+        {
+            AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+            AppContext.SetSwitch("Npgsql.DisableDateTimeInfinityConversions", true);
+        }
+    }
+
     [CollectionDefinition("Program")]
     public class ProgramCollection : ICollectionFixture<ProgramFixture>
     {
