@@ -909,6 +909,7 @@ namespace Ellano.Platform.Apis
         private async Task AddRequestDeviceAsync(AppIdentity identity)
         {
             if (identity == null) return;
+            var _rulesManager = DependencyConfig.Resolve<IRuleManager>();
             DeviceDetector dd = null;
             try
             {
@@ -977,14 +978,7 @@ namespace Ellano.Platform.Apis
                 errorlog.Source = ex.Source;
                 errorlog.Message = ex.Message;
                 errorlog.Identity = arequest.Identity != null ? arequest.Identity.ToString() : "";
-                // The device and error-log managers are 016's: until it is in the build (none registered,
-                // InvalidOperationException) the login goes on without the device, as on any other failure here.
-                try
-                {
-                    var _rulesManager = DependencyConfig.Resolve<IRuleManager>();
-                    await _rulesManager.SaveErrorLogAsync(arequest, errorlog);
-                }
-                catch (InvalidOperationException) { }
+                await _rulesManager.SaveErrorLogAsync(arequest, errorlog);
             }
         }
         [HttpPost]
