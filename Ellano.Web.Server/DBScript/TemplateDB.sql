@@ -6375,6 +6375,12 @@ alter table galmeliocrm_contacts add column if not exists createdby bigint defau
 alter table galmeliocrm_contacts add column if not exists createddate timestamp default now();
 alter table galmeliocrm_contacts add column if not exists versionguid text;
 alter table galmeliocrm_contacts add column if not exists statusid integer default 0;
+-- A contact registered for login (J1): IdentityManager.SetDefaultLoginNumberAsync copies its default
+-- number and e-mail to its default login ones.
+alter table galmeliocrm_contacts add column if not exists defaultnumberid bigint default 0;
+alter table galmeliocrm_contacts add column if not exists defaultemailid bigint default 0;
+alter table galmeliocrm_contacts add column if not exists defaultloginphonenumber bigint default 0;
+alter table galmeliocrm_contacts add column if not exists defaultloginemail bigint default 0;
 create table if not exists galmeliocrm_visitorcheckout (
     visitorcheckoutid bigserial primary key,
     visitorid bigint default 0,

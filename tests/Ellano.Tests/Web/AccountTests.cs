@@ -1,0 +1,95 @@
+using System.Net.Http.Json;
+using System.Text.Json;
+using Npgsql;
+using Xunit;
+
+namespace Ellano.Tests.Web
+{
+    /// <summary>
+    /// Accounts and sessions through 050 AccountController: a user registered into a tenant logs in,
+    /// a wrong password is refused and counted, a session logs out.
+    /// </summary>
+    [Collection("Program")]
+    public class AccountTests
+    {
+        private const string Password = "Ellano@User1";
+        private readonly ProgramFixture _program;
+
+        public AccountTests(ProgramFixture program) => _program = program;
+
+        private static object Sql(string database, string sql, string userName = null)
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, database));
+            connection.Open();
+            using var command = new NpgsqlCommand(sql, connection);
+            if (userName != null) command.Parameters.AddWithValue("u", userName);
+            return command.ExecuteScalar();
+        }
+
+        /// <summary>
+        /// A contact of the template tenant (its user and CRM contact rows, as the tenant's apps make
+        /// them) registers for login: POST Account/RegisterUser under its EllanoId. Returns its e-mail.
+        /// </summary>
+        private async Task<string> RegisterUserAsync()
+        {
+            var tenantId = Convert.ToInt64(Sql(ProgramFixture.CommonDb, "select min(tenantid) from ellanocommon_tenants"));
+            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql(ProgramFixture.CommonDb, $"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
+            var ellanoId = Guid.NewGuid().ToString();
+            var email = "u" + ellanoId[..8] + "@tenant.example";
+            Sql(tenantDb, "with u as (insert into ellanocmn_users (username, emailaddress, ellanoid, defaulttenantid, statusid, tenantid) " +
+                $"values ('Test User', @u, '{ellanoId}', {tenantId}, 1, {tenantId}) returning userid, username) " +
+                "insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u", email);
+            var response = await _program.Anonymous().PostAsJsonAsync("Account/RegisterUser", new
+            {
+                UserName = ellanoId, Email = email, Password, FirstName = "Test", LastName = "User", TenantId = tenantId,
+                ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999),
+            });
+            var body = await response.Content.ReadAsStringAsync();
+            using var json = JsonDocument.Parse(body);
+            Assert.True(json.RootElement.GetProperty("status").GetInt32() == 0, body);
+            return email;
+        }
+
+        private async Task<JsonElement> LoginAsync(string userName, string password)
+        {
+            var response = await _program.Anonymous().PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password });
+            return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+        }
+
+        [Fact]
+        public async Task ARegisteredUserLogsIn()
+        {
+            var userName = await RegisterUserAsync();
+
+            var client = await _program.LoginAsync(userName, Password);
+
+            Assert.True(await client.GetFromJsonAsync<bool>("Account/Session/Validate"));
+        }
+
+        [Fact]
+        public async Task AWrongPasswordIsCountedAndTheThirdLocksTheUser()
+        {
+            var userName = await RegisterUserAsync();
+            const string count = "select accessfailedcount from ellanocommon_users where email = @u";
+
+            var first = await LoginAsync(userName, "Wrong@Pass1");
+            Assert.Equal(1, Convert.ToInt32(Sql(ProgramFixture.CommonDb, count, userName)));
+            Assert.Contains("2 attempts", first.GetProperty("message").GetString());
+            await LoginAsync(userName, "Wrong@Pass1");
+            var third = await LoginAsync(userName, "Wrong@Pass1");
+
+            Assert.Contains("locked", third.GetProperty("message").GetString());
+            // Locked, the right password no longer opens a session.
+            Assert.NotEqual(1, (await LoginAsync(userName, Password)).GetProperty("status").GetInt32());
+        }
+
+        [Fact]
+        public async Task LogoutEndsTheSession()
+        {
+            var client = await _program.LoginAsAdminAsync();
+
+            Assert.True(await client.GetFromJsonAsync<bool>("Account/Logout"));
+            Assert.False(await client.GetFromJsonAsync<bool>("Account/Session/Validate"));
+        }
+    }
+}
