@@ -5784,7 +5784,7 @@ create table if not exists ellanocommunications_whatsappsenders (
 
 create table if not exists ellanodatasources_dataapis (
     dataapiid bigserial primary key,
-    uniqueid bigint default 0,
+    uniqueid text,
     apiname text,
     packagename text,
     appname text,
@@ -5940,11 +5940,10 @@ create table if not exists ellanodatasources_methodproviders (
     methodproviderid bigserial primary key,
     requestjson text,
     systemname text,
-    uniqueid bigint default 0,
+    uniqueid text,
     methodname text,
     paramtypes text,
     isasync boolean default false,
-    requesttype text,
     requesttypeid integer default 0
 );
 
