@@ -5944,7 +5944,7 @@ create table if not exists ellanodatasources_methodproviders (
     methodname text,
     paramtypes text,
     isasync boolean default false,
-    requesttype text,
+    requesttype integer default 0,
     requesttypeid integer default 0
 );
 
