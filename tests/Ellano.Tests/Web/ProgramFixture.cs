@@ -23,15 +23,17 @@ namespace Ellano.Tests.Web
     /// </summary>
     public class ProgramFixture : WebApplicationFactory<Program>
     {
-        public const string CommonDb = "ellano_test_common";
-        public const string CommonNsDb = "ellano_test_common_nsdb";
-        public const string TemplatePrefix = "ellanotest";
+        /// <summary>ELLANO_TEST_NAME keeps runs in several checkouts apart (default "test").</summary>
+        private static readonly string Name = Environment.GetEnvironmentVariable("ELLANO_TEST_NAME") ?? "test";
+        public static readonly string CommonDb = "ellano_" + Name + "_common";
+        public static readonly string CommonNsDb = CommonDb + "_nsdb";
+        public static readonly string TemplatePrefix = "ellano" + Name;
         public const string Postgres = "Server=127.0.0.1;Port=5432;Database={0};User Id=postgres;Password=postgres";
         public const string Mongo = "mongodb://127.0.0.1:27017/";
 
         /// <summary>The admin the bootstrap creates (031 CommonManager.CreateTemplateDBAsync), with the
         /// password TemplateSettings:AdminPassword gives it.</summary>
-        public const string AdminUserName = CommonDb + "@tenant.example";
+        public static readonly string AdminUserName = CommonDb + "@tenant.example";
         public const string AdminPassword = "Ellano@Test1";
 
         private IConfiguration _configuration;
