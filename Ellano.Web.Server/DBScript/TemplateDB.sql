@@ -6638,3 +6638,18 @@ alter table ellanoanalytics_filters
 
 -- J6 024 themes: columns the layout managers read that no table had.
 alter table ellano_widgets add column if not exists ispublic integer default 0;
+
+-- J4 034 Files: the document types (Files.Enums.DocumentType) the document-file info joins on.
+insert into ellanoforms_documenttypes (documenttypeid, documenttypename, documentgroup) values
+    (1, 'unknown', 'other'), (2, 'gif', 'image'), (3, 'jpg', 'image'), (4, 'jpeg', 'image'), (5, 'ai', 'image'),
+    (6, 'tiff', 'image'), (7, 'bmp', 'image'), (8, 'png', 'image'), (9, 'psd', 'image'), (10, 'ps', 'image'),
+    (11, 'svg', 'image'), (12, 'ods', 'sheet'), (13, 'xlr', 'sheet'), (14, 'xls', 'sheet'), (15, 'xlsx', 'sheet'),
+    (16, 'pdf', 'document'), (17, 'docx', 'document'), (18, 'doc', 'document'), (19, 'odt', 'document'),
+    (20, 'rtf', 'document'), (21, 'tex', 'document'), (22, 'txt', 'document'), (23, 'wks', 'document'),
+    (24, 'wps', 'document'), (25, 'wpd', 'document'), (26, 'avi', 'video'), (27, 'flv', 'video'), (28, 'h264', 'video'),
+    (29, 'm4v', 'video'), (30, 'mkv', 'video'), (31, 'mov', 'video'), (32, 'mp4', 'video'), (33, 'mpg', 'video'),
+    (34, 'mpeg', 'video'), (35, 'rm', 'video'), (36, 'swf', 'video'), (37, 'vob', 'video'), (38, 'wmv', 'video'),
+    (39, 'mp3', 'audio'), (40, 'mav', 'audio'), (41, 'aac', 'audio'), (42, 'ogg', 'audio'), (43, 'wma', 'audio'),
+    (44, 'aiff', 'audio'), (45, 'flac', 'audio'), (46, 'alac', 'audio'), (47, 'csv', 'sheet'), (48, 'xml', 'document')
+on conflict (documenttypeid) do nothing;
+select setval(pg_get_serial_sequence('ellanoforms_documenttypes', 'documenttypeid'), 48);
