@@ -6638,3 +6638,89 @@ alter table ellanoanalytics_filters
 
 -- J6 024 themes: columns the layout managers read that no table had.
 alter table ellano_widgets add column if not exists ispublic integer default 0;
+
+-- J1 accounts and tenants: Account/RegisterTenant copies the template tenant's database, then
+-- CommonManager.SaveTemplateDBAsync and UpdateTenantDataAsync turn the copy into the new tenant's.
+create table if not exists _fkconstraints (tablename text, constraintname text, definition text);
+
+-- Drop_FkConstraints / Add_FkConstraints: foreign keys are set aside (and kept) while keys are rewritten.
+create or replace procedure drop_fkconstraints(defaultparam text)
+language plpgsql
+as $$
+declare
+    r record;
+begin
+    for r in select conrelid::regclass::text as t, conname, pg_get_constraintdef(oid) as def
+             from pg_constraint where contype = 'f' and connamespace = 'public'::regnamespace
+    loop
+        insert into _fkconstraints values (r.t, r.conname, r.def);
+        execute format('alter table %s drop constraint %I', r.t, r.conname);
+    end loop;
+end
+$$;
+
+create or replace procedure add_fkconstraints(defaultparam text)
+language plpgsql
+as $$
+declare
+    r record;
+begin
+    for r in select * from _fkconstraints
+    loop
+        execute format('alter table %s add constraint %I %s', r.tablename, r.constraintname, r.definition);
+    end loop;
+    delete from _fkconstraints;
+end
+$$;
+
+-- proc_update_DefaultColumns: every row belongs to the new tenant; the database's code is its ShortCode.
+create or replace procedure proc_update_defaultcolumns(p_tenantid bigint, p_shortcode bigint)
+language plpgsql
+as $$
+declare
+    r record;
+begin
+    for r in select c.table_name, c.column_name from information_schema.columns c
+             join information_schema.tables t on t.table_schema = c.table_schema and t.table_name = c.table_name and t.table_type = 'BASE TABLE'
+             where c.table_schema = 'public' and c.column_name in ('tenantid', 'defaulttenantid')
+    loop
+        execute format('update %I set %I = $1', r.table_name, r.column_name) using p_tenantid;
+    end loop;
+    update _db set dbcode = p_shortcode;
+end
+$$;
+
+-- proc_changedbcode_bigintColumns: the old database code stored in bigint columns becomes the new one.
+create or replace procedure proc_changedbcode_bigintcolumns(p_olddbcode text, p_newdbcode text)
+language plpgsql
+as $$
+declare
+    r record;
+begin
+    if coalesce(p_olddbcode, '') = '' or p_olddbcode = p_newdbcode then return; end if;
+    for r in select c.table_name, c.column_name from information_schema.columns c
+             join information_schema.tables t on t.table_schema = c.table_schema and t.table_name = c.table_name and t.table_type = 'BASE TABLE'
+             where c.table_schema = 'public' and c.data_type = 'bigint' and c.is_identity = 'NO' and c.is_generated = 'NEVER'
+    loop
+        execute format('update %I set %I = $2::bigint where %I = $1::bigint', r.table_name, r.column_name, r.column_name)
+            using p_olddbcode, p_newdbcode;
+    end loop;
+end
+$$;
+
+-- proc_updateuserdata: the tenant's own row gets its name and code, the template's admin becomes
+-- the new tenant's owner and its anonymous user the one made for the new tenant.
+create or replace procedure proc_updateuserdata(p_tenantid bigint, p_tenantname text, p_ellanoid text, p_phone text,
+    p_email text, p_contactname text, p_shortcode text, p_anonymoususerid text)
+language plpgsql
+as $$
+begin
+    update ellano_tenants set tenantname = p_tenantname, shortcode = p_shortcode where tenantid = p_tenantid;
+    update ellanocmn_users set username = p_contactname, phonenumber = p_phone, emailaddress = p_email, ellanoid = p_ellanoid
+    where userid = (select ur.userid from ellanopermissions_userroles ur join ellanopermissions_roles r on r.roleid = ur.roleid
+                    where r.isadminrole order by ur.userid limit 1);
+    if coalesce(p_anonymoususerid, '') <> '' then
+        update ellanocmn_users set ellanoid = p_anonymoususerid where username = 'Anonymous User' and not coalesce(loginenabled, false);
+    end if;
+end
+$$;

@@ -67,6 +67,9 @@ namespace Ellano.Platform.Common.Managers
                 parameters.Add(new Parameter("templatedbname", obj.TemplateDbName.Trim()));
                 parameters.Add(new Parameter("serverpassword", serverpassword));
 
+                // Idle pooled connections to the template would keep it "accessed by other users"
+                // and the copy would fail.
+                Npgsql.NpgsqlConnection.ClearAllPools();
                 // The procedure result is not inspected; success is reported whenever no exception
                 // is thrown.
                 var response = await _repository.ExecuteProcedureAsync(request, procedurename, parameters);

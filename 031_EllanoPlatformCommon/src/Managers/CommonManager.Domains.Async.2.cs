@@ -262,7 +262,8 @@ namespace Ellano.Platform.Common.Managers
                 //Create database for the tenant
                 Requests.Tenant tenantreq = new Requests.Tenant
                 {
-                    ShortCode = commonData.ShortCode
+                    ShortCode = commonData.ShortCode,
+                    TemplateDbName = $"{ConfigurationRegistry.Configuration["TemplateSettings:Prefix"]}_{templateDbInfo.Result.ShortCode}"
                 };
                 // Database creation runs with the identity's tenant cleared to 0, and line 234
                 // then switches the identity to the new tenant, so the template copy, tenant
