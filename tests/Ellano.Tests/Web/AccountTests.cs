@@ -83,6 +83,51 @@ namespace Ellano.Tests.Web
             Assert.NotEqual(1, (await LoginAsync(userName, Password)).GetProperty("status").GetInt32());
         }
 
+        private async Task<JsonElement> PostAsync(string url, object body)
+        {
+            var response = await _program.Anonymous().PostAsJsonAsync(url, body);
+            return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+        }
+
+        // Outside production the code sends the fixed OTP 123456 (UserManager.SendOtpAsync); the
+        // database keeps it only encrypted.
+        private const string SandboxOtp = "123456";
+
+        [Fact]
+        public async Task ASignUpOtpIsSentAndOnlyTheRightCodeConfirmsIt()
+        {
+            var otpId = (await PostAsync("Account/SendOtp", new
+            {
+                FirstName = "new", LastName = "owner", ContactNumber = "9876543210", Email = "new.owner@tenant.example", TenantName = "New", IsSignup = true,
+            })).GetInt64();
+            Assert.NotEqual(0, otpId);
+            Assert.NotNull(Sql(ProgramFixture.CommonDb, $"select encrytedotp from ellanocommon_otps where otpid = {otpId}"));
+
+            var wrong = await PostAsync("Account/VerifyOtp", new { OtpId = otpId, UserOtp = "000000" });
+            Assert.False(wrong.GetProperty("result").GetProperty("contactConfirmed").GetBoolean());
+            var right = await PostAsync("Account/VerifyOtp", new { OtpId = otpId, UserOtp = SandboxOtp });
+            Assert.True(right.GetProperty("result").GetProperty("contactConfirmed").GetBoolean());
+        }
+
+        [Fact]
+        public async Task AForgottenPasswordIsResetAfterTheOtpAndTheNewOneLogsIn()
+        {
+            var email = await RegisterUserAsync();
+            var ellanoId = (string)Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+            Assert.Equal(0, (await PostAsync("Account/SendOtp", new { IsForgotPswd = true, EllanoId = "nobody", ContactOrEmail = email })).GetInt64());
+
+            var otpId = (await PostAsync("Account/SendOtp", new { IsForgotPswd = true, EllanoId = ellanoId, ContactOrEmail = email })).GetInt64();
+            var verified = await PostAsync("Account/VerifyOtp", new { OtpId = otpId, UserOtp = SandboxOtp });
+            Assert.True(verified.GetProperty("result").GetProperty("contactConfirmed").GetBoolean());
+            Assert.Equal(2, (await PostAsync("Account/UpdatePassword", new { UserName = ellanoId, Password = "weak" })).GetProperty("status").GetInt32());
+            var updated = await PostAsync("Account/UpdatePassword", new { UserName = ellanoId, Password = "Ellano@Reset2" });
+            Assert.Equal(0, updated.GetProperty("status").GetInt32());
+
+            Assert.NotEqual(1, (await LoginAsync(email, Password)).GetProperty("status").GetInt32());
+            var client = await _program.LoginAsync(email, "Ellano@Reset2");
+            Assert.True(await client.GetFromJsonAsync<bool>("Account/Session/Validate"));
+        }
+
         [Fact]
         public async Task LogoutEndsTheSession()
         {

@@ -14,7 +14,10 @@ namespace Ellano.Platform.Common.Requests
     public class UpdatePassword : BaseRequest, IRequest
     {
         public string UserName { get; set; }
+        // Set only from the request body (the API's System.Text.Json binds private setters it is told to).
+        [System.Text.Json.Serialization.JsonInclude]
         public string Password { get; private set; }
+        [System.Text.Json.Serialization.JsonInclude]
         public string OldPassword { get; private set; }
         public string EllanoId { get; set; }
 
