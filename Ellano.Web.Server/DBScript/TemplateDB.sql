@@ -6738,3 +6738,8 @@ begin
     end if;
 end
 $$;
+
+-- J9 series through tasks (014 TaskManager.SaveTaskAsync): BaseEntity's columns the task row lacks.
+alter table ellanocommunications_tasks
+    add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0;

@@ -930,13 +930,37 @@ namespace Ellano.Platform.Managers
             if (res.Status == ResponseStatus.Success)
             {
                 if (!String.IsNullOrEmpty(res.Result.Data))
-                    result = JsonSerializer.Deserialize<List<T>>(res.Result.Data, (new JsonSerializerOptions { PropertyNameCaseInsensitive = true }));
+                    result = JsonSerializer.Deserialize<List<T>>(res.Result.Data, (new JsonSerializerOptions { PropertyNameCaseInsensitive = true, Converters = { new NullAsDefaultConverter() } }));
             }
 
 
 
             return new SelectResponse<List<T>>() { Result = result, TotalRecords = res.TotalRecords }; ;
 
+        }
+
+        /// <summary>
+        /// A column of a left-joined table with no matching row comes back null; a value-type
+        /// property of the info reads it as its default (the infos' queries expect this).
+        /// </summary>
+        private class NullAsDefaultConverter : System.Text.Json.Serialization.JsonConverterFactory
+        {
+            private static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
+
+            public override bool CanConvert(Type type) => type.IsValueType && Nullable.GetUnderlyingType(type) == null;
+
+            public override System.Text.Json.Serialization.JsonConverter CreateConverter(Type type, JsonSerializerOptions options)
+                => (System.Text.Json.Serialization.JsonConverter)Activator.CreateInstance(typeof(Converter<>).MakeGenericType(type));
+
+            private class Converter<TValue> : System.Text.Json.Serialization.JsonConverter<TValue>
+            {
+                public override bool HandleNull => true;
+
+                public override TValue Read(ref Utf8JsonReader reader, Type type, JsonSerializerOptions options)
+                    => reader.TokenType == JsonTokenType.Null ? default : JsonSerializer.Deserialize<TValue>(ref reader, Plain);
+
+                public override void Write(Utf8JsonWriter writer, TValue value, JsonSerializerOptions options) => JsonSerializer.Serialize(writer, value, Plain);
+            }
         }
 
         protected async Task<int> ExecuteAsync(SelectRequest request, string sql, List<Parameter> parameters = null)

@@ -1,7 +1,6 @@
 using Ellano.Configurations;
 using Ellano.Data;
 using Ellano.Dependency;
-using Ellano.Platform.Crypto.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Keys;
 using Ellano.Platform.Series.Managers;
@@ -126,20 +125,6 @@ namespace Ellano.Tests.Platform
             var csvLines = File.ReadAllLines(Directory.GetFiles(Path.Combine("wwwroot", "prints"), csv.Result.FileName).Single());
             Assert.Equal(new[] { "invoice,customer", "42,\"Ann, Smith\"" }, csvLines);
             Assert.Equal("404", (await manager.GenerateTemplatePDFAsync(Act(), providerId + 100, 42)).Code);
-        }
-
-        [Fact]
-        public async Task CryptoEncryptsAndDecryptsThroughAProviderRow()
-        {
-            var manager = DependencyConfig.Resolve<ICryptoManager>();
-            Assert.Equal(ResponseStatus.Success, (await manager.RefreshCryptoProvidersAsync(Act())).Status);
-
-            var token = await manager.CryptographyAsync(Read(), "s3cret", "uinbase_cryptography_AESToken", "key-1", true);
-            var plain = await manager.CryptographyAsync(Read(), token.Result, "uinbase_cryptography_AESToken", "key-1", false);
-
-            Assert.NotEqual("s3cret", token.Result);
-            Assert.Equal("s3cret", plain.Result);
-            Assert.Equal("404", (await manager.CryptographyAsync(Read(), "s3cret", "no_such_provider", "key-1", true)).Code);
         }
 
         [Fact]

@@ -1,0 +1,37 @@
+using MongoDB.Bson;
+using MongoDB.Driver;
+using Xunit;
+using static Ellano.Tests.Web.PlatformUtilityTests;
+
+namespace Ellano.Tests.Web
+{
+    /// <summary>
+    /// Audits through the real program: a save through the generic route pools its audit
+    /// (048 Repository), and at the commit 016 AuditManager stores it in the tenant's document store.
+    /// </summary>
+    [Collection("Program")]
+    public class AutomationTests
+    {
+        private readonly ProgramFixture _program;
+
+        public AutomationTests(ProgramFixture program) => _program = program;
+
+        [Fact]
+        public async Task AnUpdatedRecordsAuditHoldsItsOldAndNewValues()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
+            TasksApp();
+            var code = "A" + Guid.NewGuid().ToString("N")[..6];
+            var task = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Old " + code, StartDate = DateTime.Today });
+
+            await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, TaskId = task.GetProperty("TaskId").GetInt64(), Subject = "New " + code, StartDate = DateTime.Today });
+
+            var audits = new MongoClient(ProgramFixture.Mongo).GetDatabase(TenantDb()).GetCollection<BsonDocument>("ellanoautomation_audits");
+            var filter = Builders<BsonDocument>.Filter.Eq("TableName", "ellanocommunications_tasks") & Builders<BsonDocument>.Filter.Regex("NewEntity", new BsonRegularExpression("New " + code));
+            // The commit stores the audits without awaiting them (050 StartupBase.OnTransactionCommited).
+            for (var i = 0; i < 50 && await audits.CountDocumentsAsync(filter) == 0; i++) await Task.Delay(100);
+            var audit = (await audits.Find(filter).ToListAsync()).Single();
+            Assert.Contains("Old " + code, audit["OldEntity"].AsString);
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using System.Net.Http.Json;
+using System.Text.Json;
+using Npgsql;
+using Xunit;
+
+namespace Ellano.Tests.Web
+{
+    /// <summary>
+    /// Dev orgs and modules, and crypto through a provider row, on the generic route; each
+    /// manager refreshed into the tenant's registry first. An action's result comes back as JSON
+    /// text.
+    /// </summary>
+    [Collection("Program")]
+    public class PlatformUtilityTests
+    {
+        private readonly ProgramFixture _program;
+
+        public PlatformUtilityTests(ProgramFixture program) => _program = program;
+
+        private static async Task<JsonElement> Json(HttpResponseMessage response)
+            => JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+        /// <summary>The admin's client, with the manager's data APIs refreshed.</summary>
+        public static async Task<HttpClient> RefreshedAsync(ProgramFixture program, string manager)
+        {
+            var client = await program.LoginAsAdminAsync();
+            var refresh = await Json(await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(manager + ", Ellano.Web.Server"), null));
+            Assert.True(refresh.GetProperty("status").GetInt32() == 0, refresh.ToString());
+            return client;
+        }
+
+        /// <summary>POSTs the body to apis/v4/{path}; a successful answer gives its result (JSON text) parsed.</summary>
+        public static async Task<JsonElement> PostAsync(HttpClient client, string path, object body, bool succeeds = true)
+        {
+            var response = await Json(await client.PostAsJsonAsync("apis/v4/" + path, body));
+            if (!succeeds) return response;
+            Assert.True(response.GetProperty("status").GetInt32() == 0, response.ToString());
+            return JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
+        }
+
+        /// <summary>The admin's tenant database (the template tenant's).</summary>
+        public static string TenantDb()
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
+            connection.Open();
+            using var command = new NpgsqlCommand("select rdbconstr from ellanocommon_tenants order by tenantid limit 1", connection);
+            return new NpgsqlConnectionStringBuilder((string)command.ExecuteScalar()).Database;
+        }
+
+        [Fact]
+        public async Task ADevOrgAndOneOfItsModulesAreSavedAndATakenNameIsRefused()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.DevOrgs.Managers.DevOrgManager");
+            var code = "D" + Guid.NewGuid().ToString("N")[..6];
+
+            var org = await PostAsync(client, "ellano/platform/devorgs/save", new { DevOrgName = "Org " + code, ShortCode = code });
+            var type = await PostAsync(client, "ellano/platform/devorgs/savemoduletype", new { ModuleTypeName = "Type " + code });
+            var module = await PostAsync(client, "ellano/platform/devorgs/savemodule", new
+            {
+                ModuleName = "Module " + code, ShortCode = code,
+                ModuleTypeId = type.GetProperty("ModuleTypeId").GetInt64(),
+                DevOrgId = org.GetProperty("DevOrgId").GetInt64(),
+            });
+            var again = await PostAsync(client, "ellano/platform/devorgs/save", new { DevOrgName = "Org " + code, ShortCode = code + "x" }, succeeds: false);
+
+            Assert.Equal(("Org " + code, "Type " + code), (module.GetProperty("DevOrgName").GetString(), module.GetProperty("ModuleTypeName").GetString()));
+            Assert.Equal(2, again.GetProperty("status").GetInt32());
+            Assert.Contains("Company Name Already Exists", again.ToString());
+        }
+
+        /// <summary>
+        /// The tasks app of the admin's tenant (014 TaskManager numbers its tasks from that app's
+        /// series), installed once.
+        /// </summary>
+        public static long TasksApp()
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
+            connection.Open();
+            using var command = new NpgsqlCommand("with i as (insert into ellano_installedapps (uniqueid, appkeyid, statusid) select @u, 77, 1 " +
+                "where not exists (select 1 from ellano_installedapps where uniqueid = @u) returning installedappid) " +
+                "select installedappid from i union all select installedappid from ellano_installedapps where uniqueid = @u", connection);
+            command.Parameters.AddWithValue("u", "Galmelio_Extension_Communication_Tasks_App_Tasks");
+            return Convert.ToInt64(command.ExecuteScalar());
+        }
+
+        [Fact]
+        public async Task ASeriesGivesTwoSavedTasksConsecutiveFormattedCodes()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Series.Managers.SeriesManager");
+            await PostAsync(client, "ellano/platform/apps/createseries", new
+            {
+                SeriesName = "Tasks", InstalledAppId = TasksApp(), AppKeyId = 77,
+                CreateSeriesFormat = new { SeriesFormat = "T/{{YYYY}}/{{SN}}", StartingNumber = 1, NumberSize = 3, NumberPrefix = "0", FromDate = DateTime.Today.AddDays(-1), ToDate = DateTime.Today.AddDays(30) },
+            });
+            client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
+
+            var first = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, Subject = "first", StartDate = DateTime.Today });
+            var second = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, Subject = "second", StartDate = DateTime.Today });
+
+            var year = DateTime.Now.Year;
+            Assert.Equal(($"T/{year}/001", $"T/{year}/002"), (first.GetProperty("Code").GetString(), second.GetProperty("Code").GetString()));
+        }
+
+        [Fact]
+        public async Task CryptoEncryptsAndDecryptsThroughAProviderRow()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Crypto.Managers.CryptoManager");
+            await PostAsync(client, "ellano/crypto/platform/refreshcryptoproviders", new { }, succeeds: false);
+            async Task<string> Crypto(string token, bool encrypt) => JsonDocument.Parse((await PostAsync(client, "ellano/crypto/platform/crypto",
+                new { token, uniqueid = "uinbase_cryptography_AESToken", secretkey = "key-1", isencrypt = encrypt.ToString() })).GetString()).RootElement.GetProperty("Result").GetString();
+
+            var encrypted = await Crypto("s3cret", true);
+            var decrypted = await Crypto(encrypted, false);
+            var unknown = await PostAsync(client, "ellano/crypto/platform/crypto", new { token = "s3cret", uniqueid = "no_such_provider", secretkey = "key-1", isencrypt = "true" }, succeeds: false);
+
+            Assert.NotEqual("s3cret", encrypted);
+            Assert.Equal("s3cret", decrypted);
+            Assert.Equal("404", unknown.GetProperty("code").GetString());
+        }
+    }
+}
