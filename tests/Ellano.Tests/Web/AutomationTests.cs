@@ -1,13 +1,16 @@
+using System.Text.Json;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using Xunit;
+using Npgsql;
 using static Ellano.Tests.Web.PlatformUtilityTests;
 
 namespace Ellano.Tests.Web
 {
     /// <summary>
     /// Audits through the real program: a save through the generic route pools its audit
-    /// (048 Repository), and at the commit 016 AuditManager stores it in the tenant's document store.
+    /// (048 Repository), and at the commit 016 AuditManager stores it in the tenant's document store;
+    /// workflow progress (033 AutomationProgressManager) on the generic route.
     /// </summary>
     [Collection("Program")]
     public class AutomationTests
@@ -32,6 +35,25 @@ namespace Ellano.Tests.Web
             for (var i = 0; i < 50 && await audits.CountDocumentsAsync(filter) == 0; i++) await Task.Delay(100);
             var audit = (await audits.Find(filter).ToListAsync()).Single();
             Assert.Contains("Old " + code, audit["OldEntity"].AsString);
+        }
+
+        [Fact]
+        public async Task AWorkflowsProgressCountsTheToDosWhoseQueryFindsRows()
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
+            connection.Open();
+            using var command = new NpgsqlCommand("with w as (insert into ellanoautomationutilities_workflows default values returning workflowid) " +
+                "insert into ellanoautomationutilities_progesstodos (workflowid, name, query, \"index\") select workflowid, n, q, i from w, " +
+                "(values ('done', 'select 1', 1), ('pending', 'select 1 where false', 2)) t(n, q, i) returning workflowid", connection);
+            var workflowId = Convert.ToInt64(command.ExecuteScalar());
+            var client = await RefreshedAsync(_program, "Ellano.Platform.AutomationUtilities.Managers.AutomationProgressManager");
+
+            var response = JsonDocument.Parse(await client.GetStringAsync($"apis/v4/ellano/platform/automationutilities/getworkflowtodosdetails/workflowid/{workflowId}")).RootElement;
+
+            Assert.True(response.GetProperty("status").GetInt32() == 0, response.ToString());
+            var progress = JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
+            Assert.Equal(50m, progress.GetProperty("percentage").GetDecimal());
+            Assert.Equal("done", progress.GetProperty("completedTodos")[0].GetProperty("Name").GetString());
         }
     }
 }
