@@ -6743,3 +6743,17 @@ $$;
 alter table ellanocommunications_tasks
     add column if not exists ipaddress text,
     add column if not exists deviceid bigint default 0;
+
+-- J10 activity log (016 RuleManager.DownloadActivityLogAsync / DownloadActivityLogAsyncInJson): a user's
+-- event logs between two dates (yyyy-mm-dd, as the timeline compares them), newest first; the first
+-- column names the user (the PDF's file name), five columns a row.
+create or replace function fn_getuseractivity(p_userid bigint, p_fromdate text, p_todate text)
+returns table (username text, eventname text, oldvalue text, newvalue text, createddate timestamp)
+language sql stable as $$
+    select u.username, e.eventname, ev.oldvalue, ev.newvalue, ev.createddate
+    from ellanoautomation_eventlogs ev
+    inner join ellanoautomation_events e on e.eventid = ev.eventid
+    inner join ellanocmn_users u on u.userid = ev.userid
+    where ev.userid = p_userid and to_char(ev.createddate, 'yyyy-mm-dd') between p_fromdate and p_todate
+    order by ev.createddate desc;
+$$;

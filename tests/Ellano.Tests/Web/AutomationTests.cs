@@ -55,5 +55,30 @@ namespace Ellano.Tests.Web
             Assert.Equal(50m, progress.GetProperty("percentage").GetDecimal());
             Assert.Equal("done", progress.GetProperty("completedTodos")[0].GetProperty("Name").GetString());
         }
+
+        [Fact]
+        public async Task AUsersActivityLogListsTheEventsLoggedForHimBetweenTheDates()
+        {
+            var eventName = "Checked " + Guid.NewGuid().ToString("N")[..6];
+            using (var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb())))
+            {
+                connection.Open();
+                using var command = new NpgsqlCommand("with e as (insert into ellanoautomation_events (eventname, systemname) values (@n, @n) returning eventid) " +
+                    "insert into ellanoautomation_eventlogs (userid, eventid, oldvalue, newvalue, createddate) select 1, eventid, 'open', 'closed', now() from e", connection);
+                command.Parameters.AddWithValue("n", eventName);
+                command.ExecuteNonQuery();
+            }
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Automation.Managers.RuleManager");
+            var today = DateTime.Now.ToString("yyyy-MM-dd");
+            async Task<JsonElement> Activity(long userId) => JsonDocument.Parse(await client.GetStringAsync(
+                $"apis/v4/ellano/notificationrule/platform/downloadactivityloginjson/userid/{userId}/fromdate/{today}/todate/{today}")).RootElement;
+
+            var admin = await Activity(1);
+            var nobody = await Activity(987654);
+
+            Assert.True(admin.GetProperty("status").GetInt32() == 0, admin.ToString());
+            Assert.Contains(eventName, admin.GetProperty("result").GetString());
+            Assert.Equal("402", nobody.GetProperty("code").GetString());
+        }
     }
 }
