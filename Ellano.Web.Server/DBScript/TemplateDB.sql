@@ -6411,9 +6411,11 @@ alter table ellanoautomationutilities_workflows add column if not exists version
 alter table ellanoautomationutilities_progesstodos add column if not exists ispretask integer default 0;
 alter table ellanoautomationutilities_progesstodos add column if not exists iscompleted boolean default false;
 
--- J11/J12 (014 tasks): TaskEntity writes points and a numeric duration.
+-- J11/J12 (014 tasks): TaskEntity writes points, a numeric duration, and (a BaseEntity) ipaddress and deviceid.
 alter table ellanocommunications_tasks add column if not exists points numeric default 0;
 alter table ellanocommunications_tasks alter column duration type numeric using nullif(duration, '')::numeric;
+alter table ellanocommunications_tasks add column if not exists ipaddress text;
+alter table ellanocommunications_tasks add column if not exists deviceid bigint default 0;
 
 -- 008 Conflicts: the columns the Conflict/ConflictLog infos read that ellanoutilities_conflicts lacks.
 alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false;

@@ -1,5 +1,9 @@
+using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
+using Ellano.Configurations;
+using Microsoft.AspNetCore.Http.Connections;
+using Microsoft.AspNetCore.SignalR.Client;
 using Xunit;
 
 namespace Ellano.Tests.Web
@@ -10,6 +14,7 @@ namespace Ellano.Tests.Web
     [Collection("Program")]
     public class RemindersTests
     {
+        private const string Reminders = "apis/v4/ellano/reminders/platform/";
         private readonly ProgramFixture _program;
 
         public RemindersTests(ProgramFixture program) => _program = program;
@@ -20,13 +25,33 @@ namespace Ellano.Tests.Web
         private static async Task<JsonElement> Refresh(HttpClient client, string type)
             => await Json(await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(type + ", Ellano.Web.Server"), null));
 
+        /// <summary>The admin's client, with the ReminderManager refreshed, and the admin's session.</summary>
+        private async Task<(HttpClient Client, JsonElement Session)> AdminAsync()
+        {
+            var client = _program.Anonymous();
+            var login = await Json(await client.PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = ProgramFixture.AdminUserName, Password = ProgramFixture.AdminPassword }));
+            var session = login.GetProperty("currentSession");
+            client.DefaultRequestHeaders.Authorization = new("Bearer", session.GetProperty("sessionId").GetString());
+            await Refresh(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
+            return (client, session);
+        }
+
+        private static async Task<long> UnreadAsync(HttpClient client)
+        {
+            var counts = await Json(await client.GetAsync(Reminders + "getunreadreminderscount"));
+            return JsonDocument.Parse(counts.GetProperty("result").GetString()).RootElement.GetProperty("NotificationCount").GetInt64();
+        }
+
+        private static async Task<JsonElement> SendAsync(HttpClient client, long toUserId, string subject)
+            => await Json(await client.PostAsJsonAsync(Reminders + "sendreminder", new { ToUserId = toUserId, Subject = subject, Message = "<b>Call the customer</b>", ReminderTypeId = 6 }));
+
         [Fact]
         public async Task TheReminderManagerIsRefreshedAndGivesTheUnreadCounts()
         {
             var client = await _program.LoginAsAdminAsync();
 
             var refresh = await Refresh(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
-            var counts = await Json(await client.GetAsync("apis/v4/ellano/reminders/platform/getunreadreminderscount"));
+            var counts = await Json(await client.GetAsync(Reminders + "getunreadreminderscount"));
 
             Assert.Equal(0, refresh.GetProperty("status").GetInt32());
             Assert.Equal(0, counts.GetProperty("status").GetInt32());
@@ -41,6 +66,134 @@ namespace Ellano.Tests.Web
             var refresh = await Refresh(client, "Ellano.Platform.Reminders.Managers.NoSuchManager");
 
             Assert.Equal(2, refresh.GetProperty("status").GetInt32());
+        }
+
+        [Fact]
+        public async Task ASentReminderRaisesTheUnreadCountUntilItIsMarkedRead()
+        {
+            var (client, session) = await AdminAsync();
+            var before = await UnreadAsync(client);
+            var subject = "Follow up " + Guid.NewGuid();
+
+            var sent = await SendAsync(client, session.GetProperty("userId").GetInt64(), subject);
+            var raised = await UnreadAsync(client);
+            var list = await Json(await client.GetAsync(Reminders + "getuserreminders/pageindex/0"));
+            var reminder = JsonDocument.Parse(list.GetProperty("result").GetString()).RootElement.EnumerateArray()
+                .First(r => r.GetProperty("Subject").GetString() == subject);
+            var read = await Json(await client.PostAsync(Reminders + "changereminderstatus/reminderid/" + reminder.GetProperty("ReminderId").GetString() + "/status/2", null));
+
+            Assert.True(sent.GetProperty("status").GetInt32() == 0, sent.ToString());
+            Assert.Equal(before + 1, raised);
+            Assert.Equal("Call the customer", reminder.GetProperty("Message").GetString().Replace("<b>", "").Replace("</b>", ""));
+            Assert.True(read.GetProperty("status").GetInt32() == 0, read.ToString());
+            Assert.Equal(before, await UnreadAsync(client));
+        }
+
+        [Fact]
+        public async Task AReminderWithoutARecipientIsRefused()
+        {
+            var (client, _) = await AdminAsync();
+
+            var sent = await SendAsync(client, 0, "Nobody");
+
+            Assert.Contains("RecipientId cannot be 0", sent.ToString());
+        }
+
+        /// <summary>
+        /// The program sends a created reminder to its own hub as a SignalR client at
+        /// notificationhuburl + hubname (050 StartupBase). In tests the program has no socket, so
+        /// that setting points at a forwarder on 127.0.0.1 that passes each request to the test server.
+        /// </summary>
+        [Fact]
+        public async Task AConnectedUserReceivesTheNotificationWhenTheReminderIsCreated()
+        {
+            var (client, session) = await AdminAsync();
+            using var forwarder = new Forwarder(_program.Server.CreateClient());
+            var hubUrl = ConfigurationRegistry.Configuration["notificationhuburl"];
+            ConfigurationRegistry.Configuration["notificationhuburl"] = forwarder.Url;
+            var hub = new HubConnectionBuilder()
+                .WithUrl(new Uri(_program.Server.BaseAddress, "notificationhub"), o =>
+                {
+                    o.HttpMessageHandlerFactory = _ => _program.Server.CreateHandler();
+                    o.Transports = HttpTransportType.LongPolling;
+                })
+                .Build();
+            var received = new TaskCompletionSource<JsonElement>();
+            hub.On<JsonElement>("sendnotification", n => received.TrySetResult(n));
+            try
+            {
+                await hub.StartAsync();
+                await hub.InvokeAsync("Connect", new
+                {
+                    SessionId = session.GetProperty("sessionId").GetString(),
+                    EllanoId = session.GetProperty("ellanoId").GetString(),
+                    UserId = session.GetProperty("userId").GetInt64(),
+                    TenantId = session.GetProperty("tenantId").GetInt64(),
+                });
+                var subject = "Pushed " + Guid.NewGuid();
+
+                await SendAsync(client, session.GetProperty("userId").GetInt64(), subject);
+                var notification = await received.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+                Assert.Equal(subject, notification.GetProperty("subject").GetString());
+            }
+            finally
+            {
+                ConfigurationRegistry.Configuration["notificationhuburl"] = hubUrl;
+                await hub.DisposeAsync();
+            }
+        }
+
+        /// <summary>Passes each HTTP request on 127.0.0.1 to the test server (no WebSockets, no server-sent events).</summary>
+        private sealed class Forwarder : IDisposable
+        {
+            private readonly HttpListener _listener = new();
+            private readonly HttpClient _target;
+            public string Url { get; }
+
+            public Forwarder(HttpClient target)
+            {
+                _target = target;
+                var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                Url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+                probe.Stop();
+                _listener.Prefixes.Add(Url);
+                _listener.Start();
+                _ = Task.Run(async () =>
+                {
+                    while (_listener.IsListening)
+                    {
+                        var context = await _listener.GetContextAsync();
+                        _ = Task.Run(() => ForwardAsync(context));
+                    }
+                });
+            }
+
+            private async Task ForwardAsync(HttpListenerContext context)
+            {
+                var incoming = context.Request;
+                if (incoming.IsWebSocketRequest || incoming.AcceptTypes?.Contains("text/event-stream") == true)
+                {
+                    context.Response.StatusCode = 400;
+                    context.Response.Close();
+                    return;
+                }
+                var request = new HttpRequestMessage(new HttpMethod(incoming.HttpMethod), incoming.Url.PathAndQuery);
+                if (incoming.HasEntityBody)
+                {
+                    request.Content = new StreamContent(incoming.InputStream);
+                    if (incoming.ContentType != null) request.Content.Headers.TryAddWithoutValidation("Content-Type", incoming.ContentType);
+                }
+                var response = await _target.SendAsync(request);
+                context.Response.StatusCode = (int)response.StatusCode;
+                if (response.Content.Headers.ContentType != null) context.Response.ContentType = response.Content.Headers.ContentType.ToString();
+                var body = await response.Content.ReadAsByteArrayAsync();
+                await context.Response.OutputStream.WriteAsync(body);
+                context.Response.Close();
+            }
+
+            public void Dispose() => _listener.Close();
         }
     }
 }
