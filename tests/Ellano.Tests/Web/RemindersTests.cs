@@ -4,6 +4,7 @@ using System.Text.Json;
 using Ellano.Configurations;
 using Microsoft.AspNetCore.Http.Connections;
 using Microsoft.AspNetCore.SignalR.Client;
+using Npgsql;
 using Xunit;
 
 namespace Ellano.Tests.Web
@@ -34,6 +35,21 @@ namespace Ellano.Tests.Web
             client.DefaultRequestHeaders.Authorization = new("Bearer", session.GetProperty("sessionId").GetString());
             await Refresh(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
             return (client, session);
+        }
+
+        /// <summary>Runs SQL in the template tenant's database (@t: the tenant id); returns the first value.</summary>
+        private static long TenantSql(string sql, long tenantId)
+        {
+            using var common = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
+            common.Open();
+            using var tenant = new NpgsqlCommand("select rdbconstr from ellanocommon_tenants where tenantid = @t", common);
+            tenant.Parameters.AddWithValue("t", tenantId);
+            var database = new NpgsqlConnectionStringBuilder((string)tenant.ExecuteScalar()).Database;
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, database));
+            connection.Open();
+            using var command = new NpgsqlCommand(sql, connection);
+            command.Parameters.AddWithValue("t", tenantId);
+            return Convert.ToInt64(command.ExecuteScalar());
         }
 
         private static async Task<long> UnreadAsync(HttpClient client)
@@ -97,6 +113,41 @@ namespace Ellano.Tests.Web
             var sent = await SendAsync(client, 0, "Nobody");
 
             Assert.Contains("RecipientId cannot be 0", sent.ToString());
+        }
+
+        /// <summary>
+        /// An instant reminder is saved in its app's Draft stage and sent (status Active) into its
+        /// Active stage; a reminder without a report is refused.
+        /// </summary>
+        [Fact]
+        public async Task AnInstantReminderIsSavedAsDraftAndActivated()
+        {
+            var (client, session) = await AdminAsync();
+            await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
+            await Refresh(client, "Ellano.Platform.Automation.Managers.RuleManager");
+            await client.PostAsJsonAsync("apis/v4/ellano/notificationrule/platform/RefreshNotificationProviders", new { });
+            var actions = await Json(await client.GetAsync("apis/v4/ellano/notificationrule/platform/getactions"));
+            var action = JsonDocument.Parse(actions.GetProperty("result").GetString()).RootElement.EnumerateArray().First(a => a.GetProperty("ActionName").GetString() == "Send WhatsApp");
+            var app = TenantSql("with a as (insert into ellano_installedapps default values returning installedappid), s as (insert into ellano_stagestatus default values returning stagestatusid) " +
+                "insert into ellano_stages (stagename, installedappid, stagestatusid, tenantid, statusid) select n, installedappid, stagestatusid, @t, 1 from a, s, unnest(array['Draft', 'Active']) n returning installedappid",
+                session.GetProperty("tenantId").GetInt64());
+            const string Instant = "apis/v4/ellano/instantreminders/platform/";
+            var reminder = new Dictionary<string, object> { ["Subject"] = "Renewals", ["Body"] = "Your plan renews soon", ["ReportId"] = 1, ["InstalledAppId"] = app, ["ActionId"] = action.GetProperty("ActionId").GetInt64(), ["Users"] = "|Phone|", ["ReminderFilters"] = Array.Empty<object>(), ["DefaultReminderReport"] = new { } };
+
+            var saved = JsonDocument.Parse((await Json(await client.PostAsJsonAsync(Instant + "saveinstantreminder", reminder))).GetProperty("result").GetString()).RootElement;
+            reminder["InstantReminderId"] = saved.GetProperty("InstantReminderId").GetInt64();
+            reminder["ReminderStatus"] = 2;
+            await client.PostAsJsonAsync(Instant + "sendinstantreminder", reminder);
+            var read = await Json(await client.GetAsync(Instant + "Getinstantreminder/InstantReminderId/" + reminder["InstantReminderId"]));
+            reminder.Remove("InstantReminderId");
+            reminder["ReportId"] = 0;
+            var refused = await Json(await client.PostAsJsonAsync(Instant + "saveinstantreminder", reminder));
+
+            Assert.Equal("Draft", saved.GetProperty("StageName").GetString());
+            var sent = JsonDocument.Parse(read.GetProperty("result").GetString()).RootElement;
+            Assert.Equal(2, sent.GetProperty("ReminderStatus").GetInt32());
+            Assert.Equal("Active", sent.GetProperty("StageName").GetString());
+            Assert.Contains("Report Is Mandatory", refused.ToString());
         }
 
         /// <summary>
