@@ -6741,11 +6741,6 @@ begin
 end
 $$;
 
--- J9 series through tasks (014 TaskManager.SaveTaskAsync): BaseEntity's columns the task row lacks.
-alter table ellanocommunications_tasks
-    add column if not exists ipaddress text,
-    add column if not exists deviceid bigint default 0;
-
 -- J10 activity log (016 RuleManager.DownloadActivityLogAsync / DownloadActivityLogAsyncInJson): a user's
 -- event logs between two dates (yyyy-mm-dd, as the timeline compares them), newest first; the first
 -- column names the user (the PDF's file name), five columns a row.

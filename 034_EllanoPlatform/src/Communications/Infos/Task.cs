@@ -250,7 +250,7 @@ namespace Ellano.Platform.Communications.Infos
         /// </summary>
         [DataMember]
         [Alias("refstatusid")]
-        public Int32? RefStatusId { get; set; }
+        public Int32 RefStatusId { get; set; }
 
 
 
