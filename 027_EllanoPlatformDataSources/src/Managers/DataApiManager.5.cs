@@ -103,9 +103,9 @@ namespace Ellano.Platform.DataSources.Managers
                         object aliasName = aliasNames == null ? null : !aliasNames.ContainsKey(type.Key.ToString()) ? null : aliasNames[type.Key.ToString()];
                         if (aliasName == null) aliasName = type.Key.ToString();
                         if (Options != null)
-                            paramsData = Options.Where(option => option.Key == aliasName).FirstOrDefault();
+                            paramsData = Options.Where(option => string.Equals(option.Key, aliasName.ToString(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
                         else if (setOptionData != null)
-                            paramsData = setOptionData.Where(option => option.Key == aliasName).FirstOrDefault();
+                            paramsData = setOptionData.Where(option => string.Equals(option.Key, aliasName.ToString(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
                         details = paramsData.Value.ToString();
                     }
 

@@ -17,22 +17,36 @@ namespace Ellano.Tests.Web
 
         public DataApiTests(ProgramFixture program) => _program = program;
 
-        private async Task<HttpClient> RefreshedAsync()
+        /// <summary>Logs in as the admin and fills the registry from the named managers.</summary>
+        internal static async Task<HttpClient> RefreshedAsync(ProgramFixture program, params string[] managers)
         {
-            var client = await _program.LoginAsAdminAsync();
-            var manager = Uri.EscapeDataString("Ellano.Platform.Comments.Managers.CommentManager, Ellano.Web.Server");
-            var response = await client.PostAsync("DataApi/RefreshDataApis/" + manager, null);
-            var body = await response.Content.ReadAsStringAsync();
-            Assert.True(response.IsSuccessStatusCode, body);
-            using var json = JsonDocument.Parse(body);
-            Assert.True(0 == json.RootElement.GetProperty("status").GetInt32(), body);
+            var client = await program.LoginAsAdminAsync();
+            foreach (var name in managers)
+            {
+                var manager = Uri.EscapeDataString(name + ", Ellano.Web.Server");
+                var response = await client.PostAsync("DataApi/RefreshDataApis/" + manager, null);
+                var body = await response.Content.ReadAsStringAsync();
+                Assert.True(response.IsSuccessStatusCode, body);
+                using var json = JsonDocument.Parse(body);
+                Assert.True(0 == json.RootElement.GetProperty("status").GetInt32(), body);
+            }
             return client;
+        }
+
+        /// <summary>Reads a response: its status and its result (a JSON text) as a document.</summary>
+        internal static async Task<(int Status, JsonElement Result, string Body)> ReadAsync(HttpResponseMessage response)
+        {
+            var body = await response.Content.ReadAsStringAsync();
+            using var json = JsonDocument.Parse(body);
+            var result = json.RootElement.GetProperty("result");
+            var parsed = result.ValueKind == JsonValueKind.String ? JsonDocument.Parse(result.GetString()).RootElement.Clone() : result.Clone();
+            return (json.RootElement.GetProperty("status").GetInt32(), parsed, body);
         }
 
         [Fact]
         public async Task TheRefreshFillsTheRegistryAndAnUnknownMethodIsNotFound()
         {
-            var client = await RefreshedAsync();
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager");
 
             var response = await client.GetAsync(Comments + "nosuchmethod");
 
