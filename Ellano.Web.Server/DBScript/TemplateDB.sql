@@ -6036,7 +6036,7 @@ create table if not exists ellanosync_appsyncsettings (
     syncsettingid bigserial primary key,
     appid bigint default 0,
     syncquery text,
-    applyfor text,
+    applyfor integer default 0,
     applyfordoctypeid bigint default 0,
     applyforpropertyid bigint default 0,
     fromdoctypeid bigint default 0

@@ -52,5 +52,39 @@ namespace Ellano.Tests.Web
 
             Assert.Contains("DataApi Not Found", await response.Content.ReadAsStringAsync());
         }
+    
+        [Fact]
+        public async Task AnActionSavesAndASelectWithAUrlParameterReadsItBack()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager");
+            var refGuid = Guid.NewGuid().ToString();
+
+            var (status, saved, body) = await ReadAsync(await client.PostAsJsonAsync(Comments + "savecomment",
+                new { RefGuId = refGuid, CommentSubject = "Visit", CommentBody = "Called the customer", CommentType = 1 }));
+            Assert.True(0 == status, body);
+
+            (status, var read, body) = await ReadAsync(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + refGuid));
+            Assert.True(0 == status, body);
+            var comment = Assert.Single(read.EnumerateArray());
+            Assert.Equal(saved.GetProperty("CommentId").GetInt64(), comment.GetProperty("CommentId").GetInt64());
+            Assert.Equal("Called the customer", comment.GetProperty("CommentBody").GetString());
+            Assert.Equal("Commented", comment.GetProperty("Action").GetString());
+        }
+
+        [Fact]
+        public async Task ADeleteOfASystemGeneratedDataApiIsRefused()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.DataSources.Managers.DataApiManager");
+            const string DataApis = "apis/v4/ellano/platform/dataapis/";
+            var (_, list, _) = await ReadAsync(await client.GetAsync(DataApis + "get"));
+            var id = list.EnumerateArray().First().GetProperty("DataApiId").GetInt64();
+
+            var (status, _, body) = await ReadAsync(await client.DeleteAsync(DataApis + "delete/id/" + id));
+
+            Assert.True(2 == status, body);
+            Assert.Contains("System generated DataApi", body);
+            (status, var kept, body) = await ReadAsync(await client.GetAsync(DataApis + "get/" + id));
+            Assert.True(0 == status && kept.GetProperty("DataApiId").GetInt64() == id, body);
+        }
     }
 }

@@ -37,5 +37,43 @@ namespace Ellano.Tests.Web
             var refused = await client.GetAsync(GetData("delete from ellanodatasources_dataapis"));
             Assert.Contains("can not perform write operations", await refused.Content.ReadAsStringAsync());
         }
+    
+        [Fact]
+        public async Task ADataListOverATableIsSavedWithItsColumnsAndReadBack()
+        {
+            var client = await RefreshedAsync();
+
+            var (status, saved, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datalists/savedatalist", new
+            {
+                DataListName = "Registered apis",
+                UniqueId = "test_registered_apis",
+                DataSourceId = 1,
+                QueryString = "select dataapiid, uniqueid, modulename from ellanodatasources_dataapis",
+                IsFromUI = true
+            }));
+            Assert.True(0 == status, body);
+            Assert.Equal("select {{columns}} from ellanodatasources_dataapis", saved.GetProperty("ReplaceQueryString").GetString());
+
+            (status, var read, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datalists/get/uniqueid/test_registered_apis"));
+            Assert.True(0 == status, body);
+            Assert.Equal(saved.GetProperty("DataListId").GetInt64(), read.GetProperty("DataListId").GetInt64());
+            Assert.Equal(" dataapiid, uniqueid, modulename ", read.GetProperty("ColumnString").GetString());
+        }
+
+        [Fact]
+        public async Task TheRefreshSavesEveryProvidersDataList()
+        {
+            var client = await RefreshedAsync();
+
+            var (status, _, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datasources/refreshdatalists", new { }));
+
+            Assert.True(0 == status, body);
+            (_, var lists, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datalists/getall"));
+            var byName = lists.EnumerateArray().ToDictionary(l => l.GetProperty("DataListName").GetString(), l => l);
+            // A document collection (the API log) and a SQL query over a table.
+            Assert.Equal(2, byName["ApiLogItems"].GetProperty("DataSourceId").GetInt64());
+            Assert.Equal("select {{columns}} from ellanosync_appsyncsettings inner join ellanoforms_doctypes on ellanosync_appsyncsettings.fromdoctypeid = ellanoforms_doctypes.doctypeid",
+                byName["AppSyncSettings"].GetProperty("ReplaceQueryString").GetString());
+        }
     }
 }
