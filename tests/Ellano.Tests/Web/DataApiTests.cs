@@ -39,7 +39,7 @@ namespace Ellano.Tests.Web
             var body = await response.Content.ReadAsStringAsync();
             using var json = JsonDocument.Parse(body);
             var result = json.RootElement.GetProperty("result");
-            var parsed = result.ValueKind == JsonValueKind.String ? JsonDocument.Parse(result.GetString()).RootElement.Clone() : result.Clone();
+            var parsed = result.ValueKind == JsonValueKind.String && result.GetString() != "" ? JsonDocument.Parse(result.GetString()).RootElement.Clone() : result.Clone();
             return (json.RootElement.GetProperty("status").GetInt32(), parsed, body);
         }
 
@@ -54,7 +54,7 @@ namespace Ellano.Tests.Web
         }
     
         [Fact]
-        public async Task AnActionSavesAndASelectWithAUrlParameterReadsItBack()
+        public async Task AnActionSavesASelectWithAUrlParameterReadsItBackAndADeleteRemovesIt()
         {
             var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager");
             var refGuid = Guid.NewGuid().ToString();
@@ -69,6 +69,11 @@ namespace Ellano.Tests.Web
             Assert.Equal(saved.GetProperty("CommentId").GetInt64(), comment.GetProperty("CommentId").GetInt64());
             Assert.Equal("Called the customer", comment.GetProperty("CommentBody").GetString());
             Assert.Equal("Commented", comment.GetProperty("Action").GetString());
+
+            (status, _, body) = await ReadAsync(await client.PostAsJsonAsync(Comments + "deletecomment/commentid/" + comment.GetProperty("CommentId").GetInt64(), new { }));
+            Assert.True(0 == status, body);
+            (_, read, _) = await ReadAsync(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + refGuid));
+            Assert.Empty(read.EnumerateArray());
         }
 
         [Fact]
@@ -85,6 +90,27 @@ namespace Ellano.Tests.Web
             Assert.Contains("System generated DataApi", body);
             (status, var kept, body) = await ReadAsync(await client.GetAsync(DataApis + "get/" + id));
             Assert.True(0 == status && kept.GetProperty("DataApiId").GetInt64() == id, body);
+        }
+    
+        [Fact]
+        public async Task AWriteWithRequestCode1IsQueuedNotRun()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager", "Ellano.Platform.DataSources.Managers.DataApiManager");
+            const string Count = "apis/v4/ellano/platform/dataapis/getapiqueuecountbystatus/1";
+            var before = (await ReadAsync(await client.GetAsync(Count))).Body;
+            var refGuid = Guid.NewGuid().ToString();
+
+            var queue = new HttpRequestMessage(HttpMethod.Post, Comments + "savecomment") { Content = JsonContent.Create(new { RefGuId = refGuid, CommentBody = "later" }) };
+            queue.Headers.Add("RequestCode", "1");
+            var (status, _, body) = await ReadAsync(await client.SendAsync(queue));
+
+            Assert.True(0 == status, body);
+            var (_, read, _) = await ReadAsync(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + refGuid));
+            Assert.Empty(read.EnumerateArray());
+            using var counts = JsonDocument.Parse(before);
+            var (_, _, after) = await ReadAsync(await client.GetAsync(Count));
+            using var countsAfter = JsonDocument.Parse(after);
+            Assert.Equal(counts.RootElement.GetProperty("totalRecords").GetInt64() + 1, countsAfter.RootElement.GetProperty("totalRecords").GetInt64());
         }
     }
 }
