@@ -39,7 +39,7 @@ namespace Ellano.Tests.Web
         }
     
         [Fact]
-        public async Task ADataListOverATableIsSavedWithItsColumnsAndReadBack()
+        public async Task ADataListOverATableIsSavedReadBackAndItsQueryBuilt()
         {
             var client = await RefreshedAsync();
 
@@ -58,6 +58,19 @@ namespace Ellano.Tests.Web
             Assert.True(0 == status, body);
             Assert.Equal(saved.GetProperty("DataListId").GetInt64(), read.GetProperty("DataListId").GetInt64());
             Assert.Equal(" dataapiid, uniqueid, modulename ", read.GetProperty("ColumnString").GetString());
+
+            // The builder writes the list's query from the tables and properties picked, and runs it.
+            (status, var built, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datalist/buildquery", new
+            {
+                datalistid = read.GetProperty("DataListId").GetInt64(),
+                DocProperties = new[] { new { DocTypeTableName = "ellanodatasources_dataapis", DocPropertyName = "modulename" } },
+                DocTables = new[] { new { DocTypeTableName = "ellanodatasources_dataapis" } },
+                ConditionGroups = Array.Empty<object>(),
+                DataListJoins = Array.Empty<object>()
+            }));
+            Assert.True(0 == status, body);
+            Assert.Equal("select ellanodatasources_dataapis.modulename from ellanodatasources_dataapis", built.GetProperty("QueryString").GetString());
+            Assert.Contains(built.GetProperty("QueryData").GetProperty("rows").EnumerateArray(), r => r[0].GetString() == "datalist");
         }
 
         [Fact]
