@@ -88,5 +88,19 @@ namespace Ellano.Tests.Web
             Assert.Equal("select {{columns}} from ellanosync_appsyncsettings inner join ellanoforms_doctypes on ellanosync_appsyncsettings.fromdoctypeid = ellanoforms_doctypes.doctypeid",
                 byName["AppSyncSettings"].GetProperty("ReplaceQueryString").GetString());
         }
+    
+        [Fact]
+        public async Task ASavedDataSourceIsFoundByTheUniqueIdItsNameGives()
+        {
+            var client = await RefreshedAsync();
+
+            var (status, _, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datasources/savedatasource",
+                new { DataSourceName = "Warehouse", UserId = "reader" }));
+            Assert.True(0 == status, body);
+
+            (status, var read, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datasources/get/uniqueid/EllanoDataSources_Warehouse"));
+            Assert.True(0 == status, body);
+            Assert.Equal("Warehouse", read.GetProperty("DataSourceName").GetString());
+        }
     }
 }
