@@ -1,0 +1,106 @@
+using System.Net.Http.Json;
+using System.Text.Json;
+using Xunit;
+
+namespace Ellano.Tests.Web
+{
+    /// <summary>
+    /// Data sources and data lists through the generic route (027 DataListManager).
+    /// </summary>
+    [Collection("Program")]
+    public class DataListTests
+    {
+        private const string Platform = "apis/v4/ellano/platform/";
+        private readonly ProgramFixture _program;
+
+        public DataListTests(ProgramFixture program) => _program = program;
+
+        private Task<HttpClient> RefreshedAsync() =>
+            DataApiTests.RefreshedAsync(_program, "Ellano.Platform.DataSources.Managers.DataListManager");
+
+        private static string GetData(string query) =>
+            Platform + "datalist/getdata/querystring/" + Uri.EscapeDataString(query) + "/iscommon/false/datasourceid/1";
+
+        [Fact]
+        public async Task GetDataRunsTheQueryFromTheUrlParametersAndRefusesWrites()
+        {
+            var client = await RefreshedAsync();
+
+            var (status, result, body) = await DataApiTests.ReadAsync(await client.GetAsync(
+                GetData("select uniqueid from ellanodatasources_dataapis where modulename = 'datalist' order by uniqueid")));
+
+            Assert.True(0 == status, body);
+            Assert.Equal(new[] { "uniqueid" }, result.GetProperty("columns").EnumerateArray().Select(c => c.GetString()));
+            Assert.Equal(new[] { "ellano_datasources_datalist_buildquery", "ellano_datasources_datalist_getdata", "ellano_datasources_datalist_getdatafromapi", "ellano_datasources_datalist_getdatalistcolumns" },
+                result.GetProperty("rows").EnumerateArray().Select(r => r[0].GetString()));
+
+            var refused = await client.GetAsync(GetData("delete from ellanodatasources_dataapis"));
+            Assert.Contains("can not perform write operations", await refused.Content.ReadAsStringAsync());
+        }
+    
+        [Fact]
+        public async Task ADataListOverATableIsSavedReadBackAndItsQueryBuilt()
+        {
+            var client = await RefreshedAsync();
+
+            var (status, saved, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datalists/savedatalist", new
+            {
+                DataListName = "Registered apis",
+                UniqueId = "test_registered_apis",
+                DataSourceId = 1,
+                QueryString = "select dataapiid, uniqueid, modulename from ellanodatasources_dataapis",
+                IsFromUI = true
+            }));
+            Assert.True(0 == status, body);
+            Assert.Equal("select {{columns}} from ellanodatasources_dataapis", saved.GetProperty("ReplaceQueryString").GetString());
+
+            (status, var read, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datalists/get/uniqueid/test_registered_apis"));
+            Assert.True(0 == status, body);
+            Assert.Equal(saved.GetProperty("DataListId").GetInt64(), read.GetProperty("DataListId").GetInt64());
+            Assert.Equal(" dataapiid, uniqueid, modulename ", read.GetProperty("ColumnString").GetString());
+
+            // The builder writes the list's query from the tables and properties picked, and runs it.
+            (status, var built, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datalist/buildquery", new
+            {
+                datalistid = read.GetProperty("DataListId").GetInt64(),
+                DocProperties = new[] { new { DocTypeTableName = "ellanodatasources_dataapis", DocPropertyName = "modulename" } },
+                DocTables = new[] { new { DocTypeTableName = "ellanodatasources_dataapis" } },
+                ConditionGroups = Array.Empty<object>(),
+                DataListJoins = Array.Empty<object>()
+            }));
+            Assert.True(0 == status, body);
+            Assert.Equal("select ellanodatasources_dataapis.modulename from ellanodatasources_dataapis", built.GetProperty("QueryString").GetString());
+            Assert.Contains(built.GetProperty("QueryData").GetProperty("rows").EnumerateArray(), r => r[0].GetString() == "datalist");
+        }
+
+        [Fact]
+        public async Task TheRefreshSavesEveryProvidersDataList()
+        {
+            var client = await RefreshedAsync();
+
+            var (status, _, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datasources/refreshdatalists", new { }));
+
+            Assert.True(0 == status, body);
+            (_, var lists, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datalists/getall"));
+            var byName = lists.EnumerateArray().ToDictionary(l => l.GetProperty("DataListName").GetString(), l => l);
+            // A document collection (the API log) and a SQL query over a table.
+            Assert.Equal(2, byName["ApiLogItems"].GetProperty("DataSourceId").GetInt64());
+            Assert.Equal("select {{columns}} from ellanosync_appsyncsettings inner join ellanoforms_doctypes on ellanosync_appsyncsettings.fromdoctypeid = ellanoforms_doctypes.doctypeid",
+                byName["AppSyncSettings"].GetProperty("ReplaceQueryString").GetString());
+        }
+    
+        [Fact]
+        public async Task ASavedDataSourceIsFoundByTheUniqueIdItsNameGives()
+        {
+            var client = await RefreshedAsync();
+
+            var (status, _, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datasources/savedatasource",
+                new { DataSourceName = "Warehouse", UserId = "reader" }));
+            Assert.True(0 == status, body);
+
+            (status, var read, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datasources/get/uniqueid/EllanoDataSources_Warehouse"));
+            Assert.True(0 == status, body);
+            Assert.Equal("Warehouse", read.GetProperty("DataSourceName").GetString());
+        }
+    }
+}
