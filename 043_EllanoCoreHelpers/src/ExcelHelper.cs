@@ -202,11 +202,11 @@ namespace Ellano.Core.Helpers
             // folder, which stays local unless it is uploaded.
             if (fileProvider == null || fileProvider == "2")
             {
-                tempPath = Path.Combine("wwwroot", tempPath);
+                tempPath = Path.Combine("wwwroot", tempPath.TrimStart('/'));
             }
             else
             {
-                tempPath = Path.Combine("wwwroot/_files/temp", tempPath);
+                tempPath = Path.Combine("wwwroot/_files/temp", tempPath.TrimStart('/'));
             }
             // Creates missing parent folders too. It does nothing if the folder already exists.
             if (!Directory.Exists(tempPath)) Directory.CreateDirectory(tempPath);

@@ -2159,7 +2159,7 @@ create table if not exists ellanoanalytics_reports (
     deviceid bigint default 0,
     tenantid bigint default 0,
     datefilterapplied text,
-    versionno bigint default 0
+    versionno text
 );
 
 create table if not exists ellanoanalytics_subreports (

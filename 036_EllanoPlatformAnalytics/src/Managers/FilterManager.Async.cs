@@ -18,25 +18,25 @@ namespace Ellano.Platform.Analytics.Managers
     {
         public async Task<SelectResponse<Infos.Filter>> GetFilterAsync(SelectRequest request, string RefGuid)
         {
-            request.Filter(Exp.Eq("f.refguid", RefGuid));
+            request.Filter(Exp.Eq("refguid", RefGuid));
             return await GetSingleAsync<Infos.Filter>(request);
         }
 
         public async Task<SelectResponse<Infos.Filter>> GetFilterAsync(SelectRequest request, long FilterId)
         {
-            request.Filter(Exp.Eq("f.filterid", FilterId));
+            request.Filter(Exp.Eq("filterid", FilterId));
             return await GetSingleAsync<Infos.Filter>(request);
         }
 
         public async Task<SelectResponse<Infos.Filter>> GetFilterAsync(SelectRequest request, string FilterName, long ReportId)
         {
-            request.Filter(Exp.Eq("f.filtername", FilterName) & Exp.Eq("f.reportid", ReportId));
+            request.Filter(Exp.Eq("filtername", FilterName) & Exp.Eq("reportid", ReportId));
             return await GetSingleAsync<Infos.Filter>(request);
         }
 
         public async Task<SelectResponse<List<Infos.Filter>>> GetFiltersByReportIdAsync(SelectRequest request, long ReportId)
         {
-            request.Filter(Exp.Eq("f.reportid", ReportId));
+            request.Filter(Exp.Eq("reportid", ReportId));
             return await GetListAsync<Infos.Filter>(request);
         }
 
@@ -184,7 +184,7 @@ namespace Ellano.Platform.Analytics.Managers
                 var options = await GetFilterOptionsAsync(SelectRequest.FromRequest(request), Id);
                 foreach (var option in options.Result ?? new List<Infos.FilterOption>())
                     await _repository.DeleteAsync<FilterOptionEntity>(request, option.FilterOptionId);
-                foreach (var role in (await GetFilterRolesAsync(SelectRequest.FromRequest(request), Exp.Eq("ellanoanalytics_filterroles.filter_id", Id))).Result ?? new List<Infos.FilterRole>())
+                foreach (var role in (await GetFilterRolesAsync(SelectRequest.FromRequest(request), Exp.Eq("filter_id", Id))).Result ?? new List<Infos.FilterRole>())
                     await _repository.DeleteAsync<FilterRoleEntity>(request, role.FilterRoleId);
                 var deleted = await _repository.DeleteAsync<FilterEntity>(request, Id);
                 if (deleted.Status != ResponseStatus.Success)
@@ -214,7 +214,7 @@ namespace Ellano.Platform.Analytics.Managers
         {
             var filterId = obj.Filter_Id != 0 ? obj.Filter_Id : obj.FilterId;
             var roles = await GetFilterRolesAsync(SelectRequest.FromRequest(request),
-                Exp.Eq("ellanoanalytics_filterroles.filter_id", filterId) & Exp.Eq("ellanoanalytics_filterroles.roleid", obj.RoleId));
+                Exp.Eq("filter_id", filterId) & Exp.Eq("roleid", obj.RoleId));
             foreach (var role in roles.Result ?? new List<Infos.FilterRole>())
             {
                 var deleted = await _repository.DeleteAsync<FilterRoleEntity>(request, role.FilterRoleId);
@@ -233,7 +233,7 @@ namespace Ellano.Platform.Analytics.Managers
             var srequest = SelectRequest.FromRequest(request);
             var filterId = obj.Filter_Id != 0 ? obj.Filter_Id : obj.FilterId;
             var existing = await GetFilterRolesAsync(SelectRequest.FromRequest(request),
-                Exp.Eq("ellanoanalytics_filterroles.filter_id", filterId) & Exp.Eq("ellanoanalytics_filterroles.roleid", obj.RoleId));
+                Exp.Eq("filter_id", filterId) & Exp.Eq("roleid", obj.RoleId));
             FilterRoleEntity entity = null;
             if (existing.Result != null && existing.Result.Count > 0)
                 entity = await _repository.GetAsync<FilterRoleEntity>(srequest, existing.Result[0].FilterRoleId);
@@ -254,7 +254,7 @@ namespace Ellano.Platform.Analytics.Managers
 
         public async Task<SelectResponse<List<Infos.FilterRole>>> GetFilterRolesByReportIdAsync(SelectRequest request, long reportId)
         {
-            return await GetFilterRolesAsync(request, Exp.Eq("ellanoanalytics_filters.reportid", reportId));
+            return await GetFilterRolesAsync(request, Exp.Eq("reportid", reportId));
         }
 
         public async Task<SelectResponse<Infos.FilterOption>> GetOptionAsync(SelectRequest request, long FilterId, string OptionName, int expoptid)

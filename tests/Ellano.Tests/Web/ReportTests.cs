@@ -5,7 +5,7 @@ using Xunit;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// 036 ReportController and the generic route's registry (027 RefreshDataApis) for the layout managers.
+    /// 036 ReportController and the generic route's registry (027 RefreshDataApis); reports over the providers' data lists, their data, filters and export.
     /// </summary>
     [Collection("Program")]
     public class ReportTests
@@ -14,8 +14,58 @@ namespace Ellano.Tests.Web
 
         public ReportTests(ProgramFixture program) => _program = program;
 
+        private const string Analytics = "apis/ellano/platform/analytics/";
+        private const string InstantRemindersReport = "Ellano_CustomerSuccess_Communications_Reminders_AppReport_InstantReminders";
+
         private static async Task<JsonElement> JsonAsync(HttpResponseMessage response) =>
             JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+        private static async Task RegisterAsync(HttpClient client, string manager) =>
+            await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(manager + ", Ellano.Web.Server"), null);
+
+        private static Task<long> _instantRemindersReport;
+
+        /// <summary>
+        /// The admin's client after the data list and report providers are refreshed (027
+        /// refreshdatalists, 036 refreshreports), and the id of the instant reminders report that
+        /// refresh creates over its data list. Both refreshes still answer an error for providers
+        /// further on (their data lists are views not yet made), after saving the ones before.
+        /// </summary>
+        private async Task<(HttpClient Client, long ReportId)> InstantRemindersReportAsync()
+        {
+            var client = await _program.LoginAsAdminAsync();
+            return (client, await (_instantRemindersReport ??= RefreshReportsAsync(client)));
+        }
+
+        private static async Task<long> RefreshReportsAsync(HttpClient client)
+        {
+            await RegisterAsync(client, "Ellano.Platform.DataSources.Managers.DataListManager");
+            await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ReportManager");
+            await RegisterAsync(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
+            await RegisterAsync(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
+            await client.PostAsJsonAsync("apis/v4/ellano/platform/datasources/refreshdatalists", new { });
+            await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/refreshreports", new { });
+            var reports = await JsonAsync(await client.GetAsync(Analytics + "getallreports"));
+            var report = reports.GetProperty("result").EnumerateArray().First(r => r.GetProperty("uniqueId").GetString() == InstantRemindersReport);
+            return report.GetProperty("reportId").GetInt64();
+        }
+
+        private static async Task SaveInstantReminderAsync(HttpClient client, long reportId, string subject)
+        {
+            var saved = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/instantreminders/platform/saveinstantreminder",
+                new { Subject = subject, Body = subject, String1 = subject, ReportId = reportId, ReminderFilters = new object[0], DefaultReminderReport = new { IsDefault = false } }));
+            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
+        }
+
+        /// <summary>reportinfo's rows (ReportJsonData's Data) or its answer when it has none.</summary>
+        private static async Task<JsonElement> ReportRowsAsync(HttpClient client, object viewer)
+        {
+            var info = await JsonAsync(await client.PostAsJsonAsync(Analytics + "reportinfo", viewer));
+            var result = info.GetProperty("result").GetString();
+            if (string.IsNullOrEmpty(result)) return info;
+            var data = JsonDocument.Parse(result).RootElement.GetProperty("ReportJsonData").GetProperty("Result").GetProperty("Data").GetString();
+            return JsonDocument.Parse(data).RootElement;
+        }
 
         [Fact]
         public async Task TheAdminGetsTheReportsList()
@@ -35,6 +85,75 @@ namespace Ellano.Tests.Web
 
             Assert.Equal("401", json.GetProperty("code").GetString());
             Assert.Equal(JsonValueKind.Null, json.GetProperty("result").ValueKind);
+        }
+
+        [Fact]
+        public async Task RefreshingTheReportProvidersCreatesAReportOverItsDataList()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+
+            var report = (await JsonAsync(await client.GetAsync(Analytics + "report/" + reportId))).GetProperty("result");
+
+            Assert.Equal("InstantReminder", report.GetProperty("dataListName").GetString());
+            Assert.Contains(report.GetProperty("reportColumns").EnumerateArray(), c => c.GetProperty("aliasName").GetString() == "subject");
+        }
+
+        [Fact]
+        public async Task TheReportDataHoldsTheRecordsWithTheViewersFilterAndSort()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            var tag = Guid.NewGuid().ToString();
+            await SaveInstantReminderAsync(client, reportId, "A " + tag);
+            await SaveInstantReminderAsync(client, reportId, "B " + tag);
+            var saved = (await ReportRowsAsync(client, new { ReportId = reportId, IsJson = true })).EnumerateArray()
+                .ToDictionary(r => r.GetProperty("subject").GetString(), r => r.GetProperty("instantreminderid").GetInt64());
+            long first = saved["A " + tag], second = saved["B " + tag];
+
+            var rows = await ReportRowsAsync(client, new
+            {
+                ReportId = reportId,
+                IsJson = true,
+                Filter = new[] { new { ParameterName = "instantreminderid", ParameterValue = first.ToString(), ExpOp = 6 } },
+                SortColumn = "[{\"Name\":\"subject\",\"Order\":\"Descending\"}]",
+            });
+
+            Assert.Equal(new[] { second, first }, rows.EnumerateArray().Select(r => r.GetProperty("instantreminderid").GetInt64()).ToArray());
+        }
+
+        [Fact]
+        public async Task AFilterOnAColumnTheReportLacksOrAnUnknownReportIsRefused()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+
+            var filtered = await ReportRowsAsync(client, new { ReportId = reportId, IsJson = true, Filter = new[] { new { ParameterName = "nosuchcolumn", ParameterValue = "1", ExpOp = 1 } } });
+            var unknown = await ReportRowsAsync(client, new { ReportId = 999999, IsJson = true });
+
+            Assert.Equal("Filter Column nosuchcolumn does'nt exist", filtered.GetProperty("message").GetString());
+            Assert.Equal("Report Not Found", unknown.GetProperty("message").GetString());
+        }
+
+        [Fact]
+        public async Task ALargeExportWritesTheRecordsToACsvFileAndNotifiesTheUser()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            var subject = "Exported figures " + Guid.NewGuid();
+            await SaveInstantReminderAsync(client, reportId, subject);
+
+            var started = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile", new { ReportId = reportId }));
+            string csv = null;
+            for (var i = 0; i < 50 && csv == null; i++)
+            {
+                await Task.Delay(200);
+                // The user's unread file reminders; the export's names its file by its path under the program's wwwroot.
+                var reminders = await JsonAsync(await client.GetAsync("apis/v4/ellano/reminders/platform/getunreadreminders/ReminderType/10/PageSize/50"));
+                if (reminders.GetProperty("status").GetInt32() != 0) continue;
+                csv = JsonDocument.Parse(reminders.GetProperty("result").GetString()).RootElement.EnumerateArray()
+                    .Select(r => Path.Combine("wwwroot", r.GetProperty("ReminderUrl").GetString().TrimStart('/')))
+                    .Where(File.Exists).Select(File.ReadAllText).FirstOrDefault(text => text.Contains(subject));
+            }
+
+            Assert.Equal(0, started.GetProperty("status").GetInt32());
+            Assert.NotNull(csv);
         }
 
         [Fact]

@@ -78,7 +78,7 @@ namespace Ellano.Platform.Analytics.Apis.Controllers
         }
 
         [HttpPost]
-        [Route("apis/ellano/platform/analytics/reportinfo")]
+        [Route("apis/ellano/platform/analytics/reportinfo", Order = 1)]
         [System.ComponentModel.Description("Get the report data along with meta data to show in the viewer")]
         public async Task<object> GetReportApiAsync(ReportViewer vObj)
         {
