@@ -202,7 +202,7 @@ namespace Ellano.Tests.Helpers
         }
 
         // The strings the pages show, in the order the content streams draw them.
-        private static List<string> PdfStrings(string path)
+        internal static List<string> PdfStrings(string path)
         {
             using var document = PdfSharp.Pdf.IO.PdfReader.Open(path, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import);
             return document.Pages.Cast<PdfSharp.Pdf.PdfPage>().SelectMany(p => ContentReader.ReadContent(p).OfType<COperator>())

@@ -140,20 +140,54 @@ namespace Ellano.Tests.Web
             await SaveInstantReminderAsync(client, reportId, subject);
 
             var started = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile", new { ReportId = reportId }));
-            string csv = null;
-            for (var i = 0; i < 50 && csv == null; i++)
-            {
-                await Task.Delay(200);
-                // The user's unread file reminders; the export's names its file by its path under the program's wwwroot.
-                var reminders = await JsonAsync(await client.GetAsync("apis/v4/ellano/reminders/platform/getunreadreminders/ReminderType/10/PageSize/50"));
-                if (reminders.GetProperty("status").GetInt32() != 0) continue;
-                csv = JsonDocument.Parse(reminders.GetProperty("result").GetString()).RootElement.EnumerateArray()
-                    .Select(r => Path.Combine("wwwroot", r.GetProperty("ReminderUrl").GetString().TrimStart('/')))
-                    .Where(File.Exists).Select(File.ReadAllText).FirstOrDefault(text => text.Contains(subject));
-            }
+            var csv = await ExportedFileAsync(client, ".csv", path => File.ReadAllText(path).Contains(subject));
 
             Assert.Equal(0, started.GetProperty("status").GetInt32());
             Assert.NotNull(csv);
+        }
+
+        /// <summary>
+        /// Waits for the user's file reminder (getunreadreminders, type File) whose file, found by its
+        /// path as the export names it, has the given extension and passes the check.
+        /// </summary>
+        private static async Task<string> ExportedFileAsync(HttpClient client, string extension, Func<string, bool> check)
+        {
+            for (var i = 0; i < 50; i++)
+            {
+                await Task.Delay(200);
+                var reminders = await JsonAsync(await client.GetAsync("apis/v4/ellano/reminders/platform/getunreadreminders/ReminderType/10/PageSize/50"));
+                if (reminders.GetProperty("status").GetInt32() != 0) continue;
+                var file = JsonDocument.Parse(reminders.GetProperty("result").GetString()).RootElement.EnumerateArray()
+                    .Select(r => r.GetProperty("ReminderUrl").GetString() ?? "").Where(url => url.EndsWith(extension))
+                    .Select(url => File.Exists(url) ? url : Path.Combine("wwwroot", url.TrimStart('/')))
+                    .FirstOrDefault(path => File.Exists(path) && check(path));
+                if (file != null) return file;
+            }
+            return null;
+        }
+
+        [Fact]
+        public async Task ALargeExportWithAPrintTemplateWritesThePdfWithTheRecords()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager");
+            var subject = "Printed-" + Guid.NewGuid().ToString("N");
+            await SaveInstantReminderAsync(client, reportId, subject);
+            var template = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/templateview", new
+            {
+                ReportId = reportId,
+                TemplateName = "Reminders print " + Guid.NewGuid(),
+                PrintHeaderText = Uri.EscapeDataString("<h1>{{title}}</h1>"),
+                PrintTemplateText = Uri.EscapeDataString("<p>{{string1}}</p>"),
+                PrintFooterText = Uri.EscapeDataString("<p>End</p>"),
+            }));
+            var viewerId = JsonDocument.Parse(template.GetProperty("result").GetString()).RootElement.GetProperty("TemplateViewId").GetInt64();
+
+            await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile",
+                new { ReportId = reportId, ViewerId = viewerId, IsPdf = true, FromDate = "2026/01/01", ToDate = "2026/12/31" });
+            var pdf = await ExportedFileAsync(client, ".pdf", path => Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(path).Contains(subject));
+
+            Assert.NotNull(pdf);
         }
 
         [Fact]
