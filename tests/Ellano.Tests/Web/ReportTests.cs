@@ -166,8 +166,8 @@ namespace Ellano.Tests.Web
             return null;
         }
 
-        [Fact]
-        public async Task ALargeExportWithAPrintTemplateWritesThePdfWithTheRecords()
+        /// <summary>A saved reminder's text and a print template view over the report that prints it per row.</summary>
+        private async Task<(HttpClient Client, long ReportId, string Subject, long ViewerId)> PrintTemplateAsync()
         {
             var (client, reportId) = await InstantRemindersReportAsync();
             await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager");
@@ -182,12 +182,31 @@ namespace Ellano.Tests.Web
                 PrintFooterText = Uri.EscapeDataString("<p>End</p>"),
             }));
             var viewerId = JsonDocument.Parse(template.GetProperty("result").GetString()).RootElement.GetProperty("TemplateViewId").GetInt64();
+            return (client, reportId, subject, viewerId);
+        }
+
+        [Fact]
+        public async Task ALargeExportWithAPrintTemplateWritesThePdfWithTheRecords()
+        {
+            var (client, reportId, subject, viewerId) = await PrintTemplateAsync();
 
             await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile",
                 new { ReportId = reportId, ViewerId = viewerId, IsPdf = true, FromDate = "2026/01/01", ToDate = "2026/12/31" });
             var pdf = await ExportedFileAsync(client, ".pdf", path => Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(path).Contains(subject));
 
             Assert.NotNull(pdf);
+        }
+
+        [Fact]
+        public async Task ALargeExportWithAPrintTemplateAndNoPdfWritesTheExcelSheetWithTheRecords()
+        {
+            var (client, reportId, subject, viewerId) = await PrintTemplateAsync();
+
+            await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile",
+                new { ReportId = reportId, ViewerId = viewerId, IsPdf = false, FromDate = "2026/01/01", ToDate = "2026/12/31" });
+            var sheet = await ExportedFileAsync(client, ".xls", path => File.ReadAllText(path).Contains("<p>" + subject + "</p>"));
+
+            Assert.NotNull(sheet);
         }
 
         [Fact]
