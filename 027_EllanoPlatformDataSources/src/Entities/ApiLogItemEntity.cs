@@ -9,6 +9,7 @@ namespace Ellano.Platform.DataSources.Entities
         #region Entity Properties
 
         public string __Id { get; set; }
+        public string ApiLogItemId { get; set; }
         public string ApiName { get; set; }
         public string ApiType { get; set; }
         public int ApiTypeId { get; set; }

@@ -137,8 +137,8 @@ namespace Ellano.Platform.DataSources.Managers
             }
             else
             {
-                var ReqData = Files as IFormCollection;
-                foreach (var data in ReqData.Files as IEnumerable<IFormFile>)
+                var ReqData = Files as IFormFileCollection ?? (Files as IFormCollection)?.Files;
+                foreach (var data in ReqData as IEnumerable<IFormFile>)
                 {
                     IFileHelper fileHelper = DependencyConfig.Resolve<IFileHelper>();
                     File Path = await fileHelper.GetFileInfoAsync(await fileHelper.SaveFileFromFormAsync(data, request.Identity.TenantId));

@@ -86,4 +86,60 @@ public partial class Service : BaseInfo, IInfo
 
         return apiService;
     }
+
+    #region Database
+
+    /// <summary>
+    /// Columns are aliased to match property names; renaming a property or alias without the other
+    /// leaves that property unfilled.
+    /// </summary>
+    public override Select GetQuery()
+    {
+        string[] columns =
+        {
+            "a.serviceid",
+            "a.servicecode",
+            "a.servicename",
+            "a.servicetypeid",
+            "a.parentserviceid",
+            "a.uniqueid",
+            "a.dataapiid",
+            "a.methodtypeid",
+            "a.providerid",
+            "b.refsourceid",
+            "a.responseserviceid",
+            "s.servicename AS responseservicename",
+            "a.statusid",
+            "b.statusid AS providerstatusid",
+            "b.enablessl",
+            "b.integratortype",
+            "b.providername",
+            "a.iscustomjson",
+            "a.url",
+            "a.integrationproviderid",
+            "i.servicename AS integrationprovidername",
+            "a.enablelog",
+            "a.ispagination",
+            "a.pageindex"
+        };
+
+        // Left outer joins keep a service whose provider, response service or integration provider
+        // row is missing; the joined columns then come back null, so ProviderName,
+        // ResponseServiceName and IntegrationProviderName can be null.
+        return new Select("ellanointegrations_services a")
+            .Columns(columns)
+            .LeftOuterJoin("ellanointegrations_providers b",
+                Exp.EqColumns("a.providerid", "b.providerid"))
+            .LeftOuterJoin("ellanointegrations_services s",
+                Exp.EqColumns("a.responseserviceid", "s.serviceid"))
+            .LeftOuterJoin("ellanointegrations_integrationproviders i",
+                Exp.EqColumns("i.integrationproviderid", "a.integrationproviderid"));
+    }
+
+    public SortList GetDefaultSort()
+    {
+        return new SortList { new Sort("serviceid") };
+    }
+
+    #endregion
 }

@@ -76,70 +76,7 @@ namespace Ellano.Platform.Integrations.Infos
                 ServiceId, ServiceName,UniqueId,ServiceTypeId,MethodTypeId	,BusinessControllerClass, ProviderId, IntegrationProviderId, StatusId, DataApiId 
             }
 
-        /// <summary>
-        /// The left join to service settings returns one row per setting. For example, a service
-        /// with three settings comes back as three rows; with none, it comes back as one row with
-        /// null setting columns.
-        /// </summary>
-        public override Select GetQuery()
-        {
-            string[] columns = { 
-                "ellanointegrations_services.serviceid",
-"ellanointegrations_services.providerid",
-"ellanointegrations_services.parentserviceid",
-"ellanointegrations_services.responseserviceid",
-"ellanointegrations_services.servicename",
-"ellanointegrations_services.servicecode",
-"ellanointegrations_services.servicetypeid",
-"ellanointegrations_services.dataapiid",
-"ellanointegrations_services.methodtypeid",
-"ellanointegrations_services.iscustomjson",
-"ellanointegrations_services.url",
-"ellanointegrations_services.bussinesscontrollerclass",
-"ellanointegrations_services.integrationproviderid",
-"ellanointegrations_services.enablelog",
-"ellanointegrations_services.uniqueid",
-"ellano_providers.providername",
-"ellano_providers.uniqueid as IntegrationUniqueId",
-"ellanointegrations_servicesettings.servicesettingid",
-"ellanointegrations_servicesettings.settingvalue",
-"ellanointegrations_servicesettings.servicesettingid",
-"ellanointegrations_settings.settingname",
-"ellanointegrations_settings.uniqueid AS uniqueid",
-"ellanointegrations_servicesettings.settingsubtypeid",
-"ellanointegrations_builder_forms.formid",
-"ellanointegrations_builder_forms.whereclause",
-"ellano_dataapi.dataapiid",
-"ellano_dataapi.dataapiname",
-"ellano_dataapi.tablename",
-"ellano_dataapi.uniqueid AS uniqueid",
-"ellanointegrations_settingtypes.settingtypename",
-"ellanointegrations_builder_reports.reportid",
-"ellanointegrations_servicesettings.isinput",
-"ellanointegrations_settings.indexno",
-"ellanointegrations_settingtypes.encryptdecrypttypeid",
-"ellanointegrations_settingsubtypes.settingsubtypename",
-"ellanointegrations_settingtypes.settingtypeid" 
-                                 };
-            // The service type enum uses an inner join, so a service whose servicetypeid has no
-            // enum row is dropped. The method type enum is a left join and may be null. The form
-            // is reached through the delegate's publishedformid, not straight from formid.
-            var select = new Select("info_ellanointegrations_services").Columns(columns)
-                                                                    .InnerJoin("ellanointegrations_enums AS ENUMS", Exp.EqColumns("ENUMS.key", "info_ellanointegrations_services.servicetypeid")
-                                                                                ).LeftOuterJoin("ellanointegrations_enums AS ENUMS1", Exp.EqColumns("ENUMS1.key", "info_ellanointegrations_services.methodtypeid")
-                                                                                ).LeftOuterJoin("ellanointegrations_providers", Exp.EqColumns("ellanointegrations_providers." + Service.Property.ProviderId.ToString(), "info_ellanointegrations_services." + Service.Property.IntegrationProviderId.ToString())
-                                                                                )
-                                                                    .LeftOuterJoin("ellanodes_delegates", Exp.EqColumns("ellanodes_delegates.delegateid", "info_ellanointegrations_services.formid")
-                                                                        ).LeftOuterJoin("ellanointegrations_builder_forms", Exp.EqColumns("ellanointegrations_builder_forms.formid", "ellanodes_delegates.publishedformid")
-                                                                        ).LeftOuterJoin("ellanointegrations_builder_reports", Exp.EqColumns("ellanointegrations_builder_reports.builderreportid", "info_ellanointegrations_services.reportid")
-                                                                        ).LeftOuterJoin("ellano_dataapi", Exp.EqColumns("ellano_dataapi.dataapiid", "info_ellanointegrations_services.dataapiid")                                                                 
-                                                                        ).LeftOuterJoin("ellanointegrations_servicesettings", Exp.EqColumns("ellanointegrations_servicesettings.serviceid", "info_ellanointegrations_services.serviceid")
-                                                                        ).LeftOuterJoin("ellanointegrations_settings", Exp.EqColumns("ellanointegrations_settings.settingid", "ellanointegrations_servicesettings.settingid")
-                                                                        ).LeftOuterJoin("ellanointegrations_settingsubtypes", Exp.EqColumns("ellanointegrations_settingsubtypes.settingsubtypeid", "ellanointegrations_servicesettings.settingsubtypeid")
-                                                                        ).LeftOuterJoin("ellanointegrations_settingtypes", Exp.EqColumns("ellanointegrations_settingtypes.settingtypeid", "ellanointegrations_servicesettings.settingtypeid"));
-
-            return select;
-        }
+        // GetQuery and GetDefaultSort: Service.2.cs (over the tables this info's members are read from).
         public string __TableName
         {
             get
@@ -149,17 +86,6 @@ namespace Ellano.Platform.Integrations.Infos
 
         }
 
-        /// <summary>
-        /// The default order is by serviceid, ascending.
-        /// </summary>
-        public SortList GetDefaultSort()
-        {
-            var defaultSort = new SortList();
-
-            defaultSort.Add(new Sort("serviceid", SortOrder.Asc));
-
-            return defaultSort;
-        }
 
         #endregion
 

@@ -80,4 +80,80 @@ public partial class ServiceIntegrator : BaseInfo, IInfo
 
     #endregion
 
+    #region Database
+
+    public override Select GetQuery()
+    {
+        // The serviceintegratorname column joins the integrator name, an underscore and the
+        // service code, for example "Acme" and "ORD" give "Acme_ORD"; if either part is null the
+        // concatenation yields null.
+        string[] columns =
+        {
+            "ellanointegrations_serviceintegrators.serviceintegratorid",
+            "ellanointegrations_serviceintegrators.integratorid",
+            "ellanointegrations_serviceintegrators.statusid",
+            "ellanointegrations_serviceintegrators.serviceid",
+            "ellanointegrations_serviceintegrators.userid",
+            "ellanointegrations_serviceintegrators.sourceid",
+            "ellanointegrations_serviceintegrators.timeinterval",
+            "ellanointegrations_serviceintegrators.lastupdateddate",
+            "ellanointegrations_serviceintegrators.versionguid",
+            "ellanointegrations_serviceintegrators.createddate",
+            "ellanointegrations_serviceintegrators.createdby",
+            "ellanointegrations_serviceintegrators.lastupdatedby",
+            "ellanointegrations_serviceintegrators.ipaddress",
+            "ellanointegrations_services.servicename",
+            "ellanointegrations_services.uniqueid",
+            "ellanocmn_users.staticsession AS defaultsession",
+            "ellanointegrations_services.servicetypeid",
+            "ellanocmn_users.ellanoid AS integratorellanoid",
+            "ellanointegrations_providers.integratortype",
+            "ellanointegrations_services.servicecode",
+            "ellanointegrations_services.dataapiid",
+            "d.executiontypeid",
+            "ellanointegrations_providers.providername",
+            "ellanointegrations_providers.providerid",
+            "ellanointegrations_providers.enablessl",
+            "(ellanointegrations_integrators.integratorname || '_'::text) || ellanointegrations_services.servicecode AS serviceintegratorname",
+            "ellanointegrations_integrators.integratorname",
+            "ellanointegrations_integrators.isuser",
+            "ellanointegrations_integrators.nextscheduledate",
+            "ellanointegrations_serviceintegrators.tenantid",
+            "ellanointegrations_services.url",
+            "ellanointegrations_serviceintegrators.isupdate",
+            "ellanointegrations_serviceintegrators.displaytext",
+            "ellanointegrations_serviceintegrators.lastsyncdate",
+            "ellanointegrations_serviceintegrators.todate",
+            "ellanointegrations_serviceintegrators.istodate"
+        };
+
+        // Inner joins drop any service integrator whose integrator, service or the service's
+        // provider row is missing; only the user and data API joins are optional.
+        var instance = new Select("ellanointegrations_serviceintegrators")
+           .Columns(columns)
+           .LeftOuterJoin("ellanocmn_users",
+               Exp.EqColumns("ellanointegrations_serviceintegrators.userid", "ellanocmn_users.userid"))
+           .InnerJoin("ellanointegrations_integrators",
+               Exp.EqColumns("ellanointegrations_serviceintegrators.integratorid",
+                   "ellanointegrations_integrators.integratorid"))
+           .InnerJoin("ellanointegrations_services",
+               Exp.EqColumns("ellanointegrations_serviceintegrators.serviceid",
+                   "ellanointegrations_services.serviceid"))
+           .LeftOuterJoin("ellanodatasources_dataapis d",
+               Exp.EqColumns("ellanointegrations_services.dataapiid", "d.dataapiid"))
+           .InnerJoin("ellanointegrations_providers",
+               Exp.EqColumns("ellanointegrations_providers.providerid", "ellanointegrations_services.providerid"));
+
+        return instance;
+    }
+
+    /// <summary>
+    /// Rows are ordered by serviceintegratorid ascending unless a caller supplies its own sort.
+    /// </summary>
+    public SortList GetDefaultSort()
+    {
+        return new SortList { new Sort("serviceintegratorid") };
+    }
+
+    #endregion
 }

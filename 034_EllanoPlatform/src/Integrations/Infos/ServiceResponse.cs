@@ -36,7 +36,7 @@ namespace Ellano.Platform.Integrations.Infos
 
         public override Select GetQuery()
         {
-            string[] columns = { "sr.serviceresponseid", "sr.servicereponseuniqueid as uniqueid","sr.serviceid",
+            string[] columns = { "sr.serviceresponseid", "sr.uniqueid","sr.serviceid",
                                  "sr.propertyname","sr.propertyvalue",
                                                 "sr.responsemessage","sr.responsestatusid","sr.responseserviceid","sr.index",
                                  "s.servicecode", "sr.duration", "srs.responsestatusname" };

@@ -1,0 +1,116 @@
+using System.Net;
+using System.Net.Http.Json;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using MongoDB.Bson;
+using MongoDB.Driver;
+using Xunit;
+
+namespace Ellano.Tests.Web
+{
+    /// <summary>
+    /// Integrations (037 ProviderManager, IntegratorManager, SourceManager) through the generic route: an
+    /// integration-type data API (027, ApiTypeId 2) hands its call to the service whose code is its
+    /// module_method, which calls an HTTP endpoint on this machine.
+    /// </summary>
+    [Collection("Program")]
+    public class IntegrationTests
+    {
+        private static readonly object Gate = new();
+        private static Task _defined;
+        private readonly ProgramFixture _program;
+
+        public IntegrationTests(ProgramFixture program) => _program = program;
+
+        private static async Task<JsonElement> Json(HttpResponseMessage response)
+            => JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+        private static JsonElement Result(JsonElement response) => JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
+
+        private async Task<HttpClient> ClientAsync()
+        {
+            var client = await _program.LoginAsAdminAsync();
+            lock (Gate) _defined ??= DefineAsync(client);
+            await _defined;
+            return client;
+        }
+
+        /// <summary>
+        /// An endpoint on 127.0.0.1 (a free port): /order/{id} answers 200 with the id in a JSON body,
+        /// /order/0 answers 500.
+        /// </summary>
+        private static string StartEndpoint()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = await listener.GetContextAsync();
+                    var id = context.Request.Url.Segments.Last();
+                    context.Response.StatusCode = id == "0" ? 500 : 200;
+                    await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes("{\"status\":\"ok\",\"orderid\":\"" + id + "\"}"));
+                    context.Response.Close();
+                }
+            });
+            return $"http://127.0.0.1:{port}/";
+        }
+
+        /// <summary>
+        /// The data API orders/send (integration type, imported from its export file) and a provider
+        /// whose service orders_send calls the endpoint and maps status "ok" to "Order accepted".
+        /// </summary>
+        private static async Task DefineAsync(HttpClient client)
+        {
+            foreach (var manager in new[] { "Integrations.Managers.ProviderManager", "Integrations.Managers.IntegratorManager", "Integrations.Managers.SourceManager", "DataSources.Managers.DataApiManager" })
+                await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform." + manager + ", Ellano.Web.Server"), null);
+            var file = new MultipartFormDataContent();
+            file.Add(new StringContent("<DataApi><DataApiUniqueId><StaticKey>orders_send</StaticKey></DataApiUniqueId><ApiName>Send Order</ApiName>" +
+                "<PackageName>ellano</PackageName><AppName>platform</AppName><ModuleName>orders</ModuleName><MethodName>send</MethodName>" +
+                "<executionType>MetaQuery</executionType><RequestType>Get</RequestType><ParamName1>orderid</ParamName1><apiType>Integration</apiType></DataApi>"), "file", "orders_send.xml");
+            var dataApi = Result(await Json(await client.PostAsync("apis/v4/ellano/platform/dataapis/import/np", file)));
+            var provider = await Json(await client.PostAsJsonAsync("apis/v4/ellano/integrations/providers/saveprovider", new
+            {
+                ProviderName = "Local", UniqueId = "local_provider", IntegratorType = 1, StatusId = 1,
+                ProviderSettings = new[] { new { SettingName = "url", SettingValue = StartEndpoint(), SettingTypeId = 1 } },
+                Services = new[] { new { ServiceName = "Order", ServiceCode = "orders_send", UniqueId = "local_order", ServiceTypeId = 2, DataApiId = dataApi.GetProperty("DataApiId").GetInt64(),
+                    Url = "order/{{orderid}}", ServiceResponses = new[] { new { PropertyName = "status", PropertyValue = "ok", ResponseMessage = "Order accepted" } } } }
+            }));
+            Assert.True(provider.GetProperty("status").GetInt32() == 0, provider.ToString());
+        }
+
+        [Fact]
+        public async Task AServiceRunsByItsCodeAndGivesTheMappedResponse()
+        {
+            var client = await ClientAsync();
+
+            var response = await Json(await client.GetAsync("apis/v4/ellano/platform/orders/send/orderid/42"));
+
+            Assert.Equal("Order accepted", response.GetProperty("message").GetString());
+            Assert.Equal("42", Result(response).GetProperty("orderid").GetString());
+        }
+
+        [Fact]
+        public async Task AFailingCallIsWrittenToTheServicesLog()
+        {
+            var client = await ClientAsync();
+
+            var response = await Json(await client.GetAsync("apis/v4/ellano/platform/orders/send/orderid/0"));
+
+            Assert.Equal(2, response.GetProperty("status").GetInt32());
+            var session = client.DefaultRequestHeaders.Authorization.Parameter;
+            var mongo = new MongoClient(ProgramFixture.Mongo);
+            var logged = mongo.ListDatabaseNames().ToList().Where(name => name.StartsWith(ProgramFixture.TemplatePrefix + "_"))
+                .SelectMany(name => mongo.GetDatabase(name).GetCollection<BsonDocument>("ellanodatasources_apilogitems")
+                    .Find(Builders<BsonDocument>.Filter.Eq("ApiName", "Default Integrator_orders_send")).ToList());
+            Assert.Contains(logged, item => item["Identity"].AsString.Contains(session) && item["ExceptionMessage"] == "Internal Server Error");
+        }
+    }
+}
