@@ -19,6 +19,7 @@ namespace Ellano.Tests.Web
     {
         private static readonly object Gate = new();
         private static Task _defined;
+        private static long _providerId;
         private readonly ProgramFixture _program;
 
         public IntegrationTests(ProgramFixture program) => _program = program;
@@ -84,6 +85,7 @@ namespace Ellano.Tests.Web
                     Url = "order/{{orderid}}", ServiceResponses = new[] { new { PropertyName = "status", PropertyValue = "ok", ResponseMessage = "Order accepted" } } } }
             }));
             Assert.True(provider.GetProperty("status").GetInt32() == 0, provider.ToString());
+            _providerId = Result(provider).GetProperty("ProviderId").GetInt64();
         }
 
         [Fact]
@@ -111,6 +113,37 @@ namespace Ellano.Tests.Web
                 .SelectMany(name => mongo.GetDatabase(name).GetCollection<BsonDocument>("ellanodatasources_apilogitems")
                     .Find(Builders<BsonDocument>.Filter.Eq("ApiName", "Default Integrator_orders_send")).ToList());
             Assert.Contains(logged, item => item["Identity"].AsString.Contains(session) && item["ExceptionMessage"] == "Internal Server Error");
+        }
+
+        [Fact]
+        public async Task ARecordWrittenWithASourceNameHeaderCarriesTheSource()
+        {
+            var client = await ClientAsync();
+            var source = Result(await Json(await client.PostAsJsonAsync("apis/v4/ellano/platform/sources/save", new { SourceName = "Shop", Description = "Web shop" })));
+            var integrator = Result(await Json(await client.PostAsJsonAsync("apis/v4/ellano/integrations/integrator/saveintegrator", new { IntegratorName = "Shop orders", IntegratorType = 1 })));
+            var service = Result(await Json(await client.PostAsJsonAsync("apis/v4/ellano/integrations/providers/saveservice", new { ProviderId = _providerId, ServiceName = "Stock", ServiceCode = "stock_send", UniqueId = "local_stock", ServiceTypeId = 2, Url = "stock" })));
+            var save = new HttpRequestMessage(HttpMethod.Post, "apis/v4/ellano/integrations/integrator/saveserviceintegrator")
+            {
+                Content = JsonContent.Create(new { IntegratorId = integrator.GetProperty("IntegratorId").GetInt64(), ServiceId = service.GetProperty("ServiceId").GetInt64(), DisplayText = "Shop orders" })
+            };
+            save.Headers.Add("SourceName", "Shop");
+
+            await client.SendAsync(save);
+
+            var listed = await Json(await client.GetAsync($"apis/v4/ellano/integrations/integrator/getserviceintegratorsbyintegratorid/integratorid/{integrator.GetProperty("IntegratorId").GetInt64()}"));
+            Assert.Equal(source.GetProperty("SourceId").GetInt64(), Result(listed)[0].GetProperty("SourceId").GetInt64());
+        }
+
+        [Fact]
+        public async Task AWriteNamingAnUnknownSourceIsRefused()
+        {
+            var client = await ClientAsync();
+            var save = new HttpRequestMessage(HttpMethod.Post, "apis/v4/ellano/platform/sources/save") { Content = JsonContent.Create(new { SourceName = "Kiosk" }) };
+            save.Headers.Add("SourceName", "Nowhere");
+
+            var response = await Json(await client.SendAsync(save));
+
+            Assert.Equal("Source not found", response.GetProperty("message").GetString());
         }
     }
 }

@@ -110,7 +110,7 @@ public partial class ServiceIntegrator : BaseInfo, IInfo
             "ellanointegrations_providers.integratortype",
             "ellanointegrations_services.servicecode",
             "ellanointegrations_services.dataapiid",
-            "d.executiontypeid",
+            "coalesce(d.executiontypeid, 0) AS executiontypeid",
             "ellanointegrations_providers.providername",
             "ellanointegrations_providers.providerid",
             "ellanointegrations_providers.enablessl",

@@ -45,10 +45,10 @@ namespace Ellano.Platform.Integrations.Infos
         public override Select GetQuery()
         {
             string[] columns = { "sou.sourceid", "sou.sourcename","sou.description", "sou.uniqueid", 
-                                 "sou.__versionguid", "sou.__statusid", "sou.__createddate", "sou.__createdby",
-                                 "sou.__lastupdateddate", "sou.__lastupdatedby",
-                                 "sou.__latid", "sou.__lngid",
-                                 "sou.__ownerid", "sou.__ipaddress", "sou.__deviceid" };
+                                 "sou.versionguid", "sou.statusid", "sou.createddate", "sou.createdby",
+                                 "sou.lastupdateddate", "sou.lastupdatedby",
+                                 "sou.latid", "sou.lngid",
+                                 "sou.ownerid", "sou.ipaddress", "sou.deviceid" };
             var select = new Select("ellano_sources sou").Columns(columns);
 
             return select;

@@ -53,7 +53,7 @@ namespace Ellano.Platform.Integrations.Managers
 				long stageId = 0;
 				// The first stage of the installed Sources app is looked up only when the request
 				// gives no stage. If the app is not installed or has no stages, stageId stays 0.
-				if(reqObj.StageId ==0 && AppInfo !=null)
+				if(reqObj.StageId ==0 && AppInfo?.Result !=null)
 				{
 					var stageInfo = await StageManager.GetFirstStageAsync(selrequest,AppInfo.Result.InstalledAppId, 1);
 					if(stageInfo.Result!=null)
