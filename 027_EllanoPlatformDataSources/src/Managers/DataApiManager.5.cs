@@ -138,7 +138,7 @@ namespace Ellano.Platform.DataSources.Managers
             else
             {
                 var ReqData = Files as IFormCollection;
-                foreach (var data in ReqData.Files as IEnumerable<IFormFile>)
+                foreach (var data in (Files as IFormFileCollection ?? ReqData.Files) as IEnumerable<IFormFile>)
                 {
                     IFileHelper fileHelper = DependencyConfig.Resolve<IFileHelper>();
                     File Path = await fileHelper.GetFileInfoAsync(await fileHelper.SaveFileFromFormAsync(data, request.Identity.TenantId));

@@ -432,7 +432,7 @@ public class ApiControllerAsync : BaseApiController
     [HttpPut]
     [HttpDelete]
     [Route("apis/v4/{packagename}/{appname}/{modulename}/{methodname}/options")]
-    public async Task<ActionResponse> _Post(string packagename, string appname, string modulename, string methodname, Set_ApiOptions options)
+    public async Task<ActionResponse> _Post(string packagename, string appname, string modulename, string methodname, [FromForm] Set_ApiOptions options)
     {
         // The identity is taken without a null check here. Unlike the List routes, this path does
         // not return the unauthorized response itself.
