@@ -17,9 +17,11 @@ namespace Ellano.Tests.Web
 
         public TenantTests(ProgramFixture program) => _program = program;
 
-        private static object Sql(string sql, string value = null)
+        private static object Sql(string sql, string value = null) => Sql(ProgramFixture.CommonDb, sql, value);
+
+        private static object Sql(string database, string sql, string value)
         {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, database));
             connection.Open();
             using var command = new NpgsqlCommand(sql, connection);
             if (value != null) command.Parameters.AddWithValue("v", value);
@@ -52,6 +54,30 @@ namespace Ellano.Tests.Web
                 "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", email));
             var session = await client.GetFromJsonAsync<JsonElement>("Account/GetMySessions");
             Assert.Equal(tenantId, session[0].GetProperty("tenantId").GetInt64());
+        }
+
+        [Fact]
+        public async Task AnOwnerRegisteredIntoASecondTenantSwitchesToIt()
+        {
+            var email = await RegisterTenantAsync();
+            var ellanoId = (string)Sql("select username from ellanocommon_users where email = @v", email);
+            var template = Convert.ToInt64(Sql("select min(tenantid) from ellanocommon_tenants"));
+            var templateDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {template}")).Database;
+            // The owner is a contact of the template tenant (as its apps make them) and registers there.
+            Sql(templateDb, "with u as (insert into ellanocmn_users (username, emailaddress, ellanoid, defaulttenantid, statusid, tenantid) " +
+                $"values ('Tenant Owner', '{email}', @v, {template}, 1, {template}) returning userid, username) " +
+                "insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u", ellanoId);
+            var registered = await _program.Anonymous().PostAsJsonAsync("Account/RegisterUser", new { UserName = ellanoId, Email = email, TenantId = template });
+            Assert.Equal(0, JsonDocument.Parse(await registered.Content.ReadAsStringAsync()).RootElement.GetProperty("status").GetInt32());
+
+            var client = await _program.LoginAsync(email, Password);
+            var current = (await client.GetFromJsonAsync<JsonElement>("Account/GetMySessions"))[0].GetProperty("tenantId").GetInt64();
+            var other = Convert.ToInt64(Sql($"select tenantid from ellanocommon_usertenants where ellanoid = @v and tenantid <> {current}", ellanoId));
+            var switched = await client.GetFromJsonAsync<JsonElement>($"Account/SwitchtoTenant/{other}");
+            var unconnected = await client.GetFromJsonAsync<JsonElement>($"Account/SwitchtoTenant/{other + 1000}");
+
+            Assert.Equal(other, switched.GetProperty("result").GetProperty("tenantId").GetInt64());
+            Assert.Contains("Not connected", unconnected.GetProperty("message").GetString());
         }
     }
 }

@@ -1,0 +1,65 @@
+using System.Net.Http.Headers;
+using System.Net.Http.Json;
+using System.Text.Json;
+using Xunit;
+
+namespace Ellano.Tests.Web
+{
+    /// <summary>
+    /// Session upkeep and the logins without a password through 050 AccountController: my sessions,
+    /// keep-alive, anonymous, tenant-name, static-token and user-token sessions.
+    /// </summary>
+    [Collection("Program")]
+    public class SessionTests
+    {
+        private const string TemplateTenant = "Test_Tenant";
+        private readonly ProgramFixture _program;
+
+        public SessionTests(ProgramFixture program) => _program = program;
+
+        private async Task<bool> ValidAsync(string scheme, string token)
+        {
+            var client = _program.Anonymous();
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue(scheme, token);
+            return await client.GetFromJsonAsync<bool>("Account/Session/Validate");
+        }
+
+        [Fact]
+        public async Task MySessionsListTheCurrentSessionAndKeepAliveAnswers()
+        {
+            var client = await _program.LoginAsAdminAsync();
+
+            var sessions = await client.GetFromJsonAsync<JsonElement>("Account/GetMySessions");
+            Assert.Contains(sessions.EnumerateArray(), s => s.GetProperty("sessionId").GetString() == client.DefaultRequestHeaders.Authorization.Parameter);
+            Assert.True((await client.GetFromJsonAsync<JsonElement>("Account/keepalive")).GetProperty("result").GetBoolean());
+        }
+
+        [Fact]
+        public async Task AnAnonymousLoginGetsASession()
+        {
+            var response = await _program.Anonymous().PostAsync("Account/AnonymousLogin", null);
+            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+            Assert.Equal(0, json.GetProperty("status").GetInt32());
+            Assert.True(await ValidAsync("Bearer", json.GetProperty("result").GetProperty("sessionId").GetString()));
+        }
+
+        [Fact]
+        public async Task ATenantNameGivesItsAdminASessionAndAnUnknownOneNone()
+        {
+            var known = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GenerateSession/TenantName/" + TemplateTenant);
+            var unknown = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GenerateSession/TenantName/NoSuchTenant");
+
+            Assert.True(await ValidAsync("Bearer", known.GetProperty("result").GetString()));
+            Assert.Equal("Tenant not found", unknown.GetProperty("message").GetString());
+        }
+
+        [Fact]
+        public async Task TheStaticTokenOfATenantOpensAStaticSession()
+        {
+            var token = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GetStaticToken/" + TemplateTenant);
+
+            Assert.True(await ValidAsync("stat", token.GetProperty("result").GetString()));
+        }
+    }
+}
