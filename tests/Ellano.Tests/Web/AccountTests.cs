@@ -129,6 +129,40 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ChangeLockStatusLocksAndUnlocksAUser()
+        {
+            var email = await RegisterUserAsync();
+            var ellanoId = (string)Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+            var client = _program.Anonymous();
+            async Task<string> StatusAsync() => await (await client.PostAsync($"Account/ValidateLockStatus/UserName/{ellanoId}", null)).Content.ReadAsStringAsync();
+            async Task ChangeAsync() => Assert.True((await client.PostAsync($"Account/UserName/{ellanoId}/ChangeLockStatus", null)).IsSuccessStatusCode);
+
+            Assert.Equal("UnLock", await StatusAsync());
+            await ChangeAsync();
+            Assert.Equal("Lock", await StatusAsync());
+            Assert.NotEqual(1, (await LoginAsync(email, Password)).GetProperty("status").GetInt32());
+            await ChangeAsync();
+
+            Assert.Equal("UnLock", await StatusAsync());
+            Assert.True(await (await _program.LoginAsync(email, Password)).GetFromJsonAsync<bool>("Account/Session/Validate"));
+        }
+
+        [Fact]
+        public async Task AUserTokenGivesItsUserASessionAndTheAdminCanLogInAsTheUser()
+        {
+            var email = await RegisterUserAsync();
+            var ellanoId = (string)Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+
+            var token = await PostAsync($"Account/GenerateSession/Token/{ellanoId}", null);
+            var admin = await _program.LoginAsAdminAsync();
+            var impersonated = JsonDocument.Parse(await (await admin.PostAsync($"Account/UserLogin/UserName/{ellanoId}", null)).Content.ReadAsStringAsync()).RootElement;
+
+            Assert.Equal(ellanoId, token.GetProperty("result").GetProperty("ellanoId").GetString());
+            Assert.Equal(ellanoId, impersonated.GetProperty("result").GetProperty("ellanoId").GetString());
+            Assert.NotEqual(0, impersonated.GetProperty("result").GetProperty("parentUserId").GetInt64());
+        }
+
+        [Fact]
         public async Task LogoutEndsTheSession()
         {
             var client = await _program.LoginAsAdminAsync();
