@@ -45,6 +45,17 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AParentAnonymousLoginIsTheParentTenantsAnonymousUser()
+        {
+            var response = await _program.Anonymous().PostAsync("Account/ParentAnonymousLogin", null);
+            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+            // TemplateSettings:TenantName names the parent tenant: the template tenant, the first.
+            Assert.Equal(1, json.GetProperty("result").GetProperty("tenantId").GetInt64());
+            Assert.True(await ValidAsync("Bearer", json.GetProperty("result").GetProperty("sessionId").GetString()));
+        }
+
+        [Fact]
         public async Task ATenantNameGivesItsAdminASessionAndAnUnknownOneNone()
         {
             var known = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GenerateSession/TenantName/" + TemplateTenant);

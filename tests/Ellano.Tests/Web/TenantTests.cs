@@ -57,6 +57,15 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task TheConnectedTenantsAllHaveAnAdmin()
+        {
+            var client = await _program.LoginAsAdminAsync();
+
+            // The answer lists the connected tenants whose admin session fails: none here.
+            Assert.Equal("", await client.GetStringAsync("account/tenants/validatechildtenants"));
+        }
+
+        [Fact]
         public async Task AnOwnerRegisteredIntoASecondTenantSwitchesToIt()
         {
             var email = await RegisterTenantAsync();

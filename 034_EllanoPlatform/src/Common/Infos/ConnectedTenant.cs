@@ -83,7 +83,7 @@ namespace Ellano.Platform.Common.Infos
         {
             // The tenant columns come from the child tenant only. Joining on parenttenantid here
             // would change which tenant's name and cluster code the link carries.
-            string[] columns = { "ellanocommon_connectedtenants.connectedtenantid", "ellanocommon_connectedtenants.statusid", "ellanocommon_connectedtenants.childtenantid", "ellanocommon_connectedtenants.parenttenantid", "ellanocommon_tenants.tenantname","ellanocommon_tenants.tenantid", "ellanocommon_tenants.nsdbconstr", "ellanocommon_tenants.clustercode" };
+            string[] columns = { "ellanocommon_connectedtenants.connectedtenantid", "ellanocommon_connectedtenants.statusid", "ellanocommon_connectedtenants.childtenantid", "ellanocommon_connectedtenants.parenttenantid", "ellanocommon_tenants.tenantname","ellanocommon_tenants.tenantid", "ellanocommon_tenants.nsdbconstr", "ellanocommon_tenants.clustercode", "ellanocommon_connectedtenants.isenabled" };
             return new Ellano.Data.Sql.Select("ellanocommon_connectedtenants")
                 .Columns(columns)
                 .InnerJoin("ellanocommon_tenants",Exp.EqColumns("ellanocommon_tenants.tenantid","ellanocommon_connectedtenants.childtenantid"));
