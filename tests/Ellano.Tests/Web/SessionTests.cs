@@ -35,6 +35,28 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task OverridingASessionEndsItAndOpensANewOne()
+        {
+            var old = (await _program.LoginAsAdminAsync()).DefaultRequestHeaders.Authorization.Parameter;
+
+            var response = await _program.Anonymous().PostAsJsonAsync("Account/OverrideSession", old);
+            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+            Assert.False(await ValidAsync("Bearer", old));
+            Assert.True(await ValidAsync("Bearer", json.GetProperty("currentSession").GetProperty("sessionId").GetString()));
+        }
+
+        [Fact]
+        public async Task TheLegacyLoginGivesASession()
+        {
+            var response = await _program.Anonymous().PostAsJsonAsync("Account/Login",
+                new { UserName = ProgramFixture.AdminUserName, Password = ProgramFixture.AdminPassword });
+            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+            Assert.True(await ValidAsync("Bearer", json.GetProperty("result").GetProperty("sessionId").GetString()));
+        }
+
+        [Fact]
         public async Task AnAnonymousLoginGetsASession()
         {
             var response = await _program.Anonymous().PostAsync("Account/AnonymousLogin", null);
