@@ -57,6 +57,21 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task SwitchingToSecondaryDataIsKeptOnTheUsersTenant()
+        {
+            var client = await _program.LoginAsAdminAsync();
+            const string flag = "select ut.secdataenabled from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v and ut.tenantid = 1";
+
+            var on = await client.GetFromJsonAsync<JsonElement>("Account/SwitchtoSecondary/Enable/true");
+            Assert.True(on.GetProperty("result").GetProperty("secDataEnabled").GetBoolean());
+            Assert.True((bool)Sql(flag, ProgramFixture.AdminUserName));
+            var off = await client.GetFromJsonAsync<JsonElement>("Account/SwitchtoSecondary/Enable/false");
+
+            Assert.False(off.GetProperty("result").GetProperty("secDataEnabled").GetBoolean());
+            Assert.False((bool)Sql(flag, ProgramFixture.AdminUserName));
+        }
+
+        [Fact]
         public async Task TheConnectedTenantsAllHaveAnAdmin()
         {
             var client = await _program.LoginAsAdminAsync();
