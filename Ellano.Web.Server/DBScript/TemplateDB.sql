@@ -2159,7 +2159,7 @@ create table if not exists ellanoanalytics_reports (
     deviceid bigint default 0,
     tenantid bigint default 0,
     datefilterapplied text,
-    versionno bigint default 0
+    versionno text
 );
 
 create table if not exists ellanoanalytics_subreports (
@@ -6036,7 +6036,7 @@ create table if not exists ellanosync_appsyncsettings (
     syncsettingid bigserial primary key,
     appid bigint default 0,
     syncquery text,
-    applyfor text,
+    applyfor integer default 0,
     applyfordoctypeid bigint default 0,
     applyforpropertyid bigint default 0,
     fromdoctypeid bigint default 0
@@ -6411,9 +6411,11 @@ alter table ellanoautomationutilities_workflows add column if not exists version
 alter table ellanoautomationutilities_progesstodos add column if not exists ispretask integer default 0;
 alter table ellanoautomationutilities_progesstodos add column if not exists iscompleted boolean default false;
 
--- J11/J12 (014 tasks): TaskEntity writes points and a numeric duration.
+-- J11/J12 (014 tasks): TaskEntity writes points, a numeric duration, and (a BaseEntity) ipaddress and deviceid.
 alter table ellanocommunications_tasks add column if not exists points numeric default 0;
 alter table ellanocommunications_tasks alter column duration type numeric using nullif(duration, '')::numeric;
+alter table ellanocommunications_tasks add column if not exists ipaddress text;
+alter table ellanocommunications_tasks add column if not exists deviceid bigint default 0;
 
 -- 008 Conflicts: the columns the Conflict/ConflictLog infos read that ellanoutilities_conflicts lacks.
 alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false;
@@ -6737,4 +6739,18 @@ begin
         update ellanocmn_users set ellanoid = p_anonymoususerid where username = 'Anonymous User' and not coalesce(loginenabled, false);
     end if;
 end
+$$;
+
+-- J10 activity log (016 RuleManager.DownloadActivityLogAsync / DownloadActivityLogAsyncInJson): a user's
+-- event logs between two dates (yyyy-mm-dd, as the timeline compares them), newest first; the first
+-- column names the user (the PDF's file name), five columns a row.
+create or replace function fn_getuseractivity(p_userid bigint, p_fromdate text, p_todate text)
+returns table (username text, eventname text, oldvalue text, newvalue text, createddate timestamp)
+language sql stable as $$
+    select u.username, e.eventname, ev.oldvalue, ev.newvalue, ev.createddate
+    from ellanoautomation_eventlogs ev
+    inner join ellanoautomation_events e on e.eventid = ev.eventid
+    inner join ellanocmn_users u on u.userid = ev.userid
+    where ev.userid = p_userid and to_char(ev.createddate, 'yyyy-mm-dd') between p_fromdate and p_todate
+    order by ev.createddate desc;
 $$;
