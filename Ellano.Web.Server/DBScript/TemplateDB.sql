@@ -6638,6 +6638,36 @@ alter table ellanoanalytics_filters
 
 -- J6 024 themes: columns the layout managers read that no table had.
 alter table ellano_widgets add column if not exists ispublic integer default 0;
+alter table ellanoapps_versions
+    add column if not exists forceupdate boolean default false,
+    add column if not exists portletname text;
+-- Portlet.VersionNo is text, as the versions' versionno ("0.1").
+alter table ellano_portlets alter column versionno type text;
+-- ThemeManager reads the current theme and display mode of a user: his own, else one of his
+-- roles', else the default theme with the first display mode.
+create or replace function fn_getcurrenttheme(_userid bigint)
+returns table (_themeid bigint, _displaymodeid bigint) language sql as $$
+    select themeid, displaymodeid from (
+        select u.themeid, u.displaymodeid, 1 as rank from ellanocmn_users u where u.userid = _userid and u.themeid <> 0
+        union all
+        select r.themeid, r.displaymodeid, 2 from ellanopermissions_roles r
+            inner join ellanopermissions_userroles ur on ur.roleid = r.roleid where ur.userid = _userid and r.themeid <> 0
+        union all
+        select t.themeid, (select min(displaymodeid) from ellanothemes_displaymodes), 3 from ellanothemes_themes t where t.isdefault
+    ) s order by rank limit 1
+$$;
+-- MyFavorite reads the user's favorites through vw_myfavorites, each with its item's title, icons
+-- and group by FavoriteType (1 app, 2 report, 3 dashboard).
+create or replace view vw_myfavorites as
+select f.favoriteid, f.typeid, f.refid, f.displayindex, f.createdby, f.tenantid,
+    case f.typeid when 1 then a.apptitle when 2 then r.reportname when 3 then p.portletname end as reftitle,
+    case f.typeid when 1 then a.imageurl end as imageurl,
+    case f.typeid when 1 then a.svgiconurl end as svgiconurl,
+    coalesce(case f.typeid when 1 then a.appgroupid when 2 then r.reportgroupid when 3 then p.portletgroupid end, 0) as groupid
+from ellano_favorites f
+left join ellano_installedapps a on f.typeid = 1 and a.installedappid = f.refid
+left join ellanoanalytics_reports r on f.typeid = 2 and r.reportid = f.refid
+left join ellano_portlets p on f.typeid = 3 and p.portletid = f.refid;
 
 -- J4 034 Files: the document types (Files.Enums.DocumentType) the document-file info joins on.
 insert into ellanoforms_documenttypes (documenttypeid, documenttypename, documentgroup) values

@@ -139,18 +139,14 @@ namespace Ellano.Platform.Themes.Managers
                 obj.DynamicParameters = dynamicpar;
 
 
-                // This overrides the false set above, so the report call always runs in JSON mode.
+                // GetTableDataAsync sets IsJson back to false: the rows come back as a table.
                 obj.IsJson = true;
                 dynamic dt = await reportmanager.GetTableDataAsync(request, obj);
-                // dt is dynamic, so Status, Message and Result.Data are bound at run time; a
-                // member missing on the returned object fails only when reached.
-                if (dt.Status == ResponseStatus.Error)
-                    return ActionResponse<Detail>.CreateErrorResponse("417", dt.Message);
+                // The report's rows come back as a DataTable; none when the report gave no data.
+                if (dt == null)
+                    return ActionResponse<Detail>.CreateErrorResponse("417", "No Data Available");
 
-                // The report is requested with IsJson set, so Result.Data is a JSON string; a null
-                // or non-table payload here makes the cast or ToJson throw rather than return an
-                // error response.
-                DataTable dts = (DataTable)JsonConvert.DeserializeObject(dt.Result.Data, typeof(DataTable));
+                DataTable dts = (DataTable)dt;
                 var tabledata = Ellano.Core.Helpers.JsonHelper.ToJson(dts);
                 Detaillist.Data = tabledata;
                 Detaillist.WidgetName = detailwidgetinfo.Result.WidgetName;

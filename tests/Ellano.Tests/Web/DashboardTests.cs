@@ -1,5 +1,6 @@
 using System.Net.Http.Json;
 using System.Text.Json;
+using Npgsql;
 using Xunit;
 
 namespace Ellano.Tests.Web
@@ -10,7 +11,8 @@ namespace Ellano.Tests.Web
     [Collection("Program")]
     public class DashboardTests
     {
-        private const string Themes = "apis/v4/ellano/platform/themes/";
+        private const string Api = "apis/v4/ellano/platform/";
+        private const string Password = "Ellano@User1";
         private readonly ProgramFixture _program;
 
         public DashboardTests(ProgramFixture program) => _program = program;
@@ -18,22 +20,100 @@ namespace Ellano.Tests.Web
         private static async Task<JsonElement> JsonAsync(HttpResponseMessage response) =>
             JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
 
-        private static async Task RefreshAsync(HttpClient client, string manager)
+        /// <summary>The call's result (JSON text on the generic route), asserting success.</summary>
+        private static async Task<JsonElement> ResultAsync(Task<HttpResponseMessage> call)
         {
-            var json = await JsonAsync(await client.PostAsync("DataApi/RefreshDataApis/"
-                + Uri.EscapeDataString("Ellano.Platform.Themes.Managers." + manager + ", Ellano.Web.Server"), null));
+            var json = await JsonAsync(await call);
             Assert.True(json.GetProperty("status").GetInt32() == 0, json.ToString());
+            var result = json.GetProperty("result");
+            return result.ValueKind == JsonValueKind.String && result.GetString() != "" ? JsonDocument.Parse(result.GetString()).RootElement : result;
+        }
+
+        private static Task<JsonElement> GetAsync(HttpClient client, string path) => ResultAsync(client.GetAsync(Api + path));
+
+        private static Task<JsonElement> PostAsync(HttpClient client, string path, object body) => ResultAsync(client.PostAsJsonAsync(Api + path, body));
+
+        private async Task<HttpClient> AdminAsync(params string[] managers)
+        {
+            var client = await _program.LoginAsAdminAsync();
+            foreach (var manager in managers)
+                await ResultAsync(client.PostAsync("DataApi/RefreshDataApis/"
+                    + Uri.EscapeDataString("Ellano.Platform.Themes.Managers." + manager + ", Ellano.Web.Server"), null));
+            return client;
+        }
+
+        private static string TenantDb()
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
+            connection.Open();
+            using var command = new NpgsqlCommand("select rdbconstr from ellanocommon_tenants order by tenantid limit 1", connection);
+            return new NpgsqlConnectionStringBuilder((string)command.ExecuteScalar()).Database;
+        }
+
+        private static object Sql(string sql, params (string Name, object Value)[] parameters)
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
+            connection.Open();
+            using var command = new NpgsqlCommand(sql, connection);
+            foreach (var (name, value) in parameters) command.Parameters.AddWithValue(name, value);
+            return command.ExecuteScalar();
+        }
+
+        /// <summary>A role of the tenant, as its role screens make it.</summary>
+        private static long NewRole() => Convert.ToInt64(Sql("insert into ellanopermissions_roles (rolename, statusid) values (@n, 1) returning roleid",
+            ("n", "Role " + Guid.NewGuid().ToString()[..8])));
+
+        /// <summary>
+        /// A user registered into the tenant (as AccountTests does it), in the given roles, logged in.
+        /// </summary>
+        private async Task<HttpClient> UserAsync(params long[] roles)
+        {
+            var tenantId = Convert.ToInt64(Sql("select min(tenantid) from ellanocmn_users"));
+            var ellanoId = Guid.NewGuid().ToString();
+            var email = "u" + ellanoId[..8] + "@tenant.example";
+            var userId = Convert.ToInt64(Sql("with u as (insert into ellanocmn_users (username, emailaddress, ellanoid, defaulttenantid, statusid, tenantid) " +
+                "values ('Test User', @e, @id, @t, 1, @t) returning userid, username) " +
+                "insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u returning contactid",
+                ("e", email), ("id", ellanoId), ("t", tenantId)));
+            foreach (var role in roles)
+                Sql("insert into ellanopermissions_userroles (userid, roleid, statusid) values (@u, @r, 1)", ("u", userId), ("r", role));
+            await ResultAsync(_program.Anonymous().PostAsJsonAsync("Account/RegisterUser", new
+            {
+                UserName = ellanoId, Email = email, Password, FirstName = "Test", LastName = "User", TenantId = tenantId,
+                ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999),
+            }));
+            var client = await _program.LoginAsync(email, Password);
+            return client;
+        }
+
+        private static bool Has(JsonElement list, string property, string value) =>
+            list.ValueKind == JsonValueKind.Array && list.EnumerateArray().Any(e => e.GetProperty(property).ToString() == value);
+
+        [Fact]
+        public async Task AFavoriteIsSavedAndReadBackByItsTypeAndRefId()
+        {
+            var client = await AdminAsync("FavoriteManager");
+
+            await PostAsync(client, "themes/savefavorite", new { TypeId = 3, RefId = 41 });
+            var favorite = await GetAsync(client, "themes/getfavoritebytypeidandrefid/typeid/3/refid/41");
+            var mine = await GetAsync(client, "themes/getmyfavorites");
+
+            Assert.Equal(41, favorite.GetProperty("RefId").GetInt64());
+            Assert.True(Has(mine, "RefId", "41"), mine.ToString());
         }
 
         [Fact]
-        public async Task AFavoriteIsReadByItsTypeAndRefIdFromTheRoute()
+        public async Task ADashboardForARoleIsSeenByItsUsersAndNotByOthers()
         {
-            var client = await _program.LoginAsAdminAsync();
-            await RefreshAsync(client, "FavoriteManager");
+            var admin = await AdminAsync("DashboardManager");
+            var role = NewRole();
+            var name = "Pipeline " + role;
 
-            var json = await JsonAsync(await client.GetAsync(Themes + "getfavoritebytypeidandrefid/typeid/1/refid/5"));
+            var group = await PostAsync(admin, "dashboards/savedashboardgroup", new { DashboardGroupName = "Sales " + role, ViewRoles = new long[0], ExcludeRoles = new long[0], Dashboards = new long[0] });
+            await PostAsync(admin, "dashboards/save", new { DashboardName = name, DashboardGroupId = group.GetProperty("DashboardGroupId").GetInt64(), ViewRoles = new[] { role }, ExcludeRoles = new long[0] });
 
-            Assert.True(json.GetProperty("status").GetInt32() == 0, json.ToString());
+            Assert.True(Has(await GetAsync(await UserAsync(role), "dashboards/get"), "DashboardName", name));
+            Assert.False(Has(await GetAsync(await UserAsync(), "dashboards/get"), "DashboardName", name));
         }
     }
 }

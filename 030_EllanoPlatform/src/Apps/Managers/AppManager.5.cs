@@ -47,7 +47,7 @@ namespace Ellano.Platform.Apps.Managers
                     return ActionResponse<string>.CreateErrorResponse("404", "Error while exporting report : " + resobj.Message);
                 }
             }
-            else if (DepType == DependentType.Portlet)
+            else if (DepType == DependentType.Portlet || DepType == DependentType.Dashboard)
             {
                 IPortletManager _portletmanager = DependencyConfig.Resolve<IPortletManager>();
                 resobj = await _portletmanager.ExportPortletAsync(srequest, newobj.PortletId);
@@ -90,7 +90,7 @@ namespace Ellano.Platform.Apps.Managers
             // For example, "MyStore^A_B - Report.xml".
             string newFileName = Title+" - "+ DepType.ToString() + ".xml";
 
-            _file = new File(xmlBytes, newFileName);
+            _file = new File(Convert.ToBase64String(xmlBytes), newFileName);
             var Versionfilepath = await _fileHelper.SaveFileAsync(_file, srequest.Identity.TenantId);
             // An empty path counts as a failed save.
             if (string.IsNullOrEmpty(Versionfilepath))
@@ -135,7 +135,7 @@ namespace Ellano.Platform.Apps.Managers
                 IDmlQuery updateQry = new Update("ellano_widgets").Value("versionno", newobj.VersionNo).Where(Exp.Eq("uniqueid", newobj.AppUniqueId));
                 await _repository.ExecuteAsync(request, updateQry);
             }
-            else if (DepType == DependentType.Portlet)
+            else if (DepType == DependentType.Portlet || DepType == DependentType.Dashboard)
             {
                 // Portlets are matched on versionguid, and remoteid is set to the same
                 // AppUniqueId.
