@@ -6641,8 +6641,13 @@ alter table ellano_widgets add column if not exists ispublic integer default 0;
 alter table ellanoapps_versions
     add column if not exists forceupdate boolean default false,
     add column if not exists portletname text;
--- Portlet.VersionNo is text, as the versions' versionno ("0.1").
+-- Portlet/Report.VersionNo are text, as the versions' versionno ("0.1") AppManager writes to them.
 alter table ellano_portlets alter column versionno type text;
+alter table ellanoanalytics_reports alter column versionno type text;
+alter table ellano_widgets alter column versionno type text;
+-- KPI/LinkDetails.DateFilterApplied is a flag.
+alter table ellanoanalytics_reports alter column datefilterapplied type boolean using datefilterapplied::boolean,
+    alter column datefilterapplied set default false;
 -- ThemeManager reads the current theme and display mode of a user: his own, else one of his
 -- roles', else the default theme with the first display mode.
 create or replace function fn_getcurrenttheme(_userid bigint)

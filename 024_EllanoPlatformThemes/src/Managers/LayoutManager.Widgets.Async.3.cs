@@ -222,7 +222,7 @@ namespace Ellano.Platform.Themes.Managers
                             if (obj.Data != null && obj.Data.Count > 0)
                             {
 
-                                Requests.DetailWidget jObject = obj.Data.FirstOrDefault().ToString().DeserializeJson<Requests.DetailWidget>();
+                                Requests.DetailWidget jObject = ((object)obj.Data.FirstOrDefault()).ToString().DeserializeJson<Requests.DetailWidget>();
                                 linkurl = jObject.LinkUrl;
                                 icon = jObject.Icon;
 
@@ -252,7 +252,7 @@ namespace Ellano.Platform.Themes.Managers
                         {
                             // get
                             var kpiWidgetInfo = await GetKPIWidgetAsync(sRequest, widgetInfo.WidgetId);
-                            var jObject = obj.Data.FirstOrDefault().ToString().DeserializeJson<KPI>();
+                            var jObject = ((object)obj.Data.FirstOrDefault()).ToString().DeserializeJson<KPI>();
 
                             var projectPath = string.Empty;
                             if (jObject.File != null)

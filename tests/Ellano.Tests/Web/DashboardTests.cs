@@ -115,5 +115,35 @@ namespace Ellano.Tests.Web
             Assert.True(Has(await GetAsync(await UserAsync(role), "dashboards/get"), "DashboardName", name));
             Assert.False(Has(await GetAsync(await UserAsync(), "dashboards/get"), "DashboardName", name));
         }
+
+        /// <summary>
+        /// A KPI widget on a portlet for a role: its users get it in their layout, with the value of
+        /// its report; others get no portlet. The KPI widget layout, the data list and the report are
+        /// rows of the tenant, as the layout refresh and the report builder make them.
+        /// </summary>
+        [Fact]
+        public async Task AKpiWidgetOnAPortletForARoleIsInItsUsersLayoutWithItsValue()
+        {
+            var admin = await AdminAsync("PortletManager", "LayoutManager");
+            var role = NewRole();
+            var app = 9000 + role;
+            var layout = Sql("insert into ellano_widgetlayouts (widgetlayoutname, uniquename, widgetlayouttypeid, statusid) values ('KPI', 'Ellano_KPIWidgetLayout', 2, 1) returning widgetlayoutid");
+            var dataList = Sql("insert into ellanodatasources_datalists (datalistname, querystring, statusid) values ('Roles', 'select count(*) as total from ellanopermissions_roles', 1) returning datalistid");
+            var report = Sql("insert into ellanoanalytics_reports (reportname, datalistid, uniqueid, statusid) values ('Roles', @d, @u, 1) returning reportid", ("d", dataList), ("u", "roles_" + role));
+
+            var portlet = await PostAsync(admin, "portlets/saveportlet", new { PortletName = "Board " + role, InstalledAppId = app, ViewAllStages = true, ViewRoles = new[] { role }, ExcludeRoles = new long[0] });
+            var widget = await PostAsync(admin, "widgets/savewidget", new { WidgetName = "Roles", UniqueId = "roles_" + role, WidgetLayoutId = layout, ReportId = report, ViewAllStages = true, Data = new object[] { new { Color = "red" } } });
+            var widgetId = widget.GetProperty("WidgetId").GetInt64();
+            await PostAsync(admin, "widgets/saveportletwidget", new { PortletId = portlet.GetProperty("PortletId").GetInt64(), WidgetId = widgetId });
+            var user = await UserAsync(role);
+
+            var mine = await GetAsync(user, $"themes/getdefaultappsstructwidgets/installedappid/{app}/stageid/0/activeportletid/0");
+            var value = await PostAsync(user, "widgets/kpiwidget", new { WidgetId = widgetId, InputParameters = new object[0] });
+            var others = await GetAsync(await UserAsync(), $"themes/getdefaultappsstructwidgets/installedappid/{app}/stageid/0/activeportletid/0");
+
+            Assert.True(Has(mine.GetProperty("portletwidget"), "WidgetId", widgetId.ToString()), mine.ToString());
+            Assert.Contains("\"total\":", value.GetProperty("Data").GetString());
+            Assert.Equal(JsonValueKind.Null, others.GetProperty("portletwidget").ValueKind);
+        }
     }
 }
