@@ -145,5 +145,24 @@ namespace Ellano.Tests.Web
             Assert.Contains("\"total\":", value.GetProperty("Data").GetString());
             Assert.Equal(JsonValueKind.Null, others.GetProperty("portletwidget").ValueKind);
         }
+
+        /// <summary>
+        /// A user's theme (layout, details view and display mode) is saved and is then his current
+        /// theme. The layout and details view are rows of the tenant, as its theme seeds make them.
+        /// </summary>
+        [Fact]
+        public async Task AUserThemeIsSavedAndReadBackAsTheCurrentTheme()
+        {
+            var client = await AdminAsync("ThemeManager");
+            var layout = Sql("insert into ellanothemes_layouts (layoutname, layoutindex) values ('Top', 1) returning layoutid");
+            var view = Sql("insert into ellanothemes_detailsviews (detailsviewname, detailsviewindex) values ('Tabs', 1) returning detailsviewid");
+
+            var mode = await PostAsync(client, "themes/savedisplaymode", new { DisplayModeName = "Dark", PrimaryColor = "#101010" });
+            var saved = await PostAsync(client, "themes/saveusertheme", new { LayoutId = layout, DetailsViewId = view, DisplayModeId = mode.GetProperty("DisplayModeId").GetInt64() });
+            var current = await PostAsync(client, "themes/savetheme", new { IsStructEnable = true, DisplayModes = new object[0], LayoutSettings = new object[0] });
+
+            Assert.Equal(saved.GetProperty("ThemeId").GetInt64(), current.GetProperty("ThemeId").GetInt64());
+            Assert.Equal("#101010", current.GetProperty("PrimaryColor").GetString());
+        }
     }
 }
