@@ -17,26 +17,100 @@ namespace Ellano.Tests.Web
 
         public DataApiTests(ProgramFixture program) => _program = program;
 
-        private async Task<HttpClient> RefreshedAsync()
+        /// <summary>Logs in as the admin and fills the registry from the named managers.</summary>
+        internal static async Task<HttpClient> RefreshedAsync(ProgramFixture program, params string[] managers)
         {
-            var client = await _program.LoginAsAdminAsync();
-            var manager = Uri.EscapeDataString("Ellano.Platform.Comments.Managers.CommentManager, Ellano.Web.Server");
-            var response = await client.PostAsync("DataApi/RefreshDataApis/" + manager, null);
-            var body = await response.Content.ReadAsStringAsync();
-            Assert.True(response.IsSuccessStatusCode, body);
-            using var json = JsonDocument.Parse(body);
-            Assert.True(0 == json.RootElement.GetProperty("status").GetInt32(), body);
+            var client = await program.LoginAsAdminAsync();
+            foreach (var name in managers)
+            {
+                var manager = Uri.EscapeDataString(name + ", Ellano.Web.Server");
+                var response = await client.PostAsync("DataApi/RefreshDataApis/" + manager, null);
+                var body = await response.Content.ReadAsStringAsync();
+                Assert.True(response.IsSuccessStatusCode, body);
+                using var json = JsonDocument.Parse(body);
+                Assert.True(0 == json.RootElement.GetProperty("status").GetInt32(), body);
+            }
             return client;
+        }
+
+        /// <summary>Reads a response: its status and its result (a JSON text) as a document.</summary>
+        internal static async Task<(int Status, JsonElement Result, string Body)> ReadAsync(HttpResponseMessage response)
+        {
+            var body = await response.Content.ReadAsStringAsync();
+            using var json = JsonDocument.Parse(body);
+            var result = json.RootElement.GetProperty("result");
+            var parsed = result.ValueKind == JsonValueKind.String && result.GetString() != "" ? JsonDocument.Parse(result.GetString()).RootElement.Clone() : result.Clone();
+            return (json.RootElement.GetProperty("status").GetInt32(), parsed, body);
         }
 
         [Fact]
         public async Task TheRefreshFillsTheRegistryAndAnUnknownMethodIsNotFound()
         {
-            var client = await RefreshedAsync();
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager");
 
             var response = await client.GetAsync(Comments + "nosuchmethod");
 
             Assert.Contains("DataApi Not Found", await response.Content.ReadAsStringAsync());
+        }
+    
+        [Fact]
+        public async Task AnActionSavesASelectWithAUrlParameterReadsItBackAndADeleteRemovesIt()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager");
+            var refGuid = Guid.NewGuid().ToString();
+
+            var (status, saved, body) = await ReadAsync(await client.PostAsJsonAsync(Comments + "savecomment",
+                new { RefGuId = refGuid, CommentSubject = "Visit", CommentBody = "Called the customer", CommentType = 1 }));
+            Assert.True(0 == status, body);
+
+            (status, var read, body) = await ReadAsync(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + refGuid));
+            Assert.True(0 == status, body);
+            var comment = Assert.Single(read.EnumerateArray());
+            Assert.Equal(saved.GetProperty("CommentId").GetInt64(), comment.GetProperty("CommentId").GetInt64());
+            Assert.Equal("Called the customer", comment.GetProperty("CommentBody").GetString());
+            Assert.Equal("Commented", comment.GetProperty("Action").GetString());
+
+            (status, _, body) = await ReadAsync(await client.PostAsJsonAsync(Comments + "deletecomment/commentid/" + comment.GetProperty("CommentId").GetInt64(), new { }));
+            Assert.True(0 == status, body);
+            (_, read, _) = await ReadAsync(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + refGuid));
+            Assert.Empty(read.EnumerateArray());
+        }
+
+        [Fact]
+        public async Task ADeleteOfASystemGeneratedDataApiIsRefused()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.DataSources.Managers.DataApiManager");
+            const string DataApis = "apis/v4/ellano/platform/dataapis/";
+            var (_, list, _) = await ReadAsync(await client.GetAsync(DataApis + "get"));
+            var id = list.EnumerateArray().First().GetProperty("DataApiId").GetInt64();
+
+            var (status, _, body) = await ReadAsync(await client.DeleteAsync(DataApis + "delete/id/" + id));
+
+            Assert.True(2 == status, body);
+            Assert.Contains("System generated DataApi", body);
+            (status, var kept, body) = await ReadAsync(await client.GetAsync(DataApis + "get/" + id));
+            Assert.True(0 == status && kept.GetProperty("DataApiId").GetInt64() == id, body);
+        }
+    
+        [Fact]
+        public async Task AWriteWithRequestCode1IsQueuedNotRun()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager", "Ellano.Platform.DataSources.Managers.DataApiManager");
+            const string Count = "apis/v4/ellano/platform/dataapis/getapiqueuecountbystatus/1";
+            var before = (await ReadAsync(await client.GetAsync(Count))).Body;
+            var refGuid = Guid.NewGuid().ToString();
+
+            var queue = new HttpRequestMessage(HttpMethod.Post, Comments + "savecomment") { Content = JsonContent.Create(new { RefGuId = refGuid, CommentBody = "later" }) };
+            queue.Headers.Add("RequestCode", "1");
+            var (status, _, body) = await ReadAsync(await client.SendAsync(queue));
+
+            Assert.True(0 == status, body);
+            var (_, read, _) = await ReadAsync(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + refGuid));
+            Assert.Empty(read.EnumerateArray());
+            using var counts = JsonDocument.Parse(before);
+            var (_, _, after) = await ReadAsync(await client.GetAsync(Count));
+            using var countsAfter = JsonDocument.Parse(after);
+            Assert.Equal(counts.RootElement.GetProperty("totalRecords").GetInt64() + 1, countsAfter.RootElement.GetProperty("totalRecords").GetInt64());
         }
     }
 }
