@@ -1,6 +1,5 @@
 using System.Net.Http.Json;
 using System.Text.Json;
-using Npgsql;
 using Xunit;
 
 namespace Ellano.Tests.Web
@@ -17,39 +16,6 @@ namespace Ellano.Tests.Web
 
         public AccountTests(ProgramFixture program) => _program = program;
 
-        private static object Sql(string database, string sql, string userName = null)
-        {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, database));
-            connection.Open();
-            using var command = new NpgsqlCommand(sql, connection);
-            if (userName != null) command.Parameters.AddWithValue("u", userName);
-            return command.ExecuteScalar();
-        }
-
-        /// <summary>
-        /// A contact of the template tenant (its user and CRM contact rows, as the tenant's apps make
-        /// them) registers for login: POST Account/RegisterUser under its EllanoId. Returns its e-mail.
-        /// </summary>
-        private async Task<string> RegisterUserAsync()
-        {
-            var tenantId = Convert.ToInt64(Sql(ProgramFixture.CommonDb, "select min(tenantid) from ellanocommon_tenants"));
-            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql(ProgramFixture.CommonDb, $"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
-            var ellanoId = Guid.NewGuid().ToString();
-            var email = "u" + ellanoId[..8] + "@tenant.example";
-            Sql(tenantDb, "with u as (insert into ellanocmn_users (username, emailaddress, ellanoid, defaulttenantid, statusid, tenantid) " +
-                $"values ('Test User', @u, '{ellanoId}', {tenantId}, 1, {tenantId}) returning userid, username) " +
-                "insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u", email);
-            var response = await _program.Anonymous().PostAsJsonAsync("Account/RegisterUser", new
-            {
-                UserName = ellanoId, Email = email, Password, FirstName = "Test", LastName = "User", TenantId = tenantId,
-                ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999),
-            });
-            var body = await response.Content.ReadAsStringAsync();
-            using var json = JsonDocument.Parse(body);
-            Assert.True(json.RootElement.GetProperty("status").GetInt32() == 0, body);
-            return email;
-        }
-
         private async Task<JsonElement> LoginAsync(string userName, string password)
         {
             var response = await _program.Anonymous().PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password });
@@ -59,7 +25,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task ARegisteredUserLogsIn()
         {
-            var userName = await RegisterUserAsync();
+            var userName = await _program.RegisterUserAsync(Password);
 
             var client = await _program.LoginAsync(userName, Password);
 
@@ -69,11 +35,11 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task AWrongPasswordIsCountedAndTheThirdLocksTheUser()
         {
-            var userName = await RegisterUserAsync();
+            var userName = await _program.RegisterUserAsync(Password);
             const string count = "select accessfailedcount from ellanocommon_users where email = @u";
 
             var first = await LoginAsync(userName, "Wrong@Pass1");
-            Assert.Equal(1, Convert.ToInt32(Sql(ProgramFixture.CommonDb, count, userName)));
+            Assert.Equal(1, Convert.ToInt32(ProgramFixture.Sql(ProgramFixture.CommonDb, count, userName)));
             Assert.Contains("2 attempts", first.GetProperty("message").GetString());
             await LoginAsync(userName, "Wrong@Pass1");
             var third = await LoginAsync(userName, "Wrong@Pass1");
@@ -101,7 +67,7 @@ namespace Ellano.Tests.Web
                 FirstName = "new", LastName = "owner", ContactNumber = "9876543210", Email = "new.owner@tenant.example", TenantName = "New", IsSignup = true,
             })).GetInt64();
             Assert.NotEqual(0, otpId);
-            Assert.NotNull(Sql(ProgramFixture.CommonDb, $"select encrytedotp from ellanocommon_otps where otpid = {otpId}"));
+            Assert.NotNull(ProgramFixture.Sql(ProgramFixture.CommonDb, $"select encrytedotp from ellanocommon_otps where otpid = {otpId}"));
 
             var wrong = await PostAsync("Account/VerifyOtp", new { OtpId = otpId, UserOtp = "000000" });
             Assert.False(wrong.GetProperty("result").GetProperty("contactConfirmed").GetBoolean());
@@ -112,8 +78,8 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task AForgottenPasswordIsResetAfterTheOtpAndTheNewOneLogsIn()
         {
-            var email = await RegisterUserAsync();
-            var ellanoId = (string)Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+            var email = await _program.RegisterUserAsync(Password);
+            var ellanoId = (string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
             Assert.Equal(0, (await PostAsync("Account/SendOtp", new { IsForgotPswd = true, EllanoId = "nobody", ContactOrEmail = email })).GetInt64());
 
             var otpId = (await PostAsync("Account/SendOtp", new { IsForgotPswd = true, EllanoId = ellanoId, ContactOrEmail = email })).GetInt64();

@@ -1,3 +1,4 @@
+using Ellano.Configurations;
 using System.Net.Http.Json;
 using System.Text.Json;
 using Microsoft.AspNetCore.Http.Connections;
@@ -7,8 +8,8 @@ using Xunit;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// 003 ChatsController (apis/telronex/Chats) and 025 ChatHub (/chathub). The second user is a
-    /// recipient id of the tenant with no login of its own; the admin's session serves both.
+    /// 003 ChatsController (apis/telronex/Chats) and 025 ChatHub (/chathub) between the admin and a
+    /// second user registered into the tenant, each with a session of their own.
     /// </summary>
     [Collection("Program")]
     public class ChatTests
@@ -18,10 +19,19 @@ namespace Ellano.Tests.Web
 
         public ChatTests(ProgramFixture program) => _program = program;
 
-        private async Task<(HttpClient Client, long UserId, string SessionId)> AdminAsync()
+        private const string Password = "Ellano@Chat1";
+        private static Task<string> _other;
+
+        private Task<(HttpClient Client, long UserId, string SessionId)> AdminAsync() => LoginAsync(ProgramFixture.AdminUserName, ProgramFixture.AdminPassword);
+
+        /// <summary>The second user (registered once), logged in.</summary>
+        private async Task<(HttpClient Client, long UserId, string SessionId)> OtherAsync() =>
+            await LoginAsync(await (_other ??= _program.RegisterUserAsync(Password)), Password);
+
+        private async Task<(HttpClient Client, long UserId, string SessionId)> LoginAsync(string userName, string password)
         {
             var client = _program.Anonymous();
-            var response = await client.PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = ProgramFixture.AdminUserName, Password = ProgramFixture.AdminPassword });
+            var response = await client.PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password });
             var session = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("currentSession");
             var sessionId = session.GetProperty("sessionId").GetString();
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", sessionId);
@@ -49,18 +59,18 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task AMessageToAnotherUserMakesTheirPrivateGroupAndIsListedInIt()
+        public async Task AMessageToAnotherUserMakesTheirPrivateGroupAndTheyListIt()
         {
             var (client, admin, _) = await AdminAsync();
-            var other = admin + 1001;
+            var (otherClient, other, _) = await OtherAsync();
 
             var text = "hello private " + Guid.NewGuid();
             await PostAsync(client, "savechat", new { FromUserId = admin, ToUserId = other, Message = text });
 
-            var group = await GetAsync(client, $"getchatgroup/fromuserid/{admin}/touserid/{other}/isprivate/true/groupname/none");
+            var group = await GetAsync(otherClient, $"getchatgroup/fromuserid/{other}/touserid/{admin}/isprivate/true/groupname/none");
             var groupId = group.GetProperty("chatGroupId").GetInt64();
-            var messages = await GetAsync(client, $"chatlist/chatgroupid/{groupId}");
-            var recipients = await GetAsync(client, $"getchatrecipients/chatgroupid/{groupId}");
+            var messages = await GetAsync(otherClient, $"chatlist/chatgroupid/{groupId}");
+            var recipients = await GetAsync(otherClient, $"getchatrecipients/chatgroupid/{groupId}");
 
             Assert.Contains(messages.EnumerateArray(), m => m.GetProperty("message").GetString() == text);
             Assert.Equal(new[] { admin, other }, recipients.EnumerateArray().Select(r => r.GetProperty("recipientId").GetInt64()).OrderBy(x => x));
@@ -70,13 +80,13 @@ namespace Ellano.Tests.Web
         public async Task AGroupOfBothGetsTheMessageAndItsMakerIsItsAdmin()
         {
             var (client, admin, _) = await AdminAsync();
-            var other = admin + 1002;
+            var (otherClient, other, _) = await OtherAsync();
             var groupId = await SaveGroupAsync(client, "team " + Guid.NewGuid().ToString("N")[..6], admin, other);
 
             var text = "hello team " + Guid.NewGuid();
             await PostAsync(client, "savechat", new { ChatGroupId = groupId, FromUserId = admin, Message = text });
 
-            var messages = await GetAsync(client, $"chatlist/chatgroupid/{groupId}");
+            var messages = await GetAsync(otherClient, $"chatlist/chatgroupid/{groupId}");
             var recipients = await GetAsync(client, $"getchatrecipients/chatgroupid/{groupId}");
             Assert.Single(messages.EnumerateArray(), m => m.GetProperty("message").GetString() == text);
             Assert.True(recipients.EnumerateArray().Single(r => r.GetProperty("recipientId").GetInt64() == admin).GetProperty("isAdmin").GetBoolean());
@@ -91,7 +101,7 @@ namespace Ellano.Tests.Web
         public async Task TheHubDeliversAMessageToTheRecipientAndTheReadReceiptToTheSender()
         {
             var (client, admin, sessionId) = await AdminAsync();
-            var other = admin + 1003;
+            var (_, other, otherSessionId) = await OtherAsync();
             var groupId = await SaveGroupAsync(client, "hub " + Guid.NewGuid().ToString("N")[..6], admin, other);
             await using var sender = Hub();
             await using var receiver = Hub();
@@ -102,7 +112,7 @@ namespace Ellano.Tests.Web
             await sender.StartAsync();
             await receiver.StartAsync();
             await sender.InvokeAsync("UserConnected", new { SessionId = sessionId, UserId = admin, ActiveChatGroupId = groupId, IsReconnect = true });
-            await receiver.InvokeAsync("UserConnected", new { SessionId = sessionId, UserId = other, ActiveChatGroupId = groupId, IsReconnect = true });
+            await receiver.InvokeAsync("UserConnected", new { SessionId = otherSessionId, UserId = other, ActiveChatGroupId = groupId, IsReconnect = true });
 
             await sender.InvokeAsync("SendPrivateMessage", new { SessionId = sessionId, ChatGroupId = groupId, FromUserId = admin, Message = "hello hub" });
 
@@ -110,6 +120,39 @@ namespace Ellano.Tests.Web
             var receipt = await read.Task.WaitAsync(TimeSpan.FromSeconds(20));
             Assert.Equal("hello hub", message.GetProperty("message").GetString());
             Assert.Equal(other.ToString(), receipt.GetProperty("readUsers").GetString());
+        }
+
+        /// <summary>
+        /// The REST send pushes the message to the program's own hub as a SignalR client at
+        /// currenturl + "chathub"; in tests that setting points at a forwarder on 127.0.0.1 to the test server.
+        /// </summary>
+        [Fact]
+        public async Task AMessageSentOverRestReachesTheRecipientsHubConnection()
+        {
+            var (client, admin, _) = await AdminAsync();
+            var (_, other, otherSessionId) = await OtherAsync();
+            var groupId = await SaveGroupAsync(client, "rest " + Guid.NewGuid().ToString("N")[..6], admin, other);
+            using var forwarder = new Forwarder(_program.Server.CreateClient());
+            var currentUrl = ConfigurationRegistry.Configuration["currenturl"];
+            ConfigurationRegistry.Configuration["currenturl"] = forwarder.Url;
+            await using var receiver = Hub();
+            var received = new TaskCompletionSource<JsonElement>();
+            receiver.On<JsonElement>("onMessageReceived", p => received.TrySetResult(p));
+            try
+            {
+                await receiver.StartAsync();
+                await receiver.InvokeAsync("UserConnected", new { SessionId = otherSessionId, UserId = other, ActiveChatGroupId = 0, IsReconnect = true });
+                var text = "hello rest " + Guid.NewGuid();
+
+                await PostAsync(client, "savechat", new { ChatGroupId = groupId, FromUserId = admin, Message = text });
+                var message = await received.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+                Assert.Equal(text, message.GetProperty("message").GetString());
+            }
+            finally
+            {
+                ConfigurationRegistry.Configuration["currenturl"] = currentUrl;
+            }
         }
     }
 }

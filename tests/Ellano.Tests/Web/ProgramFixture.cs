@@ -95,6 +95,41 @@ namespace Ellano.Tests.Web
             LogManager.Instance.Initialize(new LogFormatter(), new List<ILogWriter> { DependencyConfig.Resolve<ILogWriter>("common") }, new List<ILogFilter>());
         }
 
+        /// <summary>Runs SQL in a database (@u: the value given); returns the first value.</summary>
+        public static object Sql(string database, string sql, string userName = null)
+        {
+            using var connection = new NpgsqlConnection(string.Format(Postgres, database));
+            connection.Open();
+            using var command = new NpgsqlCommand(sql, connection);
+            if (userName != null) command.Parameters.AddWithValue("u", userName);
+            return command.ExecuteScalar();
+        }
+
+        /// <summary>
+        /// A contact of the template tenant (its user and CRM contact rows, as the tenant's apps make
+        /// them) registers for login: POST Account/RegisterUser under its EllanoId. Returns its e-mail.
+        /// </summary>
+        public async Task<string> RegisterUserAsync(string password)
+        {
+            var tenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants"));
+            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql(CommonDb, $"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
+            var ellanoId = Guid.NewGuid().ToString();
+            var email = "u" + ellanoId[..8] + "@tenant.example";
+            Sql(tenantDb, "with u as (insert into ellanocmn_users (username, emailaddress, ellanoid, defaulttenantid, statusid, tenantid) " +
+                $"values ('Test User', @u, '{ellanoId}', {tenantId}, 1, {tenantId}) returning userid, username) " +
+                "insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u", email);
+            var response = await Anonymous().PostAsJsonAsync("Account/RegisterUser", new
+            {
+                UserName = ellanoId, Email = email, Password = password, FirstName = "Test", LastName = "User", TenantId = tenantId,
+                ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999),
+            });
+            var body = await response.Content.ReadAsStringAsync();
+            using var json = JsonDocument.Parse(body);
+            if (json.RootElement.GetProperty("status").GetInt32() != 0)
+                throw new InvalidOperationException("Registration failed: " + body);
+            return email;
+        }
+
         public HttpClient Anonymous()
         {
             Restore();
