@@ -6,7 +6,6 @@ using Ellano.Platform.AutomationUtilities.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Security.Principal;
-using Galmelio.CRM.Visitors.Managers;
 using Npgsql;
 using Xunit;
 
@@ -79,50 +78,8 @@ namespace Ellano.Tests.Galmelio
     [Collection("j15")]
     public class VisitorTests
     {
-        private readonly IVisitorManager _visitors = DependencyConfig.Resolve<IVisitorManager>();
-        private static SelectRequest Read() => SelectRequest.NewRequest(VisitorFixture.Identity());
+        // Finding visitors, the pass, the agreement and the photo run through HTTP in Web/VisitorTests.
         private static ActionRequest Act() => ActionRequest.NewRequest(VisitorFixture.Identity());
-
-        [Fact]
-        public async Task VisitorIsFoundByCodeWithItsHostAndStageUnlessCheckedOutOrUnknown()
-        {
-            var found = await _visitors.GetpreVisitorsAsync(Read(), "V-IN");
-            Assert.Equal(("Bob Day", "AnnLee", "Official Meeting", "Mr", "CheckIn"), (found.Result.FullName, found.Result.HostName, found.Result.PurposeOfVisitType, found.Result.TitleName, found.Result.StageStatusName));
-
-            Assert.Equal("you have been already checked out", (await _visitors.GetpreVisitorsAsync(Read(), "V-OUT")).Message);
-            Assert.Equal("404", (await _visitors.GetpreVisitorsAsync(Read(), "NOPE")).Code);
-        }
-
-        [Fact]
-        public async Task VisitorIsFoundByMobileNumber()
-        {
-            var found = await _visitors.VisitorsbyMobileNumberAsync(Read(), "9000000002");
-            Assert.Equal((2L, "Cy Fox", "Package Delivery"), (found.Result.VisitorId, found.Result.FullName, found.Result.PurposeOfVisitType));
-        }
-
-        [Fact]
-        public async Task VisitorPassFillsTheVisitorTemplate()
-        {
-            var pass = await _visitors.GetVisitorshtmlAsync(Read(), 1);
-            Assert.Equal("<p>Bob Day meets AnnLee: Official Meeting (V-IN)</p>", pass.Result.PrintHTML);
-            Assert.Equal("visitor  Not Found", (await _visitors.GetVisitorshtmlAsync(Read(), 99)).Message);
-        }
-
-        [Fact]
-        public async Task AgreementIsRecordedForAKnownVisitorOnly()
-        {
-            Assert.Equal(ResponseStatus.Success, (await _visitors.VisitorAgreementAsync(Act(), 3)).Status);
-            Assert.Equal(true, VisitorFixture.Scalar("select agreement from galmeliocrm_visitors where visitorid = 3"));
-            Assert.Equal("Visitor Not Found", (await _visitors.VisitorAgreementAsync(Act(), 99)).Message);
-        }
-
-        [Fact]
-        public void CapturedImageBecomesTheVisitorsPhoto()
-        {
-            // An action method outside the interface: the generic route reaches it by reflection.
-            _visitors.GetType().GetMethod("SaveVisitorImageAsync").Invoke(_visitors, new object[] { Act(), VisitorFixture.Obj(("visitorid", "2"), ("image", "files/cy.png")) });
-            Assert.Equal("files/cy.png", VisitorFixture.Scalar("select photourl from galmeliocrm_visitors where visitorid = 2"));
-        }
 
         [Fact]
         public async Task PhoneVerifyStopsAnUnverifiedWalkInButNotAPreInvite()
