@@ -97,8 +97,8 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task ChangeLockStatusLocksAndUnlocksAUser()
         {
-            var email = await RegisterUserAsync();
-            var ellanoId = (string)Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+            var email = await _program.RegisterUserAsync(Password);
+            var ellanoId = (string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
             var client = _program.Anonymous();
             async Task<string> StatusAsync() => await (await client.PostAsync($"Account/ValidateLockStatus/UserName/{ellanoId}", null)).Content.ReadAsStringAsync();
             async Task ChangeAsync() => Assert.True((await client.PostAsync($"Account/UserName/{ellanoId}/ChangeLockStatus", null)).IsSuccessStatusCode);
@@ -116,8 +116,8 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task AUserTokenGivesItsUserASessionAndTheAdminCanLogInAsTheUser()
         {
-            var email = await RegisterUserAsync();
-            var ellanoId = (string)Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+            var email = await _program.RegisterUserAsync(Password);
+            var ellanoId = (string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
 
             var token = await PostAsync($"Account/GenerateSession/Token/{ellanoId}", null);
             var admin = await _program.LoginAsAdminAsync();
