@@ -6789,3 +6789,16 @@ language sql stable as $$
     where ev.userid = p_userid and to_char(ev.createddate, 'yyyy-mm-dd') between p_fromdate and p_todate
     order by ev.createddate desc;
 $$;
+
+-- J3 030 Apps: the app import writes defaultpermissionid; the export reads only active stage roles (StageRole.Property.IsActive = 1).
+alter table ellano_installedapps add column if not exists defaultpermissionid bigint default 0;
+alter table ellano_stageroles add column if not exists isactive integer default 1;
+-- sp_deleteviewers (036 ViewerManager.DeleteViewers): a report's viewers go before its import adds them anew.
+create or replace procedure sp_deleteviewers(reportid bigint)
+language sql
+as $$
+    delete from ellanoanalytics_templateview where ellanoanalytics_templateview.reportid = $1;
+    delete from ellanoanalytics_cardview where ellanoanalytics_cardview.reportid = $1;
+    delete from ellanoanalytics_calendarview where ellanoanalytics_calendarview.reportid = $1;
+    delete from ellanoanalytics_mapview where ellanoanalytics_mapview.reportid = $1;
+$$;

@@ -69,6 +69,7 @@ namespace Ellano.Platform.Apps.Infos
                 "ellano_stageroles.excludechangerole",
                 "ellano_stageroles.versionguid",
                 "ellano_stageroles.tenantid",
+                "ellano_stageroles.isactive",
                 "ellano_stages.stagename",
                 "ellano_stages.installedappid",
                 "ellanopermissions_roles.rolename",

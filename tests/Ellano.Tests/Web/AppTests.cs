@@ -1,0 +1,92 @@
+using System.Net.Http.Json;
+using Npgsql;
+using Xunit;
+
+namespace Ellano.Tests.Web
+{
+    /// <summary>
+    /// Apps, their stages and date partitions (030 AppManager, StageManager, PartitionManager)
+    /// through the generic route, on an app row of the template tenant (with its module and main
+    /// list report, as an installed app has them).
+    /// </summary>
+    [Collection("Program")]
+    public class AppTests
+    {
+        private const string Apps = "apis/v4/ellano/platform/apps/";
+        private readonly ProgramFixture _program;
+
+        public AppTests(ProgramFixture program) => _program = program;
+
+        private static object Sql(string sql)
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, PlatformUtilityTests.TenantDb()));
+            connection.Open();
+            return new NpgsqlCommand(sql, connection).ExecuteScalar();
+        }
+
+        private Task<HttpClient> ClientAsync() => DataApiTests.RefreshedAsync(_program,
+            "Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Apps.Managers.StageManager", "Ellano.Platform.Apps.Managers.PartitionManager");
+
+        private static long App(string title) => Convert.ToInt64(Sql(
+            $"with d as (insert into ellanocmn_devorgs (devorgname, shortcode) values ('Org {title}', '{title}') returning devorgid), " +
+            $"t as (insert into ellanocmn_moduletypes (moduletypename) values ('Sales {title}') returning moduletypeid), " +
+            $"m as (insert into ellanocmn_modules (modulename, shortcode, moduletypeid, devorgid) select 'CRM {title}', '{title}', moduletypeid, devorgid from d, t returning moduleid), " +
+            $"l as (insert into ellanodatasources_datalists (datalistname, uniqueid, querystring, statusid) values ('{title}', '{title}_DataList', 'select * from ellano_installedapps', 1) returning datalistid), " +
+            $"r as (insert into ellanoanalytics_reports (reportname, uniqueid, datalistid, statusid) select '{title} list', '{title}_Report', datalistid, 1 from l returning reportid), " +
+            "c as (insert into ellanoanalytics_reportcolumns (reportcolumnname, aliasname, displaytext, columnindex, reportid) select 'apptitle', 'apptitle', 'Title', 1, reportid from r) " +
+            "insert into ellano_installedapps (apptitle, uniqueid, apptypeid, appversion, moduleid, reportid) " +
+            $"select '{title}', '{title}_App', 1, '0.1', moduleid, reportid from m, r returning installedappid"));
+
+        [Fact]
+        public async Task AnExportedAppIsDuplicatedIntoTheTenantsApps()
+        {
+            var client = await ClientAsync();
+            var title = "Leads" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+
+            var export = await client.GetStringAsync(Apps + "exportapp/" + appId);
+            var duplicate = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "duplicateapp", new { InstalledAppId = appId, AppTitle = title + " Copy", ChildApps = Array.Empty<object>() }));
+
+            Assert.Contains($"<AppUniqueId>{title}_App</AppUniqueId>", export);
+            Assert.Equal(0, duplicate.Status);
+            for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate")) == 0; i++)
+                await Task.Delay(500);
+            Assert.Equal(1L, Sql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate"));
+        }
+
+        [Fact]
+        public async Task AStageNeedsAStatusAndIsListedForItsApp()
+        {
+            var client = await ClientAsync();
+            var appId = App("Deals" + Guid.NewGuid().ToString("N")[..6]);
+            await client.PostAsJsonAsync(Apps + "savestagestatus", new { StageStatusName = "Open", RefStatusId = 1, AppKeyId = 1 });
+
+            var refused = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = "New", ShortCode = "NW", InstalledAppId = appId }));
+            var saved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new
+            {
+                StageName = "New", ShortCode = "NW", InstalledAppId = appId, StageStatusId = Sql("select max(stagestatusid) from ellano_stagestatus where stagestatusname = 'Open'")
+            }));
+            var stages = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getstages/installedappid/" + appId));
+
+            Assert.Contains("please select stage status", refused.Body);
+            Assert.Equal(0, saved.Status);
+            var stage = Assert.Single(stages.Result.EnumerateArray());
+            Assert.Equal(("New", 1, "Open"), (stage.GetProperty("StageName").GetString(), stage.GetProperty("StageIndex").GetInt32(), stage.GetProperty("StageStatusName").GetString()));
+        }
+
+        [Fact]
+        public async Task APartitionGetsATableOfEachPartitionedDocType()
+        {
+            var client = await ClientAsync();
+            var table = "orders" + Guid.NewGuid().ToString("N")[..6];
+            Sql($"create table {table} (id bigint, partitionid bigint) partition by list (partitionid); " +
+                $"insert into ellanoforms_doctypes (doctypename, doctypetablename, enablepartition) values ('{table}', '{table}', true)");
+            var partitionId = Sql("insert into ellano_partitions (partitionname) values ('2026') returning partitionid");
+
+            var created = await DataApiTests.ReadAsync(await client.PostAsync(Apps.Replace("apps/", "partitions/") + "createpartitiontables/partitionid/" + partitionId, null));
+
+            Assert.Equal(0, created.Status);
+            Assert.Equal($"{table}_{partitionId}", Sql($"select to_regclass('{table}_{partitionId}')::text"));
+        }
+    }
+}
