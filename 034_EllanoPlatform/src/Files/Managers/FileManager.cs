@@ -7,7 +7,6 @@ using Ellano.Data.Expressions;
 using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
-using Ellano.Platform.DataSources.Attributes;
 using Ellano.Platform.Files.Entities;
 using Ellano.Platform.Files.Infos;
 using Ellano.Platform.Files.Providers;
@@ -52,7 +51,6 @@ namespace Ellano.Platform.Files.Managers
         /// <summary>
         /// The document with its files.
         /// </summary>
-        [SelectMethod(ApiName = "get document", AppName = "platform", Description = "get document with its files", UniqueName = "ellano_platform_files_getdocument", MethodName = "getdocument", ModuleName = "files", PackageName = "ellano", ParamName1 = "documentid")]
         public async Task<SelectResponse<Document>> GetDocumentAsync(SelectRequest request, long DocumentId)
         {
             var exp = request.Filter();
@@ -77,7 +75,6 @@ namespace Ellano.Platform.Files.Managers
             return saved.Result.DocumentId;
         }
 
-        [ActionMethod(ApiName = "save document", AppName = "platform", Description = "save document with its files", UniqueName = "ellano_platform_files_savedocument", MethodName = "savedocument", ModuleName = "files", PackageName = "ellano")]
         public async Task<ActionResponse<Document>> SaveDocumentAsync(ActionRequest request, Requests.Document Obj)
         {
             try
@@ -116,7 +113,6 @@ namespace Ellano.Platform.Files.Managers
         /// <summary>
         /// Deletes the document's files (and their bytes), then the document.
         /// </summary>
-        [ActionMethod(ApiName = "delete document", AppName = "platform", Description = "delete document with its files", UniqueName = "ellano_platform_files_deletedocument", MethodName = "deletedocument", ModuleName = "files", PackageName = "ellano", ParamName1 = "documentid")]
         public async Task<ActionResponse<Document>> DeleteDocumentAsync(ActionRequest request, long DocumentId)
         {
             var files = await GetDocumentFilesAsync(SelectRequest.FromRequest(request), DocumentId);
@@ -194,7 +190,6 @@ namespace Ellano.Platform.Files.Managers
         /// The file with its content as base64: the copy kept in the row, else the bytes at its
         /// path.
         /// </summary>
-        [SelectMethod(ApiName = "get base64 document file", AppName = "platform", Description = "get document file with its base64 content", UniqueName = "ellano_platform_files_getbase64documentfile", MethodName = "getbase64documentfile", ModuleName = "files", PackageName = "ellano", ParamName1 = "documentfileid")]
         public async Task<SelectResponse<DocumentFileData>> GetBase64DocumentFileAsync(SelectRequest srequest, long Id)
         {
             var exp = srequest.Filter();
@@ -362,7 +357,6 @@ namespace Ellano.Platform.Files.Managers
         /// Stores every IFileProvider found by reflection in ellanofiles_fileproviders: the row
         /// with its unique id is updated, else one is added.
         /// </summary>
-        [ActionMethod(ApiName = "refresh file providers", AppName = "platform", Description = "refresh file providers", UniqueName = "ellano_platform_files_refreshfileproviders", MethodName = "refreshfileproviders", ModuleName = "files", PackageName = "ellano")]
         public async Task<ActionResponse<FileProvider>> RefreshFileProvidersAsync(ActionRequest request)
         {
             var reflectionHelper = DependencyConfig.Resolve<IReflectionHelper>();
