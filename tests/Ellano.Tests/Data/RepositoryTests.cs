@@ -41,11 +41,11 @@ namespace Ellano.Tests.Data
 
         public DataFixture()
         {
-            var conn = Server + "Database=ellano_test_data";
+            var conn = Server + $"Database={Ellano.Tests.Web.TestDb.Data}";
             using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
             {
                 pg.Open();
-                new NpgsqlCommand("drop database if exists ellano_test_data with (force); create database ellano_test_data", pg).ExecuteNonQuery();
+                new NpgsqlCommand($"drop database if exists {Ellano.Tests.Web.TestDb.Data} with (force); create database {Ellano.Tests.Web.TestDb.Data}", pg).ExecuteNonQuery();
             }
             using (var db = new NpgsqlConnection(conn))
             {
@@ -58,7 +58,7 @@ namespace Ellano.Tests.Data
                     insert into test_categories values ('a', 'First'), ('b', 'Second'), ('c', 'Third');", db).ExecuteNonQuery();
             }
             ConfigurationRegistry.Config(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:common"] = conn }).Build());
-            DbRegistry.RegisterDatabase("7", conn, "ellano_test_data");
+            DbRegistry.RegisterDatabase("7", conn, Ellano.Tests.Web.TestDb.Data);
             DependencyConfig.GetContainer().RegisterType<IDbContext, PgDbContext>();
 
             var request = ActionRequest.NewRequest(new AppIdentity("tester", 1) { TenantId = 7 });

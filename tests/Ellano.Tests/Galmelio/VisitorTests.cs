@@ -21,11 +21,11 @@ namespace Ellano.Tests.Galmelio
 
         public VisitorFixture()
         {
-            var conn = Server + "Database=ellano_test_j15";
+            var conn = Server + $"Database={Ellano.Tests.Web.TestDb.J15}";
             using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
             {
                 pg.Open();
-                new NpgsqlCommand("drop database if exists ellano_test_j15 with (force); create database ellano_test_j15", pg).ExecuteNonQuery();
+                new NpgsqlCommand($"drop database if exists {Ellano.Tests.Web.TestDb.J15} with (force); create database {Ellano.Tests.Web.TestDb.J15}", pg).ExecuteNonQuery();
             }
             using (var db = new NpgsqlConnection(conn))
             {
@@ -46,7 +46,7 @@ namespace Ellano.Tests.Galmelio
                                (2, 1, 'has contacts', 'select 1 from galmeliocrm_contacts', 2, false, 0),
                                (3, 1, 'opened task', null, 3, true, 0);", db).ExecuteNonQuery();
             }
-            DbRegistry.RegisterDatabase("15", conn, "ellano_test_j15");
+            DbRegistry.RegisterDatabase("15", conn, Ellano.Tests.Web.TestDb.J15);
             var container = DependencyConfig.GetContainer();
             container.RegisterType<IRepository, Repository>();
             container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
@@ -59,7 +59,7 @@ namespace Ellano.Tests.Galmelio
 
         public static object Scalar(string sql)
         {
-            using var db = new NpgsqlConnection(Server + "Database=ellano_test_j15");
+            using var db = new NpgsqlConnection(Server + $"Database={Ellano.Tests.Web.TestDb.J15}");
             db.Open();
             return new NpgsqlCommand(sql, db).ExecuteScalar();
         }

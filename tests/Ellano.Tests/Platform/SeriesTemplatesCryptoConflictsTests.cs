@@ -25,18 +25,18 @@ namespace Ellano.Tests.Platform
     public class TenantFixture
     {
         private const string Server = "Server=127.0.0.1;Port=5432;User Id=postgres;Password=postgres;";
-        public const string Conn = Server + "Database=ellano_test_j9";
+        public static readonly string Conn = Server + $"Database={Ellano.Tests.Web.TestDb.J9}";
 
         public TenantFixture()
         {
             using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
             {
                 pg.Open();
-                new NpgsqlCommand("drop database if exists ellano_test_j9 with (force); create database ellano_test_j9", pg).ExecuteNonQuery();
+                new NpgsqlCommand($"drop database if exists {Ellano.Tests.Web.TestDb.J9} with (force); create database {Ellano.Tests.Web.TestDb.J9}", pg).ExecuteNonQuery();
             }
             Sql(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
             Configure();
-            DbRegistry.RegisterDatabase("19", Conn, "ellano_test_j9");
+            DbRegistry.RegisterDatabase("19", Conn, Ellano.Tests.Web.TestDb.J9);
             var container = DependencyConfig.GetContainer();
             container.RegisterType<IRepository, Repository>();
             container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
