@@ -6776,6 +6776,33 @@ begin
 end
 $$;
 
+-- proc_updateuserdata (21 values: CommonManager.AllocateEmptyTenantForTryNowAsync): an allocated empty
+-- tenant is handed to the one trying it: its name, its admin's contact; the code, EllanoId and anonymous
+-- user stay where none is given. The password, address and place have no column in a tenant database.
+create or replace procedure proc_updateuserdata(p_tenantid bigint, p_tenantname text, p_ellanoid text, p_phone text,
+    p_email text, p_contactname text, p_shortcode text, p_anonymoususerid text, p_superadm_ellanoid text,
+    p_isallocatedtenant boolean, p_userpassword text, p_address text, p_gstno text, p_countryname text,
+    p_countrycode text, p_statename text, p_statecode text, p_districtname text, p_districtcode text,
+    p_cityname text, p_citycode text)
+language plpgsql
+as $$
+begin
+    update ellano_tenants set tenantname = p_tenantname, shortcode = coalesce(nullif(p_shortcode, ''), shortcode) where tenantid = p_tenantid;
+    update ellanocmn_users set username = p_contactname, phonenumber = p_phone, emailaddress = p_email, ellanoid = coalesce(nullif(p_ellanoid, ''), ellanoid)
+    where userid = (select ur.userid from ellanopermissions_userroles ur join ellanopermissions_roles r on r.roleid = ur.roleid
+                    where r.isadminrole order by ur.userid limit 1);
+    if coalesce(p_anonymoususerid, '') <> '' then
+        update ellanocmn_users set ellanoid = p_anonymoususerid where username = 'Anonymous User' and not coalesce(loginenabled, false);
+    end if;
+end
+$$;
+
+-- Account/getlobs, getchildlobs (034 Forms.Infos.TagGroup, Tag): the tag groups' code and app, the
+-- categories' parent category.
+alter table ellanocmn_taggroups add column if not exists shortcode text;
+alter table ellanocmn_taggroups add column if not exists installedappid bigint default 0;
+alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
+
 -- J10 activity log (016 RuleManager.DownloadActivityLogAsync / DownloadActivityLogAsyncInJson): a user's
 -- event logs between two dates (yyyy-mm-dd, as the timeline compares them), newest first; the first
 -- column names the user (the PDF's file name), five columns a row.

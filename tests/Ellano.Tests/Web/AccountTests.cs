@@ -129,6 +129,26 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task TheAppVersionTenantGivesItsNewVersionsAndAVersionByItsAppWithItsQueries()
+        {
+            // Appversiontenantsettings:tenantid names the tenant holding the versions: the template tenant.
+            var tenantDb = new Npgsql.NpgsqlConnectionStringBuilder((string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select rdbconstr from ellanocommon_tenants where tenantid = 1")).Database;
+            var app = "App" + Guid.NewGuid().ToString("N")[..8];
+            ProgramFixture.Sql(tenantDb, "with v as (insert into ellanoapps_versions (versionno, appuniqueid, querystring, isnew) values ('1.2', @u, 'q', true) returning versionid) " +
+                "insert into ellanoapps_versionqueries (queryname, querystring, versionid) select 'q1', 'select 1', versionid from v", app);
+            var client = _program.Anonymous();
+
+            var news = await client.GetFromJsonAsync<JsonElement>("Account/getisnewupdate");
+            var version = (await client.GetFromJsonAsync<JsonElement>("Account/getuniqueid/uniqueid/" + app)).GetProperty("result");
+            var none = await client.GetFromJsonAsync<JsonElement>("Account/getuniqueid/uniqueid/NoSuchApp");
+
+            Assert.Contains(news.GetProperty("result").EnumerateArray(), v => v.GetProperty("appUniqueId").GetString() == app);
+            Assert.Equal("1.2", version.GetProperty("VersionInfo").GetProperty("versionNo").GetString());
+            Assert.Equal("q1", Assert.Single(version.GetProperty("VersionQueriesInfo").EnumerateArray()).GetProperty("queryName").GetString());
+            Assert.Equal("Update Version Not Available", none.GetProperty("message").GetString());
+        }
+
+        [Fact]
         public async Task LogoutEndsTheSession()
         {
             var client = await _program.LoginAsAdminAsync();

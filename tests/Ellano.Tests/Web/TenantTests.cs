@@ -80,6 +80,27 @@ namespace Ellano.Tests.Web
             Assert.Equal("", await client.GetStringAsync("account/tenants/validatechildtenants"));
         }
 
+        private static string TemplateDb() => new NpgsqlConnectionStringBuilder((string)Sql("select rdbconstr from ellanocommon_tenants where tenantid = 1")).Database;
+
+        [Fact]
+        public async Task TheLinesOfBusinessAreTheOrganisationTagGroupsAndTheirTags()
+        {
+            var name = "Lob" + Guid.NewGuid().ToString("N")[..8];
+            // The CRM organisations' tag category, one of its groups and a tag in it, as the CRM app makes them.
+            var category = Convert.ToInt64(Sql(TemplateDb(), "insert into ellanocmn_tagcategories (categoryname, uniquekey, statusid) values ('Organizations', @v, 1) returning tagcategoryid",
+                "Galmelio_Platform_Crm_Crm_TagCategory_Organizations"));
+            var group = Convert.ToInt64(Sql(TemplateDb(), "insert into ellanocmn_taggroups (groupname, statusid) values (@v, 1) returning taggroupid", name));
+            Sql(TemplateDb(), $"insert into ellanocmn_tags (tagname, tagcategoryid, taggroupid, statusid) values (@v, {category}, {group}, 1)", name + "Tag");
+            var client = _program.Anonymous();
+
+            var lobs = await client.GetFromJsonAsync<JsonElement>("Account/getlobs/1");
+            var tags = await client.GetFromJsonAsync<JsonElement>($"Account/getchildlobs/{group}/1");
+
+            Assert.Equal(category, lobs.GetProperty("result").GetProperty("tagCategoryId").GetInt64());
+            Assert.Contains(lobs.GetProperty("result").GetProperty("taggroups").EnumerateArray(), g => g.GetProperty("groupName").GetString() == name);
+            Assert.Equal(name + "Tag", Assert.Single(tags.GetProperty("result").EnumerateArray()).GetProperty("label").GetString());
+        }
+
         [Fact]
         public async Task AnOwnerRegisteredIntoASecondTenantSwitchesToIt()
         {
