@@ -57,6 +57,30 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task TryingNowTakesAnAllocatedEmptyTenantForItsNewOwner()
+        {
+            var owner = await RegisterTenantAsync();
+            var tenantId = Convert.ToInt64(Sql("select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", owner));
+            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
+            // The pool of empty tenants made ahead of time holds this one.
+            Sql($"insert into ellanocommon_allocatedtenants (isallocated, issuccess, tenantname, tenantid) values (false, true, @v, {tenantId})", tenantDb);
+            var email = "t" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
+
+            var response = await _program.Anonymous().PostAsJsonAsync("Account/AllocateEmptyTenantAsync", new
+            {
+                Email = email, Password, FirstName = "Trying", ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999), TenantName = "Tried " + email,
+            });
+            var phone = (string)Sql("select contactnumber from ellanocommon_users where email = @v", owner);
+            var existing = await _program.Anonymous().PostAsJsonAsync("Account/AllocateEmptyTenantAsync", new { Email = owner, Password, ContactNumber = phone, TenantName = "Again" });
+            Sql($"delete from ellanocommon_allocatedtenants where tenantid = {tenantId}");
+
+            Assert.Equal(0, JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("status").GetInt32());
+            Assert.Equal("Tried " + email, Sql(tenantDb, $"select tenantname from ellano_tenants where tenantid = {tenantId}", null));
+            Assert.Equal("Trying", Sql(tenantDb, "select username from ellanocmn_users where emailaddress = @v", email));
+            Assert.Contains("Already exists", JsonDocument.Parse(await existing.Content.ReadAsStringAsync()).RootElement.GetProperty("message").GetString());
+        }
+
+        [Fact]
         public async Task SwitchingToSecondaryDataIsKeptOnTheUsersTenant()
         {
             var client = await _program.LoginAsAdminAsync();
