@@ -1,5 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
+using MongoDB.Bson;
+using MongoDB.Driver;
 using Npgsql;
 using Xunit;
 
@@ -78,6 +80,27 @@ namespace Ellano.Tests.Web
             Assert.Equal("Tried " + email, Sql(tenantDb, $"select tenantname from ellano_tenants where tenantid = {tenantId}", null));
             Assert.Equal("Trying", Sql(tenantDb, "select username from ellanocmn_users where emailaddress = @v", email));
             Assert.Contains("Already exists", JsonDocument.Parse(await existing.Content.ReadAsStringAsync()).RootElement.GetProperty("message").GetString());
+        }
+
+        [Fact]
+        public async Task ATenantsUserIsFoundWithItsTenantByPhoneOrEmail()
+        {
+            var email = "f" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
+            var phone = "9" + Random.Shared.NextInt64(100000000, 999999999);
+            // A tenant's user in the common document store, as 032 UsersActionProvider saves it (SaveNsUserAsync).
+            new MongoClient(ProgramFixture.Mongo).GetDatabase(ProgramFixture.CommonNsDb).GetCollection<BsonDocument>("ellanocmn_users").InsertOne(new BsonDocument
+            {
+                { "_id", ObjectId.GenerateNewId().ToString() }, { "PhoneNumber", phone }, { "EmailAddress", email }, { "DefaultTenantId", 1L }, { "RefId", 1L }, { "TenantName", "Test_Tenant" },
+            });
+            var client = _program.Anonymous();
+
+            var byEmail = await client.GetFromJsonAsync<JsonElement>("Account/GetTenants/" + email);
+            var byPhone = await client.GetFromJsonAsync<JsonElement>("Account/GetTenants/" + phone);
+            var unknown = await client.GetFromJsonAsync<JsonElement>("Account/GetTenants/nobody@tenant.example");
+
+            Assert.Equal("Test_Tenant", Assert.Single(byEmail.GetProperty("result").EnumerateArray()).GetProperty("tenantName").GetString());
+            Assert.Equal(email, Assert.Single(byPhone.GetProperty("result").EnumerateArray()).GetProperty("emailAddress").GetString());
+            Assert.Empty(unknown.GetProperty("result").EnumerateArray());
         }
 
         [Fact]
