@@ -441,6 +441,8 @@ alter table ellanocommon_tenants add column if not exists issecondarytenant bool
 alter table ellanocommon_tenants add column if not exists istemplatedb boolean default false;
 alter table ellanocommon_allocatedtenants add column if not exists tenantid bigint default 0;
 alter table ellanocommon_connectedtenants add column if not exists isenabled integer default 1;
+-- Account/GetSupportUserSession (031 GetSupportUserAsync) looks a support user up by its session id.
+alter table ellanocommon_supportusers add column if not exists sessionid text;
 
 create or replace procedure proc_createtenantnewdatabase(newdbname text, templatedbname text, serverpassword text)
 language plpgsql

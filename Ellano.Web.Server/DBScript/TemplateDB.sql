@@ -6802,6 +6802,10 @@ $$;
 alter table ellanocmn_taggroups add column if not exists shortcode text;
 alter table ellanocmn_taggroups add column if not exists installedappid bigint default 0;
 alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
+-- account/contactregister (032 IdentityManager.ChangeDefaultLoginEmailAndPhoneAsync): a CRM contact's
+-- e-mails and numbers, whose ids become its default login ones.
+create table if not exists galmeliocrm_contactemails (contactemailid bigserial primary key, contactid bigint default 0, emailaddress text);
+create table if not exists galmeliocrm_contactnumbers (contactnumberid bigserial primary key, contactid bigint default 0, phonenumber text);
 
 -- J10 activity log (016 RuleManager.DownloadActivityLogAsync / DownloadActivityLogAsyncInJson): a user's
 -- event logs between two dates (yyyy-mm-dd, as the timeline compares them), newest first; the first

@@ -148,6 +148,56 @@ namespace Ellano.Tests.Web
             Assert.Equal("Update Version Not Available", none.GetProperty("message").GetString());
         }
 
+        private static string TemplateDb => new Npgsql.NpgsqlConnectionStringBuilder((string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select rdbconstr from ellanocommon_tenants where tenantid = 1")).Database;
+
+        /// <summary>A contact of the template tenant with its e-mail and number, as the CRM app makes them; returns its user id.</summary>
+        private static long Contact(string ellanoId, string email, string phone) => Convert.ToInt64(ProgramFixture.Sql(TemplateDb,
+            "with u as (insert into ellanocmn_users (username, emailaddress, phonenumber, ellanoid, defaulttenantid, statusid, tenantid) " +
+            $"values ('Contact User', @u, '{phone}', '{ellanoId}', 1, 1, 1) returning userid, username), c as (insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u returning contactid), " +
+            $"e as (insert into galmeliocrm_contactemails (contactid, emailaddress) select contactid, @u from c) insert into galmeliocrm_contactnumbers (contactid, phonenumber) select contactid, '{phone}' from c returning contactid", email));
+
+        [Fact]
+        public async Task TheAdminRegistersATenantsContactWhoThenLogsIn()
+        {
+            var email = "r" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
+            var userId = Contact(Guid.NewGuid().ToString("N"), email, "9" + Random.Shared.NextInt64(100000000, 999999999));
+            var admin = await _program.LoginAsAdminAsync();
+
+            var registered = JsonDocument.Parse(await (await admin.PostAsJsonAsync("Account/Register", new { UserId = userId, Password, TenantId = 1 })).Content.ReadAsStringAsync()).RootElement;
+
+            Assert.Equal(0, registered.GetProperty("status").GetInt32());
+            Assert.True(await (await _program.LoginAsync(email, Password)).GetFromJsonAsync<bool>("Account/Session/Validate"));
+        }
+
+        [Fact]
+        public async Task ARegisteredContactLogsInWithItsEmailAndNumberAsDefaultLogins()
+        {
+            var ellanoId = Guid.NewGuid().ToString("N");
+            var email = "c" + ellanoId[..8] + "@tenant.example";
+            var userId = Contact(ellanoId, email, "9" + Random.Shared.NextInt64(100000000, 999999999));
+
+            var response = await PostAsync("account/contactregister", new { UserName = ellanoId, Email = email, ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999), Password, TenantId = 1 });
+
+            Assert.Equal(0, response.GetProperty("status").GetInt32());
+            Assert.True(await (await _program.LoginAsync(email, Password)).GetFromJsonAsync<bool>("Account/Session/Validate"));
+            Assert.Equal(ProgramFixture.Sql(TemplateDb, $"select contactemailid from galmeliocrm_contactemails where contactid = {userId}"),
+                ProgramFixture.Sql(TemplateDb, $"select defaultloginemail from galmeliocrm_contacts where contactid = {userId}"));
+        }
+
+        [Fact]
+        public async Task ASavedSupportUserIsFoundByItsEllanoIdAndNotByAnUnknownSession()
+        {
+            var ellanoId = Guid.NewGuid().ToString("N");
+
+            var saved = await PostAsync("Account/SaveSupportUser", new { UserId = 1, EllanoId = ellanoId, StaticListUrl = "list", StaticCreateUrl = "create" });
+            var found = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GetSupportUsers/ellanoid/" + ellanoId);
+            var session = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GetSupportUserSession/SessionId/" + ellanoId);
+
+            Assert.Equal(0, saved.GetProperty("status").GetInt32());
+            Assert.Equal("list", found.GetProperty("result").GetProperty("staticListUrl").GetString());
+            Assert.Equal(JsonValueKind.Null, session.GetProperty("result").ValueKind);
+        }
+
         [Fact]
         public async Task LogoutEndsTheSession()
         {
