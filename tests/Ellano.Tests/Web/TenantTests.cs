@@ -104,6 +104,29 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ADomainsSettingsSavedByTheAdminAreGivenToItsLoginPage()
+        {
+            var client = await _program.LoginAsAdminAsync();
+            Assert.True((await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform.Common.Managers.CommonManager, Ellano.Web.Server"), null)).IsSuccessStatusCode);
+            const string common = "apis/v4/ellano/platform/common/";
+            async Task<JsonElement> Post(string method, object body) => JsonDocument.Parse(await (await client.PostAsJsonAsync(common + method, body)).Content.ReadAsStringAsync()).RootElement;
+            async Task<long> Option(string method, string term) => Convert.ToInt64(JsonDocument.Parse((await client.GetFromJsonAsync<JsonElement>($"{common}{method}/term/{term}/authtoken/undefined"))
+                .GetProperty("result").GetString()).RootElement[0].GetProperty("value").GetString());
+            var name = "Logo" + Guid.NewGuid().ToString("N")[..8];
+            Assert.Equal(0, (await Post("savesettingtype", new { SettingTypeName = name })).GetProperty("status").GetInt32());
+            var type = await Option("settingtypeautocomplete", name);
+            // A domain setting stores its type's Index: the type's own id.
+            await Post("savesettingtype", new { SettingTypeId = type, SettingTypeName = name, Index = type });
+            await Post("savedomain", new { DomainUrl = "localhost" });
+
+            var saved = await Post("savedomainsettings", new { DomainId = await Option("domainsautocomplete", "localhost"), SettingTypeId = type, SettingValue = "logo.png" });
+            var domain = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/Domain");
+
+            Assert.Equal(0, saved.GetProperty("status").GetInt32());
+            Assert.Contains(domain.GetProperty("result").EnumerateArray(), d => d.GetProperty("settingtypeName").GetString() == name && d.GetProperty("settingValue").GetString() == "logo.png");
+        }
+
+        [Fact]
         public async Task SwitchingToSecondaryDataIsKeptOnTheUsersTenant()
         {
             var client = await _program.LoginAsAdminAsync();
