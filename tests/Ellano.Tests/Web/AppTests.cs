@@ -75,6 +75,27 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ARecordMovedToAnotherStageKeepsTheChange()
+        {
+            var client = await ClientAsync();
+            var table = "deals" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(table);
+            Sql($"create table {table} (id bigserial, versionguid varchar(50), stageid bigint, stagereasonid bigint, reason varchar(200), lastupdatedby bigint, lastupdateddate timestamp, stageupdateddate timestamp); " +
+                $"with d as (insert into ellanoforms_doctypes (doctypename, doctypetablename) values ('{table}', '{table}') returning doctypeid) update ellano_installedapps set defaultdoctypeid = d.doctypeid from d where installedappid = {appId}");
+            var statusId = Sql($"insert into ellano_stagestatus (stagestatusname, refstatusid, appkeyid) values ('Open {table}', 1, {appId}) returning stagestatusid");
+            async Task<long> Stage(string name) => (await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = name, ShortCode = name[..2], InstalledAppId = appId, StageStatusId = statusId }))).Result.GetProperty("StageId").GetInt64();
+            var (first, second) = (await Stage("New"), await Stage("Won"));
+            var guid = Guid.NewGuid().ToString();
+            Sql($"insert into {table} (versionguid, stageid) values ('{guid}', {first})");
+
+            var changed = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = second, OldStageId = first, InstalledAppId = appId, Description = "signed" }));
+
+            Assert.True(0 == changed.Status, changed.Body);
+            Assert.Equal(second, Sql($"select stageid from {table} where versionguid = '{guid}'"));
+            Assert.Equal($"{first}>{second} signed", Sql($"select string_agg(oldstageid || '>' || stageid || ' ' || description, ',') from ellano_stagechanges where refguid = '{guid}'"));
+        }
+
+        [Fact]
         public async Task APartitionGetsATableOfEachPartitionedDocType()
         {
             var client = await ClientAsync();

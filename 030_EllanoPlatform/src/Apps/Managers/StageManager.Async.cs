@@ -554,8 +554,8 @@ namespace Ellano.Platform.Apps.Managers
 					}
 					// When the changing hooks report Success, the transaction is committed and the
 					// method returns here. The stageid column is not written, no history row is
-					// saved, no changed hooks run and no audit entry is made. Only a result that
-					// is neither Error nor Success falls through to the record update below.
+					// saved, no changed hooks run and no audit entry is made. No answer (null), or
+					// one neither Error nor Success, falls through to the record update below.
 					if (actionproviderresult != null && actionproviderresult.Status == ResponseStatus.Success)
 					{
 						if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
@@ -737,7 +737,8 @@ namespace Ellano.Platform.Apps.Managers
 		{
 			SelectRequest srequest = SelectRequest.FromRequest(request);
 			//ActionProvider Execution
-			ActionResponse actionproviderresult = new ActionResponse();
+			// null until a provider answers: a new ActionResponse holds Success, which would end the change unwritten.
+			ActionResponse actionproviderresult = null;
 			//If ActionType Is 2 Then We Call Onchanged Provider
 			SelectResponse<List<DocPropertyActionProvider>> docpropactionproviders = await _doctypeManager.DocPropertyActionProvidersAsync(srequest, obj.InstalledAppId);
 			if (docpropactionproviders.Result.Count > 0)
@@ -770,8 +771,7 @@ namespace Ellano.Platform.Apps.Managers
 						}
 
 						// A provider whose type is filtered out leaves the previous value in
-						// place. Because the loop returns on Error or Success, a carried-over
-						// value never holds either status.
+						// place (null, or a status that is neither Error nor Success).
 						if (actionproviderresult != null && actionproviderresult.Status == ResponseStatus.Error)
 						{
 							return ActionResponse.CreateErrorResponse("Error", actionproviderresult.Message.ToString());
@@ -783,8 +783,8 @@ namespace Ellano.Platform.Apps.Managers
 					}
 				}
 			}
-			//ActionProvider Execution Ends
-			return ActionResponse.CreateSuccessResponse("ActionProvider Executed Succesfully", "");
+			//ActionProvider Execution Ends: no provider answered, so the change goes on
+			return null;
 		}
 
 		[ActionMethod(ApiName = "Delete Stage", AppName = "platform", Description = "Delete Stage", UniqueName = "ellano_navigation_apps_deletestage", MethodName = "deletestage", ModuleName = "apps", PackageName = "ellano", ParamName1 = "stageid")]
