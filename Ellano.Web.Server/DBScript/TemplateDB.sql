@@ -6793,6 +6793,8 @@ $$;
 -- J3 030 Apps: the app import writes defaultpermissionid; the export reads only active stage roles (StageRole.Property.IsActive = 1).
 alter table ellano_installedapps add column if not exists defaultpermissionid bigint default 0;
 alter table ellano_stageroles add column if not exists isactive integer default 1;
+-- the export of all/user/system apps takes an app's latest version (InstalledApp.Property.IsLatestVersion).
+alter table ellano_installedapps add column if not exists islatestversion boolean default true;
 -- sp_deleteviewers (036 ViewerManager.DeleteViewers): a report's viewers go before its import adds them anew.
 create or replace procedure sp_deleteviewers(reportid bigint)
 language sql

@@ -55,6 +55,22 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task TheExportOfUserAppsWritesAFileOfEachUserApp()
+        {
+            var client = await ClientAsync();
+            var title = "Tickets" + Guid.NewGuid().ToString("N")[..6];
+            Sql($"update ellano_installedapps set apptypeid = 5 where installedappid = {App(title)}");
+            var file = Path.GetFullPath($"wwwroot/_files/documents/AppsXml/{title}.xml");
+
+            var response = await (await client.PostAsync("apis/ellano/platform/apps/export/userapps", null)).Content.ReadAsStringAsync();
+
+            Assert.Contains("Export Process Initiated", response);
+            for (var i = 0; i < 40 && !File.Exists(file); i++)
+                await Task.Delay(500);
+            Assert.Contains($"<AppUniqueId>{title}_App</AppUniqueId>", File.ReadAllText(file));
+        }
+
+        [Fact]
         public async Task AStageNeedsAStatusAndIsListedForItsApp()
         {
             var client = await ClientAsync();

@@ -186,7 +186,8 @@ namespace Ellano.Platform.Apps.Infos
                 "ellano_installedapps.svgiconurl",
                 "ellano_installedapps.displayindex",
                 "ellano_installedapps.ispublic" ,
-                "ellano_installedapps.enablebackwardstage"
+                "ellano_installedapps.enablebackwardstage",
+                "ellano_installedapps.islatestversion"
             };
             // moduletypes and devorgs join through the modules alias rather than through the app.
             // They are therefore null whenever the module is null.
