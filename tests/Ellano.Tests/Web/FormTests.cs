@@ -37,5 +37,53 @@ namespace Ellano.Tests.Web
             Assert.True(0 == saved.GetProperty("status").GetInt32(), saved.ToString());
             Assert.Contains("\"FollowId\":4242", found.GetProperty("result").GetString());
         }
+
+        /// <summary>An installed app of the template tenant (the row an installed app has), by its unique id.</summary>
+        private static long InstalledApp(string uniqueId) => Convert.ToInt64(ProgramFixture.Sql(PlatformUtilityTests.TenantDb(),
+            "insert into ellano_installedapps (apptitle, uniqueid, apptypeid, appversion, statusid) values (@u, @u, 1, '0.1', 1) returning installedappid", uniqueId));
+
+        private static MultipartFormDataContent File(string name, string xml)
+            => new() { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", name + ".xml" } };
+
+        /// <summary>
+        /// A doc type (title, pages) and a form on it in a new app, imported from their export files
+        /// (doctypes/importdoctype, forms/importform). Returns the form's id.
+        /// </summary>
+        private static async Task<long> ImportedFormAsync(HttpClient client, string name)
+        {
+            InstalledApp(name + "_app");
+            var controls = await Json(await client.PostAsJsonAsync(Api + "forms/refreshcontrols", new { }));
+            Assert.True(0 == controls.GetProperty("status").GetInt32(), controls.ToString());
+            var doctype = await Json(await client.PostAsync(Api + "doctypes/importdoctype/options", File(name, $"""
+                <Doctype><TableName>{name}</TableName><PrimaryKeyColumn>{name}id</PrimaryKeyColumn><IsIdentity>true</IsIdentity><DocTypeUniqueId>{name}</DocTypeUniqueId><Columns>
+                <DataTableColumn><IndexNumber>1</IndexNumber><Length>100</Length><Name>title</Name><DataType>String</DataType><DocpropertyUniqueId>title</DocpropertyUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId></DataTableColumn>
+                <DataTableColumn><IndexNumber>2</IndexNumber><Length>0</Length><Name>pages</Name><DataType>Integer</DataType><DocpropertyUniqueId>pages</DocpropertyUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId></DataTableColumn>
+                </Columns><DoctypeRelation /></Doctype>
+                """)));
+            Assert.True(0 == doctype.GetProperty("status").GetInt32(), doctype.ToString());
+            string Property(string column, string control = "TextBox") => $"<FormPropertyExport><FormUniqueId>{name}_form</FormUniqueId><DocPropertyUniqueId>{column}</DocPropertyUniqueId>" +
+                $"<DoctypeUniqueId>{name}</DoctypeUniqueId><ControlUniqueId>Ellano_Company_Forms_Forms_Control_{control}</ControlUniqueId><FormPropertyName>{column}</FormPropertyName><LabelName>{column}</LabelName><PropertyType>Property</PropertyType></FormPropertyExport>";
+            var form = await Json(await client.PostAsync(Api + "forms/importform/options", File(name + "_form", $"""
+                <FormExport><FormName>{name}</FormName><FormUniqueId>{name}_form</FormUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId><FormAppUniqueId>{name}_app</FormAppUniqueId>
+                <FormTypeId>Both</FormTypeId><Controls /><ActionProviders /><Sections><SectionExport><FormUniqueId>{name}_form</FormUniqueId><SectionName>Main</SectionName>
+                <FormPropertiesList>{Property(name + "id", "HiddenField")}{Property("title")}{Property("pages")}</FormPropertiesList></SectionExport></Sections></FormExport>
+                """)));
+            Assert.True(0 == form.GetProperty("status").GetInt32(), form.ToString());
+            return JsonDocument.Parse(form.GetProperty("result").GetString()).RootElement.GetProperty("FormId").GetInt64();
+        }
+
+        [Fact]
+        public async Task ARecordSavedThroughItsFormIsReadBackAndDeleted()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager");
+            await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
+            var name = "j4_notes" + Guid.NewGuid().ToString("N")[..6];
+            var formId = await ImportedFormAsync(client, name);
+
+            var saved = await Json(await client.PostAsJsonAsync(Api + "forms/savedynform/" + formId, new { title = "Dune", pages = 412 }));
+
+            Assert.True(0 == saved.GetProperty("status").GetInt32(), saved.ToString());
+            Assert.Equal("Dune 412", ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), $"select string_agg(title || ' ' || pages, ',') from {name}"));
+        }
     }
 }

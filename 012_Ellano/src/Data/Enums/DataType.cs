@@ -1,8 +1,9 @@
 namespace Ellano.Data.Enums
 {
     /// <summary>
-    /// Column data type. Values are stored as data type ids and names are compared as text, so
-    /// every member keeps a value of its own.
+    /// Column data type. Values are stored as data type ids (a doc property's, the data type
+    /// providers'), so the upper-case names a doc type's columns carry are the same types as their
+    /// providers'; names are compared lower-cased.
     /// </summary>
     public enum DataType
     {
@@ -27,15 +28,15 @@ namespace Ellano.Data.Enums
         Numeric = 18,
         BooleanYesNo = 19,
         Float = 20,
-        NUMBER = 21,
-        INTEGER = 22,
-        STRING = 23,
-        TEXT = 24,
-        DECIMAL = 25,
-        DATETIME = 26,
-        DATE = 27,
-        BYTE = 28,
-        BOOLEAN = 29,
+        NUMBER = Long,
+        INTEGER = Integer,
+        STRING = String,
+        TEXT = Text,
+        DECIMAL = Decimal,
+        DATETIME = DateTime,
+        DATE = Date,
+        BYTE = Byte,
+        BOOLEAN = Boolean,
         JsonArray = 30,
         KeyValue = 31,
         Files = 32,
