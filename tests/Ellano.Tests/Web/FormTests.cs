@@ -51,7 +51,9 @@ namespace Ellano.Tests.Web
         /// </summary>
         private static async Task<long> ImportedFormAsync(HttpClient client, string name)
         {
-            InstalledApp(name + "_app");
+            var appId = InstalledApp(name + "_app");
+            ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellano_appconfigurations (installedappid, uniqueid, settingname, widgetid, settingurltype) " +
+                $"values ({appId}, @u, 'Add', 1, 1)", name + "_config");
             var controls = await Json(await client.PostAsJsonAsync(Api + "forms/refreshcontrols", new { }));
             Assert.True(0 == controls.GetProperty("status").GetInt32(), controls.ToString());
             var doctype = await Json(await client.PostAsync(Api + "doctypes/importdoctype/options", File(name, $"""
@@ -64,7 +66,8 @@ namespace Ellano.Tests.Web
             string Property(string column, string control = "TextBox") => $"<FormPropertyExport><FormUniqueId>{name}_form</FormUniqueId><DocPropertyUniqueId>{column}</DocPropertyUniqueId>" +
                 $"<DoctypeUniqueId>{name}</DoctypeUniqueId><ControlUniqueId>Ellano_Company_Forms_Forms_Control_{control}</ControlUniqueId><FormPropertyName>{column}</FormPropertyName><LabelName>{column}</LabelName><PropertyType>Property</PropertyType></FormPropertyExport>";
             var form = await Json(await client.PostAsync(Api + "forms/importform/options", File(name + "_form", $"""
-                <FormExport><FormName>{name}</FormName><FormUniqueId>{name}_form</FormUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId><FormAppUniqueId>{name}_app</FormAppUniqueId>
+                <FormExport><FormName>{name}</FormName><FormUniqueId>{name}_form</FormUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId><FormAppUniqueId>{name}_app</FormAppUniqueId><AppConfigurationUniqueId>{name}_config</AppConfigurationUniqueId>
+                <FormRoles><FormRoleExport><RoleName>Admin</RoleName><InternalRoleId>16</InternalRoleId></FormRoleExport></FormRoles>
                 <FormTypeId>Both</FormTypeId><Controls /><ActionProviders /><Sections><SectionExport><FormUniqueId>{name}_form</FormUniqueId><SectionName>Main</SectionName>
                 <FormPropertiesList>{Property(name + "id", "HiddenField")}{Property("title")}{Property("pages")}</FormPropertiesList></SectionExport></Sections></FormExport>
                 """)));
@@ -84,6 +87,10 @@ namespace Ellano.Tests.Web
 
             Assert.True(0 == saved.GetProperty("status").GetInt32(), saved.ToString());
             Assert.Equal("Dune 412", ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), $"select string_agg(title || ' ' || pages, ',') from {name}"));
+            var configId = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select appconfigurationid from ellano_appconfigurations where uniqueid = @u", name + "_config");
+            var deleted = await Json(await client.PostAsJsonAsync(Api + $"forms/DynamicDelete/id/{saved.GetProperty("result")}/appconfigid/{configId}", new { }));
+            Assert.True(0 == deleted.GetProperty("status").GetInt32(), deleted.ToString());
+            Assert.Equal(0L, ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), $"select count(*) from {name}"));
         }
     }
 }
