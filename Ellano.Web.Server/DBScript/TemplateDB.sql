@@ -6802,3 +6802,9 @@ as $$
     delete from ellanoanalytics_calendarview where ellanoanalytics_calendarview.reportid = $1;
     delete from ellanoanalytics_mapview where ellanoanalytics_mapview.reportid = $1;
 $$;
+
+-- J9 008 Conflicts: columns the conflict info (Conflict.GetQuery) reads that the table lacked.
+alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false,
+    add column if not exists countreportid bigint default 0, add column if not exists datareportid bigint default 0,
+    add column if not exists iscomparison boolean default false, add column if not exists iscomparisonconflict boolean default false,
+    add column if not exists query text, add column if not exists stageid bigint default 0;

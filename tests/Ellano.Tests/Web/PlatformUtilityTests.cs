@@ -102,6 +102,23 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ARefreshedConflictLogsItsCountFlaggedAboveItsThreshold()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Utilities.Conflicts.Managers.ConflictManager");
+            var tag = "Conflict " + Guid.NewGuid();
+            var conflictId = Convert.ToInt64(ProgramFixture.Sql(TenantDb(),
+                "with s as (insert into ellano_series (seriesname, description, statusid) values (@u, @u, 1), (@u, @u, 1) returning seriesid) " +
+                "insert into ellanoutilities_conflicts (conflictname, conflicttype, thresoldlevel, statusid, seriesid, query) " +
+                "select @u, 'Error', 1, 1, min(seriesid), 'select seriesid from ellano_series where description = ' || quote_literal(@u) from s returning conflictid", tag));
+
+            var refreshed = await PostAsync(client, "ellano/platform/conflicts/refreshconflict", new { ConflictId = conflictId }, succeeds: false);
+
+            Assert.Equal("Refresh Conflict Successful", refreshed.GetProperty("message").GetString());
+            Assert.Equal("2 2", ProgramFixture.Sql(TenantDb(), "select count || ' ' || statusid from ellanoutilities_conflictslog where conflictid = " + conflictId));
+            Assert.Equal(2L, ProgramFixture.Sql(TenantDb(), "select overallcount from ellanoutilities_conflicts where conflictid = " + conflictId));
+        }
+
+        [Fact]
         public async Task CryptoEncryptsAndDecryptsThroughAProviderRow()
         {
             var client = await RefreshedAsync(_program, "Ellano.Platform.Crypto.Managers.CryptoManager");

@@ -15,6 +15,7 @@ namespace Ellano.Tests.Web
         public ReportTests(ProgramFixture program) => _program = program;
 
         private const string Analytics = "apis/ellano/platform/analytics/";
+        private const string V4Analytics = "apis/v4/ellano/platform/analytics/";
         private const string InstantRemindersReport = "Ellano_CustomerSuccess_Communications_Reminders_AppReport_InstantReminders";
 
         private static async Task<JsonElement> JsonAsync(HttpResponseMessage response) =>
@@ -207,6 +208,65 @@ namespace Ellano.Tests.Web
             var sheet = await ExportedFileAsync(client, ".xls", path => File.ReadAllText(path).Contains("<p>" + subject + "</p>"));
 
             Assert.NotNull(sheet);
+        }
+
+        /// <summary>A copy of the report (duplicatereport, with the source's columns) made a user-defined one (not internal); its name.</summary>
+        private static async Task<string> UserDefinedCopyAsync(HttpClient client, long reportId, bool viewAll = false)
+        {
+            var name = "Copy" + Guid.NewGuid().ToString("N")[..8];
+            var columns = (await JsonAsync(await client.GetAsync(Analytics + "report/" + reportId))).GetProperty("result").GetProperty("reportColumns");
+            var copied = await JsonAsync(await client.PostAsJsonAsync(V4Analytics + "duplicatereport", new { ReportId = reportId, ReportName = name, ReportColumns = columns, ViewAll = viewAll }));
+            Assert.True(copied.GetProperty("status").GetInt32() == 0, copied.ToString());
+            ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "update ellanoanalytics_reports set isinternalreport = false where reportname = @u", name);
+            return name;
+        }
+
+        [Fact]
+        public async Task ADuplicatedReportThatIsNotInternalIsExportedAmongTheUserDefinedReports()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            var name = await UserDefinedCopyAsync(client, reportId);
+
+            var export = (await JsonAsync(await client.GetAsync(Analytics + "export/userdefinedreports"))).GetProperty("result").GetString();
+
+            Assert.Contains("<ReportName>" + name + "</ReportName>", export);
+            Assert.DoesNotContain(InstantRemindersReport + "<", export);
+        }
+
+        [Fact]
+        public async Task AUserWithoutTheReportsRoleIsShownOnlyTheReportsOpenToAll()
+        {
+            var (admin, reportId) = await InstantRemindersReportAsync();
+            var open = await UserDefinedCopyAsync(admin, reportId, viewAll: true);
+            var closed = await UserDefinedCopyAsync(admin, reportId);
+            var user = await _program.LoginAsync(await _program.RegisterUserAsync(ProgramFixture.AdminPassword), ProgramFixture.AdminPassword);
+            async Task<string[]> Viewable(HttpClient client) => JsonDocument.Parse((await JsonAsync(await client.GetAsync(V4Analytics + "viewablereportgroups")))
+                .GetProperty("result").GetString()).RootElement.EnumerateArray().Select(r => r.GetProperty("ReportName").GetString()).ToArray();
+
+            var shown = await Viewable(user);
+
+            Assert.Contains(open, shown);
+            Assert.DoesNotContain(closed, shown);
+            Assert.Contains(closed, await Viewable(admin));
+        }
+
+        [Fact]
+        public async Task ACardViewIsSavedForTheReportAndListedAmongItsViewersOnceByName()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager");
+            var name = "Card" + Guid.NewGuid().ToString("N")[..8];
+            var card = new { CardName = name, DisplayName = name, ReportId = reportId, TemplateText = "{{subject}}", ViewAll = true };
+
+            var saved = await JsonAsync(await client.PostAsJsonAsync(V4Analytics + "cardview", card));
+            var cardViewId = JsonDocument.Parse(saved.GetProperty("result").GetString()).RootElement.GetProperty("CardViewId").GetInt64();
+            var got = await JsonAsync(await client.GetAsync(V4Analytics + "cardview/" + cardViewId));
+            var viewers = await JsonAsync(await client.GetAsync(V4Analytics + "viewertypes/reportid/" + reportId));
+            var again = await JsonAsync(await client.PostAsJsonAsync(V4Analytics + "cardview", card));
+
+            Assert.Contains(name, got.GetProperty("result").GetString());
+            Assert.Contains(JsonDocument.Parse(viewers.GetProperty("result").GetString()).RootElement.EnumerateArray(), v => v.GetProperty("ViewerName").GetString() == name);
+            Assert.Contains("Card Name alreday exists", again.ToString());
         }
 
         [Fact]
