@@ -1,5 +1,6 @@
 using System.Net.Http.Json;
 using System.Text.Json;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Ellano.Tests.Web
@@ -28,9 +29,8 @@ namespace Ellano.Tests.Web
 
         /// <summary>
         /// The admin's client after the data list and report providers are refreshed (027
-        /// refreshdatalists, 036 refreshreports), and the id of the instant reminders report that
-        /// refresh creates over its data list. Both refreshes still answer an error for providers
-        /// further on (their data lists are views not yet made), after saving the ones before.
+        /// refreshdatalists, 036 refreshreports; each answers success for all its providers), and the
+        /// id of the instant reminders report that refresh creates over its data list.
         /// </summary>
         private async Task<(HttpClient Client, long ReportId)> InstantRemindersReportAsync()
         {
@@ -44,8 +44,11 @@ namespace Ellano.Tests.Web
             await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ReportManager");
             await RegisterAsync(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
             await RegisterAsync(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
-            await client.PostAsJsonAsync("apis/v4/ellano/platform/datasources/refreshdatalists", new { });
-            await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/refreshreports", new { });
+            foreach (var refresh in new[] { "datasources/refreshdatalists", "analytics/refreshreports" })
+            {
+                var refreshed = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/" + refresh, new { }));
+                Assert.True(refreshed.GetProperty("status").GetInt32() == 0, refreshed.ToString());
+            }
             var reports = await JsonAsync(await client.GetAsync(Analytics + "getallreports"));
             var report = reports.GetProperty("result").EnumerateArray().First(r => r.GetProperty("uniqueId").GetString() == InstantRemindersReport);
             return report.GetProperty("reportId").GetInt64();
@@ -248,6 +251,33 @@ namespace Ellano.Tests.Web
             Assert.Contains(open, shown);
             Assert.DoesNotContain(closed, shown);
             Assert.Contains(closed, await Viewable(admin));
+        }
+
+        [Fact]
+        public async Task AnImportedChartReportGivesItsChartSeries()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ChartManager");
+            var name = await UserDefinedCopyAsync(client, reportId);
+            var export = XDocument.Parse((await JsonAsync(await client.GetAsync(Analytics + "export/userdefinedreports"))).GetProperty("result").GetString());
+            var report = export.Root.Elements().First(r => (string)r.Element("ReportName") == name);
+            var uniqueId = "Chart" + Guid.NewGuid().ToString("N");
+            report.Element("UniqueId").Value = uniqueId;
+            report.Element("ReportName").Value = uniqueId;
+            report.Element("ChartColumns")?.Remove();
+            report.Add(new XElement("ChartColumns",
+                new XElement("Chart", new XElement("Name", "subject"), new XElement("AliasName", "subject"), new XElement("IsXaxis", true)),
+                new XElement("Chart", new XElement("Name", "instantreminderid"), new XElement("AliasName", "instantreminderid"), new XElement("IsYaxis", true), new XElement("AggregationValue", 1))));
+            var form = new MultipartFormDataContent { { new StringContent(new XDocument(new XElement(export.Root.Name, export.Root.Attributes(), report)).ToString()), "file", uniqueId + ".xml" } };
+
+            var imported = await JsonAsync(await client.PostAsync(V4Analytics + "importreports/isoverride/false", form));
+            Assert.True(imported.GetProperty("status").GetInt32() == 0, imported.ToString());
+            var chartReportId = (await JsonAsync(await client.GetAsync(Analytics + "getallreports"))).GetProperty("result").EnumerateArray()
+                .First(r => r.GetProperty("uniqueId").GetString() == uniqueId).GetProperty("reportId").GetInt64();
+            var series = JsonDocument.Parse((await JsonAsync(await client.GetAsync(V4Analytics + "chartcolumns/reportid/" + chartReportId))).GetProperty("result").GetString()).RootElement;
+
+            Assert.Equal(new[] { "subject:X", "instantreminderid:Y" }, series.EnumerateArray()
+                .Select(c => c.GetProperty("AliasName").GetString() + ":" + (c.GetProperty("IsXaxis").GetBoolean() ? "X" : "Y")).ToArray());
         }
 
         [Fact]
