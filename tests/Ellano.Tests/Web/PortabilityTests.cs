@@ -1,17 +1,150 @@
+using System.Net.Http.Json;
 using System.Text.Json;
 using Xunit;
 
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Imports through 050 AccountController's Account/Import/{ProviderType}.
+    /// Imports through 050 AccountController's Account/Import/{ProviderType}, and 037 PortabilityManager's
+    /// CSV import into a doc type's form and export on the generic route.
     /// </summary>
     [Collection("Program")]
     public class PortabilityTests
     {
+        private const string Portability = "apis/v4/ellano/platform/portability/";
+        private static readonly string TenantDb = ProgramFixture.TemplatePrefix + "_10001";
+        private static readonly SemaphoreSlim Once = new(1, 1);
+        private static long _formId, _providerId;
         private readonly ProgramFixture _program;
 
         public PortabilityTests(ProgramFixture program) => _program = program;
+
+        private Task<HttpClient> RefreshedAsync() => DataApiTests.RefreshedAsync(_program,
+            "Ellano.Platform.Portability.Managers.PortabilityManager", "Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.DataSources.Managers.DataApiManager");
+
+        /// <summary>Polls a query on the tenant's database until it gives a value (the jobs run in the background).</summary>
+        private static async Task<object> WaitForAsync(string sql)
+        {
+            for (var i = 0; i < 60; i++, await Task.Delay(500))
+                if (ProgramFixture.Sql(TenantDb, sql) is { } value and not DBNull) return value;
+            throw new TimeoutException(sql);
+        }
+
+        /// <summary>
+        /// The doc type j7_stock (item, shelf) through importdoctype, then its form through
+        /// Account/Import/form, which imports it into each connected tenant (here the admin's own),
+        /// for an app of the tenant.
+        /// </summary>
+        private async Task<long> StockFormAsync(HttpClient client)
+        {
+            await Once.WaitAsync();
+            try
+            {
+                if (_formId != 0) return _formId;
+                var docType = """
+                    <?xml version="1.0" encoding="utf-8"?>
+                    <Doctype><TableName>j7_stock</TableName><PrimaryKeyColumn>stockid</PrimaryKeyColumn><IsIdentity>true</IsIdentity><DocTypeUniqueId>j7_stock</DocTypeUniqueId><index>0</index>
+                      <Columns>
+                        <DataTableColumn><IndexNumber>1</IndexNumber><Length>100</Length><Name>item</Name><DataType>STRING</DataType><DocpropertyUniqueId>item</DocpropertyUniqueId><DocTypeUniqueId>j7_stock</DocTypeUniqueId></DataTableColumn>
+                        <DataTableColumn><IndexNumber>2</IndexNumber><Length>10</Length><Name>shelf</Name><DataType>STRING</DataType><DocpropertyUniqueId>shelf</DocpropertyUniqueId><DocTypeUniqueId>j7_stock</DocTypeUniqueId></DataTableColumn>
+                      </Columns><DoctypeRelation />
+                    </Doctype>
+                    """;
+                var imported = await client.PostAsync("apis/v4/ellano/platform/doctypes/importdoctype/options",
+                    new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(docType), "file", "j7_stock.xml" } });
+                Assert.True(imported.IsSuccessStatusCode, await imported.Content.ReadAsStringAsync());
+                // The form belongs to an app (its doc type is linked to the app on save).
+                ProgramFixture.Sql(TenantDb, "insert into ellano_installedapps (apptitle, uniqueid) values ('J7 Stock', 'j7_app')");
+                var property = "<FormPropertyExport><FormUniqueId>j7_stock_form</FormUniqueId><DocPropertyUniqueId>{0}</DocPropertyUniqueId><DoctypeUniqueId>j7_stock</DoctypeUniqueId>" +
+                    "<RowIndex>{1}</RowIndex><LabelName>{0}</LabelName><FormPropertyName>{0}</FormPropertyName><PropertyType>0</PropertyType><ControlUniqueId>Ellano_Platform_Forms_Forms_Control_{2}</ControlUniqueId><IsRequired>{3}</IsRequired></FormPropertyExport>";
+                var control = "<ControlExport><ControlName>{0}</ControlName><ControlUniqueId>Ellano_Platform_Forms_Forms_Control_{0}</ControlUniqueId><InstalledAppUniquids /></ControlExport>";
+                var form = $"""
+                    <?xml version="1.0" encoding="utf-8"?>
+                    <FormExport><FormName>J7 Stock</FormName><DocTypeUniqueId>j7_stock</DocTypeUniqueId><FormUniqueId>j7_stock_form</FormUniqueId><FormTypeId>None</FormTypeId><FormAppUniqueId>j7_app</FormAppUniqueId>
+                      <Sections><SectionExport><FormUniqueId>j7_stock_form</FormUniqueId><SectionName>Main</SectionName><FormPropertiesList>
+                        {string.Format(property, "stockid", 0, "HiddenField", "false")}{string.Format(property, "item", 1, "Textbox", "true")}{string.Format(property, "shelf", 2, "Textbox", "false")}
+                      </FormPropertiesList></SectionExport></Sections><Controls>{string.Format(control, "Textbox")}{string.Format(control, "HiddenField")}</Controls><ActionProviders />
+                    </FormExport>
+                    """;
+                var response = await client.PostAsync("Account/Import/form", new MultipartFormDataContent { { new StringContent(form), "file", "j7_stock_form.xml" } });
+                Assert.True(response.IsSuccessStatusCode, await response.Content.ReadAsStringAsync());
+                return _formId = Convert.ToInt64(await WaitForAsync("select formid from ellanoforms_forms where formuniqueid = 'j7_stock_form'"));
+            }
+            finally { Once.Release(); }
+        }
+
+        /// <summary>A provider (portability/save) importing the CSV columns Item and Shelf into the stock form.</summary>
+        private async Task<long> StockProviderAsync(HttpClient client)
+        {
+            var formId = await StockFormAsync(client);
+            await Once.WaitAsync();
+            try
+            {
+                if (_providerId != 0) return _providerId;
+                long Property(string name) => Convert.ToInt64(ProgramFixture.Sql(TenantDb, $"select formpropertyid from ellanoforms_formproperties where formid = {formId} and formpropertyname = '{name}'"));
+                var saved = await client.PostAsJsonAsync(Portability + "save", new
+                {
+                    PortabilityProviderName = "J7 Stock", UniqueId = "j7_stock_import", ExecutionTypeId = 3,
+                    ConnectedForms = new[] { new { FormId = formId, Index = 0 } },
+                    ImportColumns = new[] { new { ColumnName = "Item", FormId = formId, FormPropertyId = Property("item") }, new { ColumnName = "Shelf", FormId = formId, FormPropertyId = Property("shelf") } },
+                });
+                var (status, result, body) = await DataApiTests.ReadAsync(saved);
+                Assert.True(status == 0, body);
+                return _providerId = result.GetProperty("PortabilityProviderId").GetInt64();
+            }
+            finally { Once.Release(); }
+        }
+
+        [Fact]
+        public async Task CsvRowsAreImportedIntoTheDocType()
+        {
+            var client = await RefreshedAsync();
+            var id = await StockProviderAsync(client);
+
+            var import = await ImportAsync(client, "stock.csv", "Item,Shelf\nPen,A1\nInk,B2\nPad,C3\n", id);
+
+            Assert.Equal("You will get notification once data imported", import.GetProperty("message").GetString());
+            Assert.Equal("Pen A1,Ink B2,Pad C3", await WaitForAsync("select string_agg(item || ' ' || shelf, ',' order by stockid) from j7_stock where item in ('Pen', 'Ink', 'Pad') having count(*) = 3"));
+        }
+
+        /// <summary>A row failing the form's validation is rolled back and logged under the import; the other rows go in.</summary>
+        [Fact]
+        public async Task ARowWithABadValueIsLoggedAndTheOthersAreImported()
+        {
+            var client = await RefreshedAsync();
+            var id = await StockProviderAsync(client);
+
+            await ImportAsync(client, "bad.csv", "Item,Shelf\n,Z9\nCup,D4\n", id);
+
+            var importId = await WaitForAsync("select importid from ellanoportable_imports where importfilepath like '%/bad.csv' and importstatusid = 4");
+            Assert.Equal(1, ProgramFixture.Sql(TenantDb, $"select errorcount from ellanoportable_imports where importid = {importId}"));
+            Assert.Equal("Cup D4", ProgramFixture.Sql(TenantDb, "select string_agg(item || ' ' || shelf, ',') from j7_stock where shelf in ('Z9', 'D4')"));
+            var (_, logs, _) = await DataApiTests.ReadAsync(await client.GetAsync($"apis/v4/ellano/platform/dataapis/getapilogitems/refid/{importId}/page/0/rows/10"));
+            var (_, log, _) = await DataApiTests.ReadAsync(await client.GetAsync("apis/v4/ellano/platform/dataapis/getapilogitem/" + logs[0].GetProperty("ApiLogItemId").GetString()));
+            Assert.Equal("RowId 1 --item is Required", log.GetProperty("ExceptionMessage").GetString());
+        }
+
+        [Fact]
+        public async Task TheExportIsAFileOfTheProvidersColumns()
+        {
+            var client = await RefreshedAsync();
+            var id = await StockProviderAsync(client);
+
+            var (_, file, _) = await DataApiTests.ReadAsync(await client.GetAsync(Portability + "export/" + id));
+
+            Assert.Equal("J7 Stock", file.GetProperty("FileName").GetString());
+            Assert.Equal("Item,Shelf", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(file.GetProperty("FileData").GetString())).Trim());
+        }
+
+        [Fact]
+        public async Task AFormImportedFromAFileIsCreatedInTheConnectedTenants()
+        {
+            var client = await RefreshedAsync();
+
+            var formId = await StockFormAsync(client);
+
+            Assert.Equal(3L, ProgramFixture.Sql(TenantDb, $"select count(*) from ellanoforms_formproperties where formid = {formId} and docpropertyid <> 0"));
+        }
 
         [Fact]
         public async Task AnImportWithNoFileIsRefused()
@@ -43,11 +176,11 @@ namespace Ellano.Tests.Web
             Assert.Equal("Connected Forms are empty", csv.GetProperty("message").GetString());
         }
 
-        private static async Task<JsonElement> ImportAsync(HttpClient client, string fileName)
+        private static async Task<JsonElement> ImportAsync(HttpClient client, string fileName, string csv = "Item,Quantity\nPen,3\n", long id = 999)
         {
             var file = new MultipartFormDataContent();
-            file.Add(new StringContent("Item,Quantity\nPen,3\n"), "file", fileName);
-            var response = await client.PostAsync("apis/v4/ellano/platform/portability/import/id/999/dateformat/dd@MM@yyyy", file);
+            file.Add(new StringContent(csv), "file", fileName);
+            var response = await client.PostAsync(Portability + $"import/id/{id}/dateformat/dd@MM@yyyy", file);
             return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
         }
     }
