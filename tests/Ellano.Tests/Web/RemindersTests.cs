@@ -92,6 +92,7 @@ namespace Ellano.Tests.Web
 
             var sent = await SendAsync(client, session.GetProperty("userId").GetInt64(), subject);
             var raised = await UnreadAsync(client);
+            var unread = await Json(await client.GetAsync(Reminders + "getunreadreminders/ReminderType/6"));
             var list = await Json(await client.GetAsync(Reminders + "getuserreminders/pageindex/0"));
             var reminder = JsonDocument.Parse(list.GetProperty("result").GetString()).RootElement.EnumerateArray()
                 .First(r => r.GetProperty("Subject").GetString() == subject);
@@ -99,6 +100,7 @@ namespace Ellano.Tests.Web
 
             Assert.True(sent.GetProperty("status").GetInt32() == 0, sent.ToString());
             Assert.Equal(before + 1, raised);
+            Assert.Contains(subject, unread.GetProperty("result").GetString());
             Assert.Equal("Call the customer", reminder.GetProperty("Message").GetString().Replace("<b>", "").Replace("</b>", ""));
             Assert.True(read.GetProperty("status").GetInt32() == 0, read.ToString());
             Assert.Equal(before, await UnreadAsync(client));

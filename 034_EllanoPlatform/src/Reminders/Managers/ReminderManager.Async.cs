@@ -621,7 +621,7 @@ namespace Ellano.Platform.Reminders.Managers
         }
 
 
-        [SelectMethod(ApiName = "get unread reminders", AppName = "reminders", Description = "get unread reminders", UniqueName = "ellano_reminders_getunreadreminders", 
+        [SelectMethod(ApiName = "get unread reminders", AppName = "reminders", Description = "get unread reminders", UniqueName = "ellano_reminders_getunreadreminderswithpagesize", 
                         MethodName = "getunreadreminders", ModuleName = "platform", PackageName = "ellano", ParamName1 = "ReminderType", ParamName2 = "PageSize")]
         public async Task<SelectResponse<List<Reminder>>> GetUnreadRemindersAsync(SelectRequest request, ReminderType remindertype, int PageSize)
         {
