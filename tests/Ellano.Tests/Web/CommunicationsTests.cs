@@ -48,6 +48,18 @@ namespace Ellano.Tests.Web
             return Convert.ToInt64(insert.ExecuteScalar());
         }
 
+        /// <summary>The tasks app's stage of status "OnHold" (where an approval moves a task), made once.</summary>
+        private static long OnHoldStage()
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, PlatformUtilityTests.TenantDb()));
+            connection.Open();
+            using var command = new NpgsqlCommand("with s as (insert into ellano_stagestatus (stagestatusname) select 'OnHold' where not exists " +
+                "(select 1 from ellano_stages where installedappid = @a) returning stagestatusid), g as (insert into ellano_stages (stagename, installedappid, stagestatusid, stageindex, statusid) " +
+                "select 'On Hold', @a, stagestatusid, 1, 1 from s returning stageid) select stageid from g union all select stageid from ellano_stages where installedappid = @a", connection);
+            command.Parameters.AddWithValue("a", PlatformUtilityTests.TasksApp());
+            return Convert.ToInt64(command.ExecuteScalar());
+        }
+
         [Fact]
         public async Task ACommentIsAddedAndListedOnItsRecord()
         {
@@ -103,6 +115,19 @@ namespace Ellano.Tests.Web
             Assert.Empty(unassigned.EnumerateArray());
             Assert.Equal(1, assigned.GetProperty("AssignTo").GetInt64());
             Assert.Equal("Send the quote", Assert.Single(list.EnumerateArray()).GetProperty("Subject").GetString());
+        }
+
+        [Fact]
+        public async Task AnApprovedTaskMovesToTheOnHoldStageOfTheTasksApp()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Communications.Managers.TaskManager");
+            var onHold = OnHoldStage();
+            var saved = Result(await Json(await client.PostAsJsonAsync(Tasks + "savetask", new { Subject = "Approve the discount", RefId = "7", RefGuid = Guid.NewGuid().ToString(), StageId = NewStage(), SeriesId = 1 })));
+
+            var approved = Result(await Json(await client.PostAsJsonAsync(Tasks + "changeapprovalstatus", new Dictionary<string, object> { ["TaskId"] = saved.GetProperty("TaskId").GetInt64(), ["Status"] = "Accepted", ["Reason"] = "Within limits" })));
+
+            Assert.Equal(onHold, approved.GetProperty("StageId").GetInt64());
+            Assert.Equal("Within limits", approved.GetProperty("Remarks").GetString());
         }
     }
 }
