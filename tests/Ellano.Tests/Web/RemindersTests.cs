@@ -36,8 +36,8 @@ namespace Ellano.Tests.Web
             return (client, session);
         }
 
-        /// <summary>Runs SQL in the template tenant's database (@t: the tenant id); returns the first value.</summary>
-        private static long TenantSql(string sql, long tenantId)
+        /// <summary>Runs SQL in a tenant's database (@t: the tenant id, @v: the value given); returns the first value.</summary>
+        private static long TenantSql(string sql, long tenantId, string value = "")
         {
             using var common = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
             common.Open();
@@ -48,6 +48,7 @@ namespace Ellano.Tests.Web
             connection.Open();
             using var command = new NpgsqlCommand(sql, connection);
             command.Parameters.AddWithValue("t", tenantId);
+            command.Parameters.AddWithValue("v", value);
             return Convert.ToInt64(command.ExecuteScalar());
         }
 
@@ -149,6 +150,31 @@ namespace Ellano.Tests.Web
             Assert.Equal(2, sent.GetProperty("ReminderStatus").GetInt32());
             Assert.Equal("Active", sent.GetProperty("StageName").GetString());
             Assert.Contains("Report Is Mandatory", refused.ToString());
+        }
+
+        /// <summary>
+        /// An instant reminder sent to all tenants is activated in each other tenant holding it (by
+        /// its RefGuid) under that tenant's admin; the caller's own tenant is left out.
+        /// </summary>
+        [Fact]
+        public async Task AnInstantReminderSentToAllTenantsIsActivatedInTheOtherTenant()
+        {
+            var (client, session) = await AdminAsync();
+            await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
+            var owner = await TenantTests.RegisterTenantAsync(_program);
+            var other = Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
+                "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
+            var refGuid = Guid.NewGuid().ToString();
+            const string Copy = "with a as (insert into ellanoautomation_actions (actionname) values ('Send WhatsApp') returning actionid), s as (insert into ellano_stages (stagename) values ('Draft') returning stageid) " +
+                "insert into ellanocommunications_instantreminders (subject, reportid, actionid, stageid, reminderstatus, refguid, tenantid) select 'Renewals', 1, actionid, stageid, 1, @v, @t from a, s returning instantreminderid";
+            TenantSql(Copy, session.GetProperty("tenantId").GetInt64(), refGuid);
+            TenantSql(Copy, other, refGuid);
+
+            await client.PostAsync("apis/v4/ellano/instantreminders/platform/SendInstantReminderToAllTenants/RefGuid/" + refGuid, null);
+
+            const string Status = "select reminderstatus from ellanocommunications_instantreminders where refguid = @v";
+            Assert.Equal(2, TenantSql(Status, other, refGuid));
+            Assert.Equal(1, TenantSql(Status, session.GetProperty("tenantId").GetInt64(), refGuid));
         }
 
         /// <summary>

@@ -29,10 +29,10 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>POST Account/RegisterTenant copying the template tenant; returns the owner's e-mail.</summary>
-        private async Task<string> RegisterTenantAsync()
+        internal static async Task<string> RegisterTenantAsync(ProgramFixture program)
         {
             var email = "o" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
-            var response = await _program.Anonymous().PostAsJsonAsync("Account/RegisterTenant", new
+            var response = await program.Anonymous().PostAsJsonAsync("Account/RegisterTenant", new
             {
                 UserName = "", Password, ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999), TenantId = 0,
                 FirstName = "Tenant", LastName = "Owner", Email = email, TenantName = "Tenant " + email,
@@ -46,7 +46,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task ARegisteredTenantGetsItsDatabaseAndItsOwnerLogsIn()
         {
-            var email = await RegisterTenantAsync();
+            var email = await RegisterTenantAsync(_program);
 
             var client = await _program.LoginAsync(email, Password);
 
@@ -83,7 +83,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task AnOwnerRegisteredIntoASecondTenantSwitchesToIt()
         {
-            var email = await RegisterTenantAsync();
+            var email = await RegisterTenantAsync(_program);
             var ellanoId = (string)Sql("select username from ellanocommon_users where email = @v", email);
             var template = Convert.ToInt64(Sql("select min(tenantid) from ellanocommon_tenants"));
             var templateDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {template}")).Database;

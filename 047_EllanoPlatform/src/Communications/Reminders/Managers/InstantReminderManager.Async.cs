@@ -956,7 +956,7 @@ namespace Ellano.Platform.Communications.Reminders.Managers
                                 ReminderStatus = (int)InstantReminderStatus.Active
                             };
 
-                            await SendInstantReminderAsync(arequest, req);
+                            await SendInstantReminderAsync(new ActionRequest() { Identity = srequest.Identity }, req);
                         }
                     }
                     catch (Exception ex)
