@@ -6369,12 +6369,25 @@ create table if not exists ellanonotify_chatrecipients (
 -- visitor becomes, and the check-out record FeedBackPostActionProvider writes.
 alter table galmeliocrm_visitors add column if not exists agreement boolean default false;
 alter table galmeliocrm_visitors add column if not exists contactid bigint default 0;
+-- The visitor type the visitor form saves (1 walk-in, 2 pre-invite), read by the stage change,
+-- and the base columns a form save writes (BaseRepository.SetDefaultValues).
+alter table galmeliocrm_visitors add column if not exists visitortype integer default 0;
+alter table galmeliocrm_visitors add column if not exists versionguid text, add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(), add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0, add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0, add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text, add column if not exists ownerid bigint default 0, add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0, add column if not exists tenantid bigint default 0;
 alter table galmeliocrm_contacts add column if not exists photourl text;
 alter table galmeliocrm_contacts add column if not exists installedappid bigint default 0;
 alter table galmeliocrm_contacts add column if not exists createdby bigint default 0;
 alter table galmeliocrm_contacts add column if not exists createddate timestamp default now();
 alter table galmeliocrm_contacts add column if not exists versionguid text;
 alter table galmeliocrm_contacts add column if not exists statusid integer default 0;
+alter table galmeliocrm_contacts add column if not exists lastupdateddate timestamp default now(), add column if not exists lastupdatedby bigint default 0,
+    add column if not exists latid numeric default 0, add column if not exists lngid numeric default 0, add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text, add column if not exists ownerid bigint default 0, add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0, add column if not exists tenantid bigint default 0;
 -- A contact registered for login (J1): IdentityManager.SetDefaultLoginNumberAsync copies its default
 -- number and e-mail to its default login ones.
 alter table galmeliocrm_contacts add column if not exists defaultnumberid bigint default 0;

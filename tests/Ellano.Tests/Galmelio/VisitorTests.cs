@@ -76,24 +76,6 @@ namespace Ellano.Tests.Galmelio
     public class VisitorCollection : ICollectionFixture<VisitorFixture> { }
 
     [Collection("j15")]
-    public class VisitorTests
-    {
-        // Finding visitors, the pass, the agreement and the photo run through HTTP in Web/VisitorTests.
-        private static ActionRequest Act() => ActionRequest.NewRequest(VisitorFixture.Identity());
-
-        [Fact]
-        public async Task PhoneVerifyStopsAnUnverifiedWalkInButNotAPreInvite()
-        {
-            var provider = new ReflectionHelper().Create<IFormActionProvider>("Galmelio.CRM.Visitors.ActionProviders.Visitorphoneverifypreaction");
-            var walkIn = await provider.ExecuteAsync(Act(), new FormActionProviderObject { RequestObject = VisitorFixture.Obj(("visitortypeid", 1), ("isverified", "false")), DefaultPKValue = 4 });
-            var preInvite = await provider.ExecuteAsync(Act(), new FormActionProviderObject { RequestObject = VisitorFixture.Obj(("visitortypeid", 2), ("isverified", "false")), DefaultPKValue = 4 });
-
-            Assert.Equal("Please Verify Mobile Number", walkIn.Message);
-            Assert.Equal((ResponseStatus.Success, 4L), (preInvite.Status, preInvite.Result.PkValue));
-        }
-    }
-
-    [Collection("j15")]
     public class AutomationProgressTests
     {
         // The generic route calls the registered manager's attributed methods, some of them outside the interface.

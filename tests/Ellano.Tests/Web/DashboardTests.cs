@@ -68,7 +68,7 @@ namespace Ellano.Tests.Web
         /// </summary>
         private async Task<HttpClient> UserAsync(params long[] roles)
         {
-            var tenantId = Convert.ToInt64(Sql("select min(tenantid) from ellanocmn_users"));
+            var tenantId = Convert.ToInt64(Sql("select min(tenantid) from ellanocmn_users where tenantid <> 0"));
             var ellanoId = Guid.NewGuid().ToString();
             var email = "u" + ellanoId[..8] + "@tenant.example";
             var userId = Convert.ToInt64(Sql("with u as (insert into ellanocmn_users (username, emailaddress, ellanoid, defaulttenantid, statusid, tenantid) " +

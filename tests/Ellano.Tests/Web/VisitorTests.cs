@@ -57,6 +57,84 @@ namespace Ellano.Tests.Web
 
         private static JsonElement Result(JsonElement response) => JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
 
+        private const string SaveForm = "apis/v4/ellano/platform/forms/savedynform/";
+
+        private async Task<HttpClient> FormClientAsync()
+        {
+            var client = await ClientAsync();
+            await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform.Forms.Managers.FormManager, Ellano.Web.Server"), null);
+            return client;
+        }
+
+        /// <summary>
+        /// A form on galmeliocrm_visitors of a new installed app (with its CheckIn, CheckOut and Pre-Invite
+        /// stages): the fields given (name, doc property or null for a form-only field) and the action
+        /// providers given (controller class, 1 pre / 2 post). Returns the form's and the app's ids.
+        /// </summary>
+        private static (long FormId, long AppId) SeedForm((string Field, string Column)[] fields, params (string Class, int Type)[] providers)
+        {
+            var row = (string)TenantSql(
+                "with a as (insert into ellano_installedapps (apptitle, statusid) values ('Visitors', 1) returning installedappid), " +
+                "ss as (insert into ellano_stagestatus (stagestatusname, refstatusid) values ('CheckIn', 1), ('CheckOut', 2), ('Pre-Invite', 1) returning stagestatusid, stagestatusname), " +
+                "s as (insert into ellano_stages (stagename, stagestatusid, installedappid, isdefault, statusid) select stagestatusname, stagestatusid, installedappid, stagestatusname = 'CheckIn', 1 from ss, a), " +
+                "d as (insert into ellanoforms_doctypes (doctypename, doctypetablename, primarykeycolumn, isidentity) values ('galmeliocrm_visitors', 'galmeliocrm_visitors', 'visitorid', true) returning doctypeid), " +
+                "ad as (insert into ellano_appdoctypes (installedappid, doctypeid, \"index\", isdefault) select installedappid, doctypeid, 1, true from a, d), " +
+                "t as (insert into ellanoforms_datatypes (datatypename, datatypeuniqueid) values ('Number', 'System.Int64'), ('Text', 'System.String') returning datatypeid, datatypeuniqueid), " +
+                "p as (insert into ellanoforms_docproperties (doctypeid, docpropertyname, propcolumnname, datatypeid) select doctypeid, c, c, datatypeid from d, unnest(@c) c " +
+                "join t on t.datatypeuniqueid = case when c in ('fullname', 'mobilenumber') then 'System.String' else 'System.Int64' end where c is not null returning docpropertyid, docpropertyname), " +
+                "f as (insert into ellanoforms_forms (formname, doctypeid, forminstalledappid) select 'Visitor', doctypeid, installedappid from d, a returning formid), " +
+                "sec as (insert into ellanoforms_sections (formid, sectionname) select formid, 'Visitor' from f returning sectionid), " +
+                "ctl as (insert into ellanoforms_controls (controlname) values ('TextBox') returning controlid), " +
+                "fp as (insert into ellanoforms_formproperties (docpropertyid, formid, controlid, sectionid, doctypeid, formpropertyname, labelname, rowindex) " +
+                "select coalesce(p.docpropertyid, 0), formid, controlid, sectionid, case when p.docpropertyid is null then 0 else d.doctypeid end, n, n, i " +
+                "from f, sec, ctl, d, unnest(@n, @c) with ordinality x(n, c, i) left join p on p.docpropertyname = x.c), " +
+                "ap as (insert into ellano_actionproviders (actionname, controllerclass, actiontype) select cls, cls, typ from unnest(@pc, @pt) y(cls, typ) returning actionproviderid), " +
+                "fap as (insert into ellanoforms_formactionproviders (formid, actionproviderid, isactive) select formid, actionproviderid, true from f, ap) " +
+                "select formid || ',' || installedappid from f, a",
+                ("n", fields.Select(f => f.Field).ToArray()), ("c", fields.Select(f => f.Column).ToArray()),
+                ("pc", providers.Select(p => p.Class).ToArray()), ("pt", providers.Select(p => p.Type).ToArray()));
+            var parts = row.Split(',');
+            return (long.Parse(parts[0]), long.Parse(parts[1]));
+        }
+
+        private const string Providers = "Galmelio.CRM.Visitors.ActionProviders.";
+
+        /// <summary>The visitor form: its key, name, number, type (saved as visitortype), app and the form-only isverified.</summary>
+        private static readonly (string, string)[] VisitorFields =
+            { ("visitorid", "visitorid"), ("fullname", "fullname"), ("mobilenumber", "mobilenumber"), ("visitortypeid", "visitortype"), ("installedappid", "installedappid"), ("isverified", null) };
+
+        private static object VisitorOf(string mobile, string column) => TenantSql(
+            $"select {column} from galmeliocrm_visitors v left join ellano_stages s on s.stageid = v.stageid left join ellano_stagestatus ss on ss.stagestatusid = s.stagestatusid where mobilenumber = @m", ("m", mobile));
+
+        [Fact]
+        public async Task AVerifiedWalkInSavedThroughTheVisitorFormIsCheckedInAndBecomesAContact()
+        {
+            var client = await FormClientAsync();
+            var (formId, appId) = SeedForm(VisitorFields, (Providers + "Visitorphoneverifypreaction", 1), (Providers + "VisitorStageChangeAndUpDateContacts", 2));
+            var mobile = Mobile();
+
+            var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Eve Ray", mobilenumber = mobile, visitortypeid = 1, isverified = "true", installedappid = appId }));
+
+            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
+            Assert.Equal("CheckIn", VisitorOf(mobile, "ss.stagestatusname"));
+            Assert.Equal("Eve Ray", TenantSql("select contactname from galmeliocrm_contacts where contactid = @c", ("c", VisitorOf(mobile, "v.contactid"))));
+        }
+
+        [Fact]
+        public async Task AnUnverifiedWalkInIsRefusedButAPreInviteIsSavedAsPreInvitedWithoutAContact()
+        {
+            var client = await FormClientAsync();
+            var (formId, appId) = SeedForm(VisitorFields, (Providers + "Visitorphoneverifypreaction", 1), (Providers + "VisitorStageChangeAndUpDateContacts", 2));
+            var (walkIn, preInvite) = (Mobile(), Mobile());
+
+            var refused = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Eve Ray", mobilenumber = walkIn, visitortypeid = 1, isverified = "false", installedappid = appId }));
+            var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Flo Sun", mobilenumber = preInvite, visitortypeid = 2, isverified = "false", installedappid = appId }));
+
+            Assert.Equal(("Please Verify Mobile Number", null), (refused.GetProperty("message").GetString(), VisitorOf(walkIn, "v.visitorid")));
+            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
+            Assert.Equal(("Pre-Invite", 0L), (VisitorOf(preInvite, "ss.stagestatusname"), VisitorOf(preInvite, "v.contactid")));
+        }
+
         [Fact]
         public async Task AVisitorIsFoundByCodeWithItsHostAndStageUnlessCheckedOutOrUnknown()
         {

@@ -27,10 +27,12 @@ namespace Ellano.Data.Sql
         }
 
         /// <summary>
-        /// Writes the key value given instead of letting the database assign one.
+        /// Writes the key value given instead of letting the database assign one; an id of 0 keeps
+        /// a key the values already hold (a row saved with its key among its values).
         /// </summary>
         public Insert AssignPk(object id)
         {
+            if (_values.ContainsKey(_pkColumn) && (id == null || id.ToString() == "0")) return this;
             _values[_pkColumn] = id;
             return this;
         }

@@ -240,9 +240,9 @@ namespace Ellano.Platform.Forms.Managers
             var controlResult = new ActionResponse<Providers.FormActionResponse>();
             var obj = new System.Dynamic.ExpandoObject();
             dynamic actionProvExpando = new System.Dynamic.ExpandoObject();
-            // Email providers all get this one wrapper, holding the doc parameters and the
-            // original request object. Because of that, output from an earlier provider never
-            // reaches them as input. Types other than EmailDocument and PreAction get no
+            // Post actions (EmailDocument) all get this one wrapper, holding the doc parameters
+            // and the original request object. Because of that, output from an earlier provider
+            // never reaches them as input. Types other than these and PreAction get no
             // RequestObject at all.
             if (ProviderType == Enums.FormActionProvider.EmailDocument)
             {

@@ -496,6 +496,9 @@ namespace Ellano.Platform.Forms.Managers
                     if (!parameters.ContainsKey("statusid"))
                         parameters["statusid"] = 0;
                 }
+                // A new record of the app's default doc type enters the app's first stage (or the posted one).
+                if (entityCount == 0 && appDoctype.IsDefault)
+                    parameters = await AssignStageIdAsync(srequest, objDict, installedAppId, forminfo, parameters);
 
                 bool isIdentity = pkprop != null ? pkprop.IsIdentity : first.IsIdentity;
                 var entityOptions = new EntityOptions

@@ -89,9 +89,10 @@ namespace Ellano.Platform.Forms.Enums
         RuleAction = 3,
 
         /// <summary>
-        /// Email provider: it gets the doc parameters and the request object (FormManager).
+        /// The post action's name where FormManager hands it the doc parameters and the request
+        /// object (DocParameters, RequestObj), which the post-action providers read.
         /// </summary>
-        EmailDocument = 4
+        EmailDocument = 2
     }
 
     /// <summary>
