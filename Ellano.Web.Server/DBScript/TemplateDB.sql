@@ -6405,7 +6405,9 @@ create table if not exists galmeliocrm_visitorcheckout (
     createdby bigint default 0,
     createddate timestamp default now(),
     versionguid text,
-    statusid integer default 0
+    statusid integer default 0,
+    lastupdatedby bigint default 0,
+    lastupdateddate timestamp default now()
 );
 
 -- 033 AutomationUtilities (J15): the workflow columns AutomationWorkFlow reads and the to-do flags

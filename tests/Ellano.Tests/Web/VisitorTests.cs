@@ -136,6 +136,39 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task FeedbackThroughItsFormChecksAKnownVisitorOutWithTheRating()
+        {
+            var client = await FormClientAsync();
+            var (formId, appId) = SeedForm(new[] { ("uniqueid", (string)null), ("feedbackrating", null) }, (Providers + "FeedBackPostActionProvider", 2));
+            var code = Code();
+            var id = SeedVisitor(code, Mobile());
+            TenantSql("update galmeliocrm_visitors set installedappid = @a where visitorid = @v", ("a", appId), ("v", id));
+
+            var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { uniqueid = code, feedbackrating = "{\"Comments\":\"Fine\",\"Rating\":\"4\"}" }));
+            var unknown = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { uniqueid = "NOPE", feedbackrating = "{\"Comments\":\"Odd\"}" }));
+
+            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
+            Assert.Equal("CheckOut", TenantSql("select ss.stagestatusname from galmeliocrm_visitors v join ellano_stages s on s.stageid = v.stageid join ellano_stagestatus ss on ss.stagestatusid = s.stagestatusid where visitorid = @v", ("v", id)));
+            Assert.Equal("Fine 4", TenantSql("select comments || ' ' || rating from galmeliocrm_visitorcheckout where visitorid = @v", ("v", id)));
+            Assert.True(unknown.GetProperty("status").GetInt32() == 0, unknown.ToString());
+            Assert.Equal(0L, TenantSql("select count(*) from galmeliocrm_visitorcheckout where comments = 'Odd'"));
+        }
+
+        [Fact]
+        public async Task BeenHereThroughItsFormRecordsTheVisitorsAgreementOnly()
+        {
+            var client = await FormClientAsync();
+            var (formId, _) = SeedForm(new[] { ("mobilenumber", (string)null) }, (Providers + "UpdateVisitorBeenHerePreAction", 1));
+            var id = SeedVisitor(Code(), Mobile());
+            var visitors = TenantSql("select count(*) from galmeliocrm_visitors");
+
+            var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { mobilenumber = id.ToString() }));
+
+            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
+            Assert.Equal((true, visitors), (TenantSql("select agreement from galmeliocrm_visitors where visitorid = @v", ("v", id)), TenantSql("select count(*) from galmeliocrm_visitors")));
+        }
+
+        [Fact]
         public async Task AVisitorIsFoundByCodeWithItsHostAndStageUnlessCheckedOutOrUnknown()
         {
             var client = await ClientAsync();

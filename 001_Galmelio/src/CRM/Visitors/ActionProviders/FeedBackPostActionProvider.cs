@@ -70,7 +70,7 @@ namespace Galmelio.CRM.Visitors.ActionProviders
 
                 // When no previous visit matches the unique id, nothing is updated or saved and
                 // the call still returns success.
-                if (visitorResponse != null)
+                if (visitorResponse.Result != null)
                 {
                     var visitorId = System.Convert.ToInt64(visitorResponse.Result.VisitorId);
                     var visitorDataSet = new Select("galmeliocrm_visitors")
