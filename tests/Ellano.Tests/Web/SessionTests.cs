@@ -78,6 +78,27 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ASupportAnonymousLoginIsTheTenantsAnonymousUser()
+        {
+            var response = await _program.Anonymous().PostAsync("Account/SupportAnonymousLoginAsync/1", null);
+            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("result");
+
+            Assert.Equal("Anonymous User", json.GetProperty("name").GetString());
+            Assert.True(await ValidAsync("Bearer", json.GetProperty("sessionId").GetString()));
+        }
+
+        [Fact]
+        public async Task AUserTokenWithATenantGivesASessionInThatTenant()
+        {
+            var ellanoId = (string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", ProgramFixture.AdminUserName);
+
+            var json = (await _program.Anonymous().GetFromJsonAsync<JsonElement>($"Account/GenerateSession/Token/{ellanoId}/tid/1")).GetProperty("result");
+
+            Assert.Equal(1, json.GetProperty("tenantId").GetInt64());
+            Assert.True(await ValidAsync("Bearer", json.GetProperty("sessionId").GetString()));
+        }
+
+        [Fact]
         public async Task ATenantNameGivesItsAdminASessionAndAnUnknownOneNone()
         {
             var known = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GenerateSession/TenantName/" + TemplateTenant);
