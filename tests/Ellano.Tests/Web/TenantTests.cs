@@ -127,6 +127,21 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AUsersDeviceIsSavedOnceByItsUniqueIdWithItsLatestToken()
+        {
+            var client = await _program.LoginAsAdminAsync();
+            Assert.True((await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform.Common.Managers.CommonManager, Ellano.Web.Server"), null)).IsSuccessStatusCode);
+            var device = Guid.NewGuid().ToString("N");
+
+            await client.PostAsJsonAsync("apis/v4/ellano/common/platform/saveuserdevices", new { DeviceName = "Phone", DeviceUniqueId = device, Token = "first" });
+            var saved = JsonDocument.Parse(await (await client.PostAsJsonAsync("apis/v4/ellano/common/platform/saveuserdevices", new { DeviceName = "Phone", DeviceUniqueId = device, Token = "second" })).Content.ReadAsStringAsync()).RootElement;
+
+            Assert.Equal(0, saved.GetProperty("status").GetInt32());
+            Assert.Equal("1 second", Sql("select count(*) || ' ' || max(token) from ellanocommon_userdevices where deviceuniqueid = @v", device));
+            Assert.Equal(Sql("select username from ellanocommon_users where email = @v", ProgramFixture.AdminUserName), Sql("select ellanoid from ellanocommon_userdevices where deviceuniqueid = @v", device));
+        }
+
+        [Fact]
         public async Task SwitchingToSecondaryDataIsKeptOnTheUsersTenant()
         {
             var client = await _program.LoginAsAdminAsync();
