@@ -99,9 +99,9 @@ namespace Ellano.Tests.Web
 
         private const string Providers = "Galmelio.CRM.Visitors.ActionProviders.";
 
-        /// <summary>The visitor form: its key, name, number, type (saved as visitortype), app and the form-only isverified.</summary>
+        /// <summary>The visitor form: its key, name, number, type (saved as visitortype), app, host and the form-only isverified.</summary>
         private static readonly (string, string)[] VisitorFields =
-            { ("visitorid", "visitorid"), ("fullname", "fullname"), ("mobilenumber", "mobilenumber"), ("visitortypeid", "visitortype"), ("installedappid", "installedappid"), ("isverified", null) };
+            { ("visitorid", "visitorid"), ("fullname", "fullname"), ("mobilenumber", "mobilenumber"), ("visitortypeid", "visitortype"), ("installedappid", "installedappid"), ("employeeid", "employeeid"), ("isverified", null) };
 
         private static object VisitorOf(string mobile, string column) => TenantSql(
             $"select {column} from galmeliocrm_visitors v left join ellano_stages s on s.stageid = v.stageid left join ellano_stagestatus ss on ss.stagestatusid = s.stagestatusid where mobilenumber = @m", ("m", mobile));
@@ -113,9 +113,14 @@ namespace Ellano.Tests.Web
             var (formId, appId) = SeedForm(VisitorFields, (Providers + "Visitorphoneverifypreaction", 1), (Providers + "VisitorStageChangeAndUpDateContacts", 2));
             var mobile = Mobile();
 
-            var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Eve Ray", mobilenumber = mobile, visitortypeid = 1, isverified = "true", installedappid = appId }));
+            var host = TenantSql("insert into galmeliocrm_employees (firstname, lastname) values ('Ann', 'Lee') returning employeeid");
+
+            var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Eve Ray", mobilenumber = mobile, visitortypeid = 1, isverified = "true", installedappid = appId, employeeid = host }));
+
+            var found = Result(await Json(await client.GetAsync(Visitors + "getinstallappid/visitorid/" + saved.GetProperty("result"))));
 
             Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
+            Assert.Equal(("Eve Ray", "AnnLee", appId), (found.GetProperty("FullName").GetString(), found.GetProperty("HostName").GetString(), found.GetProperty("Installedappid").GetInt64()));
             Assert.Equal("CheckIn", VisitorOf(mobile, "ss.stagestatusname"));
             Assert.Equal("Eve Ray", TenantSql("select contactname from galmeliocrm_contacts where contactid = @c", ("c", VisitorOf(mobile, "v.contactid"))));
         }
