@@ -1,5 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
+using MongoDB.Bson;
+using MongoDB.Driver;
 using Npgsql;
 using Xunit;
 
@@ -29,10 +31,10 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>POST Account/RegisterTenant copying the template tenant; returns the owner's e-mail.</summary>
-        private async Task<string> RegisterTenantAsync()
+        internal static async Task<string> RegisterTenantAsync(ProgramFixture program)
         {
             var email = "o" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
-            var response = await _program.Anonymous().PostAsJsonAsync("Account/RegisterTenant", new
+            var response = await program.Anonymous().PostAsJsonAsync("Account/RegisterTenant", new
             {
                 UserName = "", Password, ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999), TenantId = 0,
                 FirstName = "Tenant", LastName = "Owner", Email = email, TenantName = "Tenant " + email,
@@ -46,7 +48,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task ARegisteredTenantGetsItsDatabaseAndItsOwnerLogsIn()
         {
-            var email = await RegisterTenantAsync();
+            var email = await RegisterTenantAsync(_program);
 
             var client = await _program.LoginAsync(email, Password);
 
@@ -54,6 +56,74 @@ namespace Ellano.Tests.Web
                 "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", email));
             var session = await client.GetFromJsonAsync<JsonElement>("Account/GetMySessions");
             Assert.Equal(tenantId, session[0].GetProperty("tenantId").GetInt64());
+        }
+
+        [Fact]
+        public async Task TryingNowTakesAnAllocatedEmptyTenantForItsNewOwner()
+        {
+            var owner = await RegisterTenantAsync();
+            var tenantId = Convert.ToInt64(Sql("select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", owner));
+            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
+            // The pool of empty tenants made ahead of time holds this one.
+            Sql($"insert into ellanocommon_allocatedtenants (isallocated, issuccess, tenantname, tenantid) values (false, true, @v, {tenantId})", tenantDb);
+            var email = "t" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
+
+            var response = await _program.Anonymous().PostAsJsonAsync("Account/AllocateEmptyTenantAsync", new
+            {
+                Email = email, Password, FirstName = "Trying", ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999), TenantName = "Tried " + email,
+            });
+            var phone = (string)Sql("select contactnumber from ellanocommon_users where email = @v", owner);
+            var existing = await _program.Anonymous().PostAsJsonAsync("Account/AllocateEmptyTenantAsync", new { Email = owner, Password, ContactNumber = phone, TenantName = "Again" });
+            Sql($"delete from ellanocommon_allocatedtenants where tenantid = {tenantId}");
+
+            Assert.Equal(0, JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("status").GetInt32());
+            Assert.Equal("Tried " + email, Sql(tenantDb, $"select tenantname from ellano_tenants where tenantid = {tenantId}", null));
+            Assert.Equal("Trying", Sql(tenantDb, "select username from ellanocmn_users where emailaddress = @v", email));
+            Assert.Contains("Already exists", JsonDocument.Parse(await existing.Content.ReadAsStringAsync()).RootElement.GetProperty("message").GetString());
+        }
+
+        [Fact]
+        public async Task ATenantsUserIsFoundWithItsTenantByPhoneOrEmail()
+        {
+            var email = "f" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
+            var phone = "9" + Random.Shared.NextInt64(100000000, 999999999);
+            // A tenant's user in the common document store, as 032 UsersActionProvider saves it (SaveNsUserAsync).
+            new MongoClient(ProgramFixture.Mongo).GetDatabase(ProgramFixture.CommonNsDb).GetCollection<BsonDocument>("ellanocmn_users").InsertOne(new BsonDocument
+            {
+                { "_id", ObjectId.GenerateNewId().ToString() }, { "PhoneNumber", phone }, { "EmailAddress", email }, { "DefaultTenantId", 1L }, { "RefId", 1L }, { "TenantName", "Test_Tenant" },
+            });
+            var client = _program.Anonymous();
+
+            var byEmail = await client.GetFromJsonAsync<JsonElement>("Account/GetTenants/" + email);
+            var byPhone = await client.GetFromJsonAsync<JsonElement>("Account/GetTenants/" + phone);
+            var unknown = await client.GetFromJsonAsync<JsonElement>("Account/GetTenants/nobody@tenant.example");
+
+            Assert.Equal("Test_Tenant", Assert.Single(byEmail.GetProperty("result").EnumerateArray()).GetProperty("tenantName").GetString());
+            Assert.Equal(email, Assert.Single(byPhone.GetProperty("result").EnumerateArray()).GetProperty("emailAddress").GetString());
+            Assert.Empty(unknown.GetProperty("result").EnumerateArray());
+        }
+
+        [Fact]
+        public async Task ADomainsSettingsSavedByTheAdminAreGivenToItsLoginPage()
+        {
+            var client = await _program.LoginAsAdminAsync();
+            Assert.True((await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform.Common.Managers.CommonManager, Ellano.Web.Server"), null)).IsSuccessStatusCode);
+            const string common = "apis/v4/ellano/platform/common/";
+            async Task<JsonElement> Post(string method, object body) => JsonDocument.Parse(await (await client.PostAsJsonAsync(common + method, body)).Content.ReadAsStringAsync()).RootElement;
+            async Task<long> Option(string method, string term) => Convert.ToInt64(JsonDocument.Parse((await client.GetFromJsonAsync<JsonElement>($"{common}{method}/term/{term}/authtoken/undefined"))
+                .GetProperty("result").GetString()).RootElement[0].GetProperty("value").GetString());
+            var name = "Logo" + Guid.NewGuid().ToString("N")[..8];
+            Assert.Equal(0, (await Post("savesettingtype", new { SettingTypeName = name })).GetProperty("status").GetInt32());
+            var type = await Option("settingtypeautocomplete", name);
+            // A domain setting stores its type's Index: the type's own id.
+            await Post("savesettingtype", new { SettingTypeId = type, SettingTypeName = name, Index = type });
+            await Post("savedomain", new { DomainUrl = "localhost" });
+
+            var saved = await Post("savedomainsettings", new { DomainId = await Option("domainsautocomplete", "localhost"), SettingTypeId = type, SettingValue = "logo.png" });
+            var domain = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/Domain");
+
+            Assert.Equal(0, saved.GetProperty("status").GetInt32());
+            Assert.Contains(domain.GetProperty("result").EnumerateArray(), d => d.GetProperty("settingtypeName").GetString() == name && d.GetProperty("settingValue").GetString() == "logo.png");
         }
 
         [Fact]
@@ -80,10 +150,31 @@ namespace Ellano.Tests.Web
             Assert.Equal("", await client.GetStringAsync("account/tenants/validatechildtenants"));
         }
 
+        private static string TemplateDb() => new NpgsqlConnectionStringBuilder((string)Sql("select rdbconstr from ellanocommon_tenants where tenantid = 1")).Database;
+
+        [Fact]
+        public async Task TheLinesOfBusinessAreTheOrganisationTagGroupsAndTheirTags()
+        {
+            var name = "Lob" + Guid.NewGuid().ToString("N")[..8];
+            // The CRM organisations' tag category, one of its groups and a tag in it, as the CRM app makes them.
+            var category = Convert.ToInt64(Sql(TemplateDb(), "insert into ellanocmn_tagcategories (categoryname, uniquekey, statusid) values ('Organizations', @v, 1) returning tagcategoryid",
+                "Galmelio_Platform_Crm_Crm_TagCategory_Organizations"));
+            var group = Convert.ToInt64(Sql(TemplateDb(), "insert into ellanocmn_taggroups (groupname, statusid) values (@v, 1) returning taggroupid", name));
+            Sql(TemplateDb(), $"insert into ellanocmn_tags (tagname, tagcategoryid, taggroupid, statusid) values (@v, {category}, {group}, 1)", name + "Tag");
+            var client = _program.Anonymous();
+
+            var lobs = await client.GetFromJsonAsync<JsonElement>("Account/getlobs/1");
+            var tags = await client.GetFromJsonAsync<JsonElement>($"Account/getchildlobs/{group}/1");
+
+            Assert.Equal(category, lobs.GetProperty("result").GetProperty("tagCategoryId").GetInt64());
+            Assert.Contains(lobs.GetProperty("result").GetProperty("taggroups").EnumerateArray(), g => g.GetProperty("groupName").GetString() == name);
+            Assert.Equal(name + "Tag", Assert.Single(tags.GetProperty("result").EnumerateArray()).GetProperty("label").GetString());
+        }
+
         [Fact]
         public async Task AnOwnerRegisteredIntoASecondTenantSwitchesToIt()
         {
-            var email = await RegisterTenantAsync();
+            var email = await RegisterTenantAsync(_program);
             var ellanoId = (string)Sql("select username from ellanocommon_users where email = @v", email);
             var template = Convert.ToInt64(Sql("select min(tenantid) from ellanocommon_tenants"));
             var templateDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {template}")).Database;
