@@ -237,6 +237,16 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task CheckMobileNumberAnswersThatTheNumberAndEmailAreTaken()
+        {
+            var client = await ClientAsync();
+
+            var answer = await Json(await client.PostAsync(Visitors + "checkmobilenumber/mobilenumber/" + Mobile() + "/emailid/none", null));
+
+            Assert.Equal((2, "Mobile Number And Email Id Alredy Exit"), (answer.GetProperty("status").GetInt32(), answer.GetProperty("message").GetString()));
+        }
+
+        [Fact]
         public async Task ACapturedImageBecomesTheVisitorsPhoto()
         {
             var client = await ClientAsync();
