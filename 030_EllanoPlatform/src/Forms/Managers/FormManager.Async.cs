@@ -496,7 +496,7 @@ namespace Ellano.Platform.Forms.Managers
                     if (!parameters.ContainsKey("statusid"))
                         parameters["statusid"] = 0;
                 }
-                // A new record of the app's default doc type enters the app's first stage (or the posted one).
+                // A new record of the app's default doc type enters the app's default stage (or the posted stagename's).
                 if (entityCount == 0 && appDoctype.IsDefault)
                     parameters = await AssignStageIdAsync(srequest, objDict, installedAppId, forminfo, parameters);
 
