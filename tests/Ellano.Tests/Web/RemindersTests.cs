@@ -133,7 +133,6 @@ namespace Ellano.Tests.Web
             var app = TenantSql("with a as (insert into ellano_installedapps default values returning installedappid), s as (insert into ellano_stagestatus default values returning stagestatusid) " +
                 "insert into ellano_stages (stagename, installedappid, stagestatusid, tenantid, statusid) select n, installedappid, stagestatusid, @t, 1 from a, s, unnest(array['Draft', 'Active']) n returning installedappid",
                 session.GetProperty("tenantId").GetInt64());
-            const string Instant = "apis/v4/ellano/instantreminders/platform/";
             var reminder = new Dictionary<string, object> { ["Subject"] = "Renewals", ["Body"] = "Your plan renews soon", ["ReportId"] = 1, ["InstalledAppId"] = app, ["ActionId"] = action.GetProperty("ActionId").GetInt64(), ["Users"] = "|Phone|", ["ReminderFilters"] = Array.Empty<object>(), ["DefaultReminderReport"] = new { } };
 
             var saved = JsonDocument.Parse((await Json(await client.PostAsJsonAsync(Instant + "saveinstantreminder", reminder))).GetProperty("result").GetString()).RootElement;
@@ -152,6 +151,22 @@ namespace Ellano.Tests.Web
             Assert.Contains("Report Is Mandatory", refused.ToString());
         }
 
+        private const string Instant = "apis/v4/ellano/instantreminders/platform/";
+        private const string InstantRemindersReport = "Ellano_CustomerSuccess_Communications_Reminders_AppReport_InstantReminders";
+
+        /// <summary>An instant reminder row (@v: its RefGuid) with its action, stage and report.</summary>
+        private const string Copy = "with a as (insert into ellanoautomation_actions (actionname) values ('Send WhatsApp') returning actionid), s as (insert into ellano_stages (stagename) values ('Draft') returning stageid), " +
+            "r as (insert into ellanoanalytics_reports (uniqueid) values ('" + InstantRemindersReport + "') returning reportid) insert into ellanocommunications_instantreminders " +
+            "(subject, reportid, actionid, stageid, reminderstatus, refguid, tenantid) select 'Renewals ' || @v, reportid, actionid, stageid, 1, @v, @t from a, s, r returning instantreminderid";
+
+        /// <summary>A tenant registered beside the template tenant; its id.</summary>
+        private async Task<long> OtherTenantAsync()
+        {
+            var owner = await TenantTests.RegisterTenantAsync(_program);
+            return Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
+                "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
+        }
+
         /// <summary>
         /// An instant reminder sent to all tenants is activated in each other tenant holding it (by
         /// its RefGuid) under that tenant's admin; the caller's own tenant is left out.
@@ -161,20 +176,37 @@ namespace Ellano.Tests.Web
         {
             var (client, session) = await AdminAsync();
             await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
-            var owner = await TenantTests.RegisterTenantAsync(_program);
-            var other = Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
-                "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
+            var other = await OtherTenantAsync();
             var refGuid = Guid.NewGuid().ToString();
-            const string Copy = "with a as (insert into ellanoautomation_actions (actionname) values ('Send WhatsApp') returning actionid), s as (insert into ellano_stages (stagename) values ('Draft') returning stageid) " +
-                "insert into ellanocommunications_instantreminders (subject, reportid, actionid, stageid, reminderstatus, refguid, tenantid) select 'Renewals', 1, actionid, stageid, 1, @v, @t from a, s returning instantreminderid";
             TenantSql(Copy, session.GetProperty("tenantId").GetInt64(), refGuid);
             TenantSql(Copy, other, refGuid);
 
-            await client.PostAsync("apis/v4/ellano/instantreminders/platform/SendInstantReminderToAllTenants/RefGuid/" + refGuid, null);
+            await client.PostAsync(Instant + "SendInstantReminderToAllTenants/RefGuid/" + refGuid, null);
 
             const string Status = "select reminderstatus from ellanocommunications_instantreminders where refguid = @v";
             Assert.Equal(2, TenantSql(Status, other, refGuid));
             Assert.Equal(1, TenantSql(Status, session.GetProperty("tenantId").GetInt64(), refGuid));
+        }
+
+        /// <summary>
+        /// An exported instant reminder imported into all tenants is saved, as a draft, in each
+        /// other tenant that holds its report (matched by the report's unique id).
+        /// </summary>
+        [Fact]
+        public async Task AnExportedInstantReminderIsImportedIntoTheOtherTenant()
+        {
+            var (client, session) = await AdminAsync();
+            await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
+            var other = await OtherTenantAsync();
+            TenantSql("insert into ellanoanalytics_reports (uniqueid) values (@v) returning reportid", other, InstantRemindersReport);
+            var refGuid = Guid.NewGuid().ToString();
+            var id = TenantSql(Copy, session.GetProperty("tenantId").GetInt64(), refGuid);
+            var xml = (await Json(await client.GetAsync(Instant + "ExportInstantReminder/InstantReminderId/" + id))).GetProperty("result").GetString();
+
+            var imported = await Json(await client.PostAsync(Instant + "ImportToAllTenants/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", "reminders.xml" } }));
+
+            Assert.True(imported.GetProperty("status").GetInt32() == 0, imported.ToString());
+            Assert.Equal(1, TenantSql("select count(*) from ellanocommunications_instantreminders where subject = 'Renewals ' || @v and reminderstatus = 1", other, refGuid));
         }
 
         /// <summary>

@@ -775,7 +775,7 @@ namespace Ellano.Platform.Communications.Reminders.Managers
                         //Generate Admin Auth for the particular tenant
                         srequest.Identity = await _usermanager.GenerateAdminAuthenticationAsync(tenantid.TenantId);
 
-                        await ImportInstantRemindersAsync(arequest, objList);
+                        await ImportInstantRemindersAsync(new ActionRequest() { Identity = srequest.Identity }, objList);
                     }
                     catch (Exception ex)
                     {
@@ -843,7 +843,7 @@ namespace Ellano.Platform.Communications.Reminders.Managers
             {
                 foreach (var reminder in reminders.InstantReminders)
                 {
-                    Requests.InstantReminder reqobj = new Requests.InstantReminder();
+                    Requests.InstantReminder reqobj = new Requests.InstantReminder() { DefaultReminderReport = new Requests.DefaultReminderReport() };
 
                     // A reminder whose RefGuid already exists is updated in place. Otherwise the
                     // id stays 0 and a new one is inserted, keeping the imported RefGuid only if
