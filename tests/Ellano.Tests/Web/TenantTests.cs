@@ -61,7 +61,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task TryingNowTakesAnAllocatedEmptyTenantForItsNewOwner()
         {
-            var owner = await RegisterTenantAsync();
+            var owner = await RegisterTenantAsync(_program);
             var tenantId = Convert.ToInt64(Sql("select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", owner));
             var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
             // The pool of empty tenants made ahead of time holds this one.
