@@ -129,5 +129,19 @@ namespace Ellano.Tests.Web
             Assert.Equal(onHold, approved.GetProperty("StageId").GetInt64());
             Assert.Equal("Within limits", approved.GetProperty("Remarks").GetString());
         }
+
+        [Fact]
+        public async Task AWhatsAppSenderIsListedWithItsProvidersUrl()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Communications.Whatsapp.Managers.WhatsappManager");
+            var sender = "Sales desk " + Guid.NewGuid();
+            ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "with p as (insert into ellanocommunications_whatsappproviders (providername, outgoingurl) values ('Gateway', 'http://127.0.0.1:9/send') returning providerid) " +
+                "insert into ellanocommunications_whatsappsenders (sendername, apikey, isdefault, providerid) select @u, 'key-1', true, providerid from p", sender);
+
+            var senders = Result(await Json(await client.GetAsync("apis/v4/ellano/communications/whatsapp/GetWhatsAppSenders")));
+
+            var listed = senders.EnumerateArray().Single(s => s.GetProperty("SenderName").GetString() == sender);
+            Assert.Equal("http://127.0.0.1:9/send", listed.GetProperty("OutGoingUrl").GetString());
+        }
     }
 }
