@@ -3,6 +3,7 @@ using Ellano.Platform.Data;
 
 namespace Ellano.Platform.DataSources.Entities
 {
+    [Audit(false)]
     internal class MethodProviderEntity : BaseEntity, IEntity<long>
     {
         #region Entity Properties

@@ -339,12 +339,26 @@ namespace Ellano.Platform.Server
         {
         }
 
+        private static readonly System.Threading.AsyncLocal<bool> _processingAudits = new System.Threading.AsyncLocal<bool>();
+        private static readonly System.Threading.SemaphoreSlim _auditProcessing = new System.Threading.SemaphoreSlim(1, 1);
+
         private async Task InvokeAudits(Request request)
         {
             AppIdentity identity = request.Identity;
             ActionRequest arequest = new ActionRequest() { Identity = identity, TransactionId = request.TransactionId, Transaction = request.Transaction };
             IAuditManager auditmanager = DependencyConfig.Resolve<IAuditManager>();
+            bool pooled = AuditPool.Fetch(request.TransactionId.ToString()) != null;
             await auditmanager.SaveAuditsAsync(arequest);
+            // The saved audits are handed on (marked completed and processed into record events and
+            // rules) under the committed transaction's id: the comment the save makes begins a
+            // transaction of its own on arequest. The processing's own commits (rule actions…) are
+            // not handed on again, and one processing runs at a time, so none processes another's
+            // audits twice.
+            if (!pooled || _processingAudits.Value) return;
+            _processingAudits.Value = true;
+            await _auditProcessing.WaitAsync();
+            try { await auditmanager.UpdateTransactionAuditsAsync(new ActionRequest() { Identity = identity, TransactionId = request.TransactionId }); }
+            finally { _auditProcessing.Release(); }
         }
 
         private void OnTransactionCommitting(Request request)

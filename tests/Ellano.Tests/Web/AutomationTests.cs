@@ -37,6 +37,81 @@ namespace Ellano.Tests.Web
             Assert.Contains("Old " + code, audit["OldEntity"].AsString);
         }
 
+        /// <summary>The tasks' doc type (installed once) and the tenant's id.</summary>
+        private static (long DocType, long Tenant) TasksDocType(NpgsqlConnection connection)
+        {
+            using var common = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
+            common.Open();
+            var tenant = Convert.ToInt64(new NpgsqlCommand("select tenantid from ellanocommon_tenants order by tenantid limit 1", common).ExecuteScalar());
+            using var doctype = new NpgsqlCommand("insert into ellanoforms_doctypes (doctypename, doctypetablename, primarykeycolumn, tenantid) select 'Task', 'ellanocommunications_tasks', 'taskid', @t " +
+                "where not exists (select 1 from ellanoforms_doctypes where doctypetablename = 'ellanocommunications_tasks'); " +
+                "select doctypeid from ellanoforms_doctypes where doctypetablename = 'ellanocommunications_tasks'", connection);
+            doctype.Parameters.AddWithValue("t", tenant);
+            return (Convert.ToInt64(doctype.ExecuteScalar()), tenant);
+        }
+
+        [Fact]
+        public async Task ASavedRecordsAuditIsProcessedIntoItsCreatedEvent()
+        {
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
+            connection.Open();
+            TasksDocType(connection);
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
+            TasksApp();
+
+            var task = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Event " + Guid.NewGuid().ToString("N")[..6], StartDate = DateTime.Today });
+
+            using var logged = new NpgsqlCommand("select e.eventname from ellanoautomation_activeeventlogs l join ellanoautomation_events e on e.eventid = l.eventid where l.refguid = @g", connection);
+            logged.Parameters.AddWithValue("g", task.GetProperty("VersionGuid").GetString());
+            // The commit processes the audits without awaiting them (050 StartupBase.InvokeAudits).
+            object name = null;
+            for (var i = 0; i < 200 && (name = logged.ExecuteScalar()) == null; i++) await Task.Delay(100);
+            Assert.Equal("ellanocommunications_tasks_created", name as string);
+        }
+
+        [Fact]
+        public async Task ARuleOnCreatedTasksRemindsTheCreatorOfATaskItsConditionHolds()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
+            connection.Open();
+            var (doctype, tenant) = TasksDocType(connection);
+            // A rule on the tasks' created event whose condition (its SQL where) holds for one subject,
+            // with a Send Notification action to the task's creator.
+            using (var rule = new NpgsqlCommand("insert into ellanoautomation_events (eventname, systemname, eventtypeid, doctypeid, statusid) select @e, @e, 6, @d, 1 " +
+                "where not exists (select 1 from ellanoautomation_events where systemname = @e); " +
+                "with p as (insert into ellanoautomation_ruleproviders (ruleprovidername, doctypeid, statusid, tenantid) values (@n, @d, 1, @t) returning ruleproviderid), " +
+                "r as (insert into ellanoautomation_rules (rulename, sqlwhere, ruletypeid, ruleproviderid, statusid, tenantid) select @n, @w, 1, ruleproviderid, 1, @t from p returning ruleid), " +
+                "a as (insert into ellanoautomation_actions (actionname, assemblyname, statusid) values ('Send Notification', 'Ellano.Platform.Automation.Providers.AutomationProviders.NotificationAutomationProvider', 1) returning actionid), " +
+                "ra as (insert into ellanoautomation_ruleactions (ruleid, actionid, ruleactionname, users, secondaryusers, bstring1, bstring2, statusid, executestatusid, tenantid) " +
+                "select ruleid, actionid, @n, 'createdby', '', @n || ' {{subject}}', 'A task', 1, 2, @t from r, a returning ruleid) " +
+                "insert into ellanoautomation_ruleevents (ruleid, eventid) select ruleid, (select eventid from ellanoautomation_events where systemname = @e) from ra", connection))
+            {
+                rule.Parameters.AddWithValue("e", "ellanocommunications_tasks_created");
+                rule.Parameters.AddWithValue("n", "Rule " + code);
+                rule.Parameters.AddWithValue("w", $"subject = 'Fire {code}'");
+                rule.Parameters.AddWithValue("d", doctype);
+                rule.Parameters.AddWithValue("t", tenant);
+                rule.ExecuteNonQuery();
+            }
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
+            await RefreshedAsync(_program, "Ellano.Platform.Reminders.Managers.ReminderManager");
+            TasksApp();
+
+            var held = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Hold " + code, StartDate = DateTime.Today });
+            var fired = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Fire " + code, StartDate = DateTime.Today });
+
+            // Rules run when the commit has processed both tasks' audits into completed event logs.
+            using var done = new NpgsqlCommand("select count(*) from ellanoautomation_activeeventlogs where refguid in (@h, @f) and eventlogstatusid = 3", connection);
+            done.Parameters.AddWithValue("h", held.GetProperty("VersionGuid").GetString());
+            done.Parameters.AddWithValue("f", fired.GetProperty("VersionGuid").GetString());
+            for (var i = 0; i < 200 && Convert.ToInt64(done.ExecuteScalar()) < 2; i++) await Task.Delay(100);
+            var list = JsonDocument.Parse(await client.GetStringAsync("apis/v4/ellano/reminders/platform/getuserreminders/pageindex/0")).RootElement;
+            var subjects = JsonDocument.Parse(list.GetProperty("result").GetString()).RootElement.EnumerateArray()
+                .Select(r => r.GetProperty("Subject").GetString()).Where(s => s.StartsWith("Rule " + code));
+            Assert.Equal(new[] { $"Rule {code} Fire {code}" }, subjects);
+        }
+
         [Fact]
         public async Task AWorkflowsProgressCountsTheToDosWhoseQueryFindsRows()
         {
