@@ -70,6 +70,33 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AnUpdatedTasksChangedPropertyIsLoggedAsItsUpdatedEventWithTheOldAndNewValues()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
+            connection.Open();
+            var (doctype, tenant) = TasksDocType(connection);
+            using (var property = new NpgsqlCommand("insert into ellanoforms_docproperties (doctypeid, docpropertyname, tenantid) select @d, 'subject', @t " +
+                "where not exists (select 1 from ellanoforms_docproperties where doctypeid = @d and docpropertyname = 'subject')", connection))
+            {
+                property.Parameters.AddWithValue("d", doctype);
+                property.Parameters.AddWithValue("t", tenant);
+                property.ExecuteNonQuery();
+            }
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
+            TasksApp();
+            var task = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Old " + code, StartDate = DateTime.Today });
+
+            await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, TaskId = task.GetProperty("TaskId").GetInt64(), Subject = "New " + code, StartDate = DateTime.Today });
+
+            using var logged = new NpgsqlCommand("select e.eventname || ' ' || l.oldvalue from ellanoautomation_activeeventlogs l join ellanoautomation_events e on e.eventid = l.eventid where l.newvalue = @n", connection);
+            logged.Parameters.AddWithValue("n", "New " + code);
+            object name = null;
+            for (var i = 0; i < 200 && (name = logged.ExecuteScalar()) == null; i++) await Task.Delay(100);
+            Assert.Equal("ellanocommunications_tasks_subject_updated Old " + code, name as string);
+        }
+
+        [Fact]
         public async Task ARuleOnCreatedTasksRemindsTheCreatorOfATaskItsConditionHolds()
         {
             var code = Guid.NewGuid().ToString("N")[..6];
