@@ -135,7 +135,7 @@ namespace Ellano.Tests.Web
             for (var i = 0; i < 200 && Convert.ToInt64(done.ExecuteScalar()) < 2; i++) await Task.Delay(100);
             var list = JsonDocument.Parse(await client.GetStringAsync("apis/v4/ellano/reminders/platform/getuserreminders/pageindex/0")).RootElement;
             var subjects = JsonDocument.Parse(list.GetProperty("result").GetString()).RootElement.EnumerateArray()
-                .Select(r => r.GetProperty("Subject").GetString()).Where(s => s.StartsWith("Rule " + code));
+                .Select(r => r.GetProperty("Subject").GetString()).Where(s => s?.StartsWith("Rule " + code) == true);
             Assert.Equal(new[] { $"Rule {code} Fire {code}" }, subjects);
         }
 
