@@ -186,6 +186,25 @@ namespace Ellano.Tests.Web
             Assert.Equal("Connected Forms are empty", csv.GetProperty("message").GetString());
         }
 
+        /// <summary>
+        /// Account/Refresh/controls refreshes the controls (050 Execute → 030 FormManager.RefreshControlsAsync) in
+        /// each connected tenant in the background: a missing control is made again; an unknown type is refused.
+        /// </summary>
+        [Fact]
+        public async Task ARefreshOfControlsMakesAMissingControlAgain()
+        {
+            var client = await _program.LoginAsAdminAsync();
+            const string color = "select controlname from ellanoforms_controls where controluniqueid = 'Ellano_Company_Forms_Forms_Control_Color'";
+            ProgramFixture.Sql(TenantDb, "delete from ellanoforms_controls where controluniqueid = 'Ellano_Company_Forms_Forms_Control_Color'");
+
+            var refresh = await client.GetFromJsonAsync<JsonElement>("Account/Refresh/Controls");
+            var unknown = await client.GetFromJsonAsync<JsonElement>("Account/Refresh/j7");
+
+            Assert.Equal("Controls Refresh initiated successfully !. You'll be notified !!", refresh.GetProperty("message").GetString());
+            Assert.Equal("ColorPicker", await WaitForAsync(color));
+            Assert.Equal("No Refresh Method Found", unknown.GetProperty("message").GetString());
+        }
+
         private static async Task<JsonElement> ImportAsync(HttpClient client, string fileName, string csv = "Item,Quantity\nPen,3\n", long id = 999)
         {
             var file = new MultipartFormDataContent();
