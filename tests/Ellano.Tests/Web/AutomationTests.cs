@@ -38,7 +38,7 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>The tasks' doc type (installed once) and the tenant's id.</summary>
-        private static (long DocType, long Tenant) TasksDocType(NpgsqlConnection connection)
+        internal static (long DocType, long Tenant) TasksDocType(NpgsqlConnection connection)
         {
             using var common = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
             common.Open();
@@ -96,31 +96,44 @@ namespace Ellano.Tests.Web
             Assert.Equal("ellanocommunications_tasks_subject_updated Old " + code, name as string);
         }
 
+        /// <summary>
+        /// A rule on the tasks' created event whose condition (its SQL where) holds for subject "Fire {code}",
+        /// with one action of the given columns (as 016 RuleManager reads them); gives the rule action's id.
+        /// </summary>
+        internal static long RuleOnCreatedTasks(NpgsqlConnection connection, string code, string action, string assembly, Dictionary<string, object> columns)
+        {
+            var (doctype, tenant) = TasksDocType(connection);
+            columns = new Dictionary<string, object>(columns);
+            foreach (var key in new[] { "users", "secondaryusers" }) columns.TryAdd(key, "");
+            using var rule = new NpgsqlCommand("insert into ellanoautomation_events (eventname, systemname, eventtypeid, doctypeid, statusid) select @e, @e, 6, @d, 1 " +
+                "where not exists (select 1 from ellanoautomation_events where systemname = @e); " +
+                "with p as (insert into ellanoautomation_ruleproviders (ruleprovidername, doctypeid, statusid, tenantid) values (@n, @d, 1, @t) returning ruleproviderid), " +
+                "r as (insert into ellanoautomation_rules (rulename, sqlwhere, ruletypeid, ruleproviderid, statusid, tenantid) select @n, @w, 1, ruleproviderid, 1, @t from p returning ruleid), " +
+                "a as (insert into ellanoautomation_actions (actionname, assemblyname, statusid) values (@an, @aa, 1) returning actionid), " +
+                $"ra as (insert into ellanoautomation_ruleactions (ruleid, actionid, ruleactionname, statusid, executestatusid, tenantid, {string.Join(", ", columns.Keys)}) " +
+                $"select ruleid, actionid, @n, 1, 2, @t, {string.Join(", ", columns.Keys.Select(k => "@c_" + k))} from r, a returning ruleid, ruleactionid), " +
+                "re as (insert into ellanoautomation_ruleevents (ruleid, eventid) select ruleid, (select eventid from ellanoautomation_events where systemname = @e) from ra) " +
+                "select ruleactionid from ra", connection);
+            rule.Parameters.AddWithValue("e", "ellanocommunications_tasks_created");
+            rule.Parameters.AddWithValue("n", "Rule " + code);
+            rule.Parameters.AddWithValue("w", $"subject = 'Fire {code}'");
+            rule.Parameters.AddWithValue("an", action);
+            rule.Parameters.AddWithValue("aa", assembly);
+            rule.Parameters.AddWithValue("d", doctype);
+            rule.Parameters.AddWithValue("t", tenant);
+            foreach (var column in columns) rule.Parameters.AddWithValue("c_" + column.Key, column.Value);
+            return Convert.ToInt64(rule.ExecuteScalar());
+        }
+
         [Fact]
         public async Task ARuleOnCreatedTasksRemindsTheCreatorOfATaskItsConditionHolds()
         {
             var code = Guid.NewGuid().ToString("N")[..6];
             using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
             connection.Open();
-            var (doctype, tenant) = TasksDocType(connection);
-            // A rule on the tasks' created event whose condition (its SQL where) holds for one subject,
-            // with a Send Notification action to the task's creator.
-            using (var rule = new NpgsqlCommand("insert into ellanoautomation_events (eventname, systemname, eventtypeid, doctypeid, statusid) select @e, @e, 6, @d, 1 " +
-                "where not exists (select 1 from ellanoautomation_events where systemname = @e); " +
-                "with p as (insert into ellanoautomation_ruleproviders (ruleprovidername, doctypeid, statusid, tenantid) values (@n, @d, 1, @t) returning ruleproviderid), " +
-                "r as (insert into ellanoautomation_rules (rulename, sqlwhere, ruletypeid, ruleproviderid, statusid, tenantid) select @n, @w, 1, ruleproviderid, 1, @t from p returning ruleid), " +
-                "a as (insert into ellanoautomation_actions (actionname, assemblyname, statusid) values ('Send Notification', 'Ellano.Platform.Automation.Providers.AutomationProviders.NotificationAutomationProvider', 1) returning actionid), " +
-                "ra as (insert into ellanoautomation_ruleactions (ruleid, actionid, ruleactionname, users, secondaryusers, bstring1, bstring2, statusid, executestatusid, tenantid) " +
-                "select ruleid, actionid, @n, 'createdby', '', @n || ' {{subject}}', 'A task', 1, 2, @t from r, a returning ruleid) " +
-                "insert into ellanoautomation_ruleevents (ruleid, eventid) select ruleid, (select eventid from ellanoautomation_events where systemname = @e) from ra", connection))
-            {
-                rule.Parameters.AddWithValue("e", "ellanocommunications_tasks_created");
-                rule.Parameters.AddWithValue("n", "Rule " + code);
-                rule.Parameters.AddWithValue("w", $"subject = 'Fire {code}'");
-                rule.Parameters.AddWithValue("d", doctype);
-                rule.Parameters.AddWithValue("t", tenant);
-                rule.ExecuteNonQuery();
-            }
+            // A Send Notification action to the task's creator.
+            RuleOnCreatedTasks(connection, code, "Send Notification", "Ellano.Platform.Automation.Providers.AutomationProviders.NotificationAutomationProvider",
+                new() { ["users"] = "createdby", ["bstring1"] = $"Rule {code} {{{{subject}}}}", ["bstring2"] = "A task" });
             var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
             await RefreshedAsync(_program, "Ellano.Platform.Reminders.Managers.ReminderManager");
             TasksApp();

@@ -1,4 +1,6 @@
+using System.Net;
 using System.Net.Http.Json;
+using System.Net.Sockets;
 using System.Text.Json;
 using Npgsql;
 using Xunit;
@@ -6,7 +8,7 @@ using Xunit;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Comments (034 CommentManager), call logs (002 CallManager) and tasks (014 TaskManager) on a
+    /// Comments (034 CommentManager), call logs (002 CallManager), tasks (014 TaskManager) and WhatsApp (005) on a
     /// record, through the generic route.
     /// </summary>
     [Collection("Program")]
@@ -142,6 +144,54 @@ namespace Ellano.Tests.Web
 
             var listed = senders.EnumerateArray().Single(s => s.GetProperty("SenderName").GetString() == sender);
             Assert.Equal("http://127.0.0.1:9/send", listed.GetProperty("OutGoingUrl").GetString());
+        }
+
+        [Fact]
+        public async Task ARuleOnCreatedTasksSendsTheTasksValuesByWhatsAppToTheSendersUrl()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+            probe.Stop();
+            using var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            var received = listener.GetContextAsync();
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, PlatformUtilityTests.TenantDb()));
+            connection.Open();
+            // A sender at the listener, a template, and the recipients a report on the task gives.
+            using var rows = new NpgsqlCommand("with p as (insert into ellanocommunications_whatsappproviders (providername, outgoingurl) values ('Gateway', @url) returning providerid), " +
+                "s as (insert into ellanocommunications_whatsappsenders (sendername, apikey, providerid) select @c, 'key-' || @c, providerid from p returning senderid), " +
+                "g as (insert into galmeliocommunications_templateproviders (templateprovidername) values ('WhatsApp') returning templateproviderid), " +
+                "t as (insert into galmeliocommunications_templates (templatename, templateproviderid, tenantid) select 'task_' || @c, templateproviderid, @t from g returning templateid), " +
+                "r as (insert into ellanoanalytics_reports (reportname, reportquery, statusid) values (@c, @q, 1) returning reportid) " +
+                "select s.senderid || ' ' || t.templateid || ' ' || r.reportid from s, t, r", connection);
+            rows.Parameters.AddWithValue("url", url);
+            rows.Parameters.AddWithValue("c", code);
+            rows.Parameters.AddWithValue("t", AutomationTests.TasksDocType(connection).Tenant);
+            rows.Parameters.AddWithValue("q", "select versionguid, tenantid, '919800000001' as phonenumber, '' as emailaddress from ellanocommunications_tasks");
+            var ids = ((string)rows.ExecuteScalar()).Split(' ');
+            var action = AutomationTests.RuleOnCreatedTasks(connection, code, "Send WhatsApp", "Ellano.Platform.Communications.Providers.AutomationProviders.WhatsAppAutomationProvider",
+                new() { ["bstring11"] = ids[0], ["string1"] = ids[1], ["externalreportid"] = long.Parse(ids[2]), ["string6"] = "subject" });
+            using (var recipients = new NpgsqlCommand("insert into ellanoautomation_actionrecipients (ruleactionid, userrecipients, rolerecipients, externalrecipients) values (@a, '', '', 'phonenumber')", connection))
+            {
+                recipients.Parameters.AddWithValue("a", action);
+                recipients.ExecuteNonQuery();
+            }
+            var client = await RefreshedAsync("Ellano.Platform.Communications.Managers.TaskManager");
+            PlatformUtilityTests.TasksApp();
+
+            await client.PostAsJsonAsync(Tasks + "savetask", new { RefId = 0, SeriesId = -1, Subject = "Fire " + code, StartDate = DateTime.Today });
+
+            Assert.True(await Task.WhenAny(received, Task.Delay(20000)) == received, "no message reached " + url);
+            var context = await received;
+            var message = JsonDocument.Parse(await new StreamReader(context.Request.InputStream).ReadToEndAsync()).RootElement;
+            context.Response.Close();
+            Assert.Equal("Basic key-" + code, context.Request.Headers["Authorization"]);
+            Assert.Equal("919800000001", message.GetProperty("phoneNumber").GetString());
+            Assert.Equal("task_" + code, message.GetProperty("template").GetProperty("name").GetString());
+            Assert.Equal("Fire " + code, Assert.Single(message.GetProperty("template").GetProperty("bodyValues").EnumerateArray()).GetString());
         }
     }
 }
