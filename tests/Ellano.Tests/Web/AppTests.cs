@@ -1,4 +1,5 @@
 using System.Net.Http.Json;
+using System.Text.Json;
 using Npgsql;
 using Xunit;
 
@@ -52,6 +53,23 @@ namespace Ellano.Tests.Web
             for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate")) == 0; i++)
                 await Task.Delay(500);
             Assert.Equal(1L, Sql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate"));
+        }
+
+        [Fact]
+        public async Task AnAppImportedFromItsFileIsInTheTenantsApps()
+        {
+            var client = await ClientAsync();
+            var title = "Visits" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+            var export = JsonDocument.Parse(await client.GetStringAsync(Apps + "exportapp/" + appId)).RootElement.GetProperty("result").GetString();
+            Sql($"delete from ellano_installedapps where installedappid = {appId}");
+
+            var imported = await (await client.PostAsync(Apps + "importapp/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(export), "file", title + ".xml" } })).Content.ReadAsStringAsync();
+
+            Assert.Contains("Import Process intiated", imported);
+            for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from ellano_installedapps where uniqueid = '{title}_App'")) == 0; i++)
+                await Task.Delay(500);
+            Assert.Equal(title, Sql($"select apptitle from ellano_installedapps where uniqueid = '{title}_App' and not isduplicate"));
         }
 
         [Fact]
