@@ -108,25 +108,46 @@ namespace Ellano.Tests.Web
             Assert.Equal(("New", 1, "Open"), (stage.GetProperty("StageName").GetString(), stage.GetProperty("StageIndex").GetInt32(), stage.GetProperty("StageStatusName").GetString()));
         }
 
-        [Fact]
-        public async Task ARecordMovedToAnotherStageKeepsTheChange()
+        /// <summary>An app with a default doc type (its table) and two stages, New and Won.</summary>
+        private async Task<(string Table, long AppId, long First, long Second)> StagedAppAsync(HttpClient client)
         {
-            var client = await ClientAsync();
             var table = "deals" + Guid.NewGuid().ToString("N")[..6];
             var appId = App(table);
             Sql($"create table {table} (id bigserial, versionguid varchar(50), stageid bigint, stagereasonid bigint, reason varchar(200), lastupdatedby bigint, lastupdateddate timestamp, stageupdateddate timestamp); " +
                 $"with d as (insert into ellanoforms_doctypes (doctypename, doctypetablename) values ('{table}', '{table}') returning doctypeid) update ellano_installedapps set defaultdoctypeid = d.doctypeid from d where installedappid = {appId}");
             var statusId = Sql($"insert into ellano_stagestatus (stagestatusname, refstatusid, appkeyid) values ('Open {table}', 1, {appId}) returning stagestatusid");
             async Task<long> Stage(string name) => (await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = name, ShortCode = name[..2], InstalledAppId = appId, StageStatusId = statusId }))).Result.GetProperty("StageId").GetInt64();
-            var (first, second) = (await Stage("New"), await Stage("Won"));
+            return (table, appId, await Stage("New"), await Stage("Won"));
+        }
+
+        [Fact]
+        public async Task ARecordMovedToAnotherStageKeepsTheChangeAndCannotGoBack()
+        {
+            var client = await ClientAsync();
+            var (table, appId, first, second) = await StagedAppAsync(client);
             var guid = Guid.NewGuid().ToString();
             Sql($"insert into {table} (versionguid, stageid) values ('{guid}', {first})");
 
             var changed = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = second, OldStageId = first, InstalledAppId = appId, Description = "signed" }));
+            var back = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = first, OldStageId = second, InstalledAppId = appId }));
 
             Assert.True(0 == changed.Status, changed.Body);
+            Assert.Contains("Backward Stage Change has been disabled", back.Body);
             Assert.Equal(second, Sql($"select stageid from {table} where versionguid = '{guid}'"));
             Assert.Equal($"{first}>{second} signed", Sql($"select string_agg(oldstageid || '>' || stageid || ' ' || description, ',') from ellano_stagechanges where refguid = '{guid}'"));
+        }
+
+        [Fact]
+        public async Task ABulkStageUpdateMovesEveryRecordOfTheOldStage()
+        {
+            var client = await ClientAsync();
+            var (table, appId, first, second) = await StagedAppAsync(client);
+            Sql($"insert into {table} (stageid) values ({first}), ({first}), (0)");
+
+            var moved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "bulkstageupdate", new { StageId = second, OldStageId = first, InstalledAppId = appId }));
+
+            Assert.True(0 == moved.Status, moved.Body);
+            Assert.Equal("2 moved, 1 kept", Sql($"select count(*) filter (where stageid = {second}) || ' moved, ' || count(*) filter (where stageid = 0) || ' kept' from {table}"));
         }
 
         [Fact]
