@@ -108,6 +108,19 @@ namespace Ellano.Tests.Web
             Assert.Equal(("New", 1, "Open"), (stage.GetProperty("StageName").GetString(), stage.GetProperty("StageIndex").GetInt32(), stage.GetProperty("StageStatusName").GetString()));
         }
 
+        [Fact]
+        public async Task AnAppGroupSavedWithAnAppHoldsIt()
+        {
+            var client = await ClientAsync();
+            var title = "Quotes" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+
+            var saved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "saveappgroup", new { AppGroupName = "Sales " + title, PublicGroup = true, InstalledApps = new[] { appId } }));
+
+            Assert.True(0 == saved.Status, saved.Body);
+            Assert.Equal("Sales " + title, Sql($"select g.appgroupname from ellano_installedapps a join ellano_appgroups g on g.appgroupid = a.appgroupid where a.installedappid = {appId}"));
+        }
+
         /// <summary>An app with a default doc type (its table) and two stages, New and Won.</summary>
         private async Task<(string Table, long AppId, long First, long Second)> StagedAppAsync(HttpClient client)
         {
