@@ -121,6 +121,19 @@ namespace Ellano.Tests.Web
             Assert.Equal("Sales " + title, Sql($"select g.appgroupname from ellano_installedapps a join ellano_appgroups g on g.appgroupid = a.appgroupid where a.installedappid = {appId}"));
         }
 
+        [Fact]
+        public async Task TheVersionOfAnAppByItsUniqueIdIsItsLatest()
+        {
+            var client = await ClientAsync();
+            var uniqueId = "Quotes" + Guid.NewGuid().ToString("N")[..6] + "_App";
+            Sql($"insert into ellanoapps_versions (versionno, appuniqueid, createddate) values ('1.0', '{uniqueId}', now() - interval '1 day'), ('1.2', '{uniqueId}', now()), ('1.1', '{uniqueId}', now() - interval '2 days')");
+
+            var version = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getuniqueid/uniqueid/" + uniqueId));
+
+            Assert.True(0 == version.Status, version.Body);
+            Assert.Equal("1.2", version.Result.GetProperty("VersionNo").GetString());
+        }
+
         /// <summary>An app with a default doc type (its table) and two stages, New and Won.</summary>
         private async Task<(string Table, long AppId, long First, long Second)> StagedAppAsync(HttpClient client)
         {
