@@ -1,4 +1,5 @@
 using System.Net.Http.Json;
+using System.Text.Json;
 using Npgsql;
 using Xunit;
 
@@ -55,6 +56,23 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AnAppImportedFromItsFileIsInTheTenantsApps()
+        {
+            var client = await ClientAsync();
+            var title = "Visits" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+            var export = JsonDocument.Parse(await client.GetStringAsync(Apps + "exportapp/" + appId)).RootElement.GetProperty("result").GetString();
+            Sql($"delete from ellano_installedapps where installedappid = {appId}");
+
+            var imported = await (await client.PostAsync(Apps + "importapp/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(export), "file", title + ".xml" } })).Content.ReadAsStringAsync();
+
+            Assert.Contains("Import Process intiated", imported);
+            for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from ellano_installedapps where uniqueid = '{title}_App'")) == 0; i++)
+                await Task.Delay(500);
+            Assert.Equal(title, Sql($"select apptitle from ellano_installedapps where uniqueid = '{title}_App' and not isduplicate"));
+        }
+
+        [Fact]
         public async Task TheExportOfUserAppsWritesAFileOfEachUserApp()
         {
             var client = await ClientAsync();
@@ -91,24 +109,71 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task ARecordMovedToAnotherStageKeepsTheChange()
+        public async Task AnAppGroupSavedWithAnAppHoldsIt()
         {
             var client = await ClientAsync();
+            var title = "Quotes" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+
+            var saved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "saveappgroup", new { AppGroupName = "Sales " + title, PublicGroup = true, InstalledApps = new[] { appId } }));
+
+            Assert.True(0 == saved.Status, saved.Body);
+            Assert.Equal("Sales " + title, Sql($"select g.appgroupname from ellano_installedapps a join ellano_appgroups g on g.appgroupid = a.appgroupid where a.installedappid = {appId}"));
+        }
+
+        [Fact]
+        public async Task TheVersionOfAnAppByItsUniqueIdIsItsLatest()
+        {
+            var client = await ClientAsync();
+            var uniqueId = "Quotes" + Guid.NewGuid().ToString("N")[..6] + "_App";
+            Sql($"insert into ellanoapps_versions (versionno, appuniqueid, createddate) values ('1.0', '{uniqueId}', now() - interval '1 day'), ('1.2', '{uniqueId}', now()), ('1.1', '{uniqueId}', now() - interval '2 days')");
+
+            var version = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getuniqueid/uniqueid/" + uniqueId));
+
+            Assert.True(0 == version.Status, version.Body);
+            Assert.Equal("1.2", version.Result.GetProperty("VersionNo").GetString());
+        }
+
+        /// <summary>An app with a default doc type (its table) and two stages, New and Won.</summary>
+        private async Task<(string Table, long AppId, long First, long Second)> StagedAppAsync(HttpClient client)
+        {
             var table = "deals" + Guid.NewGuid().ToString("N")[..6];
             var appId = App(table);
             Sql($"create table {table} (id bigserial, versionguid varchar(50), stageid bigint, stagereasonid bigint, reason varchar(200), lastupdatedby bigint, lastupdateddate timestamp, stageupdateddate timestamp); " +
                 $"with d as (insert into ellanoforms_doctypes (doctypename, doctypetablename) values ('{table}', '{table}') returning doctypeid) update ellano_installedapps set defaultdoctypeid = d.doctypeid from d where installedappid = {appId}");
             var statusId = Sql($"insert into ellano_stagestatus (stagestatusname, refstatusid, appkeyid) values ('Open {table}', 1, {appId}) returning stagestatusid");
             async Task<long> Stage(string name) => (await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = name, ShortCode = name[..2], InstalledAppId = appId, StageStatusId = statusId }))).Result.GetProperty("StageId").GetInt64();
-            var (first, second) = (await Stage("New"), await Stage("Won"));
+            return (table, appId, await Stage("New"), await Stage("Won"));
+        }
+
+        [Fact]
+        public async Task ARecordMovedToAnotherStageKeepsTheChangeAndCannotGoBack()
+        {
+            var client = await ClientAsync();
+            var (table, appId, first, second) = await StagedAppAsync(client);
             var guid = Guid.NewGuid().ToString();
             Sql($"insert into {table} (versionguid, stageid) values ('{guid}', {first})");
 
             var changed = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = second, OldStageId = first, InstalledAppId = appId, Description = "signed" }));
+            var back = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = first, OldStageId = second, InstalledAppId = appId }));
 
             Assert.True(0 == changed.Status, changed.Body);
+            Assert.Contains("Backward Stage Change has been disabled", back.Body);
             Assert.Equal(second, Sql($"select stageid from {table} where versionguid = '{guid}'"));
             Assert.Equal($"{first}>{second} signed", Sql($"select string_agg(oldstageid || '>' || stageid || ' ' || description, ',') from ellano_stagechanges where refguid = '{guid}'"));
+        }
+
+        [Fact]
+        public async Task ABulkStageUpdateMovesEveryRecordOfTheOldStage()
+        {
+            var client = await ClientAsync();
+            var (table, appId, first, second) = await StagedAppAsync(client);
+            Sql($"insert into {table} (stageid) values ({first}), ({first}), (0)");
+
+            var moved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "bulkstageupdate", new { StageId = second, OldStageId = first, InstalledAppId = appId }));
+
+            Assert.True(0 == moved.Status, moved.Body);
+            Assert.Equal("2 moved, 1 kept", Sql($"select count(*) filter (where stageid = {second}) || ' moved, ' || count(*) filter (where stageid = 0) || ' kept' from {table}"));
         }
 
         [Fact]
