@@ -92,5 +92,17 @@ namespace Ellano.Tests.Web
             Assert.True(0 == deleted.GetProperty("status").GetInt32(), deleted.ToString());
             Assert.Equal(0L, ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), $"select count(*) from {name}"));
         }
+
+        [Fact]
+        public async Task AnUploadedFileIsServedBackFromItsPath()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
+            var path = $"_files/j4/{Guid.NewGuid():N}/note.txt";
+
+            var uploaded = await Json(await client.PostAsJsonAsync(Api + "forms/uploadfile", new Dictionary<string, string> { ["FileData"] = Convert.ToBase64String("Hello, J4"u8.ToArray()), ["FilePath"] = path }));
+
+            Assert.True(0 == uploaded.GetProperty("status").GetInt32(), uploaded.ToString());
+            Assert.Equal("Hello, J4", await client.GetStringAsync(path));
+        }
     }
 }

@@ -52,6 +52,9 @@ namespace Ellano.Tests.Web
 
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
+            // The file helper saves under the current directory's wwwroot (the content root where
+            // the program runs); static files are served from there too.
+            builder.UseWebRoot(Path.Combine(Directory.GetCurrentDirectory(), "wwwroot"));
             builder.ConfigureAppConfiguration((_, config) => config.AddInMemoryCollection(new Dictionary<string, string>
             {
                 ["ConnectionStrings:common"] = string.Format(Postgres, CommonDb),
