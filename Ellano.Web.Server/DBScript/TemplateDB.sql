@@ -6690,6 +6690,9 @@ insert into ellanoforms_documenttypes (documenttypeid, documenttypename, documen
     (44, 'aiff', 'audio'), (45, 'flac', 'audio'), (46, 'alac', 'audio'), (47, 'csv', 'sheet'), (48, 'xml', 'document')
 on conflict (documenttypeid) do nothing;
 select setval(pg_get_serial_sequence('ellanoforms_documenttypes', 'documenttypeid'), 48);
+-- J4 030 Tags: the tag category's parent and the tag group's short code (the Tag infos select them).
+alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
+alter table ellanocmn_taggroups add column if not exists shortcode text;
 -- J1 accounts and tenants: Account/RegisterTenant copies the template tenant's database, then
 -- CommonManager.SaveTemplateDBAsync and UpdateTenantDataAsync turn the copy into the new tenant's.
 create table if not exists _fkconstraints (tablename text, constraintname text, definition text);

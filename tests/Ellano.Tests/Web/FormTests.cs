@@ -49,7 +49,7 @@ namespace Ellano.Tests.Web
         /// A doc type (title, pages) and a form on it in a new app, imported from their export files
         /// (doctypes/importdoctype, forms/importform). Returns the form's id.
         /// </summary>
-        private static async Task<long> ImportedFormAsync(HttpClient client, string name)
+        private static async Task<long> ImportedFormAsync(HttpClient client, string name, string actionProviders = "")
         {
             var appId = InstalledApp(name + "_app");
             ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellano_appconfigurations (installedappid, uniqueid, settingname, widgetid, settingurltype) " +
@@ -68,7 +68,7 @@ namespace Ellano.Tests.Web
             var form = await Json(await client.PostAsync(Api + "forms/importform/options", File(name + "_form", $"""
                 <FormExport><FormName>{name}</FormName><FormUniqueId>{name}_form</FormUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId><FormAppUniqueId>{name}_app</FormAppUniqueId><AppConfigurationUniqueId>{name}_config</AppConfigurationUniqueId>
                 <FormRoles><FormRoleExport><RoleName>Admin</RoleName><InternalRoleId>16</InternalRoleId></FormRoleExport></FormRoles>
-                <FormTypeId>Both</FormTypeId><Controls /><ActionProviders /><Sections><SectionExport><FormUniqueId>{name}_form</FormUniqueId><SectionName>Main</SectionName>
+                <FormTypeId>Both</FormTypeId><Controls /><ActionProviders>{actionProviders}</ActionProviders><Sections><SectionExport><FormUniqueId>{name}_form</FormUniqueId><SectionName>Main</SectionName>
                 <FormPropertiesList>{Property(name + "id", "HiddenField")}{Property("title")}{Property("pages")}</FormPropertiesList></SectionExport></Sections></FormExport>
                 """)));
             Assert.True(0 == form.GetProperty("status").GetInt32(), form.ToString());
@@ -103,6 +103,35 @@ namespace Ellano.Tests.Web
 
             Assert.True(0 == uploaded.GetProperty("status").GetInt32(), uploaded.ToString());
             Assert.Equal("Hello, J4", await client.GetStringAsync(path));
+        }
+
+        [Fact]
+        public async Task ARecordTaggedThroughItsFormIsListedByItsTag()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager");
+            await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
+            await RefreshedAsync("Ellano.Platform.Forms.Managers.TagManager");
+            ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellano_installedapps (apptitle, uniqueid, statusid) select 'Tags', @u, 1 " +
+                "where not exists (select 1 from ellano_installedapps where uniqueid = @u)", "Ellano_Platform_Apps_Tags_App_Tags");
+            var name = "j4_tagged" + Guid.NewGuid().ToString("N")[..6];
+            var category = await Json(await client.PostAsJsonAsync(Api + "tag/SaveTagCategoryDetails", new { CategoryName = name }));
+            Assert.True(0 == category.GetProperty("status").GetInt32(), category.ToString());
+            var groupId = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellanocmn_taggroups (groupname) values (@u) returning taggroupid", name);
+            var tag = await Json(await client.PostAsJsonAsync(Api + "forms/savetag", new { TagName = name, TagGroupId = groupId, TagCategoryId = JsonDocument.Parse(category.GetProperty("result").GetString()).RootElement.GetProperty("TagCategoryId").GetInt64() }));
+            Assert.True(0 == tag.GetProperty("status").GetInt32(), tag.ToString());
+            var tagId = JsonDocument.Parse(tag.GetProperty("result").GetString()).RootElement.GetProperty("TagId").GetInt64();
+            var providers = await Json(await client.PostAsJsonAsync(Api + "forms/refreshactionproviders", new { }));
+            Assert.True(0 == providers.GetProperty("status").GetInt32(), providers.ToString());
+            var formId = await ImportedFormAsync(client, name, "<ActionProviderExport><FormActionUniqueId>Ellano_Platform_Common_Common_Action_TagItems</FormActionUniqueId><IsActive>true</IsActive></ActionProviderExport>");
+
+            var saved = await Json(await client.PostAsJsonAsync(Api + "forms/savedynform/" + formId, new Dictionary<string, object>
+            {
+                ["title"] = "Dune", ["TagControl"] = JsonSerializer.Serialize(new[] { new { TagGroupId = groupId, TagItems = new[] { new { TagId = tagId } } } })
+            }));
+            var item = await Json(await client.GetAsync(Api + "forms/gettagitemtagid/tagid/" + tagId));
+
+            Assert.True(0 == saved.GetProperty("status").GetInt32(), saved.ToString());
+            Assert.Equal(saved.GetProperty("result").ToString(), JsonDocument.Parse(item.GetProperty("result").GetString()).RootElement.GetProperty("RefId").ToString());
         }
     }
 }

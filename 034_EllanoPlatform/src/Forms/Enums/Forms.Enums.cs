@@ -89,9 +89,10 @@ namespace Ellano.Platform.Forms.Enums
         RuleAction = 3,
 
         /// <summary>
-        /// Email provider: it gets the doc parameters and the request object (FormManager).
+        /// The post-action provider under the name FormManager gives it: it gets the doc
+        /// parameters and the request object (the post-action providers read both).
         /// </summary>
-        EmailDocument = 4
+        EmailDocument = PostAction
     }
 
     /// <summary>
