@@ -6693,6 +6693,13 @@ select setval(pg_get_serial_sequence('ellanoforms_documenttypes', 'documenttypei
 -- J4 030 Tags: the tag category's parent and the tag group's short code (the Tag infos select them).
 alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
 alter table ellanocmn_taggroups add column if not exists shortcode text;
+-- J4 030 Q&A: the question definitions (QandA.Infos.QandA reads them).
+create table if not exists ellanoqa_definition (
+    definitionid bigserial primary key, questionname text, reportid bigint default 0, widgetid bigint default 0,
+    portletid bigint default 0, visualization bigint default 0, versionguid text, createddate timestamp default now(),
+    createdby bigint default 0, lastupdateddate timestamp default now(), lastupdatedby bigint default 0,
+    statusid integer default 0, ownerid bigint default 0, remoteid text, tenantid bigint default 0
+);
 -- J1 accounts and tenants: Account/RegisterTenant copies the template tenant's database, then
 -- CommonManager.SaveTemplateDBAsync and UpdateTenantDataAsync turn the copy into the new tenant's.
 create table if not exists _fkconstraints (tablename text, constraintname text, definition text);

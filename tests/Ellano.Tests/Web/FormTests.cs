@@ -5,7 +5,8 @@ using Xunit;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Form records' followers and tags (030 FollowerManager, TagManager) through the generic route.
+    /// Forms and their records, followers, tags, uploads and Q and A (030 FormManager, DocTypeManager,
+    /// FollowerManager, TagManager, QandAManager) through the generic route.
     /// </summary>
     [Collection("Program")]
     public class FormTests
@@ -132,6 +133,19 @@ namespace Ellano.Tests.Web
 
             Assert.True(0 == saved.GetProperty("status").GetInt32(), saved.ToString());
             Assert.Equal(saved.GetProperty("result").ToString(), JsonDocument.Parse(item.GetProperty("result").GetString()).RootElement.GetProperty("RefId").ToString());
+        }
+
+        [Fact]
+        public async Task AQuestionIsExportedWithItsName()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.QandA.Managers.QandAManager");
+            var id = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellanoqa_definition (questionname, visualization) values (@u, 2) returning definitionid", "Sales by region");
+
+            var exported = await Json(await client.GetAsync(Api + "qanda/exportqanda/definitionid/" + id));
+
+            Assert.True(0 == exported.GetProperty("status").GetInt32(), exported.ToString());
+            Assert.Contains("<QuestionName>Sales by region</QuestionName>", exported.GetProperty("result").GetString());
+            Assert.Contains($"<DefinitionId>{id}</DefinitionId>", exported.GetProperty("result").GetString());
         }
     }
 }
