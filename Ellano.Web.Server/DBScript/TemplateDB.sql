@@ -6369,12 +6369,25 @@ create table if not exists ellanonotify_chatrecipients (
 -- visitor becomes, and the check-out record FeedBackPostActionProvider writes.
 alter table galmeliocrm_visitors add column if not exists agreement boolean default false;
 alter table galmeliocrm_visitors add column if not exists contactid bigint default 0;
+-- The visitor type the visitor form saves (1 walk-in, 2 pre-invite), read by the stage change,
+-- and the base columns a form save writes (BaseRepository.SetDefaultValues).
+alter table galmeliocrm_visitors add column if not exists visitortype integer default 0;
+alter table galmeliocrm_visitors add column if not exists versionguid text, add column if not exists createdby bigint default 0,
+    add column if not exists lastupdateddate timestamp default now(), add column if not exists lastupdatedby bigint default 0,
+    add column if not exists statusid integer default 0, add column if not exists latid numeric default 0,
+    add column if not exists lngid numeric default 0, add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text, add column if not exists ownerid bigint default 0, add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0, add column if not exists tenantid bigint default 0;
 alter table galmeliocrm_contacts add column if not exists photourl text;
 alter table galmeliocrm_contacts add column if not exists installedappid bigint default 0;
 alter table galmeliocrm_contacts add column if not exists createdby bigint default 0;
 alter table galmeliocrm_contacts add column if not exists createddate timestamp default now();
 alter table galmeliocrm_contacts add column if not exists versionguid text;
 alter table galmeliocrm_contacts add column if not exists statusid integer default 0;
+alter table galmeliocrm_contacts add column if not exists lastupdateddate timestamp default now(), add column if not exists lastupdatedby bigint default 0,
+    add column if not exists latid numeric default 0, add column if not exists lngid numeric default 0, add column if not exists sourceid bigint default 0,
+    add column if not exists remoteid text, add column if not exists ownerid bigint default 0, add column if not exists ipaddress text,
+    add column if not exists deviceid bigint default 0, add column if not exists tenantid bigint default 0;
 -- A contact registered for login (J1): IdentityManager.SetDefaultLoginNumberAsync copies its default
 -- number and e-mail to its default login ones.
 alter table galmeliocrm_contacts add column if not exists defaultnumberid bigint default 0;
@@ -6392,7 +6405,9 @@ create table if not exists galmeliocrm_visitorcheckout (
     createdby bigint default 0,
     createddate timestamp default now(),
     versionguid text,
-    statusid integer default 0
+    statusid integer default 0,
+    lastupdatedby bigint default 0,
+    lastupdateddate timestamp default now()
 );
 
 -- 033 AutomationUtilities (J15): the workflow columns AutomationWorkFlow reads and the to-do flags
@@ -6786,6 +6801,37 @@ begin
 end
 $$;
 
+-- proc_updateuserdata (21 values: CommonManager.AllocateEmptyTenantForTryNowAsync): an allocated empty
+-- tenant is handed to the one trying it: its name, its admin's contact; the code, EllanoId and anonymous
+-- user stay where none is given. The password, address and place have no column in a tenant database.
+create or replace procedure proc_updateuserdata(p_tenantid bigint, p_tenantname text, p_ellanoid text, p_phone text,
+    p_email text, p_contactname text, p_shortcode text, p_anonymoususerid text, p_superadm_ellanoid text,
+    p_isallocatedtenant boolean, p_userpassword text, p_address text, p_gstno text, p_countryname text,
+    p_countrycode text, p_statename text, p_statecode text, p_districtname text, p_districtcode text,
+    p_cityname text, p_citycode text)
+language plpgsql
+as $$
+begin
+    update ellano_tenants set tenantname = p_tenantname, shortcode = coalesce(nullif(p_shortcode, ''), shortcode) where tenantid = p_tenantid;
+    update ellanocmn_users set username = p_contactname, phonenumber = p_phone, emailaddress = p_email, ellanoid = coalesce(nullif(p_ellanoid, ''), ellanoid)
+    where userid = (select ur.userid from ellanopermissions_userroles ur join ellanopermissions_roles r on r.roleid = ur.roleid
+                    where r.isadminrole order by ur.userid limit 1);
+    if coalesce(p_anonymoususerid, '') <> '' then
+        update ellanocmn_users set ellanoid = p_anonymoususerid where username = 'Anonymous User' and not coalesce(loginenabled, false);
+    end if;
+end
+$$;
+
+-- Account/getlobs, getchildlobs (034 Forms.Infos.TagGroup, Tag): the tag groups' code and app, the
+-- categories' parent category.
+alter table ellanocmn_taggroups add column if not exists shortcode text;
+alter table ellanocmn_taggroups add column if not exists installedappid bigint default 0;
+alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
+-- account/contactregister (032 IdentityManager.ChangeDefaultLoginEmailAndPhoneAsync): a CRM contact's
+-- e-mails and numbers, whose ids become its default login ones.
+create table if not exists galmeliocrm_contactemails (contactemailid bigserial primary key, contactid bigint default 0, emailaddress text);
+create table if not exists galmeliocrm_contactnumbers (contactnumberid bigserial primary key, contactid bigint default 0, phonenumber text);
+
 -- J10 activity log (016 RuleManager.DownloadActivityLogAsync / DownloadActivityLogAsyncInJson): a user's
 -- event logs between two dates (yyyy-mm-dd, as the timeline compares them), newest first; the first
 -- column names the user (the PDF's file name), five columns a row.
@@ -6803,6 +6849,8 @@ $$;
 -- J3 030 Apps: the app import writes defaultpermissionid; the export reads only active stage roles (StageRole.Property.IsActive = 1).
 alter table ellano_installedapps add column if not exists defaultpermissionid bigint default 0;
 alter table ellano_stageroles add column if not exists isactive integer default 1;
+-- the export of all/user/system apps takes an app's latest version (InstalledApp.Property.IsLatestVersion).
+alter table ellano_installedapps add column if not exists islatestversion boolean default true;
 -- sp_deleteviewers (036 ViewerManager.DeleteViewers): a report's viewers go before its import adds them anew.
 create or replace procedure sp_deleteviewers(reportid bigint)
 language sql
@@ -6812,3 +6860,9 @@ as $$
     delete from ellanoanalytics_calendarview where ellanoanalytics_calendarview.reportid = $1;
     delete from ellanoanalytics_mapview where ellanoanalytics_mapview.reportid = $1;
 $$;
+
+-- J9 008 Conflicts: columns the conflict info (Conflict.GetQuery) reads that the table lacked.
+alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false,
+    add column if not exists countreportid bigint default 0, add column if not exists datareportid bigint default 0,
+    add column if not exists iscomparison boolean default false, add column if not exists iscomparisonconflict boolean default false,
+    add column if not exists query text, add column if not exists stageid bigint default 0;

@@ -89,10 +89,10 @@ namespace Ellano.Platform.Forms.Enums
         RuleAction = 3,
 
         /// <summary>
-        /// The post-action provider under the name FormManager gives it: it gets the doc
-        /// parameters and the request object (the post-action providers read both).
+        /// The post action's name where FormManager hands it the doc parameters and the request
+        /// object (DocParameters, RequestObj), which the post-action providers read.
         /// </summary>
-        EmailDocument = PostAction
+        EmailDocument = 2
     }
 
     /// <summary>
