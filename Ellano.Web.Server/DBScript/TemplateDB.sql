@@ -6705,6 +6705,16 @@ insert into ellanoforms_documenttypes (documenttypeid, documenttypename, documen
     (44, 'aiff', 'audio'), (45, 'flac', 'audio'), (46, 'alac', 'audio'), (47, 'csv', 'sheet'), (48, 'xml', 'document')
 on conflict (documenttypeid) do nothing;
 select setval(pg_get_serial_sequence('ellanoforms_documenttypes', 'documenttypeid'), 48);
+-- J4 030 Tags: the tag category's parent and the tag group's short code (the Tag infos select them).
+alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
+alter table ellanocmn_taggroups add column if not exists shortcode text;
+-- J4 030 Q&A: the question definitions (QandA.Infos.QandA reads them).
+create table if not exists ellanoqa_definition (
+    definitionid bigserial primary key, questionname text, reportid bigint default 0, widgetid bigint default 0,
+    portletid bigint default 0, visualization bigint default 0, versionguid text, createddate timestamp default now(),
+    createdby bigint default 0, lastupdateddate timestamp default now(), lastupdatedby bigint default 0,
+    statusid integer default 0, ownerid bigint default 0, remoteid text, tenantid bigint default 0
+);
 -- J1 accounts and tenants: Account/RegisterTenant copies the template tenant's database, then
 -- CommonManager.SaveTemplateDBAsync and UpdateTenantDataAsync turn the copy into the new tenant's.
 create table if not exists _fkconstraints (tablename text, constraintname text, definition text);
