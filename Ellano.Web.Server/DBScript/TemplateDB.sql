@@ -6822,11 +6822,9 @@ begin
 end
 $$;
 
--- Account/getlobs, getchildlobs (034 Forms.Infos.TagGroup, Tag): the tag groups' code and app, the
--- categories' parent category.
-alter table ellanocmn_taggroups add column if not exists shortcode text;
+-- Account/getlobs, getchildlobs (034 Forms.Infos.TagGroup): the tag groups' app (their code and the
+-- categories' parent are in the J4 block).
 alter table ellanocmn_taggroups add column if not exists installedappid bigint default 0;
-alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
 -- account/contactregister (032 IdentityManager.ChangeDefaultLoginEmailAndPhoneAsync): a CRM contact's
 -- e-mails and numbers, whose ids become its default login ones.
 create table if not exists galmeliocrm_contactemails (contactemailid bigserial primary key, contactid bigint default 0, emailaddress text);
