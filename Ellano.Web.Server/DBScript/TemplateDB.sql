@@ -6791,8 +6791,8 @@ create or replace procedure proc_updateuserdata(p_tenantid bigint, p_tenantname 
 language plpgsql
 as $$
 begin
-    update ellano_tenants set tenantname = p_tenantname, shortcode = p_shortcode where tenantid = p_tenantid;
-    update ellanocmn_users set username = p_contactname, phonenumber = p_phone, emailaddress = p_email, ellanoid = p_ellanoid
+    update ellano_tenants set tenantname = p_tenantname, shortcode = coalesce(nullif(p_shortcode, ''), shortcode) where tenantid = p_tenantid;
+    update ellanocmn_users set username = p_contactname, phonenumber = p_phone, emailaddress = p_email, ellanoid = coalesce(nullif(p_ellanoid, ''), ellanoid)
     where userid = (select ur.userid from ellanopermissions_userroles ur join ellanopermissions_roles r on r.roleid = ur.roleid
                     where r.isadminrole order by ur.userid limit 1);
     if coalesce(p_anonymoususerid, '') <> '' then
@@ -6812,13 +6812,7 @@ create or replace procedure proc_updateuserdata(p_tenantid bigint, p_tenantname 
 language plpgsql
 as $$
 begin
-    update ellano_tenants set tenantname = p_tenantname, shortcode = coalesce(nullif(p_shortcode, ''), shortcode) where tenantid = p_tenantid;
-    update ellanocmn_users set username = p_contactname, phonenumber = p_phone, emailaddress = p_email, ellanoid = coalesce(nullif(p_ellanoid, ''), ellanoid)
-    where userid = (select ur.userid from ellanopermissions_userroles ur join ellanopermissions_roles r on r.roleid = ur.roleid
-                    where r.isadminrole order by ur.userid limit 1);
-    if coalesce(p_anonymoususerid, '') <> '' then
-        update ellanocmn_users set ellanoid = p_anonymoususerid where username = 'Anonymous User' and not coalesce(loginenabled, false);
-    end if;
+    call proc_updateuserdata(p_tenantid, p_tenantname, p_ellanoid, p_phone, p_email, p_contactname, p_shortcode, p_anonymoususerid);
 end
 $$;
 
