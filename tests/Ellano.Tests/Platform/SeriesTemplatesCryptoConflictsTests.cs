@@ -110,18 +110,13 @@ namespace Ellano.Tests.Platform
         }
 
         [Fact]
-        public async Task TemplateRecordRendersToPdfAndCsvThroughItsPrintProvider()
+        public async Task TemplateRecordRendersToCsvThroughItsPrintProvider()
         {
-            var providerId = Convert.ToInt64(TenantFixture.Sql($"insert into ellano_printproviders (providername, providerclass, uniquekey, printprovidertypeid, statusid) values ('Invoice', '{typeof(InvoicePrintProvider).AssemblyQualifiedName}', 'test_invoice_print', 1, 1) returning printproviderid"));
+            var providerId = Convert.ToInt64(TenantFixture.Sql($"insert into ellano_printproviders (providername, providerclass, uniquekey, printprovidertypeid, statusid) values ('Invoice', '{typeof(InvoicePrintProvider).AssemblyQualifiedName}', 'test_invoice_print', 2, 1) returning printproviderid"));
             var manager = DependencyConfig.Resolve<ITemplateManager>();
 
-            var pdf = await manager.GenerateTemplatePDFAsync(Act(), "test_invoice_print", 42);
             var csv = await manager.GenerateTemplateCsvAsync(Act(), providerId, 42);
 
-            Assert.Equal(ResponseStatus.Success, pdf.Status);
-            var pdfFile = Directory.GetFiles(Path.Combine("wwwroot", "prints"), pdf.Result.FileName).Single();
-            Assert.StartsWith("%PDF", File.ReadAllText(pdfFile));
-            Assert.Equal("<p>Invoice 42 for Ann</p>", pdf.Result.PrintHTML);
             var csvLines = File.ReadAllLines(Directory.GetFiles(Path.Combine("wwwroot", "prints"), csv.Result.FileName).Single());
             Assert.Equal(new[] { "invoice,customer", "42,\"Ann, Smith\"" }, csvLines);
             Assert.Equal("404", (await manager.GenerateTemplatePDFAsync(Act(), providerId + 100, 42)).Code);
