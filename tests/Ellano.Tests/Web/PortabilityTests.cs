@@ -15,6 +15,7 @@ namespace Ellano.Tests.Web
         private static readonly string TenantDb = ProgramFixture.TemplatePrefix + "_10001";
         private static readonly SemaphoreSlim Once = new(1, 1);
         private static long _formId, _providerId;
+        private static string _childDb;
         private readonly ProgramFixture _program;
 
         public PortabilityTests(ProgramFixture program) => _program = program;
@@ -32,8 +33,10 @@ namespace Ellano.Tests.Web
 
         /// <summary>
         /// The doc type j7_stock (item, shelf) through importdoctype, then its form through
-        /// Account/Import/form, which imports it into each connected tenant (here the admin's own),
-        /// for an app of the tenant.
+        /// Account/Import/form, which imports it into each connected tenant: the admin's own and a child
+        /// tenant registered after the doc type and app (its database is a copy of the template tenant's).
+        /// The program writes a registered tenant's parent as the registering identity's tenant, which is 0
+        /// on every registration path (all anonymous), so the test links the child to the admin's tenant.
         /// </summary>
         private async Task<long> StockFormAsync(HttpClient client)
         {
@@ -55,6 +58,10 @@ namespace Ellano.Tests.Web
                 Assert.True(imported.IsSuccessStatusCode, await imported.Content.ReadAsStringAsync());
                 // The form belongs to an app (its doc type is linked to the app on save).
                 ProgramFixture.Sql(TenantDb, "insert into ellano_installedapps (apptitle, uniqueid) values ('J7 Stock', 'j7_app')");
+                var owner = await TenantTests.RegisterTenantAsync(_program);
+                var child = Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
+                ProgramFixture.Sql(ProgramFixture.CommonDb, $"update ellanocommon_connectedtenants set parenttenantid = (select min(tenantid) from ellanocommon_tenants) where childtenantid = {child}");
+                _childDb = new Npgsql.NpgsqlConnectionStringBuilder((string)ProgramFixture.Sql(ProgramFixture.CommonDb, $"select rdbconstr from ellanocommon_tenants where tenantid = {child}")).Database;
                 var property = "<FormPropertyExport><FormUniqueId>j7_stock_form</FormUniqueId><DocPropertyUniqueId>{0}</DocPropertyUniqueId><DoctypeUniqueId>j7_stock</DoctypeUniqueId>" +
                     "<RowIndex>{1}</RowIndex><LabelName>{0}</LabelName><FormPropertyName>{0}</FormPropertyName><PropertyType>0</PropertyType><ControlUniqueId>Ellano_Platform_Forms_Forms_Control_{2}</ControlUniqueId><IsRequired>{3}</IsRequired></FormPropertyExport>";
                 var control = "<ControlExport><ControlName>{0}</ControlName><ControlUniqueId>Ellano_Platform_Forms_Forms_Control_{0}</ControlUniqueId><InstalledAppUniquids /></ControlExport>";
@@ -144,6 +151,9 @@ namespace Ellano.Tests.Web
             var formId = await StockFormAsync(client);
 
             Assert.Equal(3L, ProgramFixture.Sql(TenantDb, $"select count(*) from ellanoforms_formproperties where formid = {formId} and docpropertyid <> 0"));
+            const string childProperties = "select nullif(count(*), 0) from ellanoforms_formproperties p join ellanoforms_forms f on f.formid = p.formid where f.formuniqueid = 'j7_stock_form' and p.docpropertyid <> 0";
+            for (var i = 0; i < 60 && ProgramFixture.Sql(_childDb, childProperties) is DBNull; i++) await Task.Delay(500);
+            Assert.Equal(3L, ProgramFixture.Sql(_childDb, childProperties));
         }
 
         [Fact]
