@@ -32,7 +32,8 @@ namespace Ellano.Tests.Data
     }
 
     /// <summary>
-    /// A PostgreSQL database of its own (tenant 7), with the items the filter cases read.
+    /// A PostgreSQL database of its own (tenant 90007), with the items the filter cases read. The database
+    /// registry is the whole test process's: the id is one the program's own tenants (numbered from 1) never get.
     /// </summary>
     public class DataFixture
     {
@@ -58,16 +59,16 @@ namespace Ellano.Tests.Data
                     insert into test_categories values ('a', 'First'), ('b', 'Second'), ('c', 'Third');", db).ExecuteNonQuery();
             }
             ConfigurationRegistry.Config(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:common"] = conn }).Build());
-            DbRegistry.RegisterDatabase("7", conn, Ellano.Tests.Web.TestDb.Data);
+            DbRegistry.RegisterDatabase("90007", conn, Ellano.Tests.Web.TestDb.Data);
             DependencyConfig.GetContainer().RegisterType<IDbContext, PgDbContext>();
 
-            var request = ActionRequest.NewRequest(new AppIdentity("tester", 1) { TenantId = 7 });
+            var request = ActionRequest.NewRequest(new AppIdentity("tester", 1) { TenantId = 90007 });
             var repository = new Repository();
             foreach (var (name, category, amount, month, note) in new[] { ("Alpha", "a", 10, 1, null), ("Beta", "b", 20, 2, "x"), (Quoted, "a", 30, 3, "y"), ("Gamma", "c", 40, 4, null) })
                 repository.SaveAsync(request, new ItemEntity { name = name, category = category, amount = amount, duedate = new DateTime(2024, month, 10), note = note, statusid = 1 }).GetAwaiter().GetResult();
         }
 
-        public static SelectRequest Read() => SelectRequest.NewRequest(new AppIdentity("tester", 1) { TenantId = 7 });
+        public static SelectRequest Read() => SelectRequest.NewRequest(new AppIdentity("tester", 1) { TenantId = 90007 });
     }
 
     public class RepositoryTests : IClassFixture<DataFixture>
@@ -83,7 +84,7 @@ namespace Ellano.Tests.Data
         [Fact]
         public async Task SavedEntityGetsItsIdIsUpdatedReadByIdAndDeleted()
         {
-            var request = ActionRequest.NewRequest(new AppIdentity("tester", 1) { TenantId = 7 });
+            var request = ActionRequest.NewRequest(new AppIdentity("tester", 1) { TenantId = 90007 });
             var entity = new ItemEntity { name = "Delta", category = "d", amount = 5, duedate = new DateTime(2024, 5, 1), statusid = 1, __IsNewEntity = true };
 
             await _repository.SaveAsync(request, entity);
@@ -94,7 +95,7 @@ namespace Ellano.Tests.Data
             entity.note = "changed";
             await _repository.SaveAsync(request, entity);
             var read = await _repository.GetAsync<ItemEntity>(DataFixture.Read(), entity.__Id);
-            Assert.Equal(("Delta", 6, "changed", 7L), (read.name, read.amount, read.note, read.tenantid));
+            Assert.Equal(("Delta", 6, "changed", 90007L), (read.name, read.amount, read.note, read.tenantid));
 
             await _repository.DeleteAsync<ItemEntity>(request, entity.__Id);
             Assert.Null(await _repository.GetAsync<ItemEntity>(DataFixture.Read(), entity.__Id));
@@ -133,7 +134,7 @@ namespace Ellano.Tests.Data
                 .SetFirstResult(1).SetMaxResults(1);
             var dbContext = DependencyConfig.Resolve<IDbContext>();
 
-            var table = await dbContext.GetTableAsync(new ConnectionInfo { DatabaseId = "7" }, select.ToString(dbContext.Dialect), InstructionType.Text, select.GetParameters(dbContext.Dialect));
+            var table = await dbContext.GetTableAsync(new ConnectionInfo { DatabaseId = "90007" }, select.ToString(dbContext.Dialect), InstructionType.Text, select.GetParameters(dbContext.Dialect));
 
             var row = Assert.Single(table.Rows.Cast<DataRow>());
             Assert.Equal(("First", 2L, 40L), ((string)row["label"], (long)row["n"], (long)row["total"]));
