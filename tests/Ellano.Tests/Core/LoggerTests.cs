@@ -9,7 +9,7 @@ using Xunit;
 namespace Ellano.Tests.Core
 {
     /// <summary>
-    /// Logs go to the MongoDB stand-in: the common database ("nsdb_0") and tenant 8's, under names of
+    /// Logs go to the MongoDB stand-in: the common database ("nsdb_0") and tenant 90008's, under names of
     /// these tests' own.
     /// </summary>
     public class LoggerTests
@@ -20,7 +20,7 @@ namespace Ellano.Tests.Core
         public LoggerTests()
         {
             DbRegistry.RegisterDatabase("nsdb_0", Mongo + "ellano_test_logs_common", "ellano_test_logs_common");
-            DbRegistry.RegisterDatabase("nsdb_8", Mongo + "ellano_test_logs_8", "ellano_test_logs_8");
+            DbRegistry.RegisterDatabase("nsdb_90008", Mongo + "ellano_test_logs_90008", "ellano_test_logs_90008");
             DependencyConfig.GetContainer().RegisterType<ILogWriter, CommonMongoDbLogWriter>("common");
         }
 
@@ -45,9 +45,9 @@ namespace Ellano.Tests.Core
         {
             var apiName = "orders " + Guid.NewGuid();
 
-            var id = await new ApiLogger().LogErrorAsync(new ApiLog { ApiName = apiName, tenantid = 8, ApiTypeId = ApiType.Integration }, 8);
+            var id = await new ApiLogger().LogErrorAsync(new ApiLog { ApiName = apiName, tenantid = 90008, ApiTypeId = ApiType.Integration }, 90008);
 
-            var stored = Read("ellano_test_logs_8", "ellanologs_apis", "ApiName", apiName);
+            var stored = Read("ellano_test_logs_90008", "ellanologs_apis", "ApiName", apiName);
             var copy = Read("ellano_test_logs_common", "ellanologs_errorapis", "ApiName", apiName);
             Assert.Equal((id, "Error", "Integration"), (stored["ApiLogId"].AsString, stored["LogSeverity"].AsString, stored["ApiType"].AsString));
             Assert.Equal(id, copy["ApiLogId"].AsString);

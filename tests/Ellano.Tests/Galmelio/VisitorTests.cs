@@ -12,7 +12,7 @@ using Xunit;
 namespace Ellano.Tests.Galmelio
 {
     /// <summary>
-    /// A tenant database (tenant 15) made from the tenant script, with a host employee, the visitor
+    /// A tenant database (tenant 90015, apart from the ids the program gives its tenants: the database registry is the test process's) made from the tenant script, with a host employee, the visitor
     /// stage statuses and three visitors: checked in, checked out, and one to be updated.
     /// </summary>
     public class VisitorFixture
@@ -46,7 +46,7 @@ namespace Ellano.Tests.Galmelio
                                (2, 1, 'has contacts', 'select 1 from galmeliocrm_contacts', 2, false, 0),
                                (3, 1, 'opened task', null, 3, true, 0);", db).ExecuteNonQuery();
             }
-            DbRegistry.RegisterDatabase("15", conn, Ellano.Tests.Web.TestDb.J15);
+            DbRegistry.RegisterDatabase("90015", conn, Ellano.Tests.Web.TestDb.J15);
             var container = DependencyConfig.GetContainer();
             container.RegisterType<IRepository, Repository>();
             container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
@@ -55,7 +55,7 @@ namespace Ellano.Tests.Galmelio
             DependencyConfig.Register();
         }
 
-        public static AppIdentity Identity() => new AppIdentity("tester", 1) { TenantId = 15, IsAdmin = true };
+        public static AppIdentity Identity() => new AppIdentity("tester", 1) { TenantId = 90015, IsAdmin = true };
 
         public static object Scalar(string sql)
         {

@@ -19,7 +19,7 @@ using PrintTemplateRequest = Ellano.Platform.Templates.Requests.PrintTemplate;
 namespace Ellano.Tests.Platform
 {
     /// <summary>
-    /// A tenant database (19) made from the program's TemplateDB.sql, with the container filled the
+    /// A tenant database (90019, apart from the ids the program gives its tenants) made from the program's TemplateDB.sql, with the container filled the
     /// way the program's start fills it.
     /// </summary>
     public class TenantFixture
@@ -36,7 +36,7 @@ namespace Ellano.Tests.Platform
             }
             Sql(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
             Configure();
-            DbRegistry.RegisterDatabase("19", Conn, Ellano.Tests.Web.TestDb.J9);
+            DbRegistry.RegisterDatabase("90019", Conn, Ellano.Tests.Web.TestDb.J9);
             var container = DependencyConfig.GetContainer();
             container.RegisterType<IRepository, Repository>();
             container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
@@ -59,7 +59,7 @@ namespace Ellano.Tests.Platform
             return new NpgsqlCommand(sql, db).ExecuteScalar();
         }
 
-        public static AppIdentity Identity => new AppIdentity("tester", 1) { TenantId = 19 };
+        public static AppIdentity Identity => new AppIdentity("tester", 1) { TenantId = 90019 };
     }
 
     /// <summary>The print provider an app supplies: renders one record to HTML and to a table.</summary>
