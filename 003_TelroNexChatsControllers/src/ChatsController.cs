@@ -127,7 +127,7 @@ public class ChatsController : BaseApiController
 
     [HttpGet]
     [Route("conversation/{chatid}")]
-    public async Task<SelectResponse<List<Conversation>>> GetConversationAsync(long chatid)
+    public async Task<SelectResponse<List<Conversation>>> GetConversationAsync(string chatid)
     {
         SelectRequest srequest = new()
         {

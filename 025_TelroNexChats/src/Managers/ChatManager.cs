@@ -662,22 +662,10 @@ namespace TelroNex.Chats.Managers
         {
             var srequest = SelectRequest.FromRequest(request);
             var chatentity = await _nsRepository.GetAsync<ChatEntity>(srequest,chatId);
-           string isstared = chatentity.IsStared;
-            if(chatentity.IsStared == null){
-              isstared = currentUser.ToString();
-            }else{
-              bool result = isstared.Contains(currentUser.ToString());
-              if(result){
-              isstared = chatentity.IsStared.Replace("|"+currentUser.ToString(),"");
-              if(isstared == currentUser.ToString())
-              {
-              isstared = chatentity.IsStared.Replace(currentUser.ToString(),"");
-              }
-              }else{
-              isstared = isstared +"|"+  currentUser.ToString();
-              }
-            }
-            chatentity.IsStared = isstared;
+            var isstared = (chatentity.IsStared ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries).ToList();
+            if (!isstared.Remove(currentUser.ToString()))
+                isstared.Add(currentUser.ToString());
+            chatentity.IsStared = string.Join("|", isstared);
             var res = await _nsRepository.SaveAsync(request, chatentity);
             var chatInfo = await GetChatAsync(srequest, chatentity.ChatId);
             return ActionResponse<Chat>.CreateSuccessResponse("Message Updated Sucessfully",chatInfo.Result);
@@ -948,7 +936,7 @@ namespace TelroNex.Chats.Managers
             return await base.GetSingleAsync<Chat>(request);
         }
 
-        public async Task<SelectResponse<List<Conversation>>> GetConversationAsync(SelectRequest request,long ChatId)
+        public async Task<SelectResponse<List<Conversation>>> GetConversationAsync(SelectRequest request,string ChatId)
         {
             Exp exp = Exp.Eq(Conversation.Property.ChatId.ToString(), ChatId);
 

@@ -27,7 +27,7 @@ namespace TelroNex.Chats.Managers
         Task<SelectResponse<List<Chat>>> GetChatsByGroupIdAsync(SelectRequest request, long chatGroupid);
         Task<DataTable> GetChatsAsync(SelectRequest request);
         Task<SelectResponse<List<Chat>>> GetChatsAsync(SelectRequest request, long chatGroupid, long fromUserId);
-        Task<SelectResponse<List<Conversation>>> GetConversationAsync(SelectRequest request, long ChatId);
+        Task<SelectResponse<List<Conversation>>> GetConversationAsync(SelectRequest request, string ChatId);
         Task<SelectResponse<List<Chat>>> GetMediaAsync(SelectRequest request, long chatgroupId);
         Task<string> GetMessageLastUpdatedDateAsync(SelectRequest srequest, long chatgroupid);
         Task<int> GetChatUnreadCountAsync(SelectRequest sRequest);

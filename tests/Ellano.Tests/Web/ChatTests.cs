@@ -58,6 +58,14 @@ namespace Ellano.Tests.Web
             return group.GetProperty("result").GetProperty("chatGroupId").GetInt64();
         }
 
+        /// <summary>Sends a message to the group; returns its id (read back from the group's list).</summary>
+        private static async Task<string> SendAsync(HttpClient client, long groupId, long userId, string text)
+        {
+            await PostAsync(client, "savechat", new { ChatGroupId = groupId, FromUserId = userId, Message = text });
+            var messages = await GetAsync(client, $"chatlist/chatgroupid/{groupId}");
+            return messages.EnumerateArray().Single(m => m.GetProperty("message").GetString() == text).GetProperty("chatId").GetString();
+        }
+
         [Fact]
         public async Task AMessageToAnotherUserMakesTheirPrivateGroupAndTheyListIt()
         {
@@ -91,6 +99,35 @@ namespace Ellano.Tests.Web
             Assert.Single(messages.EnumerateArray(), m => m.GetProperty("message").GetString() == text);
             Assert.True(recipients.EnumerateArray().Single(r => r.GetProperty("recipientId").GetInt64() == admin).GetProperty("isAdmin").GetBoolean());
             Assert.False(recipients.EnumerateArray().Single(r => r.GetProperty("recipientId").GetInt64() == other).GetProperty("isAdmin").GetBoolean());
+        }
+
+        [Fact]
+        public async Task WhenTwoUsersStarAMessageTheFirstCanUnstarItAlone()
+        {
+            var (client, admin, _) = await AdminAsync();
+            var (otherClient, other, _) = await OtherAsync();
+            var groupId = await SaveGroupAsync(client, "star " + Guid.NewGuid().ToString("N")[..6], admin, other);
+            var chatId = await SendAsync(client, groupId, admin, "star me " + Guid.NewGuid());
+
+            await PostAsync(otherClient, $"starmessage/chatid/{chatId}/currentUser/{other}", new { });
+            await PostAsync(client, $"starmessage/chatid/{chatId}/currentUser/{admin}", new { });
+            var unstarred = await PostAsync(otherClient, $"starmessage/chatid/{chatId}/currentUser/{other}", new { });
+
+            Assert.Equal(admin.ToString(), unstarred.GetProperty("result").GetProperty("isStared").GetString());
+        }
+
+        [Fact]
+        public async Task AConversationIsReadByItsMessagesId()
+        {
+            var (client, admin, _) = await AdminAsync();
+            var (_, other, _) = await OtherAsync();
+            var groupId = await SaveGroupAsync(client, "talk " + Guid.NewGuid().ToString("N")[..6], admin, other);
+            var text = "read me " + Guid.NewGuid();
+            var chatId = await SendAsync(client, groupId, admin, text);
+
+            var conversation = await GetAsync(client, "conversation/" + chatId);
+
+            Assert.Equal(text, conversation.EnumerateArray().Single().GetProperty("message").GetString());
         }
 
         private HubConnection Hub() => new HubConnectionBuilder()

@@ -135,6 +135,20 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task SourceSettingsAreListedAllOrByTheirRefGuid()
+        {
+            var client = await ClientAsync();
+            var (value, refGuid) = ("till-" + Guid.NewGuid().ToString("N")[..6], Guid.NewGuid().ToString("N"));
+            await client.PostAsJsonAsync("apis/v4/ellano/platform/sources/savesourcesetting", new { RefGuid = refGuid, Value = value });
+
+            var all = Result(await Json(await client.GetAsync("apis/v4/ellano/platform/sources/getsourcesettings")));
+            var byRefGuid = Result(await Json(await client.GetAsync("apis/v4/ellano/platform/sources/getsourcesettings/" + refGuid)));
+
+            Assert.Contains(all.EnumerateArray(), setting => setting.GetProperty("Value").GetString() == value);
+            Assert.Equal(value, byRefGuid.EnumerateArray().Single().GetProperty("Value").GetString());
+        }
+
+        [Fact]
         public async Task AWriteNamingAnUnknownSourceIsRefused()
         {
             var client = await ClientAsync();

@@ -237,13 +237,17 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task CheckMobileNumberAnswersThatTheNumberAndEmailAreTaken()
+        public async Task CheckMobileNumberPassesANewNumberAndRefusesAVisitorsNumber()
         {
             var client = await ClientAsync();
+            var known = Mobile();
+            SeedVisitor(Code(), known);
 
-            var answer = await Json(await client.PostAsync(Visitors + "checkmobilenumber/mobilenumber/" + Mobile() + "/emailid/none", null));
+            var fresh = await Json(await client.PostAsync(Visitors + "checkmobilenumber/mobilenumber/" + Mobile() + "/emailid/none", null));
+            var taken = await Json(await client.PostAsync(Visitors + "checkmobilenumber/mobilenumber/" + known + "/emailid/none", null));
 
-            Assert.Equal((2, "Mobile Number And Email Id Alredy Exit"), (answer.GetProperty("status").GetInt32(), answer.GetProperty("message").GetString()));
+            Assert.True(fresh.GetProperty("status").GetInt32() == 0, fresh.ToString());
+            Assert.Equal((2, "Mobile Number And Email Id Alredy Exit"), (taken.GetProperty("status").GetInt32(), taken.GetProperty("message").GetString()));
         }
 
         [Fact]

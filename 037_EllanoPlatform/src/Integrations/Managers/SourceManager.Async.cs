@@ -208,11 +208,7 @@ namespace Ellano.Platform.Integrations.Managers
 			return await GetListAsync<SourceSetting>(request);
 		}
 
-		/// <summary>
-		/// Shares its UniqueName with the parameterless overload above, which differs only by
-		/// HasIdValue.
-		/// </summary>
-		[SelectMethod(ApiName = "get source settings", AppName = "platform", Description = "to get source settings", UniqueName = "ellano_platform_sources_sourcesettings", MethodName = "getsourcesettings", ModuleName = "sources", PackageName = "ellano",  HasIdValue = true)]
+		[SelectMethod(ApiName = "get source settings", AppName = "platform", Description = "to get source settings", UniqueName = "ellano_platform_sources_sourcesettingsbyrefguid", MethodName = "getsourcesettings", ModuleName = "sources", PackageName = "ellano",  HasIdValue = true)]
 		public async Task<SelectResponse<List<SourceSetting>>> GetSettingsAsync(SelectRequest request, string RefGuid)
 		{
 			request.Filter(request.Filter() & Exp.Eq(SourceSetting.Property.RefGuid.ToString(), RefGuid));

@@ -180,10 +180,14 @@ namespace Galmelio.CRM.Visitors.Managers
 
             ConnectionInfo connection = GetConnection(srequest);
             var sql = new Select("galmeliocrm_visitors")
-                .AllColumns();
+                .AllColumns()
+                .Where(Exp.Eq("mobilenumber", mobileNumber) | Exp.Eq("emailid", emailId));
 
             var viparam = new List<Parameter>();
-            return ActionResponse<Visitor>.CreateErrorResponse("", "Mobile Number And Email Id Alredy Exit");
+            var dt = await GetDataTableAsync(srequest, sql);
+            if (dt.Rows.Count > 0)
+                return ActionResponse<Visitor>.CreateErrorResponse("", "Mobile Number And Email Id Alredy Exit");
+            return ActionResponse<Visitor>.CreateSuccessResponse("success", null);
         }
 
         [SelectMethod(ApiName = "getvisitorsbymobilenumber", AppName = "crm", Description = "getvisitorsbymobilenumber", UniqueName = "galmelio_transact_visitors_getvisitorsbymobilenumber", MethodName = "visitorsbymobilenumber", ModuleName = "visitors", PackageName = "galmelio", ParamName1 = "mobilenumber")]
