@@ -108,8 +108,11 @@ namespace Ellano.Core.Helpers
 
         public static async Task<string> DataTableToPdfAsync(string path, DataTable dt, string title, string? headerText, string templateText, string? footerText, Dictionary<string, object>? tokens)
         {
-            // The folder is relative to the working directory and is created when it is missing.
-            var folder = Path.Combine("wwwroot", path);
+            // The folder is under wwwroot, relative to the working directory, and is created when
+            // it is missing. A path that names wwwroot already (the report export's temp folder)
+            // lands there once, as ExcelHelper's paths do.
+            var webPath = path.Replace("wwwroot", "").Replace("//", "/").TrimStart('/');
+            var folder = Path.Combine("wwwroot", webPath);
             if (!Directory.Exists(folder))
             {
                 Directory.CreateDirectory(folder);
@@ -177,8 +180,9 @@ namespace Ellano.Core.Helpers
                 }
             }
 
-            // The local path is returned even when the file is also uploaded.
-            return filePath;
+            // The file's web path ("/_files/.../x.pdf") is returned, as ExcelHelper returns its
+            // files', so the link serves it; it is the same when the file is also uploaded.
+            return "/" + Path.Combine(webPath, filename);
         }
 
         private static string ReplaceTokens(string text, Dictionary<string, object>? tokens)

@@ -671,6 +671,48 @@ create table if not exists ellano_log (
     tenantid bigint default 0
 );
 
+create table if not exists ellano_navigation (
+    navigationid bigserial primary key,
+    navigationtypeid integer default 0,
+    navigationname text,
+    refid bigint default 0
+);
+
+create table if not exists ellano_navigationgroups (
+    navigationgroupid bigserial primary key,
+    navigationgroupname text,
+    navigationid bigint default 0,
+    parentid bigint default 0,
+    ischild boolean default false,
+    isfooter boolean default false,
+    image text,
+    icon text,
+    index integer default 0,
+    statusid integer default 0
+);
+
+create table if not exists ellano_navigationitems (
+    navigationitemid bigserial primary key,
+    navigationgroupid bigint default 0,
+    mappingid bigint default 0,
+    navigationgrouptypename integer default 0,
+    itemtypeid bigint default 0,
+    itemname text,
+    appid bigint default 0,
+    reportid bigint default 0,
+    dashboardid bigint default 0,
+    appgroupid bigint default 0,
+    reportgroupid bigint default 0,
+    dashboardgroupid bigint default 0,
+    icon text,
+    imageurl text,
+    svgiconurl text,
+    onclick text,
+    isgroup boolean default false,
+    index integer default 0,
+    statusid integer default 0
+);
+
 create table if not exists ellano_os (
     osid bigserial primary key,
     osname text,
@@ -1434,6 +1476,15 @@ create table if not exists ellano_validationlog (
     ipaddress text,
     deviceid bigint default 0,
     tenantid bigint default 0
+);
+
+create table if not exists ellano_walkthrough_elements (
+    elementid bigserial primary key,
+    walkthroughid bigint default 0,
+    title text,
+    description text,
+    element text,
+    position text
 );
 
 create table if not exists ellano_walkthrough_training (

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Ellano.Core;
 using Ellano.Core.Helpers.Files.Requests;
 using Ellano.Platform.Data;
@@ -23,8 +24,10 @@ namespace Ellano.Platform.Themes.Entities
         /// </summary>
         public bool IsDefault { get; set; }
         /// <summary>
-        /// FileData holds the uploaded file object. Thumbnail is a string kept alongside it.
+        /// FileData holds the uploaded file object. Thumbnail is a string kept alongside it; the
+        /// table has no column for the file.
         /// </summary>
+        [NotMapped]
         public File FileData { get; set; }
         public string __PkColumn => nameof(BackgroundImageEntity.BackgroundImageId);
         public string __TableName => "EllanoThemes_BackgroundImages";

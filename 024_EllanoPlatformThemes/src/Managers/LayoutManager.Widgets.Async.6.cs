@@ -35,10 +35,10 @@ namespace Ellano.Platform.Themes.Managers
             var helper = _reflectionHelper;
             var reportmanager = DependencyConfig.Resolve<IReportManager>();
             var appConfigurations = helper.ResolveAll<IAppConfiguration>();
-            List<Type> widgetProviders = new List<Type>();
-            List<Type> DetailsProviders = new List<Type>();
-            List<Type> KpiProviders = new List<Type>();
-            List<Type> ReportProviders = new List<Type>();
+            List<Type> widgetProviders = helper.FindClassesOfType<IWidgetProvider>(false).ToList();
+            List<Type> DetailsProviders = helper.FindClassesOfType<IDetailWidgetProvider>(false).ToList();
+            List<Type> KpiProviders = helper.FindClassesOfType<IKPIWidgetProvider>(false).ToList();
+            List<Type> ReportProviders = helper.FindClassesOfType<IReportWidgetProvider>(false).ToList();
             foreach (var provider in widgetProviders)
             {
                 // Each provider gets its own transaction, so one widget's failure does not undo

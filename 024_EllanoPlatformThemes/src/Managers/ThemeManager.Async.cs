@@ -19,7 +19,7 @@ using Ellano.Platform.Membership.Requests;
 using Ellano.Data.Expressions;
 using System.Xml.Serialization;
 using Ellano.Platform.Forms.Managers;
-using Layout = Ellano.Platform.Navigation.Infos.Layout;
+using Layout = Ellano.Platform.Themes.Infos.LayoutTheme;
 
 namespace Ellano.Platform.Themes.Managers
 {
@@ -594,7 +594,7 @@ namespace Ellano.Platform.Themes.Managers
                         obj.FileData.FileName = Path.GetFileName(obj.FileData.FileName);
                         obj.FileData.FileType = Path.GetFileName(obj.FileData.FileType);
                     }
-                    string filePath11 = await fileHelper.SaveFileAsync(obj.FileData, ((Request)request).Identity.TenantId);
+                    filePath = await fileHelper.SaveFileAsync(obj.FileData, ((Request)request).Identity.TenantId);
                     backgroundImageEntity = new BackgroundImageEntity();
                     backgroundImageEntity.__IsNewEntity = true;
                 }

@@ -79,11 +79,12 @@ namespace Ellano.Tests.Helpers
             table.Rows.Add("Apple", "42");
             table.Rows.Add("Pear", "7");
 
-            var path = await PdfHelper.DataTableToPdfAsync(Path.Combine(root, "reports"), table, "Stock",
+            var link = await PdfHelper.DataTableToPdfAsync("wwwroot/reports", table, "Stock",
                 "<h1>{{title}} of {{company}}</h1><table><tr><th>Name</th><th>Qty</th></tr>",
                 "<tr><td>{{Name}}</td><td>{{Qty}}</td></tr>", "</table>", new Dictionary<string, object> { ["Company"] = "Acme" });
 
-            Assert.Equal(new[] { "Stock of Acme", "Name", "Qty", "Apple", "42", "Pear", "7" }, PdfStrings(path));
+            Assert.StartsWith("/reports/Stock_", link);
+            Assert.Equal(new[] { "Stock of Acme", "Name", "Qty", "Apple", "42", "Pear", "7" }, PdfStrings("wwwroot" + link));
         }
 
         [Fact]

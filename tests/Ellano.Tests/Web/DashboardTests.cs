@@ -146,6 +146,66 @@ namespace Ellano.Tests.Web
             Assert.Equal(JsonValueKind.Null, others.GetProperty("portletwidget").ValueKind);
         }
 
+        [Fact]
+        public async Task RefreshingTheWidgetsWritesTheWidgetProvidersWidgets()
+        {
+            var client = await AdminAsync("LayoutManager");
+            var uniqueId = new Ellano.Platform.Providers.WidgetProviders.DocTypeWidgetProvider().UniqueKey.ToString();
+
+            await PostAsync(client, "widgets/refreshwidgets", new { });
+            var widget = await GetAsync(client, "widgets/getwidgetbyunique/UniqueId/" + Uri.EscapeDataString(uniqueId));
+
+            Assert.Equal("Doc Types", widget.GetProperty("WidgetName").GetString());
+        }
+
+        [Fact]
+        public async Task TheLayoutsAreListedWithTheLayoutBuilderInfo()
+        {
+            var client = await AdminAsync("ThemeManager");
+            var name = "Side " + Guid.NewGuid().ToString()[..8];
+            Sql("insert into ellanothemes_layouts (layoutname, layoutindex) values (@n, 2)", ("n", name));
+
+            var layouts = await GetAsync(client, "themes/getlayoutdetails");
+            var builder = await GetAsync(client, "themes/getlayoutbuilderinfo/companyid/0/roleid/0");
+
+            Assert.True(Has(layouts, "LayoutName", name), layouts.ToString());
+            Assert.True(Has(builder.GetProperty("layouts"), "LayoutName", name), builder.ToString());
+        }
+
+        /// <summary>
+        /// A walkthrough's element and a menu's navigation item, rows of the tenant as its seeds make
+        /// them (no route writes them), are read back.
+        /// </summary>
+        [Fact]
+        public async Task AWalkthroughElementAndANavigationItemAreReadBack()
+        {
+            var client = await AdminAsync("WalkThroughManager", "ThemeManager");
+            var title = "Step " + Guid.NewGuid().ToString()[..8];
+            Sql("insert into ellano_walkthrough_elements (walkthroughid, title, element, position) values (@w, @t, '#menu', 'left')",
+                ("w", Random.Shared.NextInt64(1000, 999999)), ("t", title));
+            var navigation = Sql("insert into ellano_navigation (navigationname, navigationtypeid) values ('Main', 1) returning navigationid");
+            var group = Sql("insert into ellano_navigationgroups (navigationgroupname, navigationid, statusid) values ('Work', @n, 1) returning navigationgroupid", ("n", navigation));
+            Sql("insert into ellano_navigationitems (navigationgroupid, itemtypeid, itemname, statusid) values (@g, @n, @t, 1)", ("g", group), ("n", navigation), ("t", title));
+
+            var elements = await GetAsync(client, "themes/getwalkthroughelement/loginid/0");
+            var items = await GetAsync(client, $"themes/getnavitems/navigationgroupid/{group}/isfooter/false");
+
+            Assert.Contains(title, elements.ToString());
+            Assert.True(Has(items, "NavigationItemName", title), items.ToString());
+        }
+
+        [Fact]
+        public async Task ABackgroundImageIsSavedWithItsFileAsTheThumbnail()
+        {
+            var client = await AdminAsync("ThemeManager");
+            var bytes = Guid.NewGuid().ToByteArray();
+
+            var image = await PostAsync(client, "themes/savebackgroundimage", new { FileData = new { FileName = "sky.png", FileType = "png", FileData = Convert.ToBase64String(bytes) } });
+            var thumbnail = image.GetProperty("Thumbnail").GetString();
+
+            Assert.Equal(bytes, await client.GetByteArrayAsync("/" + thumbnail));
+        }
+
         /// <summary>
         /// A user's theme (layout, details view and display mode) is saved and is then his current
         /// theme. The layout and details view are rows of the tenant, as its theme seeds make them.

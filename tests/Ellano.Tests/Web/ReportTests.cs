@@ -152,7 +152,7 @@ namespace Ellano.Tests.Web
 
         /// <summary>
         /// Waits for the user's file reminder (getunreadreminders, type File) whose file, found by its
-        /// path as the export names it, has the given extension and passes the check.
+        /// path as the export names it, has the given extension and passes the check; its link.
         /// </summary>
         private static async Task<string> ExportedFileAsync(HttpClient client, string extension, Func<string, bool> check)
         {
@@ -163,8 +163,11 @@ namespace Ellano.Tests.Web
                 if (reminders.GetProperty("status").GetInt32() != 0) continue;
                 var file = JsonDocument.Parse(reminders.GetProperty("result").GetString()).RootElement.EnumerateArray()
                     .Select(r => r.GetProperty("ReminderUrl").GetString() ?? "").Where(url => url.EndsWith(extension))
-                    .Select(url => File.Exists(url) ? url : Path.Combine("wwwroot", url.TrimStart('/')))
-                    .FirstOrDefault(path => File.Exists(path) && check(path));
+                    .FirstOrDefault(url =>
+                    {
+                        var path = File.Exists(url) ? url : Path.Combine("wwwroot", url.TrimStart('/'));
+                        return File.Exists(path) && check(path);
+                    });
                 if (file != null) return file;
             }
             return null;
@@ -190,15 +193,17 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task ALargeExportWithAPrintTemplateWritesThePdfWithTheRecords()
+        public async Task ALargeExportWithAPrintTemplateWritesThePdfWithTheRecordsThatItsLinkDownloads()
         {
             var (client, reportId, subject, viewerId) = await PrintTemplateAsync();
 
             await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile",
                 new { ReportId = reportId, ViewerId = viewerId, IsPdf = true, FromDate = "2026/01/01", ToDate = "2026/12/31" });
-            var pdf = await ExportedFileAsync(client, ".pdf", path => Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(path).Contains(subject));
+            var link = await ExportedFileAsync(client, ".pdf", path => Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(path).Contains(subject));
+            var downloaded = await client.GetAsync(link);
 
-            Assert.NotNull(pdf);
+            Assert.True(downloaded.IsSuccessStatusCode, link);
+            Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(await downloaded.Content.ReadAsByteArrayAsync(), 0, 4));
         }
 
         [Fact]

@@ -671,6 +671,7 @@ namespace Ellano.Platform.Themes.Infos
                          "ellano_navigationgroups.parentid as parentgroupid",
                          "ellano_navigationitems.navigationgrouptypename as navigationgrouptype",
                          "ellano_navigationitems.navigationgroupid",
+                         "ellano_navigationitems.mappingid",
                "case when ellano_navigationitems.appid>0 then ellano_navigationitems.appid when ellano_navigationitems.reportid>0 then ellano_navigationitems.reportid when ellano_navigationitems.dashboardid>0 then ellano_navigationitems.dashboardid when ellano_navigationitems.appgroupid>0 then ellano_navigationitems.appgroupid when ellano_navigationitems.reportgroupid>0 then ellano_navigationitems.reportgroupid when ellano_navigationitems.dashboardgroupid>0 then ellano_navigationitems.dashboardgroupid else 0 end as itemid",
 			   " case when ellano_navigationitems.dashboardid>0 then ellano_portlets.portletname when ellano_navigationitems.appid>0 then ellano_installedapps.apptitle when ellano_navigationitems.reportid>0 then ellanoanalytics_reports.reportname when ellano_navigationitems.dashboardgroupid>0 then ellano_portletgroups.portletgroupname when ellano_navigationitems.appgroupid>0 then ellano_appgroups.appgroupname when ellano_navigationitems.reportgroupid>0 then ellanoanalytics_reportgroups.groupname  else ellano_navigationitems.itemname end as itemname" ,
                          "ellano_navigationitems.icon",

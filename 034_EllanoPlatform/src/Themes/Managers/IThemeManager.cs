@@ -1,6 +1,6 @@
 using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Infos;
-using Layout = Ellano.Platform.Navigation.Infos.Layout;
+using Layout = Ellano.Platform.Themes.Infos.LayoutTheme;
 using System.Threading.Tasks;
 
 namespace Ellano.Platform.Themes.Managers
