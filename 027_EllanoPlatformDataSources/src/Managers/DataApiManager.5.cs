@@ -33,6 +33,7 @@ namespace Ellano.Platform.DataSources.Managers
             var Options = obj.Get_Options != null ? obj.Get_Options.Parameters : obj.Set_Options.Parameters;
             var idvalue = obj.Get_Options != null ? obj.Get_Options.IdValue : obj.Set_Options.IdValue;
             var types = obj.DataTypes as Dictionary<string, string>;
+            var idGiven = false;
 
             for (var i = 0; i < types.Count; i++)
             {
@@ -78,7 +79,7 @@ namespace Ellano.Platform.DataSources.Managers
                     details = null;
                     fileDatas = null;
                 }
-                else if (ptype.IsGenericType)
+                else if (ptype.IsGenericType && Nullable.GetUnderlyingType(ptype) == null)
                 {
                     string data = JsonSerializer.Serialize(obj.Set_Options.ListData, typeof(List<ExpandoObject>));
                     object convertedData = JsonHelper.DeserializeJson(data, ptype);
@@ -93,10 +94,12 @@ namespace Ellano.Platform.DataSources.Managers
                 else
                 {
                     string details = "";
-                    dynamic paramsData = new Dictionary<string, object>();
-                    if (!string.IsNullOrEmpty(idvalue))
+                    dynamic paramsData = new KeyValuePair<string, object>();
+                    // The route's id goes to the first plain parameter, the method's id.
+                    if (!string.IsNullOrEmpty(idvalue) && !idGiven)
                     {
                         details = idvalue;
+                        idGiven = true;
                     }
                     else
                     {
@@ -106,11 +109,12 @@ namespace Ellano.Platform.DataSources.Managers
                             paramsData = Options.Where(option => string.Equals(option.Key, aliasName.ToString(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
                         else if (setOptionData != null)
                             paramsData = setOptionData.Where(option => string.Equals(option.Key, aliasName.ToString(), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
-                        details = paramsData.Value.ToString();
+                        details = paramsData.Value?.ToString();
                     }
 
                     var typeConverter = TypeDescriptor.GetConverter(ptype);
-                    var convertedData = typeConverter.ConvertFromString(details);
+                    // A parameter the call leaves out is passed as Type.Missing, so an optional one keeps its default.
+                    var convertedData = details == null ? Type.Missing : typeConverter.ConvertFromString(details);
                     dataApiOption.RequestParameters.Add(convertedData);
                     details = null;
                     paramsData = null;

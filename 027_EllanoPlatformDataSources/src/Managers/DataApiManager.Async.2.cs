@@ -121,14 +121,14 @@ namespace Ellano.Platform.DataSources.Managers
                 dataapiEntity.Description = obj.Description;
                 dataapiEntity.FromUrl = obj.FromUrl;
                 dataapiEntity.InstalledAppId = obj.InstalledAppId;
-                dataapiEntity.ParamName1 = obj.ParamName1;
-                dataapiEntity.ParamName2 = obj.ParamName2;
-                dataapiEntity.ParamName3 = obj.ParamName3;
-                dataapiEntity.ParamName4 = obj.ParamName4;
-                dataapiEntity.ParamName5 = obj.ParamName5;
-                dataapiEntity.ParamName6 = obj.ParamName6;
-                dataapiEntity.ParamName7 = obj.ParamName7;
-                dataapiEntity.ParamName8 = obj.ParamName8;
+                dataapiEntity.ParamName1 = obj.ParamName1 ?? "";
+                dataapiEntity.ParamName2 = obj.ParamName2 ?? "";
+                dataapiEntity.ParamName3 = obj.ParamName3 ?? "";
+                dataapiEntity.ParamName4 = obj.ParamName4 ?? "";
+                dataapiEntity.ParamName5 = obj.ParamName5 ?? "";
+                dataapiEntity.ParamName6 = obj.ParamName6 ?? "";
+                dataapiEntity.ParamName7 = obj.ParamName7 ?? "";
+                dataapiEntity.ParamName8 = obj.ParamName8 ?? "";
                 dataapiEntity.MappingJson = obj.MappingJson;
                 dataapiEntity.ExecutionTypeId = obj.ExecutionTypeId;
                 dataapiEntity.StaticFilter = obj.StaticFilter;
@@ -144,6 +144,7 @@ namespace Ellano.Platform.DataSources.Managers
                 if (_dataapiresult.Status == ResponseStatus.Success)
                 {
                     dataapiEntity = _dataapiresult.Result;
+                    RemoveCachedDataApi(request, dataapiEntity.__Id);
                     var dataapiInfo = await  GetDataApiAsync(srequest,dataapiEntity.__Id);
                     // The read-back runs before the commit, inside the same transaction, so it
                     // sees the row just written.

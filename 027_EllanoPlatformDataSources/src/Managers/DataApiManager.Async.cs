@@ -179,11 +179,22 @@ namespace Ellano.Platform.DataSources.Managers
 				return ActionResponse.CreateErrorResponse("1", "Error: It is System generated DataApi");
 			}
 			await _repository.DeleteAsync<Entities.DataApiEntity>(request, Id);
+			RemoveCachedDataApi(request, Id);
 
 			// Only the call that opened the transaction commits it, so an outer caller's
 			// transaction stays under that caller's control.
 			if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
 			return ActionResponse.CreateSuccessResponse("Deleted", null);
+		}
+
+		/// <summary>
+		/// Drops the endpoint's cached call data and URL entries, so the next call reads the stored row.
+		/// </summary>
+		private void RemoveCachedDataApi(Request request, long DataApiId)
+		{
+			var tenantId = request.Identity != null ? request.Identity.TenantId : 0;
+			_cacheHelper.Remove(new CacheKey { Id = DataApiId.ToString(), UniqueKey = Resources.Variables.CacheUniqueKey, TenantId = tenantId });
+			_urlList.RemoveAll(a => a.DataApiId == DataApiId && a.TenantId == tenantId);
 		}
 
 		[SelectMethod(ApiName = "Get MethodProvider",

@@ -1203,7 +1203,7 @@ namespace Ellano.Platform.DataSources.Managers
             }
         }
 
-        [SelectMethod(ApiName = "get datasource by id", AppName = "platform", Description = "Get the datasource by id", UniqueName = "ellano_datasources_getbyid", MethodName = "get", ModuleName = "datasources", PackageName = "ellano")]
+        [SelectMethod(ApiName = "get datasource by id", AppName = "platform", Description = "Get the datasource by id", UniqueName = "ellano_datasources_getbyid", MethodName = "get", ModuleName = "datasources", PackageName = "ellano", HasIdValue = true)]
         public async Task<SelectResponse<DataSource>> GetDataSourceAsync(SelectRequest request, long DataSourceId)
         {
             Exp exp = request.Filter();

@@ -222,10 +222,18 @@ namespace Ellano.Platform.Server
         }
 
         /// <summary>
+        /// Serializes values held in object-typed members: the driver's default allows framework types only,
+        /// this one the project's own classes too.
+        /// </summary>
+        public static readonly MongoDB.Bson.Serialization.Serializers.ObjectSerializer ProjectObjectSerializer =
+            new MongoDB.Bson.Serialization.Serializers.ObjectSerializer(type => MongoDB.Bson.Serialization.Serializers.ObjectSerializer.DefaultAllowedTypes(type) || type.Assembly == typeof(StartupBase).Assembly);
+
+        /// <summary>
         /// Map serializer methods to data classes
         /// </summary>
         private void MapBsonClasses()
         {
+            BsonSerializer.TryRegisterSerializer(ProjectObjectSerializer);
             IReflectionHelper reflectionHelper = DependencyConfig.Resolve<IReflectionHelper>();
             IEnumerable<Type> typeEntities = reflectionHelper.FindClassesOfType(typeof(IEntity<string>), false);
             foreach (var type in typeEntities)

@@ -134,6 +134,19 @@ namespace Ellano.Tests.Web
             Assert.Equal("1.2", version.Result.GetProperty("VersionNo").GetString());
         }
 
+        [Fact]
+        public async Task TheVersionsListedByAppAreThatAppsOnly()
+        {
+            var client = await ClientAsync();
+            var appId = Convert.ToInt64(Sql("select coalesce(max(appid), 0) + 1 from ellanoapps_versions"));
+            Sql($"insert into ellanoapps_versions (versionno, appid) values ('1.0', {appId}), ('1.1', {appId}), ('9.0', {appId + 1})");
+
+            var versions = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getversionsbyapp/" + appId));
+
+            Assert.True(0 == versions.Status, versions.Body);
+            Assert.Equal(new[] { "1.0", "1.1" }, versions.Result.EnumerateArray().Select(v => v.GetProperty("VersionNo").GetString()).Order());
+        }
+
         /// <summary>An app with a default doc type (its table) and two stages, New and Won.</summary>
         private async Task<(string Table, long AppId, long First, long Second)> StagedAppAsync(HttpClient client)
         {

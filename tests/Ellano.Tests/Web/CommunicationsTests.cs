@@ -2,6 +2,8 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Net.Sockets;
 using System.Text.Json;
+using MongoDB.Bson;
+using MongoDB.Driver;
 using Npgsql;
 using Xunit;
 
@@ -198,6 +200,11 @@ namespace Ellano.Tests.Web
             var pdf = Assert.Single(message.GetProperty("template").GetProperty("headerValues").EnumerateArray()).GetString();
             Assert.Equal(Path.GetFileName(pdf), message.GetProperty("template").GetProperty("fileName").GetString());
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+            // The message's record, stored as Sent before the call and then marked delivered.
+            var records = new MongoClient(ProgramFixture.Mongo).GetDatabase(PlatformUtilityTests.TenantDb()).GetCollection<BsonDocument>("ellanocommunications_whatsappreminders");
+            var filter = Builders<BsonDocument>.Filter.Eq("template.name", "task_" + code) & Builders<BsonDocument>.Filter.Eq("DeliveryStatus", "Success");
+            for (var i = 0; i < 50 && await records.CountDocumentsAsync(filter) == 0; i++) await Task.Delay(100);
+            Assert.Equal(action, (await records.Find(filter).SingleAsync())["RuleActionId"].ToInt64());
         }
     }
 }

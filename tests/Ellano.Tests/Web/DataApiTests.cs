@@ -93,6 +93,26 @@ namespace Ellano.Tests.Web
         }
     
         [Fact]
+        public async Task AHandSavedDataApiWithOneParameterAnswersUntilItIsDeleted()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager", "Ellano.Platform.DataSources.Managers.DataApiManager");
+            var method = "mine" + Guid.NewGuid().ToString("N")[..6];
+            var provider = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select methodproviderid from ellanodatasources_methodproviders where uniqueid = 'ellano_communications_getmycommentsbyguid'");
+            var (status, saved, body) = await ReadAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/dataapis/savedataapi", new
+            {
+                UniqueId = method, ApiName = method, PackageName = "ellano", AppName = "platform", ModuleName = "communications", MethodName = method,
+                ParamName1 = "refGuid", MethodProviderId = provider, RequestTypeId = 2, ExecutionTypeId = 1, ApiTypeId = 1
+            }));
+            Assert.True(0 == status, body);
+
+            (status, _, body) = await ReadAsync(await client.GetAsync(Comments + method + "/refGuid/" + Guid.NewGuid()));
+            Assert.True(0 == status, body);
+            await client.DeleteAsync("apis/v4/ellano/platform/dataapis/delete/id/" + saved.GetProperty("DataApiId").GetInt64());
+
+            Assert.Contains("DataApi Not Found", await (await client.GetAsync(Comments + method + "/refGuid/" + Guid.NewGuid())).Content.ReadAsStringAsync());
+        }
+
+        [Fact]
         public async Task AWriteWithRequestCode1IsQueuedNotRun()
         {
             var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager", "Ellano.Platform.DataSources.Managers.DataApiManager");

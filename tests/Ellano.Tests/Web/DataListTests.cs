@@ -101,6 +101,9 @@ namespace Ellano.Tests.Web
             (status, var read, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datasources/get/uniqueid/EllanoDataSources_Warehouse"));
             Assert.True(0 == status, body);
             Assert.Equal("Warehouse", read.GetProperty("DataSourceName").GetString());
+            (status, var byId, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datasources/get/" + read.GetProperty("DataSourceId").GetInt64()));
+            Assert.True(0 == status, body);
+            Assert.Equal("Warehouse", byId.GetProperty("DataSourceName").GetString());
         }
     }
 }

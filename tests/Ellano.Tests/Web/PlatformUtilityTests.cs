@@ -102,6 +102,22 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task TheNextNumberPreviewOfASeriesOnADateIsItsCode()
+        {
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Series.Managers.SeriesManager");
+            var series = await PostAsync(client, "ellano/platform/apps/createseries", new
+            {
+                SeriesName = "Quotes " + Guid.NewGuid(),
+                CreateSeriesFormat = new { SeriesFormat = "Q/{{YYYY}}/{{SN}}", StartingNumber = 7, NumberSize = 3, NumberPrefix = "0", FromDate = DateTime.Today.AddDays(-1), ToDate = DateTime.Today.AddDays(30) },
+            });
+
+            var preview = await Json(await client.GetAsync($"apis/v4/ellano/platform/series/tempnextnumber/seriesid/{series.GetProperty("SeriesId").GetInt64()}/transactiondate/{DateTime.Today:yyyy-MM-dd}"));
+
+            Assert.True(preview.GetProperty("status").GetInt32() == 0, preview.ToString());
+            Assert.Equal($"Q/{DateTime.Today.Year}/007", JsonDocument.Parse(preview.GetProperty("result").GetString()).RootElement.GetProperty("SeriesCode").GetString());
+        }
+
+        [Fact]
         public async Task ARefreshedConflictLogsItsCountFlaggedAboveItsThreshold()
         {
             var client = await RefreshedAsync(_program, "Ellano.Utilities.Conflicts.Managers.ConflictManager");

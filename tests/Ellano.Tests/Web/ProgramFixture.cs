@@ -174,6 +174,16 @@ namespace Ellano.Tests.Web
         }
     }
 
+    /// <summary>
+    /// The program registers its object serializer first thing (050 StartupBase.MapBsonClasses); the driver
+    /// keeps the first serializer it hands out, and other parts' tests use MongoDB earlier in this process.
+    /// </summary>
+    internal static class BsonObjectSerializer
+    {
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Register() => MongoDB.Bson.Serialization.BsonSerializer.TryRegisterSerializer(Ellano.Platform.Server.StartupBase.ProjectObjectSerializer);
+    }
+
     /// <summary>The databases of the fixtures that build a tenant database of their own, named as the fixture's.</summary>
     internal static class TestDb
     {

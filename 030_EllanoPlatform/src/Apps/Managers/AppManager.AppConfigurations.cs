@@ -223,7 +223,7 @@ namespace Ellano.Platform.Apps.Managers
 
         public async Task<SelectResponse<Infos.AppDependent>> GetAppDependentAsync(SelectRequest request, long InstalledAppId, long DependentId)
         {
-            if (request.Filter() == null)
+            if (request.Filter() == Ellano.Data.Expressions.Exp.Empty)
             {
                 request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId));
             }
@@ -238,7 +238,7 @@ namespace Ellano.Platform.Apps.Managers
          PackageName = "ellano", HasIdValue = true)]
         public async Task<SelectResponse<List<Infos.AppDependent>>> GetAppDependentAsync(SelectRequest request, long InstalledAppId)
         {
-            if (request.Filter() == null)
+            if (request.Filter() == Ellano.Data.Expressions.Exp.Empty)
             {
                 request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.InstalledAppId.ToString(), InstalledAppId));
             }
@@ -252,7 +252,7 @@ namespace Ellano.Platform.Apps.Managers
          PackageName = "ellano", HasIdValue = true)]
         public async Task<SelectResponse<List<Infos.AppDependent>>> GetAppsbyDependentidAsync(SelectRequest request, long dependentid)
         {
-            if (request.Filter() == null)
+            if (request.Filter() == Ellano.Data.Expressions.Exp.Empty)
             {
                 request.Filter(Ellano.Data.Expressions.Exp.Eq(Infos.AppDependent.Property.DependentId.ToString(), dependentid));
             }

@@ -45,7 +45,7 @@ namespace Ellano.Platform.Apps.Managers
         MethodName = "getversion", ModuleName = "apps", PackageName = "ellano", HasIdValue = true)]
         public async Task<SelectResponse<Infos.AppVersion>> GetVersionAsync(SelectRequest request, long VersionId)
         {
-            if (request.Filter() == null)
+            if (request.Filter() == Exp.Empty)
                 request.Filter(Exp.Eq(Infos.AppVersion.Property.VersionId.ToString(), VersionId));
 
             return await GetSingleAsync<Infos.AppVersion>(request);
@@ -62,7 +62,7 @@ namespace Ellano.Platform.Apps.Managers
         MethodName = "getversionsbyapp", ModuleName = "apps", PackageName = "ellano", HasIdValue = true)]
         public async Task<SelectResponse<List<Infos.AppVersion>>> GetVersionsAsync(SelectRequest request, long InstalledAppId)
         {
-            if (request.Filter() == null)
+            if (request.Filter() == Exp.Empty)
                 request.Filter(Exp.Eq(Infos.AppVersion.Property.AppId.ToString(), InstalledAppId));
 
             return await GetListAsync<Infos.AppVersion>(request);
@@ -70,7 +70,7 @@ namespace Ellano.Platform.Apps.Managers
 
         public async Task<SelectResponse<List<Infos.AppVersionQuery>>> GetVersionQueriesAsync(SelectRequest request, long VersionId)
         {
-            if (request.Filter() == null)
+            if (request.Filter() == Exp.Empty)
                 request.Filter(Exp.Eq(Infos.AppVersionQuery.Property.VersionId.ToString(), VersionId));
 
             return await GetListAsync<Infos.AppVersionQuery>(request);
@@ -78,7 +78,7 @@ namespace Ellano.Platform.Apps.Managers
 
         public async Task<SelectResponse<Infos.AppVersionGroup>> GetVersionGroupAsync(SelectRequest request, string GroupName)
         {
-            if (request.Filter() == null)
+            if (request.Filter() == Exp.Empty)
                 request.Filter(Exp.Eq(Infos.AppVersionGroup.Property.GroupName.ToString(), GroupName));
 
             return await GetSingleAsync<Infos.AppVersionGroup>(request);
@@ -393,7 +393,7 @@ namespace Ellano.Platform.Apps.Managers
 
         public async Task<SelectResponse<Infos.marketplace>> GetmarketAsync(SelectRequest request, long itemid)
         {
-            if (request.Filter() == null)
+            if (request.Filter() == Exp.Empty)
                 request.Filter(Exp.Eq(Infos.marketplace.Property.ItemId.ToString(), itemid));
 
             return await GetSingleAsync<Infos.marketplace>(request);

@@ -23,7 +23,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             // The FormId filter is used only when the request has none. A caller-supplied filter
             // replaces it, and then FormId is ignored.
-            if (request.Filter() == null)
+            if (request.Filter() == Exp.Empty)
                 request.Filter(
                         Exp.Eq(FormActionProvider.Property.FormId.ToString(), FormId)
                     );
@@ -135,7 +135,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<List<FormActionProvider>>> GetActionProviderAsync(SelectRequest request, long FormActionProviderId)
         {
             // Same rule as above: an existing filter on the request wins over the id.
-            if (request.Filter() == null)
+            if (request.Filter() == Exp.Empty)
                 request.Filter(
                         Exp.Eq(FormActionProvider.Property.FormActionProviderId.ToString(), FormActionProviderId)
                     );
