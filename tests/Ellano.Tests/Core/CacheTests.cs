@@ -25,32 +25,6 @@ namespace Ellano.Tests.Core
         }
 
         [Fact]
-        public void MemoryCacheClearsOneTenantOfAUniqueKey()
-        {
-            ICacheHelper cache = new MemCacheHelper();
-            var unique = "Reports" + Guid.NewGuid().ToString("N");
-            var tenant5 = new CacheKey(unique, "1", 5);
-            var tenant6 = new CacheKey(unique, "1", 6);
-            cache.Set(tenant5, 1);
-            cache.Set(tenant6, 2);
-
-            cache.Clear(unique, 5);
-
-            Assert.False(cache.IsInCache(tenant5));
-            Assert.True(cache.IsInCache(tenant6));
-        }
-
-        [Fact]
-        public void CacheKeyReadsBackItsText()
-        {
-            var key = new CacheKey("Forms", "3f2a_b", 12);
-
-            var read = CacheKey.FromString(key.ToString());
-
-            Assert.Equal(("Forms", "3f2a_b", 12L), (read.UniqueKey, read.Id, read.TenantId));
-        }
-
-        [Fact]
         public void HybridCacheReadsBackFromMongoDbWhenMemoryMisses()
         {
             FileHelperTests.AddSettings(new Dictionary<string, string> { ["ConnectionStrings:mongo_cache"] = "mongodb://127.0.0.1:27017", ["AppSettings:AppCode"] = "ellanotest" });

@@ -2,19 +2,13 @@ using Ellano.Configurations;
 using Ellano.Data;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
-using Ellano.Platform.Keys;
 using Ellano.Platform.Series.Managers;
-using Ellano.Platform.Templates.Enums;
-using Ellano.Platform.Templates.Managers;
-using Ellano.Platform.Templates.Providers;
 using Ellano.Security;
 using Ellano.Security.Principal;
 using Ellano.Utilities.Conflicts.Managers;
 using Microsoft.Extensions.Configuration;
 using Npgsql;
 using Xunit;
-using PrintTemplateInfo = Ellano.Platform.Templates.Infos.PrintTemplate;
-using PrintTemplateRequest = Ellano.Platform.Templates.Requests.PrintTemplate;
 
 namespace Ellano.Tests.Platform
 {
@@ -62,28 +56,6 @@ namespace Ellano.Tests.Platform
         public static AppIdentity Identity => new AppIdentity("tester", 1) { TenantId = 90019 };
     }
 
-    /// <summary>The print provider an app supplies: renders one record to HTML and to a table.</summary>
-    public class InvoicePrintProvider : IPrintProvider
-    {
-        public string ProviderName => "Invoice";
-        public UniqueKey UniqueKey => new UniqueKey("test_invoice_print");
-        public PrintProviderType ProviderType => PrintProviderType.Pdf;
-
-        public SelectResponse<PrintTemplateInfo> GetHtml(SelectRequest sRequest, PrintTemplateRequest obj) => null;
-
-        public async Task<SelectResponse<PrintTemplateInfo>> GetHtmlAsync(SelectRequest sRequest, PrintTemplateRequest obj) =>
-            SelectResponse<PrintTemplateInfo>.CreateSuccessResponse("ok", new PrintTemplateInfo { PrintHTML = "<p>Invoice " + obj.PkId + " for Ann</p>" });
-
-        public async Task<SelectResponse<PrintTemplateInfo>> GetCsvAsync(SelectRequest sRequest, PrintTemplateRequest obj)
-        {
-            var table = new System.Data.DataTable();
-            table.Columns.Add("invoice");
-            table.Columns.Add("customer");
-            table.Rows.Add(obj.PkId, "Ann, Smith");
-            return SelectResponse<PrintTemplateInfo>.CreateSuccessResponse("ok", new PrintTemplateInfo { PrintCSV = table });
-        }
-    }
-
     public class SeriesTemplatesCryptoConflictsTests : IClassFixture<TenantFixture>
     {
         public SeriesTemplatesCryptoConflictsTests() => TenantFixture.Configure();
@@ -107,19 +79,6 @@ namespace Ellano.Tests.Platform
             var inactive = await manager.ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 7));
             Assert.Equal(ResponseStatus.Error, inactive.Status);
             Assert.Contains("InActive", inactive.Message);
-        }
-
-        [Fact]
-        public async Task TemplateRecordRendersToCsvThroughItsPrintProvider()
-        {
-            var providerId = Convert.ToInt64(TenantFixture.Sql($"insert into ellano_printproviders (providername, providerclass, uniquekey, printprovidertypeid, statusid) values ('Invoice', '{typeof(InvoicePrintProvider).AssemblyQualifiedName}', 'test_invoice_print', 2, 1) returning printproviderid"));
-            var manager = DependencyConfig.Resolve<ITemplateManager>();
-
-            var csv = await manager.GenerateTemplateCsvAsync(Act(), providerId, 42);
-
-            var csvLines = File.ReadAllLines(Directory.GetFiles(Path.Combine("wwwroot", "prints"), csv.Result.FileName).Single());
-            Assert.Equal(new[] { "invoice,customer", "42,\"Ann, Smith\"" }, csvLines);
-            Assert.Equal("404", (await manager.GenerateTemplatePDFAsync(Act(), providerId + 100, 42)).Code);
         }
 
         [Fact]

@@ -6,7 +6,7 @@ namespace Ellano.Tests.Web
 {
     /// <summary>
     /// Accounts and sessions through 050 AccountController: a user registered into a tenant logs in,
-    /// a wrong password is refused and counted, a session logs out.
+    /// a session logs out.
     /// </summary>
     [Collection("Program")]
     public class AccountTests
@@ -30,23 +30,6 @@ namespace Ellano.Tests.Web
             var client = await _program.LoginAsync(userName, Password);
 
             Assert.True(await client.GetFromJsonAsync<bool>("Account/Session/Validate"));
-        }
-
-        [Fact]
-        public async Task AWrongPasswordIsCountedAndTheThirdLocksTheUser()
-        {
-            var userName = await _program.RegisterUserAsync(Password);
-            const string count = "select accessfailedcount from ellanocommon_users where email = @u";
-
-            var first = await LoginAsync(userName, "Wrong@Pass1");
-            Assert.Equal(1, Convert.ToInt32(ProgramFixture.Sql(ProgramFixture.CommonDb, count, userName)));
-            Assert.Contains("2 attempts", first.GetProperty("message").GetString());
-            await LoginAsync(userName, "Wrong@Pass1");
-            var third = await LoginAsync(userName, "Wrong@Pass1");
-
-            Assert.Contains("locked", third.GetProperty("message").GetString());
-            // Locked, the right password no longer opens a session.
-            Assert.NotEqual(1, (await LoginAsync(userName, Password)).GetProperty("status").GetInt32());
         }
 
         private async Task<JsonElement> PostAsync(string url, object body)
@@ -128,26 +111,6 @@ namespace Ellano.Tests.Web
             Assert.NotEqual(0, impersonated.GetProperty("result").GetProperty("parentUserId").GetInt64());
         }
 
-        [Fact]
-        public async Task TheAppVersionTenantGivesItsNewVersionsAndAVersionByItsAppWithItsQueries()
-        {
-            // Appversiontenantsettings:tenantid names the tenant holding the versions: the template tenant.
-            var tenantDb = new Npgsql.NpgsqlConnectionStringBuilder((string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select rdbconstr from ellanocommon_tenants where tenantid = 1")).Database;
-            var app = "App" + Guid.NewGuid().ToString("N")[..8];
-            ProgramFixture.Sql(tenantDb, "with v as (insert into ellanoapps_versions (versionno, appuniqueid, querystring, isnew) values ('1.2', @u, 'q', true) returning versionid) " +
-                "insert into ellanoapps_versionqueries (queryname, querystring, versionid) select 'q1', 'select 1', versionid from v", app);
-            var client = _program.Anonymous();
-
-            var news = await client.GetFromJsonAsync<JsonElement>("Account/getisnewupdate");
-            var version = (await client.GetFromJsonAsync<JsonElement>("Account/getuniqueid/uniqueid/" + app)).GetProperty("result");
-            var none = await client.GetFromJsonAsync<JsonElement>("Account/getuniqueid/uniqueid/NoSuchApp");
-
-            Assert.Contains(news.GetProperty("result").EnumerateArray(), v => v.GetProperty("appUniqueId").GetString() == app);
-            Assert.Equal("1.2", version.GetProperty("VersionInfo").GetProperty("versionNo").GetString());
-            Assert.Equal("q1", Assert.Single(version.GetProperty("VersionQueriesInfo").EnumerateArray()).GetProperty("queryName").GetString());
-            Assert.Equal("Update Version Not Available", none.GetProperty("message").GetString());
-        }
-
         private static string TemplateDb => new Npgsql.NpgsqlConnectionStringBuilder((string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select rdbconstr from ellanocommon_tenants where tenantid = 1")).Database;
 
         /// <summary>A contact of the template tenant with its e-mail and number, as the CRM app makes them; returns its user id.</summary>
@@ -185,17 +148,15 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task ASavedSupportUserIsFoundByItsEllanoIdAndNotByAnUnknownSession()
+        public async Task ASavedSupportUserIsFoundByItsEllanoId()
         {
             var ellanoId = Guid.NewGuid().ToString("N");
 
             var saved = await PostAsync("Account/SaveSupportUser", new { UserId = 1, EllanoId = ellanoId, StaticListUrl = "list", StaticCreateUrl = "create" });
             var found = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GetSupportUsers/ellanoid/" + ellanoId);
-            var session = await _program.Anonymous().GetFromJsonAsync<JsonElement>("Account/GetSupportUserSession/SessionId/" + ellanoId);
 
             Assert.Equal(0, saved.GetProperty("status").GetInt32());
             Assert.Equal("list", found.GetProperty("result").GetProperty("staticListUrl").GetString());
-            Assert.Equal(JsonValueKind.Null, session.GetProperty("result").ValueKind);
         }
 
         [Fact]

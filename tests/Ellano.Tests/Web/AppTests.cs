@@ -121,17 +121,31 @@ namespace Ellano.Tests.Web
             Assert.Equal("Sales " + title, Sql($"select g.appgroupname from ellano_installedapps a join ellano_appgroups g on g.appgroupid = a.appgroupid where a.installedappid = {appId}"));
         }
 
+        /// <summary>
+        /// The latest version of an app by its unique id, on the generic route and on Account's (the
+        /// tenant Appversiontenantsettings names, the template tenant, with the version's queries), and
+        /// among Account's new versions.
+        /// </summary>
         [Fact]
         public async Task TheVersionOfAnAppByItsUniqueIdIsItsLatest()
         {
             var client = await ClientAsync();
             var uniqueId = "Quotes" + Guid.NewGuid().ToString("N")[..6] + "_App";
-            Sql($"insert into ellanoapps_versions (versionno, appuniqueid, createddate) values ('1.0', '{uniqueId}', now() - interval '1 day'), ('1.2', '{uniqueId}', now()), ('1.1', '{uniqueId}', now() - interval '2 days')");
+            Sql($"insert into ellanoapps_versions (versionno, appuniqueid, createddate) values ('1.0', '{uniqueId}', now() - interval '1 day'), ('1.1', '{uniqueId}', now() - interval '2 days'); " +
+                $"with v as (insert into ellanoapps_versions (versionno, appuniqueid, createddate, querystring, isnew) values ('1.2', '{uniqueId}', now(), 'q', true) returning versionid) " +
+                "insert into ellanoapps_versionqueries (queryname, querystring, versionid) select 'q1', 'select 1', versionid from v");
 
             var version = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getuniqueid/uniqueid/" + uniqueId));
+            var account = (await client.GetFromJsonAsync<JsonElement>("Account/getuniqueid/uniqueid/" + uniqueId)).GetProperty("result");
+            var news = await client.GetFromJsonAsync<JsonElement>("Account/getisnewupdate");
+            var none = await client.GetFromJsonAsync<JsonElement>("Account/getuniqueid/uniqueid/NoSuchApp");
 
             Assert.True(0 == version.Status, version.Body);
             Assert.Equal("1.2", version.Result.GetProperty("VersionNo").GetString());
+            Assert.Equal("1.2", account.GetProperty("VersionInfo").GetProperty("versionNo").GetString());
+            Assert.Equal("q1", Assert.Single(account.GetProperty("VersionQueriesInfo").EnumerateArray()).GetProperty("queryName").GetString());
+            Assert.Contains(news.GetProperty("result").EnumerateArray(), v => v.GetProperty("appUniqueId").GetString() == uniqueId);
+            Assert.Equal("Update Version Not Available", none.GetProperty("message").GetString());
         }
 
         /// <summary>An app with a default doc type (its table) and two stages, New and Won.</summary>

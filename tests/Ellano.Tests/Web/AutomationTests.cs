@@ -9,8 +9,7 @@ namespace Ellano.Tests.Web
 {
     /// <summary>
     /// Audits through the real program: a save through the generic route pools its audit
-    /// (048 Repository), and at the commit 016 AuditManager stores it in the tenant's document store;
-    /// workflow progress (033 AutomationProgressManager) on the generic route.
+    /// (048 Repository), and at the commit 016 AuditManager stores it in the tenant's document store.
     /// </summary>
     [Collection("Program")]
     public class AutomationTests
@@ -96,9 +95,18 @@ namespace Ellano.Tests.Web
             Assert.Equal("ellanocommunications_tasks_subject_updated Old " + code, name as string);
         }
 
+        /// <summary>The automation actions, as the program writes them from its action providers (RefreshNotificationProviders).</summary>
+        internal static async Task RefreshActionsAsync(ProgramFixture program)
+        {
+            var client = await RefreshedAsync(program, "Ellano.Platform.Automation.Managers.RuleManager");
+            var refreshed = await PostAsync(client, "ellano/notificationrule/platform/RefreshNotificationProviders", new { }, succeeds: false);
+            Assert.True(refreshed.GetProperty("status").GetInt32() == 0, refreshed.ToString());
+        }
+
         /// <summary>
         /// A rule on the tasks' created event whose condition (its SQL where) holds for subject "Fire {code}",
-        /// with one action of the given columns (as 016 RuleManager reads them); gives the rule action's id.
+        /// with one action of the given columns (as 016 RuleManager reads them) on the action of the given
+        /// provider class (RefreshActionsAsync writes it); gives the rule action's id.
         /// </summary>
         internal static long RuleOnCreatedTasks(NpgsqlConnection connection, string code, string action, string assembly, Dictionary<string, object> columns)
         {
@@ -109,7 +117,7 @@ namespace Ellano.Tests.Web
                 "where not exists (select 1 from ellanoautomation_events where systemname = @e); " +
                 "with p as (insert into ellanoautomation_ruleproviders (ruleprovidername, doctypeid, statusid, tenantid) values (@n, @d, 1, @t) returning ruleproviderid), " +
                 "r as (insert into ellanoautomation_rules (rulename, sqlwhere, ruletypeid, ruleproviderid, statusid, tenantid) select @n, @w, 1, ruleproviderid, 1, @t from p returning ruleid), " +
-                "a as (insert into ellanoautomation_actions (actionname, assemblyname, statusid) values (@an, @aa, 1) returning actionid), " +
+                "a as (select actionid from ellanoautomation_actions where actionname = @an and split_part(assemblyname, ',', 1) = @aa), " +
                 $"ra as (insert into ellanoautomation_ruleactions (ruleid, actionid, ruleactionname, statusid, executestatusid, tenantid, {string.Join(", ", columns.Keys)}) " +
                 $"select ruleid, actionid, @n, 1, 2, @t, {string.Join(", ", columns.Keys.Select(k => "@c_" + k))} from r, a returning ruleid, ruleactionid), " +
                 "re as (insert into ellanoautomation_ruleevents (ruleid, eventid) select ruleid, (select eventid from ellanoautomation_events where systemname = @e) from ra) " +
@@ -131,6 +139,7 @@ namespace Ellano.Tests.Web
             var code = Guid.NewGuid().ToString("N")[..6];
             using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
             connection.Open();
+            await RefreshActionsAsync(_program);
             // A Send Notification action to the task's creator.
             RuleOnCreatedTasks(connection, code, "Send Notification", "Ellano.Platform.Automation.Providers.AutomationProviders.NotificationAutomationProvider",
                 new() { ["users"] = "createdby", ["bstring1"] = $"Rule {code} {{{{subject}}}}", ["bstring2"] = "A task" });
@@ -150,25 +159,6 @@ namespace Ellano.Tests.Web
             var subjects = JsonDocument.Parse(list.GetProperty("result").GetString()).RootElement.EnumerateArray()
                 .Select(r => r.GetProperty("Subject").GetString()).Where(s => s?.StartsWith("Rule " + code) == true);
             Assert.Equal(new[] { $"Rule {code} Fire {code}" }, subjects);
-        }
-
-        [Fact]
-        public async Task AWorkflowsProgressCountsTheToDosWhoseQueryFindsRows()
-        {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
-            connection.Open();
-            using var command = new NpgsqlCommand("with w as (insert into ellanoautomationutilities_workflows default values returning workflowid) " +
-                "insert into ellanoautomationutilities_progesstodos (workflowid, name, query, \"index\") select workflowid, n, q, i from w, " +
-                "(values ('done', 'select 1', 1), ('pending', 'select 1 where false', 2)) t(n, q, i) returning workflowid", connection);
-            var workflowId = Convert.ToInt64(command.ExecuteScalar());
-            var client = await RefreshedAsync(_program, "Ellano.Platform.AutomationUtilities.Managers.AutomationProgressManager");
-
-            var response = JsonDocument.Parse(await client.GetStringAsync($"apis/v4/ellano/platform/automationutilities/getworkflowtodosdetails/workflowid/{workflowId}")).RootElement;
-
-            Assert.True(response.GetProperty("status").GetInt32() == 0, response.ToString());
-            var progress = JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
-            Assert.Equal(50m, progress.GetProperty("percentage").GetDecimal());
-            Assert.Equal("done", progress.GetProperty("completedTodos")[0].GetProperty("Name").GetString());
         }
 
         [Fact]

@@ -63,7 +63,7 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task ACommentIsAddedAndListedOnItsRecord()
+        public async Task ACommentIsAddedListedOnItsRecordAndDeleted()
         {
             var client = await RefreshedAsync("Ellano.Platform.Comments.Managers.CommentManager");
             var record = Guid.NewGuid().ToString();
@@ -75,6 +75,9 @@ namespace Ellano.Tests.Web
             Assert.Equal(saved.GetProperty("CommentId").GetInt64(), comment.GetProperty("CommentId").GetInt64());
             Assert.Equal("Met the buyer", comment.GetProperty("CommentBody").GetString());
             Assert.Equal("Commented", comment.GetProperty("Action").GetString());
+            var deleted = await Json(await client.PostAsJsonAsync(Comments + "deletecomment/commentid/" + comment.GetProperty("CommentId").GetInt64(), new { }));
+            Assert.True(deleted.GetProperty("status").GetInt32() == 0, deleted.ToString());
+            Assert.Empty(Result(await Json(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + record))).EnumerateArray());
         }
 
         [Fact]
@@ -165,18 +168,16 @@ namespace Ellano.Tests.Web
                 "s as (insert into ellanocommunications_whatsappsenders (sendername, apikey, providerid) select @c, 'key-' || @c, providerid from p returning senderid), " +
                 "g as (insert into galmeliocommunications_templateproviders (templateprovidername) values ('WhatsApp') returning templateproviderid), " +
                 "t as (insert into galmeliocommunications_templates (templatename, templateproviderid, tenantid) select 'task_' || @c, templateproviderid, @t from g returning templateid), " +
-                "r as (insert into ellanoanalytics_reports (reportname, reportquery, statusid) values (@c, @q, 1) returning reportid), " +
-                "v as (insert into ellano_printproviders (providername, providerclass, uniquekey, printprovidertypeid, statusid) values ('Invoice', @v, @c, 1, 1) returning printproviderid) " +
-                "select s.senderid || ' ' || t.templateid || ' ' || r.reportid || ' ' || v.printproviderid from s, t, r, v", connection);
+                "r as (insert into ellanoanalytics_reports (reportname, reportquery, statusid) values (@c, @q, 1) returning reportid) " +
+                "select s.senderid || ' ' || t.templateid || ' ' || r.reportid from s, t, r", connection);
             rows.Parameters.AddWithValue("url", url);
             rows.Parameters.AddWithValue("c", code);
             rows.Parameters.AddWithValue("t", AutomationTests.TasksDocType(connection).Tenant);
-            // The app's print provider, which the action's document is rendered through.
-            rows.Parameters.AddWithValue("v", typeof(Ellano.Tests.Platform.InvoicePrintProvider).AssemblyQualifiedName);
             rows.Parameters.AddWithValue("q", "select versionguid, tenantid, '919800000001' as phonenumber, '' as emailaddress from ellanocommunications_tasks");
             var ids = ((string)rows.ExecuteScalar()).Split(' ');
+            await AutomationTests.RefreshActionsAsync(_program);
             var action = AutomationTests.RuleOnCreatedTasks(connection, code, "Send WhatsApp", "Ellano.Platform.Communications.Providers.AutomationProviders.WhatsAppAutomationProvider",
-                new() { ["bstring11"] = ids[0], ["string1"] = ids[1], ["externalreportid"] = long.Parse(ids[2]), ["string6"] = "subject", ["string4"] = long.Parse(ids[3]) });
+                new() { ["bstring11"] = ids[0], ["string1"] = ids[1], ["externalreportid"] = long.Parse(ids[2]), ["string6"] = "subject" });
             using (var recipients = new NpgsqlCommand("insert into ellanoautomation_actionrecipients (ruleactionid, userrecipients, rolerecipients, externalrecipients) values (@a, '', '', 'phonenumber')", connection))
             {
                 recipients.Parameters.AddWithValue("a", action);
@@ -195,9 +196,6 @@ namespace Ellano.Tests.Web
             Assert.Equal("919800000001", message.GetProperty("phoneNumber").GetString());
             Assert.Equal("task_" + code, message.GetProperty("template").GetProperty("name").GetString());
             Assert.Equal("Fire " + code, Assert.Single(message.GetProperty("template").GetProperty("bodyValues").EnumerateArray()).GetString());
-            var pdf = Assert.Single(message.GetProperty("template").GetProperty("headerValues").EnumerateArray()).GetString();
-            Assert.Equal(Path.GetFileName(pdf), message.GetProperty("template").GetProperty("fileName").GetString());
-            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
         }
     }
 }

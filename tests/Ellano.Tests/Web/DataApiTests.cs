@@ -54,29 +54,6 @@ namespace Ellano.Tests.Web
         }
     
         [Fact]
-        public async Task AnActionSavesASelectWithAUrlParameterReadsItBackAndADeleteRemovesIt()
-        {
-            var client = await RefreshedAsync(_program, "Ellano.Platform.Comments.Managers.CommentManager");
-            var refGuid = Guid.NewGuid().ToString();
-
-            var (status, saved, body) = await ReadAsync(await client.PostAsJsonAsync(Comments + "savecomment",
-                new { RefGuId = refGuid, CommentSubject = "Visit", CommentBody = "Called the customer", CommentType = 1 }));
-            Assert.True(0 == status, body);
-
-            (status, var read, body) = await ReadAsync(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + refGuid));
-            Assert.True(0 == status, body);
-            var comment = Assert.Single(read.EnumerateArray());
-            Assert.Equal(saved.GetProperty("CommentId").GetInt64(), comment.GetProperty("CommentId").GetInt64());
-            Assert.Equal("Called the customer", comment.GetProperty("CommentBody").GetString());
-            Assert.Equal("Commented", comment.GetProperty("Action").GetString());
-
-            (status, _, body) = await ReadAsync(await client.PostAsJsonAsync(Comments + "deletecomment/commentid/" + comment.GetProperty("CommentId").GetInt64(), new { }));
-            Assert.True(0 == status, body);
-            (_, read, _) = await ReadAsync(await client.GetAsync(Comments + "getmycommentsbyguid/refGuid/" + refGuid));
-            Assert.Empty(read.EnumerateArray());
-        }
-
-        [Fact]
         public async Task ADeleteOfASystemGeneratedDataApiIsRefused()
         {
             var client = await RefreshedAsync(_program, "Ellano.Platform.DataSources.Managers.DataApiManager");

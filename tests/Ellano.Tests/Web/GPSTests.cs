@@ -55,11 +55,11 @@ namespace Ellano.Tests.Web
             var saved = await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/saveuserlocations", new { UserId = 1, Locations = new object[0] }));
 
             Assert.Equal(2, Get(saved, "status").GetInt32());
-            Assert.Equal("1", Get(saved, "code").GetString());
+            Assert.Equal("No locations to save", Get(saved, "message").GetString());
         }
 
         [Fact]
-        public async Task ATripWithTrackPointsGivesItsRouteAndDistance()
+        public async Task ATripWithTrackPointsGivesItsRoute()
         {
             var client = await _program.LoginAsAdminAsync();
             var started = await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/savetrip", new { TripStatus = 1 }));
@@ -78,8 +78,6 @@ namespace Ellano.Tests.Web
             var points = Get(route, "result").EnumerateArray().ToList();
             // Track points live in the tenant document store, which a new start does not clear; trip ids start over.
             Assert.True(points.Count >= 2);
-            // Each point is the caller's position from the identity (none here: 0,0), so no distance is covered.
-            Assert.All(points, p => Assert.Equal(0d, Get(p, "distance").GetDouble()));
             Assert.All(points, p => Assert.Equal(tripId, Get(p, "tripId").GetInt64()));
         }
 

@@ -36,14 +36,25 @@ namespace Ellano.Tests.Web
             Assert.True(await client.GetFromJsonAsync<bool>("Account/Session/Validate"));
         }
 
+        /// <summary>On a user of its own: the third wrong password locks it.</summary>
         [Fact]
-        public async Task AWrongPasswordGetsNoSession()
+        public async Task AWrongPasswordGetsNoSessionIsCountedAndTheThirdLocksTheUser()
         {
-            var response = await _program.Anonymous().PostAsJsonAsync("Account/ValidateAndLogin",
-                new { UserName = ProgramFixture.AdminUserName, Password = "Wrong@Pass1" });
+            const string Password = "Ellano@User1";
+            var userName = await _program.RegisterUserAsync(Password);
+            async Task<JsonElement> LoginAsync(string password) => JsonDocument.Parse(await (await _program.Anonymous()
+                .PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password })).Content.ReadAsStringAsync()).RootElement;
 
-            using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
-            Assert.NotEqual(1, json.RootElement.GetProperty("status").GetInt32());
+            var first = await LoginAsync("Wrong@Pass1");
+            Assert.NotEqual(1, first.GetProperty("status").GetInt32());
+            Assert.Equal(1, Convert.ToInt32(ProgramFixture.Sql(ProgramFixture.CommonDb, "select accessfailedcount from ellanocommon_users where email = @u", userName)));
+            Assert.Contains("2 attempts", first.GetProperty("message").GetString());
+            await LoginAsync("Wrong@Pass1");
+            var third = await LoginAsync("Wrong@Pass1");
+
+            Assert.Contains("locked", third.GetProperty("message").GetString());
+            // Locked, the right password no longer opens a session.
+            Assert.NotEqual(1, (await LoginAsync(Password)).GetProperty("status").GetInt32());
         }
 
         [Fact]

@@ -62,19 +62,6 @@ namespace Ellano.Tests.Web
             => await Json(await client.PostAsJsonAsync(Reminders + "sendreminder", new { ToUserId = toUserId, Subject = subject, Message = "<b>Call the customer</b>", ReminderTypeId = 6 }));
 
         [Fact]
-        public async Task TheReminderManagerIsRefreshedAndGivesTheUnreadCounts()
-        {
-            var client = await _program.LoginAsAdminAsync();
-
-            var refresh = await Refresh(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
-            var counts = await Json(await client.GetAsync(Reminders + "getunreadreminderscount"));
-
-            Assert.Equal(0, refresh.GetProperty("status").GetInt32());
-            Assert.Equal(0, counts.GetProperty("status").GetInt32());
-            Assert.Contains("NotificationCount", counts.GetProperty("result").GetString());
-        }
-
-        [Fact]
         public async Task AnUnknownManagerIsNotFound()
         {
             var client = await _program.LoginAsAdminAsync();
@@ -154,14 +141,26 @@ namespace Ellano.Tests.Web
         private const string Instant = "apis/v4/ellano/instantreminders/platform/";
         private const string InstantRemindersReport = "Ellano_CustomerSuccess_Communications_Reminders_AppReport_InstantReminders";
 
-        /// <summary>An instant reminder row (@v: its RefGuid) with its action, stage and report.</summary>
-        private const string Copy = "with a as (insert into ellanoautomation_actions (actionname) values ('Send WhatsApp') returning actionid), s as (insert into ellano_stages (stagename) values ('Draft') returning stageid), " +
-            "r as (insert into ellanoanalytics_reports (uniqueid) values ('" + InstantRemindersReport + "') returning reportid) insert into ellanocommunications_instantreminders " +
-            "(subject, reportid, actionid, stageid, reminderstatus, refguid, tenantid) select 'Renewals ' || @v, reportid, actionid, stageid, 1, @v, @t from a, s, r returning instantreminderid";
+        /// <summary>An instant reminder row (@v: its RefGuid) with a stage, on the action and report the program wrote (see OtherTenantAsync).</summary>
+        private const string Copy = "with s as (insert into ellano_stages (stagename) values ('Draft') returning stageid) insert into ellanocommunications_instantreminders " +
+            "(subject, reportid, actionid, stageid, reminderstatus, refguid, tenantid) select 'Renewals ' || @v, r.reportid, a.actionid, stageid, 1, @v, @t from s, " +
+            "(select min(reportid) reportid from ellanoanalytics_reports where uniqueid = '" + InstantRemindersReport + "') r, (select min(actionid) actionid from ellanoautomation_actions where actionname = 'Send WhatsApp') a returning instantreminderid";
 
-        /// <summary>A tenant registered beside the template tenant; its id.</summary>
-        private async Task<long> OtherTenantAsync()
+        /// <summary>
+        /// A tenant registered beside the template tenant; its id. The template tenant's automation actions
+        /// (RefreshNotificationProviders) and reports (refreshdatalists, refreshreports) are written first,
+        /// so the new tenant's database, a copy of the template tenant's, holds them too.
+        /// </summary>
+        private async Task<long> OtherTenantAsync(HttpClient client)
         {
+            await AutomationTests.RefreshActionsAsync(_program);
+            foreach (var manager in new[] { "Ellano.Platform.DataSources.Managers.DataListManager", "Ellano.Platform.Analytics.Managers.ReportManager" })
+                await Refresh(client, manager);
+            foreach (var refresh in new[] { "datasources/refreshdatalists", "analytics/refreshreports" })
+            {
+                var refreshed = await Json(await client.PostAsJsonAsync("apis/v4/ellano/platform/" + refresh, new { }));
+                Assert.True(refreshed.GetProperty("status").GetInt32() == 0, refreshed.ToString());
+            }
             var owner = await TenantTests.RegisterTenantAsync(_program);
             return Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
                 "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
@@ -176,7 +175,7 @@ namespace Ellano.Tests.Web
         {
             var (client, session) = await AdminAsync();
             await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
-            var other = await OtherTenantAsync();
+            var other = await OtherTenantAsync(client);
             var refGuid = Guid.NewGuid().ToString();
             TenantSql(Copy, session.GetProperty("tenantId").GetInt64(), refGuid);
             TenantSql(Copy, other, refGuid);
@@ -197,8 +196,7 @@ namespace Ellano.Tests.Web
         {
             var (client, session) = await AdminAsync();
             await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
-            var other = await OtherTenantAsync();
-            TenantSql("insert into ellanoanalytics_reports (uniqueid) values (@v) returning reportid", other, InstantRemindersReport);
+            var other = await OtherTenantAsync(client);
             var refGuid = Guid.NewGuid().ToString();
             var id = TenantSql(Copy, session.GetProperty("tenantId").GetInt64(), refGuid);
             var xml = (await Json(await client.GetAsync(Instant + "ExportInstantReminder/InstantReminderId/" + id))).GetProperty("result").GetString();

@@ -199,6 +199,9 @@ namespace Ellano.Tests.Web
             var pdf = await ExportedFileAsync(client, ".pdf", path => Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(path).Contains(subject));
 
             Assert.NotNull(pdf);
+            // The header with the template's name (its first line) for {{title}}, the rows, then the footer.
+            var strings = Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(pdf);
+            Assert.Equal(("Reminders print", "End"), (strings[0], strings[^1]));
         }
 
         [Fact]

@@ -159,9 +159,13 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task TheConnectedTenantsAllHaveAnAdmin()
         {
-            var client = await _program.LoginAsAdminAsync();
+            var email = await RegisterTenantAsync(_program);
+            var client = await _program.LoginAsync(email, Password);
+            var tenantId = (await client.GetFromJsonAsync<JsonElement>("Account/GetMySessions"))[0].GetProperty("tenantId").GetInt64();
 
-            // The answer lists the connected tenants whose admin session fails: none here.
+            // The registration connected the new tenant (as a child); the answer lists the connected
+            // tenants whose admin session fails: none.
+            Assert.Equal(1L, Sql($"select count(*) from ellanocommon_connectedtenants where childtenantid = {tenantId} and isenabled = 1"));
             Assert.Equal("", await client.GetStringAsync("account/tenants/validatechildtenants"));
         }
 

@@ -9,17 +9,17 @@ using Ellano.Security.Principal;
 using Npgsql;
 using Xunit;
 
-namespace Ellano.Tests.Galmelio
+namespace Ellano.Tests.Platform
 {
     /// <summary>
-    /// A tenant database (tenant 90015, apart from the ids the program gives its tenants: the database registry is the test process's) made from the tenant script, with a host employee, the visitor
-    /// stage statuses and three visitors: checked in, checked out, and one to be updated.
+    /// A tenant database (tenant 90015, apart from the ids the program gives its tenants: the database registry is the test process's) made from the tenant script, with an app
+    /// and a workflow of three to-dos: one whose query finds rows, one whose query finds none, and an open task.
     /// </summary>
-    public class VisitorFixture
+    public class WorkflowFixture
     {
         private const string Server = "Server=127.0.0.1;Port=5432;User Id=postgres;Password=postgres;";
 
-        public VisitorFixture()
+        public WorkflowFixture()
         {
             var conn = Server + $"Database={Ellano.Tests.Web.TestDb.J15}";
             using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
@@ -31,18 +31,10 @@ namespace Ellano.Tests.Galmelio
             {
                 db.Open();
                 new NpgsqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")), db).ExecuteNonQuery();
-                new NpgsqlCommand(@"insert into galmeliocrm_employees (employeeid, firstname, lastname) values (1, 'Ann', 'Lee');
-                    insert into ellano_stagestatus (stagestatusid, stagestatusname, refstatusid) values (1, 'CheckIn', 1), (2, 'CheckOut', 2);
-                    insert into ellano_stages (stageid, stagename, stagestatusid, installedappid) values (1, 'In', 1, 5), (2, 'Out', 2, 5);
-                    insert into galmeliocrm_visitors (visitorid, fullname, mobilenumber, code, employeeid, stageid, installedappid, purposeofvisit, title)
-                        values (1, 'Bob Day', '9000000001', 'V-IN', 1, 1, 5, 2, 1), (2, 'Cy Fox', '9000000002', 'V-OUT', 1, 2, 5, 4, 2),
-                               (3, 'Di Gray', '9000000003', 'V-NEW', 1, 1, 5, 1, 2);
-                    insert into galmeliocommunications_templateproviders (templateproviderid, systemname) values (1, 'Galmelio_Extension_CRM_CRM_TemplateProvider_Visitors');
-                    insert into galmeliocommunications_templates (templateid, templateproviderid, templatetext) values (1, 1, '<p>{{fullname}} meets {{HostName}}: {{purposeofvisit}} %28{{code}}%29</p>');
-                    insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Visitors', 0);
+                new NpgsqlCommand(@"insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Leads', 0);
                     insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid) values (1, 'Onboarding', '5', 1);
                     insert into ellanoautomationutilities_progesstodos (todoid, workflowid, name, query, ""index"", taskopen, todoopencount)
-                        values (1, 1, 'has visitors', 'select 1 from galmeliocrm_visitors', 1, false, 0),
+                        values (1, 1, 'has apps', 'select 1 from ellano_installedapps', 1, false, 0),
                                (2, 1, 'has contacts', 'select 1 from galmeliocrm_contacts', 2, false, 0),
                                (3, 1, 'opened task', null, 3, true, 0);", db).ExecuteNonQuery();
             }
@@ -73,7 +65,7 @@ namespace Ellano.Tests.Galmelio
     }
 
     [CollectionDefinition("j15")]
-    public class VisitorCollection : ICollectionFixture<VisitorFixture> { }
+    public class WorkflowCollection : ICollectionFixture<WorkflowFixture> { }
 
     [Collection("j15")]
     public class AutomationProgressTests
@@ -84,18 +76,18 @@ namespace Ellano.Tests.Galmelio
         [Fact]
         public async Task WorkflowProgressCountsToDosWhoseQueryFindsRows()
         {
-            var details = (await _progress.GetWorkFlowToDosDetailsAsync(SelectRequest.NewRequest(VisitorFixture.Identity()), 1)).Result;
+            var details = (await _progress.GetWorkFlowToDosDetailsAsync(SelectRequest.NewRequest(WorkflowFixture.Identity()), 1)).Result;
 
-            Assert.Equal(new[] { "has visitors" }, ((List<Ellano.Platform.AutomationUtilities.Infos.AutomationToDo>)details["completedTodos"]).Select(t => t.Name));
+            Assert.Equal(new[] { "has apps" }, ((List<Ellano.Platform.AutomationUtilities.Infos.AutomationToDo>)details["completedTodos"]).Select(t => t.Name));
             Assert.Equal(100m / 3, (decimal)details["percentage"], 10);
         }
 
         [Fact]
         public async Task OpenCountChangesOnlyForOpenTaskToDos()
         {
-            var request = ActionRequest.NewRequest(VisitorFixture.Identity());
+            var request = ActionRequest.NewRequest(WorkflowFixture.Identity());
             Assert.Equal(ResponseStatus.Success, (await _progress.UpdateToDoOpenCountAsync(request, 3, true)).Status);
-            Assert.Equal(1, VisitorFixture.Scalar("select todoopencount from ellanoautomationutilities_progesstodos where todoid = 3"));
+            Assert.Equal(1, WorkflowFixture.Scalar("select todoopencount from ellanoautomationutilities_progesstodos where todoid = 3"));
             Assert.Equal("Work Flow ToDo is not Open Task Type", (await _progress.UpdateToDoOpenCountAsync(request, 1, true)).Message);
         }
 
@@ -103,12 +95,12 @@ namespace Ellano.Tests.Galmelio
         public async Task WorkflowActionSwitchesTheWorkflowAndItsAppGroups()
         {
             var provider = new ReflectionHelper().Create<IFormActionProvider>("Ellano.Platform.AutomationUtilities.Providers.ActionProviders.WorkFlowAutomationActionProvider");
-            var obj = VisitorFixture.Obj(("appgroup", "5"), ("dashboardgroup", ""), ("reportgroup", ""), ("workflowid", "1"));
-            var response = await provider.ExecuteAsync(ActionRequest.NewRequest(VisitorFixture.Identity()), new FormActionProviderObject { RequestObject = obj });
+            var obj = WorkflowFixture.Obj(("appgroup", "5"), ("dashboardgroup", ""), ("reportgroup", ""), ("workflowid", "1"));
+            var response = await provider.ExecuteAsync(ActionRequest.NewRequest(WorkflowFixture.Identity()), new FormActionProviderObject { RequestObject = obj });
 
             Assert.Equal((ResponseStatus.Success, 1L), (response.Status, response.Result.PkValue));
-            Assert.Equal(2, VisitorFixture.Scalar("select statusid from ellanoautomationutilities_workflows where workflowid = 1"));
-            Assert.Equal(1, VisitorFixture.Scalar("select statusid from ellano_installedapps where installedappid = 5"));
+            Assert.Equal(2, WorkflowFixture.Scalar("select statusid from ellanoautomationutilities_workflows where workflowid = 1"));
+            Assert.Equal(1, WorkflowFixture.Scalar("select statusid from ellano_installedapps where installedappid = 5"));
         }
     }
 }
