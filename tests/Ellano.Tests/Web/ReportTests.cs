@@ -204,6 +204,9 @@ namespace Ellano.Tests.Web
 
             Assert.True(downloaded.IsSuccessStatusCode, link);
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(await downloaded.Content.ReadAsByteArrayAsync(), 0, 4));
+            // The header with the template's name (its first line) for {{title}}, the rows, then the footer.
+            var strings = Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(Path.Combine("wwwroot", link.TrimStart('/')));
+            Assert.Equal(("Reminders print", "End"), (strings[0], strings[^1]));
         }
 
         [Fact]
