@@ -2287,6 +2287,7 @@ create table if not exists ellanoapps_versions (
     documentid bigint default 0,
     versiongroupid bigint default 0,
     isnew boolean default false,
+    ishistory boolean default false,
     providertype text,
     stageid bigint default 0,
     widgetid bigint default 0,

@@ -123,7 +123,7 @@ namespace Ellano.Platform.Themes.Managers
         {
             // Group and role together pick at most one row. SaveGroupRoleAsync and
             // DeleteGroupRoleAsync use this lookup to decide between update, insert and no-op.
-            Exp exp = Exp.And(Exp.Eq(DashboardGroupRole.Property.DashboardGroupId.ToString(), DashboardGroupId), Exp.Eq(DashboardGroupRole.Property.RoleId.ToString(), RoleId));
+            Exp exp = Exp.And(Exp.Eq(DashboardGroupRole.Property.PortletGroupId.ToString(), DashboardGroupId), Exp.Eq(DashboardGroupRole.Property.RoleId.ToString(), RoleId));
             request.Filter(exp);
             return await GetSingleAsync<DashboardGroupRole>(request);
         }
@@ -319,7 +319,7 @@ namespace Ellano.Platform.Themes.Managers
                 var info = await GetGroupRolesByRoleIdAsync(srequest, obj.DashboardGroupId, obj.RoleId);
                 if (info.Result != null)
                 {
-                    entity = await _repository.GetAsync<PortletGroupRoleEntity>(srequest, info.Result.DashboardGroupRoleId);
+                    entity = await _repository.GetAsync<PortletGroupRoleEntity>(srequest, info.Result.PortletGroupRoleId);
                 }
                 else
                 {

@@ -40,13 +40,42 @@ namespace Ellano.Platform.Analytics.Managers
             return await GetListAsync<Infos.Filter>(request);
         }
 
-        /// <summary>Request copies of the filters, each with its stored options.</summary>
+        /// <summary>The operators by their stored ids 1 to 12 (the reverse of ReportManager.GetExpression).</summary>
+        private static readonly Ellano.Data.Enums.ExpOp[] ExpOps =
+        {
+            Ellano.Data.Enums.ExpOp.EQUALS, Ellano.Data.Enums.ExpOp.NOT_EQUALS, Ellano.Data.Enums.ExpOp.LESS_THAN, Ellano.Data.Enums.ExpOp.LESS_THAN_OR_EQUALS,
+            Ellano.Data.Enums.ExpOp.LIKE, Ellano.Data.Enums.ExpOp.GREATER_THAN, Ellano.Data.Enums.ExpOp.BETWEEN, Ellano.Data.Enums.ExpOp.GREATER_THAN_OR_EQUALS,
+            Ellano.Data.Enums.ExpOp.IN, Ellano.Data.Enums.ExpOp.IS_NOT_NULL, Ellano.Data.Enums.ExpOp.IS_NULL, Ellano.Data.Enums.ExpOp.NOTIN
+        };
+
+        /// <summary>
+        /// Request copies of the filters, each with its stored options, their operators by name
+        /// and a stage option's stage by name (the import binds both back).
+        /// </summary>
         public async Task<List<Requests.Filter>> ConvertFiltersAsync(SelectRequest request, List<Infos.Filter> filters)
         {
             var result = new List<Requests.Filter>();
+            var stageManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IStageManager>();
             foreach (var filter in filters)
             {
                 var options = await GetFilterOptionsAsync(SelectRequest.FromRequest(request), filter.FilterId);
+                var filterOptions = new List<Requests.FilterOption>();
+                foreach (var o in options.Result ?? new List<Infos.FilterOption>())
+                {
+                    var stage = o.IsStage && long.TryParse(o.OptionValue1, out var stageId) ? (await stageManager.GetStageAsync(SelectRequest.FromRequest(request), stageId)).Result : null;
+                    filterOptions.Add(new Requests.FilterOption
+                    {
+                        FilterOptionId = o.FilterOptionId,
+                        FilterId = o.FilterId,
+                        ExpOptId = o.ExpOptId,
+                        ExpOptName = o.ExpOptId >= 1 && o.ExpOptId <= ExpOps.Length ? ExpOps[o.ExpOptId - 1] : Ellano.Data.Enums.ExpOp.EQUALS,
+                        OptionName = o.OptionName,
+                        OptionValue1 = o.OptionValue1,
+                        OptionValueName = stage?.StageName,
+                        OptionValue2 = o.OptionValue2,
+                        IsStage = o.IsStage
+                    });
+                }
                 result.Add(new Requests.Filter
                 {
                     FilterId = filter.FilterId,
@@ -67,16 +96,7 @@ namespace Ellano.Platform.Analytics.Managers
                     IsDefault = filter.IsDefault,
                     RefId = filter.RefId,
                     IsStage = filter.IsStage,
-                    FilterOptions = (options.Result ?? new List<Infos.FilterOption>()).Select(o => new Requests.FilterOption
-                    {
-                        FilterOptionId = o.FilterOptionId,
-                        FilterId = o.FilterId,
-                        ExpOptId = o.ExpOptId,
-                        OptionName = o.OptionName,
-                        OptionValue1 = o.OptionValue1,
-                        OptionValue2 = o.OptionValue2,
-                        IsStage = o.IsStage
-                    }).ToList()
+                    FilterOptions = filterOptions
                 });
             }
             return result;

@@ -143,6 +143,9 @@ namespace Ellano.Platform.Analytics.Managers
             {
                 rcol.ColumnValue=datalistColInfo.Result.DataListColumnId;
             }
+                        // A new report's columns are new rows; the exported ids are the source report's.
+                        if (reportinfo.Result == null)
+                            rcol.ReportColumnId = 0;
                         repcolmns.Add(rcol);
                     }
                     // Unless overriding, an existing non-pivot report keeps its own column index

@@ -53,6 +53,7 @@ namespace Ellano.Tests.Web
             for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate")) == 0; i++)
                 await Task.Delay(500);
             Assert.Equal(1L, Sql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate"));
+            Assert.Equal(1L, Sql($"select count(*) from ellanoanalytics_reportcolumns c join ellano_installedapps a on a.reportid = c.reportid where a.installedappid = {appId}"));
         }
 
         [Fact]
@@ -89,11 +90,81 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AnActivatedUserAppIsListedAmongTheUsersApps()
+        {
+            var client = await ClientAsync();
+            var title = "Orders" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+            Sql($"update ellano_installedapps set apptypeid = 7 where installedappid = {appId}");
+            await client.PostAsync(Apps + $"updateappstatus/installedappid/{appId}/statusid/2", null);
+
+            var mine = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "myapps"));
+
+            Assert.True(0 == mine.Status, mine.Body);
+            Assert.Contains(mine.Result.EnumerateArray(), a => a.GetProperty("AppTitle").GetString() == title);
+        }
+
+        [Fact]
+        public async Task AppKeysAreFoundByTheirNameWithTheirApps()
+        {
+            var client = await ClientAsync();
+            var title = "Claims" + Guid.NewGuid().ToString("N")[..6];
+            Sql($"with k as (insert into ellano_appkeys (uniqueid) values ('{title}_AppKey') returning appkeyid) update ellano_installedapps set appkeyid = k.appkeyid from k where installedappid = {App(title)}");
+
+            var keys = await DataApiTests.ReadAsync(await client.GetAsync(Apps + $"appkeyautocomplete/term/{title}_App/authtoken/undefined"));
+
+            Assert.True(0 == keys.Status, keys.Body);
+            Assert.Equal(title, Assert.Single(keys.Result.EnumerateArray()).GetProperty("label").GetString());
+        }
+
+        [Fact]
+        public async Task TheCurrentVersionOfAnAppIsItsLatestThatIsNoHistory()
+        {
+            var client = await ClientAsync();
+            var appId = App("Bills" + Guid.NewGuid().ToString("N")[..6]);
+            Sql($"insert into ellanoapps_versions (versionno, appid, ishistory) values ('1.0', {appId}, false), ('1.1', {appId}, false), ('1.2', {appId}, true)");
+
+            var version = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getcurrentversionbyapp/" + appId));
+
+            Assert.True(0 == version.Status, version.Body);
+            Assert.Equal("1.1", version.Result.GetProperty("VersionNo").GetString());
+        }
+
+        /// <summary>
+        /// The template providers' refresh (Account/Refresh/templateproviders) writes a provider
+        /// whose app isn't installed, and once it is, links the provider to it; the app's templates
+        /// are then those of its providers.
+        /// </summary>
+        [Fact]
+        public async Task TheTemplatesOfAnAppAreThoseOfItsTemplateProviders()
+        {
+            var client = await DataApiTests.RefreshedAsync(_program, "Ellano.Platform.Templates.Managers.TemplateManager");
+            const string provider = "Galmelio_Extension_CRM_CRM_TemplateProvider_Visitors", app = "Galmelio_Extension_CRM_CRM_App_Visitors";
+            async Task RefreshAsync(string written)
+            {
+                await client.GetAsync("Account/Refresh/templateproviders");
+                for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from galmeliocommunications_templateproviders where systemname = '{provider}' and {written}")) == 0; i++)
+                    await Task.Delay(500);
+            }
+            await RefreshAsync("templateprovidername = 'Visitor Template'");
+            var appId = Sql($"insert into ellano_installedapps (apptitle, uniqueid) values ('Visitors', '{app}') returning installedappid");
+            await RefreshAsync($"appproviderid = '{app}'");
+            var name = "Pass " + Guid.NewGuid().ToString("N")[..6];
+            Sql($"insert into galmeliocommunications_templates (templatename, templateproviderid, tenantid, statusid) select '{name}', templateproviderid, tenantid, 1 " +
+                $"from galmeliocommunications_templateproviders where appproviderid = '{app}' limit 1");
+
+            var templates = await DataApiTests.ReadAsync(await client.GetAsync("apis/v4/ellano/platform/templates/gettemplates/installedappid/" + appId));
+
+            Assert.True(0 == templates.Status, templates.Body);
+            Assert.Contains(templates.Result.EnumerateArray(), t => t.GetProperty("TemplateName").GetString() == name);
+        }
+
+        [Fact]
         public async Task AStageNeedsAStatusAndIsListedForItsApp()
         {
             var client = await ClientAsync();
             var appId = App("Deals" + Guid.NewGuid().ToString("N")[..6]);
-            await client.PostAsJsonAsync(Apps + "savestagestatus", new { StageStatusName = "Open", RefStatusId = 1, AppKeyId = 1 });
+            await client.PostAsJsonAsync(Apps + "savestagestatus", new { StageStatusName = "Open", RefStatusId = 1, AppKeyId = appId });
 
             var refused = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = "New", ShortCode = "NW", InstalledAppId = appId }));
             var saved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new
@@ -144,6 +215,19 @@ namespace Ellano.Tests.Web
             var statusId = Sql($"insert into ellano_stagestatus (stagestatusname, refstatusid, appkeyid) values ('Open {table}', 1, {appId}) returning stagestatusid");
             async Task<long> Stage(string name) => (await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = name, ShortCode = name[..2], InstalledAppId = appId, StageStatusId = statusId }))).Result.GetProperty("StageId").GetInt64();
             return (table, appId, await Stage("New"), await Stage("Won"));
+        }
+
+        [Fact]
+        public async Task AnAppWithAStageAndItsFilteredReportAreExported()
+        {
+            var client = await DataApiTests.RefreshedAsync(_program, "Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Apps.Managers.StageManager", "Ellano.Platform.Analytics.Managers.ReportManager");
+            var (_, appId, _, _) = await StagedAppAsync(client);
+
+            var app = await client.GetStringAsync(Apps + "exportapp/" + appId);
+            var report = await client.GetStringAsync($"apis/v4/ellano/platform/analytics/exportreport/reportid/{Sql($"select reportid from ellano_installedapps where installedappid = {appId}")}");
+
+            Assert.Contains("<ExpOptName>EQUALS</ExpOptName>", app);
+            Assert.Contains("<ExpOptName>EQUALS</ExpOptName>", report);
         }
 
         [Fact]

@@ -116,6 +116,32 @@ namespace Ellano.Tests.Web
             Assert.False(Has(await GetAsync(await UserAsync(), "dashboards/get"), "DashboardName", name));
         }
 
+        [Fact]
+        public async Task ADashboardIsSavedInATenantThatHoldsAnAppsFirstVersion()
+        {
+            var admin = await AdminAsync("DashboardManager");
+            Sql("insert into ellanoapps_versions (versionno, appuniqueid, providertype) values ('0.1', @u, 'App')", ("u", "App_" + Guid.NewGuid()));
+            var group = await PostAsync(admin, "dashboards/savedashboardgroup", new { DashboardGroupName = "Ops " + Guid.NewGuid(), ViewRoles = new long[0], ExcludeRoles = new long[0], Dashboards = new long[0] });
+            var name = "Board " + Guid.NewGuid();
+
+            await PostAsync(admin, "dashboards/save", new { DashboardName = name, DashboardGroupId = group.GetProperty("DashboardGroupId").GetInt64(), ViewRoles = new long[0], ExcludeRoles = new long[0] });
+
+            Assert.Equal("0.1", Sql("select v.versionno from ellanoapps_versions v join ellano_portlets p on p.versionguid = v.appuniqueid where p.portletname = @n", ("n", name)));
+        }
+
+        [Fact]
+        public async Task ADashboardGroupsRoleSavedAgainIsUpdated()
+        {
+            var admin = await AdminAsync("DashboardManager");
+            var role = NewRole();
+            var group = (await PostAsync(admin, "dashboards/savedashboardgroup", new { DashboardGroupName = "Team " + role, ViewRoles = new long[0], ExcludeRoles = new long[0], Dashboards = new long[0] })).GetProperty("DashboardGroupId").GetInt64();
+
+            await PostAsync(admin, "dashboards/savedashboardgrouprole", new { DashboardGroupId = group, RoleId = role, IsExclude = false });
+            await PostAsync(admin, "dashboards/savedashboardgrouprole", new { DashboardGroupId = group, RoleId = role, IsExclude = true });
+
+            Assert.Equal("1 true", Sql("select count(*) || ' ' || bool_and(isexclude) from ellano_portletgrouproles where portletgroupid = @g and roleid = @r", ("g", group), ("r", role)));
+        }
+
         /// <summary>
         /// A KPI widget on a portlet for a role: its users get it in their layout, with the value of
         /// its report; others get no portlet. The KPI widget layout, the data list and the report are

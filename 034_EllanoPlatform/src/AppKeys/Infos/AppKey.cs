@@ -29,7 +29,7 @@ namespace Ellano.Platform.AppKeys.Infos
 
         public override Select GetQuery()
         {
-            return new Select("ellano_appkeys");
+            return new Select("ellano_appkeys").Columns("ellano_appkeys.*", "ellano_appkeys.uniqueid AS appkeyname");
         }
 
         public Ellano.Data.Sorting.SortList GetDefaultSort()

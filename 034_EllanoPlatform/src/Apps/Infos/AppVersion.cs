@@ -17,7 +17,7 @@ namespace Ellano.Platform.Apps.Infos
         public string FilePath { get; set; }
         /// <summary>
         /// QueryName has no column in GetQuery, so it only holds a value when set by the caller.
-        /// The select also reads stageid, createddate and versionguid, none of which have a
+        /// The select also reads stageid, createddate, versionguid and ishistory, none of which have a
         /// property here.
         /// </summary>
         public string QueryName { get; set; }
@@ -85,7 +85,7 @@ namespace Ellano.Platform.Apps.Infos
                 "v.portletid" ,
                 "v.portletname" ,
                 "v.reportid" ,
-                "v.createddate", "v.querystring", "v.stageid"
+                "v.createddate", "v.querystring", "v.stageid", "v.ishistory"
             };
             return new Select("ellanoapps_versions v").Columns(columns).LeftOuterJoin("ellanoapps_versiongroups vg", Exp.EqColumns("v.versiongroupid", "vg.versiongroupid"));
         }

@@ -145,8 +145,11 @@ namespace Ellano.Platform.Apps.Infos
                 "ellano_installedapps.appgroupid",
                 "ellano_installedapps.reportid",
                 "ellano_installedapps.statusid",               
+                "ellano_installedapps.statusid AS appstatusid",
                 "ellano_installedapps.appkeyid",               
+                "ellano_appkeys.uniqueid AS appkeyname",
                 "ellano_installedapps.uniqueid",
+                "ellano_installedapps.uniqueid AS appprovideruniqueid",
                 "ellano_installedapps.defaultwidgettemplatetext",
                 "ellano_installedapps.defaultwidgetparameters",
                 "ellano_userapps.installedappid AS userinstalledappid",
@@ -193,6 +196,7 @@ namespace Ellano.Platform.Apps.Infos
             // They are therefore null whenever the module is null.
             return new Select("ellano_installedapps").Columns(selectQuery)
             .LeftOuterJoin("ellano_userapps", Exp.EqColumns("ellano_installedapps.installedappid", "ellano_userapps.installedappid"))
+            .LeftOuterJoin("ellano_appkeys", Exp.EqColumns("ellano_installedapps.appkeyid", "ellano_appkeys.appkeyid"))
             .LeftOuterJoin("ellanocmn_modules modules", Exp.EqColumns("ellano_installedapps.moduleid", "modules.moduleid"))
                 .LeftOuterJoin("ellanocmn_moduletypes", Exp.EqColumns("modules.moduletypeid", "ellanocmn_moduletypes.moduletypeid"))
             .LeftOuterJoin("ellanocmn_devorgs", Exp.EqColumns("modules.devorgid", "ellanocmn_devorgs.devorgid"))

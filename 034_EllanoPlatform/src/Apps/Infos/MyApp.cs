@@ -74,6 +74,7 @@ namespace Ellano.Platform.Apps.Infos
                 "ellano_installedapps.installedappid",
                 "ellano_installedapps.parentappid",
                 "ellano_installedapps.statusid",
+                "ellano_installedapps.statusid AS appstatusid",
                 "ellano_installedapps.displaytext",
                 "ellano_installedapps.reversetext",
                 "ellano_installedapps.roleids",

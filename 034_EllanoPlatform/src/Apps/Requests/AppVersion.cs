@@ -46,7 +46,7 @@ namespace Ellano.Platform.Apps.Requests
             // Starts from whatever filter the incoming request already carries, so the duplicate
             // check stays inside that scope.
             var exp = srequest.Filter();
-            // Each of the four provider types adds the same AppUniqueId condition; any other
+            // Each of the six provider types adds the same AppUniqueId condition; any other
             // ProviderType, including null, checks VersionNo across all apps.
             if (ProviderType == "App")
                 exp &= Exp.Eq(Infos.AppVersion.Property.AppUniqueId.ToString(), AppUniqueId);
@@ -55,6 +55,8 @@ namespace Ellano.Platform.Apps.Requests
             if (ProviderType == "Report")
                 exp &= Exp.Eq(Infos.AppVersion.Property.AppUniqueId.ToString(), AppUniqueId);
             if (ProviderType == "DashboardPortlet")
+                exp &= Exp.Eq(Infos.AppVersion.Property.AppUniqueId.ToString(), AppUniqueId);
+            if (ProviderType == "Dashboard" || ProviderType == "Portlet")
                 exp &= Exp.Eq(Infos.AppVersion.Property.AppUniqueId.ToString(), AppUniqueId);
             exp &= Exp.Eq(Infos.AppVersion.Property.VersionNo.ToString(), VersionNo);
             // On an edit, excludes the version's own row so saving it unchanged is not reported as
@@ -80,6 +82,8 @@ namespace Ellano.Platform.Apps.Requests
             if (ProviderType == "Report")
                 exp &= Exp.Eq(Infos.AppVersion.Property.AppUniqueId.ToString(), AppUniqueId);
             if (ProviderType == "DashboardPortlet")
+                exp &= Exp.Eq(Infos.AppVersion.Property.AppUniqueId.ToString(), AppUniqueId);
+            if (ProviderType == "Dashboard" || ProviderType == "Portlet")
                 exp &= Exp.Eq(Infos.AppVersion.Property.AppUniqueId.ToString(), AppUniqueId);
             exp &= Exp.Eq(Infos.AppVersion.Property.VersionNo.ToString(), this.VersionNo);
             if (VersionId != 0)

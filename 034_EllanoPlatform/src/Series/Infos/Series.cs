@@ -75,6 +75,17 @@ namespace Ellano.Platform.Series.Infos
             get { return "ellano_series"; }
         }
 
+        /// <summary>
+        /// The series with its app key's unique id and its app's title and unique id (the app
+        /// provider a template provider names).
+        /// </summary>
+        public override Ellano.Data.Sql.Select GetQuery()
+        {
+            return new Ellano.Data.Sql.Select("ellano_series")
+                .Columns("ellano_series.*", "ellano_appkeys.uniqueid AS appkeyuniqueid", "ellano_installedapps.apptitle", "ellano_installedapps.uniqueid AS appprovideruniqueid")
+                .LeftOuterJoin("ellano_appkeys", Ellano.Data.Expressions.Exp.EqColumns("ellano_series.appkeyid", "ellano_appkeys.appkeyid"))
+                .LeftOuterJoin("ellano_installedapps", Ellano.Data.Expressions.Exp.EqColumns("ellano_series.installedappid", "ellano_installedapps.installedappid"));
+        }
         public SortList GetDefaultSort()
         {
             var sortList = new SortList();

@@ -531,8 +531,8 @@ namespace Ellano.Platform.Templates.Managers
 
                         var response = await GetProviderAsync(sRequest, instance.SystemName.ToString());
                         Platform.Apps.Managers.IAppManager _appManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IAppManager>();
-                        // The provider's AppProviderUniqueName must resolve to an installed app,
-                        // because its AppProviderId is copied below.
+                        // The provider's AppProviderUniqueName resolves to an installed app, whose
+                        // AppProviderId is copied below (none where the app isn't installed).
                         var appresponse = await _appManager.GetInstalledAppAsync(sRequest, instance.AppProviderUniqueName.ToString());
 
                         if (response.Result == null)
@@ -556,7 +556,7 @@ namespace Ellano.Platform.Templates.Managers
                         prdentity.GroupName = instance.GroupName;
                         prdentity.TemplateProviderName = instance.TemplateProviderName;
                         prdentity.ViewName = instance.ViewName;
-                        prdentity.AppProviderId = appresponse.Result.AppProviderUniqueId;
+                        prdentity.AppProviderId = appresponse.Result?.AppProviderUniqueId;
                         Platform.Series.Managers.ISeriesManager _seriesManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Series.Managers.ISeriesManager>();
                         var seriesResult = await _seriesManager.GetSeriesByAppProviderAsync(sRequest, instance.AppProviderUniqueName.ToString());
                         // SeriesId is only overwritten when a series exists for the provider's
@@ -636,7 +636,7 @@ namespace Ellano.Platform.Templates.Managers
             // status column is named by the literal "StatusId", not by a Property member.
             try
             {
-                Ellano.Data.Expressions.Exp filterExps = Ellano.Data.Expressions.Exp.Eq(Infos.Template.Property.AppProviderId.ToString(), InstalledAppId);
+                Ellano.Data.Expressions.Exp filterExps = Ellano.Data.Expressions.Exp.In(Infos.Template.Property.AppProviderId.ToString(), new Ellano.Data.Sql.Select("ellano_installedapps").Columns("uniqueid").Where(Ellano.Data.Expressions.Exp.Eq("installedappid", InstalledAppId)));
                 filterExps&= Ellano.Data.Expressions.Exp.Eq("StatusId", 1);
                 filterExps &= Ellano.Data.Expressions.Exp.Eq(Infos.Template.Property.TenantId.ToString(), request.Identity.TenantId);
 
