@@ -7,19 +7,12 @@ namespace Ellano.Data
     /// </summary>
     public interface IDbConnection : IDisposable
     {
-        string ConnectionString { get; set; }
-        int ConnectionTimeout { get; }
-        string Database { get; }
-        System.Data.ConnectionState State { get; }
 
         IDbTransaction BeginTransaction();
         Task<IDbTransaction> BeginTransactionAsync();
-        IDbTransaction BeginTransaction(Ellano.Data.Enums.IsolationLevel il);
         Task<IDbTransaction> BeginTransactionAsync(Ellano.Data.Enums.IsolationLevel il);
 
-        void ChangeDatabase(string databaseName);
         void Close();
-        Task CloseAsync();
         IDbCommand CreateCommand();
         void Open();
         Task OpenAsync();

@@ -20,8 +20,6 @@ namespace Ellano.Data
 
         Task<IDbTransaction> BeginTransactionAsync(string databaseId);
 
-        Task<IDbTransaction> BeginTransactionAsync(string databaseId, Ellano.Data.Enums.IsolationLevel isolation);
-
         int Execute(ConnectionInfo connection, string sql, InstructionType instructionType, List<Parameter> parameters = null);
 
         Task<int> ExecuteAsync(ConnectionInfo connection, string sql, InstructionType instructionType, List<Parameter> parameters = null);
@@ -34,8 +32,6 @@ namespace Ellano.Data
 
         Task<T> GetAsync<T>(ConnectionInfo connection, string sql, InstructionType instructionType, List<Parameter> parameters);
 
-        List<T> GetList<T>(ConnectionInfo connection, string sql, InstructionType instructionType, List<Parameter> parameters);
-
         Task<List<T>> GetListAsync<T>(ConnectionInfo connection, string sql, InstructionType instructionType, List<Parameter> parameters);
 
         Json GetJson(ConnectionInfo connection, string sql, InstructionType instructionType, List<Parameter> parameters);
@@ -46,11 +42,7 @@ namespace Ellano.Data
 
         Task<DataTable> GetTableAsync(ConnectionInfo connection, string sql, InstructionType instructionType, List<Parameter> parameters = null);
 
-        bool IsDatabaseExists(string connString);
-
         Task<bool> DoesDatabaseExistsAsync(string connString);
-
-        bool IsTableExists(string databaseId, string tableName);
 
         Task<bool> IsTableExistsAsync(string databaseId, string tableName);
     }

@@ -9,7 +9,6 @@ namespace Ellano.Data
     public interface IDbTransaction : IDisposable
     {
         IDbConnection Connection { get; }
-        System.Data.IsolationLevel IsolationLevel { get; }
         bool IsCommon { get; }
 
         void Commit();
@@ -17,17 +16,11 @@ namespace Ellano.Data
         void Rollback();
         Task RollbackAsync();
 
-        IDbTransaction SetDbTransaction(System.Data.IDbTransaction transaction);
         System.Data.IDbTransaction dbTransaction();
         void SetCommon(bool iscommon);
 
-        IDictionary<string, object> GetSettings();
-        T GetSetting<T>(string settingName);
-        void AddSetting(string settingName, object settingValue);
         void AddSettings(IDictionary<string, object> settings);
 
-        void OnCommit(Action function);
-        void OnRollback(Action function);
         List<Action> GetCommitDelegates();
         List<Action> GetRollBackDelegates();
     }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Data;
 using System.Threading.Tasks;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
@@ -12,33 +11,19 @@ namespace Ellano.Data
     /// </summary>
     public interface INsDbContext : IDisposable
     {
-        ISqlDialect Dialect { get; }
 
         T Get<T>(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters);
         Task<T> GetAsync<T>(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters);
 
-        List<T> GetList<T>(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters);
         List<T> GetList<T>(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex, int pagesize);
         List<T> GetList<T>(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex, int pagesize, SortList sortlist);
-        Task<List<T>> GetListAsync<T>(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters);
         Task<List<T>> GetListAsync<T>(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex, int pagesize);
         Task<List<T>> GetListAsync<T>(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex, int pagesize, SortList sortlist);
 
-        DataTable GetTable(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters);
-        DataTable GetTable(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, List<string> columns);
-        Task<DataTable> GetTableAsync(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex = 0, int pagesize = 0);
-        Task<DataTable> GetTableAsync(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, List<string> columns);
 
-        Json GetJson(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex, int pagesize, List<string> Columns);
-        Json GetJson(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex, int pagesize, List<string> Columns, SortList sortlist);
         Json GetJson(ConnectionInfo connection, string tablename, string filter, Exp expression, List<Parameter> parameters, int pageindex, int pagesize, List<string> Columns, SortList sortlist);
-        Json GetJson(ConnectionInfo connection, string tablename, string filter, List<Parameter> parameters, int pageindex, int pagesize, List<string> Columns, SortList sortlist);
-        Task<Json> GetJsonAsync(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex, int pagesize, List<string> Columns);
-        Task<Json> GetJsonAsync(ConnectionInfo connection, string tablename, Exp expression, List<Parameter> parameters, int pageindex, int pagesize, List<string> Columns, SortList sortlist);
         Task<Json> GetJsonAsync(ConnectionInfo connection, string tablename, string filter, Exp expression, List<Parameter> parameters, int pageindex, int pagesize, List<string> Columns, SortList sortlist);
-        Task<Json> GetJsonAsync(ConnectionInfo connection, string tablename, string filter, List<Parameter> parameters, int pageindex, int pagesize, List<string> Columns, SortList sortlist);
 
-        long Count(ConnectionInfo connection, string tablename, Exp expression);
         Task<long> CountAsync(ConnectionInfo connection, string tablename, Exp expression);
 
         object Insert(ConnectionInfo connection, string tablename, string pkcolumn, IDictionary<string, object> dict);
@@ -50,11 +35,7 @@ namespace Ellano.Data
         void Delete(ConnectionInfo connection, string tablename, Exp expression);
         Task DeleteAsync(ConnectionInfo connection, string tablename, Exp expression);
 
-        void SaveDataTableToCollection(ConnectionInfo connection, DataTable dt, string tablename);
-        Task SaveDataTableToCollectionAsync(ConnectionInfo connection, DataTable dt, string tablename);
-        void SaveObjectsToCollection<T>(ConnectionInfo connection, List<T> obj, string tablename);
         Task SaveObjectsToCollectionAsync<T>(ConnectionInfo connection, List<T> obj, string tablename);
-        void DeleteObjectsFromCollection(ConnectionInfo connection, Exp filter, string tablename);
         Task DeleteObjectsFromCollectionAsync(ConnectionInfo connection, Exp filter, string tablename);
     }
 }

@@ -1,4 +1,3 @@
-using System.Text;
 using Ellano.Data.Expressions;
 using Ellano.Data.Sorting;
 using Ellano.Data.Sql;
@@ -12,12 +11,9 @@ namespace Ellano.Data
     {
         string InsertOrReplace { get; }
         string GetIdentityQuery { get; }
-        bool SupportNotNamedParameters { get; }
         char ParameterSymbol { get; }
 
         string Bracket(string name);
-        string ConcatColumns(string[] columns);
-        void SetPagging(StringBuilder select, int max, int offset);
 
         string ToString(Exp expression);
         string ToString(Select select);

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
-using System.Dynamic;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
 
 namespace Ellano.Core.Helpers
 {
@@ -13,8 +11,6 @@ namespace Ellano.Core.Helpers
     /// </summary>
     public class JsonHelper
     {
-        public static JsonHelper Instance { get; } = new JsonHelper();
-
         public static T DeserializeJson<T>(string json)
         {
             return JsonConvert.DeserializeObject<T>(json);
@@ -48,11 +44,6 @@ namespace Ellano.Core.Helpers
                 rows.Add(values);
             }
             return rows;
-        }
-
-        public ExpandoObject ConvertToExpando(string json)
-        {
-            return JsonConvert.DeserializeObject<ExpandoObject>(json, new ExpandoObjectConverter());
         }
     }
 }

@@ -7,10 +7,5 @@ namespace Ellano.Core.Loggers
         /// </summary>
         string __TableName { get; }
         string __PkColumn { get; }
-
-        /// <summary>
-        /// The table name under the older name some writers read.
-        /// </summary>
-        string tablename => __TableName;
     }
 }

@@ -8,7 +8,6 @@ namespace Ellano.Data.Enums
     public enum SortOrder
     {
         None = 0,
-        Unspecified = None,
         Asc = 1,
         ASC = Asc,
         Desc = 2,

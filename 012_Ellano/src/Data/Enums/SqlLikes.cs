@@ -29,11 +29,6 @@ namespace Ellano.Data.Enums
         /// Short names for StartsWith and EndsWith.
         /// </summary>
         Start = StartsWith,
-        End = EndsWith,
-
-        /// <summary>
-        /// Matches regardless of case; on its own it matches anywhere in the column.
-        /// </summary>
-        IgnoreCase = 8
+        End = EndsWith
     }
 }

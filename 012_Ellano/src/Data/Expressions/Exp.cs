@@ -150,8 +150,6 @@ namespace Ellano.Data.Expressions
 
         public static Exp Like(string column, string str, SqlLikes likes) => new LikeExp(column, str, likes);
 
-        public static Exp Like(string column, string str, SqlLikes likes, string paramName) => new LikeExp(column, str, likes) { ParamName = paramName };
-
         public static Exp Null(string column) => new NullExp(column);
 
         /// <summary>

@@ -20,7 +20,6 @@ namespace Ellano.Data.Sql
         private readonly List<JoinInfo> _joins = new List<JoinInfo>();
         private readonly List<object> _groupBy = new List<object>();
         private readonly List<Select> _unions = new List<Select>();
-        private readonly List<Parameter> _parameters = new List<Parameter>();
         private SortList _orderBy = new SortList();
         private Exp _where = Exp.Empty;
         private Exp _having = Exp.Empty;
@@ -120,8 +119,6 @@ namespace Ellano.Data.Sql
 
         public Select LeftOuterJoin(string table, Exp on) => Join(SqlJoin.LeftJoin, new SqlIdentifier(table), on);
 
-        public Select LeftOuterJoin(Select subQuery, string alias, Exp on) => Join(SqlJoin.LeftJoin, new SubExp(subQuery, alias), on);
-
         public Select RightOuterJoin(string table, Exp on) => Join(SqlJoin.RightJoin, new SqlIdentifier(table), on);
 
         public Select RightOuterJoin(Select subQuery, string alias, Exp on) => Join(SqlJoin.RightJoin, new SubExp(subQuery, alias), on);
@@ -189,15 +186,6 @@ namespace Ellano.Data.Sql
 
         public Select Top(int count) => SetMaxResults(count);
 
-        /// <summary>
-        /// Adds parameters for values the caller wrote into the SQL text itself.
-        /// </summary>
-        public Select Parameter(List<Parameter> parameters)
-        {
-            if (parameters != null) _parameters.AddRange(parameters);
-            return this;
-        }
-
         public override string ToString()
         {
             return ToString(SqlDialect.Default());
@@ -225,7 +213,6 @@ namespace Ellano.Data.Sql
             list.AddRange(_where.GetParameters(dialect));
             list.AddRange(_having.GetParameters(dialect));
             foreach (var union in _unions) list.AddRange(union.GetParameters(dialect));
-            list.AddRange(_parameters);
             return list;
         }
 

@@ -37,7 +37,6 @@ namespace Ellano.Platform.Data.Enums
         Department = 21,
         Edit = 22,
         Expert = 23,
-        Full = 24,
         FullAccess = 25,
         FullControl = 26,
         Group = 27,
