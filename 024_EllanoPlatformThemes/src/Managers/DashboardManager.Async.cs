@@ -1021,17 +1021,6 @@ namespace Ellano.Platform.Themes.Managers
                 return ActionResponse.CreateSuccessResponse("200", "Index Updated");
             }
         }
-
-        /// <summary>
-        /// Gives each dashboard its new index; dashboards are portlets, so the portlet manager
-        /// stores the order.
-        /// </summary>
-        public ActionResponse ReOrderDashboardsAsync(ActionRequest request, List<Requests.Dashboard> DashboardList)
-        {
-            var portlets = DashboardList.Select(d => new Requests.Portlet { PortletId = d.DashboardId, PortletIndex = d.DashboardIndex }).ToList();
-            var response = _portletManager.ReOrderPortletsAsync(request, portlets).GetAwaiter().GetResult();
-            return response.Status == ResponseStatus.Success ? ActionResponse.CreateSuccessResponse("Dashboards re-arranged successfully") : response;
-        }
     }
 
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
 using Ellano.Data.Expressions;
@@ -8,7 +7,6 @@ using Ellano.Data.Sql;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Platform.DataSources.Attributes;
-using Ellano.Platform.DataSources.Managers;
 using Ellano.Platform.Managers;
 using Ellano.Platform.Themes.Entities;
 using Ellano.Platform.Themes.Providers;
@@ -142,29 +140,6 @@ namespace Ellano.Platform.Themes.Managers
                 }
             }
             return ActionResponse.CreateSuccessResponse("LayoutChanged Successfully");
-        }
-
-        /// <summary>
-        /// One page of a list widget: the rows of its data list's query, with the widget's title,
-        /// texts, script and switches from the request.
-        /// </summary>
-        public Ellano.Data.ListReport ListwidgetAsync(SelectRequest request, Requests.ListWidget dynamicParameters, string InstalledAppGuid)
-        {
-            var listWidget = GetListWidgetAsync(SelectRequest.FromRequest(request), dynamicParameters.WidgetId).GetAwaiter().GetResult().Result;
-            long dataListId = listWidget != null && listWidget.DataListId != 0 ? listWidget.DataListId : dynamicParameters.DataListId;
-            var dataList = DependencyConfig.Resolve<IDataListManager>().GetDataListAsync(SelectRequest.FromRequest(request), dataListId).GetAwaiter().GetResult().Result;
-            var rows = new List<Dictionary<string, object>>();
-            if (dataList != null && !string.IsNullOrEmpty(dataList.QueryString))
-            {
-                SelectRequest pageRequest = SelectRequest.FromRequest(request);
-                pageRequest.SetPaging(dynamicParameters.page, dynamicParameters.rows == 0 ? 10 : dynamicParameters.rows);
-                DataTable dt = GetDataTableAsync(pageRequest, new Select().FromQuery(dataList.QueryString).AllColumns()).GetAwaiter().GetResult();
-                foreach (DataRow row in dt.Rows)
-                    rows.Add(dt.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => row[c] == DBNull.Value ? null : row[c]));
-            }
-            return new Ellano.Data.ListReport(dynamicParameters.TemplateText ?? listWidget?.TemplateText, dynamicParameters.HeaderText ?? listWidget?.HeaderText, rows, rows.Count,
-                dynamicParameters.page, dynamicParameters.rows, dynamicParameters.Title ?? listWidget?.Title, null, dynamicParameters.JS ?? listWidget?.JS, null,
-                dynamicParameters.IsSearchable, dynamicParameters.IsPagination, dynamicParameters.IsSortable, dynamicParameters.Icon ?? listWidget?.Icon, listWidget?.GroupBy);
         }
     }
 }

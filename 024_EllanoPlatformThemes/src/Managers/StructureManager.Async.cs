@@ -15,23 +15,6 @@ namespace Ellano.Platform.Themes.Managers
     /// </summary>
     public class StructureManager : BaseManager, IStructureManager
     {
-        public async Task<SelectResponse<Structures>> GetStructureAsync(SelectRequest srequest, string structureName)
-        {
-            srequest.Filter(Exp.Eq("StructureName", structureName));
-            return await GetSingleAsync<Structures>(srequest);
-        }
-
-        public async Task<SelectResponse<List<Structures>>> GetStructuresAsync(SelectRequest srequest)
-        {
-            return await GetListAsync<Structures>(srequest);
-        }
-
-        public async Task<SelectResponse<Structures>> GetStructureByIdAsync(SelectRequest srequest, long structureid)
-        {
-            srequest.Filter(Exp.Eq("StructureId", structureid));
-            return await GetSingleAsync<Structures>(srequest);
-        }
-
         /// <summary>
         /// Structures are rows of ellano_structures; no provider describes them, so there is
         /// nothing to bring up to date.
@@ -54,12 +37,6 @@ namespace Ellano.Platform.Themes.Managers
         {
             srequest.Filter(Exp.Eq(StructureDesign.Property.PortletId.ToString(), PortletId));
             return await GetListAsync<StructureDesign>(srequest);
-        }
-
-        public async Task<SelectResponse<StructureDesign>> GetStructureDesignByPortletIdAsync(SelectRequest srequest, long PortletId, int DropOrderIndex)
-        {
-            srequest.Filter(Exp.Eq(StructureDesign.Property.PortletId.ToString(), PortletId) & Exp.Eq(StructureDesign.Property.DropOrderIndex.ToString(), DropOrderIndex));
-            return await GetSingleAsync<StructureDesign>(srequest);
         }
 
         public async Task<ActionResponse<StructureDesign>> SaveStructureDesignAsync(ActionRequest request, Requests.StructureDesign StructureDesign)

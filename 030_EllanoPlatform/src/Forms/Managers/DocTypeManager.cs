@@ -345,11 +345,6 @@ namespace Ellano.Platform.Forms.Managers
             }
         }
     
-        public async Task<SelectResponse<List<DataType>>> GetDataTypesAsync(SelectRequest request)
-        {
-            return await GetListAsync<DataType>(request);
-        }
-
         public async Task<SelectResponse<DataType>> GetDataTypeAsync(SelectRequest request, string DataTypeUniqueId)
         {
             request.Filter(request.Filter() & Exp.Eq(DataType.Property.DataTypeUniqueId.ToString(), DataTypeUniqueId));
@@ -365,12 +360,6 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<List<DataTypeControl>>> GetdataTypeControlsAsync(SelectRequest request, long ControlId)
         {
             request.Filter(request.Filter() & Exp.Eq(DataTypeControl.Property.ControlId.ToString(), ControlId));
-            return await GetListAsync<DataTypeControl>(request);
-        }
-
-        public async Task<SelectResponse<List<DataTypeControl>>> GetDataTypeControlsByIdAsync(SelectRequest request, long DataTypeId)
-        {
-            request.Filter(request.Filter() & Exp.Eq(DataTypeControl.Property.DataTypeId.ToString(), DataTypeId));
             return await GetListAsync<DataTypeControl>(request);
         }
 
@@ -415,13 +404,6 @@ namespace Ellano.Platform.Forms.Managers
             return await GetListAsync<DocType>(request);
         }
 
-        public async Task<SelectResponse<List<DocType>>> GetDocTypesByAppIdAsync(SelectRequest request, long InstalledAppId)
-        {
-            Select docTypesSql = new Select(new AppDoctypeEntity().__TableName).Columns(new[] { "DocTypeId" }).Where(Exp.Eq(AppDoctypeEntity.Property.InstalledAppId.ToString(), InstalledAppId));
-            request.Filter(request.Filter() & Exp.In(DocType.Property.DocTypeId.ToString(), docTypesSql));
-            return await GetListAsync<DocType>(request);
-        }
-
         public async Task<SelectResponse<List<DocProperty>>> GetDocPropertiesAsync(SelectRequest request)
         {
             return await GetListAsync<DocProperty>(request);
@@ -430,12 +412,6 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<List<DocProperty>>> GetDocPropertiesAsync(SelectRequest request, long DocTypeId)
         {
             request.Filter(request.Filter() & Exp.Eq(DocProperty.Property.DocTypeId.ToString(), DocTypeId));
-            return await GetListAsync<DocProperty>(request);
-        }
-
-        public async Task<SelectResponse<List<DocProperty>>> GetDocPropertiesAsync(SelectRequest request, string UniqueId)
-        {
-            request.Filter(request.Filter() & Exp.Eq(DocProperty.Property.DocTypeUniqueId.ToString(), UniqueId));
             return await GetListAsync<DocProperty>(request);
         }
 
@@ -487,11 +463,6 @@ namespace Ellano.Platform.Forms.Managers
             }
         }
 
-        public async Task<ActionResponse> DeleteDocTypeAsync(ActionRequest request, long DocTypeId)
-        {
-            return await _repository.DeleteAsync<DocTypeEntity>(request, DocTypeId);
-        }
-
         #region data types and doc type lists
 
         /// <summary>
@@ -519,74 +490,6 @@ namespace Ellano.Platform.Forms.Managers
                     return ActionResponse.CreateErrorResponse("417", provider.DataTypeName + " : " + result.Message);
             }
             return ActionResponse.CreateSuccessResponse("Data types configured");
-        }
-
-        public async Task<SelectResponse<List<Apps.Infos.AppDoctype>>> GetAppDocTypesAsync(SelectRequest request)
-        {
-            return await GetListAsync<Apps.Infos.AppDoctype>(request);
-        }
-
-        public async Task<SelectResponse<List<Apps.Infos.AppDoctype>>> GetAppDocTypesByIdAsync(SelectRequest request, long DocTypeId)
-        {
-            request.Filter(request.Filter() & Exp.Eq(Apps.Infos.AppDoctype.Property.Doctypeid.ToString(), DocTypeId));
-            return await GetListAsync<Apps.Infos.AppDoctype>(request);
-        }
-
-        /// <summary>
-        /// Drops the tenant's cached form save objects, which carry the doc types and their
-        /// relations, so the next save reads them again.
-        /// </summary>
-        public ActionResponse RefreshDocTypesAsync(ActionRequest request)
-        {
-            Ellano.Dependency.DependencyConfig.Resolve<Ellano.Core.Helpers.ICacheHelper>().Clear(Resources.Variables.CacheUniqueKey, request.Identity.TenantId);
-            return ActionResponse.CreateSuccessResponse("Doc types refreshed");
-        }
-
-        /// <summary>
-        /// Stores what the doc types are built on (the data types) and refreshes the cached doc
-        /// types; synchronous, as the contract has it.
-        /// </summary>
-        public ActionResponse SaveDoctypesAsync(ActionRequest request)
-        {
-            var result = RefreshDataTypesAsync(request).GetAwaiter().GetResult();
-            return result.Status == ResponseStatus.Success ? RefreshDocTypesAsync(request) : result;
-        }
-
-        public async Task<SelectResponse<List<Option>>> DoctypesAutoCompleteAsync(SelectRequest request, string term, string authtoken)
-        {
-            if (!string.IsNullOrEmpty(term) && term != "undefined")
-                request.Filter(request.Filter() & Exp.Like(DocType.Property.DocTypeName.ToString(), term));
-            var data = await GetListAsync<DocType>(request);
-            List<Option> options = data.Result != null && data.Result.Count > 0
-                ? data.Result.Select(obj => new Option(obj.DocTypeName, obj.DocTypeId.ToString())).ToList()
-                : new List<Option> { new Option("No Data found", "", "") };
-            return new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
-        }
-
-        public SelectResponse<List<DocType>> GetDocTypesListAsync(SelectRequest request)
-        {
-            return GetList<DocType>(request);
-        }
-
-        public SelectResponse<List<DocType>> GetDocTypesAsync(SelectRequest request, long DocTypeGroupId)
-        {
-            request.Filter(request.Filter() & Exp.Eq(DocType.Property.DocTypeGroupId.ToString(), DocTypeGroupId));
-            return GetList<DocType>(request);
-        }
-
-        /// <summary>
-        /// The doc types related to the given one as child or parent.
-        /// </summary>
-        public SelectResponse<List<DocType>> GetLinkedDocTypesAsync(SelectRequest request, long DocTypeId)
-        {
-            var relations = GetList<DocTypeRelation>(new SelectRequest(request.Transaction) { Identity = request.Identity }
-                .Filter(Exp.Eq(DocTypeRelation.Property.ParentDocTypeId.ToString(), DocTypeId) | Exp.Eq(DocTypeRelation.Property.DocTypeId.ToString(), DocTypeId)));
-            var ids = (relations.Result ?? new List<DocTypeRelation>())
-                .Select(r => r.DocTypeId == DocTypeId ? r.ParentDocTypeId : r.DocTypeId).Distinct().ToList();
-            if (ids.Count == 0)
-                return new SelectResponse<List<DocType>> { Result = new List<DocType>() };
-            request.Filter(request.Filter() & Exp.In(DocType.Property.DocTypeId.ToString(), ids.Cast<object>().ToArray()));
-            return GetList<DocType>(request);
         }
 
         /// <summary>
@@ -620,12 +523,6 @@ namespace Ellano.Platform.Forms.Managers
         #endregion
 
         #region doc property action providers
-
-        public async Task<SelectResponse<List<DocPropertyActionProvider>>> DocPropertyActionProvidersAsync(SelectRequest request, long InstalledAppId, int type)
-        {
-            request.Filter(request.Filter() & Exp.Eq(DocPropertyActionProvider.Property.ActionType.ToString(), type));
-            return await DocPropertyActionProvidersAsync(request, InstalledAppId);
-        }
 
         public async Task<SelectResponse<List<DocPropertyActionProvider>>> DocPropertyActionProvidersAsync(SelectRequest request, long InstalledAppId)
         {

@@ -420,18 +420,6 @@ namespace Ellano.Platform.Forms.Managers
             return ActionResponse<List<CheckBoxColumn>>.CreateSuccessResponse("CheckBox options saved successfully", info);
         }
 
-        public async Task<SelectResponse<List<DropDownColumn>>> GetDropDownColumnsAsync(SelectRequest request, long DocPropertyId)
-        {
-            request.Filter(request.Filter() & Exp.Eq(DropDownColumn.Property.DocPropertyId.ToString(), DocPropertyId));
-            return await GetListAsync<DropDownColumn>(request);
-        }
-
-        public async Task<SelectResponse<DropDownColumn>> GetDropDownColumnAsync(SelectRequest request, long DocPropertyId, string ColumnText)
-        {
-            request.Filter(Exp.Eq(DropDownColumn.Property.DocPropertyId.ToString(), DocPropertyId) & Exp.Eq(DropDownColumn.Property.ColumnText.ToString(), ColumnText));
-            return await GetSingleAsync<DropDownColumn>(request);
-        }
-
         public async Task<SelectResponse<DropDownColumn>> GetDropDownColumnAsync(SelectRequest request, long DropDownColumnId)
         {
             request.Filter(Exp.Eq(DropDownColumn.Property.DropDownColumnId.ToString(), DropDownColumnId));
@@ -459,29 +447,6 @@ namespace Ellano.Platform.Forms.Managers
         {
             request.Filter(Exp.Eq(SummerNoteProperty.Property.TextEditorPropertyId.ToString(), SummerNotePropertyId));
             return await GetSingleAsync<SummerNoteProperty>(request);
-        }
-
-        public async Task<SelectResponse<SummerNoteProperty>> GetSummerNotePropertyAsync(SelectRequest request, long DocPropertyId)
-        {
-            request.Filter(Exp.Eq(SummerNoteProperty.Property.DocPropertyId.ToString(), DocPropertyId));
-            return await GetSingleAsync<SummerNoteProperty>(request);
-        }
-
-        /// <summary>
-        /// The rows of a text editor's token report for one page: the parameters filter by column,
-        /// the term searches, Ids (else the bound data) are the selected ids.
-        /// </summary>
-        public DataTable GetSummerNoteTokensAsync(ref SelectRequest request, string term, long DocPropertyId, string Ids, Dictionary<string, string> ParametersList, string bindedData, int PageIndex, int PageSize)
-        {
-            request.Filter(Exp.Eq(SummerNoteProperty.Property.DocPropertyId.ToString(), DocPropertyId));
-            var summernoteinfo = GetSingle<SummerNoteProperty>(request);
-            if (summernoteinfo.Result == null)
-                return new DataTable();
-            var filters = (ParametersList ?? new Dictionary<string, string>()).Select(p => new Ellano.Platform.Analytics.Requests.DynamicFilters { ParameterName = p.Key, ParameterValue = p.Value, ExpOp = 1 }).ToList();
-            var tokens = GetDynamicReportDataAsync(request, summernoteinfo.Result.TokenReportId, filters, term, PageIndex, PageSize, string.IsNullOrEmpty(Ids) ? bindedData : Ids, summernoteinfo.Result.TokenIdColumn, false).GetAwaiter().GetResult();
-            if (tokens.Status == ResponseStatus.Error || tokens.Result == null || string.IsNullOrEmpty(((Ellano.Data.Json)tokens.Result).Data))
-                return new DataTable();
-            return (DataTable)Newtonsoft.Json.JsonConvert.DeserializeObject(((Ellano.Data.Json)tokens.Result).Data, typeof(DataTable)) ?? new DataTable();
         }
 
         /// <summary>

@@ -252,20 +252,9 @@ namespace Ellano.Platform.Forms.Managers
             return await GetFormAsync(request, 0, FormUniqueId);
         }
 
-        public async Task<SelectResponse<List<Infos.Form>>> GetFormsAsync(SelectRequest request, long DocTypeId)
-        {
-            request.Filter(request.Filter() & Exp.Eq(Infos.Form.Property.DocTypeId.ToString(), DocTypeId));
-            return await GetListAsync<Infos.Form>(request);
-        }
-
         public async Task<SelectResponse<List<Infos.Form>>> GetFormsAsync(SelectRequest request)
         {
             return await GetListAsync<Infos.Form>(request);
-        }
-
-        public async Task<SelectResponse<List<Infos.Form>>> GetAppFormsAsync(SelectRequest request, long InstalledAppId)
-        {
-            return await GetFormsByInstalledAppIdAsync(request, InstalledAppId);
         }
 
         /// <summary>

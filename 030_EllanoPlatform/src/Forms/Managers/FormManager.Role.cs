@@ -218,31 +218,6 @@ namespace  Ellano.Platform.Forms.Managers
             }
         }
 
-        /// <summary>
-        /// Stores the default save setting on the form role of the configuration, form and role
-        /// (or on the one FormRoleId names).
-        /// </summary>
-        public async Task<ActionResponse<FormRole>> SaveDefaultSaveSettingAsync(ActionRequest actionRequest, Requests.FormRole obj)
-        {
-            SelectRequest srequest = SelectRequest.FromRequest(actionRequest);
-            if (obj.FormRoleId == 0)
-            {
-                var formrole = await GetFormRoleAsync(srequest, obj.AppConfigurationId, obj.FormId, obj.RoleId);
-                if (formrole.Result == null)
-                    return ActionResponse<FormRole>.CreateErrorResponse("404", "Form role not found");
-                obj.FormRoleId = formrole.Result.FormRoleId;
-            }
-            FormRoleEntity entity = await _repository.GetAsync<FormRoleEntity>(srequest, obj.FormRoleId);
-            if (entity == null)
-                return ActionResponse<FormRole>.CreateErrorResponse("404", "Form role not found");
-            entity.DefaultSaveSetting = obj.DefaultSaveSetting;
-            var result = await _repository.SaveAsync<FormRoleEntity>(actionRequest, entity);
-            if (result.Status != ResponseStatus.Success)
-                return ActionResponse<FormRole>.CreateErrorResponse("417", result.Message);
-            var info = await GetFormRoleByIdAsync(SelectRequest.FromRequest(actionRequest), obj.FormRoleId);
-            return ActionResponse<FormRole>.CreateSuccessResponse("Default save setting saved successfully", info.Result);
-        }
-
         public async Task<ActionResponse<FormRole>> DeleteFormRoleAsync(ActionRequest request, long FormRoleId)
         {
             var info = await GetFormRoleByIdAsync(SelectRequest.FromRequest(request), FormRoleId);
@@ -252,11 +227,6 @@ namespace  Ellano.Platform.Forms.Managers
             if (result.Status != ResponseStatus.Success)
                 return ActionResponse<FormRole>.CreateErrorResponse("417", result.Message);
             return ActionResponse<FormRole>.CreateSuccessResponse("Form role deleted successfully", info.Result);
-        }
-
-        public async Task<SelectResponse<List<FormRole>>> GetformrolebyconfigurationAsync(SelectRequest srequest, long AppConfigurationId)
-        {
-            return await GetFormRolesbyconfigidAsync(srequest, AppConfigurationId);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
 using System.Threading.Tasks;
 using Ellano.Core.Helpers;
 using Ellano.Data.Expressions;
@@ -26,28 +25,6 @@ namespace Ellano.Platform.Files.Managers
         private readonly IFileHelper _fileHelper = DependencyConfig.Resolve<IFileHelper>();
 
         #region Documents
-        public async Task<SelectResponse<Document>> GetDocumentByRefIdAsync(SelectRequest request, long RefId)
-        {
-            var exp = request.Filter();
-            exp &= Exp.Eq(Document.Property.RefId.ToString(), RefId);
-            request.Filter(exp);
-            var response = await this.GetSingleAsync<Document>(request);
-            if (response.Result != null)
-                response.Result.DocumentFiles = (await GetDocumentFilesAsync(SelectRequest.FromRequest(request), response.Result.DocumentId)).Result;
-            return response;
-        }
-
-        public async Task<SelectResponse<List<Document>>> GetDocumentsByRefIdAsync(SelectRequest request, long RefId)
-        {
-            var exp = request.Filter();
-            exp &= Exp.Eq(Document.Property.RefId.ToString(), RefId);
-            request.Filter(exp);
-            var response = await this.GetListAsync<Document>(request);
-            foreach (var document in response.Result)
-                document.DocumentFiles = (await GetDocumentFilesAsync(SelectRequest.FromRequest(request), document.DocumentId)).Result;
-            return response;
-        }
-
         /// <summary>
         /// The document with its files.
         /// </summary>
@@ -109,45 +86,13 @@ namespace Ellano.Platform.Files.Managers
                 return ActionResponse<Document>.CreateErrorResponse(GetErrorCodeAsync(this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message), ex.Message);
             }
         }
-
-        /// <summary>
-        /// Deletes the document's files (and their bytes), then the document.
-        /// </summary>
-        public async Task<ActionResponse<Document>> DeleteDocumentAsync(ActionRequest request, long DocumentId)
-        {
-            var files = await GetDocumentFilesAsync(SelectRequest.FromRequest(request), DocumentId);
-            foreach (var file in files.Result)
-            {
-                var deleted = await DeleteDocumentFileAsync(request, file.DocumentFileId);
-                if (deleted.Status != ResponseStatus.Success)
-                    return ActionResponse<Document>.CreateErrorResponse("417", deleted.Message);
-            }
-            var result = await _repository.DeleteAsync<DocumentEntity>(request, DocumentId);
-            if (result.Status != ResponseStatus.Success)
-                return ActionResponse<Document>.CreateErrorResponse("417", result.Message);
-            return ActionResponse<Document>.CreateSuccessResponse("Document deleted successfully");
-        }
         #endregion
 
         #region Document types
-        public async Task<SelectResponse> GetDocumentTypeAsync(SelectRequest request)
-        {
-            var list = await this.GetListAsync<Docs.DocumentType>(request);
-            return new SelectResponse { Status = list.Status, Message = list.Message, Result = JsonSerializer.Serialize(list.Result), TotalRecords = list.TotalRecords };
-        }
-
         public async Task<SelectResponse<Docs.DocumentType>> GetDocumentTypeAsync(SelectRequest request, string documentTypeName)
         {
             var exp = request.Filter();
             exp &= Exp.Eq(Docs.DocumentType.Property.DocumentTypeName.ToString(), documentTypeName);
-            request.Filter(exp);
-            return await this.GetSingleAsync<Docs.DocumentType>(request);
-        }
-
-        public async Task<SelectResponse<Docs.DocumentType>> GetDocumentTypeAsync(SelectRequest request, long documenttypeid)
-        {
-            var exp = request.Filter();
-            exp &= Exp.Eq(Docs.DocumentType.Property.DocumentTypeId.ToString(), documenttypeid);
             request.Filter(exp);
             return await this.GetSingleAsync<Docs.DocumentType>(request);
         }
@@ -158,22 +103,6 @@ namespace Ellano.Platform.Files.Managers
         {
             var exp = request.Filter();
             exp &= Exp.Eq(DocumentFile.Property.DocumentFileId.ToString(), FileId);
-            request.Filter(exp);
-            return await this.GetSingleAsync<DocumentFile>(request);
-        }
-
-        public async Task<SelectResponse<DocumentFile>> GetDocumentFileByIdOrSourceIdAsync(SelectRequest request, long FileId)
-        {
-            var exp = request.Filter();
-            exp &= Exp.Eq(DocumentFile.Property.DocumentFileId.ToString(), FileId) | Exp.Eq(DocumentFile.Property.SourceFileId.ToString(), FileId);
-            request.Filter(exp);
-            return await this.GetSingleAsync<DocumentFile>(request);
-        }
-
-        public async Task<SelectResponse<DocumentFile>> GetDocumentFileBySourceFileIdAsync(SelectRequest request, long SourceFileId)
-        {
-            var exp = request.Filter();
-            exp &= Exp.Eq(DocumentFile.Property.SourceFileId.ToString(), SourceFileId);
             request.Filter(exp);
             return await this.GetSingleAsync<DocumentFile>(request);
         }
@@ -248,32 +177,6 @@ namespace Ellano.Platform.Files.Managers
             }
         }
 
-        public async Task<ActionResponse<DocumentFile>> UpdateDocumentFileNameAsync(ActionRequest request, Requests.DocumentFile Obj)
-        {
-            var srequest = SelectRequest.FromRequest(request);
-            var entity = await _repository.GetAsync<DocumentFileEntity>(srequest, Obj.DocumentFileId);
-            if (entity == null)
-                return ActionResponse<DocumentFile>.CreateErrorResponse("404", "Document file not found");
-            entity.DocumentFileName = Obj.DocumentFileName;
-            var result = await _repository.SaveAsync(request, entity);
-            if (result.Status != ResponseStatus.Success)
-                return ActionResponse<DocumentFile>.CreateErrorResponse("417", result.Message);
-            return ActionResponse<DocumentFile>.CreateSuccessResponse("Document file renamed successfully", (await GetDocumentFileAsync(srequest, Obj.DocumentFileId)).Result);
-        }
-
-        public async Task<ActionResponse<DocumentFile>> DeleteDocumentFileAsync(ActionRequest request, long DocumentFileId)
-        {
-            var entity = await _repository.GetAsync<DocumentFileEntity>(SelectRequest.FromRequest(request), DocumentFileId);
-            if (entity == null)
-                return ActionResponse<DocumentFile>.CreateErrorResponse("404", "Document file not found");
-            if (!string.IsNullOrEmpty(entity.DocumentFilePath) && await _fileHelper.IsFileExistsAsync(entity.DocumentFilePath))
-                await _fileHelper.DeleteFileAsync(entity.DocumentFilePath);
-            var result = await _repository.DeleteAsync<DocumentFileEntity>(request, DocumentFileId);
-            if (result.Status != ResponseStatus.Success)
-                return ActionResponse<DocumentFile>.CreateErrorResponse("417", result.Message);
-            return ActionResponse<DocumentFile>.CreateSuccessResponse("Document file deleted successfully");
-        }
-
         /// <summary>
         /// Writes the bytes through the file helper and adds them to the document as a file.
         /// </summary>
@@ -298,57 +201,6 @@ namespace Ellano.Platform.Files.Managers
                 FileTitle = fileName,
                 FileData = string.IsNullOrEmpty(fileObj.FileData) ? null : System.Convert.FromBase64String(fileObj.FileData)
             });
-        }
-        #endregion
-
-        #region Form controls
-        /// <summary>
-        /// The files of a file control go into one document (named after the control); an entry
-        /// with an id and no content names the document to keep. Without isMultiple only the last
-        /// file is kept. Returns the document id.
-        /// </summary>
-        public async Task<long> SaveFileControlDataAsync(ActionRequest actionRequest, List<Requests.File> fileReqObj, bool isMultiple, string documentName, long formPropertyId)
-        {
-            var document = new Requests.Document { DocumentName = documentName, FormPropertyId = formPropertyId, DocFiles = new List<Requests.DocumentFile>() };
-            foreach (var file in fileReqObj)
-            {
-                if (string.IsNullOrEmpty(file.FileName) && string.IsNullOrEmpty(file.FileData) && string.IsNullOrEmpty(file.FilePath))
-                {
-                    document.DocumentId = file.FileId;
-                    continue;
-                }
-                document.RefId = file.RefId;
-                if (!isMultiple)
-                    document.DocFiles.Clear();
-                document.DocFiles.Add(new Requests.DocumentFile
-                {
-                    DocumentFileId = file.FileId,
-                    DocumentFileName = System.IO.Path.GetFileNameWithoutExtension(file.FileName ?? string.Empty),
-                    DocumentFilePath = string.IsNullOrEmpty(file.FileData) ? file.FilePath : null,
-                    FileType = file.FileType ?? System.IO.Path.GetExtension(file.FileName ?? string.Empty),
-                    FileTitle = file.FileTitle,
-                    FileData = string.IsNullOrEmpty(file.FileData) ? null : System.Convert.FromBase64String(file.FileData)
-                });
-            }
-            var saved = await SaveDocumentAsync(actionRequest, document);
-            return saved.Status == ResponseStatus.Success ? saved.Result.DocumentId : 0;
-        }
-
-        /// <summary>
-        /// A folder control's data is the JSON list of its files; they are kept as one document of
-        /// the control's property.
-        /// </summary>
-        public async Task<long> SaveFolderControlDataAsync(ActionRequest request, object controlProp, string controlData, long installedappid)
-        {
-            if (string.IsNullOrEmpty(controlData) || controlData == "[{}]" || controlData == "0")
-                return 0;
-            var files = JsonSerializer.Deserialize<List<Requests.File>>(controlData, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-            files.ForEach(x => x.RefInstalledAppId = installedappid);
-            using var prop = JsonDocument.Parse(JsonSerializer.Serialize(controlProp));
-            var props = prop.RootElement.EnumerateObject().ToDictionary(p => p.Name.ToLower(), p => p.Value.ToString());
-            props.TryGetValue("formpropertyid", out var formPropertyId);
-            props.TryGetValue("labelname", out var labelName);
-            return await SaveFileControlDataAsync(request, files, true, labelName, long.TryParse(formPropertyId, out var id) ? id : 0);
         }
         #endregion
 
@@ -406,14 +258,6 @@ namespace Ellano.Platform.Files.Managers
             return ActionResponse.CreateSuccessResponse("File provider saved", result.Result.__Id);
         }
 
-        public async Task<SelectResponse<FileProvider>> GetFileProviderAsync(SelectRequest selectRequest, long Id)
-        {
-            var exp = selectRequest.Filter();
-            exp &= Exp.Eq(FileProvider.Property.FileProviderId.ToString(), Id);
-            selectRequest.Filter(exp);
-            return await this.GetSingleAsync<FileProvider>(selectRequest);
-        }
-
         public async Task<SelectResponse<FileProvider>> GetFileProviderByTenantIdAsync(SelectRequest selectRequest, long tenantId)
         {
             var exp = selectRequest.Filter();
@@ -421,54 +265,6 @@ namespace Ellano.Platform.Files.Managers
             exp &= Exp.InQuery(FileProvider.Property.FileProviderId.ToString(), select);
             selectRequest.Filter(exp);
             return await this.GetSingleAsync<FileProvider>(selectRequest);
-        }
-        #endregion
-
-        #region Signatures
-        /// <summary>
-        /// Stores the tenant's signing certificate (galmeliodms_digitalcertificates).
-        /// </summary>
-        public async Task<ActionResponse> DigitalSignatureAsync(ActionRequest request, Requests.DigitalCertificate fileObj)
-        {
-            var values = new Dictionary<string, object>
-            {
-                { "certificatename", fileObj.CertificateName }, { "path", fileObj.Path }, { "password", fileObj.Password },
-                { "imgurl", fileObj.ImgUrl }, { "reason", fileObj.Reason }, { "location", fileObj.Location },
-                { "pathid", fileObj.PathId }, { "imageurlid", fileObj.ImageUrlId }, { "tenantid", request.Identity.TenantId }
-            };
-            var options = new EntityOptions { TableName = "galmeliodms_digitalcertificates", PkColumn = "certificateid", Id = fileObj.CertificateId, IsIdentity = true, IsNewEntity = fileObj.CertificateId == 0, IsExcludeFromAudit = true };
-            return await _repository.SaveAsync(request, options, values);
-        }
-
-        /// <summary>
-        /// Renders the html to a pdf at virtualPath, signs it with the tenant's certificate
-        /// (SignatureHelper) and gives the signed pdf as base64.
-        /// </summary>
-        public async Task<SelectResponse<string>> SignDocumentAsync(SelectRequest srequest, string html, string virtualPath, string watermark)
-        {
-            var certificate = await this.GetSingleAsync<Docs.DigitalCertificate>(SelectRequest.FromRequest(srequest).Filter(Exp.Eq(Docs.DigitalCertificate.Property.TenantId.ToString(), srequest.Identity.TenantId)));
-            if (certificate.Result == null)
-                return SelectResponse<string>.CreateErrorResponse("404", "Certificate does not exist");
-            var pdfPath = _fileHelper.GetFullPath(virtualPath);
-            var signature = new Core.Helpers.Requests.Signature
-            {
-                Html = html,
-                PdfFilePath = pdfPath,
-                NewPdfFilePath = System.IO.Path.ChangeExtension(pdfPath, null) + "_signed.pdf",
-                CertificatePath = certificate.Result.Path,
-                Password = certificate.Result.Password,
-                Reason = certificate.Result.Reason,
-                Loacation = certificate.Result.Location,
-                ImageUrl = certificate.Result.ImgUrl,
-                SignField = certificate.Result.SignatureField,
-                Height = certificate.Result.SignatureHeight,
-                Width = certificate.Result.SignatureWidth,
-                WaterMark = watermark
-            };
-            var signed = await SignatureHelper.SignHtmlAsync(srequest, signature);
-            if (signed.Status == ResponseStatus.Error)
-                return signed;
-            return SelectResponse<string>.CreateSuccessResponse("Document signed", System.Convert.ToBase64String(await System.IO.File.ReadAllBytesAsync(signature.NewPdfFilePath)));
         }
         #endregion
 

@@ -12,22 +12,6 @@ namespace Ellano.Platform.Files.Managers
     public interface IFileManager : Ellano.Platform.Managers.IManager
     {
         /// <summary>
-        /// Retrieves the document associated with the specified reference ID.
-        /// </summary>
-        /// <param name="request">The select request.</param>
-        /// <param name="RefId">The reference ID.</param>
-        /// <returns>The select response containing the document.</returns>
-        Task<SelectResponse<Document>> GetDocumentByRefIdAsync(SelectRequest request, long RefId);
-
-        /// <summary>
-        /// Retrieves the documents associated with the specified reference ID.
-        /// </summary>
-        /// <param name="request">The select request.</param>
-        /// <param name="RefId">The reference ID.</param>
-        /// <returns>The select response containing the list of documents.</returns>
-        Task<SelectResponse<List<Document>>> GetDocumentsByRefIdAsync(SelectRequest request, long RefId);
-
-        /// <summary>
         /// Retrieves the document with the specified ID.
         /// </summary>
         /// <param name="request">The select request.</param>
@@ -44,13 +28,6 @@ namespace Ellano.Platform.Files.Managers
         Task<long> SaveVersionFileControlDataAsync(ActionRequest request, Ellano.Core.Helpers.Files.Requests.File fileObj);
 
         /// <summary>
-        /// Retrieves the document type asynchronously.
-        /// </summary>
-        /// <param name="request">The select request.</param>
-        /// <returns>The select response containing the document type.</returns>
-        Task<SelectResponse> GetDocumentTypeAsync(SelectRequest request);
-
-        /// <summary>
         /// Retrieves the document type asynchronously based on the specified document type name.
         /// </summary>
         /// <param name="request">The select request.</param>
@@ -59,36 +36,12 @@ namespace Ellano.Platform.Files.Managers
         Task<SelectResponse<Docs.DocumentType>> GetDocumentTypeAsync(SelectRequest request, string documentTypeName);
 
         /// <summary>
-        /// Retrieves the document type asynchronously.
-        /// </summary>
-        /// <param name="request">The select request.</param>
-        /// <param name="documenttypeid">The document type identifier.</param>
-        /// <returns>The select response containing the document type.</returns>
-        Task<SelectResponse<Docs.DocumentType>> GetDocumentTypeAsync(SelectRequest request, long documenttypeid);
-
-        /// <summary>
         /// Retrieves the document file asynchronously.
         /// </summary>
         /// <param name="request">The select request.</param>
         /// <param name="FileId">The file ID.</param>
         /// <returns>The select response containing the document file.</returns>
         Task<SelectResponse<DocumentFile>> GetDocumentFileAsync(SelectRequest request, long FileId);
-
-        /// <summary>
-        /// Retrieves the document file by file ID or source file ID asynchronously.
-        /// </summary>
-        /// <param name="request">The select request.</param>
-        /// <param name="FileId">The file ID.</param>
-        /// <returns>The select response containing the document file.</returns>
-        Task<SelectResponse<DocumentFile>> GetDocumentFileByIdOrSourceIdAsync(SelectRequest request, long FileId);
-
-        /// <summary>
-        /// Retrieves the document file by source file ID asynchronously.
-        /// </summary>
-        /// <param name="request">The select request.</param>
-        /// <param name="SourceFileId">The source file ID.</param>
-        /// <returns>The select response containing the document file.</returns>
-        Task<SelectResponse<DocumentFile>> GetDocumentFileBySourceFileIdAsync(SelectRequest request, long SourceFileId);
 
         /// <summary>
         /// Retrieves the document files asynchronously.
@@ -123,51 +76,6 @@ namespace Ellano.Platform.Files.Managers
         Task<ActionResponse<DocumentFile>> SaveDocumentFileAsync(ActionRequest request, Requests.DocumentFile Obj);
 
         /// <summary>
-        /// Updates the name of a document file asynchronously.
-        /// </summary>
-        /// <param name="request">The action request.</param>
-        /// <param name="Obj">The document file object.</param>
-        /// <returns>The action response containing the updated document file.</returns>
-        Task<ActionResponse<DocumentFile>> UpdateDocumentFileNameAsync(ActionRequest request, Requests.DocumentFile Obj);
-
-        /// <summary>
-        /// Deletes the document file asynchronously.
-        /// </summary>
-        /// <param name="request">The action request.</param>
-        /// <param name="DocumentFileId">The ID of the document file to be deleted.</param>
-        /// <returns>The action response.</returns>
-        Task<ActionResponse<DocumentFile>> DeleteDocumentFileAsync(ActionRequest request, long DocumentFileId);
-
-        /// <summary>
-        /// Saves the folder control data asynchronously.
-        /// </summary>
-        /// <param name="request">The action request.</param>
-        /// <param name="controlProp">The control property object.</param>
-        /// <param name="controlData">The control data.</param>
-        /// <param name="installedappid">The ID of the installed app.</param>
-        /// <returns>The task representing the asynchronous operation. The task result contains the saved folder control data.</returns>
-        Task<long> SaveFolderControlDataAsync(ActionRequest request, object controlProp, string controlData, long installedappid);
-
-        /// <summary>
-        /// Deletes a document asynchronously.
-        /// </summary>
-        /// <param name="request">The action request.</param>
-        /// <param name="DocumentId">The ID of the document to be deleted.</param>
-        /// <returns>The action response.</returns>
-        Task<ActionResponse<Document>> DeleteDocumentAsync(ActionRequest request, long DocumentId);
-
-        /// <summary>
-        /// Saves the file control data asynchronously.
-        /// </summary>
-        /// <param name="actionRequest">The action request.</param>
-        /// <param name="fileReqObj">The list of file request objects.</param>
-        /// <param name="isMultiple">Indicates whether multiple files are being saved.</param>
-        /// <param name="documentName">The name of the document.</param>
-        /// <param name="formPropertyId">The ID of the form property.</param>
-        /// <returns>The long ID of the saved file control data.</returns>
-        Task<long> SaveFileControlDataAsync(ActionRequest actionRequest, List<Requests.File> fileReqObj, bool isMultiple, string documentName, long formPropertyId);
-
-        /// <summary>
         /// Refreshes the file providers asynchronously.
         /// </summary>
         /// <param name="request">The action request containing the necessary parameters for refreshing the file providers.</param>
@@ -190,14 +98,6 @@ namespace Ellano.Platform.Files.Managers
         Task<ActionResponse> SaveFileProviderAsync(ActionRequest actionRequest, Requests.FileProvider fileProvider);
 
         /// <summary>
-        /// Gets the file provider asynchronously.
-        /// </summary>
-        /// <param name="selectRequest">The select request.</param>
-        /// <param name="Id">The ID of the file provider.</param>
-        /// <returns>The select response containing the file provider.</returns>
-        Task<SelectResponse<FileProvider>> GetFileProviderAsync(SelectRequest selectRequest, long Id);
-
-        /// <summary>
         /// Retrieves the file provider associated with the specified tenant ID.
         /// </summary>
         /// <param name="selectRequest">The select request.</param>
@@ -213,24 +113,6 @@ namespace Ellano.Platform.Files.Managers
         /// <param name="documentId">The ID of the document.</param>
         /// <returns>The action response containing the saved file.</returns>
         Task<ActionResponse<DocumentFile>> SaveFileAsync(ActionRequest request, Ellano.Core.Helpers.Files.Requests.File fileObj, long documentId);
-
-        /// <summary>
-        /// Performs a digital signature on the specified file using the given action request.
-        /// </summary>
-        /// <param name="request">The action request.</param>
-        /// <param name="fileObj">The file object.</param>
-        /// <returns>A task representing the asynchronous operation.</returns>
-        Task<ActionResponse> DigitalSignatureAsync(ActionRequest request, Requests.DigitalCertificate fileObj);
-
-        /// <summary>
-        /// Asynchronously signs a document.
-        /// </summary>
-        /// <param name="srequest">The select request.</param>
-        /// <param name="html">The HTML content of the document.</param>
-        /// <param name="virtualPath">The virtual path of the file.</param>
-        /// <param name="watermark">The watermark to be applied to the document.</param>
-        /// <returns>A task representing the asynchronous operation. The task result contains the base64 encoded data of the signed document.</returns>
-        Task<SelectResponse<string>> SignDocumentAsync(SelectRequest srequest, string html, string virtualPath, string watermark);
 
         /// <summary>
         /// Recovers the files asynchronously.

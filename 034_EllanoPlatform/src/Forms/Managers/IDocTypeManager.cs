@@ -18,8 +18,6 @@ namespace Ellano.Platform.Forms.Managers
     /// </summary>
     public interface IDocTypeManager : IManager
     {
-        Task<SelectResponse<List<DataType>>> GetDataTypesAsync(SelectRequest request);
-
         Task<ActionResponse> RefreshDataTypesAsync(ActionRequest request);
 
         Task<SelectResponse<DataType>> GetDataTypeAsync(SelectRequest request, string DataTypeUniqueId);
@@ -28,27 +26,13 @@ namespace Ellano.Platform.Forms.Managers
 
         Task<SelectResponse<List<DataTypeControl>>> GetdataTypeControlsAsync(SelectRequest request, long ControlId);
 
-        Task<SelectResponse<List<DataTypeControl>>> GetDataTypeControlsByIdAsync(SelectRequest request, long DataTypeId);
-
         Task<SelectResponse<DataTypeControl>> GetDataTypeControlAsync(SelectRequest request, long DataTypeId, long ControlId);
-
-        Task<SelectResponse<List<AppDoctype>>> GetAppDocTypesAsync(SelectRequest request);
-
-        /// <summary>
-        /// Unlike most members here this returns ActionResponse directly, not a Task, so callers
-        /// cannot await it despite the Async suffix.
-        /// </summary>
-        ActionResponse RefreshDocTypesAsync(ActionRequest request);
-
-        Task<SelectResponse<List<Option>>> DoctypesAutoCompleteAsync(SelectRequest request, string term, string authtoken);
 
         Task<SelectResponse<DocType>> GetDocTypeAsync(SelectRequest request, long DocTypeId);
 
         Task<SelectResponse<List<DocType>>> GetEnablePartitionDocTypesAsync(SelectRequest request);
 
         Task<SelectResponse<List<DocType>>> GetAuditedDocTypesAsync(SelectRequest request, bool IsExcludeFromAudit);
-
-        Task<SelectResponse<List<DocType>>> GetDocTypesByAppIdAsync(SelectRequest request, long InstalledAppId);
 
         Task<ActionResponse> SaveAppDocTypeSingleAsync(ActionRequest request, Apps.Requests.AppDoctype obj);
 
@@ -59,8 +43,6 @@ namespace Ellano.Platform.Forms.Managers
         Task<SelectResponse<DocType>> GetDocTypeByTableAsync(SelectRequest request, string tableName);
 
         Task<ActionResponse<DocType>> SaveDocTypeAsync(ActionRequest request, Requests.DocType obj);
-
-        Task<ActionResponse> DeleteDocTypeAsync(ActionRequest request, long DocTypeId);
 
         /// <summary>
         /// A relation is looked up by all four ends together: parent type and field, child type and
@@ -76,12 +58,6 @@ namespace Ellano.Platform.Forms.Managers
 
         Task<SelectResponse<List<AppDoctype>>> GetAppdoctypeByInstalledAppIdAsync(SelectRequest request, long InstalledAppId);
 
-        /// <summary>
-        /// Synchronous despite the name; it takes no type argument, so what it saves comes from the
-        /// request alone.
-        /// </summary>
-        ActionResponse SaveDoctypesAsync(ActionRequest request);
-
         Task<ActionResponse<AppDoctype>> SaveAppDoctypesAsync(ActionRequest request, Apps.Requests.AppDoctype obj);
 
         Task<ActionResponse<DocTypeRelation>> SaveDocTypeRelationAsync(ActionRequest request, Requests.DocTypeRelation reqobj);
@@ -93,8 +69,6 @@ namespace Ellano.Platform.Forms.Managers
         Task<ActionResponse> CreateOrAlterViewAsync(ActionRequest request, long FormId, string FormName);
 
         Task<ActionResponse> CreateTableAsync(ActionRequest request, Requests.DataTable obj);
-
-        Task<SelectResponse<List<AppDoctype>>> GetAppDocTypesByIdAsync(SelectRequest request, long DocTypeId);
 
         /// <summary>
         /// Fields are filtered by both installed app and form, so the same form can yield different
@@ -114,8 +88,6 @@ namespace Ellano.Platform.Forms.Managers
 
         Task<ActionResponse<DocProperty>> SaveDocPropertyAsync(ActionRequest request, Requests.DocProperty obj);
 
-        Task<SelectResponse<List<DocProperty>>> GetDocPropertiesAsync(SelectRequest request, string UniqueId);
-
         Task<SelectResponse<List<DocProperty>>> GetDocPropertiesAsync(SelectRequest request, long DocTypeId);
 
         Task<SelectResponse<DocProperty>> GetDocPropertybyIdAsync(SelectRequest request, long DocPropertyId);
@@ -134,20 +106,9 @@ namespace Ellano.Platform.Forms.Managers
 
         Task AddingDocPropertiesAsync(ActionRequest arequest, Apps.Requests.InstalledApp installedApp);
 
-        /// <summary>
-        /// Also synchronous despite the suffix, as are the two members after it.
-        /// </summary>
-        SelectResponse<List<DocType>> GetDocTypesListAsync(SelectRequest request);
-
-        SelectResponse<List<DocType>> GetLinkedDocTypesAsync(SelectRequest request, long DocTypeId);
-
-        SelectResponse<List<DocType>> GetDocTypesAsync(SelectRequest request, long DocTypeGroupId);
-
         Task<SelectResponse<List<DocProperty>>> GetDocPropertyByDocTypeIdAsync(SelectRequest request, long DocTypeId);
 
         Task<SelectResponse<DocProperty>> GetDocPropertyByDocProperyIdAsync(SelectRequest request, long DocPropertyId);
-
-        Task<SelectResponse<List<DocPropertyActionProvider>>> DocPropertyActionProvidersAsync(SelectRequest request, long InstalledAppId, int type);
 
         Task<SelectResponse<List<DocPropertyActionProvider>>> DocPropertyActionProvidersAsync(SelectRequest request, long InstalledAppId);
 

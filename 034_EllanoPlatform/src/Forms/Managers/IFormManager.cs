@@ -44,7 +44,6 @@ public interface IFormManager : IManager
     /// across installations.
     /// </summary>
     Task<SelectResponse<Form>> GetFormAsync(SelectRequest request, string FormUniqueId);
-    Task<SelectResponse<List<Form>>> GetFormsAsync(SelectRequest request, long DocTypeId);
     Task<SelectResponse<List<Form>>> GetFormsAsync(SelectRequest request);
 
     Task<ActionResponse<Form>> SaveFormAsync(ActionRequest request, Requests.Form obj);
@@ -222,17 +221,8 @@ public interface IFormManager : IManager
 
     Task<ActionResponse<FormRole>> SaveFormRoleAsync(ActionRequest request, Requests.FormRole fromRole);
 
-    Task<SelectResponse<List<FormRole>>> GetformrolebyconfigurationAsync(SelectRequest srequest, long AppConfigurationId);
     Task<SelectResponse<FormRole>> GetFormByAppConfigurationAsync(SelectRequest srequest, long AppConfigurationId);
     Task<SelectResponse<List<FormRole>>> GetFormRolesByFormIdAsync(SelectRequest request, long FormId);
-
-    /// <summary>
-    /// Stores the default save setting through the same FormRole request type used by
-    /// SaveFormRoleAsync.
-    /// </summary>
-    Task<ActionResponse<FormRole>> SaveDefaultSaveSettingAsync(ActionRequest actionRequest, Requests.FormRole obj);
-
-    Task<SelectResponse<List<Form>>> GetAppFormsAsync(SelectRequest request, long InstalledAppId);
 
     Task<ActionResponse<FormRole>> DeleteFormRoleAsync(ActionRequest request, long FormRoleId);
 
@@ -264,12 +254,6 @@ public interface IFormManager : IManager
     /// dependent dropdowns.
     /// </summary>
     Task<SelectResponse<List<DropDownColumn>>> ChildDropDownColumnsAsync(SelectRequest request, long DocPropertyId, long DropDownParentId);
-    Task<SelectResponse<List<DropDownColumn>>> GetDropDownColumnsAsync(SelectRequest request, long DocPropertyId);
-    /// <summary>
-    /// Two overloads: one matches an option by its display text within a document property, the
-    /// other by its own id.
-    /// </summary>
-    Task<SelectResponse<DropDownColumn>> GetDropDownColumnAsync(SelectRequest request, long DocPropertyId, string ColumnText);
     Task<ActionResponse<List<DropDownColumn>>> SaveOptionForControlAsync(ActionRequest request, List<Requests.DropDownColumn> reqobj);
     Task<ActionResponse<DropDownColumn>> DeleteOptionForControlAsync(ActionRequest request, long DropDownColumnId);
     Task<SelectResponse<DropDownColumn>> GetDropDownColumnAsync(SelectRequest request, long DropDownColumnId);
@@ -324,14 +308,6 @@ public interface IFormManager : IManager
     Task<ActionResponse<SummerNoteProperty>> SaveSummerNotePropertiesAsync(ActionRequest request, Requests.SummerNoteProperty reqobj);
 
     Task<SelectResponse<SummerNoteProperty>> GetSummerNotePropertyByIdAsync(SelectRequest request, long SummerNotePropertyId);
-
-    Task<SelectResponse<SummerNoteProperty>> GetSummerNotePropertyAsync(SelectRequest request, long DocPropertyId);
-
-    /// <summary>
-    /// Unlike the rest of this interface this returns a DataTable directly rather than a Task, and
-    /// takes the request by ref, so the implementation may replace the caller's request object.
-    /// </summary>
-    DataTable GetSummerNoteTokensAsync(ref SelectRequest request, string term, long DocPropertyId, string Ids, Dictionary<string,string> ParametersList, string bindedData, int PageIndex, int PageSize);
 
     #endregion
 

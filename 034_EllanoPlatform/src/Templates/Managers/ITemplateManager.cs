@@ -47,11 +47,6 @@ public interface ITemplateManager : IManager
 
     Task<SelectResponse<Template>> GetTemplateAsync(SelectRequest request, string TemplateName);
 
-    /// <summary>
-    /// The print provider is picked by its unique key here and by numeric id in the next overload.
-    /// </summary>
-    Task<ActionResponse<Infos.PrintTemplate>> GenerateTemplatePDFAsync(ActionRequest arequest, string printProviderUniqueKey, long PkId);
-
     Task<ActionResponse<Infos.PrintTemplate>> GenerateTemplatePDFAsync(ActionRequest arequest, long printProviderId, long PkId);
 
     /// <summary>

@@ -38,12 +38,12 @@ namespace Ellano.Platform.Templates.Managers
         /// Id 0 inserts a new token. Any other id loads the stored token and overwrites Token and
         /// TemplateId. The method always returns null, so the saved record is not handed back.
         /// </summary>
-        public async Task<ActionResponse<AdditionalToken>> SaveTokenAsync(ActionRequest request, Ellano.Platform.Templates.Requests.AdditionalToken obj)
+        public ActionResponse<AdditionalToken> SaveToken(ActionRequest request, Ellano.Platform.Templates.Requests.AdditionalToken obj)
         {
             try
             {
                 AdditionalTokenEntity tokenEntity = null;
-                using (var txn = await request.BeginTransactionAsync())
+                using (var txn = request.BeginTransaction())
                 {
                     var sRequest = SelectRequest.FromRequest(request);
 
@@ -54,17 +54,17 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        tokenEntity = await _repository.GetAsync<AdditionalTokenEntity>(sRequest, obj.AdditionalTokenId);
+                        tokenEntity = _repository.Get<AdditionalTokenEntity>(sRequest, obj.AdditionalTokenId);
                     }
                     tokenEntity.Token = obj.token;
                     tokenEntity.TemplateId = obj.TemplateId;
 
-                    await _repository.SaveAsync(request, tokenEntity);
+                    _repository.Save(request, tokenEntity);
 
                     // Commit only if this call opened the transaction. Otherwise the outer caller
                     // commits or rolls back.
                     if (txn.StartedLocal)
-                        await request.CommitTransactionAsync();
+                        request.CommitTransaction();
 
                     return null;
                 }
@@ -78,11 +78,11 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Deletes by id without opening a transaction of its own, and always returns null.
         /// </summary>
-        public async Task<ActionResponse> DeleteTokenAsync(ActionRequest request, int Id)
+        public ActionResponse DeleteToken(ActionRequest request, int Id)
         {
             try
             {
-                await _repository.DeleteAsync<AdditionalTokenEntity>(request, Id);
+                _repository.Delete<AdditionalTokenEntity>(request, Id);
                 return null;
             }
             catch (Exception ex)
@@ -95,7 +95,7 @@ namespace Ellano.Platform.Templates.Managers
         /// The token id condition is added to the caller's filter and written back into the
         /// request. Reusing the same request afterwards keeps this condition.
         /// </summary>
-        public async Task<SelectResponse<AdditionalToken>> GetTokenAsync(SelectRequest request,long AdditionalTokenId)
+        public SelectResponse<AdditionalToken> GetToken(SelectRequest request,long AdditionalTokenId)
         {
 
                 Ellano.Data.Expressions.Exp filterExps = request.Filter();
@@ -103,7 +103,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return await GetSingleAsync<AdditionalToken>(request);
+                return GetSingle<AdditionalToken>(request);
 
 
         }
@@ -112,7 +112,7 @@ namespace Ellano.Platform.Templates.Managers
         /// Lists the tokens of one template, combined with whatever filter the request already
         /// holds.
         /// </summary>
-        public async Task<SelectResponse<List<AdditionalToken>>> GetTokensAsync(SelectRequest request, int TemplateId)
+        public SelectResponse<List<AdditionalToken>> GetTokens(SelectRequest request, int TemplateId)
         {
             try
             {
@@ -121,7 +121,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return await GetListAsync<AdditionalToken>(request);
+                return GetList<AdditionalToken>(request);
             }
             catch (Exception ex)
             {
@@ -133,12 +133,12 @@ namespace Ellano.Platform.Templates.Managers
         /// Id 0 inserts a copy item tied to obj.TemplateId. For an existing id only the name and
         /// index change; the item keeps the template it was stored with.
         /// </summary>
-        public async Task<ActionResponse<CopyItem>> SaveCopyAsync(ActionRequest request, Ellano.Platform.Templates.Requests.CopyItem obj)
+        public ActionResponse<CopyItem> SaveCopy(ActionRequest request, Ellano.Platform.Templates.Requests.CopyItem obj)
         {
             try
             {
                 CopyItemEntity copyEntity = null;
-                using (var txn = await request.BeginTransactionAsync())
+                using (var txn = request.BeginTransaction())
                 {
                     var sRequest = SelectRequest.FromRequest(request);
 
@@ -154,7 +154,7 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        copyEntity = await _repository.GetAsync<CopyItemEntity>(sRequest, obj.CopyItemId);
+                        copyEntity = _repository.Get<CopyItemEntity>(sRequest, obj.CopyItemId);
                         message = "Copy item updated successfully";
                     }
 
@@ -163,15 +163,15 @@ namespace Ellano.Platform.Templates.Managers
 
 
 
-                    ActionResponse<CopyItemEntity> actionRes = await _repository.SaveAsync(request, copyEntity);
+                    ActionResponse<CopyItemEntity> actionRes = _repository.Save(request, copyEntity);
 
                     if (txn.StartedLocal)
-                        await request.CommitTransactionAsync();
+                        request.CommitTransaction();
 
                     // The saved row is reread after the commit, so the response carries the stored
                     // values, including the id assigned on insert.
                     copyEntity = actionRes.Result;
-                    var getCopy = await GetCopyAsync(sRequest, copyEntity.__Id);
+                    var getCopy = GetCopyAsync(sRequest, copyEntity.__Id).GetAwaiter().GetResult();
                     var copyResult = getCopy.Result;
 
 
@@ -207,13 +207,13 @@ namespace Ellano.Platform.Templates.Managers
         /// saved. Unlike SaveCopy, TemplateId is written on updates as well. The response carries
         /// only the message, not the saved items.
         /// </summary>
-        public async Task<ActionResponse<CopyItem>> SaveCopiesAsync(ActionRequest request, List<Ellano.Platform.Templates.Requests.CopyItem> CopyItemList)
+        public ActionResponse<CopyItem> SaveCopies(ActionRequest request, List<Ellano.Platform.Templates.Requests.CopyItem> CopyItemList)
         {
             for (int i = 0; i < CopyItemList.Count; i++)
             {
                 var obj = CopyItemList[i];
                 CopyItemEntity copyEntity = null;
-                using (var txn = await request.BeginTransactionAsync())
+                using (var txn = request.BeginTransaction())
                 {
                     if (obj.CopyItemId == 0)
                     {
@@ -225,17 +225,17 @@ namespace Ellano.Platform.Templates.Managers
                         // Lookup request bound to the current transaction and caller identity.
                         var sRequest = new SelectRequest(request.Transaction);
                         sRequest.Identity = request.Identity;
-                        copyEntity = await _repository.GetAsync<CopyItemEntity>(sRequest, obj.CopyItemId);
+                        copyEntity = _repository.Get<CopyItemEntity>(sRequest, obj.CopyItemId);
                     }
 
                     copyEntity.CopyItemName = obj.CopyItemName;
                     copyEntity.TemplateId = obj.TemplateId;
                     copyEntity.ItemIndex = obj.ItemIndex;
 
-                    await _repository.SaveAsync(request, copyEntity);
+                    _repository.Save(request, copyEntity);
 
                     if (txn.StartedLocal)
-                        await request.CommitTransactionAsync();
+                        request.CommitTransaction();
                 }
             }
 
@@ -338,11 +338,11 @@ namespace Ellano.Platform.Templates.Managers
         /// Any exception rolls back, if this call opened the transaction, and comes back as an
         /// error response with code "1" rather than being thrown.
         /// </summary>
-        public async Task<ActionResponse> RefreshCopyIndexesAsync(ActionRequest request, List<Ellano.Platform.Templates.Requests.CopyItem> obj)
+        public ActionResponse RefreshCopyIndexes(ActionRequest request, List<Ellano.Platform.Templates.Requests.CopyItem> obj)
         {
             try
             {
-                using (var txn = await request.BeginTransactionAsync())
+                using (var txn = request.BeginTransaction())
                 {
                     try
                     {
@@ -350,16 +350,16 @@ namespace Ellano.Platform.Templates.Managers
                         req.Identity = request.Identity;
                         foreach (var item in obj)
                         {
-                            var copyItemEntity = await _repository.GetAsync<CopyItemEntity>(req, item.CopyItemId);
+                            var copyItemEntity = _repository.Get<CopyItemEntity>(req, item.CopyItemId);
                             if (copyItemEntity != null)
                             {
                                 copyItemEntity.ItemIndex = item.ItemIndex;
                                 copyItemEntity.__IsNewEntity = true;
-                                await _repository.SaveAsync(request, copyItemEntity);
+                                _repository.Save(request, copyItemEntity);
                             }
                         }
                         if (txn.StartedLocal)
-                            await request.CommitTransactionAsync();
+                            request.CommitTransaction();
 
                         return ActionResponse.CreateSuccessResponse("CopyItem indexes changed successfully");
                     }
@@ -367,7 +367,7 @@ namespace Ellano.Platform.Templates.Managers
                     catch (Exception ex)
                     {
                         if (txn.StartedLocal)
-                            await request.RollbackTransactionAsync();
+                            request.RollbackTransaction();
 
                         return ActionResponse.CreateErrorResponse("1", "Error in update." + ex.Message);
                     }
@@ -389,12 +389,12 @@ namespace Ellano.Platform.Templates.Managers
         /// SeriesId is stored from obj.SeriesId, which can differ from the codeseriesId used to
         /// draw the code.
         /// </summary>
-        public async Task<ActionResponse<TemplateProvider>> SaveProviderAsync(ActionRequest request, Ellano.Platform.Templates.Requests.TemplateProvider obj)
+        public ActionResponse<TemplateProvider> SaveProvider(ActionRequest request, Ellano.Platform.Templates.Requests.TemplateProvider obj)
         {
             try
             {
                 string code = "";
-                using (var txn = await request.BeginTransactionAsync())
+                using (var txn = request.BeginTransaction())
                 {
                     TemplateProviderEntity prdentity = null;
                     var sRequest = SelectRequest.FromRequest(request);
@@ -402,9 +402,9 @@ namespace Ellano.Platform.Templates.Managers
                     if (obj.codeseriesId != 0)
                     {
                         Series.Managers.ISeriesManager _seriesManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Series.Managers.ISeriesManager>();
-                        SelectResponse<Platform.Series.Infos.Series> seriesInfo = await _seriesManager.GetSeriesAsync(sRequest, obj.codeseriesId);
+                        SelectResponse<Platform.Series.Infos.Series> seriesInfo = _seriesManager.GetSeriesAsync(sRequest, obj.codeseriesId).GetAwaiter().GetResult();
                         if (seriesInfo.Result != null)
-                            code = (await _seriesManager.ProcessSeriesCodeAsync(request, seriesInfo.Result.SeriesId, DateTime.Now)).Result?.SeriesCode;
+                            code = _seriesManager.ProcessSeriesCodeAsync(request, seriesInfo.Result.SeriesId, DateTime.Now).GetAwaiter().GetResult().Result?.SeriesCode;
                     }
 
                     if (obj.TemplateProviderId == 0)
@@ -415,7 +415,7 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        prdentity = await _repository.GetAsync<TemplateProviderEntity>(sRequest, obj.TemplateProviderId);
+                        prdentity = _repository.Get<TemplateProviderEntity>(sRequest, obj.TemplateProviderId);
                     }
                     prdentity.TemplateProviderName = obj.TemplateProviderName;
                     prdentity.SeriesId = obj.SeriesId;
@@ -424,15 +424,15 @@ namespace Ellano.Platform.Templates.Managers
                     // obj.InstalledAppId must resolve to an installed app, because its
                     // AppProviderId is copied onto the provider.
                     Platform.Apps.Managers.IAppManager _appManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IAppManager>();
-                    var appResult = await _appManager.GetInstalledAppAsync(sRequest, obj.InstalledAppId);
+                    var appResult = _appManager.GetInstalledAppAsync(sRequest, obj.InstalledAppId).GetAwaiter().GetResult();
                     prdentity.AppProviderId = appResult.Result.AppProviderUniqueId;
               
-                    var actRes = await _repository.SaveAsync(request, prdentity);
+                    var actRes = _repository.Save(request, prdentity);
                     // Reread before the commit, inside the same transaction.
-                    var res = await GetProviderAsync(sRequest, actRes.Result.__Id);
+                    var res = GetProvider(sRequest, actRes.Result.__Id);
 
                     if (txn.StartedLocal)
-                        await request.CommitTransactionAsync();
+                        request.CommitTransaction();
 
                     var providerResult = res.Result;
 
@@ -448,7 +448,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Single provider by id, combined with the request's existing filter.
         /// </summary>
-        public async Task<SelectResponse<TemplateProvider>> GetProviderAsync(SelectRequest request,long Id)
+        public SelectResponse<TemplateProvider> GetProvider(SelectRequest request,long Id)
         {
             try
             {
@@ -457,7 +457,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return await GetSingleAsync<TemplateProvider>(request);
+                return GetSingle<TemplateProvider>(request);
             }
             catch (Exception ex)
             {
@@ -489,7 +489,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Providers in one group, combined with the request's existing filter.
         /// </summary>
-        public async Task<SelectResponse<List<TemplateProvider>>> GetProvidersAsync(SelectRequest request, string GroupName)
+        public SelectResponse<List<TemplateProvider>> GetProviders(SelectRequest request, string GroupName)
         {
             try
             {
@@ -498,7 +498,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return await GetListAsync<TemplateProvider>(request);
+                return GetList<TemplateProvider>(request);
             }
             catch (Exception ex)
             {
@@ -583,7 +583,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Templates of the caller's tenant, combined with the request's existing filter.
         /// </summary>
-        public async Task<SelectResponse<List<Ellano.Platform.Templates.Infos.Template>>> GetTemplatesAsync(SelectRequest request)
+        public SelectResponse<List<Ellano.Platform.Templates.Infos.Template>> GetTemplates(SelectRequest request)
         {
              try
             {
@@ -592,7 +592,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return await GetListAsync<Ellano.Platform.Templates.Infos.Template>(request);
+                return GetList<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -655,7 +655,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Templates in one group for the caller's tenant. Here GroupName is a number, not text.
         /// </summary>
-        public async Task<SelectResponse<List<Ellano.Platform.Templates.Infos.Template>>> GetTemplatesByGroupAsync(SelectRequest request, long GroupName)
+        public SelectResponse<List<Ellano.Platform.Templates.Infos.Template>> GetTemplatesByGroup(SelectRequest request, long GroupName)
         {
             try
             {
@@ -665,7 +665,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return await GetListAsync<Ellano.Platform.Templates.Infos.Template>(request);
+                return GetList<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -676,7 +676,7 @@ namespace Ellano.Platform.Templates.Managers
         /// <summary>
         /// Templates of one provider, with no tenant condition.
         /// </summary>
-        public async Task<SelectResponse<List<Ellano.Platform.Templates.Infos.Template>>> GetTemplatesByProviderAsync(SelectRequest request, long TemplateProviderId)
+        public SelectResponse<List<Ellano.Platform.Templates.Infos.Template>> GetTemplatesByProvider(SelectRequest request, long TemplateProviderId)
         {
             try
             {
@@ -685,7 +685,7 @@ namespace Ellano.Platform.Templates.Managers
 
                 request.Filter(filterExps);
 
-                return await GetListAsync<Ellano.Platform.Templates.Infos.Template>(request);
+                return GetList<Ellano.Platform.Templates.Infos.Template>(request);
             }
             catch (Exception ex)
             {
@@ -734,23 +734,23 @@ namespace Ellano.Platform.Templates.Managers
         /// other value is still saved, but the message is empty. The cast to int wraps values
         /// outside the int range.
         /// </summary>
-        public async Task<ActionResponse> ChangeTemplateStatusAsync(ActionRequest request, long TemplateId, long Status)
+        public ActionResponse ChangeTemplateStatus(ActionRequest request, long TemplateId, long Status)
         {
             try
             {
-                using (var txn = await request.BeginTransactionAsync())
+                using (var txn = request.BeginTransaction())
                 {
                     var sReq = SelectRequest.FromRequest(request);
 
-                    var grprq = await _repository.GetAsync<TemplateEntity>(sReq, TemplateId);
+                    var grprq = _repository.Get<TemplateEntity>(sReq, TemplateId);
 
                     grprq.statusid = (int)Status;
                     grprq.__IsNewEntity = false;
 
-                    await _repository.SaveAsync(request, grprq);
+                    _repository.Save(request, grprq);
 
                     if (txn.StartedLocal)
-                        await request.CommitTransactionAsync();
+                        request.CommitTransaction();
                 }
 
                 var mesage = "";
@@ -772,13 +772,13 @@ namespace Ellano.Platform.Templates.Managers
         /// Validates the series, then inserts or updates a template and returns it reread after the
         /// commit.
         /// </summary>
-        public async Task<ActionResponse<Ellano.Platform.Templates.Infos.Template>> SaveTemplateAsync(ActionRequest request, Ellano.Platform.Templates.Requests.Template obj)
+        public ActionResponse<Ellano.Platform.Templates.Infos.Template> SaveTemplate(ActionRequest request, Ellano.Platform.Templates.Requests.Template obj)
         {
             try
             {
 
                 string code = "";
-                using (var txn = await request.BeginTransactionAsync())
+                using (var txn = request.BeginTransaction())
                 {
                    
                     TemplateEntity tmpRqst = null;
@@ -789,7 +789,7 @@ namespace Ellano.Platform.Templates.Managers
                     // The expiry check runs before anything else, for updates as well as inserts.
                     // Example: a series whose ToDate is yesterday is rejected, while one ending
                     // today passes, because the comparison is against today's midnight.
-                    var seriesformatresult = await _seriesManager.GetSeriesFormatAsync(sn, obj.SeriesId, (DateTime?)null);
+                    var seriesformatresult = _seriesManager.GetSeriesFormatAsync(sn, obj.SeriesId, (DateTime?)null).GetAwaiter().GetResult();
                     if (seriesformatresult.Result.ToDate < DateTime.Today)
                     {
                         // Returning here leaves the using block without a commit.
@@ -803,9 +803,9 @@ namespace Ellano.Platform.Templates.Managers
                         // Updates keep their stored Code and SeriesId.
                         if (obj.SeriesId != 0)
                         {
-                            var seriesResult = await _seriesManager.GetSeriesAsync(sn, obj.SeriesId);
+                            var seriesResult = _seriesManager.GetSeriesAsync(sn, obj.SeriesId).GetAwaiter().GetResult();
                             if (seriesResult.Result != null)
-                                code = (await _seriesManager.ProcessSeriesCodeAsync(request, seriesResult.Result.SeriesId, DateTime.Now)).Result?.SeriesCode;
+                                code = _seriesManager.ProcessSeriesCodeAsync(request, seriesResult.Result.SeriesId, DateTime.Now).GetAwaiter().GetResult().Result?.SeriesCode;
 
                         }
                         tmpRqst = new TemplateEntity();
@@ -816,19 +816,19 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        tmpRqst = await _repository.GetAsync<TemplateEntity>(sn, obj.TemplateId);
+                        tmpRqst = _repository.Get<TemplateEntity>(sn, obj.TemplateId);
                         message = "Template updated successfully";
                     }
                     
                     SelectResponse<Platform.Apps.Infos.InstalledApp> appResult = null;
                     // The template provider must exist and map to an installed app, because that
                     // app's VersionGuid becomes RefGuid below.
-                    SelectResponse<TemplateProvider> providerResult = await GetProviderAsync(sn, obj.TemplateProviderId);
+                    SelectResponse<TemplateProvider> providerResult = GetProvider(sn, obj.TemplateProviderId);
                     Platform.Apps.Managers.IAppManager _appManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IAppManager>();
                     if (providerResult.Result != null)
                     {
-                        appResult = await _appManager.GetInstalledAppAsync(sn,
-                              providerResult.Result.AppProviderId);
+                        appResult = _appManager.GetInstalledAppAsync(sn,
+                              providerResult.Result.AppProviderId).GetAwaiter().GetResult();
                     }
 
 
@@ -847,11 +847,11 @@ namespace Ellano.Platform.Templates.Managers
                     tmpRqst.DataListId = obj.DataListId;
                     tmpRqst.TemplateFileName = obj.TemplateFileName;
 
-                    var actRes= await _repository.SaveAsync(request, tmpRqst);
+                    var actRes= _repository.Save(request, tmpRqst);
                     if (txn.StartedLocal)
-                        await request.CommitTransactionAsync();
+                        request.CommitTransaction();
                     // Reread after the commit, so the response reflects the stored row.
-                    var grpResult = await GetTemplateAsync(sn, actRes.Result.__Id);
+                    var grpResult = GetTemplateAsync(sn, actRes.Result.__Id).GetAwaiter().GetResult();
                     var GroupTmp = grpResult.Result;
 
                     return ActionResponse<Ellano.Platform.Templates.Infos.Template>.CreateSuccessResponse(message, GroupTmp);
@@ -965,27 +965,6 @@ namespace Ellano.Platform.Templates.Managers
             srequest.Filter(filterExps);
 
             return await GetSingleAsync<PrintProvider>(srequest);
-        }
-
-        /// <summary>
-        /// Single print provider by its unique key, combined with the request's existing filter.
-        /// </summary>
-        public async Task<SelectResponse<PrintProvider>> GetPrintProviderAsync(SelectRequest srequest, string printProviderUniqueKey)
-        {
-            Ellano.Data.Expressions.Exp filterExps = Ellano.Data.Expressions.Exp.Eq(PrintProvider.Property.UniqueKey.ToString(), printProviderUniqueKey);
-            filterExps = srequest.Filter() == null ? filterExps : srequest.Filter() & filterExps;
-
-            srequest.Filter(filterExps);
-
-            return await GetSingleAsync<PrintProvider>(srequest);
-        }
-
-        public async Task<ActionResponse<Infos.PrintTemplate>> GenerateTemplatePDFAsync(ActionRequest arequest, string printProviderUniqueKey, long PkId)
-        {
-            var srequest = SelectRequest.FromRequest(arequest);
-            var providerResult = await GetPrintProviderAsync(srequest, printProviderUniqueKey);
-            srequest.Filter(null);
-            return await GenerateTemplatePDFAsync(srequest, providerResult.Result, PkId);
         }
 
         public async Task<ActionResponse<Infos.PrintTemplate>> GenerateTemplatePDFAsync(ActionRequest arequest, long printProviderId, long PkId)

@@ -117,13 +117,6 @@ namespace Ellano.Platform.Themes.Managers
 
 
         /// <summary>
-        /// Changes the order of the supplied dashboards
-        /// </summary>
-        /// <param name="DashboardList">Dashboards in their new order</param>
-        /// <returns>the status of Update operation</returns>
-        ActionResponse ReOrderDashboardsAsync(ActionRequest request, List<Requests.Dashboard> DashboardList);
-
-        /// <summary>
         /// Returns the dashboard information
         /// </summary>
         /// <param name="request">data information of the dashboard required to fetch</param>

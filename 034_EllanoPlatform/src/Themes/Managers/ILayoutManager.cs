@@ -128,11 +128,6 @@ namespace Ellano.Platform.Themes.Managers
 
         #region List
         Task<SelectResponse<Navigation.Infos.ListWidget>> GetListWidgetAsync(SelectRequest request, long WidgetId);
-        /// <summary>
-        /// Unlike the methods around it, this one returns its result directly rather than a Task,
-        /// despite its name.
-        /// </summary>
-        Ellano.Data.ListReport ListwidgetAsync(SelectRequest request, Requests.ListWidget dynamicParameters, string InstalledAppGuid);
 
 
         #endregion list

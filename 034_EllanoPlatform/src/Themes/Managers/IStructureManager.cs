@@ -11,29 +11,6 @@ namespace Ellano.Platform.Themes.Managers
     public interface IStructureManager : Ellano.Platform.Managers.IManager
     {
         /// <summary>
-        /// method to get structure as per given structurename async
-        /// </summary>
-        /// <param name="srequest"></param>
-        /// <param name="structureName"></param>
-        /// <returns></returns>
-        Task<SelectResponse<Structures>> GetStructureAsync(SelectRequest srequest, string structureName);
-
-        /// <summary>
-        /// method to get structure async
-        /// </summary>
-        /// <param name="srequest"></param>
-        /// <returns></returns>
-        Task<SelectResponse<List<Structures>>> GetStructuresAsync(SelectRequest srequest);
-
-        /// <summary>
-        /// method to get structure as per given structureid async
-        /// </summary>
-        /// <param name="srequest"></param>
-        /// <param name="structureid"></param>
-        /// <returns></returns>
-        Task<SelectResponse<Structures>> GetStructureByIdAsync(SelectRequest srequest, long structureid);
-
-        /// <summary>
         /// method to refresh structures in database async
         /// </summary>
         /// <param name="request"></param>
@@ -76,11 +53,6 @@ namespace Ellano.Platform.Themes.Managers
         /// the request alone.
         /// </summary>
         Task<ActionResponse<StructureDesign>> DeleteStructureLayoutInstallAppIdAsync(ActionRequest request);
-        /// <summary>
-        /// Singular lookup by portlet id plus DropOrderIndex. GetStructureDesignsByPortletIdAsync
-        /// returns every design for the portlet, while this one narrows to one drop position.
-        /// </summary>
-        Task<SelectResponse<StructureDesign>> GetStructureDesignByPortletIdAsync(SelectRequest srequest, long PortletId, int DropOrderIndex);
 
     }
 }
