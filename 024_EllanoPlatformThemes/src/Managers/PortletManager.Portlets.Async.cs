@@ -476,7 +476,7 @@ namespace Ellano.Platform.Themes.Managers
             }
             SelectResponse<List<Portlet>> response = await GetPortletsAsync(request, InstalledAppId);
             List<Portlet> hidden = new List<Portlet>();
-            foreach (Portlet portlet in response.Result ?? new List<Portlet>())
+            foreach (Portlet portlet in response.Result)
             {
                 if (portlet.ViewAllStages)
                     continue;
@@ -484,7 +484,7 @@ namespace Ellano.Platform.Themes.Managers
                 if (stages.Result == null || stages.Result.Count == 0 || !stages.Result.Any(x => x.Portlet_StageId == StageId && x.StatusId == 1))
                     hidden.Add(portlet);
             }
-            return new SelectResponse<List<Portlet>>() { Result = (response.Result ?? new List<Portlet>()).Except(hidden).ToList() };
+            return new SelectResponse<List<Portlet>>() { Result = response.Result.Except(hidden).ToList() };
         }
 
         [SelectMethod(ApiName = "get portlets by groupid", UniqueName = "ellano_navigation_getportletsby_groupid", MethodName = "getportletsbygroup", ModuleName = "portlets", PackageName = "ellano", AppName = "platform", Description = "get portlets by groupid", ParamName1 = "GroupId")]
@@ -729,7 +729,7 @@ namespace Ellano.Platform.Themes.Managers
             SelectResponse<List<UserPortlet>> response = await GetListAsync<UserPortlet>(obj);
             if (response.Result != null && response.Result.Count > 0)
             {
-                List<Portlet> portlets = (await GetPortletsAsync(SelectRequest.FromRequest(request))).Result ?? new List<Portlet>();
+                List<Portlet> portlets = (await GetPortletsAsync(SelectRequest.FromRequest(request))).Result;
                 response.Result = portlets.Join(response.Result, p => p.PortletId, u => u.PortletId, (p, u) => new UserPortlet
                 {
                     PortletId = p.PortletId,
@@ -865,8 +865,8 @@ namespace Ellano.Platform.Themes.Managers
                 ContactId = obj.ContactId,
                 PortletId = obj.PortletId
             };
-            var saved = await _nsRepository.SaveAsync(request, _entity);
-            selReq.Filter(Exp.Eq("PortletTrackId", saved.Result?._id ?? _entity._id));
+            await _nsRepository.SaveAsync(request, _entity);
+            selReq.Filter(Exp.Eq("PortletTrackId", _entity._id));
             var resp = await GetSingleAsync<PortletTracking>(selReq);
             return ActionResponse.CreateSuccessResponse("PortletTrack saved successfully", resp);
         }
@@ -1037,9 +1037,9 @@ namespace Ellano.Platform.Themes.Managers
                 List<Requests.PortletWidget> portletWidgets = new List<Requests.PortletWidget>();
                 foreach (Providers.PortletWidget widget in PortletObj.PortletWidgets ?? new List<Providers.PortletWidget>())
                 {
-                    string key = widget.WidgetUniqueKey?.StaticKey ?? string.Empty;
+                    string key = widget.WidgetUniqueKey.StaticKey;
                     if (!string.IsNullOrEmpty(PortletObj.OldAppTitle))
-                        key = key.Replace(PortletObj.OldAppTitle, PortletObj.NewAppTitle ?? string.Empty);
+                        key = key.Replace(PortletObj.OldAppTitle, PortletObj.NewAppTitle);
                     Requests.PortletWidget pw = new Requests.PortletWidget { ViewAll = widget.ViewAll, WidgetUniqueId = key, index = widget.Index };
                     if (widget.WidgetRoles != null && widget.WidgetRoles.Count > 0)
                     {
@@ -1095,7 +1095,7 @@ namespace Ellano.Platform.Themes.Managers
                 if (layout.Status == ResponseStatus.Failure)
                     result.Add(PortletObj.PortletName + " - " + layout.Message);
                 else
-                    result.AddRange(layout.Result ?? new List<string>());
+                    result.AddRange(layout.Result);
             }
             catch (Exception)
             {
@@ -1122,7 +1122,7 @@ namespace Ellano.Platform.Themes.Managers
             foreach (Providers.Portlet portlet in objList ?? new List<Providers.Portlet>())
             {
                 var response = await ImportPortletAsync(request, portlet, 0, false);
-                failed.AddRange(response.Result ?? new List<string>());
+                failed.AddRange(response.Result);
             }
             if (failed.Count > 0)
                 return new ActionResponse<List<string>> { Code = "1", Message = "Error", Status = ResponseStatus.Failure, Result = failed };
@@ -1159,7 +1159,7 @@ namespace Ellano.Platform.Themes.Managers
                 foreach (Providers.Portlet portlet in obj.DashboardPortlets ?? new List<Providers.Portlet>())
                 {
                     var response = await ImportPortletAsync(request, portlet, groupResponse.Result.PortletGroupId, false);
-                    failedresult.AddRange(response.Result ?? new List<string>());
+                    failedresult.AddRange(response.Result);
                 }
             }
             if (failedresult.Count > 0)
@@ -1170,7 +1170,6 @@ namespace Ellano.Platform.Themes.Managers
         /// <summary>
         /// The portlet's export (see the other overload) as an XML list of one portlet.
         /// </summary>
-        [SelectMethod(ApiName = "export portlet", UniqueName = "ellano_navigation_portlet_exportportlet", MethodName = "exportportlet", ModuleName = "portlets", PackageName = "ellano", AppName = "platform", Description = "To Export Portlet", ParamName1 = "portletid")]
         public async Task<SelectResponse> ExportPortletAsync(SelectRequest request, long PortletId)
         {
             var portletInfo = await GetPortletAsync(SelectRequest.FromRequest(request), PortletId);
@@ -1198,7 +1197,7 @@ namespace Ellano.Platform.Themes.Managers
         {
             List<Providers.Portlet> portletlist = new List<Providers.Portlet>();
             var portlets = await GetPortletsAsync(SelectRequest.FromRequest(request), installedappid);
-            foreach (Portlet portlet in portlets.Result ?? new List<Portlet>())
+            foreach (Portlet portlet in portlets.Result)
             {
                 var export = await ExportPortletAsync(SelectRequest.FromRequest(request), portlet);
                 if (export.Status == ResponseStatus.Failure)
