@@ -2,10 +2,6 @@ using System;
 
 namespace Ellano.Core.Helpers
 {
-    /// <summary>
-    /// The rest of HybridCacheHelper (HybridCacheHelper.2.cs holds its levels, reads and writes):
-    /// tenant clears and refreshes.
-    /// </summary>
     public partial class HybridCacheHelper : BaseCacheHelper
     {
         void ICacheHelper.Clear(string cacheUniqueKey, long tenantid)

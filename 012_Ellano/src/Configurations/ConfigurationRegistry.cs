@@ -35,7 +35,7 @@ namespace Ellano.Configurations
 
     /// <summary>
     /// The program's settings (appsettings.json), set once at start-up by Startup. Flags without a
-    /// key of their own in the code are read from AppSettings (see README).
+    /// key of their own in the code are read from AppSettings.
     /// </summary>
     public static class ConfigurationRegistry
     {

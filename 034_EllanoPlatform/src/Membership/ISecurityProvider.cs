@@ -26,7 +26,6 @@ namespace Ellano.Platform.Membership
         Success = 1,
         Fail = 2,
         Exceeded = 3,
-        // The name the login reads it under: the device limit is reached and a session must be overridden.
         Override = Exceeded
     }
 }

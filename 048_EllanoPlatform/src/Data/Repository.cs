@@ -116,9 +116,6 @@ namespace Ellano.Platform.Data
             }
             else
             {
-                // An entity that also carries its key as a property (TripId beside __Id; the base
-                // tenantid beside a TenantId key, as column names match in any case) brings it here
-                // unset; an identity key is then left to the database instead of being written as 0.
                 var pkKey = string.IsNullOrEmpty(options.PkColumn) ? null : dict.Keys.FirstOrDefault(k => k.Equals(options.PkColumn, StringComparison.OrdinalIgnoreCase));
                 if (options.IsIdentity && pkKey != null && (dict[pkKey] == null || dict[pkKey].ToString() == "0")) dict.Remove(pkKey);
                 var insert = new Insert(options.TableName, options.PkColumn).Values(dict);

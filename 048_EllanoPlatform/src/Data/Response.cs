@@ -15,7 +15,6 @@ namespace Ellano.Platform.Data
         Warning = 1,
         Error = 2,
 
-        // Other names callers read the same statuses under.
         Ok = Success,
         Fail = Error,
         Failure = Error,
@@ -24,7 +23,6 @@ namespace Ellano.Platform.Data
         ERROR = Error,
         _Error = Error,
 
-        // Statuses callers test for that no repository call sets.
         None = 3,
         NotFound = 4,
         Busy = 5,
@@ -34,7 +32,6 @@ namespace Ellano.Platform.Data
         NullParams = 9,
         AlreadyExist = 10,
 
-        // Statuses the 030 app managers return (Info: done with remarks; Partial: some items failed).
         OK = Success,
         Info = 11,
         Partial = 12,

@@ -349,11 +349,6 @@ namespace Ellano.Platform.Server
             IAuditManager auditmanager = DependencyConfig.Resolve<IAuditManager>();
             bool pooled = AuditPool.Fetch(request.TransactionId.ToString()) != null;
             await auditmanager.SaveAuditsAsync(arequest);
-            // The saved audits are handed on (marked completed and processed into record events and
-            // rules) under the committed transaction's id: the comment the save makes begins a
-            // transaction of its own on arequest. The processing's own commits (rule actions…) are
-            // not handed on again, and one processing runs at a time, so none processes another's
-            // audits twice.
             if (!pooled || _processingAudits.Value) return;
             _processingAudits.Value = true;
             await _auditProcessing.WaitAsync();

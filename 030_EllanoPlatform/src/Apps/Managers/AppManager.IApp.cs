@@ -331,8 +331,6 @@ namespace Ellano.Platform.Apps.Managers
             return new ActionResponse() { Status = ResponseStatus.Success, Message = "Duplicate App Creation Process intiated" };
         }
 
-        // DuplicateAppAsync is in AppManager.9.cs (the working version, on the export and import it calls).
-
 
         [ActionMethod(
             ApiName = "Export All Apps",

@@ -10,7 +10,6 @@ using Ellano.Platform.Themes.Enums;
 
 namespace Ellano.Platform.Common.Providers.AppProvider
 {
-    // Apps/AppKeys/RoleSettings/... are 034's Common keys (Ellano.Platform.Apps and .AppKeys are namespaces); the form keys are in Forms.Resources.
     using Ellano.Platform.Common.Resources;
     using Forms = Ellano.Platform.Forms.Resources.Forms;
 

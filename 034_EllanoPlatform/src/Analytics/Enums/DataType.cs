@@ -20,22 +20,19 @@ namespace Ellano.Platform.Analytics.Enums
         Object = 10,
         DataList = 11,
 
-        // Other names 027's providers use.
         SingleLineText = String,
         Number = Int64,
         UniqueIdentifier = String,
 
-        // Names the 030 app report providers cast (DataTypes.Long/Int, DataColumnType.Integer).
         Long = Int64,
         Int = Int32,
         Integer = Int32,
 
-        // Name the 037 portability report provider uses.
         Short = 12
     }
 
     /// <summary>
-    /// Report column data types as the ints ReportColumn.DataType holds (030 app report providers).
+    /// Report column data types as the ints ReportColumn.DataType holds.
     /// </summary>
     public static class EntityAttributeType
     {

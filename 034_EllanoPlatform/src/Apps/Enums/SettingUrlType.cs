@@ -53,7 +53,6 @@ public enum SettingUrlType
     LinkGroupDashboard = 46,
     LinkApp = 47,
 
-    // Names the 037 integration app providers use.
     JsForm = 48,
     Notifications = 49
 }

@@ -10,7 +10,6 @@ namespace Ellano.Platform.Automation.Enums
         Complete = 3,
         InActive = 4,
 
-        // Other names callers read the same members under.
         _Active = Active,
         _Completed = Complete
     }

@@ -11,13 +11,11 @@ namespace Ellano.Platform.Automation.Enums
         Waiting = 4,
         Failed = 5,
 
-        // Other names callers read the same members under.
         InProgress = Inprogress,
         INPROGRESS = Inprogress,
         COMPLETED = Completed,
         FAILED = Failed,
 
-        // Statuses the audit processing (016 AuditManager) sets.
         AUDITED = 6,
         Processed = 7,
         ErrorInProcess = 8,

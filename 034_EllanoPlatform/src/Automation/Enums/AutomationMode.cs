@@ -12,7 +12,6 @@ namespace Ellano.Platform.Automation.Enums
         [LocalizableString("AdvancedMode")]
         AdvancedMode = 2,
 
-        // Other names callers read the same members under.
         Normal = NormalMode
     }
 }

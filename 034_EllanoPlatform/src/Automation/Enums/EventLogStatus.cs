@@ -9,7 +9,6 @@ namespace Ellano.Platform.Automation.Enums
         InProgress = 2,
         Complete = 3,
 
-        // Other names callers read the same members under.
         Initiated = Active,
         Inprogress = InProgress,
         Running = InProgress,

@@ -29,13 +29,11 @@ namespace Ellano.Platform.Automation.Enums
         ResultAction = 9,
         DataChanged = 10,
 
-        // Event types the automation (016) names.
         [FriendlyName("Custom Event")]
         CustomEvent = 11,
         [FriendlyName("Deal Stage Change")]
         DealStageChange = 12,
 
-        // Other names callers read the same members under.
         StageChanged = CustomEvent,
         ProviderEvent = ResultAction,
         ActionResult = ResultAction,

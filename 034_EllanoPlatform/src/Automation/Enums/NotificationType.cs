@@ -32,7 +32,6 @@ namespace Ellano.Platform.Automation.Enums
         SubscribedView = 11,
         Template = 12,
 
-        // Notification types the automation (016) sends.
         PdfView = 13,
         Workflow = 14,
     }

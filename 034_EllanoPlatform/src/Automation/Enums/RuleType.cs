@@ -8,7 +8,6 @@ namespace Ellano.Platform.Automation.Enums
         Event =1,
         Scheduler = 2,
 
-        // Other names callers read the same members under.
         EventBased = Event,
         ScheduleBased = Scheduler
 }

@@ -44,7 +44,6 @@ namespace Ellano.Platform.Automation.Enums
 
         Yearly = 19,
 
-        // The rule import's name for rules run on their events, not on a schedule.
         Immediate = Events
 
     }

@@ -24,7 +24,6 @@ namespace Ellano.Platform.Comments.Enums
         /// </summary>
         Event = 9, //handles event invite requests as comment
 
-        // Other names callers read the same members under.
         Added = Create,
         Edited = Update,
         Deleted = Delete

@@ -6,7 +6,7 @@ namespace Ellano.Platform.Communications.Enums
 	public enum CallType
 	{
 		/// <summary>
-		/// Not set (a request without a type; 002 CallManager saves it as OutGoing)
+		/// Not set (a request without a type; the call manager saves it as OutGoing)
 		/// </summary>
 		Undefined = 0,
 

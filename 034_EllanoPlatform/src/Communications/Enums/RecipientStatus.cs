@@ -60,7 +60,6 @@ namespace Ellano.Platform.Communications.Enums
 		/// </summary>
 		Completed = 11,
 
-		// Other names callers read the same members under.
 		Open = UnRead,
 		NotSent = AwaitToSend
     }

@@ -20,7 +20,6 @@ namespace Ellano.Platform.Communications.Enums
 		/// </summary>
 		BCC = 3,
 
-		// Other names callers read the same members under.
 		To = TO
     }
 }

@@ -25,7 +25,6 @@ namespace Ellano.Platform.DataSources.Enums
         /// </summary>
         Completed = 4,
 
-        // Other names 027's providers use.
         InProgress = Inprogress
     }
 }

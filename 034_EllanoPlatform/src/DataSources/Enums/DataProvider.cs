@@ -15,9 +15,6 @@ namespace Ellano.Platform.DataSources.Enums
         /// </summary>
         NoSql = 2,
 
-        // Other sources 027's data-list providers name. The API logs and queue (027) and the
-        // reminders (016) are document collections, so those lists read from NoSql (2): their
-        // QueryString is a collection name, which the data-list save and GetData take as such.
         EllanoDataListProvider = NoSql,
         Logs = NoSql,
         Mysql = 5,

@@ -40,7 +40,6 @@ namespace Ellano.Platform.DataSources.Enums
         /// </summary>
         ReportJson = 6,
 
-        // Other names 027 uses: DataApi is the method-provider kind; MetaQuery and Script have no kind here.
         DataApi = Method,
         MetaQuery = 7,
         Script = 8

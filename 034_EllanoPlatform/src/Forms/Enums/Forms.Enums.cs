@@ -168,7 +168,6 @@ namespace Ellano.Platform.Forms.Enums
         /// </summary>
         PlainHtml = 5,
 
-        // Other names callers use for the same types.
         NormalProperty = Property,
         TextBox = Property,
         SectionProperty = Section

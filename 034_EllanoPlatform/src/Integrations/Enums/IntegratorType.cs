@@ -9,7 +9,6 @@ namespace Ellano.Platform.Integrations.Enums
         Offline = 2,
         FTP = 3,
 
-        // Other names 037's IntegratorManager uses: HTTP services, and offline (module registry) services.
         Tegola = Online,
         Module_Registry = Offline,
     }

@@ -9,7 +9,6 @@ namespace Ellano.Platform.Integrations.Enums
         Internal = 1,
         External = 2,
 
-        // Other name 037's IntegratorManager uses for services that send a request out.
         Request = External,
     }
 }

@@ -76,7 +76,6 @@ namespace Ellano.Platform.Integrations.Infos
                 ServiceId, ServiceName,UniqueId,ServiceTypeId,MethodTypeId	,BusinessControllerClass, ProviderId, IntegrationProviderId, StatusId, DataApiId 
             }
 
-        // GetQuery and GetDefaultSort: Service.2.cs (over the tables this info's members are read from).
         public string __TableName
         {
             get

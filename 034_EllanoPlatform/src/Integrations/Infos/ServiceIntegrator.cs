@@ -39,8 +39,6 @@ namespace Ellano.Platform.Integrations.Infos
 
         #region IInfo implementation
 
-        // GetQuery and GetDefaultSort: ServiceIntegrator.2.cs (the query over the service, provider and
-        // integrator tables that this info's members are read from).
         public string __TableName
         {
             get

@@ -10,7 +10,6 @@ namespace Ellano.Platform.Portability.Enums
         Aborted = 3,
         Complete = 4,
 
-        // Other names 037's PortabilityManager uses.
         Running = Process,
         Failed = Aborted,
         Passed = Complete

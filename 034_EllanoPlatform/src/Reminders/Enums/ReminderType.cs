@@ -15,6 +15,5 @@ public enum ReminderType
 	PopUpNotification = 9,
 	File = 10,
 
-	// Reminders sent by automation rules (016).
 	Automation = 11
 }

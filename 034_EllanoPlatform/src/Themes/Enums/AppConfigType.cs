@@ -42,7 +42,6 @@ namespace Ellano.Platform.Themes.Enums
         Lead = 35,
         DynamicAction = 36,
 
-        // Names the 037 integration app/widget providers use.
         Menu = 37,
         TopLink = 38,
         DoubleEntryPopUp = 39

@@ -20,12 +20,10 @@ namespace Ellano.Platform.Themes.Enums
         Twelve = 12,
         None= 13,
 
-        // Other names 027's providers use.
         Full = Twelve,
         TwelveColumn = Twelve,
         TwelveInches = Twelve,
 
-        // 016's widgets: a third of the row, three side by side as LayoutTemplate.ThreeColumn lays them.
         ThreeColumn = Four,
     }
 

@@ -18,7 +18,6 @@ namespace Ellano.Platform.Themes.Providers
         /// </summary>
         public virtual List<WidgetSetting> WidgetSettings { get {return null; } }
 
-        // The members that detail widget providers override (036 ReportBuilderDetailWidgetProvider).
         public virtual string Assembly { get { return ""; } }
         public virtual string Description { get { return ""; } }
         public virtual string Icon { get { return null; } }

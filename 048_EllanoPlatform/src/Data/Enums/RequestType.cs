@@ -22,7 +22,6 @@ namespace Ellano.Platform.Data.Enums
 
         CustomAction = 6,
 
-        // Other names 037's IntegratorManager gives the data API request types.
         HTTP_Get = Get,
         HTTP_Post = Post,
         HTTP_Put = Put,

@@ -11,7 +11,6 @@ namespace Ellano.Platform.Data.Enums
         Success=4,
         Error=5,
 
-        // Other names callers read the same members under.
         Failed = Error
     }
 }

@@ -42,7 +42,6 @@ namespace Ellano.Platform.Data.Enums
 
         Daily = 16,
 
-        // Other names callers read the same members under.
         Day = Days,
         Hour = Hours,
         Minute = Minutes,

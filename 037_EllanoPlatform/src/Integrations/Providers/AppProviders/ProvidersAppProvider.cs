@@ -6,7 +6,6 @@ using Ellano.Platform.Data;
 
 namespace Ellano.Platform.Integrations.Providers.AppProviders
 {
-    // Inside the namespace, so AppKeys/Forms are the integration keys, not the Ellano.Platform.AppKeys/Forms namespaces.
     using AppKeys = Ellano.Platform.Integrations.Resources.AppKeys;
     using Forms = Ellano.Platform.Integrations.Resources.Forms;
 

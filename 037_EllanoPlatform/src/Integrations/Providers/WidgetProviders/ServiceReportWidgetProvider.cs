@@ -11,7 +11,6 @@ using AppConfiguration = Ellano.Platform.Apps.Providers.AppConfiguration;
 
 namespace Ellano.Platform.Integrations.Providers.WidgetProviders
 {
-    // Inside the namespace, so AppKeys/Forms/RoleSettings are the integration keys, not the Ellano.Platform.AppKeys/Forms namespaces or the Themes keys.
     using Ellano.Platform.Integrations.Resources;
 
     /// <summary>
