@@ -1,9 +1,7 @@
 // Stand-in for a MongoDB server: none can be had on these machines. This file evaluates what the
 // commands carry on stored documents: query filters (implicit equality, $eq $ne $gt $gte $lt $lte
-// $in $nin $exists $regex/$options $not $all $size $elemMatch, $and $or $nor, dotted paths, arrays
-// matched by element), sorts in MongoDB's type order, inclusion/exclusion projections, update
-// operators ($set $unset $inc $min $max $currentDate $push $addToSet $pull $rename $setOnInsert, or a
-// replacement document) and $group with $sum/$avg/$min/$max/$first/$last/$push/$count.
+// $in $nin $regex/$options, $and $or, dotted paths, arrays matched by element), sorts in MongoDB's
+// type order, inclusion/exclusion projections, $set updates and $group with $sum.
 using System.Text.RegularExpressions;
 using MongoDB.Bson;
 
@@ -20,8 +18,6 @@ namespace MongoStandIn
                 {
                     "$and" => e.Value.AsBsonArray.All(f => Matches(doc, f.AsBsonDocument)),
                     "$or" => e.Value.AsBsonArray.Any(f => Matches(doc, f.AsBsonDocument)),
-                    "$nor" => !e.Value.AsBsonArray.Any(f => Matches(doc, f.AsBsonDocument)),
-                    "$comment" => true,
                     _ when e.Name.StartsWith("$") => throw new NotSupportedException("unknown top level operator: " + e.Name),
                     _ => MatchCondition(Values(doc, e.Name), e.Value)
                 };
@@ -52,19 +48,9 @@ namespace MongoStandIn
                 case "$gte": return each.Any(v => Rank(v) == Rank(arg) && Compare(v, arg) >= 0);
                 case "$lt": return each.Any(v => Rank(v) == Rank(arg) && Compare(v, arg) < 0);
                 case "$lte": return each.Any(v => Rank(v) == Rank(arg) && Compare(v, arg) <= 0);
-                case "$exists": return values.Count > 0 == arg.ToBoolean();
-                case "$size": return values.Any(v => v is BsonArray a && a.Count == arg.ToInt32());
-                case "$all": return arg.AsBsonArray.All(a => IsEqual(values, a));
                 case "$regex":
                     var regex = arg as BsonRegularExpression ?? new BsonRegularExpression(arg.AsString, ops?.GetValue("$options", "").AsString ?? "");
                     return each.Any(v => IsMatch(regex, v));
-                case "$not":
-                    return !(arg is BsonRegularExpression ? MatchOperator(values, "$regex", arg, null) : MatchCondition(values, arg));
-                case "$elemMatch":
-                    var f = arg.AsBsonDocument;
-                    return values.OfType<BsonArray>().SelectMany(a => a).Any(el => IsOperatorDocument(f)
-                        ? MatchCondition(new List<BsonValue> { el }, f)
-                        : el is BsonDocument d && Matches(d, f));
                 default: throw new NotSupportedException("unknown operator: " + op);
             }
         }
@@ -209,61 +195,14 @@ namespace MongoStandIn
             return result;
         }
 
-        public static void Apply(BsonDocument doc, BsonDocument update, bool inserting)
+        public static void Apply(BsonDocument doc, BsonDocument update)
         {
-            if (!IsOperatorDocument(update))
-            {
-                var id = doc.GetValue("_id", null);
-                doc.Clear();
-                if (id != null) doc.Add("_id", id);
-                foreach (var e in update) if (e.Name != "_id" || id == null) doc.Add(e.Name, e.Value.DeepClone());
-                return;
-            }
             foreach (var op in update)
                 foreach (var f in op.Value.AsBsonDocument)
                 {
-                    var current = Values(doc, f.Name).FirstOrDefault();
-                    switch (op.Name)
-                    {
-                        case "$set": Set(doc, f.Name, f.Value.DeepClone()); break;
-                        case "$setOnInsert": if (inserting) Set(doc, f.Name, f.Value.DeepClone()); break;
-                        case "$unset": Unset(doc, f.Name); break;
-                        case "$inc": Set(doc, f.Name, current == null ? f.Value : Sum(new[] { current, f.Value })); break;
-                        case "$min": if (current == null || Compare(f.Value, current) < 0) Set(doc, f.Name, f.Value.DeepClone()); break;
-                        case "$max": if (current == null || Compare(f.Value, current) > 0) Set(doc, f.Name, f.Value.DeepClone()); break;
-                        case "$currentDate": Set(doc, f.Name, new BsonDateTime(DateTime.UtcNow)); break;
-                        case "$rename": if (current != null) { Unset(doc, f.Name); Set(doc, f.Value.AsString, current); } break;
-                        case "$push":
-                        case "$addToSet":
-                            var array = current as BsonArray ?? new BsonArray();
-                            var items = f.Value is BsonDocument each && each.Contains("$each") ? each["$each"].AsBsonArray.ToList() : new List<BsonValue> { f.Value };
-                            foreach (var item in items)
-                                if (op.Name == "$push" || !array.Any(x => Equal(x, item))) array.Add(item.DeepClone());
-                            Set(doc, f.Name, array);
-                            break;
-                        case "$pull":
-                            if (current is BsonArray list)
-                                foreach (var x in list.ToList())
-                                    if (IsOperatorDocument(f.Value) ? MatchCondition(new List<BsonValue> { x }, f.Value)
-                                        : f.Value is BsonDocument fd && x is BsonDocument xd ? Matches(xd, fd) : Equal(x, f.Value)) list.Remove(x);
-                            break;
-                        default: throw new NotSupportedException("unknown update operator: " + op.Name);
-                    }
+                    if (op.Name != "$set") throw new NotSupportedException("unknown update operator: " + op.Name);
+                    Set(doc, f.Name, f.Value.DeepClone());
                 }
-        }
-
-        // The document an upsert starts from: the query's equality conditions.
-        public static BsonDocument UpsertSeed(BsonDocument query)
-        {
-            var doc = new BsonDocument();
-            foreach (var e in query)
-            {
-                if (e.Name == "$and") foreach (BsonDocument part in e.Value.AsBsonArray) foreach (var x in UpsertSeed(part)) Set(doc, x.Name, x.Value);
-                else if (e.Name.StartsWith("$") || e.Value is BsonRegularExpression) continue;
-                else if (!IsOperatorDocument(e.Value)) Set(doc, e.Name, e.Value.DeepClone());
-                else if (e.Value.AsBsonDocument.TryGetValue("$eq", out var v)) Set(doc, e.Name, v.DeepClone());
-            }
-            return doc;
         }
 
         static void Set(BsonDocument doc, string path, BsonValue value)
@@ -331,20 +270,8 @@ namespace MongoStandIn
                 foreach (var field in spec.Where(e => e.Name != "_id"))
                 {
                     var acc = field.Value.AsBsonDocument.GetElement(0);
-                    var values = g.Docs.Select(d => Evaluate(d, acc.Value)).ToList();
-                    var numbers = values.Where(v => v.IsNumeric).ToList();
-                    result[field.Name] = acc.Name switch
-                    {
-                        "$sum" => Sum(values),
-                        "$count" => g.Docs.Count,
-                        "$avg" => numbers.Count == 0 ? BsonNull.Value : numbers.Average(v => v.ToDouble()),
-                        "$min" => values.Where(v => !v.IsBsonNull).OrderBy(v => v, Comparer<BsonValue>.Create(Compare)).FirstOrDefault() ?? BsonNull.Value,
-                        "$max" => values.Where(v => !v.IsBsonNull).OrderBy(v => v, Comparer<BsonValue>.Create(Compare)).LastOrDefault() ?? BsonNull.Value,
-                        "$first" => values.First(),
-                        "$last" => values.Last(),
-                        "$push" => new BsonArray(values),
-                        _ => throw new NotSupportedException("unknown group operator: " + acc.Name)
-                    };
+                    if (acc.Name != "$sum") throw new NotSupportedException("unknown group operator: " + acc.Name);
+                    result[field.Name] = Sum(g.Docs.Select(d => Evaluate(d, acc.Value)));
                 }
                 return result;
             }).ToList();

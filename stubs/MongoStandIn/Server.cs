@@ -1,8 +1,8 @@
-// Stand-in for a MongoDB server: none can be had on these machines. This file holds the commands:
-// the handshake (isMaster/hello, buildInfo, ping, endSessions, getLastError), find/getMore/killCursors,
-// insert, update, delete, findAndModify, count, aggregate (as countDocuments sends it), distinct,
-// create/createIndexes/listIndexes/dropIndexes, drop, dropDatabase, listCollections and listDatabases,
-// run on documents kept in memory per database and collection. No authentication, no compression.
+// Stand-in for a MongoDB server: none can be had on these machines. This file holds the commands the
+// project's calls send: the handshake (isMaster/hello, ping, endSessions), find/getMore/killCursors,
+// insert, update, delete, findAndModify, aggregate (as countDocuments sends it), dropDatabase and
+// listCollections, run on documents kept in memory per database and collection. No authentication,
+// no compression.
 using MongoDB.Bson;
 
 namespace MongoStandIn
@@ -13,7 +13,6 @@ namespace MongoStandIn
         {
             public readonly List<BsonDocument> Docs = new List<BsonDocument>();
             public readonly HashSet<BsonValue> Ids = new HashSet<BsonValue>();
-            public readonly List<BsonDocument> Indexes = new List<BsonDocument>();
         }
 
         class Cursor
@@ -41,11 +40,8 @@ namespace MongoStandIn
                     {
                         case "ismaster":
                         case "hello": return Hello(connectionId);
-                        case "buildinfo": return Ok(new BsonDocument { { "version", "7.0.0" }, { "versionArray", new BsonArray { 7, 0, 0, 0 } }, { "maxBsonObjectSize", 16 * 1024 * 1024 } });
-                        case "getlasterror": return Ok(new BsonDocument { { "err", BsonNull.Value }, { "n", 0 }, { "connectionId", connectionId } });
                         case "ping":
-                        case "endsessions":
-                        case "dropindexes": return Ok(new BsonDocument());
+                        case "endsessions": return Ok(new BsonDocument());
                         case "find": return Find(db, cmd);
                         case "getmore": return GetMore(cmd);
                         case "killcursors": return KillCursors(cmd);
@@ -53,16 +49,9 @@ namespace MongoStandIn
                         case "update": return Update(db, cmd);
                         case "delete": return Delete(db, cmd);
                         case "findandmodify": return FindAndModify(db, cmd);
-                        case "count": return Ok(new BsonDocument("n", Select(db, cmd[0].AsString, Filter(cmd, "query"), null, Int(cmd, "skip"), Int(cmd, "limit")).Count));
                         case "aggregate": return Aggregate(db, cmd);
-                        case "distinct": return Distinct(db, cmd);
-                        case "create": Get(db, cmd[0].AsString, true); return Ok(new BsonDocument());
-                        case "createindexes": return CreateIndexes(db, cmd);
-                        case "listindexes": return ListIndexes(db, cmd);
-                        case "drop": return Drop(db, cmd[0].AsString);
                         case "dropdatabase": _databases.Remove(db); return Ok(new BsonDocument("dropped", db));
                         case "listcollections": return ListCollections(db, cmd);
-                        case "listdatabases": return ListDatabases(cmd);
                         default: return Error(59, "CommandNotFound", $"no such command: '{name}'");
                     }
                 }
@@ -146,33 +135,23 @@ namespace MongoStandIn
         BsonDocument Update(string db, BsonDocument cmd)
         {
             var c = Get(db, cmd[0].AsString, true);
-            int n = 0, modified = 0, i = 0;
-            var upserted = new BsonArray();
+            int n = 0, modified = 0;
             foreach (BsonDocument spec in cmd["updates"].AsBsonArray)
             {
                 var query = spec.GetValue("q", new BsonDocument()).AsBsonDocument;
-                var update = spec["u"] as BsonDocument ?? throw new NotSupportedException("pipeline updates are not supported");
+                var update = spec["u"].AsBsonDocument;
                 var matched = c.Docs.Where(d => Documents.Matches(d, query));
                 if (!spec.GetValue("multi", false).ToBoolean()) matched = matched.Take(1);
                 var found = matched.ToList();
                 foreach (var doc in found)
                 {
                     var before = doc.DeepClone();
-                    Documents.Apply(doc, update, false);
+                    Documents.Apply(doc, update);
                     n++;
                     if (!doc.Equals(before)) modified++;
                 }
-                if (found.Count == 0 && spec.GetValue("upsert", false).ToBoolean())
-                {
-                    var doc = Upsert(c, query, update);
-                    upserted.Add(new BsonDocument { { "index", i }, { "_id", doc["_id"] } });
-                    n++;
-                }
-                i++;
             }
-            var reply = new BsonDocument { { "n", n }, { "nModified", modified } };
-            if (upserted.Count > 0) reply["upserted"] = upserted;
-            return Ok(reply);
+            return Ok(new BsonDocument { { "n", n }, { "nModified", modified } });
         }
 
         BsonDocument Delete(string db, BsonDocument cmd)
@@ -205,22 +184,16 @@ namespace MongoStandIn
             else if (target != null)
             {
                 var before = target.DeepClone().AsBsonDocument;
-                Documents.Apply(target, update, false);
+                Documents.Apply(target, update);
                 value = returnNew ? target.DeepClone().AsBsonDocument : before;
                 lastError = new BsonDocument { { "n", 1 }, { "updatedExisting", true } };
-            }
-            else if (cmd.GetValue("upsert", false).ToBoolean())
-            {
-                var doc = Upsert(c, query, update);
-                if (returnNew) value = doc.DeepClone().AsBsonDocument;
-                lastError = new BsonDocument { { "n", 1 }, { "updatedExisting", false }, { "upserted", doc["_id"] } };
             }
             var fields = Filter(cmd, "fields");
             if (value != null && fields != null) value = Documents.Project(value, fields);
             return Ok(new BsonDocument { { "lastErrorObject", lastError }, { "value", (BsonValue)value ?? BsonNull.Value } });
         }
 
-        // The stages countDocuments sends ($match, $skip, $limit, $group) and a few close ones.
+        // The stages countDocuments sends: $match, then $group with a $sum.
         BsonDocument Aggregate(string db, BsonDocument cmd)
         {
             if (!cmd[0].IsString) throw new NotSupportedException("database-level aggregate is not supported");
@@ -232,54 +205,12 @@ namespace MongoStandIn
                 docs = op.Name switch
                 {
                     "$match" => docs.Where(d => Documents.Matches(d, op.Value.AsBsonDocument)).ToList(),
-                    "$skip" => docs.Skip(op.Value.ToInt32()).ToList(),
-                    "$limit" => docs.Take(op.Value.ToInt32()).ToList(),
-                    "$sort" => Documents.Sort(docs, op.Value.AsBsonDocument),
-                    "$project" => docs.Select(d => Documents.Project(d, op.Value.AsBsonDocument)).ToList(),
-                    "$count" => docs.Count == 0 ? docs : new List<BsonDocument> { new BsonDocument(op.Value.AsString, docs.Count) },
                     "$group" => Documents.Group(docs, op.Value.AsBsonDocument),
                     _ => throw new NotSupportedException("unsupported pipeline stage " + op.Name)
                 };
             }
             var cursor = cmd.GetValue("cursor", new BsonDocument()).AsBsonDocument;
             return CursorReply(db + "." + coll, docs, Int(cursor, "batchSize"), false);
-        }
-
-        BsonDocument Distinct(string db, BsonDocument cmd)
-        {
-            var values = new BsonArray();
-            foreach (var doc in Select(db, cmd[0].AsString, Filter(cmd, "query"), null, 0, 0))
-                foreach (var v in Documents.Values(doc, cmd["key"].AsString).SelectMany(v => v is BsonArray a ? a : new BsonArray { v }))
-                    if (!values.Any(x => Documents.Equal(x, v))) values.Add(v.DeepClone());
-            return Ok(new BsonDocument("values", values));
-        }
-
-        BsonDocument CreateIndexes(string db, BsonDocument cmd)
-        {
-            var c = Get(db, cmd[0].AsString, false);
-            bool created = c == null;
-            c ??= Get(db, cmd[0].AsString, true);
-            int before = c.Indexes.Count + 1;
-            foreach (BsonDocument index in cmd["indexes"].AsBsonArray)
-                if (!c.Indexes.Any(x => x["name"] == index["name"])) c.Indexes.Add(new BsonDocument("v", 2).AddRange(index));
-            return Ok(new BsonDocument { { "createdCollectionAutomatically", created }, { "numIndexesBefore", before }, { "numIndexesAfter", c.Indexes.Count + 1 } });
-        }
-
-        BsonDocument ListIndexes(string db, BsonDocument cmd)
-        {
-            var c = Get(db, cmd[0].AsString, false);
-            if (c == null) return Error(26, "NamespaceNotFound", $"ns does not exist: {db}.{cmd[0].AsString}");
-            var indexes = new List<BsonDocument> { new BsonDocument { { "v", 2 }, { "key", new BsonDocument("_id", 1) }, { "name", "_id_" } } };
-            indexes.AddRange(c.Indexes.Select(x => x.DeepClone().AsBsonDocument));
-            return CursorReply(db + "." + cmd[0].AsString, indexes, 0, false);
-        }
-
-        BsonDocument Drop(string db, string coll)
-        {
-            var c = Get(db, coll, false);
-            if (c != null) _databases[db].Remove(coll);
-            if (_databases.TryGetValue(db, out var collections) && collections.Count == 0) _databases.Remove(db);
-            return Ok(new BsonDocument { { "ns", db + "." + coll }, { "nIndexesWas", c == null ? 0 : c.Indexes.Count + 1 } });
         }
 
         BsonDocument ListCollections(string db, BsonDocument cmd)
@@ -295,19 +226,6 @@ namespace MongoStandIn
                     if (Documents.Matches(info, filter)) infos.Add(info);
                 }
             return CursorReply(db + ".$cmd.listCollections", infos, 0, false);
-        }
-
-        BsonDocument ListDatabases(BsonDocument cmd)
-        {
-            var filter = Filter(cmd, "filter");
-            var databases = new BsonArray();
-            foreach (var db in _databases)
-            {
-                long size = db.Value.Values.Sum(c => c.Docs.Sum(d => (long)d.ToBson().Length));
-                var info = new BsonDocument { { "name", db.Key }, { "sizeOnDisk", (double)size }, { "empty", size == 0 } };
-                if (Documents.Matches(info, filter)) databases.Add(cmd.GetValue("nameOnly", false).ToBoolean() ? new BsonDocument("name", db.Key) : info);
-            }
-            return Ok(new BsonDocument { { "databases", databases }, { "totalSize", databases.Sum(d => d.AsBsonDocument.GetValue("sizeOnDisk", 0.0).ToDouble()) } });
         }
 
         // The stored documents themselves (not copies) that match, sorted, skipped and limited.
@@ -346,15 +264,6 @@ namespace MongoStandIn
             var set = new HashSet<BsonDocument>(docs, ReferenceEqualityComparer.Instance);
             foreach (var doc in docs) c.Ids.Remove(doc["_id"]);
             return c.Docs.RemoveAll(set.Contains);
-        }
-
-        static BsonDocument Upsert(Collection c, BsonDocument query, BsonDocument update)
-        {
-            var doc = Documents.UpsertSeed(query);
-            Documents.Apply(doc, update, true);
-            string failure = Add(c, doc);
-            if (failure != null) throw new InvalidOperationException(failure);
-            return doc;
         }
 
         BsonDocument CursorReply(string ns, List<BsonDocument> docs, int batchSize, bool single)

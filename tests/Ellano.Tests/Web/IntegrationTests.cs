@@ -108,10 +108,8 @@ namespace Ellano.Tests.Web
 
             Assert.Equal(2, response.GetProperty("status").GetInt32());
             var session = client.DefaultRequestHeaders.Authorization.Parameter;
-            var mongo = new MongoClient(ProgramFixture.Mongo);
-            var logged = mongo.ListDatabaseNames().ToList().Where(name => name.StartsWith(ProgramFixture.TemplatePrefix + "_"))
-                .SelectMany(name => mongo.GetDatabase(name).GetCollection<BsonDocument>("ellanodatasources_apilogitems")
-                    .Find(Builders<BsonDocument>.Filter.Eq("ApiName", "Default Integrator_orders_send")).ToList());
+            var logged = new MongoClient(ProgramFixture.Mongo).GetDatabase(PlatformUtilityTests.TenantDb()).GetCollection<BsonDocument>("ellanodatasources_apilogitems")
+                .Find(Builders<BsonDocument>.Filter.Eq("ApiName", "Default Integrator_orders_send")).ToList();
             Assert.Contains(logged, item => item["Identity"].AsString.Contains(session) && item["ExceptionMessage"] == "Internal Server Error");
         }
 
