@@ -2460,8 +2460,10 @@ create table if not exists ellanoautomation_eventgroups (
     tenantid bigint default 0
 );
 
+-- The archive of completed active event logs, which keep their ids (RuleManager
+-- _ArchieveActiveEventLogsAsync): its own rows take ids from the same sequence.
 create table if not exists ellanoautomation_eventlogs (
-    eventlogid bigserial primary key,
+    eventlogid bigint primary key default nextval('ellanoautomation_activeeventlogs_activeeventlogid_seq'),
     userid bigint default 0,
     commentid bigint default 0,
     eventid bigint default 0,
@@ -2477,6 +2479,9 @@ create table if not exists ellanoautomation_eventlogs (
     parentuserid bigint default 0,
     authenticationtoken text,
     authellanoid text,
+    auditid text,
+    transactionid text,
+    priority integer default 0,
     versionguid text,
     createddate timestamp default now(),
     createdby bigint default 0,
@@ -5679,7 +5684,21 @@ create table if not exists ellanoautomation_actionrecipients (
     userrecipients text,
     rolerecipients text,
     externalrecipients text,
-    primarycolumn text
+    primarycolumn text,
+    versionguid text,
+    createddate timestamp default now(),
+    createdby bigint default 0,
+    lastupdateddate timestamp default now(),
+    lastupdatedby bigint default 0,
+    statusid integer default 0,
+    latid numeric default 0,
+    lngid numeric default 0,
+    sourceid bigint default 0,
+    remoteid text,
+    ownerid bigint default 0,
+    ipaddress text,
+    deviceid bigint default 0,
+    tenantid bigint default 0
 );
 
 create table if not exists ellanoautomationutilities_progesstodos (
@@ -6144,6 +6163,12 @@ create table if not exists galmeliocrm_employees (
     lastname text
 );
 
+create table if not exists galmeliocrm_leads (
+    leadid bigserial primary key,
+    contactpersonname text,
+    organizationname text
+);
+
 create table if not exists galmeliocrm_taskpriorities (
     priorityname text,
     taskpriorityid bigint default 0
@@ -6216,13 +6241,15 @@ create table if not exists _tableidentity (
 );
 
 -- Sets every sequence behind a column default (serial keys and the sequences DocTypeManager adds)
--- to the largest key in its table, so the next insert follows rows written with explicit keys.
+-- to the largest key in its table, so the next insert follows rows written with explicit keys;
+-- never back, as keys of rows moved out (archived event logs) stay taken.
 create or replace procedure proc_seedidentity()
 language plpgsql
 as $$
 declare
     r record;
     maxid bigint;
+    lastid bigint;
 begin
     for r in
         select c.table_name, c.column_name, pg_get_serial_sequence(quote_ident(c.table_name), c.column_name) as seq
@@ -6234,6 +6261,8 @@ begin
         insert into _tableidentity (tablename, columnname, sequencename) values (r.table_name, r.column_name, r.seq)
             on conflict (tablename) do update set columnname = excluded.columnname, sequencename = excluded.sequencename;
         execute format('select max(%I) from %I', r.column_name, r.table_name) into maxid;
+        execute format('select case when is_called then last_value end from %s', r.seq) into lastid;
+        maxid := greatest(maxid, lastid);
         perform setval(r.seq, coalesce(maxid, 1), maxid is not null);
     end loop;
 end

@@ -90,7 +90,7 @@ namespace Ellano.Platform.Communications.Managers
             Exp exp = request.Filter();
             exp &= Exp.Or(Exp.Eq(Task.Property.RefGuid.ToString(), RefId), Exp.Eq(Task.Property.ParentRefGuid.ToString(), RefId));
             exp &= Exp.Eq(Task.Property.AssignTo.ToString(), request.Identity.UserId);
-            exp &= !Exp.Eq(Task.Property.StageId.ToString(), stagestatusid);
+            exp &= !Exp.Eq(Task.Property.RefStatusId.ToString(), stagestatusid);
             request.Filter(exp);
             return await GetListAsync<Task>(request);
 
@@ -120,7 +120,7 @@ namespace Ellano.Platform.Communications.Managers
             exp &= Exp.Eq(Task.Property.RefGuid.ToString(), RefId);
             exp &= Exp.Eq(Task.Property.TaskId.ToString(), TaskId);
             exp &= Exp.Eq(Task.Property.AssignTo.ToString(), request.Identity.UserId);
-            exp &= !Exp.Eq(Task.Property.StageId.ToString(), stagestatusid);
+            exp &= !Exp.Eq(Task.Property.RefStatusId.ToString(), stagestatusid);
             request.Filter(exp);
             return await GetSingleAsync<Task>(request);
         }

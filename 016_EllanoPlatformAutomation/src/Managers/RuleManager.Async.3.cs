@@ -77,7 +77,12 @@ namespace Ellano.Platform.Automation.Managers
                     var UPDATE_EVENTLOGS = "update ellanoautomation_activeeventlogs set eventlogstatusid=" + (int)NewStatus + ",iconcolor='" + IconColor?.Replace("'", "''") + "'  from ellanoautomation_comments tbMessages where ellanoautomation_activeeventlogs.commentid=tbMessages.commentid AND to_char(tbMessages.createdDate, 'yyyy-MM-dd HH24:mi:ss')<= '" + currentDateString + "' AND ellanoautomation_activeeventlogs.eventlogstatusid=" + (int)oldStatus + " AND tbMessages.tenantid=" + request.Identity.TenantId + " AND ellanoautomation_activeeventlogs.priority="+ priority;
 
                     await ExecuteAsync(srequest, UPDATE_EVENTLOGS);
-
+                    // Completed logs move to the archive the record's timeline reads.
+                    if (NewStatus == EventLogStatus.Completed)
+                    {
+                        await _ArchieveActiveEventLogsAsync(request);
+                        await _DeleteActiveEventLogsAsync(request);
+                    }
 
                     if (requestTrans.StartedLocal)
                         await request.CommitTransactionAsync();

@@ -139,8 +139,9 @@ internal partial class RuleManager : BaseManager_Ext, IRuleManager
                 // The new id is written back into the request so the dependent saves below link to
                 // this rule.
                 ruleRequest.RuleId = entity.__Id;
-                // Only event rules get an active instance saved here.
-                if (ruleRequest.RuleType == RuleType.Event)
+                // Only scheduler rules get an active instance saved here, as in
+                // updatescheduledrule; event rules run from their event logs.
+                if (ruleRequest.RuleType == RuleType.Scheduler)
                 {
                     await _SaveActiveRuleAsync(request, ruleRequest, lastStartDate);
                 }

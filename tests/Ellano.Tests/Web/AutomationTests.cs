@@ -50,23 +50,28 @@ namespace Ellano.Tests.Web
             return (Convert.ToInt64(doctype.ExecuteScalar()), tenant);
         }
 
+        /// <summary>
+        /// Its completed event log, archived, in the record's timeline (gettimelinelogs); the
+        /// commit processes the audits without awaiting them (050 StartupBase.InvokeAudits).
+        /// </summary>
         [Fact]
-        public async Task ASavedRecordsAuditIsProcessedIntoItsCreatedEvent()
+        public async Task ASavedRecordsAuditIsProcessedIntoItsCreatedEventShownInItsTimeline()
         {
             using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
             connection.Open();
             TasksDocType(connection);
             var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
-            TasksApp();
+            await RefreshedAsync(_program, "Ellano.Platform.Automation.Managers.RuleManager");
+            var app = TasksApp();
 
             var task = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Event " + Guid.NewGuid().ToString("N")[..6], StartDate = DateTime.Today });
 
-            using var logged = new NpgsqlCommand("select e.eventname from ellanoautomation_activeeventlogs l join ellanoautomation_events e on e.eventid = l.eventid where l.refguid = @g", connection);
-            logged.Parameters.AddWithValue("g", task.GetProperty("VersionGuid").GetString());
-            // The commit processes the audits without awaiting them (050 StartupBase.InvokeAudits).
-            object name = null;
-            for (var i = 0; i < 200 && (name = logged.ExecuteScalar()) == null; i++) await Task.Delay(100);
-            Assert.Equal("ellanocommunications_tasks_created", name as string);
+            var timeline = $"apis/v4/ellano/notificationrule/platform/gettimelinelogs/refid/{task.GetProperty("VersionGuid").GetString()}/installedappid/{app}/ispriority/false";
+            JsonElement logs = default;
+            for (var i = 0; i < 200 && (logs = JsonDocument.Parse(JsonDocument.Parse(await client.GetStringAsync(timeline)).RootElement.GetProperty("result").GetString()).RootElement).GetArrayLength() == 0; i++) await Task.Delay(100);
+            var log = Assert.Single(logs.EnumerateArray());
+            Assert.Equal("ellanocommunications_tasks_created", ProgramFixture.Sql(TenantDb(), "select eventname from ellanoautomation_events where eventid = " + log.GetProperty("EventId").GetInt64()));
+            Assert.Equal(3, log.GetProperty("EventLogStatusId").GetInt32());
         }
 
         [Fact]
@@ -89,7 +94,7 @@ namespace Ellano.Tests.Web
 
             await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, TaskId = task.GetProperty("TaskId").GetInt64(), Subject = "New " + code, StartDate = DateTime.Today });
 
-            using var logged = new NpgsqlCommand("select e.eventname || ' ' || l.oldvalue from ellanoautomation_activeeventlogs l join ellanoautomation_events e on e.eventid = l.eventid where l.newvalue = @n", connection);
+            using var logged = new NpgsqlCommand("select e.eventname || ' ' || l.oldvalue from ellanoautomation_eventlogs l join ellanoautomation_events e on e.eventid = l.eventid where l.newvalue = @n", connection);
             logged.Parameters.AddWithValue("n", "New " + code);
             object name = null;
             for (var i = 0; i < 200 && (name = logged.ExecuteScalar()) == null; i++) await Task.Delay(100);
@@ -125,31 +130,85 @@ namespace Ellano.Tests.Web
             return Convert.ToInt64(rule.ExecuteScalar());
         }
 
-        [Fact]
-        public async Task ARuleOnCreatedTasksRemindsTheCreatorOfATaskItsConditionHolds()
+        /// <summary>
+        /// A rule saved (saverule) on the tasks' created event, over a rule provider on the tasks'
+        /// doc type, whose condition holds for subject "Fire {code}", with one approved Send
+        /// Notification action to the task's creator (and the recipients given).
+        /// </summary>
+        private static async Task SaveRuleOnCreatedTasksAsync(HttpClient client, string code, object recipients = null)
         {
-            var code = Guid.NewGuid().ToString("N")[..6];
             using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
             connection.Open();
-            // A Send Notification action to the task's creator.
-            RuleOnCreatedTasks(connection, code, "Send Notification", "Ellano.Platform.Automation.Providers.AutomationProviders.NotificationAutomationProvider",
-                new() { ["users"] = "createdby", ["bstring1"] = $"Rule {code} {{{{subject}}}}", ["bstring2"] = "A task" });
-            var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
+            Assert.Equal(0, (await PostAsync(client, "ellano/notificationrule/platform/RefreshNotificationProviders", new { }, succeeds: false)).GetProperty("status").GetInt32());
+            var actions = JsonDocument.Parse(await client.GetStringAsync("apis/v4/ellano/notificationrule/platform/getactions")).RootElement;
+            var action = JsonDocument.Parse(actions.GetProperty("result").GetString()).RootElement.EnumerateArray().First(a => a.GetProperty("ActionName").GetString() == "Send Notification");
+            var provider = await PostAsync(client, "ellano/notificationrule/platform/saveruleprovider", new { RuleProviderName = "Tasks " + code, DoctypeId = TasksDocType(connection).DocType, InstalledAppId = TasksApp() });
+            await PostAsync(client, "ellano/notificationrule/platform/saverule", new
+            {
+                RuleName = "Rule " + code, RuleType = 1, StatusId = 1, StartDate = DateTime.Today, SqlWhere = $"subject = 'Fire {code}'",
+                RuleProviderId = provider.GetProperty("RuleProviderId").GetInt64(),
+                EventGroupData = new[] { new { RuleEventData = new[] { new { EventType = 6 } }, RuleActionData = new[] { new
+                {
+                    ActionId = action.GetProperty("ActionId").GetInt64(), RuleActionName = "Remind " + code, Users = "createdby", SecondaryUsers = "",
+                    BString1 = $"Rule {code} {{{{subject}}}}", BString2 = "A task", AutoApproved = true, RecipientsData = recipients,
+                } } } },
+            });
+        }
+
+        [Fact]
+        public async Task ASavedRuleOnCreatedTasksRemindsOnceForTheTaskItsConditionHoldsAndAuditsGoOn()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Automation.Managers.RuleManager");
+            await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
             await RefreshedAsync(_program, "Ellano.Platform.Reminders.Managers.ReminderManager");
+            await SaveRuleOnCreatedTasksAsync(client, code);
             TasksApp();
 
-            var held = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Hold " + code, StartDate = DateTime.Today });
+            await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Hold " + code, StartDate = DateTime.Today });
             var fired = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Fire " + code, StartDate = DateTime.Today });
+            var after = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "After " + code, StartDate = DateTime.Today });
 
-            // Rules run when the commit has processed both tasks' audits into completed event logs.
-            using var done = new NpgsqlCommand("select count(*) from ellanoautomation_activeeventlogs where refguid in (@h, @f) and eventlogstatusid = 3", connection);
-            done.Parameters.AddWithValue("h", held.GetProperty("VersionGuid").GetString());
+            // The audits of the fired task and of the one after it, processed into completed (archived) event logs.
+            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
+            connection.Open();
+            using var done = new NpgsqlCommand("select count(*) from ellanoautomation_eventlogs where refguid in (@f, @a)", connection);
             done.Parameters.AddWithValue("f", fired.GetProperty("VersionGuid").GetString());
+            done.Parameters.AddWithValue("a", after.GetProperty("VersionGuid").GetString());
             for (var i = 0; i < 200 && Convert.ToInt64(done.ExecuteScalar()) < 2; i++) await Task.Delay(100);
+            Assert.Equal(2L, done.ExecuteScalar());
             var list = JsonDocument.Parse(await client.GetStringAsync("apis/v4/ellano/reminders/platform/getuserreminders/pageindex/0")).RootElement;
             var subjects = JsonDocument.Parse(list.GetProperty("result").GetString()).RootElement.EnumerateArray()
                 .Select(r => r.GetProperty("Subject").GetString()).Where(s => s?.StartsWith("Rule " + code) == true);
             Assert.Equal(new[] { $"Rule {code} Fire {code}" }, subjects);
+        }
+
+        [Fact]
+        public async Task ARuleIsSavedWithItsActionsRecipients()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            var client = await RefreshedAsync(_program, "Ellano.Platform.Automation.Managers.RuleManager");
+
+            await SaveRuleOnCreatedTasksAsync(client, code, new { UserRecipients = "|1|", RoleRecipients = "" });
+
+            var action = ProgramFixture.Sql(TenantDb(), "select ruleactionid from ellanoautomation_ruleactions where ruleactionname = @u", "Remind " + code);
+            var recipients = JsonDocument.Parse(await client.GetStringAsync("apis/v4/ellano/notificationrule/platform/getactionrecipient/RuleActionId/" + action)).RootElement;
+            Assert.Equal("|1|", JsonDocument.Parse(recipients.GetProperty("result").GetString()).RootElement.GetProperty("UserRecipients").GetString());
+        }
+
+        /// <summary>The share of a workflow's open pre-tasks whose query finds rows (getoverallpercentage).</summary>
+        [Fact]
+        public async Task TheOverallPercentageCountsTheOpenPreTasksWhoseQueryFindsRows()
+        {
+            ProgramFixture.Sql(TenantDb(), "with w as (insert into ellanoautomationutilities_workflows default values returning workflowid) " +
+                "insert into ellanoautomationutilities_progesstodos (workflowid, name, query, ispretask, iscompleted) select workflowid, n, q, 1, c from w, " +
+                "(values ('done', 'select 1', false), ('pending', 'select 1 where false', false), ('closed', 'select 1 where false', true)) t(n, q, c)");
+            var client = await RefreshedAsync(_program, "Ellano.Platform.AutomationUtilities.Managers.AutomationProgressManager");
+
+            var response = JsonDocument.Parse(await client.GetStringAsync("apis/v4/ellano/platform/automationutilities/getoverallpercentage")).RootElement;
+
+            Assert.True(response.GetProperty("status").GetInt32() == 0, response.ToString());
+            Assert.Equal(50m, decimal.Parse(response.GetProperty("result").GetString()));
         }
 
         [Fact]

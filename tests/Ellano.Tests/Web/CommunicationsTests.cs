@@ -36,7 +36,7 @@ namespace Ellano.Tests.Web
             return client;
         }
 
-        /// <summary>A stage row in the template tenant's database (calls and tasks list only staged rows).</summary>
+        /// <summary>A stage row, of an open status, in the template tenant's database (calls and tasks list only staged rows).</summary>
         private static long NewStage()
         {
             using var common = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
@@ -45,7 +45,8 @@ namespace Ellano.Tests.Web
             var database = new NpgsqlConnectionStringBuilder((string)tenant.ExecuteScalar()).Database;
             using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, database));
             connection.Open();
-            using var insert = new NpgsqlCommand("insert into ellano_stages (stagename) values (@name) returning stageid", connection);
+            using var insert = new NpgsqlCommand("with s as (insert into ellano_stagestatus (stagestatusname, refstatusid) values (@name, 1) returning stagestatusid) " +
+                "insert into ellano_stages (stagename, stagestatusid) select @name, stagestatusid from s returning stageid", connection);
             insert.Parameters.AddWithValue("name", "Open");
             return Convert.ToInt64(insert.ExecuteScalar());
         }
@@ -101,6 +102,30 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ACallWithoutAStageIsSavedAndAnswered()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Communications.Managers.CallManager");
+
+            var call = Result(await Json(await client.PostAsJsonAsync("apis/v4/ellano/communications/Calls/saveCall", new { PhoneNumber = "9876500000", Subject = "Unstaged" })));
+
+            Assert.True(call.GetProperty("CallId").GetInt64() > 0);
+            Assert.Equal("Unstaged", call.GetProperty("Subject").GetString());
+        }
+
+        [Fact]
+        public async Task ACallIsListedByItsStageForItsCaller()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Communications.Managers.CallManager");
+            var stage = Guid.NewGuid().ToString("N")[..8];
+            var stageId = Convert.ToInt64(ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellano_stages (stagename) values (@u) returning stageid", stage));
+            await client.PostAsJsonAsync("apis/v4/ellano/communications/Calls/saveCall", new { PhoneNumber = "9876511111", Subject = "Staged", StageId = stageId });
+
+            var calls = Result(await Json(await client.GetAsync($"apis/v4/ellano/notificationrule/platform/getCallsDataByStage/StageName/{stage}/userid/1")));
+
+            Assert.Equal("9876511111", Assert.Single(calls.EnumerateArray()).GetProperty("phonenumber").GetString());
+        }
+
+        [Fact]
         public async Task ATaskIsListedOnItsRecordOnceAssignedToTheUser()
         {
             var client = await RefreshedAsync("Ellano.Platform.Communications.Managers.TaskManager");
@@ -120,16 +145,21 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task AnApprovedTaskMovesToTheOnHoldStageOfTheTasksApp()
+        public async Task AnApprovedTaskMovesToTheOnHoldStageOfTheTasksAppAndLeavesItsRecordsList()
         {
             var client = await RefreshedAsync("Ellano.Platform.Communications.Managers.TaskManager");
             var onHold = OnHoldStage();
-            var saved = Result(await Json(await client.PostAsJsonAsync(Tasks + "savetask", new { Subject = "Approve the discount", RefId = "7", RefGuid = Guid.NewGuid().ToString(), StageId = NewStage(), SeriesId = 1 })));
+            var record = Guid.NewGuid().ToString();
+            var saved = Result(await Json(await client.PostAsJsonAsync(Tasks + "savetask", new { Subject = "Approve the discount", RefId = "7", RefGuid = record, StageId = NewStage(), SeriesId = 1, AssignedTo = 1 })));
+            var listed = Result(await Json(await client.GetAsync(Tasks + "gettasksByrefid/refid/" + record)));
 
             var approved = Result(await Json(await client.PostAsJsonAsync(Tasks + "changeapprovalstatus", new Dictionary<string, object> { ["TaskId"] = saved.GetProperty("TaskId").GetInt64(), ["Status"] = "Accepted", ["Reason"] = "Within limits" })));
+            var list = Result(await Json(await client.GetAsync(Tasks + "gettasksByrefid/refid/" + record)));
 
+            Assert.Single(listed.EnumerateArray());
             Assert.Equal(onHold, approved.GetProperty("StageId").GetInt64());
             Assert.Equal("Within limits", approved.GetProperty("Remarks").GetString());
+            Assert.Empty(list.EnumerateArray());
         }
 
         [Fact]

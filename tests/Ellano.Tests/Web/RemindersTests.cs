@@ -118,36 +118,39 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>
-        /// An instant reminder is saved in its app's Draft stage and sent (status Active) into its
-        /// Active stage; a reminder without a report is refused.
+        /// An instant reminder is saved in its app's Draft stage; sent (status Active), it reaches
+        /// the users of its report's rows (the instant reminders report, by their creator) in the
+        /// background; a reminder without a report is refused.
         /// </summary>
         [Fact]
-        public async Task AnInstantReminderIsSavedAsDraftAndActivated()
+        public async Task AnInstantReminderIsSavedAsDraftAndOnceActiveReachesItsReportsUser()
         {
             var (client, session) = await AdminAsync();
             await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
             await Refresh(client, "Ellano.Platform.Automation.Managers.RuleManager");
+            var report = await ReportTests.InstantRemindersReportAsync(client);
             await client.PostAsJsonAsync("apis/v4/ellano/notificationrule/platform/RefreshNotificationProviders", new { });
             var actions = await Json(await client.GetAsync("apis/v4/ellano/notificationrule/platform/getactions"));
-            var action = JsonDocument.Parse(actions.GetProperty("result").GetString()).RootElement.EnumerateArray().First(a => a.GetProperty("ActionName").GetString() == "Send WhatsApp");
+            var action = JsonDocument.Parse(actions.GetProperty("result").GetString()).RootElement.EnumerateArray().First(a => a.GetProperty("ActionName").GetString() == "Send Notification");
             var app = TenantSql("with a as (insert into ellano_installedapps default values returning installedappid), s as (insert into ellano_stagestatus default values returning stagestatusid) " +
-                "insert into ellano_stages (stagename, installedappid, stagestatusid, tenantid, statusid) select n, installedappid, stagestatusid, @t, 1 from a, s, unnest(array['Draft', 'Active']) n returning installedappid",
+                "insert into ellano_stages (stagename, installedappid, stagestatusid, tenantid, statusid) select n, installedappid, stagestatusid, @t, 1 from a, s, unnest(array['Draft', 'Active', 'InProgress', 'Completed']) n returning installedappid",
                 session.GetProperty("tenantId").GetInt64());
-            var reminder = new Dictionary<string, object> { ["Subject"] = "Renewals", ["Body"] = "Your plan renews soon", ["ReportId"] = 1, ["InstalledAppId"] = app, ["ActionId"] = action.GetProperty("ActionId").GetInt64(), ["Users"] = "|Phone|", ["ReminderFilters"] = Array.Empty<object>(), ["DefaultReminderReport"] = new { } };
+            var subject = "Renewals " + Guid.NewGuid();
+            var reminder = new Dictionary<string, object> { ["Subject"] = subject, ["Body"] = "Your plan renews soon", ["ReportId"] = report, ["InstalledAppId"] = app, ["ActionId"] = action.GetProperty("ActionId").GetInt64(), ["Users"] = "|createdby|", ["String4"] = "6", ["ReminderFilters"] = Array.Empty<object>(), ["DefaultReminderReport"] = new { } };
 
             var saved = JsonDocument.Parse((await Json(await client.PostAsJsonAsync(Instant + "saveinstantreminder", reminder))).GetProperty("result").GetString()).RootElement;
             reminder["InstantReminderId"] = saved.GetProperty("InstantReminderId").GetInt64();
             reminder["ReminderStatus"] = 2;
             await client.PostAsJsonAsync(Instant + "sendinstantreminder", reminder);
-            var read = await Json(await client.GetAsync(Instant + "Getinstantreminder/InstantReminderId/" + reminder["InstantReminderId"]));
+            var received = false;
+            for (var i = 0; i < 100 && !received; i++, await Task.Delay(100))
+                received = (await Json(await client.GetAsync(Reminders + "getunreadreminders/ReminderType/6"))).GetProperty("result").GetString()?.Contains(subject) == true;
             reminder.Remove("InstantReminderId");
             reminder["ReportId"] = 0;
             var refused = await Json(await client.PostAsJsonAsync(Instant + "saveinstantreminder", reminder));
 
             Assert.Equal("Draft", saved.GetProperty("StageName").GetString());
-            var sent = JsonDocument.Parse(read.GetProperty("result").GetString()).RootElement;
-            Assert.Equal(2, sent.GetProperty("ReminderStatus").GetInt32());
-            Assert.Equal("Active", sent.GetProperty("StageName").GetString());
+            Assert.True(received);
             Assert.Contains("Report Is Mandatory", refused.ToString());
         }
 

@@ -35,8 +35,10 @@ namespace Ellano.Tests.Web
         private async Task<(HttpClient Client, long ReportId)> InstantRemindersReportAsync()
         {
             var client = await _program.LoginAsAdminAsync();
-            return (client, await (_instantRemindersReport ??= RefreshReportsAsync(client)));
+            return (client, await InstantRemindersReportAsync(client));
         }
+
+        internal static Task<long> InstantRemindersReportAsync(HttpClient client) => _instantRemindersReport ??= RefreshReportsAsync(client);
 
         private static async Task<long> RefreshReportsAsync(HttpClient client)
         {

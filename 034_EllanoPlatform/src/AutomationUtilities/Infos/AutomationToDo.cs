@@ -111,7 +111,9 @@ namespace Ellano.Platform.AutomationUtilities.Infos
 			"td.taskopen",
 			"td.pkitemgroup",
 			"td.statusid",
-			"td.todoopencount"
+			"td.todoopencount",
+			"td.ispretask",
+			"td.iscompleted"
         };
 
 

@@ -80,10 +80,10 @@ namespace Ellano.Platform.Communications.Infos
                                 "ellanocommunications_calls.stageid",
                                 "ellano_stages.stagename"
             };
-            // An inner join drops calls whose stageid has no matching stage row.
+            // A left join keeps calls saved without a stage, with an empty stage name.
             return new Select("ellanocommunications_calls")
                  .Columns(columns)
-                .InnerJoin("ellano_stages", Ellano.Data.Expressions.Exp.EqColumns("ellano_stages.stageid", "ellanocommunications_calls.stageid"));
+                .LeftOuterJoin("ellano_stages", Ellano.Data.Expressions.Exp.EqColumns("ellano_stages.stageid", "ellanocommunications_calls.stageid"));
         }
 
         public SortList GetDefaultSort()

@@ -575,6 +575,12 @@ namespace Ellano.Platform.Communications.Reminders.Managers
                     InstantReminderStatus ReminderStatus = (InstantReminderStatus)Enum.Parse(typeof(InstantReminderStatus), obj.ReminderStatus.ToString());
                     await UpadateInstantReminderStatusAsync(request, obj);
                     if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
+                    // An Active reminder is sent to its report's recipients in the background.
+                    if (ReminderStatus == InstantReminderStatus.Active)
+                    {
+                        var arequest = new ActionRequest() { Identity = request.Identity };
+                        await DependencyConfig.Resolve<IReminderManager>().RunEllanoTaskAsync(arequest, "Send Instant Reminder", () => ExecuteInstantRemindersAsync(arequest), false, obj.InstalledAppId);
+                    }
                     return ActionResponse.CreateSuccessResponse("Sucessfully Updated");
                 }
                 catch (Exception ex)
