@@ -1,7 +1,9 @@
 #!/usr/bin/env bash
 # Starts the services the program and its tests use, on 127.0.0.1: PostgreSQL (Debian's package)
-# with the user and password that Ellano.Web.Server/appsettings.json holds, and the MongoDB
-# stand-in from stubs/MongoStandIn on 127.0.0.1:27017 (no MongoDB server can be had here).
+# with the user and password that Ellano.Web.Server/appsettings.json holds, the MongoDB
+# stand-in from stubs/MongoStandIn on 127.0.0.1:27017 (no MongoDB server can be had here), an SMTP
+# receiver (Debian's python3-aiosmtpd) on 127.0.0.1:2525 and the SMS gateway stand-in from
+# stubs/SmsStandIn on 127.0.0.1:5090, as DefaultEmailSettings and SettingProviders:defaultsms name them.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 
@@ -33,4 +35,33 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/$mongo_port) 2>/dev/null; then
     sleep 1
   done
   (exec 3<>/dev/tcp/127.0.0.1/$mongo_port) 2>/dev/null || { echo "MongoDB stand-in did not start" >&2; cat "$mongo_dir/standin.log" >&2; exit 1; }
+fi
+
+answers() { (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null; }
+wait_for() {
+  for i in $(seq 1 30); do answers "$1" && return; sleep 1; done
+  echo "$2 did not start" >&2; cat "$3" >&2; exit 1
+}
+
+# The SMTP receiver: aiosmtpd's Mailbox handler keeps each mail as a file of the Maildir
+# ${TMPDIR:-/tmp}/ellano-mail (in new/).
+smtp_port=2525
+if ! answers $smtp_port; then
+  if ! /usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null; then
+    export DEBIAN_FRONTEND=noninteractive
+    apt-get update -qq
+    apt-get install -y -qq python3-aiosmtpd >/dev/null
+  fi
+  mail_log="${TMPDIR:-/tmp}/ellano-mail.log"
+  nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:$smtp_port -c aiosmtpd.handlers.Mailbox "${TMPDIR:-/tmp}/ellano-mail" >"$mail_log" 2>&1 &
+  wait_for $smtp_port "SMTP receiver" "$mail_log"
+fi
+
+# The SMS gateway stand-in: each message as a JSON line in ${TMPDIR:-/tmp}/ellano-sms/sms.jsonl.
+sms_port=5090
+if ! answers $sms_port; then
+  sms_dir="${TMPDIR:-/tmp}/ellano-sms-standin"
+  dotnet build stubs/SmsStandIn/SmsStandIn.csproj -c Release -o "$sms_dir" -v q -nologo >/dev/null
+  nohup dotnet "$sms_dir/SmsStandIn.dll" --port $sms_port >"$sms_dir/standin.log" 2>&1 &
+  wait_for $sms_port "SMS stand-in" "$sms_dir/standin.log"
 fi

@@ -449,6 +449,9 @@ language plpgsql
 as $$
 begin
     if not exists (select 1 from pg_database where datname = newdbname) then
+        -- Any other session on the template (such as one a failed request left idle in a
+        -- transaction) keeps it "accessed by other users" and the copy fails: end them first.
+        perform pg_terminate_backend(pid) from pg_stat_activity where datname = templatedbname and pid <> pg_backend_pid();
         perform dblink_exec(
             format('host=%s port=%s dbname=%s user=%s password=%s',
                    coalesce(host(inet_server_addr()), 'localhost'), coalesce(inet_server_port(), 5432),

@@ -1319,6 +1319,8 @@ create table if not exists ellano_tenants (
     ipaddress text,
     deviceid bigint default 0
 );
+-- The session limit of the tenant's users (031 UserManager, login; 0: no limit).
+alter table ellano_tenants add column if not exists maxsessionsperuser integer default 0;
 
 create table if not exists ellano_userapps (
     userappid bigserial primary key,

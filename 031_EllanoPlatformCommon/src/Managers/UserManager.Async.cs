@@ -344,12 +344,16 @@ namespace Ellano.Platform.Common.Managers
         [SelectMethod(ApiName = "Get UserBy UserId", AppName = "platform", Description = "To Get User Data", UniqueName = "ellano_common_userdata", MethodName = "getuserbyuserid", ModuleName = "users", PackageName = "ellano", ParamName1 = "userid")]
         public async Task<SelectResponse<Infos.User>> GetUserAsync(SelectRequest srequest, long UserId)
         {
+            var isCommon = srequest.IsCommonRequest;
             try
             {
+                srequest.IsCommonRequest = true;
                 Exp exp = Exp.Eq(Infos.User.Property.UserId.ToString(), UserId);
                 exp = srequest.Filter() == null ? exp : srequest.Filter() & exp;
                 srequest.Filter(exp);
-                return await GetSingleAsync<Infos.User>(srequest);
+                var result = await GetSingleAsync<Infos.User>(srequest);
+                srequest.IsCommonRequest = isCommon;
+                return result;
             }
             catch (Exception exp)
             {

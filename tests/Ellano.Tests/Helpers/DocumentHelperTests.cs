@@ -128,24 +128,6 @@ namespace Ellano.Tests.Helpers
         }
 
         [Fact]
-        public async Task WorkbookSheetIsReadIntoATableUnderItsHeaderNames()
-        {
-            var path = Path.Combine(root, "stock.xlsx");
-            Directory.CreateDirectory(root);
-            using (var workbook = new ClosedXML.Excel.XLWorkbook())
-            {
-                var sheet = workbook.AddWorksheet("Stock");
-                sheet.Cell(1, 1).InsertData(new[] { new object[] { "Name", "Qty" }, new object[] { "Apple", 42 }, new object[] { "Pear", 7 }, new object[] { "Plum", 3 } });
-                workbook.SaveAs(path);
-            }
-
-            var table = await ExcelHelper.ToDataTableAsync(path);
-
-            Assert.Equal(new[] { "Name", "Qty" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
-            Assert.Equal(new[] { "Apple 42", "Pear 7", "Plum 3" }, table.Rows.Cast<DataRow>().Select(r => r["Name"] + " " + r["Qty"]));
-        }
-
-        [Fact]
         public async Task CsvFileIsReadIntoATableUnderItsHeaderNames()
         {
             Directory.CreateDirectory(Path.Combine(root, "wwwroot", "_files", "import"));

@@ -60,14 +60,22 @@ namespace Ellano.Tests.Web
         private const string SandboxOtp = "123456";
 
         [Fact]
-        public async Task ASignUpOtpIsSentAndOnlyTheRightCodeConfirmsIt()
+        public async Task ASignUpOtpIsSentByMailAndSmsAndOnlyTheRightCodeConfirmsIt()
         {
+            var number = "9" + Random.Shared.NextInt64(100000000, 999999999);
+            var email = "s" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
             var otpId = (await PostAsync("Account/SendOtp", new
             {
-                FirstName = "new", LastName = "owner", ContactNumber = "9876543210", Email = "new.owner@tenant.example", TenantName = "New", IsSignup = true,
+                FirstName = "new", LastName = "owner", ContactNumber = number, Email = email, TenantName = "New", IsSignup = true,
             })).GetInt64();
             Assert.NotEqual(0, otpId);
             Assert.NotNull(ProgramFixture.Sql(ProgramFixture.CommonDb, $"select encrytedotp from ellanocommon_otps where otpid = {otpId}"));
+            // The SMTP receiver and the SMS stand-in that scripts/services.sh starts keep what they get (README).
+            var mail = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "ellano-mail", "new")).Select(File.ReadAllText).Single(m => m.Contains(email));
+            Assert.Contains("Subject: OTP for Registration-New", mail);
+            var sms = File.ReadAllLines(Path.Combine(Path.GetTempPath(), "ellano-sms", "sms.jsonl")).Select(l => JsonDocument.Parse(l).RootElement)
+                .Single(m => m.GetProperty("number").GetString() == number);
+            Assert.Contains(SandboxOtp + " is your OTP", sms.GetProperty("text").GetString());
 
             var wrong = await PostAsync("Account/VerifyOtp", new { OtpId = otpId, UserOtp = "000000" });
             Assert.False(wrong.GetProperty("result").GetProperty("contactConfirmed").GetBoolean());

@@ -159,11 +159,14 @@ namespace Ellano.Tests.Web
             "r as (insert into ellanoanalytics_reports (uniqueid) values ('" + InstantRemindersReport + "') returning reportid) insert into ellanocommunications_instantreminders " +
             "(subject, reportid, actionid, stageid, reminderstatus, refguid, tenantid) select 'Renewals ' || @v, reportid, actionid, stageid, 1, @v, @t from a, s, r returning instantreminderid";
 
-        /// <summary>A tenant registered beside the template tenant; its id.</summary>
+        private static long _otherTenant;
+
+        /// <summary>A tenant registered beside the template tenant, once for these tests (a registration refreshes all its providers); its id.</summary>
         private async Task<long> OtherTenantAsync()
         {
+            if (_otherTenant != 0) return _otherTenant;
             var owner = await TenantTests.RegisterTenantAsync(_program);
-            return Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
+            return _otherTenant = Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
                 "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
         }
 
@@ -198,7 +201,7 @@ namespace Ellano.Tests.Web
             var (client, session) = await AdminAsync();
             await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
             var other = await OtherTenantAsync();
-            TenantSql("insert into ellanoanalytics_reports (uniqueid) values (@v) returning reportid", other, InstantRemindersReport);
+            TenantSql("insert into ellanoanalytics_reports (uniqueid) select @v where not exists (select 1 from ellanoanalytics_reports where uniqueid = @v)", other, InstantRemindersReport);
             var refGuid = Guid.NewGuid().ToString();
             var id = TenantSql(Copy, session.GetProperty("tenantId").GetInt64(), refGuid);
             var xml = (await Json(await client.GetAsync(Instant + "ExportInstantReminder/InstantReminderId/" + id))).GetProperty("result").GetString();

@@ -45,7 +45,7 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task AUserIsFoundByItsEllanoId()
+        public async Task AUserIsFoundByItsEllanoIdAndByItsUserId()
         {
             var client = await RefreshedAsync("Ellano.Platform.Common.Managers.UserManager");
             using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
@@ -54,8 +54,11 @@ namespace Ellano.Tests.Web
             command.Parameters.AddWithValue("e", ProgramFixture.AdminUserName);
 
             var user = await client.GetFromJsonAsync<JsonElement>(Platform + "users/getuserbyusername/username/" + command.ExecuteScalar());
+            var byId = await client.GetFromJsonAsync<JsonElement>(Platform + "users/getuserbyuserid/userid/" + Result(user).GetProperty("UserId").GetInt64());
 
             Assert.Equal(ProgramFixture.AdminUserName, Result(user).GetProperty("Email").GetString());
+            Assert.True(byId.GetProperty("status").GetInt32() == 0, byId.ToString());
+            Assert.Equal(ProgramFixture.AdminUserName, Result(byId).GetProperty("Email").GetString());
         }
     }
 }

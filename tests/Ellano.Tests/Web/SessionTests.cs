@@ -25,6 +25,26 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ALoginPastTheTenantsSessionLimitIsRefused()
+        {
+            const string password = "Ellano@User1";
+            var email = await _program.RegisterUserAsync(password);
+            var tenantDb = PlatformUtilityTests.TenantDb();
+            ProgramFixture.Sql(tenantDb, "update ellano_tenants set maxsessionsperuser = 1");
+            try
+            {
+                await _program.LoginAsync(email, password);
+                var second = await _program.Anonymous().PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = email, Password = password });
+
+                Assert.Equal(3, JsonDocument.Parse(await second.Content.ReadAsStringAsync()).RootElement.GetProperty("status").GetInt32());
+            }
+            finally
+            {
+                ProgramFixture.Sql(tenantDb, "update ellano_tenants set maxsessionsperuser = 0");
+            }
+        }
+
+        [Fact]
         public async Task MySessionsListTheCurrentSessionAndKeepAliveAnswers()
         {
             var client = await _program.LoginAsAdminAsync();

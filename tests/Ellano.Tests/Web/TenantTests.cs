@@ -46,8 +46,13 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task ARegisteredTenantGetsItsDatabaseAndItsOwnerLogsIn()
+        public async Task ARegisteredTenantGetsItsDatabaseWithWidgetLayoutsAndItsOwnerLogsIn()
         {
+            // A contact the template tenant lacks: its registration fails inside a transaction there,
+            // which must not keep the template from being copied.
+            var failed = await _program.Anonymous().PostAsJsonAsync("account/contactregister", new { UserName = Guid.NewGuid().ToString("N"), Email = "nobody@tenant.example", Password, TenantId = 1 });
+            Assert.False(failed.IsSuccessStatusCode);
+
             var email = await RegisterTenantAsync(_program);
 
             var client = await _program.LoginAsync(email, Password);
@@ -56,6 +61,8 @@ namespace Ellano.Tests.Web
                 "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", email));
             var session = await client.GetFromJsonAsync<JsonElement>("Account/GetMySessions");
             Assert.Equal(tenantId, session[0].GetProperty("tenantId").GetInt64());
+            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
+            Assert.NotEqual(0L, Convert.ToInt64(Sql(tenantDb, "select count(*) from ellano_widgetlayouts", null)));
         }
 
         [Fact]

@@ -79,7 +79,7 @@ namespace Ellano.Tests.Web
                 "s as (insert into ellano_stages (stagename, stagestatusid, installedappid, isdefault, statusid) select stagestatusname, stagestatusid, installedappid, stagestatusname = 'CheckIn', 1 from ss, a), " +
                 "d as (insert into ellanoforms_doctypes (doctypename, doctypetablename, primarykeycolumn, isidentity) values ('galmeliocrm_visitors', 'galmeliocrm_visitors', 'visitorid', true) returning doctypeid), " +
                 "ad as (insert into ellano_appdoctypes (installedappid, doctypeid, \"index\", isdefault) select installedappid, doctypeid, 1, true from a, d), " +
-                "t as (insert into ellanoforms_datatypes (datatypename, datatypeuniqueid) values ('Number', 'System.Int64'), ('Text', 'System.String') returning datatypeid, datatypeuniqueid), " +
+                "t as (select datatypeid, datatypeuniqueid from ellanoforms_datatypes where datatypename in ('NUMBER', 'String')), " +
                 "p as (insert into ellanoforms_docproperties (doctypeid, docpropertyname, propcolumnname, datatypeid) select doctypeid, c, c, datatypeid from d, unnest(@c) c " +
                 "join t on t.datatypeuniqueid = case when c in ('fullname', 'mobilenumber') then 'System.String' else 'System.Int64' end where c is not null returning docpropertyid, docpropertyname), " +
                 "f as (insert into ellanoforms_forms (formname, doctypeid, forminstalledappid) select 'Visitor', doctypeid, installedappid from d, a returning formid), " +
