@@ -149,13 +149,16 @@ namespace Ellano.Tests.Web
             "(subject, reportid, actionid, stageid, reminderstatus, refguid, tenantid) select 'Renewals ' || @v, r.reportid, a.actionid, stageid, 1, @v, @t from s, " +
             "(select min(reportid) reportid from ellanoanalytics_reports where uniqueid = '" + InstantRemindersReport + "') r, (select min(actionid) actionid from ellanoautomation_actions where actionname = 'Send WhatsApp') a returning instantreminderid";
 
+        private static long _otherTenant;
+
         /// <summary>
-        /// A tenant registered beside the template tenant; its id. The template tenant's automation actions
+        /// A tenant registered beside the template tenant, once for these tests (a registration refreshes all its providers); its id. The template tenant's automation actions
         /// (RefreshNotificationProviders) and reports (refreshdatalists, refreshreports) are written first,
         /// so the new tenant's database, a copy of the template tenant's, holds them too.
         /// </summary>
         private async Task<long> OtherTenantAsync(HttpClient client)
         {
+            if (_otherTenant != 0) return _otherTenant;
             await AutomationTests.RefreshActionsAsync(_program);
             foreach (var manager in new[] { "Ellano.Platform.DataSources.Managers.DataListManager", "Ellano.Platform.Analytics.Managers.ReportManager" })
                 await Refresh(client, manager);
@@ -165,7 +168,7 @@ namespace Ellano.Tests.Web
                 Assert.True(refreshed.GetProperty("status").GetInt32() == 0, refreshed.ToString());
             }
             var owner = await TenantTests.RegisterTenantAsync(_program);
-            return Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
+            return _otherTenant = Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
                 "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
         }
 
