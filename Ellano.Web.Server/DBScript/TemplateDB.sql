@@ -6708,13 +6708,81 @@ select setval(pg_get_serial_sequence('ellanoforms_documenttypes', 'documenttypei
 -- J4 030 Tags: the tag category's parent and the tag group's short code (the Tag infos select them).
 alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
 alter table ellanocmn_taggroups add column if not exists shortcode text;
--- J4 030 Q&A: the question definitions (QandA.Infos.QandA reads them).
-create table if not exists ellanoqa_definition (
-    definitionid bigserial primary key, questionname text, reportid bigint default 0, widgetid bigint default 0,
-    portletid bigint default 0, visualization bigint default 0, versionguid text, createddate timestamp default now(),
-    createdby bigint default 0, lastupdateddate timestamp default now(), lastupdatedby bigint default 0,
-    statusid integer default 0, ownerid bigint default 0, remoteid text, tenantid bigint default 0
-);
+-- J4 030 Q&A: the question definitions (QandA.Infos.QandA reads them; its form's save writes the base columns).
+alter table ellanoqa_definition add column if not exists versionguid text, add column if not exists createddate timestamp default now(),
+    add column if not exists createdby bigint default 0, add column if not exists lastupdateddate timestamp default now(),
+    add column if not exists lastupdatedby bigint default 0, add column if not exists statusid integer default 0,
+    add column if not exists ownerid bigint default 0, add column if not exists remoteid text, add column if not exists tenantid bigint default 0,
+    add column if not exists latid numeric default 0, add column if not exists lngid numeric default 0, add column if not exists sourceid bigint default 0,
+    add column if not exists ipaddress text, add column if not exists deviceid bigint default 0;
+-- K4 the system apps every tenant holds, in their plainest working form: the rows their managers
+-- find by fixed unique ids. Tags (030 TagManager stamps each tag with its app; tag items join a tag
+-- group), Tasks (014 TaskManager: its doc type, first stage, OnHold stage and series), Q & A (030
+-- QandAManager saves through its form) and 001 Visitors (its doc type, CheckIn/CheckOut/Pre-Invite
+-- stages, and its forms linked to 001's action providers). The data types (which doc properties,
+-- and their export, name by the providers' ids), the control and the action providers are the rows
+-- their refreshes keep up to date (by the providers' ids and unique ids).
+insert into ellano_installedapps (apptitle, uniqueid, statusid) values ('Tags', 'Ellano_Platform_Apps_Tags_App_Tags', 1),
+    ('Tasks', 'Galmelio_Extension_Communication_Tasks_App_Tasks', 1), ('Q & A', 'QAndA_App_6863b317-e531-440b-95ec-2fbaca83b59b', 1),
+    ('Visitors', 'Galmelio_Extension_CRM_CRM_App_Visitors', 1);
+insert into ellanocmn_taggroups (groupname, statusid) values ('General', 1);
+insert into ellano_stagestatus (stagestatusname, refstatusid, statusid) values ('Open', 1, 1), ('OnHold', 2, 1), ('CheckIn', 1, 1), ('CheckOut', 2, 1), ('Pre-Invite', 1, 1);
+insert into ellano_stages (stagename, stagestatusid, installedappid, stageindex, isdefault, statusid)
+select s.stagename, ss.stagestatusid, a.installedappid, s.stageindex, s.stageindex = 1, 1
+from (values ('Tasks', 'Open', 'Open', 1), ('Tasks', 'On Hold', 'OnHold', 1), ('Visitors', 'CheckIn', 'CheckIn', 1),
+    ('Visitors', 'CheckOut', 'CheckOut', 2), ('Visitors', 'Pre-Invite', 'Pre-Invite', 3)) s(app, stagename, status, stageindex)
+join ellano_installedapps a on a.apptitle = s.app join ellano_stagestatus ss on ss.stagestatusname = s.status;
+-- The template providers' refresh finds an app provider's series by this column (Series.Property.AppProviderUniqueId).
+alter table ellano_series add column if not exists appprovideruniqueid text;
+insert into ellano_series (seriesname, installedappid, statusid) select apptitle, installedappid, 1 from ellano_installedapps where apptitle = 'Tasks';
+insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, fromdate, istodateundefined, statusid)
+select seriesid, 'TSK/{{YYYY}}/{{SN}}', 1, 4, '0', '2000-01-01', true, 1 from ellano_series where seriesname = 'Tasks';
+insert into ellanoforms_doctypes (doctypename, doctypetablename, uniqueid, primarykeycolumn, identitycolumn, isidentity, statusid)
+select t, t, t, k, k, true, 1 from (values ('ellanocommunications_tasks', 'taskid'), ('ellanoqa_definition', 'definitionid'), ('galmeliocrm_visitors', 'visitorid')) d(t, k);
+insert into ellano_appdoctypes (installedappid, doctypeid, "index", isdefault, statusid)
+select a.installedappid, d.doctypeid, 1, true, 1 from (values ('Tasks', 'ellanocommunications_tasks'), ('Q & A', 'ellanoqa_definition'), ('Visitors', 'galmeliocrm_visitors')) x(app, t)
+join ellano_installedapps a on a.apptitle = x.app join ellanoforms_doctypes d on d.doctypetablename = x.t;
+insert into ellanoforms_datatypes (datatypeid, datatypename, datatypeuniqueid, dbdatatype, statusid) values
+    (1, 'String', 'System.String', 'varchar(500)', 1), (2, 'Text', 'System.String', 'nvarchar(max)', 1), (3, 'Integer', 'System.Int32', 'int', 1),
+    (4, 'Long', 'System.Int64', 'bigint', 1), (5, 'Decimal', 'System.Decimal', 'decimal', 1), (7, 'DateTime', 'System.DateTime', 'datetime', 1),
+    (8, 'Byte', 'System.Byte', 'Byte', 1), (9, 'Boolean', 'System.Boolean', 'bit', 1), (10, 'Object', 'Object', 'varchar(1500)', 1),
+    (30, 'JsonArray', 'System.String', 'text', 1), (31, 'KeyValue', 'System.String', 'text', 1), (32, 'Files', 'System.String', 'text', 1);
+select setval(pg_get_serial_sequence('ellanoforms_datatypes', 'datatypeid'), 32);
+insert into ellanoforms_docproperties (doctypeid, docpropertyname, uniqueid, proptablename, propcolumnname, datatypeid, statusid)
+select d.doctypeid, p.c, p.c, d.doctypetablename, p.c, p.datatypeid, 1
+from (values ('galmeliocrm_visitors', 'visitorid', 4), ('galmeliocrm_visitors', 'fullname', 1), ('galmeliocrm_visitors', 'mobilenumber', 1),
+    ('galmeliocrm_visitors', 'visitortype', 3), ('galmeliocrm_visitors', 'installedappid', 4), ('galmeliocrm_visitors', 'employeeid', 4),
+    ('ellanoqa_definition', 'definitionid', 4), ('ellanoqa_definition', 'questionname', 1), ('ellanoqa_definition', 'reportid', 4),
+    ('ellanoqa_definition', 'widgetid', 4), ('ellanoqa_definition', 'portletid', 4), ('ellanoqa_definition', 'visualization', 4)) p(t, c, datatypeid)
+join ellanoforms_doctypes d on d.doctypetablename = p.t;
+insert into ellanoforms_controls (controlname, controluniqueid, statusid) values ('TextBox', 'Ellano_Company_Forms_Forms_Control_TextBox', 1);
+insert into ellano_actionproviders (actionname, description, uniqueid, controllerclass, actiontype, actionprovidertype, statusid) select n, d, 'Galmelio_Extension_CRM_CRM_Action_' || n, 'Galmelio.CRM.Visitors.ActionProviders.' || c, t, 1, 1
+from (values ('VisitorPhonenumberVerify', 'Visitor Phonenumber Verify', 'Visitorphoneverifypreaction', 1),
+    ('VisitorStageChangeAndUpDateContacts', 'Visitor Stage Change And UpDate Contacts', 'VisitorStageChangeAndUpDateContacts', 2),
+    ('UpdateVisitorBeenHere', 'Update Visitor Been Here PreAction', 'UpdateVisitorBeenHerePreAction', 1), ('FeedBack', 'Feed Back Pos tAction Provider', 'FeedBackPostActionProvider', 2)) p(n, d, c, t);
+insert into ellanoforms_forms (formname, formuniqueid, doctypeid, forminstalledappid, formtypeid, statusid)
+select f.n, f.u, d.doctypeid, a.installedappid, 3, 1
+from (values ('Visitor', 'Galmelio_Extension_CRM_CRM_Form_Visitor', 'Visitors', 'galmeliocrm_visitors'),
+    ('Visitor Feedback', 'Galmelio_Extension_CRM_CRM_Form_VisitorFeedback', 'Visitors', 'galmeliocrm_visitors'),
+    ('Visitor Been Here', 'Galmelio_Extension_CRM_CRM_Form_VisitorBeenHere', 'Visitors', 'galmeliocrm_visitors'),
+    ('Q & A', 'QAndA_App_6863b317-e531-440b-95ec-2fbaca83b59b_BothForm', 'Q & A', 'ellanoqa_definition')) f(n, u, app, t)
+join ellano_installedapps a on a.apptitle = f.app join ellanoforms_doctypes d on d.doctypetablename = f.t;
+insert into ellanoforms_sections (formid, sectionname, rowindex, statusid) select formid, formname, 1, 1 from ellanoforms_forms;
+-- A form property without a doc property (null) is a form-only field the action providers read.
+insert into ellanoforms_formproperties (docpropertyid, formid, controlid, sectionid, doctypeid, formpropertyname, labelname, rowindex, statusid)
+select coalesce(p.docpropertyid, 0), f.formid, c.controlid, s.sectionid, coalesce(p.doctypeid, 0), x.n, x.n, x.i, 1
+from (values ('Visitor', 'visitorid', 'visitorid', 1), ('Visitor', 'fullname', 'fullname', 2), ('Visitor', 'mobilenumber', 'mobilenumber', 3),
+    ('Visitor', 'visitortypeid', 'visitortype', 4), ('Visitor', 'installedappid', 'installedappid', 5), ('Visitor', 'employeeid', 'employeeid', 6),
+    ('Visitor', 'isverified', null, 7), ('Visitor Feedback', 'uniqueid', null, 1), ('Visitor Feedback', 'feedbackrating', null, 2),
+    ('Visitor Been Here', 'mobilenumber', null, 1), ('Q & A', 'definitionid', 'definitionid', 1), ('Q & A', 'questionname', 'questionname', 2),
+    ('Q & A', 'reportid', 'reportid', 3), ('Q & A', 'widgetid', 'widgetid', 4), ('Q & A', 'portletid', 'portletid', 5), ('Q & A', 'visualization', 'visualization', 6)) x(form, n, prop, i)
+join ellanoforms_forms f on f.formname = x.form join ellanoforms_sections s on s.formid = f.formid
+join ellanoforms_controls c on c.controlname = 'TextBox' left join ellanoforms_docproperties p on p.doctypeid = f.doctypeid and p.docpropertyname = x.prop;
+insert into ellanoforms_formactionproviders (formid, actionproviderid, isactive, statusid)
+select f.formid, p.actionproviderid, true, 1
+from (values ('Visitor', 'VisitorPhonenumberVerify'), ('Visitor', 'VisitorStageChangeAndUpDateContacts'), ('Visitor Feedback', 'FeedBack'),
+    ('Visitor Been Here', 'UpdateVisitorBeenHere')) x(form, action)
+join ellanoforms_forms f on f.formname = x.form join ellano_actionproviders p on p.actionname = x.action;
 -- J1 accounts and tenants: Account/RegisterTenant copies the template tenant's database, then
 -- CommonManager.SaveTemplateDBAsync and UpdateTenantDataAsync turn the copy into the new tenant's.
 create table if not exists _fkconstraints (tablename text, constraintname text, definition text);

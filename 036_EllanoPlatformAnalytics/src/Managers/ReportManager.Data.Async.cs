@@ -114,6 +114,17 @@ namespace Ellano.Platform.Analytics.Managers
                 filter &= expression.Result.Expression;
                 parameters = expression.Result.Parameters;
             }
+            // The report's own static filter (a query builder rule), then the viewer's: a rule too,
+            // or a plain condition on the report's rows (a data API's, its {parameters} filled in).
+            if (!string.IsNullOrEmpty(info.StaticFilter) && info.StaticFilter != "[]" && !obj.SkipStaticFilter)
+                filter &= await GetStaticFiltersAsync(srequest, new Requests.Report { ReportId = info.ReportId, DataListId = info.DataListId, StaticFilter = info.StaticFilter }, info.ReportId, info.EnableInsideWhere);
+            if (!string.IsNullOrEmpty(obj.StaticFilter) && obj.StaticFilter != "[]")
+            {
+                if (obj.StaticFilter.Contains("condition"))
+                    filter &= await GetStaticFiltersAsync(srequest, new Requests.Report { ReportId = info.ReportId, DataListId = info.DataListId, StaticFilter = obj.StaticFilter }, info.ReportId, info.EnableInsideWhere);
+                else
+                    query = "select * from (" + query + ") staticfilter where " + obj.StaticFilter;
+            }
             srequest.Filter(filter);
 
             var sortColumns = !string.IsNullOrEmpty(obj.SortColumn) ? obj.SortColumn : info.SortColumns;

@@ -12,8 +12,8 @@ using Xunit;
 namespace Ellano.Tests.Galmelio
 {
     /// <summary>
-    /// A tenant database (tenant 90015, apart from the ids the program gives its tenants: the database registry is the test process's) made from the tenant script, with a host employee, the visitor
-    /// stage statuses and three visitors: checked in, checked out, and one to be updated.
+    /// A tenant database (tenant 90015, apart from the ids the program gives its tenants: the database registry is the test process's) made from the tenant script, with a host employee, the (seeded)
+    /// visitors app and three visitors.
     /// </summary>
     public class VisitorFixture
     {
@@ -31,16 +31,16 @@ namespace Ellano.Tests.Galmelio
             {
                 db.Open();
                 new NpgsqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")), db).ExecuteNonQuery();
+                // The visitors app (seeded by the script) is the workflow's app group, inactive until the workflow switches it.
                 new NpgsqlCommand(@"insert into galmeliocrm_employees (employeeid, firstname, lastname) values (1, 'Ann', 'Lee');
-                    insert into ellano_stagestatus (stagestatusid, stagestatusname, refstatusid) values (1, 'CheckIn', 1), (2, 'CheckOut', 2);
-                    insert into ellano_stages (stageid, stagename, stagestatusid, installedappid) values (1, 'In', 1, 5), (2, 'Out', 2, 5);
-                    insert into galmeliocrm_visitors (visitorid, fullname, mobilenumber, code, employeeid, stageid, installedappid, purposeofvisit, title)
-                        values (1, 'Bob Day', '9000000001', 'V-IN', 1, 1, 5, 2, 1), (2, 'Cy Fox', '9000000002', 'V-OUT', 1, 2, 5, 4, 2),
-                               (3, 'Di Gray', '9000000003', 'V-NEW', 1, 1, 5, 1, 2);
+                    insert into galmeliocrm_visitors (visitorid, fullname, mobilenumber, code, employeeid, purposeofvisit, title)
+                        values (1, 'Bob Day', '9000000001', 'V-IN', 1, 2, 1), (2, 'Cy Fox', '9000000002', 'V-OUT', 1, 4, 2),
+                               (3, 'Di Gray', '9000000003', 'V-NEW', 1, 1, 2);
                     insert into galmeliocommunications_templateproviders (templateproviderid, systemname) values (1, 'Galmelio_Extension_CRM_CRM_TemplateProvider_Visitors');
                     insert into galmeliocommunications_templates (templateid, templateproviderid, templatetext) values (1, 1, '<p>{{fullname}} meets {{HostName}}: {{purposeofvisit}} %28{{code}}%29</p>');
-                    insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Visitors', 0);
-                    insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid) values (1, 'Onboarding', '5', 1);
+                    update ellano_installedapps set statusid = 0 where uniqueid = '" + VisitorsApp + @"';
+                    insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid)
+                        select 1, 'Onboarding', installedappid::text, 1 from ellano_installedapps where uniqueid = '" + VisitorsApp + @"';
                     insert into ellanoautomationutilities_progesstodos (todoid, workflowid, name, query, ""index"", taskopen, todoopencount)
                         values (1, 1, 'has visitors', 'select 1 from galmeliocrm_visitors', 1, false, 0),
                                (2, 1, 'has contacts', 'select 1 from galmeliocrm_contacts', 2, false, 0),
@@ -54,6 +54,8 @@ namespace Ellano.Tests.Galmelio
             container.RegisterType<INsDbContext, Ellano.Data.DbProviders.MongoDbProvider.DbContext>();
             DependencyConfig.Register();
         }
+
+        public const string VisitorsApp = "Galmelio_Extension_CRM_CRM_App_Visitors";
 
         public static AppIdentity Identity() => new AppIdentity("tester", 1) { TenantId = 90015, IsAdmin = true };
 
@@ -103,12 +105,13 @@ namespace Ellano.Tests.Galmelio
         public async Task WorkflowActionSwitchesTheWorkflowAndItsAppGroups()
         {
             var provider = new ReflectionHelper().Create<IFormActionProvider>("Ellano.Platform.AutomationUtilities.Providers.ActionProviders.WorkFlowAutomationActionProvider");
-            var obj = VisitorFixture.Obj(("appgroup", "5"), ("dashboardgroup", ""), ("reportgroup", ""), ("workflowid", "1"));
+            var app = VisitorFixture.Scalar($"select installedappid from ellano_installedapps where uniqueid = '{VisitorFixture.VisitorsApp}'");
+            var obj = VisitorFixture.Obj(("appgroup", app.ToString()), ("dashboardgroup", ""), ("reportgroup", ""), ("workflowid", "1"));
             var response = await provider.ExecuteAsync(ActionRequest.NewRequest(VisitorFixture.Identity()), new FormActionProviderObject { RequestObject = obj });
 
             Assert.Equal((ResponseStatus.Success, 1L), (response.Status, response.Result.PkValue));
             Assert.Equal(2, VisitorFixture.Scalar("select statusid from ellanoautomationutilities_workflows where workflowid = 1"));
-            Assert.Equal(1, VisitorFixture.Scalar("select statusid from ellano_installedapps where installedappid = 5"));
+            Assert.Equal(1, VisitorFixture.Scalar($"select statusid from ellano_installedapps where installedappid = {app}"));
         }
     }
 }

@@ -23,7 +23,6 @@ namespace Ellano.Tests.Web
         public async Task AnUpdatedRecordsAuditHoldsItsOldAndNewValues()
         {
             var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
-            TasksApp();
             var code = "A" + Guid.NewGuid().ToString("N")[..6];
             var task = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Old " + code, StartDate = DateTime.Today });
 
@@ -37,16 +36,13 @@ namespace Ellano.Tests.Web
             Assert.Contains("Old " + code, audit["OldEntity"].AsString);
         }
 
-        /// <summary>The tasks' doc type (installed once) and the tenant's id.</summary>
+        /// <summary>The tasks' doc type (seeded in every tenant) and the tenant's id.</summary>
         internal static (long DocType, long Tenant) TasksDocType(NpgsqlConnection connection)
         {
             using var common = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
             common.Open();
             var tenant = Convert.ToInt64(new NpgsqlCommand("select tenantid from ellanocommon_tenants order by tenantid limit 1", common).ExecuteScalar());
-            using var doctype = new NpgsqlCommand("insert into ellanoforms_doctypes (doctypename, doctypetablename, primarykeycolumn, tenantid) select 'Task', 'ellanocommunications_tasks', 'taskid', @t " +
-                "where not exists (select 1 from ellanoforms_doctypes where doctypetablename = 'ellanocommunications_tasks'); " +
-                "select doctypeid from ellanoforms_doctypes where doctypetablename = 'ellanocommunications_tasks'", connection);
-            doctype.Parameters.AddWithValue("t", tenant);
+            using var doctype = new NpgsqlCommand("select doctypeid from ellanoforms_doctypes where doctypetablename = 'ellanocommunications_tasks'", connection);
             return (Convert.ToInt64(doctype.ExecuteScalar()), tenant);
         }
 
@@ -57,7 +53,6 @@ namespace Ellano.Tests.Web
             connection.Open();
             TasksDocType(connection);
             var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
-            TasksApp();
 
             var task = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Event " + Guid.NewGuid().ToString("N")[..6], StartDate = DateTime.Today });
 
@@ -84,7 +79,6 @@ namespace Ellano.Tests.Web
                 property.ExecuteNonQuery();
             }
             var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
-            TasksApp();
             var task = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Old " + code, StartDate = DateTime.Today });
 
             await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, TaskId = task.GetProperty("TaskId").GetInt64(), Subject = "New " + code, StartDate = DateTime.Today });
@@ -136,7 +130,6 @@ namespace Ellano.Tests.Web
                 new() { ["users"] = "createdby", ["bstring1"] = $"Rule {code} {{{{subject}}}}", ["bstring2"] = "A task" });
             var client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
             await RefreshedAsync(_program, "Ellano.Platform.Reminders.Managers.ReminderManager");
-            TasksApp();
 
             var held = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Hold " + code, StartDate = DateTime.Today });
             var fired = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Fire " + code, StartDate = DateTime.Today });

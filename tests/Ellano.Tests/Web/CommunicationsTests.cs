@@ -50,17 +50,10 @@ namespace Ellano.Tests.Web
             return Convert.ToInt64(insert.ExecuteScalar());
         }
 
-        /// <summary>The tasks app's stage of status "OnHold" (where an approval moves a task), made once.</summary>
-        private static long OnHoldStage()
-        {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, PlatformUtilityTests.TenantDb()));
-            connection.Open();
-            using var command = new NpgsqlCommand("with s as (insert into ellano_stagestatus (stagestatusname) select 'OnHold' where not exists " +
-                "(select 1 from ellano_stages where installedappid = @a) returning stagestatusid), g as (insert into ellano_stages (stagename, installedappid, stagestatusid, stageindex, statusid) " +
-                "select 'On Hold', @a, stagestatusid, 1, 1 from s returning stageid) select stageid from g union all select stageid from ellano_stages where installedappid = @a", connection);
-            command.Parameters.AddWithValue("a", PlatformUtilityTests.TasksApp());
-            return Convert.ToInt64(command.ExecuteScalar());
-        }
+        /// <summary>The stage of status "OnHold" of the tasks app (seeded in every tenant), where an approval moves a task.</summary>
+        private static long OnHoldStage() => Convert.ToInt64(ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select s.stageid from ellano_stages s " +
+            "join ellano_stagestatus ss on ss.stagestatusid = s.stagestatusid join ellano_installedapps a on a.installedappid = s.installedappid " +
+            "where ss.stagestatusname = 'OnHold' and a.uniqueid = @u", "Galmelio_Extension_Communication_Tasks_App_Tasks"));
 
         [Fact]
         public async Task ACommentIsAddedAndListedOnItsRecord()
@@ -117,6 +110,19 @@ namespace Ellano.Tests.Web
             Assert.Empty(unassigned.EnumerateArray());
             Assert.Equal(1, assigned.GetProperty("AssignTo").GetInt64());
             Assert.Equal("Send the quote", Assert.Single(list.EnumerateArray()).GetProperty("Subject").GetString());
+        }
+
+        [Fact]
+        public async Task TasksSavedWithoutASeriesTakeConsecutiveCodesOfTheTasksAppsSeries()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Communications.Managers.TaskManager");
+
+            var first = Result(await Json(await client.PostAsJsonAsync(Tasks + "savetask", new { RefId = 0, Subject = "first", StartDate = DateTime.Today }))).GetProperty("Code").GetString();
+            var second = Result(await Json(await client.PostAsJsonAsync(Tasks + "savetask", new { RefId = 0, Subject = "second", StartDate = DateTime.Today }))).GetProperty("Code").GetString();
+
+            var prefix = $"TSK/{DateTime.Now.Year}/";
+            Assert.StartsWith(prefix, first);
+            Assert.Equal(prefix + (int.Parse(first[prefix.Length..]) + 1).ToString("D4"), second);
         }
 
         [Fact]
@@ -183,7 +189,6 @@ namespace Ellano.Tests.Web
                 recipients.ExecuteNonQuery();
             }
             var client = await RefreshedAsync("Ellano.Platform.Communications.Managers.TaskManager");
-            PlatformUtilityTests.TasksApp();
 
             await client.PostAsJsonAsync(Tasks + "savetask", new { RefId = 0, SeriesId = -1, Subject = "Fire " + code, StartDate = DateTime.Today });
 

@@ -32,7 +32,7 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task AnImportedDocTypeCreatesItsTableWithItsColumns()
+        public async Task AnImportedDocTypeCreatesItsTableWithItsColumnsAndIsExportedWithThem()
         {
             var client = await RefreshedAsync();
             var xml = """
@@ -54,6 +54,11 @@ namespace Ellano.Tests.Web
             var body = await response.Content.ReadAsStringAsync();
             Assert.True(0 == JsonDocument.Parse(body).RootElement.GetProperty("status").GetInt32(), body);
             Assert.Equal(new[] { "bookid", "pages", "title" }, TableColumns("j4_books"));
+            // Exported with its columns and the system columns the import added, each of a stored data type.
+            var doctype = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select doctypeid from ellanoforms_doctypes where uniqueid = 'j4_books'");
+            var export = JsonDocument.Parse(await client.GetStringAsync(DocTypes + $"exportdoctype/doctypeid/{doctype}/installedappid/0/isappdoctype/false")).RootElement;
+            Assert.True(0 == export.GetProperty("status").GetInt32(), export.ToString());
+            Assert.All(new[] { "title", "pages", "createdby", "versionguid", "statusid" }, c => Assert.Contains($"<Name>{c}</Name>", export.GetProperty("result").GetString()));
         }
 
         /// <summary>The columns of a table in the template tenant's database (the one named after the prefix).</summary>

@@ -95,6 +95,19 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AFormsJsonIsRebuiltAndItsDefaultValuesAnsweredOnTheirRoutes()
+        {
+            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
+            var formId = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select formid from ellanoforms_forms where formuniqueid = @u", "Galmelio_Extension_CRM_CRM_Form_Visitor");
+
+            var rebuilt = await Json(await client.PostAsync(Api + $"forms/updateformjson/formid/{formId}", null));
+            var defaults = await Json(await client.PostAsJsonAsync(Api + $"forms/defaultformproperties/formid/{formId}/subformid/0/frombody", new { visitorid = 0, fullname = "Eve Ray" }));
+
+            Assert.True(0 == rebuilt.GetProperty("status").GetInt32(), rebuilt.ToString());
+            Assert.Equal("Eve Ray", JsonDocument.Parse(defaults.GetProperty("result").GetString()).RootElement.GetProperty("fullname").GetString());
+        }
+
+        [Fact]
         public async Task AnUploadedFileIsServedBackFromItsPath()
         {
             var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
@@ -112,12 +125,12 @@ namespace Ellano.Tests.Web
             var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager");
             await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
             await RefreshedAsync("Ellano.Platform.Forms.Managers.TagManager");
-            ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellano_installedapps (apptitle, uniqueid, statusid) select 'Tags', @u, 1 " +
-                "where not exists (select 1 from ellano_installedapps where uniqueid = @u)", "Ellano_Platform_Apps_Tags_App_Tags");
             var name = "j4_tagged" + Guid.NewGuid().ToString("N")[..6];
             var category = await Json(await client.PostAsJsonAsync(Api + "tag/SaveTagCategoryDetails", new { CategoryName = name }));
             Assert.True(0 == category.GetProperty("status").GetInt32(), category.ToString());
-            var groupId = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellanocmn_taggroups (groupname) values (@u) returning taggroupid", name);
+            // The tenant's tag group (the tags app and its group are seeded in every tenant).
+            var groups = await Json(await client.GetAsync(Api + "forms/gettaggroups"));
+            var groupId = JsonDocument.Parse(groups.GetProperty("result").GetString()).RootElement.EnumerateArray().First().GetProperty("TagGroupId").GetInt64();
             var tag = await Json(await client.PostAsJsonAsync(Api + "forms/savetag", new { TagName = name, TagGroupId = groupId, TagCategoryId = JsonDocument.Parse(category.GetProperty("result").GetString()).RootElement.GetProperty("TagCategoryId").GetInt64() }));
             Assert.True(0 == tag.GetProperty("status").GetInt32(), tag.ToString());
             var tagId = JsonDocument.Parse(tag.GetProperty("result").GetString()).RootElement.GetProperty("TagId").GetInt64();
@@ -136,16 +149,21 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task AQuestionIsExportedWithItsName()
+        public async Task AnImportedQuestionIsExportedWithItsName()
         {
             var client = await RefreshedAsync("Ellano.Platform.QandA.Managers.QandAManager");
-            var id = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellanoqa_definition (questionname, visualization) values (@u, 2) returning definitionid", "Sales by region");
+            var name = "Sales by region " + Guid.NewGuid().ToString("N")[..6];
 
+            var imported = await Json(await client.PostAsync(Api + "qanda/importqanda/options", File(name, $"<QandA><QuestionName>{name}</QuestionName><Visualization>2</Visualization></QandA>")));
+            object id = null;
+            // The import runs after its answer (030 QandAManager), saving through the Q & A app's form.
+            for (var i = 0; i < 100 && (id = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select definitionid from ellanoqa_definition where questionname = @u", name)) == null; i++) await Task.Delay(100);
             var exported = await Json(await client.GetAsync(Api + "qanda/exportqanda/definitionid/" + id));
 
+            Assert.True(0 == imported.GetProperty("status").GetInt32(), imported.ToString());
             Assert.True(0 == exported.GetProperty("status").GetInt32(), exported.ToString());
-            Assert.Contains("<QuestionName>Sales by region</QuestionName>", exported.GetProperty("result").GetString());
-            Assert.Contains($"<DefinitionId>{id}</DefinitionId>", exported.GetProperty("result").GetString());
+            Assert.Contains($"<QuestionName>{name}</QuestionName>", exported.GetProperty("result").GetString());
+            Assert.Contains("<Visualization>2</Visualization>", exported.GetProperty("result").GetString());
         }
     }
 }

@@ -68,39 +68,6 @@ namespace Ellano.Tests.Web
             Assert.Contains("Company Name Already Exists", again.ToString());
         }
 
-        /// <summary>
-        /// The tasks app of the admin's tenant (014 TaskManager numbers its tasks from that app's
-        /// series), installed once.
-        /// </summary>
-        public static long TasksApp()
-        {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, TenantDb()));
-            connection.Open();
-            using var command = new NpgsqlCommand("with i as (insert into ellano_installedapps (uniqueid, appkeyid, statusid) select @u, 77, 1 " +
-                "where not exists (select 1 from ellano_installedapps where uniqueid = @u) returning installedappid) " +
-                "select installedappid from i union all select installedappid from ellano_installedapps where uniqueid = @u", connection);
-            command.Parameters.AddWithValue("u", "Galmelio_Extension_Communication_Tasks_App_Tasks");
-            return Convert.ToInt64(command.ExecuteScalar());
-        }
-
-        [Fact]
-        public async Task ASeriesGivesTwoSavedTasksConsecutiveFormattedCodes()
-        {
-            var client = await RefreshedAsync(_program, "Ellano.Platform.Series.Managers.SeriesManager");
-            await PostAsync(client, "ellano/platform/apps/createseries", new
-            {
-                SeriesName = "Tasks", InstalledAppId = TasksApp(), AppKeyId = 77,
-                CreateSeriesFormat = new { SeriesFormat = "T/{{YYYY}}/{{SN}}", StartingNumber = 1, NumberSize = 3, NumberPrefix = "0", FromDate = DateTime.Today.AddDays(-1), ToDate = DateTime.Today.AddDays(30) },
-            });
-            client = await RefreshedAsync(_program, "Ellano.Platform.Communications.Managers.TaskManager");
-
-            var first = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, Subject = "first", StartDate = DateTime.Today });
-            var second = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, Subject = "second", StartDate = DateTime.Today });
-
-            var year = DateTime.Now.Year;
-            Assert.Equal(($"T/{year}/001", $"T/{year}/002"), (first.GetProperty("Code").GetString(), second.GetProperty("Code").GetString()));
-        }
-
         [Fact]
         public async Task ARefreshedConflictLogsItsCountFlaggedAboveItsThreshold()
         {

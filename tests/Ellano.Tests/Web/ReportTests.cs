@@ -125,6 +125,29 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AReportDataApiGivesTheRowsItsStaticFilterSelectsByTheUrlParameter()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            await RegisterAsync(client, "Ellano.Platform.DataSources.Managers.DataApiManager");
+            var tag = Guid.NewGuid().ToString("N")[..8];
+            await SaveInstantReminderAsync(client, reportId, "A " + tag);
+            await SaveInstantReminderAsync(client, reportId, "B " + tag);
+            var saved = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/dataapis/savedataapi", new
+            {
+                ApiName = "Reminders " + tag, UniqueId = "reminders_" + tag, PackageName = "ellano", AppName = "reminders", ModuleName = "reports", MethodName = "bysubject" + tag,
+                RequestTypeId = 2, ExecutionTypeId = 2, ApiTypeId = 1, IdValue = reportId.ToString(), StaticFilter = "subject = '{subject}'",
+                ParamName1 = "subject", ParamName2 = "", ParamName3 = "", ParamName4 = "", ParamName5 = "", ParamName6 = "", ParamName7 = "", ParamName8 = "",
+            }));
+            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
+
+            var rows = await JsonAsync(await client.GetAsync($"apis/v4/ellano/reminders/reports/bysubject{tag}/subject/" + Uri.EscapeDataString("A " + tag)));
+
+            Assert.True(rows.GetProperty("status").GetInt32() == 0, rows.ToString());
+            Assert.Contains("A " + tag, rows.GetProperty("result").GetString());
+            Assert.DoesNotContain("B " + tag, rows.GetProperty("result").GetString());
+        }
+
+        [Fact]
         public async Task AFilterOnAColumnTheReportLacksOrAnUnknownReportIsRefused()
         {
             var (client, reportId) = await InstantRemindersReportAsync();

@@ -39,17 +39,18 @@ namespace Ellano.Tests.Web
             return command.ExecuteScalar();
         }
 
+        private const string App = "Galmelio_Extension_CRM_CRM_App_Visitors";
+
         /// <summary>
-        /// A visitor "Bob Day" (official meeting, Mr) hosted by employee Ann Lee, in a stage whose status
-        /// has the given reference status (2: checked out). Returns its id.
+        /// A visitor "Bob Day" (official meeting, Mr) of the visitors app (seeded in every tenant) hosted by
+        /// employee Ann Lee, in the app's stage of the given name. Returns its id.
         /// </summary>
-        private static long SeedVisitor(string code, string mobile, int refStatusId = 1) => Convert.ToInt64(TenantSql(
-            "with e as (insert into galmeliocrm_employees (firstname, lastname) values ('Ann', 'Lee') returning employeeid), " +
-            "ss as (insert into ellano_stagestatus (stagestatusname, refstatusid) values (case when @r = 2 then 'CheckOut' else 'CheckIn' end, @r) returning stagestatusid), " +
-            "s as (insert into ellano_stages (stagename, stagestatusid) select 'Visit', stagestatusid from ss returning stageid) " +
-            "insert into galmeliocrm_visitors (fullname, mobilenumber, code, employeeid, stageid, purposeofvisit, title) " +
-            "select 'Bob Day', @m, @c, employeeid, stageid, 2, 1 from e, s returning visitorid",
-            ("r", refStatusId), ("m", mobile), ("c", code)));
+        private static long SeedVisitor(string code, string mobile, string stage = "CheckIn") => Convert.ToInt64(TenantSql(
+            "with e as (insert into galmeliocrm_employees (firstname, lastname) values ('Ann', 'Lee') returning employeeid) " +
+            "insert into galmeliocrm_visitors (fullname, mobilenumber, code, employeeid, stageid, installedappid, purposeofvisit, title) " +
+            "select 'Bob Day', @m, @c, employeeid, s.stageid, s.installedappid, 2, 1 from e, ellano_stages s join ellano_installedapps a on a.installedappid = s.installedappid " +
+            "where a.uniqueid = @a and s.stagename = @s returning visitorid",
+            ("m", mobile), ("c", code), ("a", App), ("s", stage)));
 
         private static string Code() => "V-" + Guid.NewGuid().ToString("N")[..8];
 
@@ -66,42 +67,9 @@ namespace Ellano.Tests.Web
             return client;
         }
 
-        /// <summary>
-        /// A form on galmeliocrm_visitors of a new installed app (with its CheckIn, CheckOut and Pre-Invite
-        /// stages): the fields given (name, doc property or null for a form-only field) and the action
-        /// providers given (controller class, 1 pre / 2 post). Returns the form's and the app's ids.
-        /// </summary>
-        private static (long FormId, long AppId) SeedForm((string Field, string Column)[] fields, params (string Class, int Type)[] providers)
-        {
-            var row = (string)TenantSql(
-                "with a as (insert into ellano_installedapps (apptitle, statusid) values ('Visitors', 1) returning installedappid), " +
-                "ss as (insert into ellano_stagestatus (stagestatusname, refstatusid) values ('CheckIn', 1), ('CheckOut', 2), ('Pre-Invite', 1) returning stagestatusid, stagestatusname), " +
-                "s as (insert into ellano_stages (stagename, stagestatusid, installedappid, isdefault, statusid) select stagestatusname, stagestatusid, installedappid, stagestatusname = 'CheckIn', 1 from ss, a), " +
-                "d as (insert into ellanoforms_doctypes (doctypename, doctypetablename, primarykeycolumn, isidentity) values ('galmeliocrm_visitors', 'galmeliocrm_visitors', 'visitorid', true) returning doctypeid), " +
-                "ad as (insert into ellano_appdoctypes (installedappid, doctypeid, \"index\", isdefault) select installedappid, doctypeid, 1, true from a, d), " +
-                "t as (insert into ellanoforms_datatypes (datatypename, datatypeuniqueid) values ('Number', 'System.Int64'), ('Text', 'System.String') returning datatypeid, datatypeuniqueid), " +
-                "p as (insert into ellanoforms_docproperties (doctypeid, docpropertyname, propcolumnname, datatypeid) select doctypeid, c, c, datatypeid from d, unnest(@c) c " +
-                "join t on t.datatypeuniqueid = case when c in ('fullname', 'mobilenumber') then 'System.String' else 'System.Int64' end where c is not null returning docpropertyid, docpropertyname), " +
-                "f as (insert into ellanoforms_forms (formname, doctypeid, forminstalledappid) select 'Visitor', doctypeid, installedappid from d, a returning formid), " +
-                "sec as (insert into ellanoforms_sections (formid, sectionname) select formid, 'Visitor' from f returning sectionid), " +
-                "ctl as (insert into ellanoforms_controls (controlname) values ('TextBox') returning controlid), " +
-                "fp as (insert into ellanoforms_formproperties (docpropertyid, formid, controlid, sectionid, doctypeid, formpropertyname, labelname, rowindex) " +
-                "select coalesce(p.docpropertyid, 0), formid, controlid, sectionid, case when p.docpropertyid is null then 0 else d.doctypeid end, n, n, i " +
-                "from f, sec, ctl, d, unnest(@n, @c) with ordinality x(n, c, i) left join p on p.docpropertyname = x.c), " +
-                "ap as (insert into ellano_actionproviders (actionname, controllerclass, actiontype) select cls, cls, typ from unnest(@pc, @pt) y(cls, typ) returning actionproviderid), " +
-                "fap as (insert into ellanoforms_formactionproviders (formid, actionproviderid, isactive) select formid, actionproviderid, true from f, ap) " +
-                "select formid || ',' || installedappid from f, a",
-                ("n", fields.Select(f => f.Field).ToArray()), ("c", fields.Select(f => f.Column).ToArray()),
-                ("pc", providers.Select(p => p.Class).ToArray()), ("pt", providers.Select(p => p.Type).ToArray()));
-            var parts = row.Split(',');
-            return (long.Parse(parts[0]), long.Parse(parts[1]));
-        }
-
-        private const string Providers = "Galmelio.CRM.Visitors.ActionProviders.";
-
-        /// <summary>The visitor form: its key, name, number, type (saved as visitortype), app, host and the form-only isverified.</summary>
-        private static readonly (string, string)[] VisitorFields =
-            { ("visitorid", "visitorid"), ("fullname", "fullname"), ("mobilenumber", "mobilenumber"), ("visitortypeid", "visitortype"), ("installedappid", "installedappid"), ("employeeid", "employeeid"), ("isverified", null) };
+        /// <summary>The visitors app's form (seeded in every tenant) of the given name and the app's id.</summary>
+        private static (long FormId, long AppId) Form(string name) => (Convert.ToInt64(TenantSql("select formid from ellanoforms_forms where formuniqueid = @f", ("f", "Galmelio_Extension_CRM_CRM_Form_" + name))),
+            Convert.ToInt64(TenantSql("select installedappid from ellano_installedapps where uniqueid = @a", ("a", App))));
 
         private static object VisitorOf(string mobile, string column) => TenantSql(
             $"select {column} from galmeliocrm_visitors v left join ellano_stages s on s.stageid = v.stageid left join ellano_stagestatus ss on ss.stagestatusid = s.stagestatusid where mobilenumber = @m", ("m", mobile));
@@ -110,7 +78,7 @@ namespace Ellano.Tests.Web
         public async Task AVerifiedWalkInSavedThroughTheVisitorFormIsCheckedInAndBecomesAContact()
         {
             var client = await FormClientAsync();
-            var (formId, appId) = SeedForm(VisitorFields, (Providers + "Visitorphoneverifypreaction", 1), (Providers + "VisitorStageChangeAndUpDateContacts", 2));
+            var (formId, appId) = Form("Visitor");
             var mobile = Mobile();
 
             var host = TenantSql("insert into galmeliocrm_employees (firstname, lastname) values ('Ann', 'Lee') returning employeeid");
@@ -129,7 +97,7 @@ namespace Ellano.Tests.Web
         public async Task AnUnverifiedWalkInIsRefusedButAPreInviteIsSavedAsPreInvitedWithoutAContact()
         {
             var client = await FormClientAsync();
-            var (formId, appId) = SeedForm(VisitorFields, (Providers + "Visitorphoneverifypreaction", 1), (Providers + "VisitorStageChangeAndUpDateContacts", 2));
+            var (formId, appId) = Form("Visitor");
             var (walkIn, preInvite) = (Mobile(), Mobile());
 
             var refused = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Eve Ray", mobilenumber = walkIn, visitortypeid = 1, isverified = "false", installedappid = appId }));
@@ -144,10 +112,9 @@ namespace Ellano.Tests.Web
         public async Task FeedbackThroughItsFormChecksAKnownVisitorOutWithTheRating()
         {
             var client = await FormClientAsync();
-            var (formId, appId) = SeedForm(new[] { ("uniqueid", (string)null), ("feedbackrating", null) }, (Providers + "FeedBackPostActionProvider", 2));
+            var (formId, _) = Form("VisitorFeedback");
             var code = Code();
             var id = SeedVisitor(code, Mobile());
-            TenantSql("update galmeliocrm_visitors set installedappid = @a where visitorid = @v", ("a", appId), ("v", id));
 
             var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { uniqueid = code, feedbackrating = "{\"Comments\":\"Fine\",\"Rating\":\"4\"}" }));
             var unknown = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { uniqueid = "NOPE", feedbackrating = "{\"Comments\":\"Odd\"}" }));
@@ -163,7 +130,7 @@ namespace Ellano.Tests.Web
         public async Task BeenHereThroughItsFormRecordsTheVisitorsAgreementOnly()
         {
             var client = await FormClientAsync();
-            var (formId, _) = SeedForm(new[] { ("mobilenumber", (string)null) }, (Providers + "UpdateVisitorBeenHerePreAction", 1));
+            var (formId, _) = Form("VisitorBeenHere");
             var id = SeedVisitor(Code(), Mobile());
             var visitors = TenantSql("select count(*) from galmeliocrm_visitors");
 
@@ -180,7 +147,7 @@ namespace Ellano.Tests.Web
             var code = Code();
             var checkedOut = Code();
             SeedVisitor(code, Mobile());
-            SeedVisitor(checkedOut, Mobile(), 2);
+            SeedVisitor(checkedOut, Mobile(), "CheckOut");
 
             var found = Result(await Json(await client.GetAsync(Visitors + "Getprevisitors/code/" + code)));
             var gone = await Json(await client.GetAsync(Visitors + "Getprevisitors/code/" + checkedOut));

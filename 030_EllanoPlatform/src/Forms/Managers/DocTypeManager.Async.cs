@@ -771,7 +771,9 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
 
                         docColumn.DocPropertyName = (query.GetColumns()[i].Name).Trim();
                         docColumn.DocTypeId = doctyperesult.Result.DocTypeId;
-                        docColumn.DataTypeId = (long)query.GetColumns()[i].DataType;
+                        // Stored under the data type providers' ids (the column's bigint, int and
+                        // varchar types are the providers' Long, Integer and String).
+                        docColumn.DataTypeId = (long)(query.GetColumns()[i].DataType switch { DataType.BigInt => DataType.Long, DataType.Int => DataType.Integer, DataType.NVarchar => DataType.String, var type => type });
                         docColumn.PropTableName = obj.TableName;
                         docColumn.PropColumnName = query.GetColumns()[i].Name;
                         docColumn.IsDefault = true;

@@ -37,15 +37,18 @@ namespace Ellano.Platform.Forms.Managers
 {
     internal partial class FormManager : BaseManager, IFormManager
     {
-        [SelectMethod(PackageName = "ellano", ModuleName = "forms", ApiName = "get default formproperty values", UniqueName = "ellano_platform_forms_getdefaultformpropertybyformid", MethodName = "defaultformproperties", AppName = "platform", Description = "get default formproperty value by formid", ParamName1 = "formid")]
-        public async Task<ActionResponse<ExpandoObject>> DefaultFormPropertiesAsync(SelectRequest srequest, long FormId, ExpandoObject obj, List<DocParameter> docParameters, long subFormId)
+        // Posted with the record's values as its body (forms/defaultformproperties/formid/{id}/subformid/{id}/frombody).
+        [ActionMethod(PackageName = "ellano", ModuleName = "forms", ApiName = "get default formproperty values", UniqueName = "ellano_platform_forms_getdefaultformpropertybyformid", MethodName = "defaultformproperties", AppName = "platform", Description = "get default formproperty value by formid", ParamName1 = "formid", ParamName2 = "subformid")]
+        public async Task<ActionResponse<ExpandoObject>> DefaultFormPropertiesAsync(ActionRequest request, long FormId, ExpandoObject obj, List<DocParameter> docParameters, long subFormId)
         {
             try
             {
+                var srequest = SelectRequest.FromRequest(request);
                 IDictionary<string, object> req_obj = (ExpandoObject)obj;
                 // 1. Get formprops
                 var formInfo = await GetFormAsync(srequest, FormId);
               
+                formInfo.Result.FormProperties ??= (await GetFormPropertiesAsync(SelectRequest.FromRequest(request), FormId, 0)).Result;
                 string pkcolumn =  formInfo.Result.FormProperties.Find(a => a.DocTypeTableName == formInfo.Result.DocTypeName).PrimaryKeyColumn;
 
                 FormProperty pk_fp = formInfo.Result.FormProperties.Where(x => x.DocPropertyName == pkcolumn).Select(x => x).FirstOrDefault();

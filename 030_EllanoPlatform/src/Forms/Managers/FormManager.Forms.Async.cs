@@ -369,7 +369,7 @@ internal partial class FormManager : BaseManager, IFormManager
     /// <summary>
     /// Rebuilds one form's JSON and its data view. The JSON is saved only when the view succeeds.
     /// </summary>
-    [ActionMethod(ApiName = "update form json by formid", AppName = "platform", Description = "update form json by formid", UniqueName = "ellano_platform_forms_updateformjsonbyformid", MethodName = "updateformjson", ModuleName = "forms", PackageName = "ellano", ParamName1 = "formid", HasIdValue = true)]
+    [ActionMethod(ApiName = "update form json by formid", AppName = "platform", Description = "update form json by formid", UniqueName = "ellano_platform_forms_updateformjsonbyformid", MethodName = "updateformjson", ModuleName = "forms", PackageName = "ellano", ParamName1 = "formid")]
     public async Task<ActionResponse<Infos.Form>> UpdateFormJsonAsync(ActionRequest request, long formId)
     {
         try
