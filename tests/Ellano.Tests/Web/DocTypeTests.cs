@@ -27,5 +27,34 @@ namespace Ellano.Tests.Web
         {
             await RefreshedAsync();
         }
+
+        [Fact]
+        public async Task AnImportedDocTypeIsExportedWithItsColumns()
+        {
+            var client = await RefreshedAsync();
+            var xml = """
+                <?xml version="1.0" encoding="utf-8"?>
+                <Doctype xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema">
+                  <TableName>j4_books</TableName><PrimaryKeyColumn>bookid</PrimaryKeyColumn><IsIdentity>true</IsIdentity>
+                  <DocTypeUniqueId>j4_books</DocTypeUniqueId><index>0</index>
+                  <Columns>
+                    <DataTableColumn><IndexNumber>1</IndexNumber><Length>100</Length><Name>title</Name><DataType>STRING</DataType><DocpropertyUniqueId>j4_books_title</DocpropertyUniqueId><DocTypeUniqueId>j4_books</DocTypeUniqueId></DataTableColumn>
+                    <DataTableColumn><IndexNumber>2</IndexNumber><Length>0</Length><Name>pages</Name><DataType>INTEGER</DataType><DocpropertyUniqueId>j4_books_pages</DocpropertyUniqueId><DocTypeUniqueId>j4_books</DocTypeUniqueId></DataTableColumn>
+                  </Columns>
+                  <DoctypeRelation />
+                </Doctype>
+                """;
+            var form = new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", "j4_books.xml" } };
+
+            var response = await client.PostAsync(DocTypes + "importdoctype/options", form);
+
+            var body = await response.Content.ReadAsStringAsync();
+            Assert.True(0 == JsonDocument.Parse(body).RootElement.GetProperty("status").GetInt32(), body);
+            // Exported with its columns and the system columns the import added, each of a stored data type.
+            var doctype = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select doctypeid from ellanoforms_doctypes where uniqueid = 'j4_books'");
+            var export = JsonDocument.Parse(await client.GetStringAsync(DocTypes + $"exportdoctype/doctypeid/{doctype}/installedappid/0/isappdoctype/false")).RootElement;
+            Assert.True(0 == export.GetProperty("status").GetInt32(), export.ToString());
+            Assert.All(new[] { "title", "pages", "createdby", "versionguid", "statusid" }, c => Assert.Contains($"<Name>{c}</Name>", export.GetProperty("result").GetString()));
+        }
     }
 }
