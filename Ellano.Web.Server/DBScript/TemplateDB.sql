@@ -6815,8 +6815,6 @@ select s.stagename, ss.stagestatusid, a.installedappid, s.stageindex, s.stageind
 from (values ('Tasks', 'Open', 'Open', 1), ('Tasks', 'On Hold', 'OnHold', 1), ('Visitors', 'CheckIn', 'CheckIn', 1),
     ('Visitors', 'CheckOut', 'CheckOut', 2), ('Visitors', 'Pre-Invite', 'Pre-Invite', 3)) s(app, stagename, status, stageindex)
 join ellano_installedapps a on a.apptitle = s.app join ellano_stagestatus ss on ss.stagestatusname = s.status;
--- The template providers' refresh finds an app provider's series by this column (Series.Property.AppProviderUniqueId).
-alter table ellano_series add column if not exists appprovideruniqueid text;
 insert into ellano_series (seriesname, installedappid, statusid) select apptitle, installedappid, 1 from ellano_installedapps where apptitle = 'Tasks';
 insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, fromdate, istodateundefined, statusid)
 select seriesid, 'TSK/{{YYYY}}/{{SN}}', 1, 4, '0', '2000-01-01', true, 1 from ellano_series where seriesname = 'Tasks';

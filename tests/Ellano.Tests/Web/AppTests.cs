@@ -146,8 +146,7 @@ namespace Ellano.Tests.Web
                 for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from galmeliocommunications_templateproviders where systemname = '{provider}' and {written}")) == 0; i++)
                     await Task.Delay(500);
             }
-            await RefreshAsync("templateprovidername = 'Visitor Template'");
-            var appId = Sql($"insert into ellano_installedapps (apptitle, uniqueid) values ('Visitors', '{app}') returning installedappid");
+            var appId = Sql($"select installedappid from ellano_installedapps where uniqueid = '{app}'");
             await RefreshAsync($"appproviderid = '{app}'");
             var name = "Pass " + Guid.NewGuid().ToString("N")[..6];
             Sql($"insert into galmeliocommunications_templates (templatename, templateproviderid, tenantid, statusid) select '{name}', templateproviderid, tenantid, 1 " +

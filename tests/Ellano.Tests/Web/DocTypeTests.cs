@@ -1,3 +1,4 @@
+using System.Text.Json;
 using Xunit;
 
 namespace Ellano.Tests.Web
@@ -8,6 +9,7 @@ namespace Ellano.Tests.Web
     [Collection("Program")]
     public class DocTypeTests
     {
+        private const string DocTypes = "apis/v4/ellano/platform/doctypes/";
         private readonly ProgramFixture _program;
 
         public DocTypeTests(ProgramFixture program) => _program = program;
