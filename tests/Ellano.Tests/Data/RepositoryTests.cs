@@ -11,8 +11,9 @@ using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Security.Principal;
 using Microsoft.Extensions.Configuration;
-using Npgsql;
+using Ellano.Tests.Web;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 using PgDbContext = Ellano.Data.DbProviders.PgSqlDbProvider.DbContext;
 
 namespace Ellano.Tests.Data
@@ -42,24 +43,16 @@ namespace Ellano.Tests.Data
 
         public DataFixture()
         {
-            var conn = Server + $"Database={Ellano.Tests.Web.TestDb.Data}";
-            using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
-            {
-                pg.Open();
-                new NpgsqlCommand($"drop database if exists {Ellano.Tests.Web.TestDb.Data} with (force); create database {Ellano.Tests.Web.TestDb.Data}", pg).ExecuteNonQuery();
-            }
-            using (var db = new NpgsqlConnection(conn))
-            {
-                db.Open();
-                new NpgsqlCommand(@"create table test_items (itemid bigserial primary key, name varchar(100), category varchar(10), amount int,
-                    duedate timestamp, note text, versionguid text, createddate timestamp, createdby bigint, lastupdateddate timestamp,
-                    lastupdatedby bigint, statusid int, latid numeric, lngid numeric, sourceid bigint, remoteid text, ownerid bigint,
-                    ipaddress text, deviceid bigint, tenantid bigint);
-                    create table test_categories (code varchar(10), label varchar(20));
-                    insert into test_categories values ('a', 'First'), ('b', 'Second'), ('c', 'Third');", db).ExecuteNonQuery();
-            }
+            var conn = Server + $"Database={TestDb.Data}";
+            Sql("postgres", $"drop database if exists {TestDb.Data} with (force); create database {TestDb.Data}");
+            Sql(TestDb.Data, @"create table test_items (itemid bigserial primary key, name varchar(100), category varchar(10), amount int,
+                duedate timestamp, note text, versionguid text, createddate timestamp, createdby bigint, lastupdateddate timestamp,
+                lastupdatedby bigint, statusid int, latid numeric, lngid numeric, sourceid bigint, remoteid text, ownerid bigint,
+                ipaddress text, deviceid bigint, tenantid bigint);
+                create table test_categories (code varchar(10), label varchar(20));
+                insert into test_categories values ('a', 'First'), ('b', 'Second'), ('c', 'Third');");
             ConfigurationRegistry.Config(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:common"] = conn }).Build());
-            DbRegistry.RegisterDatabase("90007", conn, Ellano.Tests.Web.TestDb.Data);
+            DbRegistry.RegisterDatabase("90007", conn, TestDb.Data);
             DependencyConfig.GetContainer().RegisterType<IDbContext, PgDbContext>();
 
             var request = ActionRequest.NewRequest(new AppIdentity("tester", 1) { TenantId = 90007 });

@@ -6,8 +6,9 @@ using Ellano.Platform.AutomationUtilities.Managers;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Providers;
 using Ellano.Security.Principal;
-using Npgsql;
+using Ellano.Tests.Web;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Platform
 {
@@ -21,24 +22,15 @@ namespace Ellano.Tests.Platform
 
         public WorkflowFixture()
         {
-            var conn = Server + $"Database={Ellano.Tests.Web.TestDb.J15}";
-            using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
-            {
-                pg.Open();
-                new NpgsqlCommand($"drop database if exists {Ellano.Tests.Web.TestDb.J15} with (force); create database {Ellano.Tests.Web.TestDb.J15}", pg).ExecuteNonQuery();
-            }
-            using (var db = new NpgsqlConnection(conn))
-            {
-                db.Open();
-                new NpgsqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")), db).ExecuteNonQuery();
-                new NpgsqlCommand(@"insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Leads', 0);
-                    insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid) values (1, 'Onboarding', '5', 1);
-                    insert into ellanoautomationutilities_progesstodos (todoid, workflowid, name, query, ""index"", taskopen, todoopencount)
-                        values (1, 1, 'has apps', 'select 1 from ellano_installedapps', 1, false, 0),
-                               (2, 1, 'has contacts', 'select 1 from galmeliocrm_contacts', 2, false, 0),
-                               (3, 1, 'opened task', null, 3, true, 0);", db).ExecuteNonQuery();
-            }
-            DbRegistry.RegisterDatabase("90015", conn, Ellano.Tests.Web.TestDb.J15);
+            Sql("postgres", $"drop database if exists {TestDb.J15} with (force); create database {TestDb.J15}");
+            Sql(TestDb.J15, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
+            Sql(TestDb.J15, @"insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Leads', 0);
+                insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid) values (1, 'Onboarding', '5', 1);
+                insert into ellanoautomationutilities_progesstodos (todoid, workflowid, name, query, ""index"", taskopen, todoopencount)
+                    values (1, 1, 'has apps', 'select 1 from ellano_installedapps', 1, false, 0),
+                           (2, 1, 'has contacts', 'select 1 from galmeliocrm_contacts', 2, false, 0),
+                           (3, 1, 'opened task', null, 3, true, 0);");
+            DbRegistry.RegisterDatabase("90015", Server + $"Database={TestDb.J15}", TestDb.J15);
             var container = DependencyConfig.GetContainer();
             container.RegisterType<IRepository, Repository>();
             container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
@@ -48,13 +40,6 @@ namespace Ellano.Tests.Platform
         }
 
         public static AppIdentity Identity() => new AppIdentity("tester", 1) { TenantId = 90015, IsAdmin = true };
-
-        public static object Scalar(string sql)
-        {
-            using var db = new NpgsqlConnection(Server + $"Database={Ellano.Tests.Web.TestDb.J15}");
-            db.Open();
-            return new NpgsqlCommand(sql, db).ExecuteScalar();
-        }
 
         public static ExpandoObject Obj(params (string, object)[] values)
         {
@@ -87,7 +72,7 @@ namespace Ellano.Tests.Platform
         {
             var request = ActionRequest.NewRequest(WorkflowFixture.Identity());
             Assert.Equal(ResponseStatus.Success, (await _progress.UpdateToDoOpenCountAsync(request, 3, true)).Status);
-            Assert.Equal(1, WorkflowFixture.Scalar("select todoopencount from ellanoautomationutilities_progesstodos where todoid = 3"));
+            Assert.Equal(1, Sql(TestDb.J15, "select todoopencount from ellanoautomationutilities_progesstodos where todoid = 3"));
             Assert.Equal("Work Flow ToDo is not Open Task Type", (await _progress.UpdateToDoOpenCountAsync(request, 1, true)).Message);
         }
 
@@ -99,8 +84,8 @@ namespace Ellano.Tests.Platform
             var response = await provider.ExecuteAsync(ActionRequest.NewRequest(WorkflowFixture.Identity()), new FormActionProviderObject { RequestObject = obj });
 
             Assert.Equal((ResponseStatus.Success, 1L), (response.Status, response.Result.PkValue));
-            Assert.Equal(2, WorkflowFixture.Scalar("select statusid from ellanoautomationutilities_workflows where workflowid = 1"));
-            Assert.Equal(1, WorkflowFixture.Scalar("select statusid from ellano_installedapps where installedappid = 5"));
+            Assert.Equal(2, Sql(TestDb.J15, "select statusid from ellanoautomationutilities_workflows where workflowid = 1"));
+            Assert.Equal(1, Sql(TestDb.J15, "select statusid from ellano_installedapps where installedappid = 5"));
         }
     }
 }

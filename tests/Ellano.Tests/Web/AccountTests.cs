@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -17,10 +18,7 @@ namespace Ellano.Tests.Web
         public AccountTests(ProgramFixture program) => _program = program;
 
         private async Task<JsonElement> LoginAsync(string userName, string password)
-        {
-            var response = await _program.Anonymous().PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password });
-            return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-        }
+            => await PostAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password });
 
         [Fact]
         public async Task ARegisteredUserLogsIn()
@@ -32,11 +30,8 @@ namespace Ellano.Tests.Web
             Assert.True(await client.GetFromJsonAsync<bool>("Account/Session/Validate"));
         }
 
-        private async Task<JsonElement> PostAsync(string url, object body)
-        {
-            var response = await _program.Anonymous().PostAsJsonAsync(url, body);
-            return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-        }
+        /// <summary>POSTs the body to an Account route anonymously; the answer.</summary>
+        private async Task<JsonElement> PostAsync(string url, object body) => await Json(await _program.Anonymous().PostAsJsonAsync(url, body));
 
         // Outside production the code sends the fixed OTP 123456 (UserManager.SendOtpAsync); the
         // database keeps it only encrypted.
@@ -52,7 +47,7 @@ namespace Ellano.Tests.Web
                 FirstName = "new", LastName = "owner", ContactNumber = number, Email = email, TenantName = "New", IsSignup = true,
             })).GetInt64();
             Assert.NotEqual(0, otpId);
-            Assert.NotNull(ProgramFixture.Sql(ProgramFixture.CommonDb, $"select encrytedotp from ellanocommon_otps where otpid = {otpId}"));
+            Assert.NotNull(Sql(CommonDb, $"select encrytedotp from ellanocommon_otps where otpid = {otpId}"));
             // The SMTP receiver and the SMS stand-in that scripts/services.sh starts keep what they get (README).
             var mail = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "ellano-mail", "new")).Select(File.ReadAllText).Single(m => m.Contains(email));
             Assert.Contains("Subject: OTP for Registration-New", mail);
@@ -70,7 +65,7 @@ namespace Ellano.Tests.Web
         public async Task AForgottenPasswordIsResetAfterTheOtpAndTheNewOneLogsIn()
         {
             var email = await _program.RegisterUserAsync(Password);
-            var ellanoId = (string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+            var ellanoId = (string)Sql(CommonDb, "select username from ellanocommon_users where email = @u", ("u", email));
             Assert.Equal(0, (await PostAsync("Account/SendOtp", new { IsForgotPswd = true, EllanoId = "nobody", ContactOrEmail = email })).GetInt64());
 
             var otpId = (await PostAsync("Account/SendOtp", new { IsForgotPswd = true, EllanoId = ellanoId, ContactOrEmail = email })).GetInt64();
@@ -89,7 +84,7 @@ namespace Ellano.Tests.Web
         public async Task ChangeLockStatusLocksAndUnlocksAUser()
         {
             var email = await _program.RegisterUserAsync(Password);
-            var ellanoId = (string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+            var ellanoId = (string)Sql(CommonDb, "select username from ellanocommon_users where email = @u", ("u", email));
             var client = _program.Anonymous();
             async Task<string> StatusAsync() => await (await client.PostAsync($"Account/ValidateLockStatus/UserName/{ellanoId}", null)).Content.ReadAsStringAsync();
             async Task ChangeAsync() => Assert.True((await client.PostAsync($"Account/UserName/{ellanoId}/ChangeLockStatus", null)).IsSuccessStatusCode);
@@ -108,33 +103,25 @@ namespace Ellano.Tests.Web
         public async Task AUserTokenGivesItsUserASessionAndTheAdminCanLogInAsTheUser()
         {
             var email = await _program.RegisterUserAsync(Password);
-            var ellanoId = (string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", email);
+            var ellanoId = (string)Sql(CommonDb, "select username from ellanocommon_users where email = @u", ("u", email));
 
             var token = await PostAsync($"Account/GenerateSession/Token/{ellanoId}", null);
             var admin = await _program.LoginAsAdminAsync();
-            var impersonated = JsonDocument.Parse(await (await admin.PostAsync($"Account/UserLogin/UserName/{ellanoId}", null)).Content.ReadAsStringAsync()).RootElement;
+            var impersonated = await Json(await admin.PostAsync($"Account/UserLogin/UserName/{ellanoId}", null));
 
             Assert.Equal(ellanoId, token.GetProperty("result").GetProperty("ellanoId").GetString());
             Assert.Equal(ellanoId, impersonated.GetProperty("result").GetProperty("ellanoId").GetString());
             Assert.NotEqual(0, impersonated.GetProperty("result").GetProperty("parentUserId").GetInt64());
         }
 
-        private static string TemplateDb => new Npgsql.NpgsqlConnectionStringBuilder((string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select rdbconstr from ellanocommon_tenants where tenantid = 1")).Database;
-
-        /// <summary>A contact of the template tenant with its e-mail and number, as the CRM app makes them; returns its user id.</summary>
-        private static long Contact(string ellanoId, string email, string phone) => Convert.ToInt64(ProgramFixture.Sql(TemplateDb,
-            "with u as (insert into ellanocmn_users (username, emailaddress, phonenumber, ellanoid, defaulttenantid, statusid, tenantid) " +
-            $"values ('Contact User', @u, '{phone}', '{ellanoId}', 1, 1, 1) returning userid, username), c as (insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u returning contactid), " +
-            $"e as (insert into galmeliocrm_contactemails (contactid, emailaddress) select contactid, @u from c) insert into galmeliocrm_contactnumbers (contactid, phonenumber) select contactid, '{phone}' from c returning contactid", email));
-
         [Fact]
         public async Task TheAdminRegistersATenantsContactWhoThenLogsIn()
         {
             var email = "r" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
-            var userId = Contact(Guid.NewGuid().ToString("N"), email, "9" + Random.Shared.NextInt64(100000000, 999999999));
+            var userId = Contact(Guid.NewGuid().ToString("N"), email);
             var admin = await _program.LoginAsAdminAsync();
 
-            var registered = JsonDocument.Parse(await (await admin.PostAsJsonAsync("Account/Register", new { UserId = userId, Password, TenantId = 1 })).Content.ReadAsStringAsync()).RootElement;
+            var registered = await Json(await admin.PostAsJsonAsync("Account/Register", new { UserId = userId, Password, TenantId = 1 }));
 
             Assert.Equal(0, registered.GetProperty("status").GetInt32());
             Assert.True(await (await _program.LoginAsync(email, Password)).GetFromJsonAsync<bool>("Account/Session/Validate"));
@@ -145,14 +132,14 @@ namespace Ellano.Tests.Web
         {
             var ellanoId = Guid.NewGuid().ToString("N");
             var email = "c" + ellanoId[..8] + "@tenant.example";
-            var userId = Contact(ellanoId, email, "9" + Random.Shared.NextInt64(100000000, 999999999));
+            var userId = Contact(ellanoId, email);
 
             var response = await PostAsync("account/contactregister", new { UserName = ellanoId, Email = email, ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999), Password, TenantId = 1 });
 
             Assert.Equal(0, response.GetProperty("status").GetInt32());
             Assert.True(await (await _program.LoginAsync(email, Password)).GetFromJsonAsync<bool>("Account/Session/Validate"));
-            Assert.Equal(ProgramFixture.Sql(TemplateDb, $"select contactemailid from galmeliocrm_contactemails where contactid = {userId}"),
-                ProgramFixture.Sql(TemplateDb, $"select defaultloginemail from galmeliocrm_contacts where contactid = {userId}"));
+            Assert.Equal(TenantSql($"select contactemailid from galmeliocrm_contactemails where contactid = {userId}"),
+                TenantSql($"select defaultloginemail from galmeliocrm_contacts where contactid = {userId}"));
         }
 
         [Fact]

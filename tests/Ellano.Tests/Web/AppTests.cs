@@ -1,7 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
-using Npgsql;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -18,17 +18,9 @@ namespace Ellano.Tests.Web
 
         public AppTests(ProgramFixture program) => _program = program;
 
-        private static object Sql(string sql)
-        {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, PlatformUtilityTests.TenantDb()));
-            connection.Open();
-            return new NpgsqlCommand(sql, connection).ExecuteScalar();
-        }
+        private Task<HttpClient> ClientAsync() => _program.RefreshedAsync("Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Apps.Managers.StageManager", "Ellano.Platform.Apps.Managers.PartitionManager");
 
-        private Task<HttpClient> ClientAsync() => DataApiTests.RefreshedAsync(_program,
-            "Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Apps.Managers.StageManager", "Ellano.Platform.Apps.Managers.PartitionManager");
-
-        private static long App(string title) => Convert.ToInt64(Sql(
+        private static long App(string title) => Convert.ToInt64(TenantSql(
             $"with d as (insert into ellanocmn_devorgs (devorgname, shortcode) values ('Org {title}', '{title}') returning devorgid), " +
             $"t as (insert into ellanocmn_moduletypes (moduletypename) values ('Sales {title}') returning moduletypeid), " +
             $"m as (insert into ellanocmn_modules (modulename, shortcode, moduletypeid, devorgid) select 'CRM {title}', '{title}', moduletypeid, devorgid from d, t returning moduleid), " +
@@ -46,14 +38,13 @@ namespace Ellano.Tests.Web
             var appId = App(title);
 
             var export = await client.GetStringAsync(Apps + "exportapp/" + appId);
-            var duplicate = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "duplicateapp", new { InstalledAppId = appId, AppTitle = title + " Copy", ChildApps = Array.Empty<object>() }));
+            Result(await Json(await client.PostAsJsonAsync(Apps + "duplicateapp", new { InstalledAppId = appId, AppTitle = title + " Copy", ChildApps = Array.Empty<object>() })));
 
             Assert.Contains($"<AppUniqueId>{title}_App</AppUniqueId>", export);
-            Assert.Equal(0, duplicate.Status);
-            for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate")) == 0; i++)
+            for (var i = 0; i < 40 && Convert.ToInt64(TenantSql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate")) == 0; i++)
                 await Task.Delay(500);
-            Assert.Equal(1L, Sql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate"));
-            Assert.Equal(1L, Sql($"select count(*) from ellanoanalytics_reportcolumns c join ellano_installedapps a on a.reportid = c.reportid where a.installedappid = {appId}"));
+            Assert.Equal(1L, TenantSql($"select count(*) from ellano_installedapps where apptitle = '{title} Copy' and isduplicate"));
+            Assert.Equal(1L, TenantSql($"select count(*) from ellanoanalytics_reportcolumns c join ellano_installedapps a on a.reportid = c.reportid where a.installedappid = {appId}"));
         }
 
         [Fact]
@@ -63,14 +54,14 @@ namespace Ellano.Tests.Web
             var title = "Visits" + Guid.NewGuid().ToString("N")[..6];
             var appId = App(title);
             var export = JsonDocument.Parse(await client.GetStringAsync(Apps + "exportapp/" + appId)).RootElement.GetProperty("result").GetString();
-            Sql($"delete from ellano_installedapps where installedappid = {appId}");
+            TenantSql($"delete from ellano_installedapps where installedappid = {appId}");
 
             var imported = await (await client.PostAsync(Apps + "importapp/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(export), "file", title + ".xml" } })).Content.ReadAsStringAsync();
 
             Assert.Contains("Import Process intiated", imported);
-            for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from ellano_installedapps where uniqueid = '{title}_App'")) == 0; i++)
+            for (var i = 0; i < 40 && Convert.ToInt64(TenantSql($"select count(*) from ellano_installedapps where uniqueid = '{title}_App'")) == 0; i++)
                 await Task.Delay(500);
-            Assert.Equal(title, Sql($"select apptitle from ellano_installedapps where uniqueid = '{title}_App' and not isduplicate"));
+            Assert.Equal(title, TenantSql($"select apptitle from ellano_installedapps where uniqueid = '{title}_App' and not isduplicate"));
         }
 
         [Fact]
@@ -78,7 +69,7 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var title = "Tickets" + Guid.NewGuid().ToString("N")[..6];
-            Sql($"update ellano_installedapps set apptypeid = 5 where installedappid = {App(title)}");
+            TenantSql($"update ellano_installedapps set apptypeid = 5 where installedappid = {App(title)}");
             var file = Path.GetFullPath($"wwwroot/_files/documents/AppsXml/{title}.xml");
 
             var response = await (await client.PostAsync("apis/ellano/platform/apps/export/userapps", null)).Content.ReadAsStringAsync();
@@ -95,13 +86,12 @@ namespace Ellano.Tests.Web
             var client = await ClientAsync();
             var title = "Orders" + Guid.NewGuid().ToString("N")[..6];
             var appId = App(title);
-            Sql($"update ellano_installedapps set apptypeid = 7 where installedappid = {appId}");
+            TenantSql($"update ellano_installedapps set apptypeid = 7 where installedappid = {appId}");
             await client.PostAsync(Apps + $"updateappstatus/installedappid/{appId}/statusid/2", null);
 
-            var mine = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "myapps"));
+            var mine = Result(await Json(await client.GetAsync(Apps + "myapps")));
 
-            Assert.True(0 == mine.Status, mine.Body);
-            Assert.Contains(mine.Result.EnumerateArray(), a => a.GetProperty("AppTitle").GetString() == title);
+            Assert.Contains(mine.EnumerateArray(), a => a.GetProperty("AppTitle").GetString() == title);
         }
 
         [Fact]
@@ -109,12 +99,11 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var title = "Claims" + Guid.NewGuid().ToString("N")[..6];
-            Sql($"with k as (insert into ellano_appkeys (uniqueid) values ('{title}_AppKey') returning appkeyid) update ellano_installedapps set appkeyid = k.appkeyid from k where installedappid = {App(title)}");
+            TenantSql($"with k as (insert into ellano_appkeys (uniqueid) values ('{title}_AppKey') returning appkeyid) update ellano_installedapps set appkeyid = k.appkeyid from k where installedappid = {App(title)}");
 
-            var keys = await DataApiTests.ReadAsync(await client.GetAsync(Apps + $"appkeyautocomplete/term/{title}_App/authtoken/undefined"));
+            var keys = Result(await Json(await client.GetAsync(Apps + $"appkeyautocomplete/term/{title}_App/authtoken/undefined")));
 
-            Assert.True(0 == keys.Status, keys.Body);
-            Assert.Equal(title, Assert.Single(keys.Result.EnumerateArray()).GetProperty("label").GetString());
+            Assert.Equal(title, Assert.Single(keys.EnumerateArray()).GetProperty("label").GetString());
         }
 
         [Fact]
@@ -122,40 +111,27 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var appId = App("Bills" + Guid.NewGuid().ToString("N")[..6]);
-            Sql($"insert into ellanoapps_versions (versionno, appid, ishistory) values ('1.0', {appId}, false), ('1.1', {appId}, false), ('1.2', {appId}, true)");
+            TenantSql($"insert into ellanoapps_versions (versionno, appid, ishistory) values ('1.0', {appId}, false), ('1.1', {appId}, false), ('1.2', {appId}, true)");
 
-            var version = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getcurrentversionbyapp/" + appId));
+            var version = Result(await Json(await client.GetAsync(Apps + "getcurrentversionbyapp/" + appId)));
 
-            Assert.True(0 == version.Status, version.Body);
-            Assert.Equal("1.1", version.Result.GetProperty("VersionNo").GetString());
+            Assert.Equal("1.1", version.GetProperty("VersionNo").GetString());
         }
 
         /// <summary>
-        /// The template providers' refresh (Account/Refresh/templateproviders) writes a provider
-        /// whose app isn't installed, and once it is, links the provider to it; the app's templates
-        /// are then those of its providers.
+        /// The template providers' refresh (Account/Refresh/templateproviders) links the visitors'
+        /// provider to its installed app; the app's templates are then those of its providers.
         /// </summary>
         [Fact]
         public async Task TheTemplatesOfAnAppAreThoseOfItsTemplateProviders()
         {
-            var client = await DataApiTests.RefreshedAsync(_program, "Ellano.Platform.Templates.Managers.TemplateManager");
-            const string provider = "Galmelio_Extension_CRM_CRM_TemplateProvider_Visitors", app = "Galmelio_Extension_CRM_CRM_App_Visitors";
-            async Task RefreshAsync(string written)
-            {
-                await client.GetAsync("Account/Refresh/templateproviders");
-                for (var i = 0; i < 40 && Convert.ToInt64(Sql($"select count(*) from galmeliocommunications_templateproviders where systemname = '{provider}' and {written}")) == 0; i++)
-                    await Task.Delay(500);
-            }
-            var appId = Sql($"select installedappid from ellano_installedapps where uniqueid = '{app}'");
-            await RefreshAsync($"appproviderid = '{app}'");
-            var name = "Pass " + Guid.NewGuid().ToString("N")[..6];
-            Sql($"insert into galmeliocommunications_templates (templatename, templateproviderid, tenantid, statusid) select '{name}', templateproviderid, tenantid, 1 " +
-                $"from galmeliocommunications_templateproviders where appproviderid = '{app}' limit 1");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Templates.Managers.TemplateManager");
+            var appId = TenantSql("select installedappid from ellano_installedapps where uniqueid = 'Galmelio_Extension_CRM_CRM_App_Visitors'");
+            await VisitorTests.PassTemplateAsync(client);
 
-            var templates = await DataApiTests.ReadAsync(await client.GetAsync("apis/v4/ellano/platform/templates/gettemplates/installedappid/" + appId));
+            var templates = await GetAsync(client, "ellano/platform/templates/gettemplates/installedappid/" + appId);
 
-            Assert.True(0 == templates.Status, templates.Body);
-            Assert.Contains(templates.Result.EnumerateArray(), t => t.GetProperty("TemplateName").GetString() == name);
+            Assert.Contains(templates.EnumerateArray(), t => t.GetProperty("TemplateName").GetString() == VisitorTests.PassTemplate);
         }
 
         [Fact]
@@ -165,16 +141,15 @@ namespace Ellano.Tests.Web
             var appId = App("Deals" + Guid.NewGuid().ToString("N")[..6]);
             await client.PostAsJsonAsync(Apps + "savestagestatus", new { StageStatusName = "Open", RefStatusId = 1, AppKeyId = appId });
 
-            var refused = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = "New", ShortCode = "NW", InstalledAppId = appId }));
-            var saved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new
+            var refused = (await Json(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = "New", ShortCode = "NW", InstalledAppId = appId }))).ToString();
+            var saved = Result(await Json(await client.PostAsJsonAsync(Apps + "savestage", new
             {
-                StageName = "New", ShortCode = "NW", InstalledAppId = appId, StageStatusId = Sql("select max(stagestatusid) from ellano_stagestatus where stagestatusname = 'Open'")
-            }));
-            var stages = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getstages/installedappid/" + appId));
+                StageName = "New", ShortCode = "NW", InstalledAppId = appId, StageStatusId = TenantSql("select max(stagestatusid) from ellano_stagestatus where stagestatusname = 'Open'")
+            })));
+            var stages = Result(await Json(await client.GetAsync(Apps + "getstages/installedappid/" + appId)));
 
-            Assert.Contains("please select stage status", refused.Body);
-            Assert.Equal(0, saved.Status);
-            var stage = Assert.Single(stages.Result.EnumerateArray());
+            Assert.Contains("please select stage status", refused);
+            var stage = Assert.Single(stages.EnumerateArray());
             Assert.Equal(("New", 1, "Open"), (stage.GetProperty("StageName").GetString(), stage.GetProperty("StageIndex").GetInt32(), stage.GetProperty("StageStatusName").GetString()));
         }
 
@@ -185,10 +160,9 @@ namespace Ellano.Tests.Web
             var title = "Quotes" + Guid.NewGuid().ToString("N")[..6];
             var appId = App(title);
 
-            var saved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "saveappgroup", new { AppGroupName = "Sales " + title, PublicGroup = true, InstalledApps = new[] { appId } }));
+            Result(await Json(await client.PostAsJsonAsync(Apps + "saveappgroup", new { AppGroupName = "Sales " + title, PublicGroup = true, InstalledApps = new[] { appId } })));
 
-            Assert.True(0 == saved.Status, saved.Body);
-            Assert.Equal("Sales " + title, Sql($"select g.appgroupname from ellano_installedapps a join ellano_appgroups g on g.appgroupid = a.appgroupid where a.installedappid = {appId}"));
+            Assert.Equal("Sales " + title, TenantSql($"select g.appgroupname from ellano_installedapps a join ellano_appgroups g on g.appgroupid = a.appgroupid where a.installedappid = {appId}"));
         }
 
         /// <summary>
@@ -201,17 +175,16 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var uniqueId = "Quotes" + Guid.NewGuid().ToString("N")[..6] + "_App";
-            Sql($"insert into ellanoapps_versions (versionno, appuniqueid, createddate) values ('1.0', '{uniqueId}', now() - interval '1 day'), ('1.1', '{uniqueId}', now() - interval '2 days'); " +
+            TenantSql($"insert into ellanoapps_versions (versionno, appuniqueid, createddate) values ('1.0', '{uniqueId}', now() - interval '1 day'), ('1.1', '{uniqueId}', now() - interval '2 days'); " +
                 $"with v as (insert into ellanoapps_versions (versionno, appuniqueid, createddate, querystring, isnew) values ('1.2', '{uniqueId}', now(), 'q', true) returning versionid) " +
                 "insert into ellanoapps_versionqueries (queryname, querystring, versionid) select 'q1', 'select 1', versionid from v");
 
-            var version = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getuniqueid/uniqueid/" + uniqueId));
+            var version = Result(await Json(await client.GetAsync(Apps + "getuniqueid/uniqueid/" + uniqueId)));
             var account = (await client.GetFromJsonAsync<JsonElement>("Account/getuniqueid/uniqueid/" + uniqueId)).GetProperty("result");
             var news = await client.GetFromJsonAsync<JsonElement>("Account/getisnewupdate");
             var none = await client.GetFromJsonAsync<JsonElement>("Account/getuniqueid/uniqueid/NoSuchApp");
 
-            Assert.True(0 == version.Status, version.Body);
-            Assert.Equal("1.2", version.Result.GetProperty("VersionNo").GetString());
+            Assert.Equal("1.2", version.GetProperty("VersionNo").GetString());
             Assert.Equal("1.2", account.GetProperty("VersionInfo").GetProperty("versionNo").GetString());
             Assert.Equal("q1", Assert.Single(account.GetProperty("VersionQueriesInfo").EnumerateArray()).GetProperty("queryName").GetString());
             Assert.Contains(news.GetProperty("result").EnumerateArray(), v => v.GetProperty("appUniqueId").GetString() == uniqueId);
@@ -222,13 +195,12 @@ namespace Ellano.Tests.Web
         public async Task TheVersionsListedByAppAreThatAppsOnly()
         {
             var client = await ClientAsync();
-            var appId = Convert.ToInt64(Sql("select coalesce(max(appid), 0) + 1 from ellanoapps_versions"));
-            Sql($"insert into ellanoapps_versions (versionno, appid) values ('1.0', {appId}), ('1.1', {appId}), ('9.0', {appId + 1})");
+            var appId = Convert.ToInt64(TenantSql("select coalesce(max(appid), 0) + 1 from ellanoapps_versions"));
+            TenantSql($"insert into ellanoapps_versions (versionno, appid) values ('1.0', {appId}), ('1.1', {appId}), ('9.0', {appId + 1})");
 
-            var versions = await DataApiTests.ReadAsync(await client.GetAsync(Apps + "getversionsbyapp/" + appId));
+            var versions = Result(await Json(await client.GetAsync(Apps + "getversionsbyapp/" + appId)));
 
-            Assert.True(0 == versions.Status, versions.Body);
-            Assert.Equal(new[] { "1.0", "1.1" }, versions.Result.EnumerateArray().Select(v => v.GetProperty("VersionNo").GetString()).Order());
+            Assert.Equal(new[] { "1.0", "1.1" }, versions.EnumerateArray().Select(v => v.GetProperty("VersionNo").GetString()).Order());
         }
 
         /// <summary>An app with a default doc type (its table) and two stages, New and Won.</summary>
@@ -236,21 +208,22 @@ namespace Ellano.Tests.Web
         {
             var table = "deals" + Guid.NewGuid().ToString("N")[..6];
             var appId = App(table);
-            Sql($"create table {table} (id bigserial, versionguid varchar(50), stageid bigint, stagereasonid bigint, reason varchar(200), lastupdatedby bigint, lastupdateddate timestamp, stageupdateddate timestamp); " +
+            TenantSql($"create table {table} (id bigserial, versionguid varchar(50), stageid bigint, stagereasonid bigint, reason varchar(200), lastupdatedby bigint, lastupdateddate timestamp, stageupdateddate timestamp); " +
                 $"with d as (insert into ellanoforms_doctypes (doctypename, doctypetablename) values ('{table}', '{table}') returning doctypeid) update ellano_installedapps set defaultdoctypeid = d.doctypeid from d where installedappid = {appId}");
-            var statusId = Sql($"insert into ellano_stagestatus (stagestatusname, refstatusid, appkeyid) values ('Open {table}', 1, {appId}) returning stagestatusid");
-            async Task<long> Stage(string name) => (await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = name, ShortCode = name[..2], InstalledAppId = appId, StageStatusId = statusId }))).Result.GetProperty("StageId").GetInt64();
+            Result(await Json(await client.PostAsJsonAsync(Apps + "savestagestatus", new { StageStatusName = "Open " + table, RefStatusId = 1, AppKeyId = appId })));
+            var statusId = TenantSql($"select stagestatusid from ellano_stagestatus where stagestatusname = 'Open {table}'");
+            async Task<long> Stage(string name) => Result(await Json(await client.PostAsJsonAsync(Apps + "savestage", new { StageName = name, ShortCode = name[..2], InstalledAppId = appId, StageStatusId = statusId }))).GetProperty("StageId").GetInt64();
             return (table, appId, await Stage("New"), await Stage("Won"));
         }
 
         [Fact]
         public async Task AnAppWithAStageAndItsFilteredReportAreExported()
         {
-            var client = await DataApiTests.RefreshedAsync(_program, "Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Apps.Managers.StageManager", "Ellano.Platform.Analytics.Managers.ReportManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Apps.Managers.StageManager", "Ellano.Platform.Analytics.Managers.ReportManager");
             var (_, appId, _, _) = await StagedAppAsync(client);
 
             var app = await client.GetStringAsync(Apps + "exportapp/" + appId);
-            var report = await client.GetStringAsync($"apis/v4/ellano/platform/analytics/exportreport/reportid/{Sql($"select reportid from ellano_installedapps where installedappid = {appId}")}");
+            var report = await client.GetStringAsync($"apis/v4/ellano/platform/analytics/exportreport/reportid/{TenantSql($"select reportid from ellano_installedapps where installedappid = {appId}")}");
 
             Assert.Contains("<ExpOptName>EQUALS</ExpOptName>", app);
             Assert.Contains("<ExpOptName>EQUALS</ExpOptName>", report);
@@ -262,15 +235,14 @@ namespace Ellano.Tests.Web
             var client = await ClientAsync();
             var (table, appId, first, second) = await StagedAppAsync(client);
             var guid = Guid.NewGuid().ToString();
-            Sql($"insert into {table} (versionguid, stageid) values ('{guid}', {first})");
+            TenantSql($"insert into {table} (versionguid, stageid) values ('{guid}', {first})");
 
-            var changed = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = second, OldStageId = first, InstalledAppId = appId, Description = "signed" }));
-            var back = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = first, OldStageId = second, InstalledAppId = appId }));
+            Result(await Json(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = second, OldStageId = first, InstalledAppId = appId, Description = "signed" })));
+            var back = (await Json(await client.PostAsJsonAsync(Apps + "changestage", new { VersionGuid = guid, StageId = first, OldStageId = second, InstalledAppId = appId }))).ToString();
 
-            Assert.True(0 == changed.Status, changed.Body);
-            Assert.Contains("Backward Stage Change has been disabled", back.Body);
-            Assert.Equal(second, Sql($"select stageid from {table} where versionguid = '{guid}'"));
-            Assert.Equal($"{first}>{second} signed", Sql($"select string_agg(oldstageid || '>' || stageid || ' ' || description, ',') from ellano_stagechanges where refguid = '{guid}'"));
+            Assert.Contains("Backward Stage Change has been disabled", back);
+            Assert.Equal(second, TenantSql($"select stageid from {table} where versionguid = '{guid}'"));
+            Assert.Equal($"{first}>{second} signed", TenantSql($"select string_agg(oldstageid || '>' || stageid || ' ' || description, ',') from ellano_stagechanges where refguid = '{guid}'"));
         }
 
         [Fact]
@@ -278,12 +250,11 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var (table, appId, first, second) = await StagedAppAsync(client);
-            Sql($"insert into {table} (stageid) values ({first}), ({first}), (0)");
+            TenantSql($"insert into {table} (stageid) values ({first}), ({first}), (0)");
 
-            var moved = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Apps + "bulkstageupdate", new { StageId = second, OldStageId = first, InstalledAppId = appId }));
+            Result(await Json(await client.PostAsJsonAsync(Apps + "bulkstageupdate", new { StageId = second, OldStageId = first, InstalledAppId = appId })));
 
-            Assert.True(0 == moved.Status, moved.Body);
-            Assert.Equal("2 moved, 1 kept", Sql($"select count(*) filter (where stageid = {second}) || ' moved, ' || count(*) filter (where stageid = 0) || ' kept' from {table}"));
+            Assert.Equal("2 moved, 1 kept", TenantSql($"select count(*) filter (where stageid = {second}) || ' moved, ' || count(*) filter (where stageid = 0) || ' kept' from {table}"));
         }
 
         [Fact]
@@ -291,14 +262,13 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var table = "orders" + Guid.NewGuid().ToString("N")[..6];
-            Sql($"create table {table} (id bigint, partitionid bigint) partition by list (partitionid); " +
+            TenantSql($"create table {table} (id bigint, partitionid bigint) partition by list (partitionid); " +
                 $"insert into ellanoforms_doctypes (doctypename, doctypetablename, enablepartition) values ('{table}', '{table}', true)");
-            var partitionId = Sql("insert into ellano_partitions (partitionname) values ('2026') returning partitionid");
+            var partitionId = TenantSql("insert into ellano_partitions (partitionname) values ('2026') returning partitionid");
 
-            var created = await DataApiTests.ReadAsync(await client.PostAsync(Apps.Replace("apps/", "partitions/") + "createpartitiontables/partitionid/" + partitionId, null));
+            Result(await Json(await client.PostAsync(Apps.Replace("apps/", "partitions/") + "createpartitiontables/partitionid/" + partitionId, null)));
 
-            Assert.Equal(0, created.Status);
-            Assert.Equal($"{table}_{partitionId}", Sql($"select to_regclass('{table}_{partitionId}')::text"));
+            Assert.Equal($"{table}_{partitionId}", TenantSql($"select to_regclass('{table}_{partitionId}')::text"));
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Text.Json;
 using Microsoft.AspNetCore.Http.Connections;
 using Microsoft.AspNetCore.SignalR.Client;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -32,7 +33,7 @@ namespace Ellano.Tests.Web
         {
             var client = _program.Anonymous();
             var response = await client.PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password });
-            var session = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("currentSession");
+            var session = (await Json(response)).GetProperty("currentSession");
             var sessionId = session.GetProperty("sessionId").GetString();
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", sessionId);
             _program.Restore();
@@ -49,7 +50,7 @@ namespace Ellano.Tests.Web
         private static async Task<JsonElement> PostAsync(HttpClient client, string path, object body)
         {
             var response = await client.PostAsJsonAsync(Chats + path, body);
-            return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+            return await Json(response);
         }
 
         private static async Task<long> SaveGroupAsync(HttpClient client, string name, long userId, long otherId)

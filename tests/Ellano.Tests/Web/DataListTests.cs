@@ -1,6 +1,5 @@
-using System.Net.Http.Json;
-using System.Text.Json;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -10,13 +9,12 @@ namespace Ellano.Tests.Web
     [Collection("Program")]
     public class DataListTests
     {
-        private const string Platform = "apis/v4/ellano/platform/";
+        private const string Platform = "ellano/platform/";
         private readonly ProgramFixture _program;
 
         public DataListTests(ProgramFixture program) => _program = program;
 
-        private Task<HttpClient> RefreshedAsync() =>
-            DataApiTests.RefreshedAsync(_program, "Ellano.Platform.DataSources.Managers.DataListManager");
+        private Task<HttpClient> RefreshedAsync() => _program.RefreshedAsync("Ellano.Platform.DataSources.Managers.DataListManager");
 
         private static string GetData(string query) =>
             Platform + "datalist/getdata/querystring/" + Uri.EscapeDataString(query) + "/iscommon/false/datasourceid/1";
@@ -26,15 +24,13 @@ namespace Ellano.Tests.Web
         {
             var client = await RefreshedAsync();
 
-            var (status, result, body) = await DataApiTests.ReadAsync(await client.GetAsync(
-                GetData("select uniqueid from ellanodatasources_dataapis where modulename = 'datalist' order by uniqueid")));
+            var result = await GetAsync(client, GetData("select uniqueid from ellanodatasources_dataapis where modulename = 'datalist' order by uniqueid"));
 
-            Assert.True(0 == status, body);
             Assert.Equal(new[] { "uniqueid" }, result.GetProperty("columns").EnumerateArray().Select(c => c.GetString()));
             Assert.Equal(new[] { "ellano_datasources_datalist_buildquery", "ellano_datasources_datalist_getdata", "ellano_datasources_datalist_getdatafromapi", "ellano_datasources_datalist_getdatalistcolumns" },
                 result.GetProperty("rows").EnumerateArray().Select(r => r[0].GetString()));
 
-            var refused = await client.GetAsync(GetData("delete from ellanodatasources_dataapis"));
+            var refused = await client.GetAsync("apis/v4/" + GetData("delete from ellanodatasources_dataapis"));
             Assert.Contains("can not perform write operations", await refused.Content.ReadAsStringAsync());
         }
     
@@ -43,32 +39,29 @@ namespace Ellano.Tests.Web
         {
             var client = await RefreshedAsync();
 
-            var (status, saved, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datalists/savedatalist", new
+            var saved = await PostAsync(client, Platform + "datalists/savedatalist", new
             {
                 DataListName = "Registered apis",
                 UniqueId = "test_registered_apis",
                 DataSourceId = 1,
                 QueryString = "select dataapiid, uniqueid, modulename from ellanodatasources_dataapis",
                 IsFromUI = true
-            }));
-            Assert.True(0 == status, body);
+            });
             Assert.Equal("select {{columns}} from ellanodatasources_dataapis", saved.GetProperty("ReplaceQueryString").GetString());
 
-            (status, var read, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datalists/get/uniqueid/test_registered_apis"));
-            Assert.True(0 == status, body);
+            var read = await GetAsync(client, Platform + "datalists/get/uniqueid/test_registered_apis");
             Assert.Equal(saved.GetProperty("DataListId").GetInt64(), read.GetProperty("DataListId").GetInt64());
             Assert.Equal(" dataapiid, uniqueid, modulename ", read.GetProperty("ColumnString").GetString());
 
             // The builder writes the list's query from the tables and properties picked, and runs it.
-            (status, var built, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datalist/buildquery", new
+            var built = await PostAsync(client, Platform + "datalist/buildquery", new
             {
                 datalistid = read.GetProperty("DataListId").GetInt64(),
                 DocProperties = new[] { new { DocTypeTableName = "ellanodatasources_dataapis", DocPropertyName = "modulename" } },
                 DocTables = new[] { new { DocTypeTableName = "ellanodatasources_dataapis" } },
                 ConditionGroups = Array.Empty<object>(),
                 DataListJoins = Array.Empty<object>()
-            }));
-            Assert.True(0 == status, body);
+            });
             Assert.Equal("select ellanodatasources_dataapis.modulename from ellanodatasources_dataapis", built.GetProperty("QueryString").GetString());
             Assert.Contains(built.GetProperty("QueryData").GetProperty("rows").EnumerateArray(), r => r[0].GetString() == "datalist");
         }
@@ -78,10 +71,9 @@ namespace Ellano.Tests.Web
         {
             var client = await RefreshedAsync();
 
-            var (status, _, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datasources/refreshdatalists", new { }));
+            Assert.Equal(0, (await PostAsync(client, Platform + "datasources/refreshdatalists", new { }, succeeds: false)).GetProperty("status").GetInt32());
 
-            Assert.True(0 == status, body);
-            (_, var lists, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datalists/getall"));
+            var lists = await GetAsync(client, Platform + "datalists/getall");
             var byName = lists.EnumerateArray().ToDictionary(l => l.GetProperty("DataListName").GetString(), l => l);
             // A document collection (the API log) and a SQL query over a table.
             Assert.Equal(2, byName["ApiLogItems"].GetProperty("DataSourceId").GetInt64());
@@ -94,15 +86,11 @@ namespace Ellano.Tests.Web
         {
             var client = await RefreshedAsync();
 
-            var (status, _, body) = await DataApiTests.ReadAsync(await client.PostAsJsonAsync(Platform + "datasources/savedatasource",
-                new { DataSourceName = "Warehouse", UserId = "reader" }));
-            Assert.True(0 == status, body);
+            Assert.Equal(0, (await PostAsync(client, Platform + "datasources/savedatasource", new { DataSourceName = "Warehouse", UserId = "reader" }, succeeds: false)).GetProperty("status").GetInt32());
 
-            (status, var read, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datasources/get/uniqueid/EllanoDataSources_Warehouse"));
-            Assert.True(0 == status, body);
+            var read = await GetAsync(client, Platform + "datasources/get/uniqueid/EllanoDataSources_Warehouse");
             Assert.Equal("Warehouse", read.GetProperty("DataSourceName").GetString());
-            (status, var byId, body) = await DataApiTests.ReadAsync(await client.GetAsync(Platform + "datasources/get/" + read.GetProperty("DataSourceId").GetInt64()));
-            Assert.True(0 == status, body);
+            var byId = await GetAsync(client, Platform + "datasources/get/" + read.GetProperty("DataSourceId").GetInt64());
             Assert.Equal("Warehouse", byId.GetProperty("DataSourceName").GetString());
         }
     }

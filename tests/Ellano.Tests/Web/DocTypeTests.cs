@@ -1,5 +1,5 @@
-using System.Text.Json;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -14,26 +14,10 @@ namespace Ellano.Tests.Web
 
         public DocTypeTests(ProgramFixture program) => _program = program;
 
-        private async Task<HttpClient> RefreshedAsync()
-        {
-            var client = await _program.LoginAsAdminAsync();
-            var manager = "Ellano.Platform.Forms.Managers.DocTypeManager, Ellano.Web.Server";
-            var refresh = await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(manager), null);
-            var body = await refresh.Content.ReadAsStringAsync();
-            Assert.True(refresh.IsSuccessStatusCode && body.Contains("\"errors\":null"), body);
-            return client;
-        }
-
-        [Fact]
-        public async Task RefreshingTheDocTypeManagerRegistersEveryOneOfItsDataApis()
-        {
-            await RefreshedAsync();
-        }
-
         [Fact]
         public async Task AnImportedDocTypeIsExportedWithItsColumns()
         {
-            var client = await RefreshedAsync();
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager");
             var xml = """
                 <?xml version="1.0" encoding="utf-8"?>
                 <Doctype xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema">
@@ -48,13 +32,12 @@ namespace Ellano.Tests.Web
                 """;
             var form = new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", "j4_books.xml" } };
 
-            var response = await client.PostAsync(DocTypes + "importdoctype/options", form);
+            var imported = await Json(await client.PostAsync(DocTypes + "importdoctype/options", form));
 
-            var body = await response.Content.ReadAsStringAsync();
-            Assert.True(0 == JsonDocument.Parse(body).RootElement.GetProperty("status").GetInt32(), body);
+            Assert.True(0 == imported.GetProperty("status").GetInt32(), imported.ToString());
             // Exported with its columns and the system columns the import added, each of a stored data type.
-            var doctype = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select doctypeid from ellanoforms_doctypes where uniqueid = 'j4_books'");
-            var export = JsonDocument.Parse(await client.GetStringAsync(DocTypes + $"exportdoctype/doctypeid/{doctype}/installedappid/0/isappdoctype/false")).RootElement;
+            var doctype = TenantSql("select doctypeid from ellanoforms_doctypes where uniqueid = 'j4_books'");
+            var export = await Json(await client.GetAsync(DocTypes + $"exportdoctype/doctypeid/{doctype}/installedappid/0/isappdoctype/false"));
             Assert.True(0 == export.GetProperty("status").GetInt32(), export.ToString());
             Assert.All(new[] { "title", "pages", "createdby", "versionguid", "statusid" }, c => Assert.Contains($"<Name>{c}</Name>", export.GetProperty("result").GetString()));
         }

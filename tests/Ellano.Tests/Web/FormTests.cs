@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -16,21 +17,10 @@ namespace Ellano.Tests.Web
 
         public FormTests(ProgramFixture program) => _program = program;
 
-        private static async Task<JsonElement> Json(HttpResponseMessage response)
-            => JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-
-        private async Task<HttpClient> RefreshedAsync(string manager)
-        {
-            var client = await _program.LoginAsAdminAsync();
-            var refresh = await Json(await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(manager + ", Ellano.Web.Server"), null));
-            Assert.True(0 == refresh.GetProperty("status").GetInt32(), refresh.ToString());
-            return client;
-        }
-
         [Fact]
         public async Task AFollowerOfARecordIsFoundByTheRecord()
         {
-            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.FollowerManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.FollowerManager");
 
             var saved = await Json(await client.PostAsJsonAsync(Api + "followers/savefollower", new { ContactIds = "1", FollowId = 4242, RefGuid = "j4-record" }));
             var found = await Json(await client.GetAsync(Api + "followers/getfollowerbyfollowid/userid/1/followid/4242"));
@@ -40,8 +30,8 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>An installed app of the template tenant (the row an installed app has), by its unique id.</summary>
-        private static long InstalledApp(string uniqueId) => Convert.ToInt64(ProgramFixture.Sql(PlatformUtilityTests.TenantDb(),
-            "insert into ellano_installedapps (apptitle, uniqueid, apptypeid, appversion, statusid) values (@u, @u, 1, '0.1', 1) returning installedappid", uniqueId));
+        private static long InstalledApp(string uniqueId) => Convert.ToInt64(TenantSql(
+            "insert into ellano_installedapps (apptitle, uniqueid, apptypeid, appversion, statusid) values (@u, @u, 1, '0.1', 1) returning installedappid", ("u", uniqueId)));
 
         private static MultipartFormDataContent File(string name, string xml)
             => new() { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", name + ".xml" } };
@@ -53,8 +43,8 @@ namespace Ellano.Tests.Web
         private static async Task<long> ImportedFormAsync(HttpClient client, string name, string actionProviders = "")
         {
             var appId = InstalledApp(name + "_app");
-            ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "insert into ellano_appconfigurations (installedappid, uniqueid, settingname, widgetid, settingurltype) " +
-                $"values ({appId}, @u, 'Add', 1, 1)", name + "_config");
+            TenantSql("insert into ellano_appconfigurations (installedappid, uniqueid, settingname, widgetid, settingurltype) " +
+                $"values ({appId}, @u, 'Add', 1, 1)", ("u", name + "_config"));
             var controls = await Json(await client.PostAsJsonAsync(Api + "forms/refreshcontrols", new { }));
             Assert.True(0 == controls.GetProperty("status").GetInt32(), controls.ToString());
             var doctype = await Json(await client.PostAsync(Api + "doctypes/importdoctype/options", File(name, $"""
@@ -79,26 +69,25 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task ARecordSavedThroughItsFormIsReadBackAndDeleted()
         {
-            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager");
-            await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Forms.Managers.FormManager");
             var name = "j4_notes" + Guid.NewGuid().ToString("N")[..6];
             var formId = await ImportedFormAsync(client, name);
 
             var saved = await Json(await client.PostAsJsonAsync(Api + "forms/savedynform/" + formId, new { title = "Dune", pages = 412 }));
 
             Assert.True(0 == saved.GetProperty("status").GetInt32(), saved.ToString());
-            Assert.Equal("Dune 412", ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), $"select string_agg(title || ' ' || pages, ',') from {name}"));
-            var configId = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select appconfigurationid from ellano_appconfigurations where uniqueid = @u", name + "_config");
+            Assert.Equal("Dune 412", TenantSql($"select string_agg(title || ' ' || pages, ',') from {name}"));
+            var configId = TenantSql("select appconfigurationid from ellano_appconfigurations where uniqueid = @u", ("u", name + "_config"));
             var deleted = await Json(await client.PostAsJsonAsync(Api + $"forms/DynamicDelete/id/{saved.GetProperty("result")}/appconfigid/{configId}", new { }));
             Assert.True(0 == deleted.GetProperty("status").GetInt32(), deleted.ToString());
-            Assert.Equal(0L, ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), $"select count(*) from {name}"));
+            Assert.Equal(0L, TenantSql($"select count(*) from {name}"));
         }
 
         [Fact]
         public async Task AFormsJsonIsRebuiltAndItsDefaultValuesAnsweredOnTheirRoutes()
         {
-            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
-            var formId = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select formid from ellanoforms_forms where formuniqueid = @u", "Galmelio_Extension_CRM_CRM_Form_Visitor");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
+            var formId = TenantSql("select formid from ellanoforms_forms where formuniqueid = @u", ("u", "Galmelio_Extension_CRM_CRM_Form_Visitor"));
 
             var rebuilt = await Json(await client.PostAsync(Api + $"forms/updateformjson/formid/{formId}", null));
             var defaults = await Json(await client.PostAsJsonAsync(Api + $"forms/defaultformproperties/formid/{formId}/subformid/0/frombody", new { visitorid = 0, fullname = "Eve Ray" }));
@@ -110,7 +99,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task AnUploadedFileIsServedBackFromItsPath()
         {
-            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
             var path = $"_files/j4/{Guid.NewGuid():N}/note.txt";
 
             var uploaded = await Json(await client.PostAsJsonAsync(Api + "forms/uploadfile", new Dictionary<string, string> { ["FileData"] = Convert.ToBase64String("Hello, J4"u8.ToArray()), ["FilePath"] = path }));
@@ -122,9 +111,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task ARecordTaggedThroughItsFormIsListedByItsTag()
         {
-            var client = await RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager");
-            await RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
-            await RefreshedAsync("Ellano.Platform.Forms.Managers.TagManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Forms.Managers.FormManager", "Ellano.Platform.Forms.Managers.TagManager");
             var name = "j4_tagged" + Guid.NewGuid().ToString("N")[..6];
             var category = await Json(await client.PostAsJsonAsync(Api + "tag/SaveTagCategoryDetails", new { CategoryName = name }));
             Assert.True(0 == category.GetProperty("status").GetInt32(), category.ToString());
@@ -151,13 +138,13 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task AnImportedQuestionIsExportedWithItsName()
         {
-            var client = await RefreshedAsync("Ellano.Platform.QandA.Managers.QandAManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.QandA.Managers.QandAManager");
             var name = "Sales by region " + Guid.NewGuid().ToString("N")[..6];
 
             var imported = await Json(await client.PostAsync(Api + "qanda/importqanda/options", File(name, $"<QandA><QuestionName>{name}</QuestionName><Visualization>2</Visualization></QandA>")));
             object id = null;
             // The import runs after its answer (030 QandAManager), saving through the Q & A app's form.
-            for (var i = 0; i < 100 && (id = ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "select definitionid from ellanoqa_definition where questionname = @u", name)) == null; i++) await Task.Delay(100);
+            for (var i = 0; i < 100 && (id = TenantSql("select definitionid from ellanoqa_definition where questionname = @u", ("u", name))) == null; i++) await Task.Delay(100);
             var exported = await Json(await client.GetAsync(Api + "qanda/exportqanda/definitionid/" + id));
 
             Assert.True(0 == imported.GetProperty("status").GetInt32(), imported.ToString());

@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -14,13 +15,6 @@ namespace Ellano.Tests.Web
 
         public GPSTests(ProgramFixture program) => _program = program;
 
-        private static async Task<JsonElement> JsonAsync(HttpResponseMessage response)
-        {
-            var body = await response.Content.ReadAsStringAsync();
-            Assert.True(response.IsSuccessStatusCode, body);
-            return JsonDocument.Parse(body).RootElement.Clone();
-        }
-
         private static JsonElement Get(JsonElement e, string name) =>
             e.EnumerateObject().First(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase)).Value;
 
@@ -30,7 +24,7 @@ namespace Ellano.Tests.Web
             var client = await _program.LoginAsAdminAsync();
             var userId = 900000 + Random.Shared.Next(100000);
             var from = new DateTime(2030, 1, 1, 8, 0, 0, DateTimeKind.Utc);
-            var saved = await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/saveuserlocations", new
+            var saved = await Json(await client.PostAsJsonAsync("apis/v4/GPS/saveuserlocations", new
             {
                 UserId = userId,
                 Locations = new[]
@@ -42,7 +36,7 @@ namespace Ellano.Tests.Web
             }));
             Assert.Equal(0, Get(saved, "status").GetInt32());
 
-            var read = await JsonAsync(await client.GetAsync($"apis/v4/GPS/getlocationsbyuser/userid/{userId}/fromdate/{from:yyyy-MM-ddTHH:mm:ss}/todate/{from.AddDays(1):yyyy-MM-ddTHH:mm:ss}"));
+            var read = await Json(await client.GetAsync($"apis/v4/GPS/getlocationsbyuser/userid/{userId}/fromdate/{from:yyyy-MM-ddTHH:mm:ss}/todate/{from.AddDays(1):yyyy-MM-ddTHH:mm:ss}"));
             var list = JsonDocument.Parse(Get(read, "result").GetString()).RootElement;
             Assert.Equal(new[] { 12.0, 12.1, 12.2 }, list.EnumerateArray().Select(x => Get(x, "Latitude").GetDouble()));
             Assert.Equal(3, Get(read, "totalRecords").GetInt32());
@@ -52,7 +46,7 @@ namespace Ellano.Tests.Web
         public async Task ARequestWithNoLocationsIsRefused()
         {
             var client = await _program.LoginAsAdminAsync();
-            var saved = await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/saveuserlocations", new { UserId = 1, Locations = new object[0] }));
+            var saved = await Json(await client.PostAsJsonAsync("apis/v4/GPS/saveuserlocations", new { UserId = 1, Locations = new object[0] }));
 
             Assert.Equal(2, Get(saved, "status").GetInt32());
             Assert.Equal("No locations to save", Get(saved, "message").GetString());
@@ -62,19 +56,19 @@ namespace Ellano.Tests.Web
         public async Task ATripWithTrackPointsGivesItsRoute()
         {
             var client = await _program.LoginAsAdminAsync();
-            var started = await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/savetrip", new { TripStatus = 1 }));
+            var started = await Json(await client.PostAsJsonAsync("apis/v4/GPS/savetrip", new { TripStatus = 1 }));
             Assert.Equal(0, Get(started, "status").GetInt32());
             var tripId = Get(started, "result").GetInt64();
 
             for (var i = 0; i < 2; i++)
             {
-                var track = await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/savetriptrack", new { TripId = tripId, TripTrackStatus = 1 }));
+                var track = await Json(await client.PostAsJsonAsync("apis/v4/GPS/savetriptrack", new { TripId = tripId, TripTrackStatus = 1 }));
                 Assert.Equal(0, Get(track, "status").GetInt32());
             }
-            var ended = await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/savetrip", new { TripId = tripId, TripStatus = 2 }));
+            var ended = await Json(await client.PostAsJsonAsync("apis/v4/GPS/savetrip", new { TripId = tripId, TripStatus = 2 }));
             Assert.Equal(0, Get(ended, "status").GetInt32());
 
-            var route = await JsonAsync(await client.GetAsync($"apis/v4/GPS/getroutebyid/routeid/{tripId}"));
+            var route = await Json(await client.GetAsync($"apis/v4/GPS/getroutebyid/routeid/{tripId}"));
             var points = Get(route, "result").EnumerateArray().ToList();
             // Track points live in the tenant document store, which a new start does not clear; trip ids start over.
             Assert.True(points.Count >= 2);
@@ -85,11 +79,11 @@ namespace Ellano.Tests.Web
         public async Task SavedSettingsAreReadBackAndASecondSaveUpdatesThem()
         {
             var client = await _program.LoginAsAdminAsync();
-            await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/savegpssettings", new { Distance = 50, TimeInterval = 5, IntervalType = 1 }));
-            var saved = await JsonAsync(await client.PostAsJsonAsync("apis/v4/GPS/savegpssettings", new { Distance = 100, TimeInterval = 10, IntervalType = 2 }));
+            await Json(await client.PostAsJsonAsync("apis/v4/GPS/savegpssettings", new { Distance = 50, TimeInterval = 5, IntervalType = 1 }));
+            var saved = await Json(await client.PostAsJsonAsync("apis/v4/GPS/savegpssettings", new { Distance = 100, TimeInterval = 10, IntervalType = 2 }));
             Assert.Equal(0, Get(saved, "status").GetInt32());
 
-            var settings = await JsonAsync(await client.GetAsync("apis/v4/GPS/getgpssettings"));
+            var settings = await Json(await client.GetAsync("apis/v4/GPS/getgpssettings"));
             Assert.Equal(100, Get(settings, "distance").GetInt32());
             Assert.Equal(10, Get(settings, "timeInterval").GetInt32());
             Assert.Equal(2, Get(settings, "intervalType").GetInt32());

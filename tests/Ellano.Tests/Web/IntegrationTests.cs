@@ -2,10 +2,10 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Net.Sockets;
 using System.Text;
-using System.Text.Json;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -23,11 +23,6 @@ namespace Ellano.Tests.Web
         private readonly ProgramFixture _program;
 
         public IntegrationTests(ProgramFixture program) => _program = program;
-
-        private static async Task<JsonElement> Json(HttpResponseMessage response)
-            => JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-
-        private static JsonElement Result(JsonElement response) => JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
 
         private async Task<HttpClient> ClientAsync()
         {
@@ -70,8 +65,8 @@ namespace Ellano.Tests.Web
         /// </summary>
         private static async Task DefineAsync(HttpClient client)
         {
-            foreach (var manager in new[] { "Integrations.Managers.ProviderManager", "Integrations.Managers.IntegratorManager", "Integrations.Managers.SourceManager", "DataSources.Managers.DataApiManager" })
-                await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform." + manager + ", Ellano.Web.Server"), null);
+            await RefreshAsync(client, "Ellano.Platform.Integrations.Managers.ProviderManager", "Ellano.Platform.Integrations.Managers.IntegratorManager",
+                "Ellano.Platform.Integrations.Managers.SourceManager", "Ellano.Platform.DataSources.Managers.DataApiManager");
             var file = new MultipartFormDataContent();
             file.Add(new StringContent("<DataApi><DataApiUniqueId><StaticKey>orders_send</StaticKey></DataApiUniqueId><ApiName>Send Order</ApiName>" +
                 "<PackageName>ellano</PackageName><AppName>platform</AppName><ModuleName>orders</ModuleName><MethodName>send</MethodName>" +
@@ -108,7 +103,7 @@ namespace Ellano.Tests.Web
 
             Assert.Equal(2, response.GetProperty("status").GetInt32());
             var session = client.DefaultRequestHeaders.Authorization.Parameter;
-            var logged = new MongoClient(ProgramFixture.Mongo).GetDatabase(PlatformUtilityTests.TenantDb()).GetCollection<BsonDocument>("ellanodatasources_apilogitems")
+            var logged = new MongoClient(ProgramFixture.Mongo).GetDatabase(TenantDb()).GetCollection<BsonDocument>("ellanodatasources_apilogitems")
                 .Find(Builders<BsonDocument>.Filter.Eq("ApiName", "Default Integrator_orders_send")).ToList();
             Assert.Contains(logged, item => item["Identity"].AsString.Contains(session) && item["ExceptionMessage"] == "Internal Server Error");
         }
@@ -117,9 +112,9 @@ namespace Ellano.Tests.Web
         public async Task ARecordWrittenWithASourceNameHeaderCarriesTheSource()
         {
             var client = await ClientAsync();
-            var source = Result(await Json(await client.PostAsJsonAsync("apis/v4/ellano/platform/sources/save", new { SourceName = "Shop", Description = "Web shop" })));
-            var integrator = Result(await Json(await client.PostAsJsonAsync("apis/v4/ellano/integrations/integrator/saveintegrator", new { IntegratorName = "Shop orders", IntegratorType = 1 })));
-            var service = Result(await Json(await client.PostAsJsonAsync("apis/v4/ellano/integrations/providers/saveservice", new { ProviderId = _providerId, ServiceName = "Stock", ServiceCode = "stock_send", UniqueId = "local_stock", ServiceTypeId = 2, Url = "stock" })));
+            var source = await PostAsync(client, "ellano/platform/sources/save", new { SourceName = "Shop", Description = "Web shop" });
+            var integrator = await PostAsync(client, "ellano/integrations/integrator/saveintegrator", new { IntegratorName = "Shop orders", IntegratorType = 1 });
+            var service = await PostAsync(client, "ellano/integrations/providers/saveservice", new { ProviderId = _providerId, ServiceName = "Stock", ServiceCode = "stock_send", UniqueId = "local_stock", ServiceTypeId = 2, Url = "stock" });
             var save = new HttpRequestMessage(HttpMethod.Post, "apis/v4/ellano/integrations/integrator/saveserviceintegrator")
             {
                 Content = JsonContent.Create(new { IntegratorId = integrator.GetProperty("IntegratorId").GetInt64(), ServiceId = service.GetProperty("ServiceId").GetInt64(), DisplayText = "Shop orders" })
@@ -128,8 +123,8 @@ namespace Ellano.Tests.Web
 
             await client.SendAsync(save);
 
-            var listed = await Json(await client.GetAsync($"apis/v4/ellano/integrations/integrator/getserviceintegratorsbyintegratorid/integratorid/{integrator.GetProperty("IntegratorId").GetInt64()}"));
-            Assert.Equal(source.GetProperty("SourceId").GetInt64(), Result(listed)[0].GetProperty("SourceId").GetInt64());
+            var listed = await GetAsync(client, $"ellano/integrations/integrator/getserviceintegratorsbyintegratorid/integratorid/{integrator.GetProperty("IntegratorId").GetInt64()}");
+            Assert.Equal(source.GetProperty("SourceId").GetInt64(), listed[0].GetProperty("SourceId").GetInt64());
         }
 
         [Fact]
@@ -139,8 +134,8 @@ namespace Ellano.Tests.Web
             var (value, refGuid) = ("till-" + Guid.NewGuid().ToString("N")[..6], Guid.NewGuid().ToString("N"));
             await client.PostAsJsonAsync("apis/v4/ellano/platform/sources/savesourcesetting", new { RefGuid = refGuid, Value = value });
 
-            var all = Result(await Json(await client.GetAsync("apis/v4/ellano/platform/sources/getsourcesettings")));
-            var byRefGuid = Result(await Json(await client.GetAsync("apis/v4/ellano/platform/sources/getsourcesettings/" + refGuid)));
+            var all = await GetAsync(client, "ellano/platform/sources/getsourcesettings");
+            var byRefGuid = await GetAsync(client, "ellano/platform/sources/getsourcesettings/" + refGuid);
 
             Assert.Contains(all.EnumerateArray(), setting => setting.GetProperty("Value").GetString() == value);
             Assert.Equal(value, byRefGuid.EnumerateArray().Single().GetProperty("Value").GetString());

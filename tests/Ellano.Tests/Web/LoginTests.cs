@@ -1,7 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
-using Npgsql;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -18,14 +18,8 @@ namespace Ellano.Tests.Web
         [Fact]
         public void TheStartCreatesTheCommonDatabaseTheTemplateTenantAndItsAdmin()
         {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
-            connection.Open();
-            using var tenants = new NpgsqlCommand("select count(*) from ellanocommon_tenants", connection);
-            using var admin = new NpgsqlCommand("select count(*) from ellanocommon_users where email = @email", connection);
-            admin.Parameters.AddWithValue("email", ProgramFixture.AdminUserName);
-
-            Assert.True((long)tenants.ExecuteScalar() >= 1);
-            Assert.Equal(1L, (long)admin.ExecuteScalar());
+            Assert.True((long)Sql(CommonDb, "select count(*) from ellanocommon_tenants") >= 1);
+            Assert.Equal(1L, Sql(CommonDb, "select count(*) from ellanocommon_users where email = @email", ("email", AdminUserName)));
         }
 
         [Fact]
@@ -42,12 +36,12 @@ namespace Ellano.Tests.Web
         {
             const string Password = "Ellano@User1";
             var userName = await _program.RegisterUserAsync(Password);
-            async Task<JsonElement> LoginAsync(string password) => JsonDocument.Parse(await (await _program.Anonymous()
-                .PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password })).Content.ReadAsStringAsync()).RootElement;
+            async Task<JsonElement> LoginAsync(string password) => await Json(await _program.Anonymous()
+                .PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = userName, Password = password }));
 
             var first = await LoginAsync("Wrong@Pass1");
             Assert.NotEqual(1, first.GetProperty("status").GetInt32());
-            Assert.Equal(1, Convert.ToInt32(ProgramFixture.Sql(ProgramFixture.CommonDb, "select accessfailedcount from ellanocommon_users where email = @u", userName)));
+            Assert.Equal(1, Convert.ToInt32(Sql(CommonDb, "select accessfailedcount from ellanocommon_users where email = @u", ("u", userName))));
             Assert.Contains("2 attempts", first.GetProperty("message").GetString());
             await LoginAsync("Wrong@Pass1");
             var third = await LoginAsync("Wrong@Pass1");

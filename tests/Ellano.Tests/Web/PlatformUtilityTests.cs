@@ -1,7 +1,6 @@
-using System.Net.Http.Json;
 using System.Text.Json;
-using Npgsql;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -17,40 +16,10 @@ namespace Ellano.Tests.Web
 
         public PlatformUtilityTests(ProgramFixture program) => _program = program;
 
-        private static async Task<JsonElement> Json(HttpResponseMessage response)
-            => JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-
-        /// <summary>The admin's client, with the manager's data APIs refreshed.</summary>
-        public static async Task<HttpClient> RefreshedAsync(ProgramFixture program, string manager)
-        {
-            var client = await program.LoginAsAdminAsync();
-            var refresh = await Json(await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(manager + ", Ellano.Web.Server"), null));
-            Assert.True(refresh.GetProperty("status").GetInt32() == 0, refresh.ToString());
-            return client;
-        }
-
-        /// <summary>POSTs the body to apis/v4/{path}; a successful answer gives its result (JSON text) parsed.</summary>
-        public static async Task<JsonElement> PostAsync(HttpClient client, string path, object body, bool succeeds = true)
-        {
-            var response = await Json(await client.PostAsJsonAsync("apis/v4/" + path, body));
-            if (!succeeds) return response;
-            Assert.True(response.GetProperty("status").GetInt32() == 0, response.ToString());
-            return JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
-        }
-
-        /// <summary>The admin's tenant database (the template tenant's).</summary>
-        public static string TenantDb()
-        {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
-            connection.Open();
-            using var command = new NpgsqlCommand("select rdbconstr from ellanocommon_tenants order by tenantid limit 1", connection);
-            return new NpgsqlConnectionStringBuilder((string)command.ExecuteScalar()).Database;
-        }
-
         [Fact]
         public async Task ADevOrgAndOneOfItsModulesAreSavedAndATakenNameIsRefused()
         {
-            var client = await RefreshedAsync(_program, "Ellano.Platform.DevOrgs.Managers.DevOrgManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.DevOrgs.Managers.DevOrgManager");
             var code = "D" + Guid.NewGuid().ToString("N")[..6];
 
             var org = await PostAsync(client, "ellano/platform/devorgs/save", new { DevOrgName = "Org " + code, ShortCode = code });
@@ -71,40 +40,42 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task TheNextNumberPreviewOfASeriesOnADateIsItsCode()
         {
-            var client = await RefreshedAsync(_program, "Ellano.Platform.Series.Managers.SeriesManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Series.Managers.SeriesManager");
             var series = await PostAsync(client, "ellano/platform/apps/createseries", new
             {
                 SeriesName = "Quotes " + Guid.NewGuid(),
                 CreateSeriesFormat = new { SeriesFormat = "Q/{{YYYY}}/{{SN}}", StartingNumber = 7, NumberSize = 3, NumberPrefix = "0", FromDate = DateTime.Today.AddDays(-1), ToDate = DateTime.Today.AddDays(30) },
             });
 
-            var preview = await Json(await client.GetAsync($"apis/v4/ellano/platform/series/tempnextnumber/seriesid/{series.GetProperty("SeriesId").GetInt64()}/transactiondate/{DateTime.Today:yyyy-MM-dd}"));
+            var preview = await GetAsync(client, $"ellano/platform/series/tempnextnumber/seriesid/{series.GetProperty("SeriesId").GetInt64()}/transactiondate/{DateTime.Today:yyyy-MM-dd}");
 
-            Assert.True(preview.GetProperty("status").GetInt32() == 0, preview.ToString());
-            Assert.Equal($"Q/{DateTime.Today.Year}/007", JsonDocument.Parse(preview.GetProperty("result").GetString()).RootElement.GetProperty("SeriesCode").GetString());
+            Assert.Equal($"Q/{DateTime.Today.Year}/007", preview.GetProperty("SeriesCode").GetString());
         }
 
+        /// <summary>A log is flagged only above the threshold: at it, the next refresh's log is not.</summary>
         [Fact]
         public async Task ARefreshedConflictLogsItsCountFlaggedAboveItsThreshold()
         {
-            var client = await RefreshedAsync(_program, "Ellano.Utilities.Conflicts.Managers.ConflictManager");
-            var tag = "Conflict " + Guid.NewGuid();
-            var conflictId = Convert.ToInt64(ProgramFixture.Sql(TenantDb(),
+            var client = await _program.RefreshedAsync("Ellano.Utilities.Conflicts.Managers.ConflictManager");
+            var tag = ("u", "Conflict " + Guid.NewGuid());
+            var conflictId = Convert.ToInt64(TenantSql(
                 "with s as (insert into ellano_series (seriesname, description, statusid) values (@u, @u, 1), (@u, @u, 1) returning seriesid) " +
                 "insert into ellanoutilities_conflicts (conflictname, conflicttype, thresoldlevel, statusid, seriesid, query) " +
                 "select @u, 'Error', 1, 1, min(seriesid), 'select seriesid from ellano_series where description = ' || quote_literal(@u) from s returning conflictid", tag));
 
             var refreshed = await PostAsync(client, "ellano/platform/conflicts/refreshconflict", new { ConflictId = conflictId }, succeeds: false);
+            TenantSql("update ellanoutilities_conflicts set thresoldlevel = 2 where conflictid = " + conflictId);
+            await PostAsync(client, "ellano/platform/conflicts/refreshconflict", new { ConflictId = conflictId }, succeeds: false);
 
             Assert.Equal("Refresh Conflict Successful", refreshed.GetProperty("message").GetString());
-            Assert.Equal("2 2", ProgramFixture.Sql(TenantDb(), "select count || ' ' || statusid from ellanoutilities_conflictslog where conflictid = " + conflictId));
-            Assert.Equal(2L, ProgramFixture.Sql(TenantDb(), "select overallcount from ellanoutilities_conflicts where conflictid = " + conflictId));
+            Assert.Equal("2 2,2 1", TenantSql("select string_agg(count || ' ' || statusid, ',' order by conflictlogid) from ellanoutilities_conflictslog where conflictid = " + conflictId));
+            Assert.Equal(2L, TenantSql("select overallcount from ellanoutilities_conflicts where conflictid = " + conflictId));
         }
 
         [Fact]
         public async Task CryptoEncryptsAndDecryptsThroughAProviderRow()
         {
-            var client = await RefreshedAsync(_program, "Ellano.Platform.Crypto.Managers.CryptoManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Crypto.Managers.CryptoManager");
             await PostAsync(client, "ellano/crypto/platform/refreshcryptoproviders", new { }, succeeds: false);
             async Task<string> Crypto(string token, bool encrypt) => JsonDocument.Parse((await PostAsync(client, "ellano/crypto/platform/crypto",
                 new { token, uniqueid = "uinbase_cryptography_AESToken", secretkey = "key-1", isencrypt = encrypt.ToString() })).GetString()).RootElement.GetProperty("Result").GetString();

@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -12,7 +13,6 @@ namespace Ellano.Tests.Web
     public class PortabilityTests
     {
         private const string Portability = "apis/v4/ellano/platform/portability/";
-        private static readonly string TenantDb = ProgramFixture.TemplatePrefix + "_10001";
         private static readonly SemaphoreSlim Once = new(1, 1);
         private static long _formId, _providerId;
         private static string _childDb;
@@ -20,14 +20,14 @@ namespace Ellano.Tests.Web
 
         public PortabilityTests(ProgramFixture program) => _program = program;
 
-        private Task<HttpClient> RefreshedAsync() => DataApiTests.RefreshedAsync(_program,
+        private Task<HttpClient> RefreshedAsync() => _program.RefreshedAsync(
             "Ellano.Platform.Portability.Managers.PortabilityManager", "Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.DataSources.Managers.DataApiManager");
 
         /// <summary>Polls a query on the tenant's database until it gives a value (the jobs run in the background).</summary>
         private static async Task<object> WaitForAsync(string sql)
         {
             for (var i = 0; i < 60; i++, await Task.Delay(500))
-                if (ProgramFixture.Sql(TenantDb, sql) is { } value and not DBNull) return value;
+                if (TenantSql(sql) is { } value and not DBNull) return value;
             throw new TimeoutException(sql);
         }
 
@@ -57,11 +57,11 @@ namespace Ellano.Tests.Web
                     new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(docType), "file", "j7_stock.xml" } });
                 Assert.True(imported.IsSuccessStatusCode, await imported.Content.ReadAsStringAsync());
                 // The form belongs to an app (its doc type is linked to the app on save).
-                ProgramFixture.Sql(TenantDb, "insert into ellano_installedapps (apptitle, uniqueid) values ('J7 Stock', 'j7_app')");
+                TenantSql("insert into ellano_installedapps (apptitle, uniqueid) values ('J7 Stock', 'j7_app')");
                 var owner = await TenantTests.RegisterTenantAsync(_program);
-                var child = Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
-                ProgramFixture.Sql(ProgramFixture.CommonDb, $"update ellanocommon_connectedtenants set parenttenantid = (select min(tenantid) from ellanocommon_tenants) where childtenantid = {child}");
-                _childDb = new Npgsql.NpgsqlConnectionStringBuilder((string)ProgramFixture.Sql(ProgramFixture.CommonDb, $"select rdbconstr from ellanocommon_tenants where tenantid = {child}")).Database;
+                var child = Convert.ToInt64(Sql(CommonDb, "select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", ("u", owner)));
+                Sql(CommonDb, $"update ellanocommon_connectedtenants set parenttenantid = (select min(tenantid) from ellanocommon_tenants) where childtenantid = {child}");
+                _childDb = TenantDb(child);
                 var property = "<FormPropertyExport><FormUniqueId>j7_stock_form</FormUniqueId><DocPropertyUniqueId>{0}</DocPropertyUniqueId><DoctypeUniqueId>j7_stock</DoctypeUniqueId>" +
                     "<RowIndex>{1}</RowIndex><LabelName>{0}</LabelName><FormPropertyName>{0}</FormPropertyName><PropertyType>0</PropertyType><ControlUniqueId>Ellano_Platform_Forms_Forms_Control_{2}</ControlUniqueId><IsRequired>{3}</IsRequired></FormPropertyExport>";
                 var control = "<ControlExport><ControlName>{0}</ControlName><ControlUniqueId>Ellano_Platform_Forms_Forms_Control_{0}</ControlUniqueId><InstalledAppUniquids /></ControlExport>";
@@ -88,16 +88,14 @@ namespace Ellano.Tests.Web
             try
             {
                 if (_providerId != 0) return _providerId;
-                long Property(string name) => Convert.ToInt64(ProgramFixture.Sql(TenantDb, $"select formpropertyid from ellanoforms_formproperties where formid = {formId} and formpropertyname = '{name}'"));
+                long Property(string name) => Convert.ToInt64(TenantSql($"select formpropertyid from ellanoforms_formproperties where formid = {formId} and formpropertyname = '{name}'"));
                 var saved = await client.PostAsJsonAsync(Portability + "save", new
                 {
                     PortabilityProviderName = "J7 Stock", UniqueId = "j7_stock_import", ExecutionTypeId = 3,
                     ConnectedForms = new[] { new { FormId = formId, Index = 0 } },
                     ImportColumns = new[] { new { ColumnName = "Item", FormId = formId, FormPropertyId = Property("item") }, new { ColumnName = "Shelf", FormId = formId, FormPropertyId = Property("shelf") } },
                 });
-                var (status, result, body) = await DataApiTests.ReadAsync(saved);
-                Assert.True(status == 0, body);
-                return _providerId = result.GetProperty("PortabilityProviderId").GetInt64();
+                return _providerId = Result(await Json(saved)).GetProperty("PortabilityProviderId").GetInt64();
             }
             finally { Once.Release(); }
         }
@@ -124,10 +122,10 @@ namespace Ellano.Tests.Web
             await ImportAsync(client, "bad.csv", "Item,Shelf\n,Z9\nCup,D4\n", id);
 
             var importId = await WaitForAsync("select importid from ellanoportable_imports where importfilepath like '%/bad.csv' and importstatusid = 4");
-            Assert.Equal(1, ProgramFixture.Sql(TenantDb, $"select errorcount from ellanoportable_imports where importid = {importId}"));
-            Assert.Equal("Cup D4", ProgramFixture.Sql(TenantDb, "select string_agg(item || ' ' || shelf, ',') from j7_stock where shelf in ('Z9', 'D4')"));
-            var (_, logs, _) = await DataApiTests.ReadAsync(await client.GetAsync($"apis/v4/ellano/platform/dataapis/getapilogitems/refid/{importId}/page/0/rows/10"));
-            var (_, log, _) = await DataApiTests.ReadAsync(await client.GetAsync("apis/v4/ellano/platform/dataapis/getapilogitem/" + logs[0].GetProperty("ApiLogItemId").GetString()));
+            Assert.Equal(1, TenantSql($"select errorcount from ellanoportable_imports where importid = {importId}"));
+            Assert.Equal("Cup D4", TenantSql("select string_agg(item || ' ' || shelf, ',') from j7_stock where shelf in ('Z9', 'D4')"));
+            var logs = await GetAsync(client, $"ellano/platform/dataapis/getapilogitems/refid/{importId}/page/0/rows/10");
+            var log = await GetAsync(client, "ellano/platform/dataapis/getapilogitem/" + logs[0].GetProperty("ApiLogItemId").GetString());
             Assert.Equal("RowId 1 --item is Required", log.GetProperty("ExceptionMessage").GetString());
         }
 
@@ -137,7 +135,7 @@ namespace Ellano.Tests.Web
             var client = await RefreshedAsync();
             var id = await StockProviderAsync(client);
 
-            var (_, file, _) = await DataApiTests.ReadAsync(await client.GetAsync(Portability + "export/" + id));
+            var file = Result(await Json(await client.GetAsync(Portability + "export/" + id)));
 
             Assert.Equal("J7 Stock", file.GetProperty("FileName").GetString());
             Assert.Equal("Item,Shelf", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(file.GetProperty("FileData").GetString())).Trim());
@@ -150,10 +148,10 @@ namespace Ellano.Tests.Web
 
             var formId = await StockFormAsync(client);
 
-            Assert.Equal(3L, ProgramFixture.Sql(TenantDb, $"select count(*) from ellanoforms_formproperties where formid = {formId} and docpropertyid <> 0"));
+            Assert.Equal(3L, TenantSql($"select count(*) from ellanoforms_formproperties where formid = {formId} and docpropertyid <> 0"));
             const string childProperties = "select nullif(count(*), 0) from ellanoforms_formproperties p join ellanoforms_forms f on f.formid = p.formid where f.formuniqueid = 'j7_stock_form' and p.docpropertyid <> 0";
-            for (var i = 0; i < 60 && ProgramFixture.Sql(_childDb, childProperties) is DBNull; i++) await Task.Delay(500);
-            Assert.Equal(3L, ProgramFixture.Sql(_childDb, childProperties));
+            for (var i = 0; i < 60 && Sql(_childDb, childProperties) is DBNull; i++) await Task.Delay(500);
+            Assert.Equal(3L, Sql(_childDb, childProperties));
         }
 
         [Fact]
@@ -161,11 +159,10 @@ namespace Ellano.Tests.Web
         {
             var client = await _program.LoginAsAdminAsync();
 
-            var response = await client.PostAsync("Account/Import/form", new StringContent(""));
+            var json = await Json(await client.PostAsync("Account/Import/form", new StringContent("")));
 
-            using var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync());
-            Assert.Equal("417", json.RootElement.GetProperty("code").GetString());
-            Assert.Equal("File Not Found", json.RootElement.GetProperty("message").GetString());
+            Assert.Equal("417", json.GetProperty("code").GetString());
+            Assert.Equal("File Not Found", json.GetProperty("message").GetString());
         }
 
         /// <summary>
@@ -176,8 +173,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task TheDataImportTakesACsvForAProviderWithForms()
         {
-            var client = await _program.LoginAsAdminAsync();
-            await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform.Portability.Managers.PortabilityManager, Ellano.Web.Server"), null);
+            var client = await _program.RefreshedAsync("Ellano.Platform.Portability.Managers.PortabilityManager");
 
             var workbook = await ImportAsync(client, "stock.xlsx");
             var csv = await ImportAsync(client, "stock.csv");
@@ -195,7 +191,7 @@ namespace Ellano.Tests.Web
         {
             var client = await _program.LoginAsAdminAsync();
             const string color = "select controlname from ellanoforms_controls where controluniqueid = 'Ellano_Company_Forms_Forms_Control_Color'";
-            ProgramFixture.Sql(TenantDb, "delete from ellanoforms_controls where controluniqueid = 'Ellano_Company_Forms_Forms_Control_Color'");
+            TenantSql("delete from ellanoforms_controls where controluniqueid = 'Ellano_Company_Forms_Forms_Control_Color'");
 
             var refresh = await client.GetFromJsonAsync<JsonElement>("Account/Refresh/Controls");
             var unknown = await client.GetFromJsonAsync<JsonElement>("Account/Refresh/j7");
@@ -209,8 +205,7 @@ namespace Ellano.Tests.Web
         {
             var file = new MultipartFormDataContent();
             file.Add(new StringContent(csv), "file", fileName);
-            var response = await client.PostAsync(Portability + $"import/id/{id}/dateformat/dd@MM@yyyy", file);
-            return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+            return await Json(await client.PostAsync(Portability + $"import/id/{id}/dateformat/dd@MM@yyyy", file));
         }
     }
 }

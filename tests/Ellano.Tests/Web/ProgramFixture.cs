@@ -98,39 +98,92 @@ namespace Ellano.Tests.Web
             LogManager.Instance.Initialize(new LogFormatter(), new List<ILogWriter> { DependencyConfig.Resolve<ILogWriter>("common") }, new List<ILogFilter>());
         }
 
-        /// <summary>Runs SQL in a database (@u: the value given); returns the first value.</summary>
-        public static object Sql(string database, string sql, string userName = null)
+        /// <summary>Runs SQL in a database with the named values (@name); returns the first value.</summary>
+        public static object Sql(string database, string sql, params (string Name, object Value)[] values)
         {
             using var connection = new NpgsqlConnection(string.Format(Postgres, database));
             connection.Open();
             using var command = new NpgsqlCommand(sql, connection);
-            if (userName != null) command.Parameters.AddWithValue("u", userName);
+            foreach (var (name, value) in values) command.Parameters.AddWithValue(name, value);
             return command.ExecuteScalar();
         }
 
+        /// <summary>A tenant's database; by default the template tenant's (the first, the admin's).</summary>
+        public static string TenantDb(long tenantId = 0) => new NpgsqlConnectionStringBuilder((string)Sql(CommonDb,
+            "select rdbconstr from ellanocommon_tenants where tenantid = @t or @t = 0 order by tenantid limit 1", ("t", tenantId))).Database;
+
+        /// <summary>Runs SQL in the template tenant's database.</summary>
+        public static object TenantSql(string sql, params (string Name, object Value)[] values) => Sql(TenantDb(), sql, values);
+
         /// <summary>
-        /// A contact of the template tenant (its user and CRM contact rows, as the tenant's apps make
-        /// them) registers for login: POST Account/RegisterUser under its EllanoId. Returns its e-mail.
+        /// A user of the template tenant with its CRM contact, e-mail and number, as the tenant's apps
+        /// make them (no route does); its user id.
+        /// </summary>
+        public static long Contact(string ellanoId, string email, string phone = null) => Convert.ToInt64(TenantSql(
+            "with u as (insert into ellanocmn_users (username, emailaddress, phonenumber, ellanoid, defaulttenantid, statusid, tenantid) " +
+            "values ('Test User', @e, @p, @id, @t, 1, @t) returning userid, username), " +
+            "c as (insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u returning contactid), " +
+            "m as (insert into galmeliocrm_contactemails (contactid, emailaddress) select contactid, @e from c) " +
+            "insert into galmeliocrm_contactnumbers (contactid, phonenumber) select contactid, @p from c returning contactid",
+            ("e", email), ("p", phone ?? "9" + Random.Shared.NextInt64(100000000, 999999999)), ("id", ellanoId),
+            ("t", Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")))));
+
+        /// <summary>
+        /// A contact of the template tenant registers for login: POST Account/RegisterUser under its
+        /// EllanoId. Returns its e-mail.
         /// </summary>
         public async Task<string> RegisterUserAsync(string password)
         {
-            var tenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants"));
-            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql(CommonDb, $"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
             var ellanoId = Guid.NewGuid().ToString();
             var email = "u" + ellanoId[..8] + "@tenant.example";
-            Sql(tenantDb, "with u as (insert into ellanocmn_users (username, emailaddress, ellanoid, defaulttenantid, statusid, tenantid) " +
-                $"values ('Test User', @u, '{ellanoId}', {tenantId}, 1, {tenantId}) returning userid, username) " +
-                "insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u", email);
-            var response = await Anonymous().PostAsJsonAsync("Account/RegisterUser", new
+            Contact(ellanoId, email);
+            var registered = await Json(await Anonymous().PostAsJsonAsync("Account/RegisterUser", new
             {
-                UserName = ellanoId, Email = email, Password = password, FirstName = "Test", LastName = "User", TenantId = tenantId,
+                UserName = ellanoId, Email = email, Password = password, FirstName = "Test", LastName = "User",
+                TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")),
                 ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999),
-            });
-            var body = await response.Content.ReadAsStringAsync();
-            using var json = JsonDocument.Parse(body);
-            if (json.RootElement.GetProperty("status").GetInt32() != 0)
-                throw new InvalidOperationException("Registration failed: " + body);
+            }));
+            Assert.True(registered.GetProperty("status").GetInt32() == 0, registered.ToString());
             return email;
+        }
+
+        /// <summary>Fills the tenant's data API registry from the named managers (POST DataApi/RefreshDataApis/{type}), asserting each registers all its methods.</summary>
+        public static async Task RefreshAsync(HttpClient client, params string[] managers)
+        {
+            foreach (var manager in managers)
+            {
+                var refresh = await Json(await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(manager + ", Ellano.Web.Server"), null));
+                Assert.True(refresh.GetProperty("status").GetInt32() == 0, refresh.ToString());
+            }
+        }
+
+        /// <summary>The admin's client, with the named managers' data APIs refreshed.</summary>
+        public async Task<HttpClient> RefreshedAsync(params string[] managers)
+        {
+            var client = await LoginAsAdminAsync();
+            await RefreshAsync(client, managers);
+            return client;
+        }
+
+        /// <summary>A response's JSON body.</summary>
+        public static async Task<JsonElement> Json(HttpResponseMessage response) => JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+
+        /// <summary>An answer's result, asserting success; the generic route gives it as JSON text, parsed here.</summary>
+        public static JsonElement Result(JsonElement response)
+        {
+            Assert.True(response.GetProperty("status").GetInt32() == 0, response.ToString());
+            var result = response.GetProperty("result");
+            return result.ValueKind == JsonValueKind.String && result.GetString() != "" ? JsonDocument.Parse(result.GetString()).RootElement : result;
+        }
+
+        /// <summary>GETs apis/v4/{path}; its result, asserting success.</summary>
+        public static async Task<JsonElement> GetAsync(HttpClient client, string path) => Result(await Json(await client.GetAsync("apis/v4/" + path)));
+
+        /// <summary>POSTs the body to apis/v4/{path}; its result, asserting success, or else the answer.</summary>
+        public static async Task<JsonElement> PostAsync(HttpClient client, string path, object body, bool succeeds = true)
+        {
+            var response = await Json(await client.PostAsJsonAsync("apis/v4/" + path, body));
+            return succeeds ? Result(response) : response;
         }
 
         public HttpClient Anonymous()

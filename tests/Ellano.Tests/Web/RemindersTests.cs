@@ -3,8 +3,8 @@ using System.Text.Json;
 using Ellano.Configurations;
 using Microsoft.AspNetCore.Http.Connections;
 using Microsoft.AspNetCore.SignalR.Client;
-using Npgsql;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -19,12 +19,6 @@ namespace Ellano.Tests.Web
 
         public RemindersTests(ProgramFixture program) => _program = program;
 
-        private static async Task<JsonElement> Json(HttpResponseMessage response)
-            => JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-
-        private static async Task<JsonElement> Refresh(HttpClient client, string type)
-            => await Json(await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(type + ", Ellano.Web.Server"), null));
-
         /// <summary>The admin's client, with the ReminderManager refreshed, and the admin's session.</summary>
         private async Task<(HttpClient Client, JsonElement Session)> AdminAsync()
         {
@@ -32,24 +26,8 @@ namespace Ellano.Tests.Web
             var login = await Json(await client.PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = ProgramFixture.AdminUserName, Password = ProgramFixture.AdminPassword }));
             var session = login.GetProperty("currentSession");
             client.DefaultRequestHeaders.Authorization = new("Bearer", session.GetProperty("sessionId").GetString());
-            await Refresh(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
+            await RefreshAsync(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
             return (client, session);
-        }
-
-        /// <summary>Runs SQL in a tenant's database (@t: the tenant id, @v: the value given); returns the first value.</summary>
-        private static long TenantSql(string sql, long tenantId, string value = "")
-        {
-            using var common = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
-            common.Open();
-            using var tenant = new NpgsqlCommand("select rdbconstr from ellanocommon_tenants where tenantid = @t", common);
-            tenant.Parameters.AddWithValue("t", tenantId);
-            var database = new NpgsqlConnectionStringBuilder((string)tenant.ExecuteScalar()).Database;
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, database));
-            connection.Open();
-            using var command = new NpgsqlCommand(sql, connection);
-            command.Parameters.AddWithValue("t", tenantId);
-            command.Parameters.AddWithValue("v", value);
-            return Convert.ToInt64(command.ExecuteScalar());
         }
 
         private static async Task<long> UnreadAsync(HttpClient client)
@@ -60,16 +38,6 @@ namespace Ellano.Tests.Web
 
         private static async Task<JsonElement> SendAsync(HttpClient client, long toUserId, string subject)
             => await Json(await client.PostAsJsonAsync(Reminders + "sendreminder", new { ToUserId = toUserId, Subject = subject, Message = "<b>Call the customer</b>", ReminderTypeId = 6 }));
-
-        [Fact]
-        public async Task AnUnknownManagerIsNotFound()
-        {
-            var client = await _program.LoginAsAdminAsync();
-
-            var refresh = await Refresh(client, "Ellano.Platform.Reminders.Managers.NoSuchManager");
-
-            Assert.Equal(2, refresh.GetProperty("status").GetInt32());
-        }
 
         [Fact]
         public async Task ASentReminderRaisesTheUnreadCountUntilItIsMarkedRead()
@@ -113,19 +81,17 @@ namespace Ellano.Tests.Web
         public async Task AnInstantReminderIsSavedAsDraftAndOnceActiveReachesItsReportsUser()
         {
             var (client, session) = await AdminAsync();
-            await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
-            await Refresh(client, "Ellano.Platform.Automation.Managers.RuleManager");
+            await RefreshAsync(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
             var report = await ReportTests.InstantRemindersReportAsync(client);
-            await client.PostAsJsonAsync("apis/v4/ellano/notificationrule/platform/RefreshNotificationProviders", new { });
-            var actions = await Json(await client.GetAsync("apis/v4/ellano/notificationrule/platform/getactions"));
-            var action = JsonDocument.Parse(actions.GetProperty("result").GetString()).RootElement.EnumerateArray().First(a => a.GetProperty("ActionName").GetString() == "Send Notification");
+            await AutomationTests.RefreshActionsAsync(_program);
+            var action = (await GetAsync(client, "ellano/notificationrule/platform/getactions")).EnumerateArray().First(a => a.GetProperty("ActionName").GetString() == "Send Notification");
             var app = TenantSql("with a as (insert into ellano_installedapps default values returning installedappid), s as (insert into ellano_stagestatus default values returning stagestatusid) " +
                 "insert into ellano_stages (stagename, installedappid, stagestatusid, tenantid, statusid) select n, installedappid, stagestatusid, @t, 1 from a, s, unnest(array['Draft', 'Active', 'InProgress', 'Completed']) n returning installedappid",
-                session.GetProperty("tenantId").GetInt64());
+                ("t", session.GetProperty("tenantId").GetInt64()));
             var subject = "Renewals " + Guid.NewGuid();
             var reminder = new Dictionary<string, object> { ["Subject"] = subject, ["Body"] = "Your plan renews soon", ["ReportId"] = report, ["InstalledAppId"] = app, ["ActionId"] = action.GetProperty("ActionId").GetInt64(), ["Users"] = "|createdby|", ["String4"] = "6", ["ReminderFilters"] = Array.Empty<object>(), ["DefaultReminderReport"] = new { } };
 
-            var saved = JsonDocument.Parse((await Json(await client.PostAsJsonAsync(Instant + "saveinstantreminder", reminder))).GetProperty("result").GetString()).RootElement;
+            var saved = Result(await Json(await client.PostAsJsonAsync(Instant + "saveinstantreminder", reminder)));
             reminder["InstantReminderId"] = saved.GetProperty("InstantReminderId").GetInt64();
             reminder["ReminderStatus"] = 2;
             await client.PostAsJsonAsync(Instant + "sendinstantreminder", reminder);
@@ -160,16 +126,10 @@ namespace Ellano.Tests.Web
         {
             if (_otherTenant != 0) return _otherTenant;
             await AutomationTests.RefreshActionsAsync(_program);
-            foreach (var manager in new[] { "Ellano.Platform.DataSources.Managers.DataListManager", "Ellano.Platform.Analytics.Managers.ReportManager" })
-                await Refresh(client, manager);
-            foreach (var refresh in new[] { "datasources/refreshdatalists", "analytics/refreshreports" })
-            {
-                var refreshed = await Json(await client.PostAsJsonAsync("apis/v4/ellano/platform/" + refresh, new { }));
-                Assert.True(refreshed.GetProperty("status").GetInt32() == 0, refreshed.ToString());
-            }
+            await ReportTests.InstantRemindersReportAsync(client);
             var owner = await TenantTests.RegisterTenantAsync(_program);
-            return _otherTenant = Convert.ToInt64(ProgramFixture.Sql(ProgramFixture.CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
-                "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", owner));
+            return _otherTenant = Convert.ToInt64(Sql(CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
+                "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", ("u", owner)));
         }
 
         /// <summary>
@@ -180,17 +140,17 @@ namespace Ellano.Tests.Web
         public async Task AnInstantReminderSentToAllTenantsIsActivatedInTheOtherTenant()
         {
             var (client, session) = await AdminAsync();
-            await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
+            await RefreshAsync(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
             var other = await OtherTenantAsync(client);
-            var refGuid = Guid.NewGuid().ToString();
-            TenantSql(Copy, session.GetProperty("tenantId").GetInt64(), refGuid);
-            TenantSql(Copy, other, refGuid);
+            var (tenant, refGuid) = (session.GetProperty("tenantId").GetInt64(), Guid.NewGuid().ToString());
+            Sql(TenantDb(tenant), Copy, ("t", tenant), ("v", refGuid));
+            Sql(TenantDb(other), Copy, ("t", other), ("v", refGuid));
 
             await client.PostAsync(Instant + "SendInstantReminderToAllTenants/RefGuid/" + refGuid, null);
 
             const string Status = "select reminderstatus from ellanocommunications_instantreminders where refguid = @v";
-            Assert.Equal(2, TenantSql(Status, other, refGuid));
-            Assert.Equal(1, TenantSql(Status, session.GetProperty("tenantId").GetInt64(), refGuid));
+            Assert.Equal(2L, Convert.ToInt64(Sql(TenantDb(other), Status, ("v", refGuid))));
+            Assert.Equal(1L, Convert.ToInt64(Sql(TenantDb(tenant), Status, ("v", refGuid))));
         }
 
         /// <summary>
@@ -201,16 +161,16 @@ namespace Ellano.Tests.Web
         public async Task AnExportedInstantReminderIsImportedIntoTheOtherTenant()
         {
             var (client, session) = await AdminAsync();
-            await Refresh(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
+            await RefreshAsync(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
             var other = await OtherTenantAsync(client);
-            var refGuid = Guid.NewGuid().ToString();
-            var id = TenantSql(Copy, session.GetProperty("tenantId").GetInt64(), refGuid);
+            var (tenant, refGuid) = (session.GetProperty("tenantId").GetInt64(), Guid.NewGuid().ToString());
+            var id = Sql(TenantDb(tenant), Copy, ("t", tenant), ("v", refGuid));
             var xml = (await Json(await client.GetAsync(Instant + "ExportInstantReminder/InstantReminderId/" + id))).GetProperty("result").GetString();
 
             var imported = await Json(await client.PostAsync(Instant + "ImportToAllTenants/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", "reminders.xml" } }));
 
             Assert.True(imported.GetProperty("status").GetInt32() == 0, imported.ToString());
-            Assert.Equal(1, TenantSql("select count(*) from ellanocommunications_instantreminders where subject = 'Renewals ' || @v and reminderstatus = 1", other, refGuid));
+            Assert.Equal(1L, Sql(TenantDb(other), "select count(*) from ellanocommunications_instantreminders where subject = 'Renewals ' || @v and reminderstatus = 1", ("v", refGuid)));
         }
 
         /// <summary>

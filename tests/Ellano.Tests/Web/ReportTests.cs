@@ -1,7 +1,10 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using System.Xml.Linq;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -18,12 +21,6 @@ namespace Ellano.Tests.Web
         private const string Analytics = "apis/ellano/platform/analytics/";
         private const string V4Analytics = "apis/v4/ellano/platform/analytics/";
         private const string InstantRemindersReport = "Ellano_CustomerSuccess_Communications_Reminders_AppReport_InstantReminders";
-
-        private static async Task<JsonElement> JsonAsync(HttpResponseMessage response) =>
-            JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-
-        private static async Task RegisterAsync(HttpClient client, string manager) =>
-            await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(manager + ", Ellano.Web.Server"), null);
 
         private static Task<long> _instantRemindersReport;
 
@@ -42,31 +39,22 @@ namespace Ellano.Tests.Web
 
         private static async Task<long> RefreshReportsAsync(HttpClient client)
         {
-            await RegisterAsync(client, "Ellano.Platform.DataSources.Managers.DataListManager");
-            await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ReportManager");
-            await RegisterAsync(client, "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager");
-            await RegisterAsync(client, "Ellano.Platform.Reminders.Managers.ReminderManager");
+            await RefreshAsync(client, "Ellano.Platform.DataSources.Managers.DataListManager", "Ellano.Platform.Analytics.Managers.ReportManager",
+                "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager", "Ellano.Platform.Reminders.Managers.ReminderManager");
             foreach (var refresh in new[] { "datasources/refreshdatalists", "analytics/refreshreports" })
-            {
-                var refreshed = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/" + refresh, new { }));
-                Assert.True(refreshed.GetProperty("status").GetInt32() == 0, refreshed.ToString());
-            }
-            var reports = await JsonAsync(await client.GetAsync(Analytics + "getallreports"));
+                Assert.Equal(0, (await PostAsync(client, "ellano/platform/" + refresh, new { }, succeeds: false)).GetProperty("status").GetInt32());
+            var reports = await Json(await client.GetAsync(Analytics + "getallreports"));
             var report = reports.GetProperty("result").EnumerateArray().First(r => r.GetProperty("uniqueId").GetString() == InstantRemindersReport);
             return report.GetProperty("reportId").GetInt64();
         }
 
-        private static async Task SaveInstantReminderAsync(HttpClient client, long reportId, string subject)
-        {
-            var saved = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/instantreminders/platform/saveinstantreminder",
-                new { Subject = subject, Body = subject, String1 = subject, ReportId = reportId, ReminderFilters = new object[0], DefaultReminderReport = new { IsDefault = false } }));
-            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
-        }
+        private static Task SaveInstantReminderAsync(HttpClient client, long reportId, string subject) => PostAsync(client, "ellano/instantreminders/platform/saveinstantreminder",
+            new { Subject = subject, Body = subject, String1 = subject, ReportId = reportId, ReminderFilters = new object[0], DefaultReminderReport = new { IsDefault = false } });
 
         /// <summary>reportinfo's rows (ReportJsonData's Data) or its answer when it has none.</summary>
         private static async Task<JsonElement> ReportRowsAsync(HttpClient client, object viewer)
         {
-            var info = await JsonAsync(await client.PostAsJsonAsync(Analytics + "reportinfo", viewer));
+            var info = await Json(await client.PostAsJsonAsync(Analytics + "reportinfo", viewer));
             var result = info.GetProperty("result").GetString();
             if (string.IsNullOrEmpty(result)) return info;
             var data = JsonDocument.Parse(result).RootElement.GetProperty("ReportJsonData").GetProperty("Result").GetProperty("Data").GetString();
@@ -74,20 +62,9 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
-        public async Task TheAdminGetsTheReportsList()
-        {
-            var client = await _program.LoginAsAdminAsync();
-
-            var json = await JsonAsync(await client.GetAsync("apis/ellano/platform/analytics/getallreports"));
-
-            Assert.Equal(0, json.GetProperty("status").GetInt32());
-            Assert.Equal(JsonValueKind.Array, json.GetProperty("result").ValueKind);
-        }
-
-        [Fact]
         public async Task AnAnonymousCallerIsRefusedTheReportsList()
         {
-            var json = await JsonAsync(await _program.Anonymous().GetAsync("apis/ellano/platform/analytics/getallreports"));
+            var json = await Json(await _program.Anonymous().GetAsync("apis/ellano/platform/analytics/getallreports"));
 
             Assert.Equal("401", json.GetProperty("code").GetString());
             Assert.Equal(JsonValueKind.Null, json.GetProperty("result").ValueKind);
@@ -98,7 +75,7 @@ namespace Ellano.Tests.Web
         {
             var (client, reportId) = await InstantRemindersReportAsync();
 
-            var report = (await JsonAsync(await client.GetAsync(Analytics + "report/" + reportId))).GetProperty("result");
+            var report = (await Json(await client.GetAsync(Analytics + "report/" + reportId))).GetProperty("result");
 
             Assert.Equal("InstantReminder", report.GetProperty("dataListName").GetString());
             Assert.Contains(report.GetProperty("reportColumns").EnumerateArray(), c => c.GetProperty("aliasName").GetString() == "subject");
@@ -130,11 +107,11 @@ namespace Ellano.Tests.Web
         public async Task AReportDataApiGivesTheRowsItsStaticFilterSelectsByTheUrlParameter()
         {
             var (client, reportId) = await InstantRemindersReportAsync();
-            await RegisterAsync(client, "Ellano.Platform.DataSources.Managers.DataApiManager");
+            await RefreshAsync(client, "Ellano.Platform.DataSources.Managers.DataApiManager");
             var tag = Guid.NewGuid().ToString("N")[..8];
             await SaveInstantReminderAsync(client, reportId, "A " + tag);
             await SaveInstantReminderAsync(client, reportId, "B " + tag);
-            var saved = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/dataapis/savedataapi", new
+            var saved = await Json(await client.PostAsJsonAsync("apis/v4/ellano/platform/dataapis/savedataapi", new
             {
                 ApiName = "Reminders " + tag, UniqueId = "reminders_" + tag, PackageName = "ellano", AppName = "reminders", ModuleName = "reports", MethodName = "bysubject" + tag,
                 RequestTypeId = 2, ExecutionTypeId = 2, ApiTypeId = 1, IdValue = reportId.ToString(), StaticFilter = "subject = '{subject}'",
@@ -142,7 +119,7 @@ namespace Ellano.Tests.Web
             }));
             Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
 
-            var rows = await JsonAsync(await client.GetAsync($"apis/v4/ellano/reminders/reports/bysubject{tag}/subject/" + Uri.EscapeDataString("A " + tag)));
+            var rows = await Json(await client.GetAsync($"apis/v4/ellano/reminders/reports/bysubject{tag}/subject/" + Uri.EscapeDataString("A " + tag)));
 
             Assert.True(rows.GetProperty("status").GetInt32() == 0, rows.ToString());
             Assert.Contains("A " + tag, rows.GetProperty("result").GetString());
@@ -168,7 +145,7 @@ namespace Ellano.Tests.Web
             var subject = "Exported figures " + Guid.NewGuid();
             await SaveInstantReminderAsync(client, reportId, subject);
 
-            var started = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile", new { ReportId = reportId }));
+            var started = await Json(await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile", new { ReportId = reportId }));
             var csv = await ExportedFileAsync(client, ".csv", path => File.ReadAllText(path).Contains(subject));
 
             Assert.Equal(0, started.GetProperty("status").GetInt32());
@@ -184,7 +161,7 @@ namespace Ellano.Tests.Web
             for (var i = 0; i < 50; i++)
             {
                 await Task.Delay(200);
-                var reminders = await JsonAsync(await client.GetAsync("apis/v4/ellano/reminders/platform/getunreadreminders/ReminderType/10/PageSize/50"));
+                var reminders = await Json(await client.GetAsync("apis/v4/ellano/reminders/platform/getunreadreminders/ReminderType/10/PageSize/50"));
                 if (reminders.GetProperty("status").GetInt32() != 0) continue;
                 var file = JsonDocument.Parse(reminders.GetProperty("result").GetString()).RootElement.EnumerateArray()
                     .Select(r => r.GetProperty("ReminderUrl").GetString() ?? "").Where(url => url.EndsWith(extension))
@@ -198,14 +175,22 @@ namespace Ellano.Tests.Web
             return null;
         }
 
+        /// <summary>The strings the PDF's pages show, in the order their content streams draw them.</summary>
+        private static List<string> PdfStrings(string path)
+        {
+            using var document = PdfSharp.Pdf.IO.PdfReader.Open(path, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import);
+            return document.Pages.Cast<PdfSharp.Pdf.PdfPage>().SelectMany(p => ContentReader.ReadContent(p).OfType<COperator>())
+                .Where(o => o.OpCode.Name == "Tj").Select(o => ((CString)o.Operands[0]).Value).ToList();
+        }
+
         /// <summary>A saved reminder's text and a print template view over the report that prints it per row.</summary>
         private async Task<(HttpClient Client, long ReportId, string Subject, long ViewerId)> PrintTemplateAsync()
         {
             var (client, reportId) = await InstantRemindersReportAsync();
-            await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager");
+            await RefreshAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager");
             var subject = "Printed-" + Guid.NewGuid().ToString("N");
             await SaveInstantReminderAsync(client, reportId, subject);
-            var template = await JsonAsync(await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/templateview", new
+            var template = await Json(await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/templateview", new
             {
                 ReportId = reportId,
                 TemplateName = "Reminders print " + Guid.NewGuid(),
@@ -224,13 +209,13 @@ namespace Ellano.Tests.Web
 
             await client.PostAsJsonAsync("apis/v4/ellano/platform/analytics/downloadreportlargefile",
                 new { ReportId = reportId, ViewerId = viewerId, IsPdf = true, FromDate = "2026/01/01", ToDate = "2026/12/31" });
-            var link = await ExportedFileAsync(client, ".pdf", path => Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(path).Contains(subject));
+            var link = await ExportedFileAsync(client, ".pdf", path => PdfStrings(path).Contains(subject));
             var downloaded = await client.GetAsync(link);
 
             Assert.True(downloaded.IsSuccessStatusCode, link);
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(await downloaded.Content.ReadAsByteArrayAsync(), 0, 4));
             // The header with the template's name (its first line) for {{title}}, the rows, then the footer.
-            var strings = Ellano.Tests.Helpers.DocumentHelperTests.PdfStrings(Path.Combine("wwwroot", link.TrimStart('/')));
+            var strings = PdfStrings(Path.Combine("wwwroot", link.TrimStart('/')));
             Assert.Equal(("Reminders print", "End"), (strings[0], strings[^1]));
         }
 
@@ -250,10 +235,10 @@ namespace Ellano.Tests.Web
         private static async Task<string> UserDefinedCopyAsync(HttpClient client, long reportId, bool viewAll = false)
         {
             var name = "Copy" + Guid.NewGuid().ToString("N")[..8];
-            var columns = (await JsonAsync(await client.GetAsync(Analytics + "report/" + reportId))).GetProperty("result").GetProperty("reportColumns");
-            var copied = await JsonAsync(await client.PostAsJsonAsync(V4Analytics + "duplicatereport", new { ReportId = reportId, ReportName = name, ReportColumns = columns, ViewAll = viewAll }));
+            var columns = (await Json(await client.GetAsync(Analytics + "report/" + reportId))).GetProperty("result").GetProperty("reportColumns");
+            var copied = await Json(await client.PostAsJsonAsync(V4Analytics + "duplicatereport", new { ReportId = reportId, ReportName = name, ReportColumns = columns, ViewAll = viewAll }));
             Assert.True(copied.GetProperty("status").GetInt32() == 0, copied.ToString());
-            ProgramFixture.Sql(PlatformUtilityTests.TenantDb(), "update ellanoanalytics_reports set isinternalreport = false where reportname = @u", name);
+            TenantSql("update ellanoanalytics_reports set isinternalreport = false where reportname = @u", ("u", name));
             return name;
         }
 
@@ -263,7 +248,7 @@ namespace Ellano.Tests.Web
             var (client, reportId) = await InstantRemindersReportAsync();
             var name = await UserDefinedCopyAsync(client, reportId);
 
-            var export = (await JsonAsync(await client.GetAsync(Analytics + "export/userdefinedreports"))).GetProperty("result").GetString();
+            var export = (await Json(await client.GetAsync(Analytics + "export/userdefinedreports"))).GetProperty("result").GetString();
 
             Assert.Contains("<ReportName>" + name + "</ReportName>", export);
             Assert.DoesNotContain(InstantRemindersReport + "<", export);
@@ -276,7 +261,7 @@ namespace Ellano.Tests.Web
             var open = await UserDefinedCopyAsync(admin, reportId, viewAll: true);
             var closed = await UserDefinedCopyAsync(admin, reportId);
             var user = await _program.LoginAsync(await _program.RegisterUserAsync(ProgramFixture.AdminPassword), ProgramFixture.AdminPassword);
-            async Task<string[]> Viewable(HttpClient client) => JsonDocument.Parse((await JsonAsync(await client.GetAsync(V4Analytics + "viewablereportgroups")))
+            async Task<string[]> Viewable(HttpClient client) => JsonDocument.Parse((await Json(await client.GetAsync(V4Analytics + "viewablereportgroups")))
                 .GetProperty("result").GetString()).RootElement.EnumerateArray().Select(r => r.GetProperty("ReportName").GetString()).ToArray();
 
             var shown = await Viewable(user);
@@ -290,9 +275,9 @@ namespace Ellano.Tests.Web
         public async Task AnImportedChartReportGivesItsChartSeries()
         {
             var (client, reportId) = await InstantRemindersReportAsync();
-            await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ChartManager");
+            await RefreshAsync(client, "Ellano.Platform.Analytics.Managers.ChartManager");
             var name = await UserDefinedCopyAsync(client, reportId);
-            var export = XDocument.Parse((await JsonAsync(await client.GetAsync(Analytics + "export/userdefinedreports"))).GetProperty("result").GetString());
+            var export = XDocument.Parse((await Json(await client.GetAsync(Analytics + "export/userdefinedreports"))).GetProperty("result").GetString());
             var report = export.Root.Elements().First(r => (string)r.Element("ReportName") == name);
             var uniqueId = "Chart" + Guid.NewGuid().ToString("N");
             report.Element("UniqueId").Value = uniqueId;
@@ -303,11 +288,11 @@ namespace Ellano.Tests.Web
                 new XElement("Chart", new XElement("Name", "instantreminderid"), new XElement("AliasName", "instantreminderid"), new XElement("IsYaxis", true), new XElement("AggregationValue", 1))));
             var form = new MultipartFormDataContent { { new StringContent(new XDocument(new XElement(export.Root.Name, export.Root.Attributes(), report)).ToString()), "file", uniqueId + ".xml" } };
 
-            var imported = await JsonAsync(await client.PostAsync(V4Analytics + "importreports/isoverride/false", form));
+            var imported = await Json(await client.PostAsync(V4Analytics + "importreports/isoverride/false", form));
             Assert.True(imported.GetProperty("status").GetInt32() == 0, imported.ToString());
-            var chartReportId = (await JsonAsync(await client.GetAsync(Analytics + "getallreports"))).GetProperty("result").EnumerateArray()
+            var chartReportId = (await Json(await client.GetAsync(Analytics + "getallreports"))).GetProperty("result").EnumerateArray()
                 .First(r => r.GetProperty("uniqueId").GetString() == uniqueId).GetProperty("reportId").GetInt64();
-            var series = JsonDocument.Parse((await JsonAsync(await client.GetAsync(V4Analytics + "chartcolumns/reportid/" + chartReportId))).GetProperty("result").GetString()).RootElement;
+            var series = JsonDocument.Parse((await Json(await client.GetAsync(V4Analytics + "chartcolumns/reportid/" + chartReportId))).GetProperty("result").GetString()).RootElement;
 
             Assert.Equal(new[] { "subject:X", "instantreminderid:Y" }, series.EnumerateArray()
                 .Select(c => c.GetProperty("AliasName").GetString() + ":" + (c.GetProperty("IsXaxis").GetBoolean() ? "X" : "Y")).ToArray());
@@ -317,32 +302,19 @@ namespace Ellano.Tests.Web
         public async Task ACardViewIsSavedForTheReportAndListedAmongItsViewersOnceByName()
         {
             var (client, reportId) = await InstantRemindersReportAsync();
-            await RegisterAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager");
+            await RefreshAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager");
             var name = "Card" + Guid.NewGuid().ToString("N")[..8];
             var card = new { CardName = name, DisplayName = name, ReportId = reportId, TemplateText = "{{subject}}", ViewAll = true };
 
-            var saved = await JsonAsync(await client.PostAsJsonAsync(V4Analytics + "cardview", card));
+            var saved = await Json(await client.PostAsJsonAsync(V4Analytics + "cardview", card));
             var cardViewId = JsonDocument.Parse(saved.GetProperty("result").GetString()).RootElement.GetProperty("CardViewId").GetInt64();
-            var got = await JsonAsync(await client.GetAsync(V4Analytics + "cardview/" + cardViewId));
-            var viewers = await JsonAsync(await client.GetAsync(V4Analytics + "viewertypes/reportid/" + reportId));
-            var again = await JsonAsync(await client.PostAsJsonAsync(V4Analytics + "cardview", card));
+            var got = await Json(await client.GetAsync(V4Analytics + "cardview/" + cardViewId));
+            var viewers = await Json(await client.GetAsync(V4Analytics + "viewertypes/reportid/" + reportId));
+            var again = await Json(await client.PostAsJsonAsync(V4Analytics + "cardview", card));
 
             Assert.Contains(name, got.GetProperty("result").GetString());
             Assert.Contains(JsonDocument.Parse(viewers.GetProperty("result").GetString()).RootElement.EnumerateArray(), v => v.GetProperty("ViewerName").GetString() == name);
             Assert.Contains("Card Name alreday exists", again.ToString());
-        }
-
-        [Fact]
-        public async Task RefreshingAManagerRegistersItsMethodsOnTheGenericRoute()
-        {
-            var client = await _program.LoginAsAdminAsync();
-
-            var refresh = await JsonAsync(await client.PostAsync("DataApi/RefreshDataApis/"
-                + Uri.EscapeDataString("Ellano.Platform.Themes.Managers.ThemeManager, Ellano.Web.Server"), null));
-            var theme = await JsonAsync(await client.GetAsync("apis/v4/ellano/platform/themes/gettheme"));
-
-            Assert.Equal(0, refresh.GetProperty("status").GetInt32());
-            Assert.Equal(0, theme.GetProperty("status").GetInt32());
         }
     }
 }

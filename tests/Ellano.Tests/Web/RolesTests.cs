@@ -1,7 +1,5 @@
-using System.Net.Http.Json;
-using System.Text.Json;
-using Npgsql;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -12,53 +10,34 @@ namespace Ellano.Tests.Web
     [Collection("Program")]
     public class RolesTests
     {
-        private const string Platform = "apis/v4/ellano/platform/";
+        private const string Platform = "ellano/platform/";
         private readonly ProgramFixture _program;
 
         public RolesTests(ProgramFixture program) => _program = program;
 
-        /// <summary>The route gives the method's result as JSON text.</summary>
-        private static JsonElement Result(JsonElement response) => JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
-
-        private async Task<HttpClient> RefreshedAsync(string manager)
-        {
-            var client = await _program.LoginAsAdminAsync();
-            var response = await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString(manager + ", Ellano.Web.Server"), null);
-            var body = await response.Content.ReadAsStringAsync();
-            Assert.True(JsonDocument.Parse(body).RootElement.GetProperty("status").GetInt32() == 0, body);
-            return client;
-        }
-
         [Fact]
         public async Task ASavedRoleIsListed()
         {
-            var client = await RefreshedAsync("Ellano.Platform.Membership.Managers.IdentityManager");
+            var client = await _program.RefreshedAsync("Ellano.Platform.Membership.Managers.IdentityManager");
             var name = "Role" + Guid.NewGuid().ToString("N")[..8];
 
-            var saved = JsonDocument.Parse(await (await client.PostAsJsonAsync(Platform + "roles/saverole",
-                new { RoleName = name, Description = name, InternalRoleId = 7 })).Content.ReadAsStringAsync()).RootElement;
-            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
-            var roles = await client.GetFromJsonAsync<JsonElement>(Platform + "roles/get/term/" + name);
+            var saved = await PostAsync(client, Platform + "roles/saverole", new { RoleName = name, Description = name, InternalRoleId = 7 });
+            var roles = await GetAsync(client, Platform + "roles/get/term/" + name);
 
-            var role = Assert.Single(Result(roles).EnumerateArray());
-            Assert.Equal(Result(saved).GetProperty("RoleId").GetInt64(), role.GetProperty("RoleId").GetInt64());
+            Assert.Equal(saved.GetProperty("RoleId").GetInt64(), Assert.Single(roles.EnumerateArray()).GetProperty("RoleId").GetInt64());
         }
 
         [Fact]
         public async Task AUserIsFoundByItsEllanoIdAndByItsUserId()
         {
-            var client = await RefreshedAsync("Ellano.Platform.Common.Managers.UserManager");
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, ProgramFixture.CommonDb));
-            connection.Open();
-            using var command = new NpgsqlCommand("select username from ellanocommon_users where email = @e", connection);
-            command.Parameters.AddWithValue("e", ProgramFixture.AdminUserName);
+            var client = await _program.RefreshedAsync("Ellano.Platform.Common.Managers.UserManager");
+            var ellanoId = Sql(CommonDb, "select username from ellanocommon_users where email = @e", ("e", AdminUserName));
 
-            var user = await client.GetFromJsonAsync<JsonElement>(Platform + "users/getuserbyusername/username/" + command.ExecuteScalar());
-            var byId = await client.GetFromJsonAsync<JsonElement>(Platform + "users/getuserbyuserid/userid/" + Result(user).GetProperty("UserId").GetInt64());
+            var user = await GetAsync(client, Platform + "users/getuserbyusername/username/" + ellanoId);
+            var byId = await GetAsync(client, Platform + "users/getuserbyuserid/userid/" + user.GetProperty("UserId").GetInt64());
 
-            Assert.Equal(ProgramFixture.AdminUserName, Result(user).GetProperty("Email").GetString());
-            Assert.True(byId.GetProperty("status").GetInt32() == 0, byId.ToString());
-            Assert.Equal(ProgramFixture.AdminUserName, Result(byId).GetProperty("Email").GetString());
+            Assert.Equal(AdminUserName, user.GetProperty("Email").GetString());
+            Assert.Equal(AdminUserName, byId.GetProperty("Email").GetString());
         }
     }
 }

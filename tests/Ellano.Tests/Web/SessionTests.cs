@@ -2,6 +2,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -29,18 +30,17 @@ namespace Ellano.Tests.Web
         {
             const string password = "Ellano@User1";
             var email = await _program.RegisterUserAsync(password);
-            var tenantDb = PlatformUtilityTests.TenantDb();
-            ProgramFixture.Sql(tenantDb, "update ellano_tenants set maxsessionsperuser = 1");
+            TenantSql("update ellano_tenants set maxsessionsperuser = 1");
             try
             {
                 await _program.LoginAsync(email, password);
                 var second = await _program.Anonymous().PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = email, Password = password });
 
-                Assert.Equal(3, JsonDocument.Parse(await second.Content.ReadAsStringAsync()).RootElement.GetProperty("status").GetInt32());
+                Assert.Equal(3, (await Json(second)).GetProperty("status").GetInt32());
             }
             finally
             {
-                ProgramFixture.Sql(tenantDb, "update ellano_tenants set maxsessionsperuser = 0");
+                TenantSql("update ellano_tenants set maxsessionsperuser = 0");
             }
         }
 
@@ -60,7 +60,7 @@ namespace Ellano.Tests.Web
             var old = (await _program.LoginAsAdminAsync()).DefaultRequestHeaders.Authorization.Parameter;
 
             var response = await _program.Anonymous().PostAsJsonAsync("Account/OverrideSession", old);
-            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+            var json = await Json(response);
 
             Assert.False(await ValidAsync("Bearer", old));
             Assert.True(await ValidAsync("Bearer", json.GetProperty("currentSession").GetProperty("sessionId").GetString()));
@@ -71,7 +71,7 @@ namespace Ellano.Tests.Web
         {
             var response = await _program.Anonymous().PostAsJsonAsync("Account/Login",
                 new { UserName = ProgramFixture.AdminUserName, Password = ProgramFixture.AdminPassword });
-            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+            var json = await Json(response);
 
             Assert.True(await ValidAsync("Bearer", json.GetProperty("result").GetProperty("sessionId").GetString()));
         }
@@ -80,7 +80,7 @@ namespace Ellano.Tests.Web
         public async Task AnAnonymousLoginGetsASession()
         {
             var response = await _program.Anonymous().PostAsync("Account/AnonymousLogin", null);
-            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+            var json = await Json(response);
 
             Assert.Equal(0, json.GetProperty("status").GetInt32());
             Assert.True(await ValidAsync("Bearer", json.GetProperty("result").GetProperty("sessionId").GetString()));
@@ -90,7 +90,7 @@ namespace Ellano.Tests.Web
         public async Task AParentAnonymousLoginIsTheParentTenantsAnonymousUser()
         {
             var response = await _program.Anonymous().PostAsync("Account/ParentAnonymousLogin", null);
-            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+            var json = await Json(response);
 
             // TemplateSettings:TenantName names the parent tenant: the template tenant, the first.
             Assert.Equal(1, json.GetProperty("result").GetProperty("tenantId").GetInt64());
@@ -101,7 +101,7 @@ namespace Ellano.Tests.Web
         public async Task ASupportAnonymousLoginIsTheTenantsAnonymousUser()
         {
             var response = await _program.Anonymous().PostAsync("Account/SupportAnonymousLoginAsync/1", null);
-            var json = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("result");
+            var json = (await Json(response)).GetProperty("result");
 
             Assert.Equal("Anonymous User", json.GetProperty("name").GetString());
             Assert.True(await ValidAsync("Bearer", json.GetProperty("sessionId").GetString()));
@@ -110,7 +110,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task AUserTokenWithATenantGivesASessionInThatTenant()
         {
-            var ellanoId = (string)ProgramFixture.Sql(ProgramFixture.CommonDb, "select username from ellanocommon_users where email = @u", ProgramFixture.AdminUserName);
+            var ellanoId = (string)Sql(CommonDb, "select username from ellanocommon_users where email = @u", ("u", AdminUserName));
 
             var json = (await _program.Anonymous().GetFromJsonAsync<JsonElement>($"Account/GenerateSession/Token/{ellanoId}/tid/1")).GetProperty("result");
 

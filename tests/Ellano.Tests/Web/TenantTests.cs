@@ -2,8 +2,8 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using MongoDB.Bson;
 using MongoDB.Driver;
-using Npgsql;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -19,17 +19,6 @@ namespace Ellano.Tests.Web
 
         public TenantTests(ProgramFixture program) => _program = program;
 
-        private static object Sql(string sql, string value = null) => Sql(ProgramFixture.CommonDb, sql, value);
-
-        private static object Sql(string database, string sql, string value)
-        {
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, database));
-            connection.Open();
-            using var command = new NpgsqlCommand(sql, connection);
-            if (value != null) command.Parameters.AddWithValue("v", value);
-            return command.ExecuteScalar();
-        }
-
         /// <summary>POST Account/RegisterTenant copying the template tenant; returns the owner's e-mail.</summary>
         internal static async Task<string> RegisterTenantAsync(ProgramFixture program)
         {
@@ -38,7 +27,7 @@ namespace Ellano.Tests.Web
             {
                 UserName = "", Password, ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999), TenantId = 0,
                 FirstName = "Tenant", LastName = "Owner", Email = email, TenantName = "Tenant " + email,
-                IndustryTenantId = Convert.ToInt64(Sql("select min(tenantid) from ellanocommon_tenants")), IsDefaultData = true,
+                IndustryTenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")), IsDefaultData = true,
             });
             var body = await response.Content.ReadAsStringAsync();
             Assert.True(JsonDocument.Parse(body).RootElement.GetProperty("status").GetInt32() == 0, body);
@@ -57,36 +46,35 @@ namespace Ellano.Tests.Web
 
             var client = await _program.LoginAsync(email, Password);
 
-            var tenantId = Convert.ToInt64(Sql("select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
-                "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", email));
+            var tenantId = Convert.ToInt64(Sql(CommonDb, "select t.tenantid from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
+                "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", ("v", email)));
             var session = await client.GetFromJsonAsync<JsonElement>("Account/GetMySessions");
             Assert.Equal(tenantId, session[0].GetProperty("tenantId").GetInt64());
-            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
-            Assert.NotEqual(0L, Convert.ToInt64(Sql(tenantDb, "select count(*) from ellano_widgetlayouts", null)));
+            Assert.NotEqual(0L, Convert.ToInt64(Sql(TenantDb(tenantId), "select count(*) from ellano_widgetlayouts")));
         }
 
         [Fact]
         public async Task TryingNowTakesAnAllocatedEmptyTenantForItsNewOwner()
         {
             var owner = await RegisterTenantAsync(_program);
-            var tenantId = Convert.ToInt64(Sql("select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", owner));
-            var tenantDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {tenantId}")).Database;
+            var tenantId = Convert.ToInt64(Sql(CommonDb, "select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", ("v", owner)));
+            var tenantDb = TenantDb(tenantId);
             // The pool of empty tenants made ahead of time holds this one.
-            Sql($"insert into ellanocommon_allocatedtenants (isallocated, issuccess, tenantname, tenantid) values (false, true, @v, {tenantId})", tenantDb);
+            Sql(CommonDb, $"insert into ellanocommon_allocatedtenants (isallocated, issuccess, tenantname, tenantid) values (false, true, @v, {tenantId})", ("v", tenantDb));
             var email = "t" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
 
             var response = await _program.Anonymous().PostAsJsonAsync("Account/AllocateEmptyTenantAsync", new
             {
                 Email = email, Password, FirstName = "Trying", ContactNumber = "9" + Random.Shared.NextInt64(100000000, 999999999), TenantName = "Tried " + email,
             });
-            var phone = (string)Sql("select contactnumber from ellanocommon_users where email = @v", owner);
+            var phone = (string)Sql(CommonDb, "select contactnumber from ellanocommon_users where email = @v", ("v", owner));
             var existing = await _program.Anonymous().PostAsJsonAsync("Account/AllocateEmptyTenantAsync", new { Email = owner, Password, ContactNumber = phone, TenantName = "Again" });
-            Sql($"delete from ellanocommon_allocatedtenants where tenantid = {tenantId}");
+            Sql(CommonDb, $"delete from ellanocommon_allocatedtenants where tenantid = {tenantId}");
 
-            Assert.Equal(0, JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("status").GetInt32());
-            Assert.Equal("Tried " + email, Sql(tenantDb, $"select tenantname from ellano_tenants where tenantid = {tenantId}", null));
-            Assert.Equal("Trying", Sql(tenantDb, "select username from ellanocmn_users where emailaddress = @v", email));
-            Assert.Contains("Already exists", JsonDocument.Parse(await existing.Content.ReadAsStringAsync()).RootElement.GetProperty("message").GetString());
+            Assert.Equal(0, (await Json(response)).GetProperty("status").GetInt32());
+            Assert.Equal("Tried " + email, Sql(tenantDb, $"select tenantname from ellano_tenants where tenantid = {tenantId}"));
+            Assert.Equal("Trying", Sql(tenantDb, "select username from ellanocmn_users where emailaddress = @v", ("v", email)));
+            Assert.Contains("Already exists", (await Json(existing)).GetProperty("message").GetString());
         }
 
         [Fact]
@@ -114,9 +102,9 @@ namespace Ellano.Tests.Web
         public async Task ADomainsSettingsSavedByTheAdminAreGivenToItsLoginPage()
         {
             var client = await _program.LoginAsAdminAsync();
-            Assert.True((await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform.Common.Managers.CommonManager, Ellano.Web.Server"), null)).IsSuccessStatusCode);
+            await RefreshAsync(client, "Ellano.Platform.Common.Managers.CommonManager");
             const string common = "apis/v4/ellano/platform/common/";
-            async Task<JsonElement> Post(string method, object body) => JsonDocument.Parse(await (await client.PostAsJsonAsync(common + method, body)).Content.ReadAsStringAsync()).RootElement;
+            async Task<JsonElement> Post(string method, object body) => await Json(await client.PostAsJsonAsync(common + method, body));
             async Task<long> Option(string method, string term) => Convert.ToInt64(JsonDocument.Parse((await client.GetFromJsonAsync<JsonElement>($"{common}{method}/term/{term}/authtoken/undefined"))
                 .GetProperty("result").GetString()).RootElement[0].GetProperty("value").GetString());
             var name = "Logo" + Guid.NewGuid().ToString("N")[..8];
@@ -137,15 +125,15 @@ namespace Ellano.Tests.Web
         public async Task AUsersDeviceIsSavedOnceByItsUniqueIdWithItsLatestToken()
         {
             var client = await _program.LoginAsAdminAsync();
-            Assert.True((await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform.Common.Managers.CommonManager, Ellano.Web.Server"), null)).IsSuccessStatusCode);
+            await RefreshAsync(client, "Ellano.Platform.Common.Managers.CommonManager");
             var device = Guid.NewGuid().ToString("N");
 
             await client.PostAsJsonAsync("apis/v4/ellano/common/platform/saveuserdevices", new { DeviceName = "Phone", DeviceUniqueId = device, Token = "first" });
-            var saved = JsonDocument.Parse(await (await client.PostAsJsonAsync("apis/v4/ellano/common/platform/saveuserdevices", new { DeviceName = "Phone", DeviceUniqueId = device, Token = "second" })).Content.ReadAsStringAsync()).RootElement;
+            var saved = await Json(await client.PostAsJsonAsync("apis/v4/ellano/common/platform/saveuserdevices", new { DeviceName = "Phone", DeviceUniqueId = device, Token = "second" }));
 
             Assert.Equal(0, saved.GetProperty("status").GetInt32());
-            Assert.Equal("1 second", Sql("select count(*) || ' ' || max(token) from ellanocommon_userdevices where deviceuniqueid = @v", device));
-            Assert.Equal(Sql("select username from ellanocommon_users where email = @v", ProgramFixture.AdminUserName), Sql("select ellanoid from ellanocommon_userdevices where deviceuniqueid = @v", device));
+            Assert.Equal("1 second", Sql(CommonDb, "select count(*) || ' ' || max(token) from ellanocommon_userdevices where deviceuniqueid = @v", ("v", device)));
+            Assert.Equal(Sql(CommonDb, "select username from ellanocommon_users where email = @v", ("v", AdminUserName)), Sql(CommonDb, "select ellanoid from ellanocommon_userdevices where deviceuniqueid = @v", ("v", device)));
         }
 
         [Fact]
@@ -156,11 +144,11 @@ namespace Ellano.Tests.Web
 
             var on = await client.GetFromJsonAsync<JsonElement>("Account/SwitchtoSecondary/Enable/true");
             Assert.True(on.GetProperty("result").GetProperty("secDataEnabled").GetBoolean());
-            Assert.True((bool)Sql(flag, ProgramFixture.AdminUserName));
+            Assert.True((bool)Sql(CommonDb, flag, ("v", AdminUserName)));
             var off = await client.GetFromJsonAsync<JsonElement>("Account/SwitchtoSecondary/Enable/false");
 
             Assert.False(off.GetProperty("result").GetProperty("secDataEnabled").GetBoolean());
-            Assert.False((bool)Sql(flag, ProgramFixture.AdminUserName));
+            Assert.False((bool)Sql(CommonDb, flag, ("v", AdminUserName)));
         }
 
         [Fact]
@@ -172,21 +160,19 @@ namespace Ellano.Tests.Web
 
             // The registration connected the new tenant (as a child); the answer lists the connected
             // tenants whose admin session fails: none.
-            Assert.Equal(1L, Sql($"select count(*) from ellanocommon_connectedtenants where childtenantid = {tenantId} and isenabled = 1"));
+            Assert.Equal(1L, Sql(CommonDb, $"select count(*) from ellanocommon_connectedtenants where childtenantid = {tenantId} and isenabled = 1"));
             Assert.Equal("", await client.GetStringAsync("account/tenants/validatechildtenants"));
         }
-
-        private static string TemplateDb() => new NpgsqlConnectionStringBuilder((string)Sql("select rdbconstr from ellanocommon_tenants where tenantid = 1")).Database;
 
         [Fact]
         public async Task TheLinesOfBusinessAreTheOrganisationTagGroupsAndTheirTags()
         {
             var name = "Lob" + Guid.NewGuid().ToString("N")[..8];
             // The CRM organisations' tag category, one of its groups and a tag in it, as the CRM app makes them.
-            var category = Convert.ToInt64(Sql(TemplateDb(), "insert into ellanocmn_tagcategories (categoryname, uniquekey, statusid) values ('Organizations', @v, 1) returning tagcategoryid",
-                "Galmelio_Platform_Crm_Crm_TagCategory_Organizations"));
-            var group = Convert.ToInt64(Sql(TemplateDb(), "insert into ellanocmn_taggroups (groupname, statusid) values (@v, 1) returning taggroupid", name));
-            Sql(TemplateDb(), $"insert into ellanocmn_tags (tagname, tagcategoryid, taggroupid, statusid) values (@v, {category}, {group}, 1)", name + "Tag");
+            var category = Convert.ToInt64(TenantSql("insert into ellanocmn_tagcategories (categoryname, uniquekey, statusid) values ('Organizations', @v, 1) returning tagcategoryid",
+                ("v", "Galmelio_Platform_Crm_Crm_TagCategory_Organizations")));
+            var group = Convert.ToInt64(TenantSql("insert into ellanocmn_taggroups (groupname, statusid) values (@v, 1) returning taggroupid", ("v", name)));
+            TenantSql($"insert into ellanocmn_tags (tagname, tagcategoryid, taggroupid, statusid) values (@v, {category}, {group}, 1)", ("v", name + "Tag"));
             var client = _program.Anonymous();
 
             var lobs = await client.GetFromJsonAsync<JsonElement>("Account/getlobs/1");
@@ -201,19 +187,16 @@ namespace Ellano.Tests.Web
         public async Task AnOwnerRegisteredIntoASecondTenantSwitchesToIt()
         {
             var email = await RegisterTenantAsync(_program);
-            var ellanoId = (string)Sql("select username from ellanocommon_users where email = @v", email);
-            var template = Convert.ToInt64(Sql("select min(tenantid) from ellanocommon_tenants"));
-            var templateDb = new NpgsqlConnectionStringBuilder((string)Sql($"select rdbconstr from ellanocommon_tenants where tenantid = {template}")).Database;
+            var ellanoId = (string)Sql(CommonDb, "select username from ellanocommon_users where email = @v", ("v", email));
+            var template = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants"));
             // The owner is a contact of the template tenant (as its apps make them) and registers there.
-            Sql(templateDb, "with u as (insert into ellanocmn_users (username, emailaddress, ellanoid, defaulttenantid, statusid, tenantid) " +
-                $"values ('Tenant Owner', '{email}', @v, {template}, 1, {template}) returning userid, username) " +
-                "insert into galmeliocrm_contacts (contactid, contactname) select userid, username from u", ellanoId);
+            Contact(ellanoId, email);
             var registered = await _program.Anonymous().PostAsJsonAsync("Account/RegisterUser", new { UserName = ellanoId, Email = email, TenantId = template });
-            Assert.Equal(0, JsonDocument.Parse(await registered.Content.ReadAsStringAsync()).RootElement.GetProperty("status").GetInt32());
+            Assert.Equal(0, (await Json(registered)).GetProperty("status").GetInt32());
 
             var client = await _program.LoginAsync(email, Password);
             var current = (await client.GetFromJsonAsync<JsonElement>("Account/GetMySessions"))[0].GetProperty("tenantId").GetInt64();
-            var other = Convert.ToInt64(Sql($"select tenantid from ellanocommon_usertenants where ellanoid = @v and tenantid <> {current}", ellanoId));
+            var other = Convert.ToInt64(Sql(CommonDb, $"select tenantid from ellanocommon_usertenants where ellanoid = @v and tenantid <> {current}", ("v", ellanoId)));
             var switched = await client.GetFromJsonAsync<JsonElement>($"Account/SwitchtoTenant/{other}");
             var unconnected = await client.GetFromJsonAsync<JsonElement>($"Account/SwitchtoTenant/{other + 1000}");
 

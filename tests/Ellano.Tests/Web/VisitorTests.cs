@@ -1,7 +1,6 @@
 using System.Net.Http.Json;
-using System.Text.Json;
-using Npgsql;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Web
 {
@@ -12,32 +11,12 @@ namespace Ellano.Tests.Web
     [Collection("Program")]
     public class VisitorTests
     {
-        private const string Visitors = "apis/v4/galmelio/crm/visitors/";
+        private const string Visitors = "galmelio/crm/visitors/";
         private readonly ProgramFixture _program;
 
         public VisitorTests(ProgramFixture program) => _program = program;
 
-        private static async Task<JsonElement> Json(HttpResponseMessage response)
-            => JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
-
-        private async Task<HttpClient> ClientAsync()
-        {
-            var client = await _program.LoginAsAdminAsync();
-            await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Galmelio.CRM.Visitors.Managers.VisitorManager, Ellano.Web.Server"), null);
-            return client;
-        }
-
-        /// <summary>Runs SQL in the template tenant's database with the values given; returns the first value.</summary>
-        private static object TenantSql(string sql, params (string Name, object Value)[] values)
-        {
-            var tenantDb = new NpgsqlConnectionStringBuilder((string)ProgramFixture.Sql(ProgramFixture.CommonDb,
-                "select rdbconstr from ellanocommon_tenants order by tenantid limit 1")).Database;
-            using var connection = new NpgsqlConnection(string.Format(ProgramFixture.Postgres, tenantDb));
-            connection.Open();
-            using var command = new NpgsqlCommand(sql, connection);
-            foreach (var (name, value) in values) command.Parameters.AddWithValue(name, value);
-            return command.ExecuteScalar();
-        }
+        private Task<HttpClient> ClientAsync() => _program.RefreshedAsync("Galmelio.CRM.Visitors.Managers.VisitorManager");
 
         private const string App = "Galmelio_Extension_CRM_CRM_App_Visitors";
 
@@ -56,16 +35,9 @@ namespace Ellano.Tests.Web
 
         private static string Mobile() => "9" + Random.Shared.NextInt64(100000000, 999999999);
 
-        private static JsonElement Result(JsonElement response) => JsonDocument.Parse(response.GetProperty("result").GetString()).RootElement;
-
         private const string SaveForm = "apis/v4/ellano/platform/forms/savedynform/";
 
-        private async Task<HttpClient> FormClientAsync()
-        {
-            var client = await ClientAsync();
-            await client.PostAsync("DataApi/RefreshDataApis/" + Uri.EscapeDataString("Ellano.Platform.Forms.Managers.FormManager, Ellano.Web.Server"), null);
-            return client;
-        }
+        private Task<HttpClient> FormClientAsync() => _program.RefreshedAsync("Galmelio.CRM.Visitors.Managers.VisitorManager", "Ellano.Platform.Forms.Managers.FormManager");
 
         /// <summary>The visitors app's form (seeded in every tenant) of the given name and the app's id.</summary>
         private static (long FormId, long AppId) Form(string name) => (Convert.ToInt64(TenantSql("select formid from ellanoforms_forms where formuniqueid = @f", ("f", "Galmelio_Extension_CRM_CRM_Form_" + name))),
@@ -85,7 +57,7 @@ namespace Ellano.Tests.Web
 
             var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Eve Ray", mobilenumber = mobile, visitortypeid = 1, isverified = "true", installedappid = appId, employeeid = host }));
 
-            var found = Result(await Json(await client.GetAsync(Visitors + "getinstallappid/visitorid/" + saved.GetProperty("result"))));
+            var found = await GetAsync(client, Visitors + "getinstallappid/visitorid/" + saved.GetProperty("result"));
 
             Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
             Assert.Equal(("Eve Ray", "AnnLee", appId), (found.GetProperty("FullName").GetString(), found.GetProperty("HostName").GetString(), found.GetProperty("Installedappid").GetInt64()));
@@ -149,9 +121,9 @@ namespace Ellano.Tests.Web
             SeedVisitor(code, Mobile());
             SeedVisitor(checkedOut, Mobile(), "CheckOut");
 
-            var found = Result(await Json(await client.GetAsync(Visitors + "Getprevisitors/code/" + code)));
-            var gone = await Json(await client.GetAsync(Visitors + "Getprevisitors/code/" + checkedOut));
-            var unknown = await Json(await client.GetAsync(Visitors + "Getprevisitors/code/NOPE"));
+            var found = await GetAsync(client, Visitors + "Getprevisitors/code/" + code);
+            var gone = await Json(await client.GetAsync("apis/v4/" + Visitors + "Getprevisitors/code/" + checkedOut));
+            var unknown = await Json(await client.GetAsync("apis/v4/" + Visitors + "Getprevisitors/code/NOPE"));
 
             Assert.Equal(("Bob Day", "AnnLee", "Official Meeting", "Mr", "CheckIn"), (found.GetProperty("FullName").GetString(), found.GetProperty("HostName").GetString(),
                 found.GetProperty("PurposeOfVisitType").GetString(), found.GetProperty("TitleName").GetString(), found.GetProperty("StageStatusName").GetString()));
@@ -166,9 +138,27 @@ namespace Ellano.Tests.Web
             var mobile = Mobile();
             var id = SeedVisitor(Code(), mobile);
 
-            var found = Result(await Json(await client.GetAsync(Visitors + "visitorsbymobilenumber/mobilenumber/" + mobile)));
+            var found = await GetAsync(client, Visitors + "visitorsbymobilenumber/mobilenumber/" + mobile);
 
             Assert.Equal((id, "Official Meeting"), (found.GetProperty("VisitorId").GetInt64(), found.GetProperty("PurposeOfVisitType").GetString()));
+        }
+
+        internal const string PassTemplate = "Visitor pass";
+
+        /// <summary>
+        /// The visitors' template provider, as the providers' refresh writes it in the background
+        /// (Account/Refresh/templateproviders), with the pass template a user writes (no route saves templates).
+        /// </summary>
+        internal static async Task PassTemplateAsync(HttpClient client)
+        {
+            var provider = new[] { ("s", (object)"Galmelio_Extension_CRM_CRM_TemplateProvider_Visitors"), ("a", App) };
+            await client.GetAsync("Account/Refresh/templateproviders");
+            for (var i = 0; i < 40 && TenantSql("select min(templateproviderid) from galmeliocommunications_templateproviders where systemname = @s and appproviderid = @a", provider) is DBNull; i++)
+                await Task.Delay(500);
+            TenantSql("insert into galmeliocommunications_templates (templatename, templateproviderid, templatetext, tenantid, statusid) " +
+                "select @n, min(templateproviderid), @t, min(tenantid), 1 from galmeliocommunications_templateproviders where systemname = @s and appproviderid = @a " +
+                "and not exists (select 1 from galmeliocommunications_templates where templatename = @n)",
+                provider.Append(("n", PassTemplate)).Append(("t", "<p>{{fullname}} meets {{HostName}}: {{purposeofvisit}} %28{{code}}%29</p>")).ToArray());
         }
 
         [Fact]
@@ -177,13 +167,10 @@ namespace Ellano.Tests.Web
             var client = await ClientAsync();
             var code = Code();
             var id = SeedVisitor(code, Mobile());
-            TenantSql("insert into galmeliocommunications_templateproviders (systemname) select @s where not exists (select 1 from galmeliocommunications_templateproviders where systemname = @s); " +
-                "insert into galmeliocommunications_templates (templateproviderid, templatetext) select p.templateproviderid, @t from galmeliocommunications_templateproviders p " +
-                "where p.systemname = @s and not exists (select 1 from galmeliocommunications_templates t where t.templateproviderid = p.templateproviderid)",
-                ("t", "<p>{{fullname}} meets {{HostName}}: {{purposeofvisit}} %28{{code}}%29</p>"), ("s", "Galmelio_Extension_CRM_CRM_TemplateProvider_Visitors"));
+            await PassTemplateAsync(client);
 
-            var pass = Result(await Json(await client.GetAsync(Visitors + "getvisitorshtml/visitorid/" + id)));
-            var missing = await Json(await client.GetAsync(Visitors + "getvisitorshtml/visitorid/0"));
+            var pass = await GetAsync(client, Visitors + "getvisitorshtml/visitorid/" + id);
+            var missing = await Json(await client.GetAsync("apis/v4/" + Visitors + "getvisitorshtml/visitorid/0"));
 
             Assert.Equal($"<p>Bob Day meets AnnLee: Official Meeting ({code})</p>", pass.GetProperty("PrintHTML").GetString());
             Assert.Equal("visitor  Not Found", missing.GetProperty("message").GetString());
@@ -195,8 +182,8 @@ namespace Ellano.Tests.Web
             var client = await ClientAsync();
             var id = SeedVisitor(Code(), Mobile());
 
-            var agreed = await Json(await client.PostAsync(Visitors + "visitoragreement/visitorid/" + id, null));
-            var unknown = await Json(await client.PostAsync(Visitors + "visitoragreement/visitorid/0", null));
+            var agreed = await Json(await client.PostAsync("apis/v4/" + Visitors + "visitoragreement/visitorid/" + id, null));
+            var unknown = await Json(await client.PostAsync("apis/v4/" + Visitors + "visitoragreement/visitorid/0", null));
 
             Assert.True(agreed.GetProperty("status").GetInt32() == 0, agreed.ToString());
             Assert.Equal(true, TenantSql("select agreement from galmeliocrm_visitors where visitorid = @v", ("v", id)));
@@ -210,8 +197,8 @@ namespace Ellano.Tests.Web
             var known = Mobile();
             SeedVisitor(Code(), known);
 
-            var fresh = await Json(await client.PostAsync(Visitors + "checkmobilenumber/mobilenumber/" + Mobile() + "/emailid/none", null));
-            var taken = await Json(await client.PostAsync(Visitors + "checkmobilenumber/mobilenumber/" + known + "/emailid/none", null));
+            var fresh = await Json(await client.PostAsync("apis/v4/" + Visitors + "checkmobilenumber/mobilenumber/" + Mobile() + "/emailid/none", null));
+            var taken = await Json(await client.PostAsync("apis/v4/" + Visitors + "checkmobilenumber/mobilenumber/" + known + "/emailid/none", null));
 
             Assert.True(fresh.GetProperty("status").GetInt32() == 0, fresh.ToString());
             Assert.Equal((2, "Mobile Number And Email Id Alredy Exit"), (taken.GetProperty("status").GetInt32(), taken.GetProperty("message").GetString()));
@@ -223,7 +210,7 @@ namespace Ellano.Tests.Web
             var client = await ClientAsync();
             var id = SeedVisitor(Code(), Mobile());
 
-            var saved = await Json(await client.PostAsJsonAsync(Visitors + "SaveVisitorImage", new { visitorid = id.ToString(), image = "files/bob.png" }));
+            var saved = await Json(await client.PostAsJsonAsync("apis/v4/" + Visitors + "SaveVisitorImage", new { visitorid = id.ToString(), image = "files/bob.png" }));
 
             Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
             Assert.Equal("files/bob.png", TenantSql("select photourl from galmeliocrm_visitors where visitorid = @v", ("v", id)));

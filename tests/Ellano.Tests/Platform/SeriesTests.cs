@@ -5,10 +5,10 @@ using Ellano.Platform.Data;
 using Ellano.Platform.Series.Managers;
 using Ellano.Security;
 using Ellano.Security.Principal;
-using Ellano.Utilities.Conflicts.Managers;
 using Microsoft.Extensions.Configuration;
-using Npgsql;
+using Ellano.Tests.Web;
 using Xunit;
+using static Ellano.Tests.Web.ProgramFixture;
 
 namespace Ellano.Tests.Platform
 {
@@ -19,18 +19,14 @@ namespace Ellano.Tests.Platform
     public class TenantFixture
     {
         private const string Server = "Server=127.0.0.1;Port=5432;User Id=postgres;Password=postgres;";
-        public static readonly string Conn = Server + $"Database={Ellano.Tests.Web.TestDb.J9}";
+        public static readonly string Conn = Server + $"Database={TestDb.J9}";
 
         public TenantFixture()
         {
-            using (var pg = new NpgsqlConnection(Server + "Database=postgres"))
-            {
-                pg.Open();
-                new NpgsqlCommand($"drop database if exists {Ellano.Tests.Web.TestDb.J9} with (force); create database {Ellano.Tests.Web.TestDb.J9}", pg).ExecuteNonQuery();
-            }
-            Sql(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
+            Sql("postgres", $"drop database if exists {TestDb.J9} with (force); create database {TestDb.J9}");
+            Sql(TestDb.J9, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
             Configure();
-            DbRegistry.RegisterDatabase("90019", Conn, Ellano.Tests.Web.TestDb.J9);
+            DbRegistry.RegisterDatabase("90019", Conn, TestDb.J9);
             var container = DependencyConfig.GetContainer();
             container.RegisterType<IRepository, Repository>();
             container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
@@ -46,19 +42,12 @@ namespace Ellano.Tests.Platform
         public static void Configure() =>
             ConfigurationRegistry.Config(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["ConnectionStrings:common"] = Conn }).Build());
 
-        public static object Sql(string sql)
-        {
-            using var db = new NpgsqlConnection(Conn);
-            db.Open();
-            return new NpgsqlCommand(sql, db).ExecuteScalar();
-        }
-
         public static AppIdentity Identity => new AppIdentity("tester", 1) { TenantId = 90019 };
     }
 
-    public class SeriesTemplatesCryptoConflictsTests : IClassFixture<TenantFixture>
+    public class SeriesTests : IClassFixture<TenantFixture>
     {
-        public SeriesTemplatesCryptoConflictsTests() => TenantFixture.Configure();
+        public SeriesTests() => TenantFixture.Configure();
 
         private static ActionRequest Act() => ActionRequest.NewRequest(TenantFixture.Identity);
         private static SelectRequest Read() => SelectRequest.NewRequest(TenantFixture.Identity);
@@ -66,8 +55,8 @@ namespace Ellano.Tests.Platform
         [Fact]
         public async Task SeriesGivesConsecutiveFormattedNumbersAndRefusesAnInactiveSeries()
         {
-            var seriesId = Convert.ToInt64(TenantFixture.Sql("insert into ellano_series (seriesname, statusid) values ('Invoices', 1) returning seriesid"));
-            TenantFixture.Sql($@"insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, lastnumber, fromdate, todate, statusid)
+            var seriesId = Convert.ToInt64(Sql(TestDb.J9, "insert into ellano_series (seriesname, statusid) values ('Invoices', 1) returning seriesid"));
+            Sql(TestDb.J9, $@"insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, lastnumber, fromdate, todate, statusid)
                 values ({seriesId}, 'INV/{{{{YYYY}}}}/{{{{SN}}}}', 1, 4, '0', 0, '2024-01-01', '2024-12-31', 1)");
             var manager = DependencyConfig.Resolve<ISeriesManager>();
 
@@ -75,24 +64,10 @@ namespace Ellano.Tests.Platform
             var second = await manager.ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 6));
 
             Assert.Equal(("INV/2024/0001", "INV/2024/0002"), (first.Result.SeriesCode, second.Result.SeriesCode));
-            TenantFixture.Sql($"update ellano_series set statusid = 2 where seriesid = {seriesId}");
+            Sql(TestDb.J9, $"update ellano_series set statusid = 2 where seriesid = {seriesId}");
             var inactive = await manager.ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 7));
             Assert.Equal(ResponseStatus.Error, inactive.Status);
             Assert.Contains("InActive", inactive.Message);
-        }
-
-        [Fact]
-        public async Task ConflictCountAboveTheThresholdOfAnErrorCheckFlagsItsLog()
-        {
-            var seriesId = Convert.ToInt64(TenantFixture.Sql("insert into ellano_series (seriesname, statusid) values ('Checks', 1) returning seriesid"));
-            var conflictId = Convert.ToInt64(TenantFixture.Sql($"insert into ellanoutilities_conflicts (conflictname, conflicttype, thresoldlevel, seriesid, statusid) values ('Unpaid invoices', 'Error', 10, {seriesId}, 1) returning conflictid"));
-            var manager = DependencyConfig.Resolve<IConflictManager>();
-
-            await manager.UpdateConflictsDataAsync(Act(), conflictId, 10);
-            await manager.UpdateConflictsDataAsync(Act(), conflictId, 11);
-
-            Assert.Equal("1,2", TenantFixture.Sql($"select string_agg(statusid::text, ',' order by conflictlogid) from ellanoutilities_conflictslog where conflictid = {conflictId}"));
-            Assert.Equal(11L, TenantFixture.Sql($"select overallcount from ellanoutilities_conflicts where conflictid = {conflictId}"));
         }
     }
 }
