@@ -132,6 +132,12 @@ namespace Ellano.Tests.Web
             var templates = await GetAsync(client, "ellano/platform/templates/gettemplates/installedappid/" + appId);
 
             Assert.Contains(templates.EnumerateArray(), t => t.GetProperty("TemplateName").GetString() == VisitorTests.PassTemplate);
+            // Another refresh updates the provider's row.
+            const string rows = "select count(*) || ' ' || max(lastupdateddate) from galmeliocommunications_templateproviders where systemname = 'Galmelio_Extension_CRM_CRM_TemplateProvider_Visitors'";
+            var before = (string)TenantSql(rows);
+            await client.GetAsync("Account/Refresh/templateproviders");
+            for (var i = 0; i < 40 && (string)TenantSql(rows) == before; i++) await Task.Delay(500);
+            Assert.StartsWith("1 ", (string)TenantSql(rows));
         }
 
         [Fact]

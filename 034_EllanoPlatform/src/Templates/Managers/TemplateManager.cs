@@ -565,7 +565,7 @@ namespace Ellano.Platform.Templates.Managers
                             prdentity.SeriesId = seriesResult.Result.SeriesId;
                         }
                         
-                        prdentity.__IsNewEntity = true;
+                        prdentity.__IsNewEntity = response.Result == null;
                         var actRes = await _repository.SaveAsync(request, prdentity);
                     }
                     if (txn.StartedLocal)
