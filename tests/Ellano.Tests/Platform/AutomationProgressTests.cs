@@ -1,6 +1,5 @@
 using System.Dynamic;
 using Ellano.Core.Helpers;
-using Ellano.Data;
 using Ellano.Dependency;
 using Ellano.Platform.AutomationUtilities.Managers;
 using Ellano.Platform.Data;
@@ -18,24 +17,15 @@ namespace Ellano.Tests.Platform
     /// </summary>
     public class WorkflowFixture
     {
-        private const string Server = "Server=127.0.0.1;Port=5432;User Id=postgres;Password=postgres;";
-
         public WorkflowFixture()
         {
-            Sql("postgres", $"drop database if exists {TestDb.J15} with (force); create database {TestDb.J15}");
-            Sql(TestDb.J15, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
+            TenantFixture.TenantDatabase(TestDb.J15, "90015");
             Sql(TestDb.J15, @"insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Leads', 0);
                 insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid) values (1, 'Onboarding', '5', 1);
                 insert into ellanoautomationutilities_progesstodos (todoid, workflowid, name, query, ""index"", taskopen, todoopencount)
                     values (1, 1, 'has apps', 'select 1 from ellano_installedapps', 1, false, 0),
                            (2, 1, 'has contacts', 'select 1 from galmeliocrm_contacts', 2, false, 0),
                            (3, 1, 'opened task', null, 3, true, 0);");
-            DbRegistry.RegisterDatabase("90015", Server + $"Database={TestDb.J15}", TestDb.J15);
-            var container = DependencyConfig.GetContainer();
-            container.RegisterType<IRepository, Repository>();
-            container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
-            container.RegisterType<IDbContext, Ellano.Data.DbProviders.PgSqlDbProvider.DbContext>();
-            container.RegisterType<INsDbContext, Ellano.Data.DbProviders.MongoDbProvider.DbContext>();
             DependencyConfig.Register();
         }
 

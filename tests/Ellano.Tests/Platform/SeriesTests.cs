@@ -23,19 +23,29 @@ namespace Ellano.Tests.Platform
 
         public TenantFixture()
         {
-            Sql("postgres", $"drop database if exists {TestDb.J9} with (force); create database {TestDb.J9}");
-            Sql(TestDb.J9, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
             Configure();
-            DbRegistry.RegisterDatabase("90019", Conn, TestDb.J9);
+            var container = TenantDatabase(TestDb.J9, "90019");
+            container.RegisterType<ITokenHelper, Ellano.Core.Helpers.Base64TokenHelper>();
+            container.RegisterType<ITokenHelper, Ellano.Core.Helpers.AESTokenHelper>("AESHelper");
+            container.RegisterType<Ellano.Core.Helpers.IFileHelper, Ellano.Helpers.FileHelper.FileHelper>();
+            DependencyConfig.Register();
+        }
+
+        /// <summary>
+        /// Makes the database anew from TemplateDB.sql, registers it under the tenant id and puts the
+        /// data layer in the container; gives the container.
+        /// </summary>
+        public static IEllanoContainer TenantDatabase(string db, string tenantId)
+        {
+            Sql("postgres", $"drop database if exists {db} with (force); create database {db}");
+            Sql(db, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "DBScript", "TemplateDB.sql")));
+            DbRegistry.RegisterDatabase(tenantId, Server + $"Database={db}", db);
             var container = DependencyConfig.GetContainer();
             container.RegisterType<IRepository, Repository>();
             container.RegisterType<IRepository, NsDbRepository>("NsDbRepository");
             container.RegisterType<IDbContext, Ellano.Data.DbProviders.PgSqlDbProvider.DbContext>();
             container.RegisterType<INsDbContext, Ellano.Data.DbProviders.MongoDbProvider.DbContext>();
-            container.RegisterType<ITokenHelper, Ellano.Core.Helpers.Base64TokenHelper>();
-            container.RegisterType<ITokenHelper, Ellano.Core.Helpers.AESTokenHelper>("AESHelper");
-            container.RegisterType<Ellano.Core.Helpers.IFileHelper, Ellano.Helpers.FileHelper.FileHelper>();
-            DependencyConfig.Register();
+            return container;
         }
 
         // Settings are global and other tests set theirs, so each test sets them again.
