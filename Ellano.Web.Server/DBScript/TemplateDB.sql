@@ -6833,6 +6833,7 @@ insert into ellanoforms_docproperties (doctypeid, docpropertyname, uniqueid, pro
 select d.doctypeid, p.c, p.c, d.doctypetablename, p.c, p.datatypeid, 1
 from (values ('galmeliocrm_visitors', 'visitorid', 4), ('galmeliocrm_visitors', 'fullname', 1), ('galmeliocrm_visitors', 'mobilenumber', 1),
     ('galmeliocrm_visitors', 'visitortype', 3), ('galmeliocrm_visitors', 'installedappid', 4), ('galmeliocrm_visitors', 'employeeid', 4),
+    ('galmeliocrm_visitors', 'code', 1), ('galmeliocrm_visitors', 'purposeofvisit', 3),
     ('ellanoqa_definition', 'definitionid', 4), ('ellanoqa_definition', 'questionname', 1), ('ellanoqa_definition', 'reportid', 4),
     ('ellanoqa_definition', 'widgetid', 4), ('ellanoqa_definition', 'portletid', 4), ('ellanoqa_definition', 'visualization', 4)) p(t, c, datatypeid)
 join ellanoforms_doctypes d on d.doctypetablename = p.t;
@@ -6854,7 +6855,8 @@ insert into ellanoforms_formproperties (docpropertyid, formid, controlid, sectio
 select coalesce(p.docpropertyid, 0), f.formid, c.controlid, s.sectionid, coalesce(p.doctypeid, 0), x.n, x.n, x.i, 1
 from (values ('Visitor', 'visitorid', 'visitorid', 1), ('Visitor', 'fullname', 'fullname', 2), ('Visitor', 'mobilenumber', 'mobilenumber', 3),
     ('Visitor', 'visitortypeid', 'visitortype', 4), ('Visitor', 'installedappid', 'installedappid', 5), ('Visitor', 'employeeid', 'employeeid', 6),
-    ('Visitor', 'isverified', null, 7), ('Visitor Feedback', 'uniqueid', null, 1), ('Visitor Feedback', 'feedbackrating', null, 2),
+    ('Visitor', 'isverified', null, 7), ('Visitor', 'code', 'code', 8), ('Visitor', 'purposeofvisit', 'purposeofvisit', 9),
+    ('Visitor Feedback', 'uniqueid', null, 1), ('Visitor Feedback', 'feedbackrating', null, 2),
     ('Visitor Been Here', 'mobilenumber', null, 1), ('Q & A', 'definitionid', 'definitionid', 1), ('Q & A', 'questionname', 'questionname', 2),
     ('Q & A', 'reportid', 'reportid', 3), ('Q & A', 'widgetid', 'widgetid', 4), ('Q & A', 'portletid', 'portletid', 5), ('Q & A', 'visualization', 'visualization', 6)) x(form, n, prop, i)
 join ellanoforms_forms f on f.formname = x.form join ellanoforms_sections s on s.formid = f.formid
@@ -6864,6 +6866,9 @@ select f.formid, p.actionproviderid, true, 1
 from (values ('Visitor', 'VisitorPhonenumberVerify'), ('Visitor', 'VisitorStageChangeAndUpDateContacts'), ('Visitor Feedback', 'FeedBack'),
     ('Visitor Been Here', 'UpdateVisitorBeenHere')) x(form, action)
 join ellanoforms_forms f on f.formname = x.form join ellano_actionproviders p on p.actionname = x.action;
+-- 034 Theme inner-joins a theme's layout and details view; no route writes them, so every tenant holds one of each.
+insert into ellanothemes_layouts (layoutname, layoutindex) values ('Default', 1);
+insert into ellanothemes_detailsviews (detailsviewname, detailsviewindex) values ('Default', 1);
 -- J1 accounts and tenants: Account/RegisterTenant copies the template tenant's database, then
 -- CommonManager.SaveTemplateDBAsync and UpdateTenantDataAsync turn the copy into the new tenant's.
 create table if not exists _fkconstraints (tablename text, constraintname text, definition text);

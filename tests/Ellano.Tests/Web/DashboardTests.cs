@@ -134,20 +134,6 @@ namespace Ellano.Tests.Web
             Assert.Equal("Doc Types", widget.GetProperty("WidgetName").GetString());
         }
 
-        [Fact]
-        public async Task TheLayoutsAreListedWithTheLayoutBuilderInfo()
-        {
-            var client = await AdminAsync("ThemeManager");
-            var name = "Side " + Guid.NewGuid().ToString()[..8];
-            TenantSql("insert into ellanothemes_layouts (layoutname, layoutindex) values (@n, 2)", ("n", name));
-
-            var layouts = await GetAsync(client, Api + "themes/getlayoutdetails");
-            var builder = await GetAsync(client, Api + "themes/getlayoutbuilderinfo/companyid/0/roleid/0");
-
-            Assert.True(Has(layouts, "LayoutName", name), layouts.ToString());
-            Assert.True(Has(builder.GetProperty("layouts"), "LayoutName", name), builder.ToString());
-        }
-
         /// <summary>
         /// A walkthrough's element and a menu's navigation item, rows of the tenant as its seeds make
         /// them (no route writes them), are read back.
@@ -183,20 +169,23 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>
-        /// A user's theme (layout, details view and display mode) is saved and is then his current
-        /// theme. The layout and details view are rows of the tenant, as its theme seeds make them.
+        /// The layouts and details views every tenant holds are listed, and a user's theme (layout,
+        /// details view and display mode) saved on them is then his current theme.
         /// </summary>
         [Fact]
-        public async Task AUserThemeIsSavedAndReadBackAsTheCurrentTheme()
+        public async Task AUserThemeIsSavedOnTheListedLayoutAndReadBackAsTheCurrentTheme()
         {
             var client = await AdminAsync("ThemeManager");
-            var layout = TenantSql("insert into ellanothemes_layouts (layoutname, layoutindex) values ('Top', 1) returning layoutid");
-            var view = TenantSql("insert into ellanothemes_detailsviews (detailsviewname, detailsviewindex) values ('Tabs', 1) returning detailsviewid");
+            var layouts = await GetAsync(client, Api + "themes/getlayoutdetails");
+            var builder = await GetAsync(client, Api + "themes/getlayoutbuilderinfo/companyid/0/roleid/0");
+            var layout = layouts.EnumerateArray().Single(l => l.GetProperty("LayoutName").GetString() == "Default").GetProperty("LayoutId").GetInt64();
+            var view = builder.GetProperty("detailsviews").EnumerateArray().Single(v => v.GetProperty("DetailsViewName").GetString() == "Default").GetProperty("DetailsViewId").GetInt64();
 
             var mode = await PostAsync(client, Api + "themes/savedisplaymode", new { DisplayModeName = "Dark", PrimaryColor = "#101010" });
             var saved = await PostAsync(client, Api + "themes/saveusertheme", new { LayoutId = layout, DetailsViewId = view, DisplayModeId = mode.GetProperty("DisplayModeId").GetInt64() });
             var current = await PostAsync(client, Api + "themes/savetheme", new { IsStructEnable = true, DisplayModes = new object[0], LayoutSettings = new object[0] });
 
+            Assert.True(Has(builder.GetProperty("layouts"), "LayoutId", layout.ToString()), builder.ToString());
             Assert.Equal(saved.GetProperty("ThemeId").GetInt64(), current.GetProperty("ThemeId").GetInt64());
             Assert.Equal("#101010", current.GetProperty("PrimaryColor").GetString());
         }

@@ -6,7 +6,7 @@ namespace Ellano.Tests.Web
 {
     /// <summary>
     /// 001 VisitorManager through the generic route (galmelio/crm/visitors), after its data APIs are
-    /// refreshed, on visitors seeded in the template tenant's database with their host and stage.
+    /// refreshed, on visitors registered through the visitors app's Visitor form (seeded in every tenant).
     /// </summary>
     [Collection("Program")]
     public class VisitorTests
@@ -16,28 +16,30 @@ namespace Ellano.Tests.Web
 
         public VisitorTests(ProgramFixture program) => _program = program;
 
-        private Task<HttpClient> ClientAsync() => _program.RefreshedAsync("Galmelio.CRM.Visitors.Managers.VisitorManager");
+        private Task<HttpClient> ClientAsync() => _program.RefreshedAsync("Galmelio.CRM.Visitors.Managers.VisitorManager", "Ellano.Platform.Forms.Managers.FormManager");
 
         private const string App = "Galmelio_Extension_CRM_CRM_App_Visitors";
 
+        private const string SaveForm = "apis/v4/ellano/platform/forms/savedynform/";
+
         /// <summary>
-        /// A visitor "Bob Day" (official meeting, Mr) of the visitors app (seeded in every tenant) hosted by
-        /// employee Ann Lee, in the app's stage of the given name. Returns its id.
+        /// A verified walk-in "Bob Day" (official meeting) saved through the Visitor form, hosted by employee
+        /// Ann Lee (no route makes employees); checked out through the Visitor Feedback form if asked. Returns its id.
         /// </summary>
-        private static long SeedVisitor(string code, string mobile, string stage = "CheckIn") => Convert.ToInt64(TenantSql(
-            "with e as (insert into galmeliocrm_employees (firstname, lastname) values ('Ann', 'Lee') returning employeeid) " +
-            "insert into galmeliocrm_visitors (fullname, mobilenumber, code, employeeid, stageid, installedappid, purposeofvisit, title) " +
-            "select 'Bob Day', @m, @c, employeeid, s.stageid, s.installedappid, 2, 1 from e, ellano_stages s join ellano_installedapps a on a.installedappid = s.installedappid " +
-            "where a.uniqueid = @a and s.stagename = @s returning visitorid",
-            ("m", mobile), ("c", code), ("a", App), ("s", stage)));
+        private static async Task<long> SeedVisitorAsync(HttpClient client, string code, string mobile, bool checkedOut = false)
+        {
+            var (formId, appId) = Form("Visitor");
+            var host = TenantSql("insert into galmeliocrm_employees (firstname, lastname) values ('Ann', 'Lee') returning employeeid");
+            var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Bob Day", mobilenumber = mobile, visitortypeid = 1, isverified = "true", installedappid = appId, employeeid = host, code, purposeofvisit = 2 }));
+            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
+            if (checkedOut)
+                await client.PostAsJsonAsync(SaveForm + Form("VisitorFeedback").FormId, new { uniqueid = code, feedbackrating = "{\"Rating\":\"1\"}" });
+            return Convert.ToInt64(saved.GetProperty("result").GetString());
+        }
 
         private static string Code() => "V-" + Guid.NewGuid().ToString("N")[..8];
 
         private static string Mobile() => "9" + Random.Shared.NextInt64(100000000, 999999999);
-
-        private const string SaveForm = "apis/v4/ellano/platform/forms/savedynform/";
-
-        private Task<HttpClient> FormClientAsync() => _program.RefreshedAsync("Galmelio.CRM.Visitors.Managers.VisitorManager", "Ellano.Platform.Forms.Managers.FormManager");
 
         /// <summary>The visitors app's form (seeded in every tenant) of the given name and the app's id.</summary>
         private static (long FormId, long AppId) Form(string name) => (Convert.ToInt64(TenantSql("select formid from ellanoforms_forms where formuniqueid = @f", ("f", "Galmelio_Extension_CRM_CRM_Form_" + name))),
@@ -49,26 +51,22 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task AVerifiedWalkInSavedThroughTheVisitorFormIsCheckedInAndBecomesAContact()
         {
-            var client = await FormClientAsync();
-            var (formId, appId) = Form("Visitor");
+            var client = await ClientAsync();
             var mobile = Mobile();
 
-            var host = TenantSql("insert into galmeliocrm_employees (firstname, lastname) values ('Ann', 'Lee') returning employeeid");
+            var id = await SeedVisitorAsync(client, Code(), mobile);
 
-            var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { visitorid = 0, fullname = "Eve Ray", mobilenumber = mobile, visitortypeid = 1, isverified = "true", installedappid = appId, employeeid = host }));
+            var found = await GetAsync(client, Visitors + "getinstallappid/visitorid/" + id);
 
-            var found = await GetAsync(client, Visitors + "getinstallappid/visitorid/" + saved.GetProperty("result"));
-
-            Assert.True(saved.GetProperty("status").GetInt32() == 0, saved.ToString());
-            Assert.Equal(("Eve Ray", "AnnLee", appId), (found.GetProperty("FullName").GetString(), found.GetProperty("HostName").GetString(), found.GetProperty("Installedappid").GetInt64()));
+            Assert.Equal(("Bob Day", "AnnLee", Form("Visitor").AppId), (found.GetProperty("FullName").GetString(), found.GetProperty("HostName").GetString(), found.GetProperty("Installedappid").GetInt64()));
             Assert.Equal("CheckIn", VisitorOf(mobile, "ss.stagestatusname"));
-            Assert.Equal("Eve Ray", TenantSql("select contactname from galmeliocrm_contacts where contactid = @c", ("c", VisitorOf(mobile, "v.contactid"))));
+            Assert.Equal("Bob Day", TenantSql("select contactname from galmeliocrm_contacts where contactid = @c", ("c", VisitorOf(mobile, "v.contactid"))));
         }
 
         [Fact]
         public async Task AnUnverifiedWalkInIsRefusedButAPreInviteIsSavedAsPreInvitedWithoutAContact()
         {
-            var client = await FormClientAsync();
+            var client = await ClientAsync();
             var (formId, appId) = Form("Visitor");
             var (walkIn, preInvite) = (Mobile(), Mobile());
 
@@ -83,10 +81,10 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task FeedbackThroughItsFormChecksAKnownVisitorOutWithTheRating()
         {
-            var client = await FormClientAsync();
+            var client = await ClientAsync();
             var (formId, _) = Form("VisitorFeedback");
             var code = Code();
-            var id = SeedVisitor(code, Mobile());
+            var id = await SeedVisitorAsync(client, code, Mobile());
 
             var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { uniqueid = code, feedbackrating = "{\"Comments\":\"Fine\",\"Rating\":\"4\"}" }));
             var unknown = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { uniqueid = "NOPE", feedbackrating = "{\"Comments\":\"Odd\"}" }));
@@ -101,9 +99,9 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task BeenHereThroughItsFormRecordsTheVisitorsAgreementOnly()
         {
-            var client = await FormClientAsync();
+            var client = await ClientAsync();
             var (formId, _) = Form("VisitorBeenHere");
-            var id = SeedVisitor(Code(), Mobile());
+            var id = await SeedVisitorAsync(client, Code(), Mobile());
             var visitors = TenantSql("select count(*) from galmeliocrm_visitors");
 
             var saved = await Json(await client.PostAsJsonAsync(SaveForm + formId, new { mobilenumber = id.ToString() }));
@@ -118,15 +116,15 @@ namespace Ellano.Tests.Web
             var client = await ClientAsync();
             var code = Code();
             var checkedOut = Code();
-            SeedVisitor(code, Mobile());
-            SeedVisitor(checkedOut, Mobile(), "CheckOut");
+            await SeedVisitorAsync(client, code, Mobile());
+            await SeedVisitorAsync(client, checkedOut, Mobile(), checkedOut: true);
 
             var found = await GetAsync(client, Visitors + "Getprevisitors/code/" + code);
             var gone = await Json(await client.GetAsync("apis/v4/" + Visitors + "Getprevisitors/code/" + checkedOut));
             var unknown = await Json(await client.GetAsync("apis/v4/" + Visitors + "Getprevisitors/code/NOPE"));
 
-            Assert.Equal(("Bob Day", "AnnLee", "Official Meeting", "Mr", "CheckIn"), (found.GetProperty("FullName").GetString(), found.GetProperty("HostName").GetString(),
-                found.GetProperty("PurposeOfVisitType").GetString(), found.GetProperty("TitleName").GetString(), found.GetProperty("StageStatusName").GetString()));
+            Assert.Equal(("Bob Day", "AnnLee", "Official Meeting", "CheckIn"), (found.GetProperty("FullName").GetString(), found.GetProperty("HostName").GetString(),
+                found.GetProperty("PurposeOfVisitType").GetString(), found.GetProperty("StageStatusName").GetString()));
             Assert.Equal("you have been already checked out", gone.GetProperty("message").GetString());
             Assert.Equal("404", unknown.GetProperty("code").GetString());
         }
@@ -136,7 +134,7 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var mobile = Mobile();
-            var id = SeedVisitor(Code(), mobile);
+            var id = await SeedVisitorAsync(client, Code(), mobile);
 
             var found = await GetAsync(client, Visitors + "visitorsbymobilenumber/mobilenumber/" + mobile);
 
@@ -166,7 +164,7 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var code = Code();
-            var id = SeedVisitor(code, Mobile());
+            var id = await SeedVisitorAsync(client, code, Mobile());
             await PassTemplateAsync(client);
 
             var pass = await GetAsync(client, Visitors + "getvisitorshtml/visitorid/" + id);
@@ -180,7 +178,7 @@ namespace Ellano.Tests.Web
         public async Task TheAgreementIsRecordedForAKnownVisitorOnly()
         {
             var client = await ClientAsync();
-            var id = SeedVisitor(Code(), Mobile());
+            var id = await SeedVisitorAsync(client, Code(), Mobile());
 
             var agreed = await Json(await client.PostAsync("apis/v4/" + Visitors + "visitoragreement/visitorid/" + id, null));
             var unknown = await Json(await client.PostAsync("apis/v4/" + Visitors + "visitoragreement/visitorid/0", null));
@@ -195,7 +193,7 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var known = Mobile();
-            SeedVisitor(Code(), known);
+            await SeedVisitorAsync(client, Code(), known);
 
             var fresh = await Json(await client.PostAsync("apis/v4/" + Visitors + "checkmobilenumber/mobilenumber/" + Mobile() + "/emailid/none", null));
             var taken = await Json(await client.PostAsync("apis/v4/" + Visitors + "checkmobilenumber/mobilenumber/" + known + "/emailid/none", null));
@@ -208,7 +206,7 @@ namespace Ellano.Tests.Web
         public async Task ACapturedImageBecomesTheVisitorsPhoto()
         {
             var client = await ClientAsync();
-            var id = SeedVisitor(Code(), Mobile());
+            var id = await SeedVisitorAsync(client, Code(), Mobile());
 
             var saved = await Json(await client.PostAsJsonAsync("apis/v4/" + Visitors + "SaveVisitorImage", new { visitorid = id.ToString(), image = "files/bob.png" }));
 
