@@ -162,14 +162,12 @@ namespace Galmelio.CRM.Visitors.ActionProviders {
                             }
                             
                              // Only visitors whose type is not 2 get a user account and contact.
-                             // If no visitor row was found, the fields are still empty strings and
-                             // a zero app id, and the user and contact are saved with those
-                             // values.
+                             // If no visitor row was found, no user or contact is created.
                              var visitorType1 = Convert.ToInt64(((IDictionary<string, object>)parents.Parameters)["visitortype"]);
 
                             // Type 2 skips account creation, so a pre-invited visitor stays
                             // without a contact until a later step links one.
-                            if(visitorType1 != 2)
+                            if(visitorType1 != 2 && _dtVisitor.Rows.Count > 0)
                          {
                             var option = new Ellano.Platform.Data.EntityOptions()
                                 {
@@ -264,6 +262,8 @@ namespace Galmelio.CRM.Visitors.ActionProviders {
                         // visitor id for non-type-1 visitors and otherwise the value passed in.
                         response.Obj = requestObj as ExpandoObject;
                         response.PkValue = defaultPKValue;
+                        if (contactTransaction.StartedLocal)
+                            await ((Request)request).CommitTransactionAsync();
                         return ActionResponse<FormActionResponse>.CreateSuccessResponse("success", response);
             }
             }
