@@ -65,7 +65,7 @@ namespace Galmelio.CRM.Visitors.ActionProviders
                 {
                     var isverified = dictObj["isverified"].ToString();
                     await Task.Delay(0);
-                    if (isverified == "false")
+                    if (string.Equals(isverified, "false", StringComparison.OrdinalIgnoreCase))
                         return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Please Verify Mobile Number");
                 }
             }
