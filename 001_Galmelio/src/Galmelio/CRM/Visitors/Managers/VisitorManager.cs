@@ -101,7 +101,7 @@ namespace Galmelio.CRM.Visitors.Managers
                 }
                 if (template.Contains("{{purposeofvisit}}"))
                 {
-                    template = template.Replace("{{purposeofvisit}}", HttpUtility.HtmlEncode(Purposeofvisit.ToString()));
+                    template = template.Replace("{{purposeofvisit}}", HttpUtility.HtmlEncode(Convert.ToString(Purposeofvisit)));
                 }
                 if (template.Contains("{{phonenumber}}"))
                 {
