@@ -72,7 +72,7 @@ public class ChatsController : BaseApiController
 
             List<Chat> chatsWithoutClear = data.Result.Where(x => x.ClearChatFor == null).ToList();
             List<Chat> removechats = data.Result.Where(x => x.ClearChatFor != null && !x.ClearChatFor.Contains(currentId)).ToList();
-            chatsWithoutClear.AddRange(removechats);
+            chatsWithoutClear = data.Result.Where(x => x.ClearChatFor == null || removechats.Contains(x)).ToList();
             chatsWithoutClear = chatsWithoutClear.Where(x => !x.BlockedContacts.Contains(currentId)).ToList();
 
             chats = chatsWithoutClear;
@@ -334,7 +334,7 @@ public class ChatsController : BaseApiController
                 _ = hubConnection.InvokeAsync("SendPrivateMessage", packet);
             }
 
-            return ActionResponse<Chat>.CreateSuccessResponse("Message sent successfully", res.Result);
+            return res.Status == ResponseStatus.Success ? ActionResponse<Chat>.CreateSuccessResponse("Message sent successfully", res.Result) : res;
         }
         catch (Exception ex)
         {
@@ -529,7 +529,7 @@ public class ChatsController : BaseApiController
                 }
             }
 
-            return ActionResponse.CreateSuccessResponse("500", "No Records Found");
+            return ActionResponse.CreateErrorResponse("500", "No Records Found");
         }
         catch (Exception ex)
         {
