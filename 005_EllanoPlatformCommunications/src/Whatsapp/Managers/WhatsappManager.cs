@@ -28,6 +28,10 @@ namespace Ellano.Platform.Communications.Whatsapp.Managers
             if (reqobj.SenderId == 0)
             {
                 var details = await GetDefaultWhatsAppSenderAsync(srequest);
+                if (details == null || details.Result == null)
+                {
+                    return ActionResponse.CreateErrorResponse("501", "Sender Data Not Available");
+                }
                 SenderDetails = details.Result;
                 // Uses the default sender's id so the stored record and request body name the
                 // sender actually used.
@@ -36,9 +40,8 @@ namespace Ellano.Platform.Communications.Whatsapp.Managers
             else
             {
                 var details = await GetWhatAppSenderAsync(srequest, reqobj.SenderId);
-                // This only catches a null response object; a response whose Result is null is not
-                // caught here.
-                if (details == null)
+                // Catches both a null response object and a response whose Result is null.
+                if (details == null || details.Result == null)
                 {
                     return ActionResponse.CreateErrorResponse("501", "Sender Data Not Available");
                 }
@@ -145,6 +148,10 @@ namespace Ellano.Platform.Communications.Whatsapp.Managers
                 };
                 
                 ActionResponse<WhatsappEntity> result = await _nsRepository.SaveAsync<WhatsappEntity>(actionRequest,entity);
+                if (result == null || result.Status != ResponseStatus.Success)
+                {
+                    return ActionResponse.CreateErrorResponse("501", result?.Message);
+                }
                 return ActionResponse.CreateSuccessResponse("200", result.Result);
             }
             catch (Exception ex)
