@@ -30,8 +30,8 @@ namespace Ellano.Helpers.RegexHelper
 
         public static bool HasSpecialChar(this string InputStr)
         {
-            // Matches if any single letter, digit, '_', '@', '.' or '-' appears, so "a!!" passes.
-            string Pattern = "[a-zA-Z0-9_@.-]";
+            // Matches if any single character other than a letter or digit appears, so "a!!" passes.
+            string Pattern = "[^a-zA-Z0-9]";
             var item = new Regex(Pattern);
 
             var Output = item.IsMatch(InputStr);
