@@ -36,8 +36,8 @@ namespace Ellano.Core.Helpers
                     if (pdf.Status != ResponseStatus.Error)
                     {
                         // Creates the target file if missing, then copies the rendered PDF over
-                        // it. OpenOrCreate does not truncate, so older, longer content past the
-                        // copied bytes would remain.
+                        // it. The target is truncated before copying, so no older content remains
+                        // past the copied bytes.
                         var file = new FileInfo(signature.NewPdfFilePath);
                         if (!file.Exists)
                         {
@@ -47,7 +47,7 @@ namespace Ellano.Core.Helpers
 
                         using (var fs = new FileStream(signature.PdfFilePath, FileMode.OpenOrCreate))
                         {
-                            using (var newPdfFs = new FileStream(signature.NewPdfFilePath, FileMode.OpenOrCreate))
+                            using (var newPdfFs = new FileStream(signature.NewPdfFilePath, FileMode.Create))
                             {
                                 fs.CopyTo(newPdfFs);
                             }
@@ -150,6 +150,7 @@ namespace Ellano.Core.Helpers
                 // located chunks are read here; this depends on no other listener being attached.
                 var textChunks = ((LocationTextExtractionStrategy)new List<IEventListener>(((FilteredEventListener)processor.GetEventListener()).delegates)[0]).locationalResult;
                 var textLocation = textChunks.Where(p => p.text.Contains(signature.SignField)).ToList();
+                _reader.Dispose();
 
                 Rectangle? page_Rect = null;
 
