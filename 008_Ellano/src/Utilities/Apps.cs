@@ -232,7 +232,7 @@ public static class Widgets
     /// </summary>
     public static UniqueKey ConflictLogDefaultWidget = new(KeyParameters.Company, KeyParameters.ModuleType,
         KeyParameters.Module, KeyParameters.App,
-        UniqueType.Widget, "ConflictDefaultWidget");    
+        UniqueType.Widget, "ConflictLogDefaultWidget");    
     /// <summary>
     ///     Represents the Widget key used for adding a widget in XML-based form
     /// </summary>
