@@ -501,7 +501,7 @@ namespace Ellano.Utilities.Conflicts.Managers
                         DataListColumn dlc = dataListColsInfo.Result[i];
                         Ellano.Platform.Analytics.Requests.ReportColumn reportcol_req = new Ellano.Platform.Analytics.Requests.ReportColumn()
                         {
-                            ReportColumnId = dataListId,
+                            ReportColumnId = 0,
                             ReportColumnName = dlc.ColumnName,
                             DisplayText = dlc.ColumnName,
                             ColumnIndex = i,
