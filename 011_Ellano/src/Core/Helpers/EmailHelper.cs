@@ -28,11 +28,14 @@ namespace Ellano.Core.Helpers {
 				return ActionResponse.CreateErrorResponse("InvalidRecipient", "Recipient (to) cannot be empty or null.");
 			// A null from leaves the sender to the client's configured default; the replacements
 			// dictionary is never applied to the body.
-			var message = new MailMessage(from, to) {
+			var message = new MailMessage() {
 				IsBodyHtml = isBodyHtml,
 				Subject = subject,
 				Body = body,
 			};
+			message.To.Add(to);
+			if (from != null)
+				message.From = new MailAddress(from);
 			if (cc != null) {
 				foreach (var ccitem in cc.Where(item => !string.IsNullOrEmpty(item)))
 					message.CC.Add(ccitem);
