@@ -161,6 +161,9 @@ namespace Ellano.Core.Helpers
             // Drops the whole database, including client registrations and every refresh queue,
             // for all applications.
             GetCacheClient().DropDatabase(_cachedb);
+            // This process registers itself again so it keeps receiving notices.
+            _isCacheClientRegistered = false;
+            RegisterCacheClient();
         }
 
         /// <summary>
@@ -205,16 +208,21 @@ namespace Ellano.Core.Helpers
                 var matchedDoc = GetCacheUpdateQueueCollection(_currentclientcode).Find<MongoCacheUpdateQueue>(filter).Project<MongoCacheUpdateQueue>(projection).ToList();
 
 
-                foreach (MongoCacheUpdateQueue cacheset in matchedDoc)
+                try
                 {
-                    // Loading a key with null goes through the shared cache manager; the notice is
-                    // removed afterwards so a failed reload leaves it queued.
-                    CacheManager.UpdateCacheValue(CacheKey.FromString(cacheset.cachekey), null);
-                    RemoveFromRefreshQueue(_currentclientcode, cacheset.cachekey);
+                    foreach (MongoCacheUpdateQueue cacheset in matchedDoc)
+                    {
+                        // Loading a key with null goes through the shared cache manager; the notice is
+                        // removed afterwards so a failed reload leaves it queued.
+                        CacheManager.UpdateCacheValue(CacheKey.FromString(cacheset.cachekey), null);
+                        RemoveFromRefreshQueue(_currentclientcode, cacheset.cachekey);
+                    }
                 }
-                // If anything above throws, this reset is skipped and later calls skip all
-                // refreshes.
-                _isCacheClientRefreshing = false;
+                finally
+                {
+                    // The reset runs even if a reload or delete throws.
+                    _isCacheClientRefreshing = false;
+                }
             }
 
         }
