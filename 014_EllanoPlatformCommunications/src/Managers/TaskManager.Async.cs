@@ -134,9 +134,7 @@ namespace Ellano.Platform.Communications.Managers
             string __TableName = "EllanoCommunications_Tasks";
             string __PkColumn = "TaskId";
             var taskinfo = await GetTaskAsync(sRequest, TaskId);
-            var Values = taskinfo.Result.ToString();
-            var rest = JsonHelper.DeserializeJson<List<Dictionary<string, Object>>>(Values);
-            if (rest.Count > 0)
+            if (taskinfo.Result != null)
             {
                 var sql = $"DELETE FROM {__TableName} WHERE {__PkColumn}=@PkId";
                 var parameters = new List<Parameter>();
@@ -273,6 +271,11 @@ namespace Ellano.Platform.Communications.Managers
                         entity.SeriesId = ser.Result.SeriesId;
 
                     }
+                    else
+                    {
+                        entity.SeriesId = obj.SeriesId;
+                        entity.Code = obj.Code;
+                    }
                     if (obj.StageId == 0)
                     {
 
@@ -395,10 +398,11 @@ namespace Ellano.Platform.Communications.Managers
 
                         var connection = GetConnection(request);
 
-                        var returnValue = await _dbContext.ExecuteAsync(connection, sql, InstructionType.Text, parameters);
-                        if (!string.IsNullOrEmpty(returnValue.ToString()))
+                        Select select = new Select().AllColumns().FromQuery(sql);
+                        var dt = await GetDataTableAsync(sRequest2, select, parameters);
+                        foreach (DataRow row in dt.Rows)
                         {
-                            var deleteid = Convert.ToInt64(returnValue);
+                            var deleteid = Convert.ToInt64(row["followerId"]);
                             await _repository.DeleteAsync<FollowerEntity>(request, deleteid);
                         }
 
@@ -454,7 +458,7 @@ namespace Ellano.Platform.Communications.Managers
                     var distinctUsers = users.Distinct();
                     foreach (var user in distinctUsers)
                     {
-                        RedirectOptions redirectoptions = new RedirectOptions() { InstalledAppId = taskinfo.InstalledAppId, RefId = Convert.ToInt64(taskinfo.RefId) };
+                        RedirectOptions redirectoptions = new RedirectOptions() { InstalledAppId = taskinfo.InstalledAppId, RefId = refid };
                         Reminder reminder = new Reminder
                         {
                             Message = taskinfo.Body,
@@ -711,7 +715,7 @@ namespace Ellano.Platform.Communications.Managers
                 var info = new SelectResponse<Task>();
 
 
-                info = await GetTaskAsync(selrequest, entity.__Id);
+                info = await GetTaskAsync(selrequest, TaskId);
 
 
                 var sinfo = new Task{ TaskId = info.Result.TaskId, IsReopened = info.Result.IsReopened};
