@@ -353,12 +353,12 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
             // excluded.
             if (Columns != null && Columns.Count > 0)
             {
-                var projection = new ProjectionDefinitionBuilder<T>();
+                var projection = new BsonDocument();
                 foreach (var _c in Columns)
                 {
-                    projection.Include(_c);
+                    projection[_c] = 1;
                 }
-                findoptions.Projection = projection.As<T>();
+                findoptions.Projection = new BsonDocumentProjectionDefinition<T, T>(projection);
             }
 
 
@@ -662,12 +662,12 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
             }
             if (Columns != null && Columns.Count > 0)
             {
-                var projection = new ProjectionDefinitionBuilder<T>();
+                var projection = new BsonDocument();
                 foreach (var _c in Columns)
                 {
-                    projection.Include(_c);
+                    projection[_c] = 1;
                 }
-                findoptions.Projection = projection.As<T>();
+                findoptions.Projection = new BsonDocumentProjectionDefinition<T, T>(projection);
             }
 
             // Blocks on the async find and drains the cursor into memory before serializing.
@@ -807,7 +807,7 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
                 {
                     update = update.Set(item.Key, item.Value);
                 }
-                colllection.UpdateManyAsync(filter, update);
+                colllection.UpdateMany(filter, update);
                 result = dict.ToBsonDocument();
             }
             catch (Exception ex)
@@ -837,7 +837,7 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
                 var dictionary = dr.Table.Columns.Cast<DataColumn>().ToDictionary(col => col.ColumnName, col => dr[col.ColumnName] == DBNull.Value ? string.Empty : dr[col.ColumnName]);
                 batch.Add(new BsonDocument(dictionary));
             }
-            collection.InsertManyAsync(batch);
+            collection.InsertMany(batch);
         }
         public void SaveObjectsToCollection<T>(ConnectionInfo connection, List<T> obj, string tablename)
         {
@@ -850,7 +850,11 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
                 var dictionary = dr.ToBsonDocument();
                 batch.Add(new BsonDocument(dictionary));
             }
-            collection.InsertManyAsync(batch);
+            if (batch.Count == 0)
+            {
+                return;
+            }
+            collection.InsertMany(batch);
         }
         public void DeleteObjectsFromCollection(ConnectionInfo connection, Ellano.Data.Expressions.Exp filter, string tablename)
         {
@@ -858,7 +862,7 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
 
             var collection = database.GetCollection<BsonDocument>(tablename);
 
-            collection.DeleteManyAsync(filter.ToString(new NoSqlDialect()));
+            collection.DeleteMany(filter.ToString(new NoSqlDialect()));
         }
     }
 }
