@@ -83,6 +83,8 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
 
                 // Both bounds are inclusive.
                 filter = Builders<BsonDocument>.Filter.Gte(exp.Column, minValue) & Builders<BsonDocument>.Filter.Lte(exp.Column, maxValue);
+                if (expression.Not)
+                    filter = Builders<BsonDocument>.Filter.Not(filter);
             }
             else if (expression is EqualExp)
             {
@@ -134,11 +136,13 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
             {
                 var exp = expression as LikeExp;
 
-                // Only leading and trailing percent signs are dropped, so "%abc%" becomes a
-                // case-insensitive "contains abc" match. Inner wildcards stay literal because
-                // Regex.Escape leaves % untouched.
-                string likeStr = exp.Str.TrimStart('%').TrimEnd('%');
-                filter = Builders<BsonDocument>.Filter.Regex(exp.Column, new BsonRegularExpression(System.Text.RegularExpressions.Regex.Escape(likeStr), "i"));
+                // The pattern is anchored and its wildcards mapped, so "%abc%" becomes a
+                // case-insensitive "contains abc" match. Regex.Escape leaves % and _ untouched,
+                // so they are replaced after escaping.
+                string likeStr = "^" + System.Text.RegularExpressions.Regex.Escape(exp.Str).Replace("%", ".*").Replace("_", ".") + "$";
+                filter = Builders<BsonDocument>.Filter.Regex(exp.Column, new BsonRegularExpression(likeStr, "is"));
+                if (expression.Not)
+                    filter = Builders<BsonDocument>.Filter.Not(filter);
             }
             else if (expression is SubExp)
             {
@@ -209,10 +213,10 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
                     ? sortBuilder.Ascending(sort.PropertyName)
                     : sortBuilder.Descending(sort.PropertyName);
 
-                // Each new key is placed before the earlier ones, so the last list entry becomes
-                // the primary sort key. For [A asc, B desc] the result is { B: -1, A: 1 }.
+                // Each new key is placed after the earlier ones, so the first list entry is
+                // the primary sort key. For [A asc, B desc] the result is { A: 1, B: -1 }.
                 querySort =
-                    querySort == null ? sd : sortBuilder.Combine(new[] { sd, querySort });
+                    querySort == null ? sd : sortBuilder.Combine(new[] { querySort, sd });
             }
 
             return querySort == null ? string.Empty : querySort.RenderToBsonDocument();
