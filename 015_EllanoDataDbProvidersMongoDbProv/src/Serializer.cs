@@ -23,6 +23,24 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
         private static readonly NullableSerializer <Decimal> NullableSerializer = new NullableSerializer<Decimal>(new DecimalSerializer(BsonType.Decimal128));
         private static readonly DateTimeSerializer DateTimeSerializer = new DateTimeSerializer(BsonType.DateTime);        
         private static readonly BsonNullSerializer nullSerializer = new BsonNullSerializer();
+        private static readonly DBNullSerializer dbNullSerializer = new DBNullSerializer();
+
+        /// <summary>
+        /// Writes DBNull as BSON null and reads BSON null back as DBNull.
+        /// </summary>
+        private sealed class DBNullSerializer : SerializerBase<DBNull>
+        {
+            public override void Serialize(BsonSerializationContext context, BsonSerializationArgs args, DBNull value)
+            {
+                context.Writer.WriteNull();
+            }
+
+            public override DBNull Deserialize(BsonDeserializationContext context, BsonDeserializationArgs args)
+            {
+                context.Reader.ReadNull();
+                return DBNull.Value;
+            }
+        }
 
         public IBsonSerializer GetSerializer(Type type)
         { 
@@ -36,7 +54,7 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
                 return DateTimeSerializer;
 
             if (type == typeof(DBNull))
-                return nullSerializer;            
+                return dbNullSerializer;            
 
             // will look for another provider
             return null;
