@@ -200,6 +200,7 @@ namespace Ellano.Platform.Automation.Managers
                             // Event logging is turned off on the tenant request before the
                             // secondary saves.
                             aRequest.DisableEventLog = true;
+                            var failedUpdates = new List<Func<Task>>();
                             foreach (var appSyncSettingObj in appSyncSettingsObj)
                             {
 
@@ -219,13 +220,16 @@ namespace Ellano.Platform.Automation.Managers
                                 var parameters = newAppSyncSettingObj.EntityObject;
                                 var response = await _repository.SaveAsync(sec_aRequest, options, parameters);
                                 // Only a DataError response marks this single audit row as Failed.
-                                // The transaction is still set to Success after the loop.
+                                // The transaction is set to Success after the loop, and then these
+                                // rows are marked Failed again.
                                 if (response.Status == ResponseStatus.DataError)
                                 {
-                                    await UpdateSyncStatusByAuditIdAsync(aRequest, appSyncSettingObj.AuditId, Data.Enums.SyncStatus.Failed, response.Message);
+                                    failedUpdates.Add(() => UpdateSyncStatusByAuditIdAsync(aRequest, appSyncSettingObj.AuditId, Data.Enums.SyncStatus.Failed, response.Message));
                                 }
                             }
                             await UpdateSyncStatusAsync(aRequest, trnFilter, Data.Enums.SyncStatus.Success);
+                            foreach (var failedUpdate in failedUpdates)
+                                await failedUpdate();
                             
                         }
                     }
