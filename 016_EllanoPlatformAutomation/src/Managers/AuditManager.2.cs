@@ -415,7 +415,8 @@ namespace Ellano.Platform.Automation.Managers
         /// <summary>
         /// Same extraction as GetEventsAsync, except that it resolves the parent record through app
         /// doc type relations and swaps id values for their related text values. Each event also
-        /// keeps the audit's own RefGuId in OldRefGuId.
+        /// keeps the audit's own RefGuId in OldRefGuId. An exception is logged and rethrown, so the
+        /// caller marks the audit ErrorInProcess.
         /// </summary>
         private async Task<List<ActiveEventLog>> GetActiveEventsAsync(ActionRequest request, AuditProcess obj)
         {
@@ -548,10 +549,8 @@ namespace Ellano.Platform.Automation.Managers
                                         long appdoctype = (appDoctypeInfo == null ? 0 : appDoctypeInfo.AppDocTypeId);
                                         DocPropertyRelation docpropertyrelationinfo = await GetDocPropertyRelationAsync(srequest, doctypeinfo.DocTypeId, appdoctype, docpropertyinfo.DocPropertyId);
                                         // For a related property, both the old and new ids are
-                                        // replaced by the parent record's text value. If either
-                                        // lookup returns no rows, Rows[0] throws, and the whole
-                                        // audit's extraction ends in the catch, returning the
-                                        // events collected so far.
+                                        // replaced by the parent record's text value. If a
+                                        // lookup returns no rows, that value keeps its raw id.
                                         if(docpropertyrelationinfo!=null)
                                         {
                                             List<Parameter> parameters = new List<Parameter>();
@@ -563,10 +562,7 @@ namespace Ellano.Platform.Automation.Managers
 
 
 
-                                            // The old value is resolved first. A failure on the
-                                            // new-value lookup therefore still throws after
-                                            // oldvalue has already been replaced.
-                                            oldvalue = olddt.Rows[0][docpropertyrelationinfo.ParentDocTypeTextValueName].ToString();
+                                            if (olddt.Rows.Count > 0) oldvalue = olddt.Rows[0][docpropertyrelationinfo.ParentDocTypeTextValueName].ToString();
 
                                             List<Parameter> new_parameters = new List<Parameter>();
                                             new_parameters.Add(new Parameter(docpropertyrelationinfo.ParentDocTypeIdValueName, newvalue));
@@ -576,7 +572,7 @@ namespace Ellano.Platform.Automation.Managers
                                             DataTable newdt = await this.GetDataTableAsync(srequest, new_select, new_parameters);
 
                                             
-                                            newvalue = newdt.Rows[0][docpropertyrelationinfo.ParentDocTypeTextValueName].ToString();
+                                            if (newdt.Rows.Count > 0) newvalue = newdt.Rows[0][docpropertyrelationinfo.ParentDocTypeTextValueName].ToString();
                                         }
                                         events.Add(new ActiveEventLog
                                         {
@@ -622,6 +618,7 @@ namespace Ellano.Platform.Automation.Managers
                     errorlog.Identity = request.Identity != null ? request.Identity.ToString() : "";
                 }
                 await this._rulesManager.SaveErrorLogAsync(request, errorlog);
+                throw;
             }
             return events;
         }
