@@ -40,7 +40,7 @@ namespace Ellano.Platform.Automation.Managers
             // Dynamic so it can hold whatever type the JSON or a lookup row returns; each fallback
             // below runs only while it still equals zero.
             dynamic pkId = 0L;
-            string pkColumnName = docTypeInfo.PrimaryKeyColumn.ToLower();
+            string pkColumnName = docTypeInfo?.PrimaryKeyColumn.ToLower();
             bool isCreate = false;
 
             appSyncObj.EntityObject = JsonHelper.DeserializeJson<Dictionary<string, object>>(syncItem.NewEntity);
