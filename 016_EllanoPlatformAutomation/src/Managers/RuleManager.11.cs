@@ -143,6 +143,8 @@ internal partial class RuleManager : BaseManager_Ext, IRuleManager
                                         Inflate = false,
                                     });
 
+                                    if (key1Response.Status != ActionStatus.Successful || key1Response.TotalCount == 0) continue;
+
                                     var key2Response = await DocTypeManager.Select(new()
                                     {
                                         CallerRef = request.CallerRef,
@@ -163,11 +165,11 @@ internal partial class RuleManager : BaseManager_Ext, IRuleManager
                                     // The secondary log is created only when all five lookups
                                     // report success. When any one fails, this log is skipped and
                                     // the loop moves to the next one without signalling an error.
-                                    if (initResponse.Status == ActionStatus.Successful &&
-                                        rResponse.Status == ActionStatus.Successful &&
+                                    if (initResponse.Status == ActionStatus.Successful && initResponse.TotalCount > 0 &&
+                                        rResponse.Status == ActionStatus.Successful && rResponse.TotalCount > 0 &&
                                         key1Response.Status == ActionStatus.Successful &&
-                                        key2Response.Status == ActionStatus.Successful &&
-                                        key3Response.Status == ActionStatus.Successful)
+                                        key2Response.Status == ActionStatus.Successful && key2Response.TotalCount > 0 &&
+                                        key3Response.Status == ActionStatus.Successful && key3Response.TotalCount > 0)
                                     {
                                         var sLogRequest = new Requests.SecondaryLog()
                                         {
