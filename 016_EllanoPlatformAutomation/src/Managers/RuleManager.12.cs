@@ -51,7 +51,7 @@ namespace Ellano.Platform.Automation.Managers
 
                 selectRequest.EntityExpression = "Ellano.Platform.Automation.Infos.EventTemplate";
                 selectRequest.DataSourceKey = "EventRule";
-                selectRequest.EntityExpression = "TEMPLATE_NAME = @0";
+                selectRequest.FilterExpression = "TEMPLATE_NAME = @0";
 
                 var queryParameters = new List<dynamic> { obj.TEMPLATE_NAME };
 
@@ -73,7 +73,7 @@ namespace Ellano.Platform.Automation.Managers
                     response.Result.USERGUID = currentUserKey;
                     response.Result.USERNAME = "Google Drive API";
                     response.Result.EVENTTIMESTAMP = DateTime.Now.Date;
-                    response.Result.STATUS = obj.STATUS;
+                    response.Result.STATUS = String.IsNullOrWhiteSpace(obj.STATUS) ? "NEW" : obj.STATUS;
                     response.Result.ERRORMESSAGE = obj.ERRORMESSAGE;
 
                     var fileName = request.PrimaryDataContext.GetPrimaryKey().StringValues[0];
