@@ -280,7 +280,7 @@ namespace Ellano.Platform.Automation.Managers
 
                         }
 
-                        if (!string.IsNullOrEmpty(r.ResultActionName))
+                        if (!string.IsNullOrEmpty(r.ResultActionName) && actionInfo != null)
                         {
                             // Result events are matched by event name among those the action's
                             // provider declares. Each match gets or creates the event, so if
@@ -329,7 +329,7 @@ namespace Ellano.Platform.Automation.Managers
                                 {
                                     var obj = r.ActionRecipients;
 
-                                    object value = new object();
+                                    object value = null;
                                     if (obj.GetType().GetProperty(provider.ColumnName).GetValue(obj, null) != null)
                                     {
                                         value = obj.GetType().GetProperty(provider.ColumnName).GetValue(obj, null).ToString();
