@@ -61,7 +61,7 @@ namespace Ellano.Platform.Automation.Managers
                 {
                     string query = "select * from Fn_GetUserActivity("+userid+",'"+ fromdate?.Replace("'", "''") + "','"+ todate?.Replace("'", "''") + "')";
                     var dt = await GetDataTableAsync(srequest, query);
-                    filePath = filePath + dt.Rows[0].ItemArray[0]?.ToString() + "_" + fromdate + "_" +  todate  +".pdf";
+                    filePath = filePath + dt.Rows[0].ItemArray[0]?.ToString() + "_" + SafeFileNamePart(fromdate) + "_" +  SafeFileNamePart(todate)  +".pdf";
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         recordhtml += "<tr><td align=\"left\">" + WebUtility.HtmlEncode(dt.Rows[i].ItemArray[0]?.ToString()) + "</td><td align=\"left\">" + WebUtility.HtmlEncode(dt.Rows[i].ItemArray[1]?.ToString()) + "</td><td align=\"left\">" + WebUtility.HtmlEncode(dt.Rows[i].ItemArray[2]?.ToString()) + "</td><td  align=\"left\">" + WebUtility.HtmlEncode(dt.Rows[i].ItemArray[3]?.ToString()) + "</td><td  align=\"left\">" + WebUtility.HtmlEncode(dt.Rows[i].ItemArray[4]?.ToString()) + "</td></tr>";
@@ -96,6 +96,10 @@ namespace Ellano.Platform.Automation.Managers
             };
             func();
             return ActionResponse.CreateSuccessResponse("You will receive a notification");
+        }
+        private static string SafeFileNamePart(string value)
+        {
+            return string.Join("-", (value ?? "").Split(System.IO.Path.GetInvalidFileNameChars()));
         }
         #endregion
 
@@ -303,6 +307,8 @@ namespace Ellano.Platform.Automation.Managers
                         AutoCompleteObject = eventTemplate.AutoCompleteObject
                     };
                     templateRes = await SaveEventTemplateAsync(request, template);
+                    if (templateRes.Status == ResponseStatus.Fail)
+                        return templateRes;
                 }
             }
             return ActionResponse<EventTemplate>.CreateSuccessResponse("Event Templates Saved successfully", templateRes.Result);
