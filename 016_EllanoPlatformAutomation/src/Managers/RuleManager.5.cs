@@ -142,7 +142,6 @@ namespace Ellano.Platform.Automation.Managers
             // run.
             if (IsTenantsExecuting[request.Identity.TenantId])
             {
-                IsTenantsExecuting[request.Identity.TenantId] = false;
                 return ActionResponse.CreateErrorResponse("1", "Already executing");
             }
             // The flag is set before the run starts, so a request for the same tenant that arrives
