@@ -264,12 +264,14 @@ namespace Ellano.Platform.Automation.Managers {
 								// form by unique id rather than by a database id that differs
 								// between installations.
 								var formInfoRes = await formmanager.GetFormAsync(sRequest, Convert.ToInt64(ruleAction.BString8));//bstring8==action_form_id
-								ruleActionData.Bstring8 = formInfoRes.Result.FormUniqueId;
+								if (formInfoRes.Result != null)
+									ruleActionData.Bstring8 = formInfoRes.Result.FormUniqueId;
 								ruleActionData.Bstring9 = ruleAction.BString9;
 							}
 							if (!string.IsNullOrEmpty(ruleAction.BString10)) {
 								var formInfoRes = await formmanager.GetFormAsync(sRequest, Convert.ToInt64(ruleAction.BString10));//bstring10==open_form_id
-								ruleActionData.Bstring10 = formInfoRes.Result.FormUniqueId;
+								if (formInfoRes.Result != null)
+									ruleActionData.Bstring10 = formInfoRes.Result.FormUniqueId;
 								ruleActionData.Bstring11 = ruleAction.BString11;//config unique id 
 							}
 							ruleActionData.Bstring12 = ruleAction.BString12;//action_form_state
