@@ -23,9 +23,8 @@ namespace Ellano.Platform.Automation.Managers
         private async Task<List<Providers.EventGroup>> _ExportEventGroupsForNormalModeAsync(SelectRequest sRequest, Infos.Rule ruleInfo)
         {
             var formmanager = DependencyConfig.Resolve<IFormManager>();
-            // This list is created once for the whole method, not per group, so every event
-            // group's RuleActions points to the same list. That list gathers the actions of all
-            // groups processed so far.
+            // This list is replaced at the start of each event group, so each group's
+            // RuleActions holds only that group's own actions.
             var ruleActionsData = new List<Providers.RuleAction>();
             var eventGroupProviders = new List<Providers.EventGroup>();
             var eventGroupsInfoRes = await GetEventGroupsAsync(sRequest, ruleInfo.RuleId);
@@ -39,6 +38,7 @@ namespace Ellano.Platform.Automation.Managers
                 {
                     var eventGroupData = new Providers.EventGroup();
                     var ruleEventsData = new List<Providers.RuleEvent>();
+                    ruleActionsData = new List<Providers.RuleAction>();
                     eventGroupData.RuleName = ruleInfo.RuleName;
                     var ruleEventsInfoRes = await GetRuleEventsByEventGroupIdAsync(sRequest, eventGroup.EventGroupId);
                     var ruleEventsInfo = ruleEventsInfoRes.Result;
@@ -115,13 +115,15 @@ namespace Ellano.Platform.Automation.Managers
                                 if (!string.IsNullOrEmpty(ruleActionsInfo.BString8))
                                 {
                                     var formInfo = await formmanager.GetFormAsync(sRequest, Convert.ToInt64(ruleActionsInfo.BString8));
-                                    ruleActionData.Bstring8 = formInfo.Result.FormUniqueId;
+                                    if (formInfo.Result != null)
+                                        ruleActionData.Bstring8 = formInfo.Result.FormUniqueId;
                                     ruleActionData.Bstring9 = ruleActionsInfo.BString9;
                                 }
                                 if (!string.IsNullOrEmpty(ruleActionsInfo.BString10))
                                 {
                                     var formInfo = await formmanager.GetFormAsync(sRequest, Convert.ToInt64(ruleActionsInfo.BString10));
-                                    ruleActionData.Bstring10 = formInfo.Result.FormUniqueId;
+                                    if (formInfo.Result != null)
+                                        ruleActionData.Bstring10 = formInfo.Result.FormUniqueId;
                                     ruleActionData.Bstring11 = ruleActionsInfo.BString11;
                                 }
                                 ruleActionData.Bstring12 = ruleActionsInfo.BString12;
@@ -231,9 +233,9 @@ namespace Ellano.Platform.Automation.Managers
                                     var resobj = actionrecipentinfo.Result;
                                     // The recipient provider's ColumnName selects a property on
                                     // the recipient record by reflection. A column name with no
-                                    // matching property, or a property whose value is null, throws
-                                    // here instead of being skipped.
-                                    var recipientcolumns = resobj.GetType().GetProperty(recipientProvider.ColumnName).GetValue(resobj, null).ToString();
+                                    // matching property, or a property whose value is null, is
+                                    // treated as empty and skipped.
+                                    var recipientcolumns = resobj.GetType().GetProperty(recipientProvider.ColumnName)?.GetValue(resobj, null)?.ToString() ?? string.Empty;
                                     var RProvider = _reflectionHelper.Create<Providers.IRecipientProvider>(recipientProvider.AssemblyName);
                                     // An empty recipient string skips the provider entirely,
                                     // leaving that recipient list unset on the export.
