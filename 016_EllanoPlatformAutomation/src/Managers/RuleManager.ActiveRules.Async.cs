@@ -59,6 +59,7 @@ namespace Ellano.Platform.Automation.Managers
         [SelectMethodAttribute(ApiName = "get active rules", AppName = "notificationrule", Description = "get active rules", UniqueName = "ellano_automation_activerules_getactiverules", MethodName = "getactiverules", ModuleName = "platform", PackageName = "ellano", ParamName1 = "RuleId")]
         public async Task<SelectResponse<List<ActiveRule>>> GetActiveRulesAsync(SelectRequest request, long RuleId)
         {
+            var callerFilter = request.Filter();
             var filter = Exp.Eq(ActiveRule.Property.RuleId.ToString(), RuleId);
             // Both conditions must hold; the caller's filter is then added on top.
             filter &= Exp.Eq(ActiveRule.Property.StatusId.ToString(), 1);
@@ -81,7 +82,7 @@ namespace Ellano.Platform.Automation.Managers
                 // The fallback drops the status condition but keeps the caller's filter and the
                 // same sort.
                 var filter1 = Exp.Eq(ActiveRule.Property.RuleId.ToString(), RuleId);
-                filter1 = request.Filter() is null ? filter1 : request.Filter() & filter1;
+                filter1 = callerFilter is null ? filter1 : callerFilter & filter1;
 
                 //Get Latest records first
                 request.SortBy(new SortList() { new Sort("CreatedDate", SortOrder.Descending) });
@@ -112,12 +113,15 @@ namespace Ellano.Platform.Automation.Managers
         /// <summary>
         /// _DeleteActiveRuleAsync
         /// </summary>
-        private async Task<ActionResponse> _DeleteActiveRuleAsync(ActionRequest aRequest, long activeRuleId)
+        private async Task<ActionResponse> _DeleteActiveRuleAsync(ActionRequest aRequest, long ruleId)
         {
             using (var requestTrans = await aRequest.BeginTransactionAsync())
             {
-                // The id passed in is used as the key for the delete.
-                var result = _repository.DeleteAsync<ActiveRuleActionEntity>(aRequest, activeRuleId);
+                // The caller (DeleteRuleAsync) passes the rule id; each active instance of that rule
+                // is deleted.
+                var activeRules = await GetListAsync<ActiveRule>(SelectRequest.FromRequest(aRequest).Filter(Exp.Eq(ActiveRule.Property.RuleId.ToString(), ruleId)));
+                foreach (var activeRule in activeRules.Result)
+                    await _repository.DeleteAsync<ActiveRuleEntity>(aRequest, activeRule.ActiveRuleId);
 
                 if (requestTrans.StartedLocal) await aRequest.CommitTransactionAsync();
 
