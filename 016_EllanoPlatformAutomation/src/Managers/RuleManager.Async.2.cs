@@ -51,9 +51,15 @@ namespace Ellano.Platform.Automation.Managers
             using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
             {
                 SelectRequest selectRequest = SelectRequest.FromRequest(request);
-                // GetAsync's result is used without a null check, so an unknown id fails on the
-                // next line.
+                // GetAsync returns null for an unknown id, which is answered with an error
+                // response.
                 var entity = await _repository.GetAsync<RuleEntity>(selectRequest, ruleId);
+                if (entity == null)
+                {
+                    if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+
+                    return ActionResponse<Infos.Rule>.CreateErrorResponse("404", "Rule Does Not Exist");
+                }
 
                 entity.statusid = (int)newStatus;
 
@@ -104,6 +110,7 @@ namespace Ellano.Platform.Automation.Managers
                 if (rule != null)
                 {
 
+                    DateTime lastStartDate = Convert.ToDateTime(rule.StartDate);
                     rule.StartDate = ruleRequest.StartDate;
                     rule.EndDate = ruleRequest.EndDate;
                     rule.IdentityUserId = ruleRequest.IdentityUserId;
@@ -115,7 +122,7 @@ namespace Ellano.Platform.Automation.Managers
                     // date.
                     if (ruleRequest.RuleType == Enums.RuleType.ScheduleBased)
                     {
-                        await _SaveActiveRuleAsync(request, ruleRequest, ruleRequest.StartDate);
+                        await _SaveActiveRuleAsync(request, ruleRequest, lastStartDate);
                     }
 
                     // The rule is read inside the transaction, before the commit, so it sees the
