@@ -227,7 +227,7 @@ namespace Ellano.Platform.Automation.Managers
                     {
                         do
                         {
-                            LastDate = LastDate.AddDays(tenure);
+                            LastDate = LastDate.AddDays(tenure * 7);
                         }
                         while (LastDate < DateTime.UtcNow);
                         break;
