@@ -86,11 +86,17 @@ namespace Ellano.Platform.Automation.Managers
 
             var helper = Ellano.Dependency.DependencyConfig.Resolve<IReflectionHelper>();
 
-            // The rule action and then its action must both resolve. The Result values from these
-            // two calls are used here without a null check.
+            // The rule action and then its action must both resolve. When either is missing, an
+            // error response is returned.
             var RuleActioninfo = await this.GetRuleActionAsync(srequest, RuleActionId);
 
+            if (RuleActioninfo?.Result == null)
+                return SelectResponse<List<Event>>.CreateErrorResponse("404", "Rule action does not exist");
+
             var Actioninfo = await this.GetActionAsync(srequest, RuleActioninfo.Result.ActionId);
+
+            if (Actioninfo?.Result == null)
+                return SelectResponse<List<Event>>.CreateErrorResponse("404", "Action does not exist");
 
 
             // The action's AssemblyName names the IActionProvider type to create through
