@@ -132,9 +132,8 @@ internal partial class RuleManager : BaseManager_Ext, IRuleManager
 
             var subres = await _repository.SaveAsync(request, entity);
             entity = subres.Result;
-            // The save counts as done either when it reports success or when the entity came back
-            // with an id.
-            if (subres.Status == ResponseStatus.Success || entity.__Id != 0)
+            // The save counts as done only when it reports success and the entity came back.
+            if (subres.Status == ResponseStatus.Success && entity is not null)
             {
                 // The new id is written back into the request so the dependent saves below link to
                 // this rule.
@@ -212,8 +211,13 @@ internal partial class RuleManager : BaseManager_Ext, IRuleManager
                 if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
                 return ActionResponse<Infos.Rule>.CreateErrorResponse("417", subresult.Message);
             }
-            // The result of deleting the rule row is not checked; the commit follows regardless.
-            await _repository.DeleteAsync<RuleEntity>(request, ruleId);
+            // A failed delete of the rule row rolls back the whole delete like the steps above.
+            var delres = await _repository.DeleteAsync<RuleEntity>(request, ruleId);
+            if (delres.Status == ResponseStatus.Failure)
+            {
+                if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                return ActionResponse<Infos.Rule>.CreateErrorResponse("417", delres.Message);
+            }
             if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
             return ActionResponse<Infos.Rule>.CreateSuccessResponse($"Rule Deleted Successfully");
         }
