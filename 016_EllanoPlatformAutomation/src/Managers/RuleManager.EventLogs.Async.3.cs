@@ -139,8 +139,15 @@ namespace Ellano.Platform.Automation.Managers
 
                 // Turning this off keeps the save of the log entry from being logged again as an
                 // event of its own.
+                var previousDisableEventLog = request.DisableEventLog;
                 request.DisableEventLog = true;
                 var response = await _repository.SaveAsync<EventLogEntity>(request, entity);
+                request.DisableEventLog = previousDisableEventLog;
+                if (response.Status == ResponseStatus.Failed)
+                {
+                    if (transaction.StartedLocal) await request.RollbackTransactionAsync();
+                    return new ActionResponse<EventLog>() { Code = "1", Message = response.Message, Status = ResponseStatus.Failed };
+                }
                 entity = response.Result;
 
                 //Commit the transaction
