@@ -337,11 +337,10 @@ namespace Ellano.Platform.Automation.Managers
                                 SelectResponse<Analytics.Infos.Report> autoCompleteReportObj = await reportmanager.GetReportAsync(srequest, reportId);
                                 if (autoCompleteReportObj != null && autoCompleteReportObj.Result != null)
                                 {
-                                    // The report id is replaced by plain text substitution over
-                                    // the whole JSON string, so every occurrence of the same
-                                    // digits elsewhere in the object is rewritten too, not only
-                                    // the ReportId value.
-                                    template.Result.AutoCompleteObject = template.Result.AutoCompleteObject.Replace(autocompleteObject["ReportId"].ToString(), autoCompleteReportObj.Result.UniqueId.ToString());
+                                    // Only the ReportId value is replaced, and the object is
+                                    // serialized again, so other values are left as they are.
+                                    autocompleteObject["ReportId"] = autoCompleteReportObj.Result.UniqueId;
+                                    template.Result.AutoCompleteObject = JsonConvert.SerializeObject(autocompleteObject);
                                 }
                             }
                         }
