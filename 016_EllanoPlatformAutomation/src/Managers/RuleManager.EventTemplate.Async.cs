@@ -249,10 +249,10 @@ namespace Ellano.Platform.Automation.Managers
                 // than two characters throws IndexOutOfRangeException.
                 string firsttext = title[title.Length - 2].ToString() + title[title.Length - 1].ToString();
                 string firsttext1 = firsttext.ToLower();
-                if (firsttext1 == "id") { title = title.Substring(0, title.Length - 2); }
+                if (firsttext1 == "id" && title.Length > 2) { title = title.Substring(0, title.Length - 2); }
                 else if (firsttext1 == "no") { title = title.Substring(0, title.Length - 2); title += " No"; }
-                // After removing a trailing "id", an empty title makes title[0] throw, so a column
-                // named exactly "id" cannot pass through this branch.
+                // A trailing "id" is removed only when other characters remain, so a column
+                // named exactly "id" keeps its name here.
                 string firsttext2 = title[0].ToString().ToUpper();
                 // Only the first letter is upper-cased; the rest of the column name keeps its
                 // original casing.
