@@ -64,6 +64,7 @@ namespace Ellano.Platform.Automation.Managers
                     SelectRequest srequest = SelectRequest.FromRequest(request);
                     activeRulesCount = activeRules.Result.Count;
                     Dictionary<string, string> executedRuleActionsList = new Dictionary<string, string>();
+                    AppIdentity run_identity = request.Identity;
                     // 🔹 Execute Each Rule
                     var _activeRules = activeRules.Result.GroupBy(x => x.RuleId);
                     Console.WriteLine("Active rules count : " + _activeRules.Count().ToString());
@@ -77,6 +78,7 @@ namespace Ellano.Platform.Automation.Managers
                             {
                                 // A fresh request for each active rule, so a filter set for a
                                 // previous rule's action lookup does not carry over.
+                                request.Identity = run_identity;
                                 srequest = SelectRequest.FromRequest(request);
                                 // Switches to the identity behind the rule's auth token.
                                 // request.Identity is changed as well, and that change stays in
@@ -84,6 +86,7 @@ namespace Ellano.Platform.Automation.Managers
                                 if (request.Identity.UserId != activeRule.AuthUserId && !String.IsNullOrEmpty(activeRule.AuthenticationToken))
                                 {
                                     AppIdentity identity = IdentityRegistry.GetIdentityByAuthToken(activeRule.AuthenticationToken);
+                                    run_identity = identity;
                                     request.Identity = identity;
                                     srequest.Identity = identity;
                                 }
