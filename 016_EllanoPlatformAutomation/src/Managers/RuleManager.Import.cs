@@ -76,8 +76,7 @@ namespace Ellano.Platform.Automation.Managers
                     rulereq.EventGroupData = await _GetEventGroupsAsync(sRequest,rulereq.RuleId,rule,RuleType);
                 }
                 
-                // Only this branch reports a failed save; in the other mode failures of the rule,
-                // event group and action saves are not checked, and success is still returned.
+                // A failed rule save is reported as an error response.
                 ActionResponse<Rule> rresult = await SaveRuleAsync(aRequest,rulereq);
                 if(rresult.Status == ResponseStatus.Error)
                 {
@@ -90,6 +89,10 @@ namespace Ellano.Platform.Automation.Managers
                 // group and action saved after it.
                 long ruleid = 0;
                 ActionResponse<Rule> ruleres = await SaveRuleAsync(aRequest,rulereq);
+                if(ruleres.Status == ResponseStatus.Error)
+                {
+                    return ActionResponse<Rule>.CreateErrorResponse("1",ruleres.Message);
+                }
                 if(ruleres.Result != null)
                 {
                     ruleid = ruleres.Result.RuleId;
@@ -127,6 +130,10 @@ namespace Ellano.Platform.Automation.Managers
                         rulesdata.Add(rulereq);
                         eventgroupdata.RuleData = rulesdata;
                         ActionResponse<Infos.EventGroup> ruleeventres = await SaveAdvRuleEventAsync(aRequest,eventgroupdata);
+                        if(ruleeventres.Status == ResponseStatus.Error)
+                        {
+                            return ActionResponse<Rule>.CreateErrorResponse("1",ruleeventres.Message);
+                        }
                     }
 
                 }
@@ -247,6 +254,10 @@ namespace Ellano.Platform.Automation.Managers
                         }
                         ruleactiondata.RuleId = ruleid;
                         ActionResponse<Infos.RuleAction> ruleactionres = await SaveRuleActionAsync(aRequest,ruleactiondata);
+                        if(ruleactionres.Status == ResponseStatus.Error)
+                        {
+                            return ActionResponse<Rule>.CreateErrorResponse("1",ruleactionres.Message);
+                        }
                     }
                 }
             }
