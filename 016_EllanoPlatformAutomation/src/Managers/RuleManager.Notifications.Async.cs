@@ -37,7 +37,7 @@ namespace Ellano.Platform.Automation.Managers
 						// constructor be created.
 						IRecipientProvider provider = (IRecipientProvider)Activator.CreateInstance(recipient, true);
 						RecipientProviderEntity entity = new RecipientProviderEntity();
-						SelectResponse<RecipientProvider> recipientInfo = await _GetRecipientProviderAsync(srequest, provider.SystemName.ToString());
+						SelectResponse<RecipientProvider> recipientInfo = await _GetRecipientProviderAsync(SelectRequest.FromRequest(request), provider.SystemName.ToString());
 						SelectResponse<Report> reportinfo = await _reportManager.GetReportAsync(srequest, provider.ReportUniqueKey.ToString());
 						// Only a provider with no stored row gets a column; a known provider keeps
 						// its existing column.
