@@ -14,6 +14,7 @@ using RuleEvent = Ellano.Platform.Automation.Requests.RuleEvent;
 using RuleAction = Ellano.Platform.Automation.Requests.RuleAction;
 using NotificationGroup = Ellano.Platform.Automation.Requests.NotificationGroup;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using System.Text.Json.Nodes;
 using Newtonsoft.Json.Linq;
 using Ellano.Platform.Analytics.Managers;
@@ -392,8 +393,8 @@ namespace Ellano.Platform.Automation.Managers
                                         else if (existingAction.Result.ActionName == "Send Sms") { }
                                         else if (existingAction.Result.ActionName == "Send Email")
                                         {
-                                            // String7 is copied only when it is false.
-                                            if (!ruleAction.String7)
+                                            // String7 is copied only when it is true.
+                                            if (ruleAction.String7)
                                             {
                                                 ruleActionRequest.String7 = ruleAction.String7;
                                             }
@@ -506,12 +507,11 @@ namespace Ellano.Platform.Automation.Managers
                                                     for (int k = 0; k < results.Count; k++)
                                                     {
                                                         var resultAction = results[k];
-                                                        // The event name is lowercased, but ResultActionName
-                                                        // is compared as it stands, so it has to be
-                                                        // lowercase in the export to match. A matching
+                                                        // The event name and ResultActionName are compared
+                                                        // without regard to case. A matching
                                                         // callback event is fetched or created, and when
                                                         // several results match, the last one wins.
-                                                        if (resultAction.EventName.ToLower() == ruleAction.ResultActionName)
+                                                        if (string.Equals(resultAction.EventName, ruleAction.ResultActionName, StringComparison.OrdinalIgnoreCase))
                                                         {
                                                             var existingEvent = await _GetOrCreateEventAsync(selectRequest, resultAction.SystemName,
                                                                 resultAction.EventName, EventType.Callback, 0);
@@ -556,7 +556,7 @@ namespace Ellano.Platform.Automation.Managers
                                             {
                                                 var receipient = receipients.Result[k];
                                                 var _obj = ruleAction.ActionRecipients;
-                                                var _data = new object();
+                                                object _data = null;
                                                 // The recipient provider's ColumnName must name a
                                                 // property of ActionRecipients. A missing property
                                                 // makes GetProperty return null, and the call then
@@ -567,9 +567,8 @@ namespace Ellano.Platform.Automation.Managers
                                                 }
 
                                                 var recipientProvider = _reflectionHelper.Create<IRecipientProvider>(receipient.AssemblyName);
-                                                // _data starts as a non-null empty object, so this
-                                                // check always passes. When the property is null,
-                                                // the provider receives that object's ToString text.
+                                                // _data stays null when the property is null, and
+                                                // the provider is then not called.
                                                 if (_data != null)
                                                 {
                                                     var data = await recipientProvider.ImportReceipientsAsync(selectRequest, _data.ToString());
@@ -634,15 +633,21 @@ namespace Ellano.Platform.Automation.Managers
 
                                 // Each old id in the flow text is replaced with the new database
                                 // id, for example old id 17 becomes 412. A key in ruleDetailsMap
-                                // with no matching flow node throws KeyNotFoundException. Because
-                                // this is a plain text Replace, an old id that also appears inside
-                                // other text is replaced there too.
+                                // with no matching flow node throws KeyNotFoundException. All ids
+                                // are replaced in one pass, and only where they stand as whole
+                                // numbers.
+                                var idMap = new Dictionary<string, string>();
                                 for (int k = 0; k < ruleDetailsMap.Count; k++)
                                 {
                                     var item = ruleDetailsMap.ElementAt(k);
 
-                                    ruleProvider.Ruleflow = ruleProvider.Ruleflow.Replace(ruleflowKeys[item.Key].ToString()
-                                        , item.Value.ToString());
+                                    idMap[ruleflowKeys[item.Key].ToString()] = item.Value.ToString();
+                                }
+
+                                if (idMap.Count > 0)
+                                {
+                                    var idPattern = "(?<!\\d)(" + string.Join("|", idMap.Keys.OrderByDescending(x => x.Length).Select(Regex.Escape)) + ")(?!\\d)";
+                                    ruleProvider.Ruleflow = Regex.Replace(ruleProvider.Ruleflow, idPattern, mt => idMap[mt.Groups[1].Value]);
                                 }
 
                                 rule.RuleFlow = ruleProvider.Ruleflow;
