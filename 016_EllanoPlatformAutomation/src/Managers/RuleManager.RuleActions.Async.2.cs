@@ -182,7 +182,7 @@ namespace Ellano.Platform.Automation.Managers
                     {
                         foreach (var recipient in rpinfo.Result)
                         {
-                            var value = Convert.ChangeType(dictObj[recipient.ColumnName].ToString(), Type.GetType("System.String")); ;
+                            var value = Convert.ChangeType(dictObj.ContainsKey(recipient.ColumnName) ? dictObj[recipient.ColumnName]?.ToString() : null, Type.GetType("System.String")); ;
                             if (dictObj.ContainsKey(recipient.ColumnName))
                                 dictObj[recipient.ColumnName] = value;
                             else
