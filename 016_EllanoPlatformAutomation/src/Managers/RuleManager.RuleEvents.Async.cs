@@ -57,6 +57,11 @@ namespace Ellano.Platform.Automation.Managers
                 entity.RuleActionId = obj.RuleActionId;
                 entity.EventGroupId = obj.EventGroupId;
                 ActionResponse<RuleEventEntity> subres = await _repository.SaveAsync<RuleEventEntity>(request, entity);
+                if (subres.Status == ResponseStatus.Failed || subres.Result == null)
+                {
+                    if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                    return ActionResponse<RuleEvent>.CreateErrorResponse("417", subres.Message);
+                }
                 entity = subres.Result;
                 SelectRequest srequestt = SelectRequest.FromRequest(request);
                 SelectResponse<RuleEvent> ruleeventinfo = new SelectResponse<RuleEvent>();
@@ -100,6 +105,11 @@ namespace Ellano.Platform.Automation.Managers
                     // The group is saved first because each rule event below needs the group id it
                     // returns. This also holds for a new group sent with id 0.
                     eventgroupinfo = await _SaveEventGroupAsync(request, eventgroupreq);
+                    if (eventgroupinfo.Status == ResponseStatus.Failed || eventgroupinfo.Result == null)
+                    {
+                        if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                        return ActionResponse<EventGroup>.CreateErrorResponse("417", eventgroupinfo.Message);
+                    }
                     if (obj.RuleEventData != null)
                     {
                         foreach (var ruleevent in obj.RuleEventData)
@@ -155,9 +165,13 @@ namespace Ellano.Platform.Automation.Managers
                             AutomationModeId = rule.AutomationModeId,
                             IdentityUserId = rule.IdentityUserId,
                         };
-                        // The save result is not checked, so a failed rule save does not stop the
-                        // group save.
+                        // A failed rule save stops the group save and is reported to the caller.
                         ActionResponse<Rule> Result = await SaveRuleAsync(request, ruleRequest);
+                        if (Result.Status == ResponseStatus.Failed)
+                        {
+                            if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                            return ActionResponse<EventGroup>.CreateErrorResponse("417", Result.Message);
+                        }
                     }
                     SelectResponse<Rule> rinfo = new SelectResponse<Rule>();
                     rinfo = await GetRuleAsync(srequest, obj.RuleId);
@@ -199,6 +213,11 @@ namespace Ellano.Platform.Automation.Managers
                             IdentityUserId = rule.IdentityUserId,
                         };
                         ActionResponse<Rule> Result = await SaveRuleAsync(request, ruleRequest);
+                        if (Result.Status == ResponseStatus.Failed)
+                        {
+                            if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                            return ActionResponse<EventGroup>.CreateErrorResponse("417", Result.Message);
+                        }
                     }
                     SelectResponse<Rule> x = new SelectResponse<Rule>();
                     x = await GetRuleAsync(srequest, obj.RuleId);
@@ -302,11 +321,25 @@ namespace Ellano.Platform.Automation.Managers
             // at a deleted group while the transaction runs.
             using (RequestTransaction requestTrans = await aRequest.BeginTransactionAsync())
             {
-                // The three delete results are not checked, and success is reported whatever they
-                // return.
-                await _DeleteRuleEventByEventGroupIdAsync(aRequest, eventgroupid);
-                await _DeleteRuleActionsByEventGroupIdAsync(aRequest, eventgroupid);
-                await _DeleteEventGroupByEventGroupIdAsync(aRequest, eventgroupid);
+                // Each delete result is checked, and the first failure is reported to the caller.
+                ActionResponse evres = await _DeleteRuleEventByEventGroupIdAsync(aRequest, eventgroupid);
+                if (evres.Status == ResponseStatus.Failed)
+                {
+                    if (requestTrans.StartedLocal) await aRequest.RollbackTransactionAsync();
+                    return ActionResponse<EventGroup>.CreateErrorResponse("417", evres.Message);
+                }
+                var actres = await _DeleteRuleActionsByEventGroupIdAsync(aRequest, eventgroupid);
+                if (actres.Status == ResponseStatus.Failed)
+                {
+                    if (requestTrans.StartedLocal) await aRequest.RollbackTransactionAsync();
+                    return ActionResponse<EventGroup>.CreateErrorResponse("417", actres.Message);
+                }
+                ActionResponse grres = await _DeleteEventGroupByEventGroupIdAsync(aRequest, eventgroupid);
+                if (grres.Status == ResponseStatus.Failed)
+                {
+                    if (requestTrans.StartedLocal) await aRequest.RollbackTransactionAsync();
+                    return ActionResponse<EventGroup>.CreateErrorResponse("417", grres.Message);
+                }
                 if (requestTrans.StartedLocal) await aRequest.CommitTransactionAsync();
                 return ActionResponse<EventGroup>.CreateSuccessResponse("Event Group Deleted Successfully", null);
             };
