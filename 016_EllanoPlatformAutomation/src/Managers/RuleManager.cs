@@ -332,10 +332,9 @@ namespace Ellano.Platform.Automation.Managers
             comments.Result = commentsinfo.Result;
             foreach (EventLog eventlog in eventlogsinfo.Result)
             {
-                // eventlogs refers to the same list as eventlogsinfo.Result. Find returns the
-                // first log with the event id, so when several logs share an event, only that
-                // first one gets the note. It is reassigned once for each such log.
-                eventlogs.Find(x => x.EventId == eventlog.EventId).EventTemplateNote = templatenotesinfo.Result.Where(x => x.EventId == eventlog.EventId).FirstOrDefault();
+                // eventlogs refers to the same list as eventlogsinfo.Result. Each log, including
+                // logs that share an event, gets the note for its own event.
+                eventlog.EventTemplateNote = templatenotesinfo.Result.Where(x => x.EventId == eventlog.EventId).FirstOrDefault();
             }
 
             // Mapping eventlogs withe comments
