@@ -39,7 +39,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
             IRuleManager _ruleManager = DependencyConfig.Resolve<IRuleManager>();
            
             TemplateHelper helpers = new TemplateHelper();
-            using (await request.BeginTransactionAsync())
+            using (var requestTrans = await request.BeginTransactionAsync())
             {
                 SelectRequest srequest = new SelectRequest(request.Transaction) { Identity = request.Identity };
                 Dictionary<string, string> Defaulttokens = GetDefaultTokens(srequest, request.Identity.TenantId, activeRuleInfo.OldValue, activeRuleInfo.NewValue);
@@ -86,8 +86,9 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
                     result = await _ruleManager.ExecuteQueryActionAsync(request, ruleActionInfo.BString1, IsAsync, parameters,InstructionType.StoredProcedure);
                 }
 
-                // The result from the manager is passed back as the response payload. No commit is
-                // made here, unlike the other providers.
+                // The result from the manager is passed back as the response payload. The
+                // transaction this call started is committed first, as in the other providers.
+                if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
                 return ActionResponse.CreateSuccessResponse("Success", result);
             }
         }
