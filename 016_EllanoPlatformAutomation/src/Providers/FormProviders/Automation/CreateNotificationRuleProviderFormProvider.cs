@@ -9,7 +9,7 @@ namespace Ellano.Platform.Automation.Providers.FormProviders.Automation
     /// </summary>
     public class CreateNotificationRuleProviderFormProvider : Forms.Providers.IForm
     {
-        public string Assembly => @"Ellano.Platform.Automation.Providers.FormProviders.CreateNotificationRuleProviderFormProvider,Ellano.Platform.Automation";
+        public string Assembly => @"Ellano.Platform.Automation.Providers.FormProviders.Automation.CreateNotificationRuleProviderFormProvider,Ellano.Platform.Automation";
         public string FormName => "Create NotificationRuleProvider";
 
         public string DocTypeUniqueKey => "Ellano.Platform.Automation.Entities.RuleProviderEntity";
