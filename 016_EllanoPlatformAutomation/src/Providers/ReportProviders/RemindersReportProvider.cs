@@ -15,7 +15,7 @@ namespace Ellano.Platform.Automation.Providers.ReportProviders
     /// </summary>
     public class RemindersReportProvider : BaseReportProvider, IReportProvider
     {
-        public string Assembly => "Ellano.Platform.Automation.Providers.ReportProviders.RemindersReportProvider,,Ellano.Platform.Automation";
+        public string Assembly => "Ellano.Platform.Automation.Providers.ReportProviders.RemindersReportProvider,Ellano.Platform.Automation";
 
         public string ReportName => "Reminders";
 
@@ -54,7 +54,7 @@ namespace Ellano.Platform.Automation.Providers.ReportProviders
                 reportColumns.Add(new ReportColumn() { ReportColumnName = "ReminderDate", DataType = FieldType.Date, SortIndex = 3 });
                 // Hidden columns stay in the data so the click handler can read them without
                 // showing them in the list.
-                reportColumns.Add(new ReportColumn() { ReportColumnName = "RefId", DataType = FieldType.Number, SortIndex = 4, Isvisible = false });
+                reportColumns.Add(new ReportColumn() { ReportColumnName = "RedirectOptions.RefId", DataType = FieldType.Number, SortIndex = 4, Isvisible = false });
                 reportColumns.Add(new ReportColumn() { ReportColumnName = "RedirectOptions.InstalledAppId", DataType = FieldType.Number, SortIndex = 5, Isvisible = false });
                 reportColumns.Add(new ReportColumn() { ReportColumnName = "UrlType", DataType = FieldType.String, SortIndex = 6, Isvisible = false });
                 reportColumns.Add(new ReportColumn() { ReportColumnName = "ReminderUrl", DataType = FieldType.String, SortIndex = 7, Isvisible = false });
