@@ -21,7 +21,7 @@ namespace Ellano.Platform.Automation.Providers.ReportProviders
         {
             get
             {
-                return "Ellano.Platform.Automation.Providers.ReportProviders.TaskRemindersReportProvider,,Ellano.Platform.Automation";
+                return "Ellano.Platform.Automation.Providers.ReportProviders.TaskRemindersReportProvider,Ellano.Platform.Automation";
             }
         }
 
