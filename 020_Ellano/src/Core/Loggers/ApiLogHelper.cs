@@ -31,7 +31,7 @@ namespace Ellano.Core.Loggers
             // reaches the RestClient constructor.
             if (logDomain != null)
             {
-                var client = new RestClient(logDomain);
+                using var client = new RestClient(logDomain);
                 var restRequest = new RestRequest(logUrl, Method.Post);
 
                 restRequest.AddHeader("Accept", "application/json");
