@@ -34,8 +34,7 @@ namespace Ellano.Helpers.FileHelper
                 var rootPath = GetRootPath();
 
                 filePath = GetSubPath(filePath);
-                fullPath = Path.Combine(Directory.GetCurrentDirectory(), Path.Combine(rootPath, filePath));
-                fullPath = EnsureWithinDirectory(Path.Combine(Directory.GetCurrentDirectory(), rootPath), fullPath);
+                fullPath = GetFullPath(filePath);
             }
             else
             {
@@ -374,7 +373,7 @@ namespace Ellano.Helpers.FileHelper
                             await _file.DisposeAsync();
                         }
 
-                        using (var file = System.IO.File.Open(destPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        using (var file = System.IO.File.Open(destPath, FileMode.Create, FileAccess.ReadWrite))
                         {
                             await fs.CopyToAsync(file);
 
@@ -720,8 +719,7 @@ namespace Ellano.Helpers.FileHelper
                 var rootPath = GetRootPath();
 
                 filePath = GetSubPath(filePath);
-                fullPath = Path.Combine(Directory.GetCurrentDirectory(), Path.Combine(rootPath, filePath));
-                fullPath = EnsureWithinDirectory(Path.Combine(Directory.GetCurrentDirectory(), rootPath), fullPath);
+                fullPath = GetFullPath(filePath);
             }
             else
             {
@@ -852,8 +850,8 @@ namespace Ellano.Helpers.FileHelper
             bool isSuccess = false;
             var rootPath = GetRootPath();
             filePath = GetSubPath(filePath);
-            var bath = Path.GetFullPath(Path.Combine(rootPath, filePath));
-            EnsureWithinDirectory(rootPath, bath);
+            var bath = GetFullPath(filePath);
+            EnsureWithinDirectory(GetUploadBaseDirectory(), bath);
 
             if (System.IO.File.Exists(bath))
             {
@@ -894,6 +892,22 @@ namespace Ellano.Helpers.FileHelper
             {
                 FileStream file = System.IO.File.Create(filePath);
                 file.Close();
+            }
+            if (obj.ByteData != null)
+            {
+                var output = JsonSerializer.Deserialize(System.Text.Encoding.UTF8.GetString(obj.ByteData), typeof(Dictionary<string, byte>));
+                var valueCollect = ((Dictionary<string, byte>)output!).Values;
+                Byte[] byteArray = new Byte[valueCollect.Count];
+                valueCollect.CopyTo(byteArray, 0);
+                System.IO.File.WriteAllBytes(filePath, byteArray);
+            }
+            else if (!string.IsNullOrEmpty(obj.FileData))
+            {
+                System.IO.File.WriteAllBytes(filePath, Convert.FromBase64String(obj.FileData!));
+            }
+            else if (!string.IsNullOrEmpty(obj.Data))
+            {
+                System.IO.File.WriteAllText(filePath, obj.Data);
             }
             using (WebClient client = new WebClient())
             {
@@ -1077,7 +1091,7 @@ namespace Ellano.Helpers.FileHelper
                             _file.Dispose();
                         }
 
-                        using (var file = System.IO.File.Open(destPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        using (var file = System.IO.File.Open(destPath, FileMode.Create, FileAccess.ReadWrite))
                         {
                             fs.CopyTo(file);
 
