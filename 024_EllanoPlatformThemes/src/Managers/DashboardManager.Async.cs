@@ -584,6 +584,8 @@ namespace Ellano.Platform.Themes.Managers
                 string sql1 = "select PortletId from ellano_portletroles inner join ellanopermissions_userroles on ellano_portletroles.roleid = ellanopermissions_userroles.RoleId where (ellano_portletroles.isexclude = 'true') and ellanopermissions_userroles.userid =" + request.Identity.UserId.ToString();
                 Select select1 = new Select().FromQuery(sql1).AllColumns();
                 exp = exp & !Exp.In("DashboardId", select1);
+                if (request.Filter() != null)
+                    exp = request.Filter() & exp;
             }
             request.Filter(exp);
             return await GetListAsync<Dashboard>(request);
@@ -864,7 +866,6 @@ namespace Ellano.Platform.Themes.Managers
                                 // before the group itself is removed.
                                 entity.PortletGroupId = 0;
                                 await _repository.SaveAsync<PortletEntity>(request, entity);
-                                { if (requestTrans.StartedLocal) await request.CommitTransactionAsync(); }
                             }
                         }
                     // With GroupId 0 only the listed dashboards are ungrouped and no group is
@@ -955,8 +956,8 @@ namespace Ellano.Platform.Themes.Managers
                     {
                         paramters.Add(new Parameter("@portletindex_" + dashboardid.ToString() + "_" + count.ToString(), count));
                         paramters.Add(new Parameter("@portletid_" + dashboardid.ToString() + "_" + count.ToString(), dashboardid));
-                        paramters.Add(new Parameter("@portletgroupid_" + dashboardid.ToString() + "_" + count.ToString(), setting.GroupId));
-                        updQry += "update ellano_portlets set portletindex = @portletindex_" + dashboardid.ToString() + "_" + count.ToString() + " ,portletgroupid = @portletgroupid_" + dashboardid.ToString() + "_" + count.ToString() + " where portletid= @portletid_" + dashboardid.ToString() + "_" + count.ToString() + " ; \n ";
+                        paramters.Add(new Parameter("@dashboardgroupid_" + dashboardid.ToString() + "_" + count.ToString(), setting.GroupId));
+                        updQry += "update ellano_portlets set portletindex = @portletindex_" + dashboardid.ToString() + "_" + count.ToString() + " ,portletgroupid = @dashboardgroupid_" + dashboardid.ToString() + "_" + count.ToString() + " where portletid= @portletid_" + dashboardid.ToString() + "_" + count.ToString() + " ; \n ";
                         count++;
                     }
                 }
