@@ -92,10 +92,17 @@ namespace Ellano.Platform.Themes.Managers
                 }
             }
 
-            // The responses from both refreshes are not checked, so a failure in either still
-            // reaches the commit and the success response.
+            // A failure in either refresh rolls back the whole transaction and returns an error.
             var response = await this.RefreshDesignsAsync(request);
             var refreshResponse = await structureManager.RefreshStructuresAsync(request);
+
+            if (response.Status == ResponseStatus.Error || refreshResponse.Status == ResponseStatus.Error)
+            {
+                if (dbTransaction.StartedLocal)
+                    await request.RollbackTransactionAsync();
+
+                return (ActionResponse.CreateErrorResponse("417", $"WidgetLayouts and WidgetDesigns Refresh failed"));
+            }
 
             
             if (dbTransaction.StartedLocal)
