@@ -74,8 +74,10 @@ namespace Ellano.Platform.Themes.Managers
                             roleInfo = roleInfos.Result.Where(e => e.RoleName == widgetRole.RoleName).FirstOrDefault();
                             if (roleInfo != null)
                             {
-                                if (widgetRoleInfos.Result.Count > 0 && widgetRoleInfos.Result.Any(a => a.RoleId == widgetRole.RoleId && a.PortletWidgetId == portletWidgetId))
+                                if (widgetRoleInfos.Result.Count > 0 && widgetRoleInfos.Result.Any(a => a.RoleId == roleInfo.RoleId && a.PortletWidgetId == portletWidgetId))
                                     widgetRoleInfo = widgetRoleInfos.Result.Where(w => w.RoleId == roleInfo.RoleId && w.PortletWidgetId == portletWidgetId).FirstOrDefault();
+                                else
+                                    widgetRoleInfo = null;
                                 var portletRoleReq = new Requests.WidgetRole()
                                 {
                                     PortletWidgetId = portletWidgetId,
@@ -108,9 +110,13 @@ namespace Ellano.Platform.Themes.Managers
                             stageInfo = stageInfos.Result.Where(w => w.StageName == widgetStage.StageName).FirstOrDefault();
                             if (stageInfo != null)
                             {
-                                if (widgetStageInfos.Result.Count > 0 && widgetStageInfos.Result.Any(a => a.PortletWidgetId == portletWidgetId && a.Widget_StageId == widgetStage.Widget_StageId))
+                                if (widgetStageInfos.Result.Count > 0 && widgetStageInfos.Result.Any(a => a.PortletWidgetId == portletWidgetId && a.Widget_StageId == stageInfo.StageId))
                                 {
-                                    widgetStageInfo = widgetStageInfos.Result.Where(a => a.PortletWidgetId == portletWidgetId && a.Widget_StageId == widgetStage.Widget_StageId).FirstOrDefault();
+                                    widgetStageInfo = widgetStageInfos.Result.Where(a => a.PortletWidgetId == portletWidgetId && a.Widget_StageId == stageInfo.StageId).FirstOrDefault();
+                                }
+                                else
+                                {
+                                    widgetStageInfo = null;
                                 }
 
                                 // The stage id resolved from the name is stored in Widget_StageId.
@@ -131,6 +137,7 @@ namespace Ellano.Platform.Themes.Managers
                         }
                     }
                 }
+                if (reqTransaction.StartedLocal) await request.CommitTransactionAsync("SavePortletWidgetAsync");
             }
             return ActionResponse.CreateSuccessResponse("200");
         }
@@ -250,8 +257,8 @@ namespace Ellano.Platform.Themes.Managers
                         if (requestTrans.StartedLocal) await request.RollbackTransactionAsync("DeletePortletWidgetsByPortletIdAsync");
                         return ActionResponse<Infos.PortletWidget>.CreateErrorResponse("1", "Error : " + result.Message);
                     }
-                    if (requestTrans.StartedLocal) await request.CommitTransactionAsync("DeletePortletWidgetsByPortletIdAsync");
                 }
+                if (requestTrans.StartedLocal) await request.CommitTransactionAsync("DeletePortletWidgetsByPortletIdAsync");
                 return ActionResponse<Infos.PortletWidget>.CreateSuccessResponse("PortletWidget Deleted Successfully");
             }
         }
