@@ -157,15 +157,14 @@ namespace Ellano.Platform.Themes.Managers
         public async Task<SelectResponse<List<Widget>>> GetDashboardwidgetsAsync(SelectRequest srequest, int widgettypeid, long widgetlayoutid)
         {
             Exp exp = srequest.Filter();
-            // For any type other than 3, the result is (incoming filter AND type 1) OR type 3.
-            // Type 3 widgets therefore match whatever the incoming filter says. The layout
-            // condition below is then applied to the whole expression.
+            // For any type other than 3, the result is incoming filter AND (type 1 OR type 3).
+            // The layout condition below is then applied to the whole expression.
             if (widgettypeid != 3)
             {
                 // Each type comparison gets its own parameter name, so the three comparisons on
                 // the same column do not share a bound parameter.
-                exp &= Exp.Eq(Widget.Property.WidgetTypeId.ToString(), 1, "WidgetTypeId_1");
-                exp = Exp.Or(exp, Exp.Eq(Widget.Property.WidgetTypeId.ToString(), 3, "WidgetTypeId_2"));
+                exp &= Exp.Or(Exp.Eq(Widget.Property.WidgetTypeId.ToString(), 1, "WidgetTypeId_1"),
+                    Exp.Eq(Widget.Property.WidgetTypeId.ToString(), 3, "WidgetTypeId_2"));
             }
             // Type 3 asks only for type 3 widgets, on top of the incoming filter.
             if (widgettypeid == 3)
@@ -237,17 +236,15 @@ namespace Ellano.Platform.Themes.Managers
             exp &= Exp.In(
                 "WidgetId",
                 new Select("ellano_appwidgetproviders").Columns("widgetid").Where("AppUniqueId", installedAppInfo.Result.UniqueId));
-            // The public check is ORed after the role check. A public widget therefore matches
-            // without the earlier app, type and not-yet-added conditions.
+            // The public check is ORed with the role check only. A public widget still has to
+            // meet the earlier app, type and not-yet-added conditions.
             if (!request.Identity.IsAdmin)
             {
                 query = new Select("ellano_widgetroles").InnerJoin("ellano_userroles", Exp.Eq(
                     "ellano_widgetroles.roleid=ellano_userroles.RoleId and  ellano_userroles.userid", request.Identity.UserId));
                 exp &= Exp.InQuery(
                     "WidgetId",
-                    query);
-
-                exp |= Exp.Eq(Widget.Property.IsPublic.ToString(), 1);
+                    query) | Exp.Eq(Widget.Property.IsPublic.ToString(), 1);
 
             }
 
@@ -327,15 +324,14 @@ namespace Ellano.Platform.Themes.Managers
                 exp &= Exp.In(Widget.Property.WidgetTypeId.ToString(), widgettypeids);
             else
                 exp &= Exp.Eq(Widget.Property.WidgetTypeId.ToString(), 3);
-            // The public check is ORed after everything else, so any public widget is listed,
-            // including ones already placed.
+            // The public check is ORed with the role check only, so a public widget must still
+            // be unplaced and of an allowed type.
             if (!request.Identity.IsAdmin)
             {
                 exp &= Exp.InQuery(
                 "WidgetId",
                 new Select("ellano_widgetroles").InnerJoin("ellano_userroles", Exp.Eq(
-                    " ellano_widgetroles.roleid=ellano_userroles.RoleId and  ellano_userroles.userid", request.Identity.UserId)));
-                exp |= Exp.Eq(Widget.Property.IsPublic.ToString(), 1);
+                    " ellano_widgetroles.roleid=ellano_userroles.RoleId and  ellano_userroles.userid", request.Identity.UserId))) | Exp.Eq(Widget.Property.IsPublic.ToString(), 1);
             }
             request.Filter(exp);
 
@@ -358,15 +354,14 @@ namespace Ellano.Platform.Themes.Managers
 
             exp = request.Filter() == null ? exp : request.Filter() & exp;
 
-            // As in the other lists, public widgets bypass the placement and role conditions for
+            // As in the other lists, public widgets bypass only the role condition for
             // non-admins.
             if (!request.Identity.IsAdmin)
             {
                 exp &= Exp.InQuery(
                 "WidgetId",
                 new Select("ellano_widgetroles").InnerJoin("ellano_userroles", Exp.Eq(
-                    " ellano_widgetroles.roleid=ellano_userroles.RoleId and  ellano_userroles.userid", request.Identity.UserId)));
-                exp |= Exp.Eq(Widget.Property.IsPublic.ToString(), 1);
+                    " ellano_widgetroles.roleid=ellano_userroles.RoleId and  ellano_userroles.userid", request.Identity.UserId))) | Exp.Eq(Widget.Property.IsPublic.ToString(), 1);
             }
             request.Filter(exp);
             return await base.GetListAsync<Widget>(request);
