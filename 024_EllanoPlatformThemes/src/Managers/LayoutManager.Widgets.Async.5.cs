@@ -135,6 +135,11 @@ namespace Ellano.Platform.Themes.Managers
 					entity.KpiHeight=obj.KpiHeight;
 				}
 				var result = await _repository.SaveAsync(request, entity);
+				if (result.Status == ResponseStatus.Error)
+				{
+					if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+					return ActionResponse<KPIWidget>.CreateErrorResponse("417", "KpiWidget Saving Failed");
+				}
 				entity=result.Result;
 				KPIWidget Winfo = new KPIWidget();
 				Winfo.KPIWidgetId = entity.__Id;
