@@ -528,8 +528,8 @@ namespace Ellano.Platform.Themes.Managers
             {
                 foreach (var provider in KpiProviders)
                 {
-                    // KPI rows have no commit in this loop, only a rollback on error. Their
-                    // persistence depends on the transaction returned here.
+                    // KPI rows are committed on success and rolled back on error, when this call
+                    // started the transaction returned here.
                     using var requestTrans = await request.BeginTransactionAsync();
                     var widgetProvider = (IWidgetProvider)Activator.CreateInstance(provider,true);
                     var KpiProvider = (IKPIWidgetProvider)Activator.CreateInstance(provider, true);
@@ -577,6 +577,8 @@ namespace Ellano.Platform.Themes.Managers
                             if (requestTrans.StartedLocal)
                                 await request.RollbackTransactionAsync();
                         }
+                        else if (requestTrans.StartedLocal)
+                            await request.CommitTransactionAsync();
                         
                     }
                 }
