@@ -153,9 +153,9 @@ namespace Ellano.Platform.Themes.Managers
 
                                 if (widgetProviderId == 0)
                                 {
-                                    // appWidgetProvider is created once before the loop, so it
-                                    // carries over between ids; after a loaded provider, a new one
-                                    // would reuse that loaded object.
+                                    // A fresh entity is created for each new provider so nothing
+                                    // carries over from a previously loaded provider.
+                                    appWidgetProvider = new AppWidgetProviderEntity();
                                     appWidgetProvider.__IsNewEntity = true;
                                 }
                                 else
@@ -167,10 +167,6 @@ namespace Ellano.Platform.Themes.Managers
                                 appWidgetProvider.InstalledAppId = appInfo.InstalledAppId;
                                 appWidgetProvider.AppUniqueId = appInfo.UniqueId;
                                 await _repository.SaveAsync<AppWidgetProviderEntity>(request, appWidgetProvider);
-                                // Committing inside the loop ends the local transaction after the
-                                // first saved app, so later saves and the rollback below run
-                                // outside it.
-                                if (reqTransaction.StartedLocal) await request.CommitTransactionAsync();
                             }
                             else
                             {
@@ -182,6 +178,9 @@ namespace Ellano.Platform.Themes.Managers
                             }
                         }
                     }
+                    // The local transaction is committed once, after every listed app has been
+                    // saved.
+                    if (reqTransaction.StartedLocal) await request.CommitTransactionAsync();
 
                 }
             }
