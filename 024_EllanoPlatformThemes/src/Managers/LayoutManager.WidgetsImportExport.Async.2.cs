@@ -194,6 +194,7 @@ namespace Ellano.Platform.Themes.Managers
                 {
                     foreach (var widgetconfig in obj.WidgetObj.WidgetConfigurations)
                     {
+                        formRoles = new List<FormRole>();
                         // On duplicate every configuration is pointed at the new app's unique id.
                         if (!string.IsNullOrEmpty(widgetconfig.AppName.StaticKey) && obj.IsDuplicate)
                             widgetconfig.AppName.StaticKey = obj.WidgetObj.AppUniqueId;
@@ -222,8 +223,8 @@ namespace Ellano.Platform.Themes.Managers
                             if (widgetconfig.FormRoles != null && widgetconfig.FormRoles.Count > 0)
                             {
                                 // formRoles is rebuilt only for form configurations that have
-                                // roles; a configuration without them reuses the list from the
-                                // previous configuration.
+                                // roles; a configuration without them keeps the empty list set
+                                // at the start of its iteration.
                                 formRoles = new List<FormRole>();
                                 for (int i = 0; i < widgetconfig.FormRoles.Count; i++)
                                 {
