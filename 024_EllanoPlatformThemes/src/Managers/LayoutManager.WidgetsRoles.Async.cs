@@ -55,9 +55,15 @@ namespace Ellano.Platform.Themes.Managers
             using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
             {
                 SelectRequest sRequest = SelectRequest.FromRequest(request);
-                // An unknown PortletWidgetId makes the entity lookup come back empty, and the
-                // assignment below would then throw.
+                // An unknown PortletWidgetId makes the entity lookup come back empty, which is
+                // reported as an error.
                 PortletWidgetEntity entity = await _repository.GetAsync<PortletWidgetEntity>(sRequest, PortletWidgetId);
+                if (entity == null)
+                {
+                    if (requestTrans.StartedLocal)
+                        await request.RollbackTransactionAsync();
+                    return ActionResponse.CreateErrorResponse("Error", "failed");
+                }
                 entity.ViewAll = ViewAll;
                 Data.ActionResponse<PortletWidgetEntity> result = await _repository.SaveAsync<PortletWidgetEntity>(request, entity);
                 if (result.Status == ResponseStatus.Error)
