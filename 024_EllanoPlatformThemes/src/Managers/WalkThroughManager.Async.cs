@@ -45,8 +45,8 @@ namespace Ellano.Platform.Themes.Managers
 		[ActionMethod(ApiName = "SaveWalkThrough", AppName = "platform", Description = "Save Walk Through istrained", UniqueName = "ellano_walkthrough_saveWalkthroughelemnts", MethodName = "savewalkthrough", ModuleName = "themes", PackageName = "ellano")]
 		public async Task<ActionResponse> SaveWalkThroughAsync(ActionRequest request, Requests.WalkThroughTraining obj)
 		{
-			// Only WalkthroughId is copied onto the entity. Any other column keeps the entity's
-			// default or whatever the repository fills in.
+			// Only WalkthroughId and an existing row's id are copied onto the entity. Any other
+			// column keeps the entity's default or whatever the repository fills in.
 			WalkThroughTrainingEntity walkThroughTrainingEntity = new WalkThroughTrainingEntity();
 			var srequest = SelectRequest.FromRequest(request);
 			// The transaction may belong to an outer caller. StartedLocal tells whether this call
@@ -58,6 +58,7 @@ namespace Ellano.Platform.Themes.Managers
 				if (obj.TrainingId != 0)
 				{
 					walkThroughTrainingEntity.__IsNewEntity = false;
+					walkThroughTrainingEntity.__Id = obj.TrainingId;
 				}
 				else
 				{
