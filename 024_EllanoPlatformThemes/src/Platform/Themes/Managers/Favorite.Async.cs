@@ -230,7 +230,7 @@ namespace Ellano.Platform.Themes.Managers
                     // The transaction is rolled back only if this call opened it.
                     if (requestFavoriteGroup.StartedLocal)
                         await request.RollbackTransactionAsync();
-                    return ActionResponse.CreateSuccessResponse("Error while updating the index : " + ex.Message);
+                    return ActionResponse.CreateErrorResponse("417", "Error while updating the index : " + ex.Message);
                 }
             }
         }
