@@ -39,7 +39,7 @@ namespace Ellano.Platform.Themes.Providers.ActionProviders
             {
                 // An empty value is treated as "0", meaning no theme chosen, so it skips the
                 // display mode check and parses as id 0.
-                if (string.IsNullOrEmpty(newDictObj["themeid"].ToString()))
+                if ((object)newDictObj["themeid"] == null || string.IsNullOrEmpty(newDictObj["themeid"].ToString()))
                     newDictObj["themeid"] = "0";
 
                 var themeObj = Convert.ChangeType(newDictObj["themeid"].ToString(), typeof(object)).ToString();
