@@ -41,7 +41,7 @@ namespace Ellano.Platform.Themes.Providers.WidgetDesignProviders
                                          "\"BorderWidth\": \"1px\", " +
                                          "\"BorderColor\": \"#d4a192\", " +
                                          "\"BorderRadius\": \"4px\", " +
-                                         "\"BackgroundColor\": \"##f0cdc3\"," +
+                                         "\"BackgroundColor\": \"#f0cdc3\"," +
                                          "\"ListStyleType\": \"\", " +
                                          "\"DetailsBorderType\": \"none\"," +
                                          "\"DetailsBorderWidth\": \"1px\", " +
