@@ -108,19 +108,26 @@ namespace TelroNex.Chats.Hubs
         {
             ActionRequest request = new ActionRequest();
             request.Identity = new AppIdentity("", 0);
-            var chatUser = ConnectedUsers.FirstOrDefault(x => x.ConnectionId == connectionId);
-            if (chatUser != null)
+            lock (_lock)
             {
-                ConnectedUsers.Remove(chatUser);
-            }
-            if (ConnectedUsers.Where(u => u.UserId == UserId).Count() == 0)
-            {
-                request.Identity.TenantId = TenantId;
-                request.Identity.UserId = UserId;
-                UpdateOnlineStatus(request, false, UserId);
+                var chatUser = ConnectedUsers.FirstOrDefault(x => x.ConnectionId == connectionId);
+                if (chatUser != null && (chatUser.UserId != UserId || chatUser.TenantId != TenantId))
+                {
+                    return;
+                }
+                if (chatUser != null)
+                {
+                    ConnectedUsers.Remove(chatUser);
+                }
+                if (ConnectedUsers.Where(u => u.UserId == UserId).Count() == 0)
+                {
+                    request.Identity.TenantId = TenantId;
+                    request.Identity.UserId = UserId;
+                    UpdateOnlineStatus(request, false, UserId);
 
-                //update last seen when user offline
-                GetChatManager().UpdateLastSeenByRecipientIdAsync(request, UserId);
+                    //update last seen when user offline
+                    GetChatManager().UpdateLastSeenByRecipientIdAsync(request, UserId);
+                }
             }
         }
 
@@ -131,6 +138,10 @@ namespace TelroNex.Chats.Hubs
         public void UserConnected(Connect packet)
         {
             var request = new ActionRequest { Identity = GetIdentity(packet.SessionId) };
+            if (request.Identity == null || request.Identity.UserId != packet.UserId)
+            {
+                return;
+            }
             AddConnection(packet.UserName, packet.UserId, packet.EllanoId, packet.SessionId, packet.TenantId, packet.ActiveChatGroupId);
 
             //Update all messages deliver status to delivered if user is online
@@ -305,6 +316,7 @@ namespace TelroNex.Chats.Hubs
             chatobj.Message = packet.Message;
             chatobj.LastSeen = packet.LastSeen;
             chatobj.MessageStatusId = packet.MessageStatusId;
+            chatobj.MessageDeliveredDate = packet.MessageDeliveredDate;
             chatobj.StatusId = packet.StatusId;
             chatobj.CreatedBy = packet.CreatedBy;
             chatobj.FilePath = packet.FilePath;
@@ -743,18 +755,21 @@ namespace TelroNex.Chats.Hubs
             long ActiveChatGroupId)
         {
             string id = Context.ConnectionId;
-            if (ConnectedUsers.Where(x => x.ConnectionId == id).Count() == 0)
+            lock (_lock)
             {
-                ConnectedUsers.Add(new ChatUser
+                if (ConnectedUsers.Where(x => x.ConnectionId == id).Count() == 0)
                 {
-                    ConnectionId = Context.ConnectionId,
-                    UserName = userName,
-                    EllanoId = ellanoId,
-                    UserId = userId,
-                    SessionId = sessionId,
-                    TenantId = TenantId,
-                    ActiveChatGroupId = ActiveChatGroupId
-                });
+                    ConnectedUsers.Add(new ChatUser
+                    {
+                        ConnectionId = Context.ConnectionId,
+                        UserName = userName,
+                        EllanoId = ellanoId,
+                        UserId = userId,
+                        SessionId = sessionId,
+                        TenantId = TenantId,
+                        ActiveChatGroupId = ActiveChatGroupId
+                    });
+                }
             }
         }
 
