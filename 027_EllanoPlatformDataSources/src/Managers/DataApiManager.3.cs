@@ -270,6 +270,7 @@ namespace Ellano.Platform.DataSources.Managers
                 // The log id and UniqueId are copied back onto the caller's object so that
                 // SaveApiLogItemAsync can attach the item to this log through DataApiLogId and
                 // DataApiLogUniqueId.
+                dataapilogEntity = saveResult.Result;
                 obj.DataApiLogId = dataapilogEntity.__Id;
                 obj.DataApiLogUniqueId = dataapilogEntity.UniqueId;
 
