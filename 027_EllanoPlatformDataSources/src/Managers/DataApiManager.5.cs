@@ -49,7 +49,7 @@ namespace Ellano.Platform.DataSources.Managers
                         foreach (var option in obj.Set_Options.Data)
                         {
                             var keyName = aliasNames == null ? null : aliasNames.Count == 0 ? null :
-                                aliasNames.FirstOrDefault(x => x.Value == option.Key.ToString()).Key;
+                                aliasNames.FirstOrDefault(x => x.Value?.ToString() == option.Key.ToString()).Key;
                             if (keyName == null) keyName = option.Key.ToString();
                             ((IDictionary<string, object>)ReqSetOptionData)[keyName] = option.Value;
                             keyName = null;
@@ -57,7 +57,7 @@ namespace Ellano.Platform.DataSources.Managers
                         dataApiOption.Set_Options.Data = ReqSetOptionData;
                         ReqSetOptionData = null;
                     }
-                    string data = JsonSerializer.Serialize(setOptionData, typeof(ExpandoObject));
+                    string data = JsonSerializer.Serialize(dataApiOption.Set_Options?.Data, typeof(ExpandoObject));
                     object convertedData = JsonHelper.DeserializeJson(data, ptype);
                     dataApiOption.RequestParameters.Add(convertedData);
                     data = null;
