@@ -282,6 +282,7 @@ namespace Ellano.Platform.DataSources.Managers
 
                     if (apiQueueInfo.Result.Count > 0)
                     {
+                        bool anyStatusUpdated = false;
                         foreach (var item in apiQueueInfo.Result)
                         {
                             var areq = new ActionRequest
@@ -300,6 +301,7 @@ namespace Ellano.Platform.DataSources.Managers
 
                                 if (updateStatus.Status == ResponseStatus.Success)
                                 {
+                                    anyStatusUpdated = true;
                                     AppIdentity identity = IdentityRegistry.GetIdentityByAuthToken(item.Identity);
                                     areq.Identity = identity;
                                     var options = JsonHelper.DeserializeJson<Set_ApiOptions>(item.RequestObject);
@@ -335,7 +337,8 @@ namespace Ellano.Platform.DataSources.Managers
                         }
 
                         _isAlreadyExecuting = false;
-                        await _ExecuteApiQueueAsync(request);
+                        if (anyStatusUpdated)
+                            await _ExecuteApiQueueAsync(request);
                     }
                     else
                         _isAlreadyExecuting = false;
