@@ -168,7 +168,7 @@ namespace Ellano.Platform.DataSources.Managers
                 obj = (Ellano.Platform.DataSources.Providers.DataApi)serializer.Deserialize(sr);
             }
             var importRes = await ImportAsync(request, false, obj);
-            return new Data.ActionResponse { Result = importRes.Result };
+            return new Data.ActionResponse { Result = importRes.Result, Status = importRes.Status, Errors = importRes.Errors };
         }
 
         public async Task<ActionResponse<Infos.DataApi>> ImportAsync(ActionRequest request, bool IsDuplicate, Ellano.Platform.DataSources.Providers.DataApi obj)
@@ -212,7 +212,7 @@ namespace Ellano.Platform.DataSources.Managers
                         else
                         {
                             if (requestTrans.StartedLocal)
-                                await request.CommitTransactionAsync();
+                                await request.RollbackTransactionAsync();
                             return ActionResponse<Infos.DataApi>.CreateErrorResponse("417", importForm.Errors);
                         }
                     }
@@ -256,7 +256,7 @@ namespace Ellano.Platform.DataSources.Managers
                     HasIdValue = obj.HasIdValue,
                     RemoteId = obj.RemoteId,
                 };
-                var dataApiInfo = await GetDataApiAsync(srequest, obj.DataApiUniqueId.ToString());
+                var dataApiInfo = await GetDataApiAsync(srequest, dataApiReq.UniqueId);
                 if (dataApiInfo.Result != null)
                 {
                     dataApiReq.DataApiId = dataApiInfo.Result.DataApiId;
