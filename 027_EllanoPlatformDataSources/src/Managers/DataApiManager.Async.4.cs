@@ -158,7 +158,7 @@ namespace Ellano.Platform.DataSources.Managers
                                 {
                                     var reqParam = method.GetParameters().First(p => p.ParameterType.BaseType.Name == "Request" && p.ParameterType.Name != "ActionRequest");
 
-                                    Type concreteRequest = Type.GetType(reqParam.ParameterType.FullName);
+                                    Type concreteRequest = reqParam.ParameterType;
 
                                     ItemIdentity itemIdentity = new ItemIdentity();
                                     // Each flag is read from a fresh instance built through the
@@ -259,7 +259,7 @@ namespace Ellano.Platform.DataSources.Managers
                                         object[] methodinObjects = new object[] { };
 
                                         if (objs.Length > 0)
-                                            methodinObjects = new object[] { objs };
+                                            methodinObjects = objs;
 
                                         var task = (Task)method.Invoke(@object, methodinObjects);
 
