@@ -115,7 +115,9 @@ namespace Ellano.Platform.DataSources.Managers
                     }
 
                 }
-                var urltemplate = _urlList.Where(a => a.RequestTypeId == 3).ToList().FirstOrDefault(a => a.CheckUrl(options.RequestUrl, request.Identity.TenantId));
+                UrlOptions urltemplate;
+                lock (_urlList)
+                    urltemplate = _urlList.Where(a => a.RequestTypeId == 3).ToList().FirstOrDefault(a => a.CheckUrl(options.RequestUrl, request.Identity.TenantId));
                 Infos.DataApiOptions dapiOption = null;
                 if (urltemplate != null)
                 {
@@ -236,7 +238,11 @@ namespace Ellano.Platform.DataSources.Managers
                                         HasIdValue = options.HasIdValue,
                                         DataApiId = Dresponse.Result.DataApiId,
                                     };
-                                    _urlList.Add(url);
+                                    lock (_urlList)
+                                    {
+                                        if (!_urlList.Any(a => a.TenantId == url.TenantId && a.DataApiId == url.DataApiId && a.PackageName == url.PackageName && a.AppName == url.AppName && a.ModuleName == url.ModuleName && a.MethodName == url.MethodName && a.RequestTypeId == url.RequestTypeId && a.HasIdValue == url.HasIdValue))
+                                            _urlList.Add(url);
+                                    }
                                     url = null;
                                 }
 
@@ -325,11 +331,11 @@ namespace Ellano.Platform.DataSources.Managers
                                 var sendFilter = !String.IsNullOrEmpty(options.StaticFilter) ? options.StaticFilter : Dresponse.Result.StaticFilter;
                                 if (string.IsNullOrEmpty(options.StaticFilter) && options.Data != null)
                                     foreach (var item in options.Data)
-                                        sendFilter = (sendFilter.Replace(("[" + item.Key + "]"), item.Value.ToString()));
+                                        sendFilter = (sendFilter?.Replace(("[" + item.Key + "]"), Convert.ToString(item.Value)));
 
                                 if (string.IsNullOrEmpty(options.StaticFilter) && options.Parameters != null)
                                     foreach (var item in options.Parameters)
-                                        sendFilter = (sendFilter.Replace(("{" + item.Key + "}"), item.Value.ToString()));
+                                        sendFilter = (sendFilter?.Replace(("{" + item.Key + "}"), Convert.ToString(item.Value)));
 
                                 IReportManager reportManager = DependencyConfig.Resolve<IReportManager>();
                                 ReportViewer reportViewer = new ReportViewer()
