@@ -88,9 +88,17 @@ namespace Ellano.Platform.DataSources.Managers
                     dataApiLogReq.RequestUrl = options.RequestUrl;
                     dataApiLogReq.ApiTypeId = data.ApiTypeId;
                     dataApiLogReq.RequestTypeId = options.RequestTypeId;
-                    bool uniqueParams = !string.IsNullOrEmpty(data.Get_Options.IdValue) ?
-                        data.Get_Options.IdValue == options.IdValue :
-                                    data.Get_Options.Parameters == null || data.Get_Options.Parameters.SequenceEqual(options.Parameters);
+                    bool uniqueParams;
+                    List<object> cachedParameters;
+                    List<Type> cachedParamTypes;
+                    lock (data)
+                    {
+                        uniqueParams = !string.IsNullOrEmpty(data.Get_Options.IdValue) ?
+                            data.Get_Options.IdValue == options.IdValue :
+                                        data.Get_Options.Parameters == null || data.Get_Options.Parameters.SequenceEqual(options.Parameters);
+                        cachedParameters = data.RequestParameters.ToList();
+                        cachedParamTypes = data.ParamTypes.ToList();
+                    }
                     if (!(uniqueParams))
                     {
                         var dataRequest = new Requests.DataApiOptions()
@@ -126,29 +134,32 @@ namespace Ellano.Platform.DataSources.Managers
 
                         dataApiLogReq.RefColumnValue4 = TimeSpan.FromTicks(DateTime.Now.Ticks - startticks).ToString();
 
-                        data.ParamTypes = buildData.ParamTypes;
-                        data.RequestParameters = buildData.RequestParameters;
-                        data.Get_Options = options;
+                        lock (data)
+                        {
+                            data.ParamTypes = buildData.ParamTypes;
+                            data.RequestParameters = buildData.RequestParameters;
+                            data.Get_Options = options;
+                        }
                     }
                     else
                     {
-                        data.RequestParameters[0] = selectRequest;
-                        data.ParamTypes[0] = typeof(SelectRequest);
+                        cachedParameters[0] = selectRequest;
+                        cachedParamTypes[0] = typeof(SelectRequest);
                         startticks = DateTime.Now.Ticks;
-                        MethodInfo methodInfo = data.Constructor.GetType().GetMethod(data.MethodFullName, data.ParamTypes.ToArray());
+                        MethodInfo methodInfo = data.Constructor.GetType().GetMethod(data.MethodFullName, cachedParamTypes.ToArray());
                         if (methodInfo == null)
                         {
                             return SelectResponse.CreateErrorResponse("417", data.MethodFullName + " - Method Not Found");
                         }
                         if (data.IsAsync)
                         {
-                            Task task = (Task)methodInfo.Invoke(data.Constructor, data.RequestParameters.ToArray());
+                            Task task = (Task)methodInfo.Invoke(data.Constructor, cachedParameters.ToArray());
                             await task.ConfigureAwait(false);
                             PropertyInfo resultProperty = task.GetType().GetProperty("Result");
                             result = resultProperty.GetValue(task);
                         }
                         else
-                            result = methodInfo.Invoke(data.Constructor, data.RequestParameters.ToArray());
+                            result = methodInfo.Invoke(data.Constructor, cachedParameters.ToArray());
                         dataApiLogReq.RefColumnValue4 = TimeSpan.FromTicks(DateTime.Now.Ticks - startticks).ToString();
                     }
                 }
