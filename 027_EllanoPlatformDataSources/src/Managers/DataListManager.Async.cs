@@ -302,7 +302,7 @@ namespace Ellano.Platform.DataSources.Managers
                 {
                     if (dataList.DataSourceId != 2)
                     {
-                        queryString = dataList.QueryString.ToLower();
+                        queryString = dataList.QueryString?.ToLower();
                         if (!string.IsNullOrEmpty(queryString))
                         {
                             string selectstr = "select";
@@ -362,6 +362,12 @@ namespace Ellano.Platform.DataSources.Managers
                 entity.IsGroupBy = dataList.IsGroupBy;
                 entity.EnableInsideWhere = dataList.EnableInsideWhere;
                 ActionResponse<DataListEntity> result = await _repository.SaveAsync<DataListEntity>(actionRequest, entity);
+                if (result.Status == ResponseStatus.Failure || result.Result == null)
+                {
+                    if (reqTrans.StartedLocal)
+                        await actionRequest.RollbackTransactionAsync();
+                    return ActionResponse<DataList>.CreateErrorResponse(result.Code, result.Message);
+                }
                 if (result.Result != null)
                 {
                     if (dataList.IsImport && !dataList.isForm)
@@ -472,7 +478,7 @@ namespace Ellano.Platform.DataSources.Managers
                         {
                             OprtType = fix[0];
                         }
-                        replacestr = x.Replace("{{" + o + "}}", " || ' ' || " + OprtType + "  || ' ' || ");
+                        replacestr = replacestr.Replace("{{" + o + "}}", " || ' ' || " + OprtType + "  || ' ' || ");
                     });
                     evalfun = "eval(" + replacestr + ")";
                     sql = sql.Replace("[" + x + "]", evalfun);
@@ -879,7 +885,9 @@ namespace Ellano.Platform.DataSources.Managers
 
         private async Task<SelectResponse> DeleteDataListColumnsAsync(SelectRequest srequest, long DataListId, List<Requests.DataListColumn> dataListColumns,bool IsImport)
         {
+            Exp baseFilter = srequest.Filter();
             SelectResponse<List<DataListColumn>> Getdatalistcolumns = await GetDataListColumnsAsync(srequest, DataListId);
+            srequest.Filter(baseFilter);
             if (Getdatalistcolumns.Result != null)
             {
                 List<DataListColumn> dellist = Getdatalistcolumns.Result;
@@ -891,6 +899,7 @@ namespace Ellano.Platform.DataSources.Managers
                         if (dlcol != null)
                         {
                             SelectResponse<DataListColumn> c = await GetDataListColumnAsync(srequest, DataListId, dlcol.AliasName);
+                            srequest.Filter(baseFilter);
                             SelectResponse<DataListColumn> dlcolInfo = c;
                             if (dlcolInfo.Result != null)
                             {
@@ -1242,7 +1251,7 @@ namespace Ellano.Platform.DataSources.Managers
                     foreach (Type provider in DatasourceProviders)
                     {
                         Providers.IDataSourceProvider dataSourceProvider = (Providers.IDataSourceProvider)Activator.CreateInstance(provider, true);
-                        SelectResponse<DataSource> datasourceproviderinfo = await GetDataSourceAsync(srequest, dataSourceProvider.UniqueId.ToString());
+                        SelectResponse<DataSourceProvider> datasourceproviderinfo = await GetDataSourceProviderAsync(SelectRequest.FromRequest(request), dataSourceProvider.UniqueId.ToString());
                         if (datasourceproviderinfo.Result == null)
                         {
                             AppIdentity identity = srequest.Identity;
@@ -1274,11 +1283,10 @@ namespace Ellano.Platform.DataSources.Managers
                             {
                                 foreach (Providers.SettingValue value in setting.Values)
                                 {
-                                    SelectResponse<SourceSettingOption> sourcesettinginfo = await GetSourceSettingOptionsAsync(srequest, value.ToString(), _result.Result.__Id);
+                                    SelectResponse<SourceSettingOption> sourcesettinginfo = await GetSourceSettingOptionsAsync(SelectRequest.FromRequest(request), value.ToString(), _result.Result.__Id);
                                     if (sourcesettinginfo.Result == null)
                                     {
                                         AppIdentity identity = srequest.Identity;
-                                        settingentity.__IsNewEntity = true;
                                         settingentity = new SourceSettingOptionsEntity
                                         {
                                             UniqueId = setting.UniqueId.ToString(),
@@ -1286,6 +1294,7 @@ namespace Ellano.Platform.DataSources.Managers
                                             createddate = DateTime.UtcNow,
                                             statusid = 1
                                         };
+                                        settingentity.__IsNewEntity = true;
                                     }
                                     else
                                     {
@@ -1610,12 +1619,14 @@ namespace Ellano.Platform.DataSources.Managers
         #region DataListConditionGroup
         public async Task<SelectResponse<List<DataListConditionGroup>>> _GetDataListConditionGroupsAsync(SelectRequest selectRequest, long dataListId)
         {
+            Exp baseFilter = selectRequest.Filter();
             Exp exp = selectRequest.Filter();
             exp &= Exp.Eq(DataListConditionGroup.Property.DataListId.ToString(), dataListId);
             selectRequest.Filter(exp);
             SelectResponse<List<DataListConditionGroup>> data = await GetListAsync<DataListConditionGroup>(selectRequest);
             foreach (DataListConditionGroup conditiongroup in data.Result)
             {
+                selectRequest.Filter(baseFilter);
                 SelectResponse<List<DataListCondition>> response = await _GetDataListConditionsAsync(selectRequest, conditiongroup.DataListConditionGroupId);
                 conditiongroup.Conditions = response.Result;
             }
@@ -1662,7 +1673,7 @@ namespace Ellano.Platform.DataSources.Managers
                 long dataspid = 0;
                 SelectRequest srequest = SelectRequest.FromRequest(request);
                 SelectResponse<DataList> datalistinfo = await GetDataListAsync(srequest,obj.datalistid);
-                if(datalistinfo!=null)
+                if(datalistinfo!=null && datalistinfo.Result!=null)
                 {
                     iscommon = datalistinfo.Result.IsCommon;
                     dataspid = datalistinfo.Result.DataSourceId;
@@ -1682,7 +1693,7 @@ namespace Ellano.Platform.DataSources.Managers
                         {
                             tablename = docproperty.DocTableAliasName;
                         }
-                        select += docproperty.DocTypeTableName + "." + docproperty.DocPropertyName + ",";
+                        select += tablename + "." + docproperty.DocPropertyName + ",";
                     }
                 }
                 if (obj.DocTables != null)
@@ -1694,7 +1705,7 @@ namespace Ellano.Platform.DataSources.Managers
                             from += doctype.DocTypeTableName;
                             if (doctype.AliasName != null)
                             {
-                                from += doctype.AliasName;
+                                from += " " + doctype.AliasName;
                             }
                             from += ",";
                         }
@@ -1705,7 +1716,7 @@ namespace Ellano.Platform.DataSources.Managers
                         from += obj.DocTables[0].DocTypeTableName;
                         if (obj.DocTables[0].AliasName != null)
                         {
-                            from = from + "as" + obj.DocTables[0].AliasName;
+                            from = from + " as " + obj.DocTables[0].AliasName;
                         }
                     }
                 }
