@@ -116,7 +116,7 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
                 {
                     EnableCardMode = true,
                     TemplateName = "Datalist Card View",
-                    TemplateText = "<li class='p-1 col-sm-12 col-md-6 col-lg-4 col-xxl-3'><a href='javascript:;' onclick='Ellano.Platform.Helpers.NavigationHelper.Instance().loadDetail({{datalistid}},{{appinstalledappid}},null,null);'></a><div class='card p-2 m-0 font-14 text-dark font-weight-400 h-100' style='border: solid 1px #ebebeb'><ul class='d-flex list-inline justify-content-between'><li>{{datalistname}}</li><li>{{querytypeid}}</li></ul><div>{{createddate}} - {{createdbyname}}</div></div></li>",
+                    TemplateText = "<li class='p-1 col-sm-12 col-md-6 col-lg-4 col-xxl-3'><a href='javascript:;' onclick='Ellano.Platform.Helpers.NavigationHelper.Instance().loadDetail({{datalistid}},{{appinstalledappid}},null,null);'><div class='card p-2 m-0 font-14 text-dark font-weight-400 h-100' style='border: solid 1px #ebebeb'><ul class='d-flex list-inline justify-content-between'><li>{{datalistname}}</li><li>{{querytypeid}}</li></ul><div>{{createddate}} - {{createdbyname}}</div></div></a></li>",
                     DisplayName= "Card View"
                 };
 
