@@ -117,7 +117,7 @@ namespace Ellano.Platform.Apps.Managers
                                 listQueries.Add(listOfQueries[i]["querystring"].ToString());
                             }
                         }
-                        var VersionFilePath = listOfQueries[0]["versionfilepath"].ToString();
+                        var VersionFilePath = listOfQueries.Count > 0 ? listOfQueries[0]["versionfilepath"].ToString() : null;
 
                         // Null is returned unless there is a file path or at least one query; the
                         // caller turns null into the 417 "VersionFile doesn't exists" error.
@@ -551,11 +551,12 @@ namespace Ellano.Platform.Apps.Managers
                                 }
                                 return ActionResponse<AppVersion>.CreateSuccessResponse(marketPlaceStatus.Message.ToString(), null);
                             }
+                            return ActionResponse<AppVersion>.CreateErrorResponse("417", $"{updateStatus.Message}");
                            
 
                         }
 
-                        // Reached when the save or the status update did not succeed; the save
+                        // Reached when the save did not succeed; the save
                         // response is returned as is.
                         return versionInfo;
                     
