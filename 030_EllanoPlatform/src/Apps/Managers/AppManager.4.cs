@@ -137,7 +137,18 @@ namespace Ellano.Platform.Apps.Managers
             RestResponse response = await client.ExecuteAsync(restRequest);            
             if (response.Content != null)
             {
-                ActionResponse jsonObject = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionResponse>(response.Content);
+                ActionResponse jsonObject = null;
+                try
+                {
+                    jsonObject = Newtonsoft.Json.JsonConvert.DeserializeObject<ActionResponse>(response.Content);
+                }
+                catch (Newtonsoft.Json.JsonException)
+                {
+                }
+                if (jsonObject == null)
+                {
+                    return ActionResponse.CreateErrorResponse("417", response.ErrorMessage);
+                }
                 if(jsonObject.Status == ResponseStatus.Success)
                 {
                     return ActionResponse.CreateSuccessResponse(jsonObject.Message);
