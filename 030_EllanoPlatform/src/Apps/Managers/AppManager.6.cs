@@ -291,7 +291,7 @@ namespace Ellano.Platform.Apps.Managers
             if (res.Status == ResponseStatus.Error)
                 return ActionResponse.CreateErrorResponse("500", res.Message);
             else
-                return ActionResponse.CreateSuccessResponse("200", res.Message);
+                return ActionResponse.CreateSuccessResponse(res.Message);
         }
 
         [ActionMethod(ApiName = "Refresh Apps", AppName = "platform", Description = "refresh apps", UniqueName = "ellano_apps_refreshapps", MethodName = "refreshapps", ModuleName = "apps", PackageName = "ellano")]
@@ -426,15 +426,13 @@ namespace Ellano.Platform.Apps.Managers
 
         public Task<SelectResponse<LinkedApp>> GetLinkedAppAsync(SelectRequest request, string ConnectedAppUniqueId, string AppProviderUniqueId)
         {
-            request.Filter(Exp.Eq(LinkedApp.Property.ConnectedAppUniqueId.ToString(), ConnectedAppUniqueId));
-            request.Filter(Exp.Eq(LinkedApp.Property.AppProviderUniqueId.ToString(), AppProviderUniqueId));
+            request.Filter(Exp.And(Exp.Eq(LinkedApp.Property.ConnectedAppUniqueId.ToString(), ConnectedAppUniqueId), Exp.Eq(LinkedApp.Property.AppProviderUniqueId.ToString(), AppProviderUniqueId)));
             return GetSingleAsync<LinkedApp>(request);
         }
 
         public Task<SelectResponse<LinkedApp>> GetLinkedAppAsync(SelectRequest request, string ConnectedAppUniqueId, long AppProviderId)
         {
-            request.Filter(Exp.Eq(LinkedApp.Property.ConnectedAppUniqueId.ToString(), ConnectedAppUniqueId));
-            request.Filter(Exp.Eq(LinkedApp.Property.AppProviderUniqueId.ToString(), AppProviderId));
+            request.Filter(Exp.And(Exp.Eq(LinkedApp.Property.ConnectedAppUniqueId.ToString(), ConnectedAppUniqueId), Exp.Eq(LinkedApp.Property.AppProviderUniqueId.ToString(), AppProviderId)));
             return GetSingleAsync<LinkedApp>(request);
         }
 
