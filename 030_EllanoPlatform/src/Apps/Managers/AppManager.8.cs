@@ -421,7 +421,7 @@ namespace Ellano.Platform.Apps.Managers
                             seriesInfo.Result = seriesInfo.Result.Where(w => defaultSeriesData.Any(a => a.SeriesId == w.SeriesId)).ToList();
                         }
                     }
-                    if (seriesInfo.Result != null)
+                    if (seriesInfo.Result.Any(s => s.SeriesId == series.SeriesId))
                     {
                         SelectResponse<List<Series.Infos.SeriesFormat>> seriesformatInfo = await _seriesManager.GetSeriesFormatsAsync(srequest, series.SeriesId);
                         foreach (var format in seriesformatInfo.Result)
