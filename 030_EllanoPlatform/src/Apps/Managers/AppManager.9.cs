@@ -52,12 +52,12 @@ namespace Ellano.Platform.Apps.Managers
                         foreach (var item in exportResult.Result)
                         {
 
-                            // Items with a parent static key are child apps. Every such item takes
-                            // the first child entry that has a NewAppTitle, or the main title if
-                            // there is none, and keeps its exported icon.
+                            // Items with a parent static key are child apps. Each such item takes
+                            // the NewAppTitle of the child entry whose OldAppTitle is its title, or
+                            // the main title if there is none, and keeps its exported icon.
                             if (!string.IsNullOrEmpty(item.ParentAppUniqueKey.StaticKey))
                             {
-                                var childApp = obj.ChildApps.Where(x => x.NewAppTitle != null).Select(x => x).ToList();
+                                var childApp = obj.ChildApps.Where(x => x.NewAppTitle != null && x.OldAppTitle == (string)item.AppTitle).Select(x => x).ToList();
                                 if (childApp.Count > 0)
                                 item.AppTitle = childApp[0].NewAppTitle;
                                 else
