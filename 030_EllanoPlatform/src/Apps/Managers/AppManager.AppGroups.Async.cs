@@ -88,6 +88,10 @@ namespace Ellano.Platform.Apps.Managers
                     var groupEntity = _result.Result;
                     info = await GetAppGroupAsync(srequest, groupEntity.__Id);
                 }
+                else
+                {
+                    return ActionResponse<AppGroup>.CreateErrorResponse("400", "App Group Creation Failed");
+                }
 
                 //Save InstalledApps                
                 if (obj.InstalledApps != null)
@@ -139,6 +143,7 @@ namespace Ellano.Platform.Apps.Managers
                 {
                     if (requestTrans.StartedLocal)
                         await request.RollbackTransactionAsync();
+                    return result;
                 }
 
                 if (requestTrans.StartedLocal)
@@ -165,7 +170,8 @@ namespace Ellano.Platform.Apps.Managers
                         ContactId = 0
                     };
                     var groupResult = await SaveAppGroupAsync(request, appGroupReq);
-                    appGroupId = groupResult.Result.AppGroupId;
+                    if (groupResult.Result != null)
+                        appGroupId = groupResult.Result.AppGroupId;
                 }
                 else
                 {
@@ -199,6 +205,7 @@ namespace Ellano.Platform.Apps.Managers
                     {
                         if (requestTrans.StartedLocal)
                             await request.RollbackTransactionAsync();
+                        return result;
                     }
 
                     if (requestTrans.StartedLocal)
@@ -232,10 +239,8 @@ namespace Ellano.Platform.Apps.Managers
                             {
                                 if (requestTrans.StartedLocal)
                                     await request.RollbackTransactionAsync();
+                                return result;
                             }
-
-                            if (requestTrans.StartedLocal)
-                                await request.CommitTransactionAsync();
                         }
 
                         if (requestTrans.StartedLocal)
@@ -273,7 +278,13 @@ namespace Ellano.Platform.Apps.Managers
 
 
 
-                    await _repository.DeleteAsync<AppGroupEntity>(request, AppGroupId);
+                    var deleteResult = await _repository.DeleteAsync<AppGroupEntity>(request, AppGroupId);
+                    if (deleteResult.Status == ResponseStatus.Error)
+                    {
+                        if (requestTrans.StartedLocal)
+                            await request.RollbackTransactionAsync();
+                        return ActionResponse<AppGroup>.CreateErrorResponse("1", "Error : App Group Deletion Failed");
+                    }
 
                     if (requestTrans.StartedLocal)
                         await request.CommitTransactionAsync();
@@ -307,7 +318,7 @@ namespace Ellano.Platform.Apps.Managers
                     item.ApplicableValuesList.Add(enm);
                 }
 
-                SelectResponse<AppRoleSetting> rolesettinginfo = await this.GetAppRolesetingsAsync(srequest, IsStage, RoleId, item.AppPermissionId, item.StageId);
+                SelectResponse<AppRoleSetting> rolesettinginfo = await this.GetAppRolesetingsAsync(SelectRequest.FromRequest(request), IsStage, RoleId, item.AppPermissionId, item.StageId);
                 if (rolesettinginfo.Result != null) { item.SettingValue = (PermissionLevel)rolesettinginfo.Result.SettingValue; }
 
 
@@ -320,7 +331,7 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<SelectResponse<AppRoleSetting>> GetAppRolesetingsAsync(SelectRequest request, bool Stages, long RoleId, long AppRoleSettingId, long StageId)
         {
             Exp exp = request.Filter();
-            if (exp == null) exp &= Exp.Eq(AppRoleSetting.Property.RoleId.ToString(), RoleId);
+            exp &= Exp.Eq(AppRoleSetting.Property.RoleId.ToString(), RoleId);
             if (Stages)
             {
                 exp &= Exp.Eq(nameof(AppRoleSetting.Property.Stage_Id), StageId);
@@ -402,7 +413,7 @@ namespace Ellano.Platform.Apps.Managers
             {
                 Exp exp = srequest.Filter();
 
-                exp &= Exp.Eq(AppKey.Property.AppKeyName.ToString(), term);
+                exp &= Exp.Like(AppPermission.Property.SettingName.ToString(), term);
                 srequest.Filter(exp);
             }
             SelectResponse<List<AppPermission>> data = await GetAppPermissionsAsync(srequest, InstalledAppId);
