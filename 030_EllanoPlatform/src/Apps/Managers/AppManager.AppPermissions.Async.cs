@@ -163,7 +163,7 @@ namespace Ellano.Platform.Apps.Managers
 
             var data = await _repository.SaveAsync(request, entity);
 
-            var Info = await GetAppPermissionAsync(sRequest, entity.__Id);
+            var Info = await GetAppPermissionAsync(SelectRequest.FromRequest(request), entity.__Id);
 
             if (requestTrans.StartedLocal)
                 await request.CommitTransactionAsync();
