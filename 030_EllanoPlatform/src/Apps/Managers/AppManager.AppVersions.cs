@@ -230,10 +230,11 @@ namespace Ellano.Platform.Apps.Managers
                     {
                         Entities.AppVersionQueryEntity queryEntity = new Entities.AppVersionQueryEntity();
 
-                        Exp exp = srequest.Filter();
+                        SelectRequest qrequest = SelectRequest.FromRequest(request);
+                        Exp exp = Exp.Eq(Infos.AppVersionQuery.Property.VersionId.ToString(), versionResult.Result.__Id);
                         exp = exp & Exp.Eq(Infos.AppVersionQuery.Property.VersionQueryId.ToString(), query.VersionQueryId);
-                        srequest.Filter(exp);
-                        var queryInfo = await GetVersionQueriesAsync(srequest, versionResult.Result.__Id);
+                        qrequest.Filter(exp);
+                        var queryInfo = await GetVersionQueriesAsync(qrequest, versionResult.Result.__Id);
 
                         if (queryInfo.Result.Count > 0)
                         {
@@ -276,7 +277,7 @@ namespace Ellano.Platform.Apps.Managers
                 }
 
                 // get app version by id
-                var info = await GetVersionAsync(srequest, versionResult.Result.__Id);
+                var info = await GetVersionAsync(SelectRequest.FromRequest(request), versionResult.Result.__Id);
 
                 //return success message
                 if (obj.VersionId == 0)
@@ -364,7 +365,7 @@ namespace Ellano.Platform.Apps.Managers
                     dict.Add("reportid", reportId);
                 }
 
-                if (obj.VersionId != 0)
+                if (obj.VersionId == 0)
                 {
                     options.IsNewEntity = true;
                     options.IsIdentity = true;
