@@ -327,6 +327,7 @@ namespace Ellano.Platform.Apps.Managers
             // is queued. Neither the copy's result nor its exception, including "Export Failed",
             // reaches this response.
             var t = Task.Run(() => DuplicateAppAsync(request, obj));
+            t.ContinueWith(task => System.Diagnostics.Trace.TraceError(task.Exception?.ToString()), TaskContinuationOptions.OnlyOnFaulted);
 
             return new ActionResponse() { Status = ResponseStatus.Success, Message = "Duplicate App Creation Process intiated" };
         }
