@@ -78,8 +78,10 @@ namespace Ellano.Platform.Apps.Managers
             {
                 subject = "Permissions Import Failed ! ";
                 msg = "Exception : " + ex.Message + "\n" + ex.StackTrace;
+                res = ActionResponse<string>.CreateErrorResponse("417", ex.Message);
             }
             await notifyUserAsync(request, subject, msg);
+            if (res.Status == ResponseStatus.Error) return res;
             return ActionResponse<string>.CreateSuccessResponse("Permissions imported successfully", res.Result);
         }
 
@@ -172,6 +174,10 @@ namespace Ellano.Platform.Apps.Managers
                             installedApps.Add(installapp);
                         }
                     }
+                    else
+                    {
+                        installedApps.Add(installapp);
+                    }
                 }
                 result.Result = installedApps;
             }
@@ -208,6 +214,7 @@ namespace Ellano.Platform.Apps.Managers
             List<Parameter> parameters = new List<Parameter>();
             parameters.Add(new Parameter("@appgroupid", AppGroupId));
             var dt = await GetDataTableAsync(request, query, parameters);
+            var baseFilter = request.Filter();
             if (dt.Rows.Count > 0)
             {
                 foreach (System.Data.DataRow item in dt.Rows)
@@ -215,6 +222,7 @@ namespace Ellano.Platform.Apps.Managers
                     long AppId = Convert.ToInt64(item["InstalledAppId"].ToString());
                     if (AppId != 0)
                     {
+                        request.Filter(baseFilter);
                         var userappdata = await GetInstalledAppAsync(request, AppId);
                         model = new App()
                         {
@@ -309,7 +317,7 @@ namespace Ellano.Platform.Apps.Managers
 
                 if (procName.Contains("("))
                 {
-                    if (procName.Contains(";") || !Regex.IsMatch(procName, @"^\s*[A-Za-z_][A-Za-z0-9_.]*\s*\(.*\)\s*$"))
+                    if (procName.Contains(";") || !Regex.IsMatch(procName, @"^\s*[A-Za-z_][A-Za-z0-9_.]*\s*\(\s*(('([^']|'')*'|-?[A-Za-z0-9_.]+)(\s*,\s*('([^']|'')*'|-?[A-Za-z0-9_.]+))*)?\s*\)\s*$"))
                         throw new ArgumentException("Invalid procedure call");
                     var Sql = "call " + procName;
                     info = await _dbContext.ExecuteScalarAsync<ActionResponse>(GetConnectionAsync(request), Sql, Ellano.Data.Enums.InstructionType.Procedure);
