@@ -125,8 +125,8 @@ namespace Ellano.Platform.Apps.Managers
 
             // The module is matched by name within the organisation and module type, so both must
             // have resolved above. When the package has a module but no organisation or module
-            // type, devorgRes.Result or moduletypeRes.Result is null here.
-            if (moduleInfo != null)
+            // type, the module is skipped.
+            if (moduleInfo != null && devorgRes.Result != null && moduletypeRes.Result != null)
             {
                 // Rebuilds the filter from selectRequest before adding the two conditions, and
                 // then stores it back. Later lookups that reuse selectRequest without resetting
@@ -816,7 +816,7 @@ namespace Ellano.Platform.Apps.Managers
 
             // The lock property is looked up inside the default data table, so a locked app needs
             // DocTypeUniqueId to resolve a table first.
-            if (obj.IsSystemLock && !string.IsNullOrEmpty(obj.LockPropertyUniqueId))
+            if (obj.IsSystemLock && doctyperes1.Result != null && !string.IsNullOrEmpty(obj.LockPropertyUniqueId))
             {
                 var docpropertyres = await _docTypeManager.GetDocPropertyAsync(
                     selectRequest, doctyperes1.Result.DocTypeId,
@@ -854,10 +854,12 @@ namespace Ellano.Platform.Apps.Managers
                     installeappRes.Result.InstalledAppId));
             await BaseManager._repository.ExecuteAsync(request, updatequery);
             // Lock properties are added only for a locked app that has a default table.
-            if (obj.IsSystemLock && doctyperes1.Result.DocTypeId != 0)
+            if (obj.IsSystemLock && doctyperes1.Result != null && doctyperes1.Result.DocTypeId != 0)
             {
                 installeappreq.DefaultDoctypeId = doctyperes1.Result.DocTypeId;
-                installeappreq.LockAppliedOn = doctypepropertyres.Result.DocPropertyId;
+                installeappreq.LockAppliedOn = doctypepropertyres.Result != null
+                    ? doctypepropertyres.Result.DocPropertyId
+                    : 0;
                 await _docTypeManager.AddingDocPropertiesAsync(request, installeappreq);
             }
 
@@ -1043,14 +1045,17 @@ namespace Ellano.Platform.Apps.Managers
                         }
 
                         // On a clone, a form not yet in this app is fetched by its unique id. If
-                        // that lookup also finds nothing, existform is null and reading FormId
-                        // throws.
+                        // that lookup also finds nothing, existform stays null and the error below
+                        // is collected.
                         if (existform == null && IsDuplicate)
                         {
                             var newformres = await _formManager.GetFormAsync(selectRequest,
                                 stage.FormUniqueId);
                             existform = newformres.Result;
-                            stageinfo.FormId = existform.FormId;
+                            if (existform != null)
+                            {
+                                stageinfo.FormId = existform.FormId;
+                            }
                         }
 
                         if (existform == null)
@@ -1060,9 +1065,17 @@ namespace Ellano.Platform.Apps.Managers
                         }
                     }
 
-                    // The stage result is used for its roles and reasons before its status is
-                    // checked at the end of the loop.
+                    // A stage without a result is skipped with a collected error; otherwise its
+                    // result is used for its roles and reasons before its status is checked at
+                    // the end of the loop.
                     stageRes = await _stageManager.CreateStageAsync(request, stageinfo);
+                    if (stageRes.Result == null)
+                    {
+                        errormessages.Add("Error while saving " + stageinfo.StageName + " in " +
+                                          installeappRes.Result.AppTitle + " - app  :" +
+                                          stageRes.Message);
+                        continue;
+                    }
                     var stageRoles = obj.StageRoles
                         .Where(x => x.StageName == stage.StageName)
                         .Select(x => x).ToList();
@@ -1250,14 +1263,9 @@ namespace Ellano.Platform.Apps.Managers
                     MarketPlace = installeappreq.AppTitle,
                 };
                 var defaultversionres = await SaveVersionAsync(request, version);
-                // The version number is written before the save status is checked; if the save
-                // failed and Result is null, this throws instead of rolling back.
-                var queryres = new Update("ellano_installedapps")
-                    .Value("appversion", defaultversionres.Result.VersionNo)
-                    .Where(Exp.Eq(Platform.Apps.Infos.InstalledApp.Property.InstalledAppId.ToString(),
-                        installeappRes.Result.InstalledAppId));
-                await BaseManager._repository.ExecuteAsync(request, queryres);
-                if (defaultversionres.Status == ResponseStatus.Error)
+                // The save status is checked before the version number is written, so a failed
+                // save rolls back.
+                if (defaultversionres.Status == ResponseStatus.Error || defaultversionres.Result == null)
                 {
                     if (transaction.StartedLocal)
                     {
@@ -1267,14 +1275,21 @@ namespace Ellano.Platform.Apps.Managers
                     return ActionResponse<string>.CreateErrorResponse("404",
                         defaultversionres.Message + " while saving default version");
                 }
+
+                var queryres = new Update("ellano_installedapps")
+                    .Value("appversion", defaultversionres.Result.VersionNo)
+                    .Where(Exp.Eq(Platform.Apps.Infos.InstalledApp.Property.InstalledAppId.ToString(),
+                        installeappRes.Result.InstalledAppId));
+                await BaseManager._repository.ExecuteAsync(request, queryres);
             }
             else
             {
+                var versionbasefilter = selectRequest.Filter();
                 foreach (var version in obj.AppVersion)
                 {
                     // Only versions not yet present as upgrades for this app are processed. The
-                    // filter builds on the conditions already left in selectRequest.
-                    filter_exp = selectRequest.Filter();
+                    // filter builds on the conditions left in selectRequest before this loop.
+                    filter_exp = versionbasefilter;
                     filter_exp &=
                         Exp.Eq(Platform.Apps.Infos.AppVersion.Property.AppId.ToString(),
                             installeappRes.Result.InstalledAppId) &
