@@ -448,7 +448,7 @@ MethodName = "getconfigurationsappsallapptypes")]
                         }
                         await _repository.SaveAsync<UserAppEntity>(request, entity);
                     }
-                    if (app.GroupableStatusId == GroupableStatus.Inactive) {
+                    if (app.GroupableStatusId == GroupableStatus.Inactive && userapps.Result != null) {
                         entity = await _repository.GetAsync<UserAppEntity>(sRequest, userapps.Result.UserAppId);
                         entity.GroupableStatusId = GroupableStatus.Inactive;
                         entity.AppGroupId = 0;
