@@ -129,18 +129,17 @@ namespace Ellano.Platform.Apps.Managers
                 Update update = getUpdateSqlBaseDAOFromRequest<T>(requestTransaction1.roleid??0, dt, requestTransaction1.useridorempid??0, requestTransaction1.user!.kind, requestTransaction1, requestTransaction1.roleid).ToList()[0];
                 if (!request.commit)
                 {
-                    // Preview: the statement is handed to GetValue without awaiting, and the
-                    // result is not returned. The response only reports 200.
-                    dbResult = credentials.accessManager.GetValue(update, $"p{(int)update.command}",options);
+                    // Preview: the statement is run through GetValue, and the result is not
+                    // returned. The response only reports 200.
+                    dbResult = await credentials.accessManager.GetValue(update, $"p{(int)update.command}",options);
                     response.statusCode = StatusCodes.Status200OK;
                 }
                 else
                 {
                     response = await credentials.accessManager.AddUpdateValue(update, options, requestTransaction1);
                     // Only the Accepted branch sets storeState to Accepted, and that branch
-                    // requires statusid == Accepted. With statusid != Accepted also required here,
-                    // the follow-up publish does not run as written.
-                    if (statusid != (int)StoreState.Accepted && storeState != null && storeState == StoreState.Accepted) {
+                    // requires statusid == Accepted, so the follow-up publish runs for those updates.
+                    if (statusid == (int)StoreState.Accepted && storeState != null && storeState == StoreState.Accepted) {
                         ActionResponse marketplaceResponse = await platformCredentials
                             .applicationManager.marketplaceManager.DbUpdate<long>(new ActionRequest()
                             {
