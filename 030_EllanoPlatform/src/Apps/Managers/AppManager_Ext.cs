@@ -110,16 +110,15 @@ namespace Ellano.Platform.Apps.Managers
                 Update update = getUpdateSqlBaseDAOFromRequest<T>(requestTransaction1.roleid??0, dt, requestTransaction1.useridorempid??0, requestTransaction1.user!.kind, requestTransaction1, requestTransaction1.roleid).ToList()[0];
                 if (!request.commit)
                 {
-                    // Preview result is not awaited or returned. The caller only gets status 200.
-                    dbResult = credentials.accessManager.GetValue(update, $"p{(int)update.command}",options);
+                    // Preview result is awaited but not returned. The caller only gets status 200.
+                    dbResult = await credentials.accessManager.GetValue(update, $"p{(int)update.command}",options);
                     response.statusCode = StatusCodes.Status200OK;
                 }
                 else
                 {
                     response = await credentials.accessManager.AddUpdateValue(update, options, requestTransaction1);
-                    // Requires statusid both Accepted (to set storeState) and not Accepted, so the
-                    // publish and restore block does not run as written.
-                    if (statusid != (int)StoreState.Accepted && storeState != null && storeState == StoreState.Accepted) {
+                    // Runs the publish and restore block when the status was set to Accepted.
+                    if (storeState != null && storeState == StoreState.Accepted) {
                         ActionResponse marketplaceResponse = await platformCredentials
                             .applicationManager.marketplaceManager.DbUpdate<long>(new ActionRequest()
                             {
