@@ -55,11 +55,11 @@ namespace Ellano.Platform.Apps.Providers.ActionProviders
                         // A new entry (versionid 0) is rejected if any existing version has the
                         // same number. An edited entry is rejected only if another version has it,
                         // so it can keep its own number.
-                        if (versionid == 0 && VersionNumber == versionNo)
+                        if (versionid == 0 && Convert.ToString(VersionNumber) == Convert.ToString(versionNo))
                         {
                             return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Version Already Exits For This App with this version number");
                         }
-                        else if (VersionNumber == versionNo && versionid != version.VersionId)
+                        else if (Convert.ToString(VersionNumber) == Convert.ToString(versionNo) && versionid != version.VersionId)
                         {
                             return ActionResponse<FormActionResponse>.CreateErrorResponse("1", "Version Already Exits For This App with this version number");
                         }
