@@ -67,14 +67,14 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
         }
 
         /// <summary>
-        /// Search and sort both name friendlyname; any change must use a column the query actually
+        /// Search and sort both name settingname; any change must use a column the query actually
         /// returns.
         /// </summary>
         public string SearchColumns
         {
             get
             {
-                return "friendlyname";
+                return "settingname";
             }
         }
 
@@ -89,7 +89,7 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
         {
             get
             {
-                return "friendlyname";
+                return "settingname";
             }
         }
         public string Parameters
