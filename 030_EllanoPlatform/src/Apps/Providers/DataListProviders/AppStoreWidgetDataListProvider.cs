@@ -12,7 +12,7 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
     /// </summary>
     public class AppStoreWidgetDataListProvider : BaseDataListProvider, IDataListProvider
     {
-        public Package ClassPackage => new Package("Ellano.Platform.Apps.Providers.DataListProviders.WidgetsDataListProvider, Ellano.Platform.Apps.Providers");
+        public Package ClassPackage => new Package("Ellano.Platform.Apps.Providers.DataListProviders.AppStoreWidgetDataListProvider, Ellano.Platform.Apps.Providers");
         public string DataListName => "Widgets";
         /// <summary>
         /// The left joins keep widgets that have no design, layout or report, with null names for
