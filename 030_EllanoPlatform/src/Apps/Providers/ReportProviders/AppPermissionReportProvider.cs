@@ -19,10 +19,7 @@ namespace Ellano.Platform.Apps.Providers.ReportProviders
         {
             get
             {
-                // This type string names AppRoleSettingReportProvider in
-                // Ellano.Platform.Providers, not this class. Anything that loads the type by this
-                // string gets that other type.
-                return "Ellano.Platform.Apps.Providers.ReportProviders.AppRoleSettingReportProvider,Ellano.Platform.Providers";
+                return "Ellano.Platform.Apps.Providers.ReportProviders.AppPermissionReportProvider,Ellano.Platform.Apps.Providers";
             }
         }
 
