@@ -86,14 +86,14 @@ namespace Ellano.Platform.Apps.Providers.ReportProviders
 
 		/// <summary>
 		/// The widget script is loaded through the file cache before AddWidget is initialised,
-		/// because init would not exist until that file has run. The {{widgetid}} placeholder is
+		/// because init would not exist until that file has run. The {{id}} placeholder is
 		/// filled per row.
 		/// </summary>
 		public string OnClick
 		{
 			get
 			{
-				return @"Ellano.Platform.Helpers.FileCacheHelper.Instance().loadJsFile(""platform/appstore/components/appstore.widget.js"", function() { Ellano.Platform.AppStore.Components.AddWidget.Instance().init({{widgetid}});});";
+				return @"Ellano.Platform.Helpers.FileCacheHelper.Instance().loadJsFile(""platform/appstore/components/appstore.widget.js"", function() { Ellano.Platform.AppStore.Components.AddWidget.Instance().init({{id}});});";
 			}
 		}
 
