@@ -14,7 +14,7 @@ namespace Ellano.Platform.Apps.Providers.WidgetProvider
     public class ChildAppsWidgetProvider : IWidgetProvider
     {
 
-        public string Assembly => "Ellano.Platform.Providers.WidgetProviders.ChildAppsWidgetProvider,Ellano.Platform.Providers";
+        public string Assembly => "Ellano.Platform.Apps.Providers.WidgetProvider.ChildAppsWidgetProvider,Ellano.Platform.Apps.Providers";
         public string ThumbImageUrl => "";
 
         public string ImageUrl => "";
