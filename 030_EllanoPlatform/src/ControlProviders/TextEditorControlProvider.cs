@@ -10,7 +10,7 @@ public class TextEditorControlProvider : IControl
     /// <summary>
     /// Type name, then assembly name: the form used to load a type by name.
     /// </summary>
-    public static string Assembly => $"Ellano.Platform.Providers.ControlProviders.TextEditorControlProvider,Ellano.Platform.Providers.ControlProviders";
+    public static string Assembly => $"Ellano.Platform.ControlProviders.TextEditorControlProvider,Ellano.Platform.Providers.ControlProviders";
 
     public string URL { get; } = "platform/controls/texteditor/texteditor.component.js";
     public string SettingsPageUrl { get; } = "platform/controls/texteditor/texteditor.settings.js";
