@@ -721,8 +721,8 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
 
 
             List<Forms.Infos.DocProperty> docPropertyInfo = new List<Forms.Infos.DocProperty>();
-            // One request object is reused for every property save. Fields not set in a branch
-            // keep the previous iteration's value.
+            // One request object is reused for the user-column saves, so fields not set in that
+            // branch keep the previous iteration's value. Each audit column starts from a new one.
             DocProperty docColumn = new Forms.Requests.DocProperty();
 
             var counts = 0;
@@ -769,7 +769,9 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
                     else
                     {
 
+                        docColumn = new Forms.Requests.DocProperty();
                         docColumn.DocPropertyName = (query.GetColumns()[i].Name).Trim();
+                        docColumn.UniqueId = (query.GetColumns()[i].Name).Trim();
                         docColumn.DocTypeId = doctyperesult.Result.DocTypeId;
                         // Stored under the data type providers' ids (the column's bigint, int and
                         // varchar types are the providers' Long, Integer and String).
@@ -780,7 +782,7 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
                         docColumn.ControlId = 0;
                         docColumn.Length = query.GetColumns()[i].Length;
                         docColumn.Scale = 0;
-                        // Stores the query column's AllowNull value as NotNull.
+                        // AllowNull set means NOT NULL in this model, so it is stored as NotNull.
                         docColumn.NotNull = query.GetColumns()[i].AllowNull;
                         docColumn.IsContact = false;
                         // Audit columns are numbered on from the last user column's IndexNumber.
@@ -1126,9 +1128,14 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
                 newdoctype.EnablePartition = false;
                 newdoctype.Columns = obj.Columns;
                 newdoctype.DoctypeRelation = obj.DoctypeRelation;
-                // The nested call's result is not checked. Its work joins the outer transaction,
-                // which commits only below.
+                // The nested call's work joins the outer transaction, which commits only below. A
+                // failed nested call rolls it back and returns its error.
                 var resp = await CreateTableAsync(request, newdoctype);
+                if (resp.Status == ResponseStatus.Error)
+                {
+                    if (starttransaction.StartedLocal) await request.RollbackTransactionAsync();
+                    return resp;
+                }
 
             }
             // Forms are refreshed only on update, because a newly created type has no forms yet.
