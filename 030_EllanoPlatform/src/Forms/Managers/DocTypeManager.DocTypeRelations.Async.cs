@@ -42,6 +42,11 @@ namespace Ellano.Platform.Forms.Managers
 				else //edit case
 				{
 					entity = await _repository.GetAsync<DocTypeRelationEntity>(srequest, reqobj.DocTypeRelationId);
+					if (entity == null)
+					{
+						if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+						return ActionResponse<DocTypeRelation>.CreateErrorResponse("417", "DocTypeRelation not found");
+					}
 				}
 				// A new entity gets __Id 0 here, and the save is expected to assign the real id
 				// that the read-back below uses.
@@ -56,6 +61,11 @@ namespace Ellano.Platform.Forms.Managers
 
 				ActionResponse<DocTypeRelationEntity> doctypeResult = await _repository.SaveAsync(request, entity);
 				entity = doctypeResult.Result;
+				if (entity == null)
+				{
+					if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+					return ActionResponse<DocTypeRelation>.CreateErrorResponse("417", "DocTypeRelation Save Failed");
+				}
 
 				// Commit only when this call opened the transaction; under an outer transaction
 				// the caller decides whether to commit or roll back the whole batch.
@@ -155,6 +165,11 @@ namespace Ellano.Platform.Forms.Managers
 
 						ActionResponse<DocPropertyRelationEntity> _entity = await _repository.SaveAsync(request, entity);
 						entity = _entity.Result;
+						if (entity == null)
+						{
+							if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+							return ActionResponse<DocPropertyRelation>.CreateErrorResponse("417", "DocPropertyRelation Save Failed");
+						}
 
 						// The saved row is read back; if it cannot be found, the save is rolled
 						// back and reported as failed.
