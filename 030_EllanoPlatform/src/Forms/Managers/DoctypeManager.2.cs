@@ -431,9 +431,9 @@ namespace Ellano.Platform.Forms.Managers
                     entity = _entity.Result;
                     var _appdoctypesresult = await GetAppDoctypeRelationAsync(srequest, entity.__Id);
                     appdoctypesresult = _appdoctypesresult.Result;
-                    if (requestTrans.StartedLocal)
-                        await request.CommitTransactionAsync();
                 }
+                if (requestTrans.StartedLocal)
+                    await request.CommitTransactionAsync();
             }
             return ActionResponse<AppDoctypeRelation>.CreateSuccessResponse("App DocType Relations saved successfully", appdoctypesresult);
         }
