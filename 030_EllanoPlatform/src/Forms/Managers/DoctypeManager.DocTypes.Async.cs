@@ -76,9 +76,13 @@ namespace Ellano.Platform.Forms.Managers
                             DbType = _docInfo.DbType
                         };
 
-                        // The result is not inspected, so the app link below is saved whatever
-                        // this returns.
+                        // A Failure status rolls back here and is reported.
                         var validatedInfoStatus = await SaveDocTypeAsync(request, _doctypeReq);
+                        if (validatedInfoStatus.Status == ResponseStatus.Failure)
+                        {
+                            if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                            return ActionResponse.CreateErrorResponse("417", "Save DocType failed");
+                        }
                     }
                 }
 
@@ -89,6 +93,11 @@ namespace Ellano.Platform.Forms.Managers
                 AppDocTypeObj.Index = obj.Index;
 
                 var Appdoctyperesult = await SaveAppDoctypesAsync(request, AppDocTypeObj);
+                if (Appdoctyperesult.Status == ResponseStatus.Failure)
+                {
+                    if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                    return ActionResponse.CreateErrorResponse("417", "Save AppDoctype failed");
+                }
 
                 // Relations are changed only when the app link was saved without a Failure status.
                 if (Appdoctyperesult.Status != ResponseStatus.Failure)
@@ -117,7 +126,7 @@ namespace Ellano.Platform.Forms.Managers
                 // items are saved or none are.
                 if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
             }
-            // The response is the same fixed success message whatever the steps above returned.
+            // The response is the same fixed success message once the steps above have not failed.
             return ActionResponse.CreateSuccessResponse("Save AppDoctypeList Successfully", null);
         }
 
@@ -238,6 +247,8 @@ namespace Ellano.Platform.Forms.Managers
             using (StringWriter stringWriter = new StringWriter())
             {
                 var doctypeexportdata = await GetDoctypeExportDataAsync(srequest, DocTypeId, InstalledAppId, isAppDocType);
+                if (doctypeexportdata.Result == null)
+                    return SelectResponse.CreateErrorResponse("471", "DocType export data does not exist");
                 if (doctypeexportdata.Result != null)
                 {
                     exportList.Add(doctypeexportdata.Result);
@@ -289,6 +300,8 @@ namespace Ellano.Platform.Forms.Managers
                                 exportList.Add(result.Result);
                             }
                         }
+                        if (exportList.Count == 0)
+                            return SelectResponse.CreateErrorResponse("471", "DocType export data does not exist");
                         string xmlData = "";
                         using (StringWriter stringWriter = new StringWriter())
                         {
