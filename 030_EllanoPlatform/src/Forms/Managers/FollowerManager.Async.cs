@@ -180,7 +180,9 @@ namespace Ellano.Platform.Forms.Managers {
                     }
                     }
                      if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
-                } catch(Exception) {
+                } catch(Exception ex) {
+                    if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                    return ActionResponse<Infos.Follower>.CreateErrorResponse(null, ex.Message);
                 }
             }
 
