@@ -222,10 +222,10 @@ namespace Ellano.Platform.Forms.Managers
                     // instead of overwriting the source form's rows. Otherwise the property is
                     // matched by form id, section name and property name.
                     var formpropertyid = info1.Result == null || Isduplicate == true || IsAppDuplicate == true ? 0 :info1.Result.FormPropertyId ;
-                    if (formResult.DocPropertyUniqueId != null)
+                    if (formResult.DocPropertyUniqueId != null && Docinfo.Result != null)
                     {
-                        // When a doc property unique id is given, its doc type has to resolve,
-                        // because the lookup is scoped by DocTypeId.
+                        // When a doc property unique id is given, it is looked up only if its doc
+                        // type resolved, because the lookup is scoped by DocTypeId.
                         docpropertyinfo = await docManager.GetDocPropertiesbyUniqueIdAsync(srequest, formResult.DocPropertyUniqueId, Docinfo.Result.DocTypeId);
                     }
                     if (formResult.PropertySettings != null && formResult.PropertySettings.Count > 0)
@@ -263,10 +263,10 @@ namespace Ellano.Platform.Forms.Managers
                         foreach (ValidationExport validation in formResult.Validations)
                         {
                             // A validation is matched by its regular expression and doc property,
-                            // so a property with validations needs a resolved doc property.
-                            var validationinfo = await GetValidationAsync(srequest, validation.RegularExp, docpropertyinfo.Result.DocPropertyId);
+                            // so without a resolved doc property the validation is saved as new.
+                            var validationinfo = docpropertyinfo.Result == null ? null : await GetValidationAsync(srequest, validation.RegularExp, docpropertyinfo.Result.DocPropertyId);
 
-                            long validationId = validationinfo.Result == null ? 0 : validationinfo.Result.ValidationId;
+                            long validationId = validationinfo?.Result == null ? 0 : validationinfo.Result.ValidationId;
                             Validation validationReq = new Validation
                             {
                                 RegularExp = validation.RegularExp,
@@ -333,6 +333,8 @@ namespace Ellano.Platform.Forms.Managers
             }
             int appconfigtypeid = 0;
             var Doctypeinfo = await docManager.GetDocTypeAsync(srequest, forminfo.DocTypeUniqueId);
+            if (Doctypeinfo.Result == null)
+                return ActionResponse<Infos.Form>.CreateErrorResponse("1", "Error : DocType " + forminfo.DocTypeUniqueId + " is not Existing.");
             if (!string.IsNullOrEmpty(forminfo.AppConfigType))
             {
 
@@ -619,7 +621,8 @@ namespace Ellano.Platform.Forms.Managers
                             Parameters = formvalidation.Parameters,
                             ValidationSettings = validationsettingReq
                         };
-                        await SaveFormValidationAsync(request, formvalidationReq);
+                        var saveformvalidation = await SaveFormValidationAsync(request, formvalidationReq);
+                        if (saveformvalidation.Status == ResponseStatus.Error) return ActionResponse<Infos.Form>.CreateErrorResponse("1", "Error : ", saveformvalidation.Errors);
                     }
 
 
