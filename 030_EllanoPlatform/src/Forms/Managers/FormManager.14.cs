@@ -211,9 +211,9 @@ namespace Ellano.Platform.Forms.Managers
                 formRequest = FormExport;
                 
             }
-            // Role scripts are exported only when a configuration unique id is given. The form is
-            // reloaded by its unique id to get its FormId.
-            if (!string.IsNullOrEmpty(AppConfigurationUniqueId))
+            // Role scripts are exported only when a configuration unique id is given and the form
+            // is found. The form is reloaded by its unique id to get its FormId.
+            if (!string.IsNullOrEmpty(AppConfigurationUniqueId) && data.Result != null)
             {
                 //To get formroles based on installedapp,configuration and form for import/Export
                 var appconfigurationinfo = await appManager.GetConfigurationAsync(sRequest, AppConfigurationUniqueId);
