@@ -97,10 +97,8 @@ namespace Ellano.Platform.Forms.Managers
                                     Select sql = new Select(pr.DocTypeTableName).AllColumns().Where(pr.PropColumnName, value).Where(!Exp.Eq(pr.PrimaryKeyColumn, req[pkcolumn].ToString()));
                                     if (pr.DataTypeUniqueId == "System.String")
                                     {
-                                        // For strings, spaces are stripped and a LIKE match is
-                                        // used, so "John Smith" is looked up as "JohnSmith". The
-                                        // parameter is updated to match.
-                                        value = value.ToString().Replace(" ", string.Empty);
+                                        // For strings, a LIKE match is used. The parameter is
+                                        // updated to match.
                                         sql = new Select(pr.DocTypeTableName).AllColumns().Where(Exp.Like(pr.PropColumnName, value.ToString())).Where(!Exp.Eq(pr.PrimaryKeyColumn, req[pkcolumn].ToString()));
 
                                         parameters.Find(x => x.ParameterName == "@" + pr.DocPropertyName).Value = value;
