@@ -104,7 +104,7 @@ namespace Ellano.Platform.Forms.Managers
                     }
                     else if (ApplyType == 1)
                     {
-                        ((IDictionary<string, object>)InfoObj)[validationSetting.FormPropertyName] = reqObj[validationSetting.FormPropertyName2];
+                        ((IDictionary<string, object>)InfoObj)[validationSetting.FormPropertyName] = validationSetting.FormPropertyId2 == 0 ? valueProperty2 : reqObj[validationSetting.FormPropertyName2];
                     }
                 }
                 else
