@@ -93,7 +93,7 @@ namespace Ellano.Platform.Forms.Managers
                         TableFormProps.Find(predicate: p => p.FormPropertyName.Equals(codename));
                     // On edit the series code field is removed from both the input and the
                     // parameters, so a stored code is not overwritten.
-                    if (objDict.ContainsKey(codename!))
+                    if (codename != null && objDict.ContainsKey(codename))
                         _ = objDict.Remove(codename!);
 
                     if (seriesFormProperty != null && Parameters.ContainsKey(seriesFormProperty.PropColumnName))
