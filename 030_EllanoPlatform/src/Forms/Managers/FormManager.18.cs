@@ -150,10 +150,17 @@ namespace Ellano.Platform.Forms.Managers
                         }
                         else if (property.ControlName == "DatePicker")
                         {
-                            var date = Convert.ToDateTime(dt.Rows[0][property.DocPropertyName.ToLower()].ToString());
-                            // In a .NET custom format the "/" becomes the current culture's date
-                            // separator, so the output is year, month, day, then a 24-hour time.
-                            property.Value = date.ToString("yyyy/MM/dd HH:mm:ss");
+                            try
+                            {
+                                var date = Convert.ToDateTime(dt.Rows[0][property.DocPropertyName.ToLower()].ToString());
+                                // In a .NET custom format the "/" becomes the current culture's date
+                                // separator, so the output is year, month, day, then a 24-hour time.
+                                property.Value = date.ToString("yyyy/MM/dd HH:mm:ss");
+                            }
+                            catch (Exception ex)
+                            {
+                                var excep = ex;
+                            }
                         }
                         else if (property.ControlName == "CascadingAutocomplete")
                         {
