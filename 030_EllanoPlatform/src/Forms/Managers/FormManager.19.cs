@@ -88,7 +88,7 @@ namespace Ellano.Platform.Forms.Managers
 
         /// <summary>
         /// Writes controlData once for every matching property of the window and returns the FileId
-        /// of the first saved file when controlProp reads "signature", otherwise null.
+        /// of the first saved file when controlProp reads "signature", otherwise 0.
         /// </summary>
         private async Task<long> SaveFormAttachment(ActionRequest request, object controlProp, string controlData, long installedAppId, long refid)
         {
@@ -205,9 +205,9 @@ namespace Ellano.Platform.Forms.Managers
                     file.size = byteSize;
                 }
 
-                // Add throws if "files" is already present, so this runs at most once per request
+                // The indexer replaces any earlier "files" entry, so this can run once per file
                 // without error.
-                request.Parameters.Add("files", files);
+                request.Parameters["files"] = files;
 
                 var fileReq = IRequest.Create<Ellano.Platform.Files.Requests.File>(request);
                 fileReq.FileId = (long?)file.FileId;
@@ -241,7 +241,7 @@ namespace Ellano.Platform.Forms.Managers
                 }
             }
 
-            return FormSignature;
+            return FormSignature ?? 0L;
         }
     }
 }
