@@ -21,7 +21,7 @@ namespace Ellano.Platform.Forms.Managers
         /// <summary>
         /// Locks (IsLock true) or unlocks the app's records whose lock-date column falls between
         /// FromDate and ToDate. Returns success when the installed app or its doc type is not
-        /// found, and also when the lock form is missing or the update does not succeed.
+        /// found, and also when the lock form is missing.
         /// </summary>
         public async Task<ActionResponse> SetLockAsync(ActionRequest request, long InstalledAppId, DateTime FromDate, DateTime ToDate, bool IsLock)
         {
@@ -84,6 +84,10 @@ namespace Ellano.Platform.Forms.Managers
                                     return ActionResponse.CreateErrorResponse("417", res.Message.ToString());
                                 }
                             }
+                        }
+                        else
+                        {
+                            return ActionResponse.CreateErrorResponse("417", "Lock update failed");
                         }
                     }
                     else
