@@ -48,6 +48,8 @@ namespace Ellano.Platform.Forms.Managers
                 autocompleteinfo = await this.GetAutoCompletePropertyAsync(srequest, DocPropertyId, FormId);
             else
                 autocompleteinfo = await this.GetAutoCompletePropertyAsync(srequest, DocPropertyId);
+            if (autocompleteinfo.Result == null)
+                return SelectResponse<Json>.CreateErrorResponse("error", "AutoComplete property not found");
             string idColumn = autocompleteinfo.Result.AutoCompleteIdColumn;
             List<DynamicFilters> parameters = new List<DynamicFilters>();
             // This call passes no column filters. Only the search text and the requested page
