@@ -50,7 +50,7 @@ namespace Ellano.Platform.Forms.Managers
                 // Without a target form there is no existing cascading record to update.
                 if (FormId != 0)
                 {
-                    autocompleinfo = await this.GetCascadingAutoCompleteDataAsync(srequest, DocPropertyId, deserializeObj.FormId);
+                    autocompleinfo = await this.GetCascadingAutoCompleteDataAsync(srequest, DocPropertyId, FormId);
                 }
 
                 // Any CascadingId in the input is discarded and replaced by the stored record's
@@ -124,8 +124,8 @@ namespace Ellano.Platform.Forms.Managers
                     var reportColumnsInfo = await this.reportManager.GetReportColumnsAsync(srequest, result.Result.ReportId);
                     if (reportColumnsInfo.Result != null && reportColumnsInfo.Result.Count > 0)
                     {
-                        reportColumnTextId = reportColumnsInfo.Result.Find(x => x.ReportColumnName == result.Result.ReportColumnText).ReportColumnId;
-                        reportColumnValueId = reportColumnsInfo.Result.Find(x => x.ReportColumnName == result.Result.ReportColumnValue).ReportColumnId;
+                        reportColumnTextId = reportColumnsInfo.Result.Find(x => x.ReportColumnName == result.Result.ReportColumnText)?.ReportColumnId ?? 0L;
+                        reportColumnValueId = reportColumnsInfo.Result.Find(x => x.ReportColumnName == result.Result.ReportColumnValue)?.ReportColumnId ?? 0L;
                         // ApplyFor is optional. With no matching column, ApplyForId stays 0.
                         var applyForresult = reportColumnsInfo.Result.Find(x => x.ReportColumnName == result.Result.ApplyFor);
                         applyForId = applyForresult != null ? applyForresult.ReportColumnId : applyForId;
@@ -184,6 +184,7 @@ namespace Ellano.Platform.Forms.Managers
                     }
                     else
                     {
+                        if (deserializeObj.TagCategoryRequest == null) return ActionResponse<string>.CreateErrorResponse("417", "Tag Form Property Save Failed : Tag Category Not Found");
                         var tagcatReq = new Requests.TagCategory()
                         {
                             TagCategoryId = tagCategoryInfo.Result == null ? 0 : tagCategoryInfo.Result.TagCategoryId,
@@ -192,6 +193,7 @@ namespace Ellano.Platform.Forms.Managers
                             UniqueKey = deserializeObj.TagCategoryRequest.UniqueKey
                         };
                         var tagcategoryresult = await this.tagManager.SaveTagCategoryDetailsAsync(request, tagcatReq);
+                        if (tagcategoryresult.Result == null) return ActionResponse<string>.CreateErrorResponse("417", "Tag Form Property Save Failed : Save Tag Category Failed");
                         deserializeObj.TagCategoryId = tagcategoryresult.Result.TagCategoryId;
                     }
                 }
