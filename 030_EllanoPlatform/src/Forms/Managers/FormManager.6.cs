@@ -116,7 +116,6 @@ namespace Ellano.Platform.Forms.Managers
 
 
                         var textexp = Exp.In(FormProperty.Property.ControlId.ToString(), select);
-                        textexp &= Exp.Eq(FormProperty.Property.FormPropertyId.ToString(), 0);
 
                         srequest.Filter(textexp);
                         var oldtextformprop = await GetFormPropertyByNameAsync(srequest, deserializeObj.AutoCompleteTextColumn, FormId);
