@@ -338,9 +338,9 @@ namespace Ellano.Platform.Forms.Managers
                         parameters.Add(new Parameter("p_TagCategoryName", tagcatinfo.Result.CategoryName));
                         parameters.Add(new Parameter("p_TableName", doctypeinfo.Result.DocTypeTableName));
                         parameters.Add(new Parameter("p_ColumnName", doctypeinfo.Result.PrimaryKeyColumn));
-                        // The procedure name is sent as text with the category id, category name,
+                        // The procedure is called as a stored procedure with the category id, category name,
                         // table and primary key column.
-                        await proc_dbcon.ExecuteAsync(GetConnection(request), procedure_tag, InstructionType.Text, parameters);
+                        await proc_dbcon.ExecuteAsync(GetConnection(request), procedure_tag, InstructionType.StoredProcedure, parameters);
                     }
                 }
             }
