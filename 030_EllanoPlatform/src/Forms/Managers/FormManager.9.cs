@@ -143,7 +143,7 @@ namespace Ellano.Platform.Forms.Managers
                                         foreach (ValidationSetting validationSetting in formValidationInfo.ValidationSettings)
                                         {
                                             string validList = formPropsInfo.Where(x => x.FormPropertyId == validationSetting.FormPropertyId).Select(x => x.FormPropertyName).FirstOrDefault();
-                                            if (jsonRes[0].ContainsKey(validationSetting.InfoPropertyName))
+                                            if (jsonRes != null && jsonRes.Length > 0 && jsonRes[0].ContainsKey(validationSetting.InfoPropertyName))
                                             {
                                                 ((IDictionary<string, object>)obj)[validList] = jsonRes[0][validationSetting.InfoPropertyName];
                                             }
@@ -313,7 +313,7 @@ namespace Ellano.Platform.Forms.Managers
                                             }
                                             else if (ApplyType == (int)Forms.Enums.ValidationType.Result)
                                             {
-                                                ((IDictionary<string, object>)obj)[validationSetting.FormPropertyName] = req_obj[validationSetting.FormPropertyName2];
+                                                ((IDictionary<string, object>)obj)[validationSetting.FormPropertyName] = validationSetting.FormPropertyId2 == 0 ? (object)valueProperty2 : req_obj[validationSetting.FormPropertyName2];
                                             }
                                         }
                                         else
