@@ -139,7 +139,7 @@ namespace Ellano.Platform.Forms.Managers
                                     var _documentData = JsonHelper.DeserializeJson<List<Ellano.Platform.Files.Requests.File>>(property);
                                     if (_documentData != null && _documentData.Count > 0)
                                     {
-                                        for (int i = 1; i < _documentData.Count; i++)
+                                        for (int i = 0; i < _documentData.Count; i++)
                                         {
                                             if (!string.IsNullOrEmpty(_documentData[i].FileName) && !string.IsNullOrEmpty(_documentData[i].FileType))
                                             {
@@ -168,6 +168,7 @@ namespace Ellano.Platform.Forms.Managers
                                         reqObj = _reqObj as ExpandoObject;
                                     }
                                 }
+                                break;
                             }
                         }
                         //Updating ohter add form value to the reqobj;
@@ -585,10 +586,10 @@ namespace Ellano.Platform.Forms.Managers
                 if (configinfo != null)
                 {
                     var info = await GetFormRolesAsync(srequest, configinfo.Result.AppConfigurationId);
-                    if (info.Result != null)
+                    if (info.Result != null && info.Result.Any())
                     {
                         // The first form role's doctype is taken as the one to delete from. An
-                        // empty role list throws here.
+                        // empty role list skips the lookup.
                         long DefaultDoctype = info.Result[0].DocTypeId;
                         var defaultdoctypeinfo = await doctypeManager.GetDocTypeAsync(srequest, DefaultDoctype);
                         if (defaultdoctypeinfo.Result != null)
