@@ -83,9 +83,9 @@ namespace Ellano.Platform.Forms.Managers
                     Entity.IsStaticControl = ControlProvider.IsStaticControl;
                     Entity.SettingJsVariableName = ControlProvider.SettingJsVariableName;
                     Entity.Assembly = ControlProvider.ControlAssembly;
-                    // Static controls get "0" as their installed app list. Any other control has
-                    // the list reset to null on every refresh.
-                    Entity.InstalledAppIds = ControlProvider.IsStaticControl ? "0" : null;
+                    // Static controls get "0" as their installed app list. Any other control
+                    // keeps its stored list.
+                    Entity.InstalledAppIds = ControlProvider.IsStaticControl ? "0" : Entity.InstalledAppIds;
                     Entity.ControlJson = ControlProvider.ControlJson;
                     // The property and link rows below use Entity.__Id as their control id, so
                     // this save must leave the assigned id on a new entity.
