@@ -67,7 +67,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<CascadingAutocomplete>> GetCascadingAutoCompleteDataAsync(SelectRequest request, long DocPropertyId, long FormId)
         {
             Exp where = request.Filter();
-            where &= Exp.And(Exp.Eq(CascadingAutocomplete.Property.FormPropertyId.ToString(), DocPropertyId), Exp.Eq(CascadingAutocomplete.Property.FormId.ToString(), FormId));
+            where &= Exp.And(Exp.Eq(CascadingAutocomplete.Property.DocPropertyId.ToString(), DocPropertyId), Exp.Eq(CascadingAutocomplete.Property.FormId.ToString(), FormId));
             request.Filter(where);
             return await GetSingleAsync<CascadingAutocomplete>(request);
         }
