@@ -273,6 +273,9 @@ namespace Ellano.Platform.Forms.Managers
 
             var controlInfo = await GetSingleAsync<Control>(request);
 
+            if (controlInfo.Result == null)
+                return controlInfo;
+
             // GetControlPropertiesAsync adds its condition to the filter already set on this
             // request.
             var controlPropInfo = await GetControlPropertiesAsync(request, ControlId);
