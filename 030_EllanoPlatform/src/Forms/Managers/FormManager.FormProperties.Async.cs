@@ -313,6 +313,12 @@ namespace Ellano.Platform.Forms.Managers
                 var FormPropertyinfo = await GetFormPropertyAsync(srequest, DocPropertyId, FormId);
 
                 var reqResult = await _repository.DeleteAsync<FormPropertyEntity>(request, FormPropertyinfo.Result.FormPropertyId);
+                if (reqResult.Status == ResponseStatus.Error)
+                {
+                    if (requestTrans.StartedLocal)
+                        await request.RollbackTransactionAsync();
+                    return ActionResponse<FormProperty>.CreateErrorResponse("417", "Failed");
+                }
                 // The commit happens only if this call began the transaction; otherwise the caller
                 // decides.
                 if (requestTrans.StartedLocal)
