@@ -684,17 +684,6 @@ namespace Ellano.Platform.Forms.Managers
                             if (FormObject != null)
                             {
                                 formForJsonUpdate.FormSaveObject = JsonSerializer.Serialize(FormObject);
-                                CacheKey cachekey = new CacheKey
-                                {
-                                    Id = formResult.Result.FormId.ToString(),
-                                    UniqueKey = Resources.Variables.CacheUniqueKey,
-                                    TenantId = request.Identity.TenantId
-                                };
-                                // The cache is written before the view is created and before the
-                                // commit. A rollback further down does not undo this entry. The
-                                // key is scoped by form id, the shared cache key and the caller's
-                                // tenant.
-                                cacheHelper.Set(cachekey, FormObject);
                             }
 
                             var res = await docTypeManager.CreateOrAlterViewAsync(request, formResult.Result.FormId, formResult.Result.FormName);
@@ -715,6 +704,20 @@ namespace Ellano.Platform.Forms.Managers
 
                             if (requestTrans.StartedLocal)
                                 await request.CommitTransactionAsync();
+
+                            if (FormObject != null)
+                            {
+                                CacheKey cachekey = new CacheKey
+                                {
+                                    Id = formResult.Result.FormId.ToString(),
+                                    UniqueKey = Resources.Variables.CacheUniqueKey,
+                                    TenantId = request.Identity.TenantId
+                                };
+                                // The cache is written only after the view is created and the
+                                // form saved and committed. The key is scoped by form id, the
+                                // shared cache key and the caller's tenant.
+                                cacheHelper.Set(cachekey, FormObject);
+                            }
 
                             return ActionResponse<Forms.Infos.Form>.CreateSuccessResponse("Form saved successfully", formResult.Result);
 
