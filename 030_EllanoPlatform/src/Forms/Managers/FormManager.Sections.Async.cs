@@ -448,8 +448,8 @@ namespace Ellano.Platform.Forms.Managers
 
         public async Task<SelectResponse<List<Infos.SubForm>>> GetSubFormByParentAsync(SelectRequest request, long ParentFormId, long FormPropertyId)
         {
-            request.Filter(Exp.Eq(Infos.SubForm.Property.ParentFormId.ToString(), ParentFormId));
-            request.Filter(Exp.Eq(Infos.SubForm.Property.FormPropertyId.ToString(), FormPropertyId));
+            request.Filter(Exp.And(Exp.Eq(Infos.SubForm.Property.ParentFormId.ToString(), ParentFormId),
+                Exp.Eq(Infos.SubForm.Property.FormPropertyId.ToString(), FormPropertyId)));
 
             var response = await base.GetListAsync<Infos.SubForm>(request);
             return response;
