@@ -208,12 +208,10 @@ namespace Ellano.Platform.Forms.Managers
                                     .Where(pr.PropColumnName, value)
                                     .Where(!Exp.Eq(pr.PrimaryKeyColumn, req[pkcolumn].ToString()));
 
-                                    // For strings, spaces are removed and LIKE replaces equality,
-                                    // with the parameter updated to match, e.g. "Acme Ltd" is
-                                    // searched as "AcmeLtd".
+                                    // For strings, LIKE replaces equality, with the parameter
+                                    // updated to match.
                                     if (pr.DataTypeUniqueId == "System.String")
                                     {
-                                        value = value.ToString().Replace(" ", string.Empty);
                                         sql = new Select(pr.DocTypeTableName)
                                     .AllColumns()
                                     .Where(Exp.Like(pr.PropColumnName, value.ToString()))
