@@ -29,7 +29,9 @@ namespace Ellano.Helpers.EmailHelper
             MailMessage message = null;
             if (to != "")
             {
-                message = new MailMessage(from, to);
+                message = new MailMessage();
+                message.To.Add(to);
+                if (from != null) message.From = new MailAddress(from);
                 message.IsBodyHtml = isBodyHtml;
                 message.Subject = subject;
                 message.Body = body;
