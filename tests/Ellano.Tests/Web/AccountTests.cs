@@ -72,6 +72,7 @@ namespace Ellano.Tests.Web
             var verified = await PostAsync("Account/VerifyOtp", new { OtpId = otpId, UserOtp = SandboxOtp });
             Assert.True(verified.GetProperty("result").GetProperty("contactConfirmed").GetBoolean());
             Assert.Equal(2, (await PostAsync("Account/UpdatePassword", new { UserName = ellanoId, Password = "weak" })).GetProperty("status").GetInt32());
+            Assert.Equal(2, (await PostAsync("Account/UpdatePassword", new { UserName = ellanoId, Password = "EllanoReset2" })).GetProperty("status").GetInt32());
             var updated = await PostAsync("Account/UpdatePassword", new { UserName = ellanoId, Password = "Ellano@Reset2" });
             Assert.Equal(0, updated.GetProperty("status").GetInt32());
 
