@@ -112,6 +112,17 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ATaskIsDeletedByItsId()
+        {
+            var client = await _program.RefreshedAsync("Ellano.Platform.Communications.Managers.TaskManager");
+            var taskId = (await PostAsync(client, Tasks + "savetask", new { RefId = 0, Subject = "Cancelled call", StartDate = DateTime.Today })).GetProperty("TaskId").GetInt64();
+
+            await PostAsync(client, Tasks + "deletetask/taskid/" + taskId, new { }, succeeds: false);
+
+            Assert.Equal(0L, TenantSql("select count(*) from ellanocommunications_tasks where taskid = @t", ("t", taskId)));
+        }
+
+        [Fact]
         public async Task AnApprovedTaskMovesToTheOnHoldStageOfTheTasksAppAndLeavesItsRecordsList()
         {
             var client = await _program.RefreshedAsync("Ellano.Platform.Communications.Managers.TaskManager");
