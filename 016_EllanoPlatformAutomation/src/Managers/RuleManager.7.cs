@@ -381,16 +381,14 @@ namespace Ellano.Platform.Automation.Managers {
 						if (recipientProvidersInfo != null) {
 							foreach (RecipientProvider recipientProvider in recipientProvidersInfo) {
 								var resobj = actionRecipentInfo.Result;
-								// Each provider's ColumnName must match a property on the
-								// recipient object; an unknown name makes GetProperty return null
-								// and a null value fails on ToString, so provider rows and
-								// recipient columns must stay in step.
-								var value = resobj.GetType().GetProperty(recipientProvider.ColumnName).GetValue(resobj, null).ToString();
+								// Each provider's ColumnName selects a property on the recipient
+								// object; an unknown name or a null value is treated as empty.
+								var value = resobj.GetType().GetProperty(recipientProvider.ColumnName)?.GetValue(resobj, null)?.ToString() ?? string.Empty;
 								IRecipientProvider RProvider;
 								// Holds the selected ids for this provider's column; an empty
 								// string means nothing was chosen and the provider is not asked to
 								// export.
-								string recipientcolumns = resobj.GetType().GetProperty(recipientProvider.ColumnName).GetValue(resobj, null).ToString();//userrecipients selected column ids
+								string recipientcolumns = resobj.GetType().GetProperty(recipientProvider.ColumnName)?.GetValue(resobj, null)?.ToString() ?? string.Empty;//userrecipients selected column ids
 
 								RProvider = _reflectionHelper.Create<IRecipientProvider>(recipientProvider.AssemblyName);
 								// Only UserRecipients and RoleRecipients are copied into the
