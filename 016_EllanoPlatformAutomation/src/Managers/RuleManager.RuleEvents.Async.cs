@@ -263,9 +263,12 @@ namespace Ellano.Platform.Automation.Managers
             return await base.GetSingleAsync<RuleEvent>(request.Filter(filter));
         }
 
-        private async Task<ActionResponse> _DeleteRuleEventAsync(ActionRequest request, long RuleEventId)
+        private async Task<ActionResponse> _DeleteRuleEventAsync(ActionRequest request, long RuleId)
         {
-            ActionResponse result = await _repository.DeleteAsync<RuleEventEntity>(request, RuleEventId);
+            // The caller (DeleteRuleAsync) passes the rule id; each event of that rule is deleted.
+            var ruleEvents = await GetRuleEventsAsync(SelectRequest.FromRequest(request), RuleId);
+            foreach (var ruleEvent in ruleEvents.Result)
+                await _repository.DeleteAsync<RuleEventEntity>(request, ruleEvent.RuleEventId);
             return ActionResponse.CreateSuccessResponse("Event Deleted Successfully", null);
         }
 
