@@ -155,6 +155,27 @@ namespace Ellano.Tests.Web
             Assert.Equal("|1|", (await GetAsync(client, "ellano/notificationrule/platform/getactionrecipient/RuleActionId/" + action)).GetProperty("UserRecipients").GetString());
         }
 
+        /// <summary>A scheduled rule's active instance (saverule makes it) goes with the rule (deleterule).</summary>
+        [Fact]
+        public async Task ADeletedScheduledRulesActiveInstanceIsDeletedWithIt()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            var client = await _program.RefreshedAsync("Ellano.Platform.Automation.Managers.RuleManager");
+            var provider = await PostAsync(client, "ellano/notificationrule/platform/saveruleprovider", new { RuleProviderName = "Tasks " + code, DoctypeId = TasksDocType(), InstalledAppId = TasksApp() });
+            var rule = await PostAsync(client, "ellano/notificationrule/platform/saverule", new
+            {
+                RuleName = "Rule " + code, RuleType = 2, StatusId = 1, StartDate = DateTime.Today, RuleProviderId = provider.GetProperty("RuleProviderId").GetInt64(),
+            });
+            var ruleId = rule.GetProperty("RuleId").GetInt64();
+            const string Active = "select count(*) from ellanoautomation_activerules where ruleid = @r";
+            Assert.Equal(1L, TenantSql(Active, ("r", ruleId)));
+
+            var deleted = await PostAsync(client, "ellano/notificationrule/platform/deleterule/RuleId/" + ruleId, new { }, succeeds: false);
+
+            Assert.True(deleted.GetProperty("status").GetInt32() == 0, deleted.ToString());
+            Assert.Equal(0L, TenantSql(Active, ("r", ruleId)));
+        }
+
         /// <summary>The share of a workflow's open pre-tasks whose query finds rows (getoverallpercentage).</summary>
         [Fact]
         public async Task TheOverallPercentageCountsTheOpenPreTasksWhoseQueryFindsRows()
