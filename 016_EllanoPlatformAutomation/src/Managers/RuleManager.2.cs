@@ -159,10 +159,17 @@ namespace Ellano.Platform.Automation.Managers
                 entity.ParentUserId = obj.ParentUserId == 0 ? srequest.Identity.ParentUserId : obj.ParentUserId;
                 // The whole identity is stored as JSON with the entry.
                 entity.AuthenticationToken = System.Text.Json.JsonSerializer.Serialize(request.Identity);
-                // This stays set on the request after the save, so later saves through the same
-                // request are also not event-logged.
+                // Turned off only for the save of the entry; the caller's setting is put back
+                // after it.
+                var previousDisableEventLog = request.DisableEventLog;
                 request.DisableEventLog = true;
                 var subres = await _repository.SaveAsync<EventLogEntity>(request, entity);
+                request.DisableEventLog = previousDisableEventLog;
+                if (subres.Status == ResponseStatus.Failed)
+                {
+                    if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                    return new ActionResponse<EventLog> { Code = "1", Message = subres.Message, Status = ResponseStatus.Failed };
+                }
                 entity = subres.Result;
                 // Only a transaction started by this call is committed here; an outer transaction
                 // is left for its owner to commit.
