@@ -9,11 +9,7 @@ namespace Ellano.Platform.Automation.Providers.FormProviders.Automation
     /// </summary>
     public class CreateNotificationRuleFormProvider : Forms.Providers.IForm
     {
-        /// <summary>
-        /// This type name has no ".Automation" segment, unlike the class's own namespace, so it
-        /// must be kept in step with how forms are loaded by name.
-        /// </summary>
-        public string Assembly => @"Ellano.Platform.Automation.Providers.FormProviders.CreateNotificationRuleFormProvider,Ellano.Platform.Automation";
+        public string Assembly => @"Ellano.Platform.Automation.Providers.FormProviders.Automation.CreateNotificationRuleFormProvider,Ellano.Platform.Automation";
 
         public string FormName => "Create NotificationRule";
 
