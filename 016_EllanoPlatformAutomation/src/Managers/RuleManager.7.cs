@@ -291,9 +291,9 @@ namespace Ellano.Platform.Automation.Managers {
 							//No Operation for Send Sms
 						}
 						else if (actionProviderInfo.ActionName == "Send Email") {
-							// String7 is copied only when false, so a true value is left at the
-							// exported object's default.
-							if (!ruleAction.String7)
+							// String7 is copied only when true; false is the exported object's
+							// default.
+							if (ruleAction.String7)
 								ruleActionData.String7 = ruleAction.String7;
 							// For email actions Subject comes from BString4, replacing the
 							// BString1 value set for every action above.
