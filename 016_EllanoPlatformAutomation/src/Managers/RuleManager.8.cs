@@ -144,7 +144,7 @@ namespace Ellano.Platform.Automation.Managers
                             }
                             else if (actionproviderinfo.Result.ActionName == "Send Email")
                             {
-                                if (!ruleActionsInfo.String7)
+                                if (ruleActionsInfo.String7)
                                 {
                                     ruleActionData.String7 = ruleActionsInfo.String7;
                                 }
