@@ -177,9 +177,9 @@ namespace Ellano.Platform.Automation.Managers
 
                             else if (actionInfo.ActionName == "Send Email")
                             {
-                                // String7 is copied only when it is not true, so a true value
-                                // leaves the request field at its default.
-                                if (r.String7 != true)
+                                // String7 is copied only when it is true; false is the request
+                                // field's default.
+                                if (r.String7 == true)
                                 {
                                     ruleAction.String7 = r.String7;
                                 }
