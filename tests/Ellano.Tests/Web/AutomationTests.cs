@@ -85,6 +85,30 @@ namespace Ellano.Tests.Web
             Assert.Equal("402", nobody.GetProperty("code").GetString());
         }
 
+        /// <summary>
+        /// A doc type's event notes refreshed (refreshnotes) give the updated event of a property
+        /// named "id" its template, "Id Updated", as any other property's.
+        /// </summary>
+        [Fact]
+        public async Task RefreshedEventNotesGiveAPropertyNamedIdItsUpdatedTemplate()
+        {
+            var table = "notes_" + Guid.NewGuid().ToString("N")[..6];
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Automation.Managers.RuleManager");
+            var xml = $"<Doctype><TableName>{table}</TableName><PrimaryKeyColumn>{table}pk</PrimaryKeyColumn><IsIdentity>true</IsIdentity><DocTypeUniqueId>{table}</DocTypeUniqueId><Columns>" +
+                $"<DataTableColumn><IndexNumber>1</IndexNumber><Length>20</Length><Name>id</Name><DataType>STRING</DataType><DocpropertyUniqueId>id</DocpropertyUniqueId><DocTypeUniqueId>{table}</DocTypeUniqueId></DataTableColumn></Columns><DoctypeRelation /></Doctype>";
+            var imported = await Json(await client.PostAsync("apis/v4/ellano/platform/doctypes/importdoctype/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", table + ".xml" } }));
+            Assert.True(0 == imported.GetProperty("status").GetInt32(), imported.ToString());
+            var docType = TenantSql("select doctypeid from ellanoforms_doctypes where uniqueid = @n", ("n", table));
+
+            var refreshed = await Json(await client.PostAsync($"apis/v4/ellano/notificationrule/platform/refreshnotes/DoctypeId/{docType}/Isrefresh/false", null));
+
+            const string Alias = "select t.eventaliasname from ellanoautomation_eventtemplates t join ellanoautomation_events e on e.eventid = t.eventid where e.eventname = @n";
+            object alias = null;
+            for (var i = 0; i < 100 && (alias = TenantSql(Alias, ("n", table + "_id_updated"))) == null; i++) await Task.Delay(100);
+            Assert.True(refreshed.GetProperty("status").GetInt32() == 0, refreshed.ToString());
+            Assert.Equal("Id Updated", alias);
+        }
+
         /// <summary>The automation actions, as the program writes them from its action providers (RefreshNotificationProviders).</summary>
         internal static async Task RefreshActionsAsync(ProgramFixture program)
         {
