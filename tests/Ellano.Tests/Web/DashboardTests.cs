@@ -157,6 +157,19 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AWalkthroughTrainingSavedByItsIdIsUpdated()
+        {
+            var client = await AdminAsync("WalkThroughManager");
+            var walkthrough = Random.Shared.NextInt64(1000, 999999);
+            await PostAsync(client, Api + "themes/savewalkthrough", new { TrainingId = 0, WalkthroughId = walkthrough });
+            var training = TenantSql("select trainingid from ellano_walkthrough_training where walkthroughid = @w", ("w", walkthrough));
+
+            await PostAsync(client, Api + "themes/savewalkthrough", new { TrainingId = training, WalkthroughId = walkthrough + 1 });
+
+            Assert.Equal(walkthrough + 1, Convert.ToInt64(TenantSql("select walkthroughid from ellano_walkthrough_training where trainingid = @t", ("t", training))));
+        }
+
+        [Fact]
         public async Task ABackgroundImageIsSavedWithItsFileAsTheThumbnail()
         {
             var client = await AdminAsync("ThemeManager");
