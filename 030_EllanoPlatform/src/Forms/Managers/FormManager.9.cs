@@ -143,7 +143,7 @@ namespace Ellano.Platform.Forms.Managers
                                         foreach (ValidationSetting validationSetting in formValidationInfo.ValidationSettings)
                                         {
                                             string validList = formPropsInfo.Where(x => x.FormPropertyId == validationSetting.FormPropertyId).Select(x => x.FormPropertyName).FirstOrDefault();
-                                            if (jsonRes != null && jsonRes.Length > 0 && jsonRes[0].ContainsKey(validationSetting.InfoPropertyName))
+                                            if (validList != null && jsonRes != null && jsonRes.Length > 0 && jsonRes[0].ContainsKey(validationSetting.InfoPropertyName))
                                             {
                                                 ((IDictionary<string, object>)obj)[validList] = jsonRes[0][validationSetting.InfoPropertyName];
                                             }
@@ -155,7 +155,7 @@ namespace Ellano.Platform.Forms.Managers
                                         foreach (ValidationSetting validationSetting in formValidationInfo.ValidationSettings)
                                         {
                                             string validList = formPropsInfo.Where(x => x.FormPropertyId == validationSetting.FormPropertyId).Select(x => x.FormPropertyName).FirstOrDefault();
-                                            if (jsonRes.ContainsKey(validationSetting.InfoPropertyName))
+                                            if (validList != null && jsonRes.ContainsKey(validationSetting.InfoPropertyName))
                                             {
                                                 ((IDictionary<string, object>)obj)[validList] = jsonRes[validationSetting.InfoPropertyName];
                                             }
