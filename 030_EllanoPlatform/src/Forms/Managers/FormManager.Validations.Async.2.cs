@@ -127,7 +127,7 @@ namespace Ellano.Platform.Forms.Managers
                 foreach (var validationSetting in FormValidationInfo.ValidationSettings)
                 {
                     var validList = formPropsInfo.Where(x => x.FormPropertyId == validationSetting.FormPropertyId).Select(x => x.FormPropertyName).FirstOrDefault();
-                    if (validList != null && jsonRes[0].ContainsKey(validationSetting.InfoPropertyName))
+                    if (validList != null && jsonRes.Length > 0 && jsonRes[0].ContainsKey(validationSetting.InfoPropertyName))
                     {
                         ((IDictionary<string, object>)InfoObj)[validList] = jsonRes[0][validationSetting.InfoPropertyName];
                     }
