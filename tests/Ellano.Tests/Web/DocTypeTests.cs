@@ -41,5 +41,23 @@ namespace Ellano.Tests.Web
             Assert.True(0 == export.GetProperty("status").GetInt32(), export.ToString());
             Assert.All(new[] { "title", "pages", "createdby", "versionguid", "statusid" }, c => Assert.Contains($"<Name>{c}</Name>", export.GetProperty("result").GetString()));
         }
+
+        [Fact]
+        public async Task TheSystemColumnsOfAnImportedDocTypeTakeNothingFromItsLastColumn()
+        {
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager");
+            var name = "j4_isbns" + Guid.NewGuid().ToString("N")[..6];
+            var xml = $"""
+                <Doctype><TableName>{name}</TableName><PrimaryKeyColumn>isbnid</PrimaryKeyColumn><IsIdentity>true</IsIdentity><DocTypeUniqueId>{name}</DocTypeUniqueId><Columns>
+                <DataTableColumn><IndexNumber>1</IndexNumber><Length>20</Length><Name>isbn</Name><DataType>STRING</DataType><IsUnique>true</IsUnique><DocpropertyUniqueId>isbn</DocpropertyUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId></DataTableColumn>
+                </Columns><DoctypeRelation /></Doctype>
+                """;
+
+            var imported = await Json(await client.PostAsync(DocTypes + "importdoctype/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", name + ".xml" } }));
+
+            Assert.True(0 == imported.GetProperty("status").GetInt32(), imported.ToString());
+            // Only the isbn column is unique; createdby, versionguid and the other system columns are not.
+            Assert.Equal("isbn", TenantSql("select string_agg(docpropertyname, ',') from ellanoforms_docproperties where proptablename = @t and isunique", ("t", name)));
+        }
     }
 }
