@@ -63,7 +63,9 @@ namespace Ellano.Platform.DataSources.Managers
                 AppIdentity identity = request.Identity == null ? new AppIdentity("",0) : request.Identity;
 
                 SelectRequest selectRequest = SelectRequest.FromRequest(request);
-                UrlOptions dataApiData = _urlList.Where(a => a.RequestTypeId == 2).ToList()
+                UrlOptions dataApiData;
+                lock (_urlList)
+                    dataApiData = _urlList.Where(a => a.RequestTypeId == 2).ToList()
                     .Where(a => a.PackageName == options.PackageName && a.AppName == options.AppName && a.ModuleName == options.ModuleName
                         && a.MethodName == options.MethodName && a.HasIdValue == options.HasIdValue
                         && (options.Parameters != null && a.Parameters != null ? a.Parameters.Keys.SequenceEqual(options.Parameters.Keys) : a.Parameters == options.Parameters))
@@ -222,7 +224,11 @@ namespace Ellano.Platform.DataSources.Managers
                                 TenantId = request.Identity.TenantId,
                                 DataApiId = dataapiInfo.Result.DataApiId
                             };
-                            _urlList.Add(urlInfo);
+                            lock (_urlList)
+                            {
+                                if (!_urlList.Any(a => a.TenantId == urlInfo.TenantId && a.DataApiId == urlInfo.DataApiId && a.PackageName == urlInfo.PackageName && a.AppName == urlInfo.AppName && a.ModuleName == urlInfo.ModuleName && a.MethodName == urlInfo.MethodName && a.RequestTypeId == urlInfo.RequestTypeId && a.HasIdValue == urlInfo.HasIdValue))
+                                    _urlList.Add(urlInfo);
+                            }
                         }
                         var constructed = Type.GetType(dataapiInfo.Result.SystemName);
                         if (constructed == null)
