@@ -194,7 +194,7 @@ namespace Ellano.Platform.DataSources.Managers
 		{
 			var tenantId = request.Identity != null ? request.Identity.TenantId : 0;
 			_cacheHelper.Remove(new CacheKey { Id = DataApiId.ToString(), UniqueKey = Resources.Variables.CacheUniqueKey, TenantId = tenantId });
-			_urlList.RemoveAll(a => a.DataApiId == DataApiId && a.TenantId == tenantId);
+			lock (_urlList) _urlList.RemoveAll(a => a.DataApiId == DataApiId && a.TenantId == tenantId);
 		}
 
 		[SelectMethod(ApiName = "Get MethodProvider",
