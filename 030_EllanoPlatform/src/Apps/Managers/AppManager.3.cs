@@ -96,9 +96,16 @@ namespace Ellano.Platform.Apps.Managers
             var response = await client.ExecuteAsync(request1);
             if (response.Content != null)
             {
-                var jsonObject = JsonConvert.DeserializeObject<ActionResponse>(response.Content);
+                ActionResponse jsonObject = null;
+                try
+                {
+                    jsonObject = JsonConvert.DeserializeObject<ActionResponse>(response.Content);
+                }
+                catch (JsonException)
+                {
+                }
                 // Only the exact message "Success" is accepted; anything else returns null.
-                if (jsonObject.Message == "Success")
+                if (jsonObject?.Message == "Success")
                 {
                     var jsonResult = jsonObject.Result;
                     if (jsonResult != null)
