@@ -67,6 +67,22 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AQueryBuiltOnAnAliasedTableNamesItByItsAlias()
+        {
+            var client = await RefreshedAsync();
+
+            var built = await PostAsync(client, Platform + "datalist/buildquery", new
+            {
+                DocProperties = new[] { new { DocTypeTableName = "ellanodatasources_dataapis", DocTableAliasName = "d", DocPropertyName = "modulename" } },
+                DocTables = new[] { new { DocTypeTableName = "ellanodatasources_dataapis", AliasName = "d" } },
+                ConditionGroups = Array.Empty<object>(),
+                DataListJoins = Array.Empty<object>()
+            });
+            Assert.Equal("select d.modulename from ellanodatasources_dataapis as d", built.GetProperty("QueryString").GetString());
+            Assert.Contains(built.GetProperty("QueryData").GetProperty("rows").EnumerateArray(), r => r[0].GetString() == "datalist");
+        }
+
+        [Fact]
         public async Task TheRefreshSavesEveryProvidersDataList()
         {
             var client = await RefreshedAsync();
