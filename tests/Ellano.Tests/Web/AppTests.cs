@@ -107,6 +107,19 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AppPermissionsAreFoundByPartOfTheirSettingName()
+        {
+            var client = await ClientAsync();
+            var title = "Tickets" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+            Result(await Json(await client.PostAsJsonAsync(Apps + "saveapppermissionid", new { InstalledAppId = appId, SettingName = "Close " + title, SystemName = "" })));
+
+            var permissions = Result(await Json(await client.GetAsync(Apps + $"apppermissionautocomplete/installedappid/{appId}/term/{title}/authtoken/undefined")));
+
+            Assert.Equal("Close " + title, Assert.Single(permissions.EnumerateArray()).GetProperty("label").GetString());
+        }
+
+        [Fact]
         public async Task TheCurrentVersionOfAnAppIsItsLatestThatIsNoHistory()
         {
             var client = await ClientAsync();
