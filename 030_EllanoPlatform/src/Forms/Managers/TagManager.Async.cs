@@ -655,11 +655,11 @@ namespace Ellano.Platform.Forms.Managers
                             for (int j = 0; j < groupedTagsByTagGroups[i].Count; j++)
                             {
                                 Tag groupTag = groupedTagsByTagGroups[i][j];
-                                int index2 = excludedTags.IndexOf(groupTag.TagId.ToString());
+                                int index2 = excludedTags.Split(',').Where(s => s != "").Select(s => Convert.ToInt64(s)).ToList().IndexOf(groupTag.TagId);
                                 if (index2 >= 0)
                                     exclude = exclude + "|" + groupTag.TagName + " (" + groupTag.CategoryName + ")";
 
-                                int index3 = includedTags.IndexOf(groupTag.TagId.ToString());
+                                int index3 = includedTags.Split(',').Where(s => s != "").Select(s => Convert.ToInt64(s)).ToList().IndexOf(groupTag.TagId);
                                 if (index3 >= 0)
                                     stringdata = stringdata + "|" + groupTag.TagName + " (" + groupTag.CategoryName + ")";
                             }
@@ -705,9 +705,9 @@ namespace Ellano.Platform.Forms.Managers
                         // Every included id must be numeric, because long.Parse throws otherwise.
                         long[] includedTags_Ids = Array.ConvertAll(includedtag, s => long.Parse(s));
                         filter &= !Exp.In(Tag.Property.TagId.ToString(), includedTags_Ids);
-                        if (term != "undefined" && !string.IsNullOrEmpty(term))
-                            filter &= Exp.Like(Tag.Property.TagName.ToString(), term);
                     }
+                    if (term != "undefined" && !string.IsNullOrEmpty(term))
+                        filter &= Exp.Like(Tag.Property.TagName.ToString(), term);
                 }
                 else if (term != "undefined" && !string.IsNullOrEmpty(term))
                 {
@@ -1755,7 +1755,7 @@ namespace Ellano.Platform.Forms.Managers
                 }
 
                 if (entity.ParentRootId != parentRootId && entity.__Id != 0)
-                    entity.ParentRootId = 0;
+                    entity.ParentRootId = parentRootId;
                 else
                     entity.ParentRootId = parentRootId;
 
