@@ -46,7 +46,7 @@ namespace Ellano.Platform.Providers.ActionProviders
             }
             if (isTabulatorControl && requestObject["TabulatorControl"].ToString() == "[]")
             {
-                isTagControl = false;
+                isTabulatorControl = false;
             }
             if (isTagControl)
             {
@@ -85,11 +85,11 @@ namespace Ellano.Platform.Providers.ActionProviders
                             var parentTagCategory = parentTagCategoryResponse.Result;
                             if (parentTagCategory == null)
                             {
-                                var parentUniqueKey = new UniqueKey("Galmelio", ModuleType.Apps, "Apps", tabulatorTagObj.CategoryName, UniqueType.Galmelio, tabulatorTagObj.CategoryName);
+                                var parentUniqueKey = new UniqueKey("Galmelio", ModuleType.Apps, "Apps", parentTagCategoryName, UniqueType.Galmelio, parentTagCategoryName);
                                 var parentCategory = new TagCategory
                                 {
                                     TagCategoryId = 0,
-                                    CategoryName = tabulatorTagObj.CategoryName,
+                                    CategoryName = parentTagCategoryName,
                                     UniqueKey = parentUniqueKey.ToString(),
                                     DisableGroups = false,
                                     ParentTagCategoryId = 0
@@ -172,6 +172,10 @@ namespace Ellano.Platform.Providers.ActionProviders
                         var msg = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
                         errDescriptions.Add("RowId " + (rowId + 1) + " --" + msg);
                     }
+                }
+                if (errDescriptions.Count > 0)
+                {
+                    return ActionResponse<FormActionResponse>.CreateErrorResponse("Error", string.Join("; ", errDescriptions));
                 }
             }
             else if (isTabulatorControl)
