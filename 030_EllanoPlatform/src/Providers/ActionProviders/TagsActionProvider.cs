@@ -80,7 +80,8 @@ namespace Ellano.Platform.Providers.ActionProviders
                         {
                             // Only the first row's parent is followed, so every row on a level is
                             // taken to share one parent.
-                            lRq.RequestData[TagFields.ParentRootID] = lResult.First().ParentRootId;
+                            lRq.RequestData.Remove(TagFields.ParentRootID);
+                            lRq.RequestData[TagFields.RootID] = lResult.First().ParentRootId;
                             lResult = await lTagMngr.GetAllAsync(lRq, y => y.PagedListData);
                             (lResponse.Response as List<List<Tag>> ?? []).Insert(0, lResult.ToList());
                         }
@@ -119,6 +120,8 @@ namespace Ellano.Platform.Providers.ActionProviders
                         }
 
                         iLevel = 1;
+                        lRq.RequestData.Remove(TagFields.TagCode);
+                        lRq.RequestData.Remove(TagFields.Name);
                         lRootId = lTagMngr.RootId;
                         // Relists the level the saved tag belongs to: the given ParentRootID, with
                         // empty meaning 0, or else the manager's RootId. long.Parse here is
@@ -243,7 +246,8 @@ namespace Ellano.Platform.Providers.ActionProviders
                         }
 
                         var t = lResult2.Select(x => x.ParentRootId).ToList();
-                        lRq.RequestData[TagFields.ParentRootID] = t;
+                        lRq.RequestData.Remove(TagFields.ParentRootID);
+                        lRq.RequestData[TagFields.RootID] = t;
                         lResult2 = await lTagMngr.GetAllAsync(lRq, y => y.PagedListData);
                         (lResponse.Response as List<List<Tag>>).Insert(0, lResult2.ToList());
                         ++iLevel;
@@ -376,7 +380,7 @@ namespace Ellano.Platform.Providers.ActionProviders
 
             lResponse.Response = new
             {
-                Tags = lRq == null || lRq.RawQuery ? lResponse.Response as List<Tag> : new WithTagID().GetList(lResponse.Response),
+                Tags = lRq == null || lRq.RawQuery ? lResponse.Response as List<Tag> ?? lResponse.Response : new WithTagID().GetList(lResponse.Response),
                 TagCategories = lTagCategories.Data,
                 TagCategories1 = lTagCategories1.Data
             };
