@@ -14,7 +14,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         /// string unchanged.
         /// </summary>
         public static string Assembly { get; } =
-           "Ellano.Platform.Providers.ControlProviders.InternationalPhoneControlProvider,Ellano.Platform.Providers.ControlProviders";
+           "Ellano.Platform.Providers.ControlProviders.InternationalPhoneControllProvider,Ellano.Platform.Providers.ControlProviders";
         public string URL => "platform/controls/internationalphone/internationalphone.component.js";
         public string SettingsPageUrl => "platform/controls/internationalphone/internationalphone.settings.js";
         public string ControlName => "InternationalPhone";
