@@ -8,7 +8,7 @@ namespace Ellano.Platform.Providers.DataListProviders.Apps
 {
     public class FormBuilderDataListProvider : BaseDataListProvider, IDataListProvider
     {
-        public Package ClassPackage => new Package("Ellano.Platform.DataList.Providers.DataListProviders.FormBuilderDataListProvider, Ellano.Platform.Providers");
+        public Package ClassPackage => new Package("Ellano.Platform.Providers.DataListProviders.Apps.FormBuilderDataListProvider, Ellano.Platform.Providers");
 
         public string DataListName => "FormBuilder";
 
