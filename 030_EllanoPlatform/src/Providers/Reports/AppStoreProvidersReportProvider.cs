@@ -16,7 +16,7 @@ namespace Ellano.Platform.Providers.Reports
         /// Assembly-qualified type name in "Type,Assembly" form. Keep it in step if the class is
         /// renamed or moved to another assembly.
         /// </summary>
-        public string Assembly { get { return "Ellano.Platform.Apps.Providers.ReportProviders.AppStoreProvidersReportProvider,Ellano.Platform.Apps.Providers"; } }
+        public string Assembly { get { return "Ellano.Platform.Providers.Reports.AppStoreProvidersReportProvider,Ellano.Platform.Providers"; } }
         public string ReportName { get { return "Integrators"; } }
         public UniqueKey UniqueKey { get { return Reports.AppStoreProvidersReport; } }
         public ReportType ReportType { get { return ReportType.ReportList; } }
