@@ -82,13 +82,12 @@ namespace Ellano.Platform.Providers.Reports
             {
                 List<TemplateView> templates = new List<TemplateView> ();
 
-                // This template reads {{moduleid}}, which is not among the columns declared above;
-                // {{moduletypeid}} is the declared id.
+                // This template reads {{moduletypeid}}, the id declared among the columns above.
                 TemplateView listTemplate = new TemplateView()
                 {
                     TemplateName = "Module Types List View",
                     HeaderText = "<div id='layout_list_header' class='biz-list-header'><div class='row'><div class='col-sm-12'>Module Type</div></div>",
-                    TemplateText = "<li class='list-group-item data-list-item' id='list-group-item-{{moduleid}}'><input type='hidden' id='hf_list_Id' value='{{moduleid}}' /><input type='hidden' id='hf_VersionGuid' value='{{versionguid}}' /><a href='javascript:;' onclick={{onclick}}><div class='row'><div class='col-sm-12 list-item-main-title'>{{moduletypename}}</div></a></li>",
+                    TemplateText = "<li class='list-group-item data-list-item' id='list-group-item-{{moduletypeid}}'><input type='hidden' id='hf_list_Id' value='{{moduletypeid}}' /><input type='hidden' id='hf_VersionGuid' value='{{versionguid}}' /><a href='javascript:;' onclick={{onclick}}><div class='row'><div class='col-sm-12 list-item-main-title'>{{moduletypename}}</div></a></li>",
                     IsDefault = true,                    
                 };               
                 templates.Add(listTemplate);
