@@ -229,6 +229,7 @@ namespace Ellano.Platform.QandA.Managers
             long startTime = DateTime.Now.Ticks;
             long endTime = 0;
             TimeSpan span = TimeSpan.Zero;
+            var status = Data.ResponseStatus.Success;
             try
             {
                 // Derives the question name from the file name. With FileType ".xml", "Sales By
@@ -276,11 +277,13 @@ namespace Ellano.Platform.QandA.Managers
 
                 if (response.Status == ResponseStatus.Failure)
                 {
+                    status = Data.ResponseStatus.Failure;
                     subject = questionName + " -  Import Failed !";
                     message = "Error !: - " + response.Message;
                 }
                 else if (response.Status == ResponseStatus.Error)
                 {
+                    status = Data.ResponseStatus.Error;
                     // Joining a one-element array yields response.Result unchanged.
                     string errorString = string.Join("; \n", new string[] { response.Result });
                     message = "Errors : - " + errorString;
@@ -294,13 +297,14 @@ namespace Ellano.Platform.QandA.Managers
             }
             catch (Exception ex)
             {
+                status = Data.ResponseStatus.Failure;
                 subject = questionName + " -  Import Failed !";
                 message = "Exception !: - " + ex.Message + "\n" + ex.StackTrace;
             }
             return new ActionResponse()
             {
-                Status = Data.ResponseStatus.Success,
-                Message = "Import Process completed successfully"
+                Status = status,
+                Message = status == Data.ResponseStatus.Success ? "Import Process completed successfully" : subject + "\n" + message
             };
         }
 
@@ -371,10 +375,10 @@ namespace Ellano.Platform.QandA.Managers
                     var WidgetUniqueid = widgetReq.WidgetObj.UniqueKey.StaticKey;
 
                     var WidgetInfo = await _layoutmanager.GetWidgetAsync(srequest, WidgetUniqueid);
-                    qandaReq.WidgetId = WidgetInfo.Result.WidgetId;
+                    qandaReq.WidgetId = WidgetInfo.Result?.WidgetId ?? 0;
 
                     ErrorType = "Widget";
-                    ErrorName = WidgetInfo.Result.WidgetName;
+                    ErrorName = WidgetInfo.Result?.WidgetName;
                 }
                 else if (portlets != null)
                 {
@@ -382,10 +386,10 @@ namespace Ellano.Platform.QandA.Managers
 
                     // The portlet is found by name to get the PortletId assigned here.
                     var Portletinfo = await _portletmanager.GetPortletAsync(srequest, obj.Portlets.PortletName);
-                    qandaReq.PortletId = Portletinfo.Result.PortletId;
+                    qandaReq.PortletId = Portletinfo.Result?.PortletId ?? 0;
 
                     ErrorType = "Portlet";
-                    ErrorName = Portletinfo.Result.PortletName;
+                    ErrorName = Portletinfo.Result?.PortletName;
                 }
                 else if (report != null)
                 {
@@ -393,10 +397,10 @@ namespace Ellano.Platform.QandA.Managers
 
                     // The report is found by its UniqueId to get the ReportId assigned here.
                     var reportdata = await _reportManager.GetReportAsync(srequest, obj.Report.UniqueId);
-                    qandaReq.ReportId = reportdata.Result.ReportId;
+                    qandaReq.ReportId = reportdata.Result?.ReportId ?? 0;
 
                     ErrorType = "Report";
-                    ErrorName = reportdata.Result.ReportName;
+                    ErrorName = reportdata.Result?.ReportName;
                 }
 
                 //Save Q AND A
@@ -411,6 +415,13 @@ namespace Ellano.Platform.QandA.Managers
                         await request.RollbackTransactionAsync();
                     // Example message: "Not found - While importing Sales Widget".
                     return ActionResponse<string>.CreateErrorResponse("1", importResult.Message + " - While importing " + ErrorName + " " + ErrorType);
+                }
+
+                if (qanda_res.Status != ResponseStatus.Success)
+                {
+                    if (requestTrans.StartedLocal)
+                        await request.RollbackTransactionAsync();
+                    return ActionResponse<string>.CreateErrorResponse("1", qanda_res.Message + " - While saving " + obj.QuestionName);
                 }
 
 
