@@ -107,7 +107,7 @@ namespace Ellano.Platform.Common.Managers
                         {
                             try
                             {
-                                var dbEmployee = _repository.GetConnectionAsync(request);
+                                var dbEmployee = await _repository.GetConnectionAsync(request);
                                 var result6 = await _dbContext.ExecuteAsync(dbEmployee, qry, InstructionType.Text);
                                 if (transaction.StartedLocal)
                                     await request.CommitTransactionAsync("EmployeeChildTenantMapping");
@@ -118,12 +118,14 @@ namespace Ellano.Platform.Common.Managers
                             {
                                 if (transaction.StartedLocal)
                                     await request.RollbackTransactionAsync("EmployeeChildTenantMapping");
+                                errormessage.Add("Error for tenant -" + ellanoTenantMapping.tenantIds[i] + " :" + ex.Message);
                                 request.IsCommonRequest = true;
                                 var strQry = "DELETE FROM ellanocommon_usertenants WHERE ellanoid='" + ellanoTenantMapping.EllanoId.Replace("'", "''") + "' and tenantid=" + ellanoTenantMapping.tenantIds[i].ToString();
                                 var dbconn = _repository.GetConnection(request);
                                 await _dbContext.ExecuteAsync(dbconn, strQry, InstructionType.Text);
                                 strQry = null;
                                 dbconn = null;
+                                request.IsCommonRequest = false;
                             }
                         }
                     }
