@@ -55,9 +55,11 @@ internal partial class CommonManager : BaseManager, ICommonManager
 
         ActionResponse response = await _repository.SaveAsync(request, entityOptions, insertParams);
 
-        // Only NotFound stops here; any other save status goes on to the read-back.
+        // Any save status other than Success stops here; only Success goes on to the read-back.
         if (response.Status == ResponseStatus.NotFound)
             return ActionResponse<Tenant>.CreateErrorResponse("404", response.Message);
+        if (response.Status != ResponseStatus.Success)
+            return ActionResponse<Tenant>.CreateErrorResponse(response.Status.ToString(), response.Message);
 
         // Reads back the sharing tenant, not the new link row.
         SelectResponse<Tenant> selectResponse = await GetTenantAsync(selectRequest, fromTenantId);
