@@ -186,7 +186,7 @@ internal partial class CommonManager
         var usertenants = await GetUserTenantsAsync(srequest,ellanoid);
         long TenantId = srequest.Identity.TenantId;
         srequest.Identity.TenantId = 0;
-        var filter = Exp.In(UserTenant.Property.UserTenantId.ToString(), usertenants.Result.Select(x=>x.TenantId).ToList());
+        var filter = Exp.In(Tenant.Property.TenantId.ToString(), usertenants.Result.Select(x=>x.TenantId).ToList());
         filter = (srequest.Filter() == null) ? (filter) : (srequest.Filter() & filter);
         srequest.Filter(filter);
         SelectResponse<List<Tenant>> result = await GetListAsync<Tenant>(srequest);
@@ -247,8 +247,8 @@ internal partial class CommonManager
         bool isCommon = request.IsCommonRequest;
         request.IsCommonRequest = true;
         var filter = request.Filter();
-        filter = filter & Exp.Eq(ConnectedTenant.Property.ParentTenantId.ToString(), request.Identity.TenantId) & Exp.Eq(ConnectedTenant.Property.IsEnabled.ToString(), 1);
-        filter = filter | Exp.Eq(ConnectedTenant.Property.ChildTenantId.ToString(), request.Identity.TenantId);
+        var scope = Exp.Eq(ConnectedTenant.Property.ParentTenantId.ToString(), request.Identity.TenantId) | Exp.Eq(ConnectedTenant.Property.ChildTenantId.ToString(), request.Identity.TenantId);
+        filter = filter & scope & Exp.Eq(ConnectedTenant.Property.IsEnabled.ToString(), 1);
         request.Filter(filter);
         var res =  await GetListAsync<ConnectedTenant>(request);
         request.IsCommonRequest = isCommon;
