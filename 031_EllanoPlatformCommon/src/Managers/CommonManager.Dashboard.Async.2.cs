@@ -197,12 +197,14 @@ namespace Ellano.Platform.Common.Managers
                     @params.Add(new Parameter("defaultparam", ""));
                     var result = await _repository.ExecuteProcedureAsync(actionRequest, procedure, @params);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    if (requestTrans.StartedLocal) await actionRequest.RollbackTransactionAsync();
+                    return ActionResponse<Tenant>.CreateErrorResponse(GetErrorCode(GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
 
                 }
-                // Exceptions are swallowed, so this point is always reached, and the method
-                // reports success whether or not the drop worked.
+                // This point is reached only when the drop did not throw, so success is reported
+                // only after the drop worked.
                 if (requestTrans.StartedLocal) await actionRequest.CommitTransactionAsync();
                 return ActionResponse<Tenant>.CreateSuccessResponse("DataBase Created");
             }
