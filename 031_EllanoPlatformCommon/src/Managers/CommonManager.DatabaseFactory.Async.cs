@@ -53,6 +53,7 @@ namespace Ellano.Platform.Common.Managers
                             if (result.Status == ResponseStatus.Error)
                             {
                                 var output = ActionResponse.CreateErrorResponse("", result.Message);
+                                return output;
                             }
                         }
                     }
@@ -75,6 +76,10 @@ namespace Ellano.Platform.Common.Managers
                 parameters.Add(new Parameter("DbName", DbName));
                 parameters.Add(new Parameter("Pswd", ServerPassword));
                 ActionResponse result = await _repository.ExecuteProcedureAsync(request, procedure, parameters);
+                if (result.Status == ResponseStatus.Error)
+                {
+                    return ActionResponse.CreateErrorResponse(result.Code, result.Message);
+                }
 
                 return ActionResponse.CreateSuccessResponse("DataBase Created Successfully", null);
             }
