@@ -23,13 +23,14 @@ namespace Ellano.Platform.Common.Managers
         [ActionMethod(ApiName = "savedomain", PackageName = "ellano", ModuleName = "common", AppName = "platform", MethodName = "savedomain", Description = "To Save Domain")]
         public async Task<ActionResponse> SaveDomainAsync(ActionRequest request, Requests.Domain data)
         {
+            RequestTransaction requestTrans = null;
             try
             {
 
                 request.IsCommonRequest = true;
                 var sRequest = SelectRequest.FromRequest(request);
 
-                using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
+                using (requestTrans = await request.BeginTransactionAsync())
                 {
 
                     var entity = new DomainsEntity();
@@ -68,7 +69,7 @@ namespace Ellano.Platform.Common.Managers
             }
             catch (Exception ex)
             {
-                await request.RollbackTransactionAsync();
+                if (requestTrans != null && requestTrans.StartedLocal) await request.RollbackTransactionAsync();
                 return ActionResponse.CreateErrorResponse("Domain Saving Failed :", ex.Message);
             }
             return ActionResponse.CreateSuccessResponse("Domain Saved Sucessfully");
