@@ -143,6 +143,10 @@ namespace Ellano.Platform.Common.Managers
                     // must check Status instead of catching.
                     return ActionResponse<RegisteredTenantUser>.CreateErrorResponse(GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
                 }
+                finally
+                {
+                    request.Identity.TenantId = ParentTenant;
+                }
             }
         }
     }
