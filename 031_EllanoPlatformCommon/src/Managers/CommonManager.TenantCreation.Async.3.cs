@@ -88,6 +88,11 @@ namespace Ellano.Platform.Common.Managers
                     {
                         logMessage = "Error ! : " + obj[0]["_msg"].ToString() + " \n " + obj[0]["_tablename"].ToString();
                         LogStatusName = LogStatus.Error;
+                        if (transaction.StartedLocal)
+                        {
+                            await aRequest.RollbackTransactionAsync(nameof(CreateTenantAsync), "/opt/galmelio/ellano/platform.common/Platform.Common/Managers/CommonManager.TenantCreation.Async.cs", 2077);
+                        }
+                        return ActionResponse.CreateErrorResponse("500", logMessage);
                     }
                     else
                     {
