@@ -103,6 +103,10 @@ namespace Ellano.Platform.Common.Managers
                 request.Identity.TenantId = ParentTenant;
                 return ActionResponse<RegisteredTenantUser>.CreateErrorResponse(GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
             }
+            finally
+            {
+                request.Identity.TenantId = ParentTenant;
+            }
         }
         public async Task<ActionResponse<RegisteredTenantUser>> SaveCommonDBDataAsync_Auto(ActionRequest request, RegisterTenantRequest userObj)
         {
@@ -190,6 +194,10 @@ namespace Ellano.Platform.Common.Managers
                 if (requestTrans.StartedLocal) await request.RollbackTransactionAsync(nameof(SaveCommonDBDataAsync_Auto));
                 request.Identity.TenantId = ParentTenant;
                 return ActionResponse<RegisteredTenantUser>.CreateErrorResponse(GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, ex.Message.ToString()), ex.Message.ToString());
+            }
+            finally
+            {
+                request.Identity.TenantId = ParentTenant;
             }
         }
 
