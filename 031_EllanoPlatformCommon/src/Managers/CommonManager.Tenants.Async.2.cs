@@ -120,7 +120,7 @@ internal partial class CommonManager
             }
             catch (Exception ex)
             {
-                childprocessReq.Message = ex.Message;
+                childprocessReq.Fail(ex.Message);
             }
             childprocessReq.EndDate = DateTime.UtcNow;
             await SaveChildProcessAsync(rquest, childprocessReq);
