@@ -149,6 +149,8 @@ namespace Ellano.Platform.Common.Managers
                         parameters.Add(new Parameter("p_industryid", obj.IndustryId));
                         parameters.Add(new Parameter("p_assignedtenantid", tenantId));
                         ActionResponse result = await _repository.ExecuteProcedureAsync(request, procedure, parameters);
+                        if (result.Status == ResponseStatus.Error)
+                            return ActionResponse<Tenant>.CreateErrorResponse(result.Code, "Common Tenant Update failed");
 
                         Ellano.Data.Sql.Update sqlstatus = new Ellano.Data.Sql.Update("ellanocommon_allocatedtenants")
                             .Value("isallocated", true)
@@ -179,6 +181,8 @@ namespace Ellano.Platform.Common.Managers
                 }
                 tenantEntity.DbCode = Convert.ToInt32(DbCode);
                 var response = await _repository.SaveAsync(request, tenantEntity);
+                if (response.Status == ResponseStatus.Error)
+                    return ActionResponse.CreateErrorResponse(response.Code, "DbCode update failed");
                 if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
             }
             return ActionResponse.CreateSuccessResponse("updated");
@@ -264,6 +268,11 @@ namespace Ellano.Platform.Common.Managers
                 }
                 entity.SettingValue = obj.SettingValue;
                 var subres = await _repository.SaveAsync(request, entity);
+                if (subres.Status == ResponseStatus.Error)
+                {
+                    request.IsCommonRequest = isCommon;
+                    return ActionResponse<TenantSetting>.CreateErrorResponse(subres.Code, "Tenant Setting Update failed");
+                }
                 entity = subres.Result;
                 if (requestTrans.StartedLocal) await request.CommitTransactionAsync(false);
                 request.IsCommonRequest = isCommon;
