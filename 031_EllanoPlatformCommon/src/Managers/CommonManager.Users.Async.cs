@@ -93,8 +93,8 @@ namespace Ellano.Platform.Common.Managers
                 
                 if (domainsettings.Result.Count > 0)
                 {
-                    AppId = domainsettings.Result.Find(x => x.SettingtypeName.ToLower() == "appid").SettingValue;
-                    AppAuthToken = domainsettings.Result.Find(x => x.SettingtypeName.ToLower() == "appauthtoken").SettingValue;
+                    AppId = domainsettings.Result.Find(x => x.SettingtypeName?.ToLower() == "appid")?.SettingValue;
+                    AppAuthToken = domainsettings.Result.Find(x => x.SettingtypeName?.ToLower() == "appauthtoken")?.SettingValue;
                 }
                 else
                 {
