@@ -110,10 +110,12 @@ namespace Ellano.Platform.Common.Managers
 
         public async Task<ActionResponse> CreateIndustryTemplateDBAsync(ActionRequest request, RegisterTenantUser Obj)
         {
+            AppIdentity identity = null;
+            long tenantid = 0;
             try
             {
-                AppIdentity identity = request.Identity;
-                long tenantid = identity.TenantId;
+                identity = request.Identity;
+                tenantid = identity.TenantId;
                 identity.TenantId = 0;
                 ActionRequest commonRequest = new ActionRequest() { Identity = identity };
 
@@ -158,7 +160,7 @@ namespace Ellano.Platform.Common.Managers
                 SelectRequest tenantSrequest = SelectRequest.FromRequest(tenantArequest);
                 // SAVE USER
                 string userName = Guid.NewGuid().ToString().Replace("-", "");
-                User userRequest = new User("", userName, "123456", tenantreq.TenantId)
+                User userRequest = new User("", userName, Guid.NewGuid().ToString("N"), tenantreq.TenantId)
                 {
                     FirstName = Obj.IndustryName,
                     LastName = Obj.IndustryName,
@@ -190,12 +192,18 @@ namespace Ellano.Platform.Common.Managers
                 var tenantData = tenantDataRes.Result;
                 var oldShortCode = tenantData != null ? tenantData.ShortCode : "";
                 ActionResponse<Common.Infos.Tenant> resultt = await commonManager.DropFkConstraintsAsync(request, userRequest, oldShortCode);
+                if (resultt.Status == ResponseStatus.Error)
+                    return ActionResponse.CreateErrorResponse(resultt.Code, "Drop constraints failed");
                 long InstalledAppId = 0;
 
 
                 IReminderManager _reminderManager = DependencyConfig.Resolve<IReminderManager>();
                 Task<ActionResponse<Common.Infos.Tenant>> _procResult = commonManager.SaveTemplateDBAsync(tenantArequest, userRequest, oldShortCode);
-                _procResult.Wait(TimeSpan.FromSeconds(300));
+                if (await Task.WhenAny(_procResult, Task.Delay(TimeSpan.FromSeconds(300))) != _procResult)
+                    return ActionResponse.CreateErrorResponse(GetErrorCode(GetType().Name, MethodBase.GetCurrentMethod().Name, "Template procedure timed out"), "Template procedure timed out");
+                ActionResponse<Common.Infos.Tenant> procInfo = await _procResult;
+                if (procInfo.Status == ResponseStatus.Error)
+                    return ActionResponse.CreateErrorResponse(procInfo.Code, "Template procedure failed");
 
 
                 string[] appUniqueKeys = Obj.AppUniqueKeys.TrimStart(',').TrimEnd(',').Split(',');
@@ -222,7 +230,8 @@ namespace Ellano.Platform.Common.Managers
             }
             finally
             {
-
+                if (identity != null)
+                    identity.TenantId = tenantid;
             }
         }
 
