@@ -259,10 +259,11 @@ namespace Ellano.Platform.Common.Managers
 
         public async Task<ActionResponse> ChangeUserLockStatusAsync(ActionRequest request, string UserName)
         {
+            long? tenantid = null;
             try
             {
                 var srequest = SelectRequest.FromRequest(request);
-                var tenantid = request.Identity.TenantId;
+                tenantid = request.Identity.TenantId;
                 request.Identity.TenantId = 0;
                 using var requestTrans = await request.BeginTransactionAsync();
                 var rrequest = new SelectRequest(request.Transaction) { Identity = request.Identity };
@@ -288,7 +289,7 @@ namespace Ellano.Platform.Common.Managers
                         entity = result.Result;
                         var userinfo = await GetUserAsync(rrequest, entity.__Id);
                         if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
-                        request.Identity.TenantId = tenantid;
+                        request.Identity.TenantId = tenantid.Value;
                         return ActionResponse.CreateSuccessResponse("User LockStatus Changed Successfully.", userinfo.Result);
                     }
                     return ActionResponse.CreateErrorResponse("417", "User LockStatus Failed.");
@@ -298,6 +299,10 @@ namespace Ellano.Platform.Common.Managers
             catch (Exception exp)
             {
                 return ActionResponse.CreateErrorResponse(GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, exp.Message.ToString()), exp.Message.ToString());
+            }
+            finally
+            {
+                if (tenantid.HasValue) request.Identity.TenantId = tenantid.Value;
             }
         }
 
@@ -774,8 +779,8 @@ namespace Ellano.Platform.Common.Managers
                 string SettingKey = ConfigurationRegistry.Configuration["AppSettings:DefaultSmsSetting"];
                 SelectResponse<Infos.Setting> MessageSetting = await _commonManager.GetSettingByKeyAsync(srequest, SettingKey);
                 string url = MessageSetting.Result.SettingValue;
-                url = url.Replace("{{mobileno}}", obj.ContactOrEmail).Replace("{{message}}", MobileMsg);
-                if (!string.IsNullOrEmpty(obj.ContactOrEmail))
+                url = url.Replace("{{mobileno}}", user.ContactNumber).Replace("{{message}}", MobileMsg);
+                if (!string.IsNullOrEmpty(user.ContactNumber))
                 {
                     WebClient webClient = new WebClient();
                     var reader = new StreamReader(webClient.OpenRead(url));
@@ -1279,6 +1284,7 @@ namespace Ellano.Platform.Common.Managers
         }
         public async Task<ActionResponse<Infos.User>> UpdatePasswordAsync(ActionRequest request, Requests.UpdatePassword obj)
         {
+            long? tenantid = null;
             try
             {
                 var identity = request.Identity;
@@ -1286,7 +1292,7 @@ namespace Ellano.Platform.Common.Managers
                 {
                     return ActionResponse<Infos.User>.CreateErrorResponse(ErrorCodes.InvalidToken, Tenants.Localization.AppMessages.InvalidToken);
                 }
-                var tenantid = request.Identity.TenantId;
+                tenantid = request.Identity.TenantId;
                 request.Identity.TenantId = 0;
                 using var requestTrans = await request.BeginTransactionAsync();
                 var sRequest = SelectRequest.FromRequest(request);
@@ -1308,7 +1314,7 @@ namespace Ellano.Platform.Common.Managers
                         var userinfo = await GetUserAsync(sRequest, userEntity.__Id);
                         if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
                         if (userinfo.Result.StatusId == (int)RowStatus.Active) await ResetUserAccessCountAsync(request, obj.UserName, userinfo.Result.UserId);
-                        request.Identity.TenantId = tenantid;
+                        request.Identity.TenantId = tenantid.Value;
                         return ActionResponse<Infos.User>.CreateSuccessResponse("Password Updated Successfully", userinfo.Result);
                     }
                     else
@@ -1322,6 +1328,10 @@ namespace Ellano.Platform.Common.Managers
             catch (Exception exp)
             {
                 return ActionResponse<Infos.User>.CreateErrorResponse(GetErrorCode(this.GetType().Name, MethodBase.GetCurrentMethod().Name, exp.Message.ToString()), exp.Message.ToString());
+            }
+            finally
+            {
+                if (tenantid.HasValue) request.Identity.TenantId = tenantid.Value;
             }
         }
         public async Task<ActionResponse> UpdateUserAccessCountAsync(ActionRequest req, string EllanoId, long UserId, int AccessCount)
@@ -1400,7 +1410,9 @@ namespace Ellano.Platform.Common.Managers
             arequest.IsCommonRequest = true;
             using var requestTrans = await arequest.BeginTransactionAsync();
             var sRequest = SelectRequest.FromRequest(arequest);
-            DataTable dt = await GetUsersAsync(sRequest);
+            Select sql = new Select().From("EllanoCommon_Users").AllColumns().Where(Exp.Eq("ispasswordencrypt", true));
+            List<Parameter> parameters = new List<Parameter> { new Parameter("ispasswordencrypt", true) };
+            DataTable dt = await _dbContext.GetTableAsync(GetConnection(sRequest), sql.ToString(), InstructionType.Sql, parameters);
             ITokenHelper tokenHelper = DependencyConfig.Resolve<ITokenHelper>("AESHelper");
 
             for (int i = 0; i < dt.Rows.Count; i++)
