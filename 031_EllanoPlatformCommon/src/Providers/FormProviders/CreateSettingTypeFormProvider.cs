@@ -12,10 +12,10 @@ namespace Ellano.Platform.Common.Providers.FormProviders
     public class CreateSettingTypeFormProvider : IForm
     {
         /// <summary>
-        /// The casing of the type name in this string differs from the class name, so a
-        /// case-sensitive lookup will not find this class.
+        /// The casing of the type name in this string matches the class name, so a
+        /// case-sensitive lookup will find this class.
         /// </summary>
-        public string Assembly => "Ellano.Platform.Common.Providers.FormProviders.CreatesettingtypeFormProvider,Ellano.Platform.Common.Providers.AppProvider";
+        public string Assembly => "Ellano.Platform.Common.Providers.FormProviders.CreateSettingTypeFormProvider,Ellano.Platform.Common.Providers.AppProvider";
 
         public string FormName => "Create settingtype";
 
