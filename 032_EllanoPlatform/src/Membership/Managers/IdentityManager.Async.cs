@@ -315,8 +315,7 @@ namespace Ellano.Platform.Membership.Managers
                 return new SelectResponse<List<Role>>() { Code = "0", Message = "Ids property cannot be null or empty" };
             }
                 Exp exp = request.Filter();
-                string IdsJoin = string.Join(",", Ids);
-                exp &= Exp.Eq(Role.Property.RoleId.ToString(), IdsJoin);
+                exp &= Exp.In(Role.Property.RoleId.ToString(), Ids.Select(id => Convert.ToInt64(id)).ToArray());
                 request.Filter(exp);
 
             SelectResponse<List<Role>> infoList = await GetListAsync<Role>(request);
@@ -401,7 +400,7 @@ namespace Ellano.Platform.Membership.Managers
                         Exp exp = srequest.Filter();
                         
                         srequest.Filter(Exp.Eq(Role.Property.InternalRoleId.ToString(), role.Value));
-                        SelectResponse<Role> roleinfo = await GetRoleAsync(srequest, role.Text);
+                        SelectResponse<Role> roleinfo = await GetRoleAsync(srequest, rolerequest.RoleName);
                         rolerequest.RoleId = roleinfo.Result != null ? roleinfo.Result.RoleId : 0;
                         roleresult = await SaveRoleAsync(request, rolerequest);
                     }
