@@ -54,7 +54,7 @@ namespace Ellano.Platform.AutomationUtilies.Managers
             //DbContext
             var dbcon = DependencyConfig.Resolve<IDbContext>();
             //Query
-            string query = "update "+ WORKFLOW_TABLE + " set statusid = 2 where workflowid not in (" + workIdsString + ") and  preactive=false";
+            string query = "update "+ WORKFLOW_TABLE + " set statusid = 2 where " + (workflowsids.Count > 0 ? "workflowid not in (" + workIdsString + ") and " : "") + " preactive=false";
             await dbcon.ExecuteAsync(GetConnectionAsync(request), query, Ellano.Data.Enums.InstructionType.Sql);
             string differntQuery = "update " + WORKFLOW_TABLE + " set statusid=1 where preactive=true";
             await dbcon.ExecuteAsync(GetConnectionAsync(request), differntQuery, Ellano.Data.Enums.InstructionType.Sql);
@@ -155,6 +155,8 @@ namespace Ellano.Platform.AutomationUtilies.Managers
             var rowList = await GetListAsync<AutomationTodos>(srequest);
             List<AutomationTodos> npColumns = new List<AutomationTodos>();
             List<AutomationTodos> pColumns = new List<AutomationTodos>();
+            // count of non optional todos
+            decimal requiredTodos = 0;
 
             // count of total todos
             decimal totalTodos = 0;
@@ -164,6 +166,8 @@ namespace Ellano.Platform.AutomationUtilies.Managers
                 currRow.StageId = 0;
                 queryString = currRow.Query;
                 ifOptional = currRow.Exclude;
+                if (!ifOptional)
+                    requiredTodos++;
                 if (currRow.ActionType == 5)
                 {
                     // To split the pkitem.
@@ -202,8 +206,8 @@ namespace Ellano.Platform.AutomationUtilies.Managers
                 }
             }
             decimal percentage = 0;
-            if (rowList.Result.Count != 0)
-                percentage = (totalTodos) / rowList.Result.Count * 100;
+            if (requiredTodos != 0)
+                percentage = (totalTodos) / requiredTodos * 100;
             var filledandnonfill = new Dictionary<String, Object>();
             filledandnonfill["completedTodos"] = pColumns;
             filledandnonfill["pendingTodos"] = npColumns;
