@@ -160,7 +160,7 @@ namespace Ellano.Platform.AutomationUtilities.Managers
             for (int i = 0; i < _workFlowsInfo.Result.Count; i++)
             {
                 var _workFlow = _workFlowsInfo.Result[i];
-                var res = UpdateWorkFlowStatusAsync(request, _workFlow.WorkFlowId, 1);
+                var res = await UpdateWorkFlowStatusAsync(request, _workFlow.WorkFlowId, 1);
             }
             return ActionResponse.CreateSuccessResponse("Status Changed Successfully", null);
         }
