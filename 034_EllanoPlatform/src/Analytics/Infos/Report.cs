@@ -535,7 +535,7 @@ namespace Ellano.Platform.Analytics.Infos
                         "COALESCE(ellanoanalytics_reportcolumns.groupbycategory, false) AS groupbycategory",
                         "COALESCE(ellanoanalytics_reportcolumns.istenureapplied, false) AS istenureapplied",
                         "ellanoanalytics_reportcolumns.timeinterval",
-                        "ellanodatasources_datalistcolumns.columnname AS datalistcolumname",
+                        "ellanodatasources_datalistcolumns.columnname AS datalistcolumnname",
                         "ellanodatasources_datalistcolumns.columnname",
                         "ellanoforms_datatypes.datatypeuniqueid",
                         "ellanoanalytics_reportcolumns.versionguid",
