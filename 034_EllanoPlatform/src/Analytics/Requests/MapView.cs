@@ -75,8 +75,8 @@ namespace Ellano.Platform.Analytics.Requests
             if (mapInfo.Result != null)
             {
                 // Only an exact match on the returned name counts as a duplicate, and this map's
-                // own id is not excluded.
-                if (mapInfo.Result.MapName == this.MapName)
+                // own id is excluded.
+                if (mapInfo.Result.MapName == this.MapName && mapInfo.Result.MapViewId != this.MapViewId)
                     errors.Add("Map Name alreday exists");
             }
             if (errors.Count == 0)
