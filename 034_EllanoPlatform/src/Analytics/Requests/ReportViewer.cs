@@ -127,9 +127,9 @@ namespace Ellano.Platform.Analytics.Requests
         /// The true initializer applies to instances built in code. When deserializing with
         /// Populate, Json.NET assigns its default value to a property that is absent from the JSON.
         /// </summary>
-        [Newtonsoft.Json.JsonProperty(DefaultValueHandling = Newtonsoft.Json.DefaultValueHandling.Populate)]
+        [Newtonsoft.Json.JsonProperty(DefaultValueHandling = Newtonsoft.Json.DefaultValueHandling.Populate), System.ComponentModel.DefaultValue(true)]
         public bool IsAutoData { get; set; } = true;
-        [Newtonsoft.Json.JsonProperty(DefaultValueHandling = Newtonsoft.Json.DefaultValueHandling.Populate)]
+        [Newtonsoft.Json.JsonProperty(DefaultValueHandling = Newtonsoft.Json.DefaultValueHandling.Populate), System.ComponentModel.DefaultValue(true)]
         public bool IsRuleValue { get; set; } = true;
 
         public string FilterName { get; set; }
