@@ -74,9 +74,9 @@ namespace Ellano.Platform.Analytics.Requests
             var tempInfo = await manager.GetTemplateAsync(srequest, TemplateName);
             if (tempInfo.Result != null)
             {
-                // A name match counts as a duplicate only when TemplateViewId is 0, that is, for a
-                // new template. An update with any stored id passes this check.
-                if (TemplateViewId == 0)
+                // A name match counts as a duplicate for a new template (TemplateViewId 0) or when
+                // the stored template with that name has a different id.
+                if (TemplateViewId == 0 || tempInfo.Result.TemplateViewId != TemplateViewId)
                     errors.Add("Template Name alreday exists");
             }
             return errors.Count == 0 ? ActionResponse.CreateSuccessResponse("Success") : ActionResponse.CreateErrorResponse("Error", errors);
