@@ -79,8 +79,8 @@ namespace Ellano.Platform.Apis
                 else identity = IdentityRegistry.GetIdentityBySessionId(sessionid.TrimEnd('#'));
 
                 if (identity == null) return identity;
-                // Overwrites any address the registry holds with the one from GetIP.
-                identity.IpAddress = GetIP();
+                // Overwrites any address the registry holds with the caller's remote address.
+                identity.IpAddress = HttpContext?.Connection?.RemoteIpAddress?.ToString() ?? "";
 
                 return identity;
             }
