@@ -58,7 +58,7 @@ namespace Ellano.Platform.Apps.Infos
                 "DstIdDocProperties.DocPropertyName as DstIdPropertyName",
                 "EllanoSync_ManipulationSettings.JoinDocTypeId",
                 "JoinDocTypes.DocTypeName as JoinDocTypeName",
-                "EllanoSync_ManipulationSettings.JoinPropertyId",
+                "EllanoSync_ManipulationSettings.JoinPropertyId::text as JoinDocPropertyId",
                 "JoinDocProperties.DocPropertyName as JoinDocPropertyName"
             };
 
