@@ -79,7 +79,7 @@ namespace Ellano.Platform.Apps.Infos
                 "ellano_installedapps.reversetext",
                 "ellano_installedapps.roleids",
                 "CASE WHEN ellano_appgroups.appgroupname IS NULL THEN ''::character varying ELSE ellano_appgroups.appgroupname END AS appgroupname",
-                "CASE WHEN ellano_appgroups.userid IS NULL THEN 0::bigint ELSE ellano_appgroups.userid END AS contactid",
+                "CASE WHEN ellano_appgroups.userid IS NULL THEN 0::bigint ELSE ellano_appgroups.userid END AS userid",
                 "CASE WHEN ellano_userapps.groupablestatusid IS NULL THEN 0 ELSE ellano_userapps.groupablestatusid END AS groupablestatusid",
                 "CASE WHEN ellano_appgroups.appgroupid IS NULL THEN 0::bigint ELSE ellano_appgroups.appgroupid END AS appgroupid",
                 "CASE WHEN ellano_appgroups.displayindex IS NULL THEN 0::bigint ELSE ellano_appgroups.displayindex END AS appgroupindex",
