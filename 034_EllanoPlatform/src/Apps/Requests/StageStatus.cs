@@ -71,7 +71,7 @@ namespace Ellano.Platform.Apps.Requests
             }
             // Takes the highest RefStatusId stored. With no stored statuses, LastOrDefault gives
             // 0.
-            int lastrefid = stagestatus.Result.OrderBy(o=>o.RefStatusId).Select(s => s.RefStatusId).LastOrDefault();
+            int lastrefid = stagestatus.Result?.OrderBy(o=>o.RefStatusId).Select(s => s.RefStatusId).LastOrDefault() ?? 0;
             // Only new records (StageStatusId 0) must continue the sequence. Stored ref ids 1, 2,
             // 5 require 6. When nothing is stored, any non-zero ref id is accepted.
             if(StageStatusId == 0 && lastrefid!=0 && RefStatusId!= lastrefid + 1)
