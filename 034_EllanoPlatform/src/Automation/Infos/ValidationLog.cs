@@ -31,7 +31,7 @@ namespace Ellano.Platform.Automation.Infos
 
         public String OldObject { get; set; }
 
-        public int NewObject { get; set; }
+        public String NewObject { get; set; }
 
         public Int64 ApiLogId { get; set; }
 
