@@ -120,7 +120,7 @@ namespace Ellano.Platform.Automation.Providers
                     ToRecipientType = ToRecipientType.Internal
                 });
             }
-            // Secondary users follow the same parsing; only the multi-id branch sets IsSecondary.
+            // Secondary users follow the same parsing; every secondary recipient sets IsSecondary.
             foreach (string secondaryuser in secondaryusers)
             {
                 if (string.IsNullOrEmpty(secondaryuser)) continue;
@@ -166,6 +166,7 @@ namespace Ellano.Platform.Automation.Providers
                     RecipientType = RecipientType.TO,
                     ToUserId = touserid,
                     ToEllanoId = userinfo.Result.EllanoId,
+                    IsSecondary = true,
                     ToRecipientType = ToRecipientType.Internal
                 });
             }
@@ -238,9 +239,9 @@ namespace Ellano.Platform.Automation.Providers
                     {
                         var email = exdic["emailaddress"];
                         var phonenumber =  exdic["phonenumber"].ToString();
-                        // Without a userid column, rows get ids 1, 2, 3, …; these can match
-                        // internal user ids and be dropped by the dedupe.
-                        long touser = userColumnContains ? Convert.ToInt64(exdic["userid"]) : ++userid;
+                        // Without a userid column, rows get ids -1, -2, -3, …; these cannot match
+                        // internal user ids in the dedupe.
+                        long touser = userColumnContains ? Convert.ToInt64(exdic["userid"]) : -(++userid);
                         recipients.Add(new Recipient()
                         {
                             MessageId = 0,
