@@ -110,14 +110,15 @@ namespace Ellano.Platform.Automation.Requests
 				OnExecutedAction(request, obj);
 		}
 		/// <summary>
-		/// With several async subscribers, invoking the multicast delegate returns only the last
-		/// handler's Task, so only that one is awaited.
+		/// With several async subscribers, each handler is invoked and its Task awaited in turn.
 		/// </summary>
 		public static async Task Execute_ActionAsync(ActionRequest request, ExecuteAction obj)
 		{
 			// With no subscribers, the method completes immediately.
-			if (OnExecutedActionAsync != null)
-				await OnExecutedActionAsync(request, obj);
+			var handlers = OnExecutedActionAsync;
+			if (handlers != null)
+				foreach (OnExecutedActionHandlerAsync handler in handlers.GetInvocationList())
+					await handler(request, obj);
 		}
 		/// <summary>
 		/// Validate the Request
