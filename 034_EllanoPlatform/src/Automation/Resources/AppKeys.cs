@@ -105,7 +105,7 @@ namespace Ellano.Platform.Automation.Resources
         public static UniqueKey UpdateNotificationGroup = new UniqueKey(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Configuration, "UpdateNotificationGroup");
 		
 		
-        public static UniqueKey NotificationPermission = new UniqueKey(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Configuration, "NotificationRulePermission");
+        public static UniqueKey NotificationPermission = new UniqueKey(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Configuration, "NotificationPermission");
         public static UniqueKey NotificationTemplates = new UniqueKey(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Configuration, "NotificationTemplates");
         public static UniqueKey CreateNotification = new UniqueKey(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Configuration, "CreateNotification");
         public static UniqueKey UpdateNotification = new UniqueKey(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.Configuration, "UpdateNotification");
