@@ -8,6 +8,7 @@ namespace Ellano.Platform.Communications.Core
     public class HubHelper
     {
         static IDictionary<string, HubConnection> hubconnections=new Dictionary<string, HubConnection>();
+        static readonly object hubconnectionsLock = new object();
         public static IHubContext<T> Get<T>() where T : Hub
         {
             IHubContext<T> Hubcontext = null;
@@ -27,6 +28,8 @@ namespace Ellano.Platform.Communications.Core
 
         public static HubConnection GetHubConnection(string huburl)
         {
+            lock (hubconnectionsLock)
+            {
             if (hubconnections.ContainsKey(huburl))
             {
                 if (hubconnections[huburl].State == HubConnectionState.Connected)
@@ -36,6 +39,7 @@ namespace Ellano.Platform.Communications.Core
                 else return StartHubConnection(huburl);
             }
             else return StartHubConnection(huburl);
+            }
         }
 
         static HubConnection StartHubConnection(string huburl)
