@@ -158,7 +158,8 @@ namespace Ellano.Platform.Communications.Hubs
                 {
                     IsChecking = true;
 
-
+                    try
+                    {
                     if (_identity != null)
                     {
 
@@ -174,7 +175,11 @@ namespace Ellano.Platform.Communications.Hubs
 
 
                     }
-                    IsChecking = false;
+                    }
+                    finally
+                    {
+                        IsChecking = false;
+                    }
                 }
             }
 
