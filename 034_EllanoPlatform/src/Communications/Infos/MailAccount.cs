@@ -113,10 +113,10 @@ namespace Ellano.Platform.Communications.Infos
                 "galmeliocommunications_mailaccounts.statusid",
                 "galmeliocommunications_mailservers.servername"
             };
-            // With an inner join, an account whose mailserverid matches no server row is left out
-            // of the result, including one whose id is still zero.
+            // With a left outer join, an account whose mailserverid matches no server row is kept
+            // in the result with an empty servername, including one whose id is still zero.
             return new Select(__TableName).Columns(cols)
-            .InnerJoin("galmeliocommunications_mailservers", Exp.EqColumns("galmeliocommunications_mailaccounts.mailserverid", "galmeliocommunications_mailservers.mailserverid"));
+            .LeftOuterJoin("galmeliocommunications_mailservers", Exp.EqColumns("galmeliocommunications_mailaccounts.mailserverid", "galmeliocommunications_mailservers.mailserverid"));
         }
     }
 }
