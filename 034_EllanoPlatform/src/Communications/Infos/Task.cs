@@ -374,6 +374,7 @@ namespace Ellano.Platform.Communications.Infos
                 "ellanocommunications_tasks.actualenddate",
                 "ellanocommunications_tasks.executedactionid",
                 "ellanocommunications_tasks.assignedto AS assignto",
+                "ellanocommunications_tasks.assignedto",
                 "ellanocommunications_tasks.remarks",
                 "ellanocommunications_tasks.code",
                 "ellanocommunications_tasks.alerttime",
