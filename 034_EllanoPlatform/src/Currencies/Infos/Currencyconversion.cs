@@ -39,9 +39,9 @@ namespace Ellano.Platform.Currencies.Infos
         public Ellano.Data.Sorting.SortList GetDefaultSort()
         {
             var sortList = new SortList();
-            // Sorts on CurrencyId, a column this table does not hold by that name; its id columns
-            // are currencyconvid, fromcurrencyid and tocurrencyid.
-            sortList.Add(new Ellano.Data.Sorting.Sort("CurrencyId", Ellano.Data.Enums.SortOrder.Ascending));
+            // Sorts on fromcurrencyid, a column of the conversion table that the outer select
+            // sees once (the joined currencies add only their names).
+            sortList.Add(new Ellano.Data.Sorting.Sort("fromcurrencyid", Ellano.Data.Enums.SortOrder.Ascending));
             return sortList;
         }
         public override Select GetQuery()
