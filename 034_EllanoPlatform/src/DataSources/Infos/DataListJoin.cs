@@ -51,7 +51,7 @@ namespace Ellano.Platform.DataSources.Infos
         /// </summary>
         public override Select GetQuery()
         {
-            string[] columns = new[] { "ellanodatasources_datalistjoins.datalistjoinid", "ellanodatasources_datalistjoins.leftdocpropertyid", "ellanodatasources_datalistjoins.rightdocpropertyid", "leftdocprop.docpropertyname AS leftdocpropertyname", "rightdocprop.docpropertyname AS rightdocpropertyname", "ellanodatasources_datalistjoins.jointype", "ellanodatasources_datalistjoins.datalistid" };
+            string[] columns = new[] { "ellanodatasources_datalistjoins.datalistjoinid", "ellanodatasources_datalistjoins.leftdocpropertyid", "ellanodatasources_datalistjoins.rightdocpropertyid", "leftdocprop.docpropertyname AS leftdocpropertyname", "rightdocprop.docpropertyname AS rightdocpropertyname", "ellanodatasources_datalistjoins.jointypeid", "ellanodatasources_datalistjoins.datalistid" };
             Select query = new Select("ellanodatasources_datalistjoins").Columns(columns)
                 .InnerJoin("ellanoforms_docproperties leftdocprop", Exp.EqColumns("ellanodatasources_datalistjoins.leftdocpropertyid", "leftdocprop.docpropertyid"))
                 .InnerJoin("ellanoforms_docproperties rightdocprop", Exp.EqColumns(" ellanodatasources_datalistjoins.rightdocpropertyid", " rightdocprop.docpropertyid"));
