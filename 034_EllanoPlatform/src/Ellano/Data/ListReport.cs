@@ -69,6 +69,8 @@ namespace Ellano.Data
 
         public int PageIndex { get => _pageIndex; set => _pageIndex = value; }
 
+        public int PageSize { get => _pageSize; set => _pageSize = value; }
+
         /// <summary>
         /// TotalRecords is a long, so a count above int.MaxValue fits here, while PageIndex stays
         /// an int.
