@@ -43,6 +43,7 @@ namespace Ellano.Data
 
         public string JS { get => _JS; set => _JS = value; }
         public string Icon { get => _Icon; set => _Icon = value; }
+        public AppConfiguration LinkUrl { get => _LinkUrl; set => _LinkUrl = value; }
     }
 
 
