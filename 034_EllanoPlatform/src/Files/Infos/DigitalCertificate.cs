@@ -33,7 +33,7 @@ namespace Ellano.Platform.Files.Infos {
 			// The inner join returns only certificates whose pathid matches a
 			// DocumentFiles.DocumentId row. A certificate with no matching row is left out of
 			// every result.
-			var query = new Select("galmeliodms_digitalcertificates").Columns(columns).InnerJoin("EllanoForms_DocumentFiles",Exp.EqColumns("galmeliodms_digitalcertificates.pathid","EllanoForms_DocumentFiles.DocumentId") );
+			var query = new Select("galmeliodms_digitalcertificates").Columns(columns).InnerJoin("EllanoForms_DocumentFiles",Exp.EqColumns("galmeliodms_digitalcertificates.pathid","EllanoForms_DocumentFiles.DocumentId") ).Distinct();
 			
 			return query;
 		}
