@@ -40,6 +40,12 @@ namespace Ellano.Platform.Files.Providers
             else
             {
                 store = obj.FilePath;
+                var _tenant = Path.GetFullPath("tenants/" + request.Identity.TenantId + "/");
+                var _store = Path.GetFullPath(store);
+                if (!Path.EndsInDirectorySeparator(_store))
+                    _store += Path.DirectorySeparatorChar;
+                if (!_store.StartsWith(_tenant, StringComparison.Ordinal))
+                    throw new ArgumentException("The file path must refer to a location inside the tenant folder.", nameof(obj));
             }
             path = store + obj.FileName;
             var _path = Path.GetFullPath(store);
