@@ -52,7 +52,7 @@ namespace Ellano.Platform.Forms.Providers
             };
             Requests.TagSetting tagSettingReq = new Requests.TagSetting()
             {
-                TagCategoryUniqueId = tagCategoryinfo.Result.UniqueKey,
+                TagCategoryUniqueId = tagCategoryinfo.Result != null ? tagCategoryinfo.Result.UniqueKey : default,
                 TagTypeId = deserializeObj.TagTypeId,
                 FormUniqueId = forminfo.Result.FormUniqueId,
                 TagCategoryRequest = tagcategoryRequest,
