@@ -89,9 +89,9 @@ namespace Ellano.Platform.Integrations.Requests
                     var intData = await _integrationManager.GetServiceIntegratorsAsync(srequest);
                     if(intData.Result != null)
                     {
-                       // The first assignment of the same ServiceId fails the check, and its
+                       // The first other assignment of the same ServiceId fails the check, and its
                        // IntegratorName is named in the message.
-                       var data = intData.Result.Where(x=>x.ServiceId == ServiceId).FirstOrDefault();
+                       var data = intData.Result.Where(x=>x.ServiceId == ServiceId && x.ServiceIntegratorId != this.ServiceIntegratorId).FirstOrDefault();
                        if(data != null)
                         return ActionResponse.CreateErrorResponse("417", "Service already added to integrator - " + data.IntegratorName);
                         else
