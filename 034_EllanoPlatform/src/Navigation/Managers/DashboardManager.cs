@@ -321,13 +321,12 @@ namespace Ellano.Platform.Navigation.Managers
                     var update = new Update(upOptions.TableName).Values(lsValues).Where(Exp.Eq("PortletId", upOptions.Id));
 
                     var response = _repository.Execute(request, update);
-                    // A failed update rolls back, but execution still reaches the commit and the
-                    // success response.
+                    // A failed update rolls back and an error response is returned.
                     if (response.Status == ResponseStatus.Failed)
                     {
                         if (t.StartedLocal)
                             request.RollbackTransaction();
-
+                        return ActionResponse.CreateErrorResponse("", "There is an error while changing dashboard group.");
                     }
 
                     if (t.StartedLocal)
@@ -575,11 +574,11 @@ namespace Ellano.Platform.Navigation.Managers
                 var sreq = SelectRequest.FromRequest(request);
 
                 // Dashboard names must be unique within a group, and the same name may be used in
-                // different groups. The check runs for updates too, so saving a dashboard without
-                // renaming it reports that it already exists.
+                // different groups. The check runs for updates too, and a match on the dashboard
+                // being saved is not counted as a duplicate.
                 var dboard = GetDashboard(sreq, obj.DashboardGroupId, obj.DashboardName);
 
-                if (dboard.Result != null)
+                if (dboard.Result != null && dboard.Result.DashboardId != obj.DashboardId)
                     return ActionResponse<Dashboard>.CreateErrorResponse("400", "Dashboard Already Exists In Selected Group");
 
                 if (obj.DashboardId == 0)
@@ -802,13 +801,6 @@ namespace Ellano.Platform.Navigation.Managers
                                 // ungrouped, so these dashboards then show up in that list.
                                 portletEntity.PortletGroupId = 0;
                                 _repository.Save<PortletEntity>(request, portletEntity);
-
-                                // The commit sits inside the loop, so when this method started the
-                                // transaction it is committed after the first moved dashboard. The
-                                // commit after the loop then runs on a transaction that has
-                                // already been committed.
-                                if (t.StartedLocal)
-                                    request.CommitTransaction();
                             }
                         }
                     }
@@ -1008,13 +1000,12 @@ namespace Ellano.Platform.Navigation.Managers
                     var update = new Update(upOptions.TableName).Value("DisplayIndex", i).Where(Exp.Eq(upOptions.PkColumn, dashboardSettings[i].GroupId));
                     var response = _repository.Execute(request, update);
 
-                    // A failed update rolls back, but the loop still carries on to the next entry
-                    // and the method still reports success.
+                    // A failed update rolls back and an error response is returned.
                     if (response.Status == ResponseStatus.Failed)
                     {
                         if (t.StartedLocal)
                             request.RollbackTransaction();
-
+                        return ActionResponse.CreateErrorResponse("1", "There is an error while saving menu settings.");
                     }
                     if (t.StartedLocal)
                         request.CommitTransaction();
@@ -1048,14 +1039,11 @@ namespace Ellano.Platform.Navigation.Managers
                             {
                                 if (tr.StartedLocal)
                                     request.RollbackTransaction();
-
+                                return ActionResponse.CreateErrorResponse("1", "There is an error while saving menu settings.");
                             }
 
-                            // Committing after every row means each dashboard update stands on its
-                            // own. The commit after the loop only matters when the list yields no
-                            // rows.
-                            if (tr.StartedLocal)
-                                request.CommitTransaction();
+                            // The dashboard rows of this group are committed together after the
+                            // loop.
                             index = index + 1;
                         }
                         if (tr.StartedLocal)
