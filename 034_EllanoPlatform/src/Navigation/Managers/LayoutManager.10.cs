@@ -115,9 +115,9 @@ namespace Ellano.Platform.Navigation.Managers
                     foreach (var portletWidget in portletWidgets.Result)
                     {
                         _repository.Delete<PortletWidgetEntity>(request, portletWidget.PortletWidgetId);
-                        if (t.StartedLocal)
-                            request.CommitTransaction();
                     }
+                    if (t.StartedLocal)
+                        request.CommitTransaction();
                     return ActionResponse<Infos.PortletWidget>.CreateSuccessResponse("PortletWidget Deleted Successfully", null);
                 }
                 catch (System.Exception ex)
@@ -152,13 +152,12 @@ namespace Ellano.Platform.Navigation.Managers
                         {
                             // For a duplicated app, spaces are stripped before the old app title
                             // is replaced with the new one. The title is therefore matched against
-                            // the key without spaces. A title that itself holds spaces matches
-                            // only if the key still contains it in that form.
-                            obj.ReportUniqueKey.StaticKey = IsDuplicate ? obj.ReportUniqueKey.StaticKey.Replace(" ", "").Replace( obj.OldAppTitle, obj.NewAppTitle) : obj.ReportUniqueKey.StaticKey;
+                            // the key without spaces, with its own spaces removed as well.
+                            obj.ReportUniqueKey.StaticKey = IsDuplicate ? obj.ReportUniqueKey.StaticKey.Replace(" ", "").Replace( obj.OldAppTitle.Replace(" ", ""), obj.NewAppTitle) : obj.ReportUniqueKey.StaticKey;
                         }
                         if (!string.IsNullOrEmpty(obj.UniqueKey.StaticKey))
                         {
-                            obj.UniqueKey.StaticKey = IsDuplicate ? obj.UniqueKey.StaticKey.Replace(" ", "").Replace( obj.OldAppTitle, obj.NewAppTitle) : obj.UniqueKey.StaticKey;
+                            obj.UniqueKey.StaticKey = IsDuplicate ? obj.UniqueKey.StaticKey.Replace(" ", "").Replace( obj.OldAppTitle.Replace(" ", ""), obj.NewAppTitle) : obj.UniqueKey.StaticKey;
                         }
                         if (!string.IsNullOrEmpty(obj.WidgetName))
                         {
@@ -232,13 +231,12 @@ namespace Ellano.Platform.Navigation.Managers
                         }
                         if (obj.WidgetConfigurations != null)
                         {
-                            // These lists are created once per widget, not once per configuration.
-                            // Roles gathered for one configuration therefore carry into the
-                            // FormRoles of every later configuration of the same widget.
-                            List<FormRole> formRoles = new List<FormRole>();
-                            List<Ellano.Platform.Forms.Requests.FormRole> formRolesAppConf = new List<Ellano.Platform.Forms.Requests.FormRole>();
+                            // These lists are created once per configuration, so roles gathered
+                            // for one configuration do not carry into the FormRoles of another.
                             foreach (var item in obj.WidgetConfigurations)
                             {
+                                List<FormRole> formRoles = new List<FormRole>();
+                                List<Ellano.Platform.Forms.Requests.FormRole> formRolesAppConf = new List<Ellano.Platform.Forms.Requests.FormRole>();
                                 SelectResponse<InstalledApp> formInstallAppId = new SelectResponse<InstalledApp>();
                                 if (!string.IsNullOrEmpty(item.AppName.StaticKey))
                                 {
@@ -286,13 +284,12 @@ namespace Ellano.Platform.Navigation.Managers
                                             }
                                             else
                                             {
-                                                for (int i = 0; i < item.FormData.FormRoles.Count; i++)
+                                                for (int i = 0; item.FormData.FormRoles != null && i < item.FormData.FormRoles.Count; i++)
                                                 {
-                                                    // This repeats the rewrite already applied above to
-                                                    // the same role list. For a duplicated app, the
-                                                    // title is replaced a second time on the already
-                                                    // rewritten value.
-                                                    item.FormData.FormRoles[i].AppConfigurationUniqueId = IsDuplicate ? item.FormData.FormRoles[i].AppConfigurationUniqueId.Replace(" ", "").Replace( obj.OldAppTitle, obj.NewAppTitle) : item.FormData.FormRoles[i].AppConfigurationUniqueId.Replace(" ", "");
+                                                    // The role list was already rewritten above. For a
+                                                    // duplicated app the rewritten value is kept as is,
+                                                    // so the title is not replaced a second time.
+                                                    item.FormData.FormRoles[i].AppConfigurationUniqueId = IsDuplicate ? item.FormData.FormRoles[i].AppConfigurationUniqueId : item.FormData.FormRoles[i].AppConfigurationUniqueId.Replace(" ", "");
                                                     var appConfiguraitionRole = appManager.GetConfiguration(srequest, item.FormData.FormRoles[i].AppConfigurationUniqueId);
                                                     var role = identityManager.GetRole(srequest, item.FormData.FormRoles[i].RoleName);
                                                     Ellano.Platform.Forms.Requests.FormRole arguments = new Ellano.Platform.Forms.Requests.FormRole()
