@@ -188,7 +188,7 @@ namespace Ellano.Platform.Navigation.Managers
                             AppName = new UniqueKey(appName.Result.UniqueId),
                             FormAppName = formInstalledApp == null ? null : new UniqueKey(formInstalledApp.UniqueId),
                             FormPrimaryColumn = c.FormPrimaryColumn,
-                            FormUniqueKey = formRole == null ? null : new UniqueKey(formRole.Result.FormUniqueId),
+                            FormUniqueKey = formRole?.Result == null ? null : new UniqueKey(formRole.Result.FormUniqueId),
                             Icon = c.Icon,
                             IsDefault = c.IsDefault,
                             JsFunction = c.JsFunction,
