@@ -77,7 +77,7 @@ namespace Ellano.Platform.Navigation.Managers
                             AppConfigId = entity;
                         }
                     }
-                    if (entity.FormId != 0)
+                    if (entity.FormId != 0 && ReferenceEquals(AppConfigId, entity))
                     {
                        var formPrimaryColumn =  formManager.GetForm(selectRqst, entity.FormId).Result.PrimaryKeyColumn;
                        AppConfigId.FormPrimaryColumn = formPrimaryColumn;
