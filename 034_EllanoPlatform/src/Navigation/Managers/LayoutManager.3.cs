@@ -354,7 +354,7 @@ namespace Ellano.Platform.Navigation.Managers
                 {
                     foreach (AppConfiguration configuration in _appconfigrations.Result)
                     {
-                        SelectResponse<Ellano.Platform.Forms.Infos.Form> form = new SelectResponse<Ellano.Platform.Forms.Infos.Form>();
+                        SelectResponse<Ellano.Platform.Forms.Infos.FormRole> form = _formManager.GetFormByAppConfiguration(request, configuration.AppConfigurationId);
 
                         configuration.FormId = form.Result == null ? 0 : form.Result.FormId;
 
