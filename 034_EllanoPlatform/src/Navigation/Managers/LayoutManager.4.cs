@@ -192,7 +192,7 @@ namespace Ellano.Platform.Navigation.Managers
                                        .Where(filter)
                                        .AllColumns();
 
-                                    List<Parameter> filterparams = followsQuery.GetParameters(_context.Dialect);
+                                    List<Parameter> filterparams = followsQuery.GetParameters(_context.Dialect).Concat(query.GetParameters(_context.Dialect)).ToList();
                                     // The join's parameters are placed ahead of the report's
                                     // parameters in the list passed to GetJson.
                                     parameters = filterparams.Concat(parameters).ToList();
@@ -413,6 +413,7 @@ namespace Ellano.Platform.Navigation.Managers
                     // A failure rolls back only a transaction this call opened.
                     if (reqTxn.StartedLocal)
                         ((Request)request).RollbackTransaction();
+                    throw;
                 }
             }
 
