@@ -280,6 +280,10 @@ namespace Ellano.Platform.Navigation.Managers
                             __IsNewEntity = true
                         };
                     }
+                    else
+                    {
+                        widgetEntity = _repository.Get<PortletWidgetEntity>(SelectRequest.FromRequest(request), widget1.Result.PortletWidgetId);
+                    }
                     // The row index is applied on both paths, whether the row is new or matched.
                     widgetEntity.RowIndex = widget.index;
                     var savedEntity = _repository.Save(request, widgetEntity);
