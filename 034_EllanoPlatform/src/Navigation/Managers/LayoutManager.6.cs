@@ -206,11 +206,15 @@ namespace Ellano.Platform.Navigation.Managers
                         }
                         else if (oldlayotobj.Result.WidgetLayoutTypeId == 2)
                         {
-                            _repository.Delete<KPIWidgetEntity>(request, widget.__Id);
+                            var oldKpi = GetKPIWidget(selectRequest, widget.__Id);
+                            if (oldKpi.Result != null)
+                                _repository.Delete<KPIWidgetEntity>(request, oldKpi.Result.KPIWidgetId);
                         }
                         else if (oldlayotobj.Result.WidgetLayoutTypeId == 3)
                         {
-                            _repository.Delete<ListWidgetEntity>(request, widget.__Id);
+                            var oldList = GetListWidget(selectRequest, widget.__Id);
+                            if (oldList.Result != null)
+                                _repository.Delete<ListWidgetEntity>(request, oldList.Result.ListWidgetId);
                         }
 
                     }
@@ -532,6 +536,7 @@ namespace Ellano.Platform.Navigation.Managers
                                     if (ExistingProvider.Result == null)
                                     {
                                         appRenderer = new AppWidgetProviderEntity();
+                                        appRenderer.__IsNewEntity = true;
                                     }
                                     else
                                     {
