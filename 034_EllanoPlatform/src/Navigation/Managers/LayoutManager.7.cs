@@ -34,7 +34,7 @@ namespace Ellano.Platform.Navigation.Managers
         {
             long WidgetLayoutId = 0;
             WidgetEntity entity = null;
-            Ellano.Platform.Navigation.Infos.Widget result = new Ellano.Platform.Navigation.Infos.Widget();
+            Ellano.Platform.Navigation.Infos.Widget result = null;
             using (RequestTransaction trans = request.BeginTransaction())
             {
                 SelectRequest objRequest = SelectRequest.FromRequest(request);
