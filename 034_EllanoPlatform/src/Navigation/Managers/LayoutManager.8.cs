@@ -313,7 +313,7 @@ namespace Ellano.Platform.Navigation.Managers
                                                     InstalledAppGuid = insapp.VersionGuid,
                                                     IsDefault = config.IsDefault,
                                                     Icon = config.Icon,
-                                                    AppName = config.AppName.ToString(),
+                                                    AppName = appname,
                                                     JsFunction = config.JsFunction,
                                                     Ungrouped = config.Ungrouped,
                                                     PropertyIndex = config.PropertyIndex,
@@ -429,7 +429,8 @@ namespace Ellano.Platform.Navigation.Managers
                     }
                     catch (Exception ex)
                     {
-
+                        if (tran.StartedLocal) request.RollbackTransaction();
+                        continue;
                     }
                     // Commit only when this iteration opened the transaction. If the caller
                     // already holds one, the caller decides when it ends.
