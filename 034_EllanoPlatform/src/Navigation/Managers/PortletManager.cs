@@ -94,6 +94,7 @@ namespace Ellano.Platform.Navigation.Managers
                     {
                         if (transaction.StartedLocal)
                             request.RollbackTransaction();
+                        return ActionResponse.CreateErrorResponse("", "portlet group can't be changed.");
                     }
 
                     if (transaction.StartedLocal)
@@ -1131,6 +1132,7 @@ namespace Ellano.Platform.Navigation.Managers
                 {
                     if (transaction.StartedLocal)
                         request.RollbackTransaction();
+                    return ActionResponse<Infos.UserPortlet>.CreateErrorResponse("", "user portlet group can't be changed.");
                 }
 
                 if (transaction.StartedLocal)
@@ -1209,7 +1211,8 @@ namespace Ellano.Platform.Navigation.Managers
                     Infos.Portlet pInfo = new Infos.Portlet();
                     UserPortletEntity _entity = new UserPortletEntity();
 
-                    _entity = _repository.Get<UserPortletEntity>(SRrequest, obj.PortletId);
+                    SelectResponse<Infos.UserPortlet> upResp = GetUserPortlet(SRrequest, obj.PortletId, request.Identity.UserId);
+                    _entity = upResp.Result == null ? null : _repository.Get<UserPortletEntity>(SelectRequest.FromRequest(request), upResp.Result.UserPortletId);
                     if (_entity != null)
                     {
                         _entity.DisplayIndex = obj.DisplayIndex;
@@ -1736,7 +1739,7 @@ namespace Ellano.Platform.Navigation.Managers
                                 Requests.PortletWidget pw = new Requests.PortletWidget()
                                 {
                                     ViewAll = widget.ViewAll,
-                                    WidgetUniqueId = widget.WidgetUniqueKey.StaticKey.Replace(appportlet.OldAppTitle, appportlet.NewAppTitle),
+                                    WidgetUniqueId = string.IsNullOrEmpty(appportlet.OldAppTitle) ? widget.WidgetUniqueKey.StaticKey : widget.WidgetUniqueKey.StaticKey.Replace(appportlet.OldAppTitle, appportlet.NewAppTitle),
                                     index = widget.Index
                                 };
                                 portletWidgetRequestList.Add(pw);
