@@ -216,6 +216,7 @@ internal partial class PortabilityManager: BaseManager_Ext, IPortabilityManager
 
                         // Tells the failure path to remove the progress record stored below.
                         _notification = true;
+                        _isAttachFile = true;
 
                         // This key and the PortabilityId key must match the ones used for removal
                         // at the end.
