@@ -197,7 +197,7 @@ namespace Ellano.Platform.Portability.Managers
                                         // on a document or date column is never applied.
                                         if (prop.ControlName == "FileDragNDrop")
                                         {
-                                            if (ImageFilePath != null)
+                                            if (ImageFilePath != null && zipEntries != null)
                                             {
                                                 // The entry name is the property Caption joined with
                                                 // the cell value, compared by exact string. For
