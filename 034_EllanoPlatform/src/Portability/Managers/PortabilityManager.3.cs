@@ -202,13 +202,18 @@ namespace Ellano.Platform.Portability.Managers
 
                 var dt = obj.ExcelData;
 
-                // DocumentsFile is required here: when no .zip was uploaded it is null and this
-                // throws, even for forms with no FileDragNDrop property.
-                var file = obj.DocumentsFile.FullName;
+                // DocumentsFile is needed only for FileDragNDrop properties: when no .zip was
+                // uploaded it is null and each such property reports an error.
+                var file = obj.DocumentsFile?.FullName;
                 foreach (var formProps in formProperties)
                 {
                     if (formProps.ControlName == "FileDragNDrop")
                     {
+                        if (file == null)
+                        {
+                            errors.Add("Documents file is missing\n");
+                            continue;
+                        }
 
                         // The archive is opened once per FileDragNDrop property of each form, so a
                         // setup with several upload properties reads the zip's entry list several
@@ -219,16 +224,18 @@ namespace Ellano.Platform.Portability.Managers
 
                             List<Infos.ImportColumn> importColumns = obj.ImportColumns[form.FormId];
                             var column = importColumns.Where(x => x.FormPropertyId == formProps.FormPropertyId).FirstOrDefault();
+                            if (column == null)
+                                continue;
                             // Every row of the sheet is read for this column, so one zip entry
-                            // must exist per row; if the form property has no mapped column,
-                            // column is null and this line throws.
+                            // must exist per row; a form property with no mapped column is
+                            // skipped.
                             var fileNames = dt.AsEnumerable().Select(r => r.Field<string>(column.ColumnName)).ToList();
                             for (int i = 0; i < fileNames.Count; i++)
                             {
                                 // Matching is by the entry's string form against the cell value,
                                 // both trimmed, and is case sensitive; a row whose cell is null
-                                // makes Trim throw rather than add a row error.
-                                var entry = files.Where(x => x.ToString().Trim() == fileNames[i].Trim()).FirstOrDefault();
+                                // matches no entry and adds a row error.
+                                var entry = files.Where(x => x.ToString().Trim() == fileNames[i]?.Trim()).FirstOrDefault();
                                 if (entry == null)
                                 {
                                     errors.Add("RowId " + (i + 1) + " - Invalid DocumentFile\n");
