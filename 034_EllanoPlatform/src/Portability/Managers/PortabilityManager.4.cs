@@ -315,7 +315,7 @@ namespace Ellano.Platform.Portability.Managers
                             {
                                 isFormFound = false;
                                 isExceptionOccured = false;
-                                using (RequestTransaction trans = request.BeginTransaction())
+                                using (RequestTransaction trans = req.BeginTransaction())
                                 {
                                     objLogMaster = new DataApiLog();
                                     try
@@ -338,6 +338,10 @@ namespace Ellano.Platform.Portability.Managers
                                                 {
                                                     formId = formResponse.Result.FormId;
                                                     idictionary.Add(formName, formId);
+                                                }
+                                                else
+                                                {
+                                                    throw new Exception(formName + " - Form is not found");
                                                 }
                                             }
                                             if (setData.Queries.Count > 0)
@@ -388,15 +392,15 @@ namespace Ellano.Platform.Portability.Managers
                                                 objLogMaster.DataApiLogId = LogGuidMaster;
                                                 objLogMaster.RefColumnValue1 = ImportStatus.Aborted.ToString();
                                                 objLogMaster.SuccessCount = (rowsData.Count) - errorCount;
-                                                if (trans.StartedLocal) request.RollbackTransaction();
+                                                if (trans.StartedLocal) req.RollbackTransaction();
                                                 break;
                                             }
                                         }
-                                        if (trans.StartedLocal) request.CommitTransaction();
+                                        if (trans.StartedLocal) req.CommitTransaction();
                                     }
                                     catch (Exception ex)
                                     {
-                                        if (trans.StartedLocal) request.RollbackTransaction();
+                                        if (trans.StartedLocal) req.RollbackTransaction();
                                         errorCount = errorCount + 1;
                                         isExceptionOccured = true;
                                         string exmessage = ex.InnerException == null ? ex.Message : ex.InnerException.Message;
