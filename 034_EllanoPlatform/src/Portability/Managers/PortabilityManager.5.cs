@@ -36,13 +36,13 @@ namespace Ellano.Platform.Portability.Managers
         public ActionResponse<ImportMaster> ReadImportData_old(ActionRequest request, PortabilityProvider PortabilityInfo, Core.Helpers.FileHelper.Object.FileInfo FilePath, DataTable dt)
         {
             ImportMaster Data = new ImportMaster();
-            string ActualPath = FilePath.FullName;
+            string ActualPath = FilePath?.FullName;
             SelectRequest filter = SelectRequest.FromRequest(request);
             IFileHelper fileHelper = DependencyConfig.Resolve<IFileHelper>();
             Requests.Import Import = new Requests.Import
             {
                 PortabilityProviderId = PortabilityInfo.PortabilityProviderId,
-                ImportFilePath = FilePath.DirectoryName,
+                ImportFilePath = FilePath?.DirectoryName,
                 ActualPath = ActualPath,
                 ImportStatusId = 2
             };
@@ -76,17 +76,17 @@ namespace Ellano.Platform.Portability.Managers
                     if (FilePath.Exists)
                     {
                         var fileinfo = fileHelper.GetFileInfo(FilePath.FileType);
-                        // The extension match is case-sensitive, so ".CSV" or ".XML" leaves dt
+                        // The ".csv" and ".xml" matches ignore case; any other extension leaves dt
                         // null and the run ends as "No data found".
                         if (Path.GetExtension(ActualPath) == ".xls" || Path.GetExtension(ActualPath) == ".xlsx")
                         {
                             return ActionResponse<ImportMaster>.CreateErrorResponse(ResponseCode.ExpectationFailed, ".xls format is not supported,Please import CSV file");
                         }
-                        if (Path.GetExtension(ActualPath) == ".csv")
+                        if (string.Equals(Path.GetExtension(ActualPath), ".csv", StringComparison.OrdinalIgnoreCase))
                         {
                             dt = ExcelHelper.ConvertCSVtoDataTable(ActualPath);
                         }
-                        else if (Path.GetExtension(ActualPath) == ".xml")
+                        else if (string.Equals(Path.GetExtension(ActualPath), ".xml", StringComparison.OrdinalIgnoreCase))
                         {
                             dt = ExcelHelper.XmlToDataTable(ActualPath);
                         }
