@@ -95,6 +95,7 @@ namespace Ellano.Platform.Portability.Managers
         {
             var srequest = SelectRequest.FromRequest(request);
             List<string> Successinfo = new List<string>();
+            bool HasError = false;
             IDictionary<string, object> pathinfo = obj;
 
             string filename = ConfigurationRegistry.Configuration["ExportFilePath:MasterDataFilePath"];
@@ -124,10 +125,13 @@ namespace Ellano.Platform.Portability.Managers
                             
                             var response = Import_old(request, Exportinfo.Result.PortabilityProviderId, (off.FileInfo)null, (DataTable)null, (string)null, (off.FileInfo)null, false);
                             Successinfo.Add(x.PortabilityName + " - " + response.Message);
+                            if (response.Status == ResponseStatus.Failed)
+                                HasError = true;
                         }
                         else
                         {
                             Successinfo.Add(x.PortabilityName + " - " + "Portability not found");
+                            HasError = true;
                         }
                     }
                     catch (Exception ee)
@@ -136,6 +140,7 @@ namespace Ellano.Platform.Portability.Managers
                             request.RollbackTransaction();
 
                         Successinfo.Add(x.PortabilityName + " - " + ee.Message);
+                        HasError = true;
                         continue;
                     }
                     if (trans.StartedLocal)
@@ -146,7 +151,7 @@ namespace Ellano.Platform.Portability.Managers
             
 
             ActionResponse response1;
-            if (Successinfo.Count == 0)
+            if (!HasError)
                 response1 = ActionResponse.CreateSuccessResponse("Success");
             else
                 response1 = ActionResponse.CreateErrorResponse("417", Successinfo);
