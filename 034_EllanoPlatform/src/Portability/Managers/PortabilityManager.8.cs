@@ -347,10 +347,11 @@ namespace Ellano.Platform.Portability.Managers
                                             {
                                                 // Extract the matching file to the target directory
                                                 var matchingFile = archive.Entries.ToList().Where(a => a.Name.ToString() == dt.Rows[index][column.ColumnName].ToString()).FirstOrDefault();
-                                                // ExtractToFile without overwrite throws if the file
-                                                // already exists. The catch block then fails the
-                                                // row.
-                                                matchingFile.ExtractToFile(targetDirectoryPath);
+                                                // The entry's folder is created when missing, and a
+                                                // file already extracted for an earlier row is
+                                                // overwritten.
+                                                Directory.CreateDirectory(Path.GetDirectoryName(targetDirectoryPath));
+                                                matchingFile.ExtractToFile(targetDirectoryPath, true);
                                             }
 
                                             Ellano.Core.Helpers.FileHelper.Object.File fileData = fileHelper.GetBase64(path);
