@@ -236,8 +236,8 @@ namespace Ellano.Platform.Portability.Managers
 
                                         int rowId = formImport.RowId;
                                         // A row may span several forms, saved in order. If a
-                                        // form's unique id is not found in this tenant, formid
-                                        // stays at the previous form's id, or 0 for the first.
+                                        // form's unique id is not found in this tenant, the row
+                                        // fails and is logged as an error.
                                         for (int j = 0; j < formImport.FormsData.Count; j++)
                                         {
                                             IsExist = false;                                      
@@ -255,6 +255,10 @@ namespace Ellano.Platform.Portability.Managers
                                                 {
                                                     formid = formInfo.Result.FormId;
                                                     formIds.Add(formUniqueId, formid);
+                                                }
+                                                else
+                                                {
+                                                    throw new InvalidOperationException("Form " + formUniqueId + " not found");
                                                 }
                                             }
                                           
