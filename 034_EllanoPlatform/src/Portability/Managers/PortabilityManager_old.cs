@@ -287,7 +287,7 @@ namespace Ellano.Platform.Portability.Managers
 
                 // DocumentsFile is read for every form. The ZIP is opened only when a form has a
                 // FileDragNDrop property.
-                string Filepath = obj.DocumentsFile.FullName;
+                string Filepath = obj.DocumentsFile?.FullName;
 
                 foreach (var formProps in dragdropFormProps)
                 {
@@ -301,6 +301,8 @@ namespace Ellano.Platform.Portability.Managers
                             var columns = obj.ImportColumns[connectedForm.FormId];
 
                             var column = columns.Where(x => x.FormPropertyId == formProps.FormPropertyId).FirstOrDefault();
+                            if (column == null)
+                                continue;
                             List<string> columnValues = dt.AsEnumerable().Select(r => r.Field<string>(column.ColumnName)).ToList();
                             for (int i = 0; i < columnValues.Count; i++)
                             {
