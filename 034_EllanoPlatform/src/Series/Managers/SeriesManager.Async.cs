@@ -852,9 +852,15 @@ namespace Ellano.Platform.Series.Managers
                     IsRandom = seriesInfo.IsRandom;
                     SeriesType = seriesInfo.SeriesType;
                 }
-                // The formats come back sorted by seriesformatid ascending (750), so the format
-                // created first among the matches is the one used.
+                // The formats come back sorted by seriesformatid ascending (750). As in the preview,
+                // one with a defined ToDate wins over open-ended ones, else the first match is used.
                 var seriesFormatInfo = seriesFormatInfos[0];
+                if (seriesFormatInfos.Count > 1)
+                {
+                    var toDateExistsFormat = seriesFormatInfos.FirstOrDefault(x => !x.IsToDateUndefined);
+                    if (toDateExistsFormat != null)
+                        seriesFormatInfo = toDateExistsFormat;
+                }
                 var format = seriesFormatInfo.seriesformat;
                 
                 
@@ -1287,6 +1293,8 @@ namespace Ellano.Platform.Series.Managers
                         Exp.Ge(Platform.Series.Infos.SeriesFormat.Property.ToDate.ToString(), TransactionDate)),
                     Exp.Eq(Platform.Series.Infos.SeriesFormat.Property.IsToDateUndefined.ToString(), true));
         }
+        if (seriesFormatFilter != null)
+            exp &= seriesFormatFilter;
         // Matching formats are sorted by FromDate ascending, and only the earliest one is
         // returned. An empty result gives a null Result rather than an error.
         request.SortBy(new SortList { new Sort(Platform.Series.Infos.SeriesFormat.Property.FromDate.ToString(), SortOrder.Asc) });
