@@ -97,10 +97,13 @@ namespace Ellano.Platform.Series.Providers
         /// </summary>
         private static void Abort(string transactionid)
         {
-            SeriesQueueItem seriesQueueItem = seriesPool
-                .Where(x => x.TransactionId == transactionid)
-                .FirstOrDefault();
-            RemoveFromQueue(seriesQueueItem);
+            lock (LockObject)
+            {
+                SeriesQueueItem seriesQueueItem = seriesPool
+                    .Where(x => x.TransactionId == transactionid)
+                    .FirstOrDefault();
+                RemoveFromQueue(seriesQueueItem);
+            }
         }
 
         public static void RemoveFromQueue(SeriesQueueItem seriesQueueItem)
