@@ -39,6 +39,8 @@ namespace Ellano.Platform.Series.Providers
         private static void Add(string transactionid, string identity, SeriesItem series, long tenantid, string clusterCode)
         {
 
+            lock (sereiesPool)
+            {
             if (!isInQueue(transactionid))
             {
                 sereiesPool.Add(
@@ -55,6 +57,7 @@ namespace Ellano.Platform.Series.Providers
             // The item is guaranteed to exist here because it was added above when missing.
             var data = sereiesPool.FirstOrDefault(x => x.TransactionId == transactionid);
             data.Series.Add(series);
+            }
 
         }
         private static async Task<string> Proceed(string transactionid)
@@ -76,7 +79,10 @@ namespace Ellano.Platform.Series.Providers
         }
         public static void RemoveFromQueue(SeriesQueueItem seriesQueueItem)
         {
+            lock (sereiesPool)
+            {
             sereiesPool.Remove(seriesQueueItem);
+            }
         }
 
         public static void InvokeSeriesProcessingQueue()
@@ -182,7 +188,7 @@ namespace Ellano.Platform.Series.Providers
         public async Task<string> Commit(string TransactionId)
         {
             string updateQueries = string.Empty;
-            var seriesQueueItem = SeriesQueue.sereiesPool.Where(w => w.TransactionId == TransactionId).FirstOrDefault();
+            var seriesQueueItem = SeriesQueue_old.sereiesPool.Where(w => w.TransactionId == TransactionId).FirstOrDefault();
             if (seriesQueueItem != null)
             {
                 updateQueries = await Commit(seriesQueueItem);
@@ -387,13 +393,19 @@ namespace Ellano.Platform.Series.Providers
             {
                 if (!IsTenantExecuting(tenantid))
                 {
+                    try
+                    {
                     var pendingItems = await GetPendingQueItemsAsync(tenantid);
                     if (pendingItems != null && pendingItems.Count > 0)
                     {
                         await ProcessAsync(pendingItems);
                         await InvokeTenantWiseProcessAsync(tenantid);
                     }
-                    OnExecutionStopped(tenantid);
+                    }
+                    finally
+                    {
+                        OnExecutionStopped(tenantid);
+                    }
                 }
 
             }
