@@ -65,16 +65,16 @@ namespace Ellano.Platform.Series.Requests
             }
 
             // Only new series with automatic, non-random numbering must contain the {{SN}} token.
-            // If CreateSeriesFormat or its format is null this throws. A null LastNumber makes the
-            // comparison false, which skips the check.
-            bool missingNumberToken = SeriesId == 0 && !ManualNumbering && !IsRandom && (CreateSeriesFormat.LastNumber >= 0) && !(CreateSeriesFormat.SeriesFormat.Contains("{{SN}}"));
+            // A null CreateSeriesFormat skips the check, and a null format counts as empty. A null
+            // LastNumber makes the comparison false, which skips the check.
+            bool missingNumberToken = SeriesId == 0 && !ManualNumbering && !IsRandom && (CreateSeriesFormat?.LastNumber >= 0) && !((CreateSeriesFormat.SeriesFormat ?? string.Empty).Contains("{{SN}}"));
             if (missingNumberToken)
             {
                 errors.Add("SeriesFormat Must Contains {{SN}} - Token");
             }
 
             // Runs after the token check, so an empty format can report both errors.
-            bool missingSeriesFormat = SeriesId == 0 && !ManualNumbering && !IsRandom && string.IsNullOrEmpty(CreateSeriesFormat.SeriesFormat);
+            bool missingSeriesFormat = SeriesId == 0 && !ManualNumbering && !IsRandom && string.IsNullOrEmpty(CreateSeriesFormat?.SeriesFormat);
             if (missingSeriesFormat)
             {
                 errors.Add("Please enter Series Format");
