@@ -118,7 +118,7 @@ namespace Ellano.Platform.Tenants.Managers
             var tenantparams = new List<Parameter>();
             tenantparams.Add(new Parameter("@tenantid", tenantId));
             var tenantresult = GetDataTable(srequest, tenantquery, tenantparams);
-            // Both lookups read Rows[0], so a missing tenant or provider row throws here.
+            // The tenant lookup reads Rows[0], so a missing tenant row throws here.
             var fileproviderid = tenantresult.Rows[0]["fileproviderid"];
 
             Select query = new Select().AllColumns().From(new string[] { "ellanofiles_fileproviders" }).Where("fileproviderid", fileproviderid);
@@ -129,7 +129,8 @@ namespace Ellano.Platform.Tenants.Managers
             // row.
             tenantresult.Columns.Add("fileprovidername", typeof(string));
 
-            tenantresult.Rows[0]["fileprovidername"] = result.Rows[0]["providername"];
+            if (result.Rows.Count > 0)
+                tenantresult.Rows[0]["fileprovidername"] = result.Rows[0]["providername"];
             var jsonResult = Ellano.Core.Helpers.JsonHelper.ToJson(tenantresult);
             var data = JsonSerializer.Serialize(jsonResult);
             var resp = new SelectResponse();
