@@ -498,9 +498,8 @@ namespace Ellano.Platform.Themes.Infos
 
         public override Select GetQuery()
         {
-            // The columns name navigationgroups, companies and roles, but this select neither
-            // joins those tables nor lists them in FROM, so the query relies on them being in
-            // scope.
+            // The columns name navigationgroups, companies and roles, which are joined to the
+            // navigation rows below.
             var cols = new String[] { "ellano_navigationgroups.navigationgroupid",
                          "ellano_navigationgroups.navigationgroupname",
                          "ellano_navigationgroups.ischild" , 
@@ -521,7 +520,10 @@ namespace Ellano.Platform.Themes.Infos
             // company ids share one list, the same number in both tables matches either kind.
             var qry = new Select("ellano_navigation")
                         .Columns(cols)
-                        .Where(Exp.In("refid", subqry))
+                        .InnerJoin("ellano_navigationgroups", Exp.EqColumns("ellano_navigation.navigationid", "ellano_navigationgroups.navigationid"))
+                        .LeftOuterJoin("galmeliocrm_companies", Exp.EqColumns("galmeliocrm_companies.companyid", "ellano_navigation.refid"))
+                        .LeftOuterJoin("ellanopermissions_roles", Exp.EqColumns("ellanopermissions_roles.roleid", "ellano_navigation.refid"))
+                        .Where(Exp.In("ellano_navigation.refid", subqry))
                       
 
                         ;
