@@ -212,12 +212,14 @@ namespace Ellano.Platform.Themes.Requests
             // The uniqueness check runs only for a new widget, meaning WidgetId is 0. Updates to
             // an existing widget skip the lookup, so they can keep their own unique name without
             // matching themselves.
-            if (this.WidgetId == 0)
+            if (this.WidgetId == 0 && this.UniqueId == null)
+                Error += "Widget Unique Name Is Required";
+            else if (this.WidgetId == 0)
             {
                 // The name is matched only after every space becomes an underscore, so "Sales
                 // Chart" is looked up as "Sales_Chart". A stored widget named "Sales_Chart"
-                // therefore blocks it. If UniqueId is null, Replace throws NullReferenceException
-                // before any lookup runs.
+                // therefore blocks it. A null UniqueId is reported as an error above, before
+                // any lookup runs.
                 Exp exp = Exp.Eq(Ellano.Platform.Themes.Infos.Widget.Property.UniqueId.ToString(), this.UniqueId.Replace(" ","_"));
                 srequest.Filter(exp);
                 var info = await manager.GetWidgetsAsync(srequest);
