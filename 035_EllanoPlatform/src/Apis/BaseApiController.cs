@@ -124,7 +124,7 @@ namespace Ellano.Platform.Apis
             string externalip = "";
             try
             {
-                IPAddress[] RemoteIpAddress = Array.FindAll(Dns.GetHostEntry(string.Empty).AddressList, a => a.AddressFamily == AddressFamily.InterNetwork);
+                IPAddress[] RemoteIpAddress = HttpContext?.Connection?.RemoteIpAddress != null ? new[] { HttpContext.Connection.RemoteIpAddress } : null;
                 if (RemoteIpAddress!=null)
                 {
                     externalip = RemoteIpAddress.First().ToString();
