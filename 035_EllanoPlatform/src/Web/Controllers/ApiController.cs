@@ -814,8 +814,11 @@ namespace Ellano.Platform.Web.Controllers {
             path= "tenants/logo-light-old.png";
 
             FileStream fs = new FileStream(path, FileMode.Open);
+            var ms = new MemoryStream();
+            fs.CopyTo(ms);
+            ms.Position = 0;
 
-            var response = new HttpResponseMessage { Content = new StreamContent(fs) };
+            var response = new HttpResponseMessage { Content = new StreamContent(ms) };
             fs.Close();
 
             var mimeType = _extensions[Path.GetExtension(path)];
