@@ -802,7 +802,10 @@ namespace Ellano.Platform.Web.Controllers
             path = @"tenants/logo-light-old.png";
             var stream = new FileStream(path, FileMode.Open);
             var result = new HttpResponseMessage();
-            result.Content = new StreamContent(stream);
+            var memory = new MemoryStream();
+            stream.CopyTo(memory);
+            memory.Position = 0;
+            result.Content = new StreamContent(memory);
             stream.Close();
             var mimetype = _extensions[Path.GetExtension(path)];
             result.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(mimetype);
@@ -882,7 +885,7 @@ namespace Ellano.Platform.Web.Controllers
             var exceptions = new ConcurrentQueue<Exception>();
 
             var tasks = Enumerable.Range(0, numberOfRequests);
-            Parallel.ForEach(tasks, async (task) =>
+            await Task.WhenAll(tasks.Select(async (task) =>
             {
                 try
                 {
@@ -901,7 +904,7 @@ namespace Ellano.Platform.Web.Controllers
                     exceptions.Enqueue(ex);
                     Console.WriteLine($"Exception: {ex.Message}");
                 }
-            });
+            }));
 
             if (exceptions.Any())
             {
