@@ -8,7 +8,7 @@ namespace Ellano.Platform.Analytics.Entities
     /// <summary>
     /// Represents Report entity
     /// </summary>
-    [Table("EllanoReports_Reports")]
+    [Table("ellanoanalytics_reports")]
     [Audit(false)]
     [Serializable]
     internal class ReportEntity : BaseEntity, IEntity<long>
