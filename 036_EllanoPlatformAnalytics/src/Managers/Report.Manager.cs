@@ -233,11 +233,13 @@ namespace Ellano.Platform.Analytics.Managers
         {
             SelectRequest srequest = SelectRequest.FromRequest(request);
             // When importing a single report's viewers by unique id, that report's id and name
-            // replace the arguments. GetReportAsync must find it, since Result is read without a
-            // null check.
+            // replace the arguments. If GetReportAsync does not find it, an error response is
+            // returned.
             if (!viewers.IsImportAllViewers && !string.IsNullOrEmpty(viewers.ReportUniqueId))
             {
                 var rptres = await GetReportAsync(srequest, viewers.ReportUniqueId);
+                if (rptres.Result == null)
+                    return ActionResponse<List<ViewerType>>.CreateErrorResponse("1", "Report Not Found");
 
                 ReportId = rptres.Result.ReportId;
                 ReportName = rptres.Result.ReportName;
