@@ -24,7 +24,11 @@ internal partial class ReportManager : BaseManager, IReportManager
     /// returns for a missing data list do not set Status, so callers should check Result rather
     /// than Status alone.
     /// </summary>
-    public async Task<SelectResponse<Providers.Report>> ExportReportAsync(SelectRequest request, long ReportId, string AppUniqueId)
+    public Task<SelectResponse<Providers.Report>> ExportReportAsync(SelectRequest request, long ReportId, string AppUniqueId)
+        => ExportReportAsync(request, ReportId, AppUniqueId, new List<string>());
+
+    // ParentUniqueIds holds the reports whose export led to this one.
+    private async Task<SelectResponse<Providers.Report>> ExportReportAsync(SelectRequest request, long ReportId, string AppUniqueId, List<string> ParentUniqueIds)
         {
             Providers.Report reportdata = new();
             reportdata.SubReports = new List<Providers.SubReport>();
@@ -158,9 +162,9 @@ internal partial class ReportManager : BaseManager, IReportManager
                     for (int i = 0; i < ConRpts.Length; i++)
                     {
                         var UniqueId = ConRpts[i];
-                        // Skips a self-reference in the pipe-separated list, so a report that
-                        // names itself does not recurse into itself.
-                        if (UniqueId == rpt.UniqueId) {; }
+                        // Skips a self-reference in the pipe-separated list, and any report whose
+                        // export led here, so linked reports do not recurse endlessly.
+                        if (UniqueId == rpt.UniqueId || ParentUniqueIds.Contains(UniqueId)) {; }
                         else {
                             
                             // A UniqueId that resolves to no report (null Result) is skipped. A
@@ -174,7 +178,7 @@ internal partial class ReportManager : BaseManager, IReportManager
                                     // id so the linked report takes its own installed app's
                                     // UniqueId. A linked report that fails to export is skipped
                                     // silently instead of failing the whole export.
-                                    var res = await ExportReportAsync(request, reportInfo.Result.ReportId, "");
+                                    var res = await ExportReportAsync(request, reportInfo.Result.ReportId, "", new List<string>(ParentUniqueIds) { rpt.UniqueId });
                                     if (res.Result != null)
                                     {
                                         // Replaces by UniqueId, so a report that appears more than
