@@ -243,6 +243,7 @@ internal partial class ReportManager : BaseManager, IReportManager
         {
             var sortDirection = SortOrder.Unspecified;
             if (sortCols[i]["Order"] == SortOrder.Ascending.ToString()) sortDirection = SortOrder.Ascending;
+            else if (sortCols[i]["Order"] == SortOrder.Descending.ToString()) sortDirection = SortOrder.Descending;
 
             var sortColumn = new Sort(sortCols[i]["Name"], sortDirection);
             sorts.Add(sortColumn);
@@ -331,11 +332,11 @@ internal partial class ReportManager : BaseManager, IReportManager
 
                 if (lastOccurenceGroup > lastOccurence && !info.IsGroupBy)
                 {
-                    options.Query = ReplaceLastOccurrence(query0, arrcloseString, "{{" + compareString + "}} " + arrcloseString);
+                    options.Query = options.Query.Insert(lastOccurenceGroup, "{{" + compareString + "}} ");
                 }
                 else
                 {
-                    options.Query = query0 + " {{where}}";
+                    options.Query = options.Query + " {{where}}";
                 }
             }
         }
