@@ -105,19 +105,21 @@ namespace Ellano.Platform.Analytics.Managers
                                     }
                                 }
                             }
-                            // Image columns are looked up by AliasName, yet the renaming loop
-                            // above has already replaced matching names with DisplayText. An image
-                            // column with display text therefore fails the lookup inside the row
-                            // loop.
+                            // Image columns are looked up by the name they carry after renaming,
+                            // which is DisplayText when set and AliasName otherwise. Columns no
+                            // longer in the table are skipped.
                             var imageColumns = reportColumns.Result.FindAll(c => c.IsImageUrl == true);
                             var fileProviderUrl = ConfigurationRegistry.Configuration["FileProviderConfiguration:FTPServer"];
                             for (int j = 0; j < imageColumns.Count; j++)
                             {
+                                string imageColumnName = string.IsNullOrEmpty(imageColumns[j].DisplayText) ? imageColumns[j].AliasName : imageColumns[j].DisplayText;
+                                if (string.IsNullOrEmpty(imageColumnName) || !rptData.Columns.Contains(imageColumnName))
+                                    continue;
                                 for (int i = 0; i < rptData.Rows.Count; i++)
                                 {
-                                    if (rptData.Rows[i] != null && rptData.Rows[i][imageColumns[j].AliasName] != null)
+                                    if (rptData.Rows[i] != null && rptData.Rows[i][imageColumnName] != null)
                                     {
-                                        rptData.Rows[i][imageColumns[j].AliasName] = fileProviderUrl + rptData.Rows[i][imageColumns[j].AliasName]?.ToString();
+                                        rptData.Rows[i][imageColumnName] = fileProviderUrl + rptData.Rows[i][imageColumnName]?.ToString();
                                     }
                                 }
                             }
@@ -150,7 +152,7 @@ namespace Ellano.Platform.Analytics.Managers
 
                     }
                     string destPath = "";
-                    if (!AutoDownload)
+                    if (outputmessage.Count == 0)
                     {
                         // A ViewerId of 0 means no template, and a plain CSV is written.
                         if (obj.ViewerId != 0)
@@ -225,7 +227,7 @@ namespace Ellano.Platform.Analytics.Managers
                         }
                     }
                     FileUrl = destPath;
-                    // Success is decided only by the file existing. When AutoDownload is true no
+                    // Success is decided only by the file existing. When an error was recorded no
                     // file is written, destPath stays empty, and the check decides the outcome.
                     if (await _fileHelper.IsFileExistsAsync(FileUrl))
                     {
