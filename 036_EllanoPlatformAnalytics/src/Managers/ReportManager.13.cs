@@ -54,7 +54,7 @@ namespace Ellano.Platform.Analytics.Managers
 				var ReportColumnDataType = (int)await GetReportColumnDataTypeAsync(srequest, obj.ReportId, applied_column);
 				// Data types 3 and 4 compare the board value as a long; any other type compares it
 				// as a string.
-				if (ReportColumnDataType == 3 || ReportColumnDataType == 4 && obj.BoardName != null)
+				if ((ReportColumnDataType == 3 || ReportColumnDataType == 4) && obj.BoardName != null)
 					f &= Exp.Eq(applied_column, Convert.ToInt64(obj.BoardName));
 				else if (obj.BoardName != null)
 					f &= Exp.Eq(applied_column, Convert.ToString(obj.BoardName));
