@@ -112,7 +112,7 @@ namespace Ellano.Platform.Analytics.Managers
                                 OptionsParams.Add(new Parameter("@todate", ToDate));
                                 continue;
                             }
-                            else if (obj.Filter != null && obj.Filter.Count > 0)
+                            else if (_filters.Count > 0)
                             {
                                 if (_filters.Count > 0)
                                 {
@@ -123,13 +123,13 @@ namespace Ellano.Platform.Analytics.Managers
                                     }
                                     else
                                     {
-                                        _datalistManager.GetIdentityParameters(srequest, ref sql, ref OptionsParams, date[i].Trim('@'));
+                                        _datalistManager.GetIdentityParameters(srequest, ref sql, ref OptionsParams, ftdate.Trim('@'));
                                     }
                                 }
                             }
                             else if (ftdate != "@fromdate" && ftdate != "@todate")
                             {
-                                _datalistManager.GetIdentityParameters(srequest, ref sql, ref OptionsParams, date[i].Trim('@'));
+                                _datalistManager.GetIdentityParameters(srequest, ref sql, ref OptionsParams, ftdate.Trim('@'));
                             }
                         }
                     }
@@ -221,7 +221,8 @@ namespace Ellano.Platform.Analytics.Managers
             pobj.DateTypeId = Columns[0].PivotDateType;
             pobj.AggregationColumnName = AggregationColName;
             pobj.AggregationType = AggregationType;
-            pobj.AggregationTypeId = aggregationList[0].AggrFuncId;
+            if (aggregationList.Count != 0)
+                pobj.AggregationTypeId = aggregationList[0].AggrFuncId;
         }
 
         /// <summary>
@@ -311,6 +312,13 @@ namespace Ellano.Platform.Analytics.Managers
 
             DataListInfo = await _datalistManager.GetDataListAsync(srequest, DataListId);
             var helper = DateTimeHelper.GetFromDateAndTodateByIdentity(srequest.Identity);
+            var FromDate = helper.FromDate;
+            var ToDate = helper.ToDate;
+            if (DateTime.TryParse(fromdate, out var fd) && DateTime.TryParse(todate, out var td))
+            {
+                FromDate = new DateTime(fd.Year, fd.Month, fd.Day);
+                ToDate = new DateTime(td.Year, td.Month, td.Day, 23, 59, 59, 999);
+            }
             if (DataListInfo.Result != null)
             {
                 var QueryString = DataListInfo.Result.QueryString;
@@ -325,8 +333,8 @@ namespace Ellano.Platform.Analytics.Managers
                     string[] date = _Parameters.Split("|");
                     for (int i = 0; i < date.Length; i++)
                     {
-                        if (date[i].ToLower().Trim() == "@fromdate") QueryString = QueryString.Replace(date[i].Trim(), string.Format("'{0}'", helper.FromDate)); 
-                        else if (date[i].ToLower().Trim() == "@todate") QueryString = QueryString.Replace(date[i].Trim(), string.Format("'{0}'", helper.ToDate));
+                        if (date[i].ToLower().Trim() == "@fromdate") QueryString = QueryString.Replace(date[i].Trim(), string.Format("'{0}'", FromDate)); 
+                        else if (date[i].ToLower().Trim() == "@todate") QueryString = QueryString.Replace(date[i].Trim(), string.Format("'{0}'", ToDate));
                         else QueryString = QueryString.Replace(date[i].Trim(), "null");
                     }
                 }
