@@ -175,8 +175,7 @@ namespace Ellano.Platform.Analytics.Managers
 						    {
                                 if (!string.IsNullOrEmpty(Exp))
                                     Exp += ",";
-                                else
-                                    Exp = "@" + ruleValue;
+                                Exp += "@" + ruleValue;
                             }
 						    else
 						    {
@@ -193,8 +192,7 @@ namespace Ellano.Platform.Analytics.Managers
 						    {
                                 if (!string.IsNullOrEmpty(Exp))
                                     Exp += ",";
-                                else
-                                    Exp = "@" + ruleValue;
+                                Exp += "@" + ruleValue;
 
                             }
 						    else
@@ -215,7 +213,7 @@ namespace Ellano.Platform.Analytics.Managers
                         }
                         else if (dynamicFilter.ParameterValues.Count > 0)
                         {
-                            Exp = Exp + " " + rule.Field;
+                            Exp = Exp + " " + rule.Field + " " + Operator + " " + "@" + ruleValue;
                             string ParamNames = "";
                             for (int p = 0; p < dynamicFilter.ParameterValues.Count; p++)
                             {
@@ -234,7 +232,7 @@ namespace Ellano.Platform.Analytics.Managers
                         }
                         else
                         {
-                            Exp = Exp + " " + rule.Field;
+                            Exp = Exp + " " + rule.Field + " " + Operator + " " + "@" + ruleValue;
                             SelectResponse<FilterExpression> parmsRes = await GetParametersAsync(srequest, dynamicFilter, ReportId, true, 0, parameters);
                             if (parmsRes.Status == ResponseStatus.Error)
                             {
