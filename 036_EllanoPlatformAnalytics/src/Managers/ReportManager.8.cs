@@ -61,7 +61,10 @@ namespace Ellano.Platform.Analytics.Managers
 
                 if (templates?.Count > 0)
                 {
+                    var subTemplateList = template.SubTemplateList;
                     template = templates[0];
+                    if (subTemplateList != null)
+                        template.SubTemplateList = subTemplateList;
                     // PageSize and SubTemplates are copied only onto the top-level template, not
                     // onto sub-templates.
                     if (!IsSubTemplate)
