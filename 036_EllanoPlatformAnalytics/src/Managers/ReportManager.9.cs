@@ -72,11 +72,13 @@ namespace Ellano.Platform.Analytics.Managers
                         Requests.ReportGroup grup = reportGroups.Find(delegate (Requests.ReportGroup grup) { return grup.GroupName == response.GroupName; });
                         if (grup == null)
                         {
-                            // If the parent export does not succeed, the current group is not
-                            // added at all and the method still reports success with whatever is
-                            // in the list.
+                            // The current group is added only once its parent export succeeded.
                             reportGroups.Add(response);
                         }
+                    }
+                    else
+                    {
+                        return SelectResponse<List<Requests.ReportGroup>>.CreateErrorResponse(parentResponse.Code, parentResponse.Message);
                     }
                 }
                 else
