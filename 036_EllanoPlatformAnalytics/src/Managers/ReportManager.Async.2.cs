@@ -205,6 +205,7 @@ namespace Ellano.Platform.Analytics.Managers
 			// expression when the value is empty.
 			if( !string .IsNullOrEmpty(dynamicFilter.ParameterValue) || dynamicFilter.ExpOp == 13 || dynamicFilter.ExpOp == 14)
 			{
+				if(!string.IsNullOrEmpty(dynamicFilter.ParameterValue))
 				switch(dataTypeId)
 				{
 					case 1: //string
@@ -268,9 +269,17 @@ namespace Ellano.Platform.Analytics.Managers
 					{
 						long _val=0;
 						// A value that fails to parse becomes 0 instead of being rejected; types
-						// other than 1, 3 and 4 keep an empty string.
+						// other than 1, 3, 4, 5 and 7 keep an empty string.
 						long.TryParse(pv.ToString(),out _val);
 						Val = _val;
+					}
+					else if(dataTypeId == 5)
+					{
+						Val = Convert.ToDecimal(pv.ToString());
+					}
+					else if(dataTypeId == 7)
+					{
+						Val = DateTime.Parse(pv.ToString());
 					}
 					Values.Add(Val);
 				}
