@@ -93,15 +93,15 @@ namespace Ellano.Platform.Analytics.Managers
 			
 			
 					}
-					// This runs even when Templates is null, and the loop below then dereferences
-					// it, so this step expects the provider to supply a list.
+					// This runs even when Templates is null; the loop below then matches nothing,
+					// so every stored viewer is left for deletion.
 					var Templates = repProvider.Templates;
 					var templateResponse = await _viewerManager.GetViewerTypesAsync(srequest, ReportId);
 					var TemplateDelList = templateResponse.Result;
 					var Viewers = new List<Infos.ViewerType>();
 					if (templateResponse.Status == ResponseStatus.Success && templateResponse.Result != null && templateResponse.Result.Count > 0)
 					{
-						for (int i = 0; i < Templates.Count; i++)
+						for (int i = 0; Templates != null && i < Templates.Count; i++)
 						{
 							// A stored viewer is kept only if both its viewer id and viewer type
 							// match a template saved above; every match is removed from
@@ -117,7 +117,7 @@ namespace Ellano.Platform.Analytics.Managers
 					}
 					// If GetViewerTypesAsync failed, TemplateDelList is whatever Result holds and
 					// may be null; a non-empty list is still treated as viewers to delete.
-					if (TemplateDelList.Count > 0)
+					if (TemplateDelList != null && TemplateDelList.Count > 0)
 					{
 						for (int i = 0; i < TemplateDelList.Count; i++)
 						{
