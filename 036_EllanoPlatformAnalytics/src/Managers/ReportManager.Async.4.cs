@@ -263,8 +263,9 @@ namespace Ellano.Platform.Analytics.Managers
                     else
                     {
                         // The rollback happens only when this method opened the transaction.
-                        // Execution then falls through to the success response below.
+                        // An error response is then returned to the caller.
                         if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                        return ActionResponse.CreateErrorResponse("1", "Error in update.");
                     }
                 }
 
@@ -292,6 +293,7 @@ namespace Ellano.Platform.Analytics.Managers
                 if (proc_result.Status == ResponseStatus.Error)
                 {
                     if (requestTrans.StartedLocal) await arequest.RollbackTransactionAsync();
+                    return ActionResponse.CreateErrorResponse("1", "Error in update.");
                 }
                 for (int i = 0; i < ReportIds.Length; i++)
                 {
@@ -355,6 +357,8 @@ namespace Ellano.Platform.Analytics.Managers
                                 rptObj.ReportColumns = rptColList;
                                 rptObj.IsSaveReport = true;
                                 var sql = await GetPreviewQueryAsync(srequest, rptObj);
+                                if (sql.Status == ResponseStatus.Error)
+                                    continue;
                                 string query = sql.Result;
                                 if (!string.IsNullOrEmpty(reportInfo.Result.CustomFilters)) query = _datalistManager.ReplaceCustomFiltersAsync(reportInfo.Result.DataListTypeId, reportInfo.Result.CustomFilters, query);
                                 // The value saved is the generated query; the custom-filter result
