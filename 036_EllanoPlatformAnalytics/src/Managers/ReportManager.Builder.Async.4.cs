@@ -284,7 +284,18 @@ internal partial class ReportManager
                     }
                     #endregion
                 }
+                else
+                {
+                    if (trasacation.StartedLocal)
+                        await request.RollbackTransactionAsync();
+
+                    return ActionResponse.CreateErrorResponse(saveReportResponse?.Code ?? default, saveReportResponse?.Message ?? "Report could not be saved");
+                }
             }
+        }
+        else
+        {
+            return ActionResponse.CreateErrorResponse(reportInfoResponse?.Code ?? default, reportInfoResponse?.Message ?? "Report not found");
         }
 
         return ActionResponse.CreateSuccessResponse("Duplicate report sucessfully created");
