@@ -414,13 +414,13 @@ namespace Ellano.Platform.Analytics.Managers
         }
         /// <summary>
         /// Keeps stored role settings whose ReportRoleSettingId appears in the request and deletes
-        /// the rest. New settings with id 0 match nothing.
+        /// the rest. New settings with id 0 match nothing; a null list (a refresh) keeps them all.
         /// </summary>
         private async Task<ActionResponse> DeleteRoleSettingsAsync(ActionRequest request, long ReportId, List<Requests.ReportRoleSetting> reportRoleSettings)
         {
             SelectRequest srequest = SelectRequest.FromRequest(request);
             var getreportrolesettings = await this.GetReportRoleSettingsByReportIdAsync(srequest, ReportId);
-            if (getreportrolesettings.Result != null && getreportrolesettings.Result.Count > 0)
+            if (getreportrolesettings.Result != null && getreportrolesettings.Result.Count > 0 && reportRoleSettings != null)
             {
                 // This is the same list as the fetched result, not a copy, so removals change it.
                 List<Infos.ReportRoleSetting> delRolesettingslist = getreportrolesettings.Result;
