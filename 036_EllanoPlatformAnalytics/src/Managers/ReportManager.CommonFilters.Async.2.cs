@@ -169,7 +169,7 @@ namespace Ellano.Platform.Analytics.Managers
                 SelectOptions options = new SelectOptions
                 {
                     DefaultSort = commonFilter.TextColumn,
-                    Parameters = null,
+                    Parameters = dl,
                     Query = Sql,
                     __TableName = "",
                 };
@@ -224,6 +224,8 @@ namespace Ellano.Platform.Analytics.Managers
                 else
                     options.Query = GetRoleSetting(options.Query, "", "");
                 data = await GetJsonAsync(srequest, new Dictionary<long, string>(), options);
+                if (data.Status == ResponseStatus.Error)
+                    return SelectResponse<object>.CreateErrorResponse(data.Code, data.Message);
             }
             return new SelectResponse<object>
             {
@@ -291,7 +293,13 @@ namespace Ellano.Platform.Analytics.Managers
                 if (cmnFilter != null)
                 {
                     cmnFilter.PortletGroupId = PortletGroupId;
-                    await _repository.SaveAsync(request, cmnFilter);
+                    var saveResult = await _repository.SaveAsync(request, cmnFilter);
+                    if (saveResult.Status != ResponseStatus.Success)
+                    {
+                        if (requestTrans.StartedLocal)
+                            await request.RollbackTransactionAsync();
+                        return ActionResponse.CreateErrorResponse("417", "CommonFilter update failed");
+                    }
                     if (requestTrans.StartedLocal)
                         await request.CommitTransactionAsync();
                     return ActionResponse.CreateSuccessResponse("CommonFilter updated successfully");
