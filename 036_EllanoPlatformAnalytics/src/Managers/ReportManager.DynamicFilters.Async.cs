@@ -340,8 +340,6 @@ namespace Ellano.Platform.Analytics.Managers
                     var _result = await _repository.SaveAsync<DynamicFilterEntity>(request, Entity);
                     if (_result.Status == ResponseStatus.Success)
                     {
-                        if (requestdynamicfilter.StartedLocal)
-                            await request.CommitTransactionAsync();
                     }                      
                     else
                     {
@@ -350,6 +348,8 @@ namespace Ellano.Platform.Analytics.Managers
                         return ActionResponse<List<Infos.DynamicFilter>>.CreateErrorResponse("417", "Failed");
                     }
                 }
+                if (requestdynamicfilter.StartedLocal)
+                    await request.CommitTransactionAsync();
             }
             return ActionResponse<List<Infos.DynamicFilter>>.CreateSuccessResponse("Success");
         }
