@@ -614,14 +614,17 @@ namespace Ellano.Platform.Analytics.Managers
                     return ActionResponse<TA.Report>.CreateErrorResponse("1", "Please try again");
             }
 
-            // Each report is imported in turn and only the last result is returned. Earlier
-            // failures are not reported, and an empty list returns the blank response made at the
-            // start.
+            // Each report is imported in turn. The first failure is returned if any import
+            // failed, otherwise the last result, and an empty list returns the blank response
+            // made at the start.
+            ActionResponse<TA.Report> firstFailure = null;
             foreach (var item in objList)
             {
                 result = await ImportReportAsync(request, item, false, IsOverride);
+                if (firstFailure == null && result.Status == ResponseStatus.Error)
+                    firstFailure = result;
             }
-            return result;
+            return firstFailure ?? result;
         }
 
         /// <summary>
