@@ -65,13 +65,15 @@ namespace Ellano.Platform.Analytics.Managers
                             return ActionResponse<CommonFilter>.CreateErrorResponse("204", "Portlet details not found");
                         }
 
-                        // The id is read before any import, so a list imported on the next line
-                        // leaves DataListId at 0 for this filter.
+                        // The id is read before any import and read again after a missing list
+                        // has been imported.
                         var dataListId = datalistInfo.Result != null ? datalistInfo.Result.DataListId : 0;
 
                         if (datalistInfo.Result == null)
                         {                            
                             await _datalistManager.ImportDataListAsync(request, cf.DataList);
+                            datalistInfo = await _datalistManager.GetDataListAsync(srequest, cf.DataListUniqueId);
+                            dataListId = datalistInfo.Result != null ? datalistInfo.Result.DataListId : 0;
                         }
 
                         commonfilter.CommonFilterName = cf.CommonFilterName;
@@ -122,7 +124,16 @@ namespace Ellano.Platform.Analytics.Managers
                                     if (cmnInfo.Result != null)
                                         cCol.CommonFilterColumnId = cmnInfo.Result.CommonFilterColumnId;
 
-                                    await SaveCommonFilterColumnAsync(request, cCol);
+                                    var colRes = await SaveCommonFilterColumnAsync(request, cCol);
+
+                                    if (colRes.Status == ResponseStatus.Error)
+                                    {
+                                        if (requestTrans.StartedLocal)
+                                        {
+                                            await request.RollbackTransactionAsync();
+                                        }
+                                        return ActionResponse<CommonFilter>.CreateErrorResponse("1", "Error : " + colRes.Message);
+                                    }
                                 }
                             }
                         }
@@ -351,11 +362,13 @@ namespace Ellano.Platform.Analytics.Managers
 
             var info = await this.GetSingleAsync<ReportRole>(sRequest);
 
-            // An existing row is saved again as loaded. The ViewReport and ExcludeViewReport
-            // values in obj are not copied onto it.
+            // An existing row is loaded and the ViewReport and ExcludeViewReport values in obj
+            // are copied onto it.
             if (info.Result != null)
             {
                 entity = await _repository.GetAsync<Entities.ReportRoleEntity>(sRequest, info.Result.ReportRoleId);
+                entity.ViewReport = obj.ViewReport;
+                entity.ExcludeViewReport = obj.ExcludeViewReport;
             }
             else
             {
