@@ -195,8 +195,10 @@ namespace Ellano.Platform.Analytics.Managers
                         }
                         else
                         {
-                            // This early return does not roll back the transaction, unlike the
-                            // datalist and save failures above.
+                            // Like the datalist failures above, this early return rolls back the
+                            // transaction.
+                            if (requestTrans.StartedLocal)
+                                await request.RollbackTransactionAsync("ImportReportAsync");
                             return new ActionResponse<Analytics.Infos.Report>
                             {
                                 Message = report.ReportName+" Report RoleSetting i.e "+rs.AppTitle+" Not Found",
@@ -229,8 +231,10 @@ namespace Ellano.Platform.Analytics.Managers
                         }
                         else
                         {
-                            // Like the role-setting failure, this return leaves the transaction
-                            // open with no rollback.
+                            // Like the role-setting failure, this return rolls back the
+                            // transaction.
+                            if (requestTrans.StartedLocal)
+                                await request.RollbackTransactionAsync("ImportReportAsync");
                             return new ActionResponse<Analytics.Infos.Report>
                             {
                                 Message = report.ReportName+" Report Role Not Found With " + rrole.RoleName,
@@ -432,6 +436,8 @@ namespace Ellano.Platform.Analytics.Managers
                                     }
                                     else
                                     {
+                                        if (requestTrans.StartedLocal)
+                                            await request.RollbackTransactionAsync("ImportReportAsync");
                                         return new ActionResponse<Analytics.Infos.Report>
                                         {
                                             Message = "App Not Found",
