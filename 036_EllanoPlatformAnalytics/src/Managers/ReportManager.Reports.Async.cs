@@ -198,8 +198,8 @@ namespace Ellano.Platform.Analytics.Managers
                     finalExp &= (Exp)new LGExp(Column1, Column2, true, true);
                     break;
                 case (int)Sequence.GreaterThanorEqualColumn:
-                    // The same LGExp as less-than-or-equal is built here and then negated.
-                    finalExp &= (Exp)new LGExp(Column1, Column2, true, true);
+                    // A strict less-than comparison is built here and then negated.
+                    finalExp &= Exp.LtColumns(Column1, Column2);
                     finalExp = !finalExp;
                     break;
             }
