@@ -94,19 +94,19 @@ namespace Ellano.Platform.Analytics.Managers
                     if (!string.IsNullOrEmpty(SearchColumns))
                     {
                         var SearchCols = SearchColumns.Trim('|').Split('|');
+                        Exp _searchExp = null;
 
                         for (int i = 0; i < SearchCols.Length; i++)
                         {
-                            // The first search column is ANDed onto the existing filter and the
-                            // rest are ORed onto the combined expression. The result is not
-                            // grouped as "existing AND (col1 OR col2)", so rows matching a later
-                            // column pass regardless of the earlier filter.
+                            // The search columns are ORed together and the group is then ANDed
+                            // onto the existing filter as "existing AND (col1 OR col2)".
                             if (i == 0)
-                                _exp &= Exp.Like(SearchCols[i].ToString(), obj.SearchTerm);
+                                _searchExp = Exp.Like(SearchCols[i].ToString(), obj.SearchTerm);
                             else
-                                _exp |= Exp.Like(SearchCols[i].ToString(), obj.SearchTerm);
+                                _searchExp |= Exp.Like(SearchCols[i].ToString(), obj.SearchTerm);
 
                         }
+                        _exp &= _searchExp;
                     }
                     else
                         ActionResponse<Report>.CreateErrorResponse("417", "search columns are null");
@@ -175,10 +175,10 @@ namespace Ellano.Platform.Analytics.Managers
                     // Both positions come from the lowercased copy, so matching is
                     // case-insensitive; if "select" is absent IndexOf gives -1 and Pos1 becomes 5,
                     // e.g. "a from t" would take characters from index 5. The search for "from "
-                    // matches the first occurrence, so a column or subquery containing "from "
-                    // ends the column list early.
+                    // skips text inside parentheses or quotes, so a subquery in the column list
+                    // does not end it.
                     int Pos1 = QueryString.IndexOf(selectstr) + selectstr.Length;
-                    int Pos2 = QueryString.IndexOf(fromstr);
+                    int Pos2 = IndexOfTopLevel(QueryString, fromstr);
                     // A query with no "from " is skipped silently: nothing is saved for it and no
                     // failure is returned.
                     if (Pos2 > -1)
@@ -227,6 +227,7 @@ namespace Ellano.Platform.Analytics.Managers
         {
             ActionRequest arequest = ActionRequest.FromRequest(srequest);
             var ReportData = new SelectResponse();
+            SelectResponse FailedData = null;
             SelectResponse<List<Report>> reportInfo = new SelectResponse<List<Report>>();
             if (ReportId != 0)
                 reportInfo = await GetReportByDataListAndReportIdAsync(srequest, DataListId, ReportId);
@@ -276,6 +277,8 @@ namespace Ellano.Platform.Analytics.Managers
                     }
                     //populating  reportquery with report name and columnname
                     ReportData = await ReportQueryAsync(srequest, rptinfo.ReportId, DataListId, ReplaceQueryString, datalistInfo);
+                    if (ReportData.Status == ResponseStatus.Failure && FailedData == null)
+                        FailedData = ReportData;
 
                     // Alias ids and the stored report JSON are refreshed only after the report
                     // query was rebuilt without failure.
@@ -294,8 +297,31 @@ namespace Ellano.Platform.Analytics.Managers
             {
                 return new SelectResponse { Status = ResponseStatus.Failure, Message = "No Report Found" };
             }
-            // Returns the status of the last report query only.
+            // Returns the first failed report query, or else the status of the last one.
+            if (FailedData != null)
+                ReportData = FailedData;
             return new SelectResponse { Status = ReportData.Status, Message = ReportData.Message };
+        }
+
+        private static int IndexOfTopLevel(string query, string value)
+        {
+            int depth = 0;
+            bool inQuote = false;
+            for (int i = 0; i < query.Length; i++)
+            {
+                char c = query[i];
+                if (c == '\'')
+                    inQuote = !inQuote;
+                else if (inQuote)
+                    continue;
+                else if (c == '(')
+                    depth++;
+                else if (c == ')')
+                    depth--;
+                else if (depth == 0 && string.CompareOrdinal(query, i, value, 0, value.Length) == 0)
+                    return i;
+            }
+            return -1;
         }
 
     }
