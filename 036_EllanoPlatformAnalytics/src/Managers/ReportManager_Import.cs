@@ -52,12 +52,15 @@ namespace Ellano.Platform.Analytics.Managers
 
             if (isSingleReport)
             {
-                // If the report is not found, reportId stays 0 and the filters are still saved
-                // against 0.
+                // If the report is not found, the import stops with an error.
                 reportResponse = await GetReportAsync(srequest, dynamicFilters.ReportUniqueId);
                 if (reportResponse.Result != null)
                 {
                     reportId = reportResponse.Result.ReportId;
+                }
+                else
+                {
+                    return ActionResponse<List<DynamicFilter>>.CreateErrorResponse("1", "Report not found");
                 }
             }
 
@@ -69,7 +72,7 @@ namespace Ellano.Platform.Analytics.Managers
             }
 
             //prepare
-            if (dynamicFilters.AllDynamicFilters != null && dynamicFilters.AllDynamicFilters.Count > 0 || !isSingleReport)
+            if (dynamicFilters.AllDynamicFilters != null && (dynamicFilters.AllDynamicFilters.Count > 0 || !isSingleReport))
             {
                 // A failed prepare does not stop the import. The filters are saved with whatever
                 // the prepare loop had already changed.
