@@ -293,7 +293,7 @@ namespace Ellano.Platform.Analytics.Managers
                     Status = ResponseStatus.Warning
                 };
             }
-            var SubTemplates = Template.Result.SubTemplates.Split('|');
+            var SubTemplates = (Template.Result.SubTemplates ?? string.Empty).Split('|');
 
             var exp = request.Filter();
             exp = exp & Exp.In(TemplateView.Property.TemplateName.ToString(), SubTemplates);
@@ -329,11 +329,14 @@ namespace Ellano.Platform.Analytics.Managers
 
                 TemplateViewEntity Entity = null;
 
-                var rep = await GetTemplateAsync(srequest, obj.TemplateName.Trim());
-
-                if (rep.Result != null)
+                if (obj.TemplateViewId == 0)
                 {
-                    obj.TemplateViewId = rep.Result.TemplateViewId;
+                    var rep = await GetTemplateAsync(srequest, obj.TemplateName.Trim());
+
+                    if (rep.Result != null)
+                    {
+                        obj.TemplateViewId = rep.Result.TemplateViewId;
+                    }
                 }
 
                 if (obj.TemplateViewId != 0)
@@ -1069,6 +1072,7 @@ namespace Ellano.Platform.Analytics.Managers
             var info = new SelectResponse<ViewerRole>();
             var exp = Exp.Eq(ViewerRole.Property.ReportId.ToString(), obj.ReportId);
             exp &= Exp.Eq(ViewerRole.Property.RoleId.ToString(), obj.RoleId);
+            exp &= Exp.Eq(ViewerRole.Property.ViewerId.ToString(), obj.ViewerId);
             exp = sRequest.Filter() == null ? exp : sRequest.Filter() & exp;
             sRequest.Filter(exp);
 
