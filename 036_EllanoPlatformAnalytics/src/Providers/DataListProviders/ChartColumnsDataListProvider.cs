@@ -146,7 +146,7 @@ namespace Ellano.Platform.Analytics.Providers.DataListProviders
                 {
                     ColumnName = "aliasname",
                     AliasName = "aliasname",
-                    DataTypeId = DataTypes.Integer
+                    DataTypeId = DataTypes.Text
                 }
                 );
 
