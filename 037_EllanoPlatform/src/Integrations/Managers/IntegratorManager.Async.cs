@@ -174,6 +174,7 @@ namespace Ellano.Platform.Integrations.Managers
         public async Task<SelectResponse<List<ServiceIntegrator>>> GetServiceIntegratorsByTokenAsync(SelectRequest request, string Token)
         {
             SelectResponse<List<ServiceIntegrator>> serviceIntegratorInfo= new SelectResponse<List<ServiceIntegrator>>();
+            if (string.IsNullOrEmpty(Token)) return serviceIntegratorInfo;
             SelectResponse<Integrator> integratorInfo = await GetIntegratorByTokenAsync(request, Token);
             if (integratorInfo.Result != null)
             {
@@ -456,6 +457,7 @@ namespace Ellano.Platform.Integrations.Managers
                     if (serviceIntegratorRes.Status == ResponseStatus.Failed)
                     {
                         if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                        return ActionResponse<Integrator>.CreateErrorResponse(serviceIntegratorRes.Code, serviceIntegratorRes.Message);
                     }
                 }
                 if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
@@ -556,6 +558,11 @@ namespace Ellano.Platform.Integrations.Managers
             using (var requestTrans = await request.BeginTransactionAsync())
             {
                 var serviceIntegratorResult = await _repository.SaveAsync<ServiceIntegratorEntity>(request, entity);             
+                if (serviceIntegratorResult.Status == ResponseStatus.Failed)
+                {
+                    if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
+                    return ActionResponse<ServiceIntegrator>.CreateErrorResponse("417", serviceIntegratorResult.Message);
+                }
                 if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
             }
 
@@ -643,12 +650,12 @@ namespace Ellano.Platform.Integrations.Managers
             List<string> sResult = new List<string>();
             IDataApiManager _dataApiManager = DependencyConfig.Resolve<IDataApiManager>();
             IProviderManager _providerManager = DependencyConfig.Resolve<IProviderManager>();
-            var requestCodes = new List<string>();
-            requestCodes.Add(Convert.ToString((int)DataEntryMethod.As));
-            requestCodes.Add(Convert.ToString((int)DataEntryMethod.AnB));
+            var requestCodes = new List<int>();
+            requestCodes.Add((int)DataEntryMethod.As);
+            requestCodes.Add((int)DataEntryMethod.AnB);
 
             Exp filter = request.Filter();
-            filter &= Exp.EqString(ServiceSetting.Property.SettingTypeId.ToString(), SettingType.EnableQL.ToString());
+            filter &= Exp.Eq(ServiceSetting.Property.SettingTypeId.ToString(), (int)SettingType.EnableQL);
             filter &= Exp.In(ServiceSetting.Property.StatusId.ToString(), requestCodes);
             request.Filter(filter);
             var serviceSettingInfo = await _providerManager.GetServiceSettingsAsync(request);
@@ -1154,7 +1161,7 @@ namespace Ellano.Platform.Integrations.Managers
                         var responselist = obj.ServiceInfo.ServiceResponses;
                         SelectResponse<DataApi> dataApiInfoResult = obj.ServiceInfo.DataApiId == 0 ? null : await _dataApiManager.GetDataApiAsync(srequest, obj.ServiceInfo.DataApiId);
                         SelectResponse<DataApi> dataApiInfo = dataApiInfoResult;
-                        obj.DataApiInfo = dataApiInfo.Result == null ? null : dataApiInfo.Result;
+                        obj.DataApiInfo = dataApiInfo == null || dataApiInfo.Result == null ? null : dataApiInfo.Result;
                         var cacheModel = new IntegrationService() { ServiceInfo = obj.ServiceInfo, ServiceSettings = obj.ServiceSettings, ProviderSettings = obj.ProviderSettings, DataApiInfo = obj.DataApiInfo };
                         // The key is checked again before storing, so an entry another call stored
                         // in the meantime is not overwritten.
@@ -1473,6 +1480,10 @@ namespace Ellano.Platform.Integrations.Managers
             Requests.ExecuteService executeRequest = new Requests.ExecuteService() { ServiceSettings = ServiceSettings };
 
             SelectResponse<ServiceIntegrator> serviceIntegratorInfo = await GetServiceIntegratorAsync(srequest, ServiceIntegratorId);
+            if (serviceIntegratorInfo.Result == null)
+            {
+                return ActionResponse.CreateErrorResponse("417", "ServiceIntegrator Not Found");
+            }
             executeRequest.ServiceIntegratorInfo = serviceIntegratorInfo.Result;
             SelectResponse<Service> serviceInfo = await _providerManager.GetServiceAsync(srequest, serviceIntegratorInfo.Result.ServiceId);
             if (serviceInfo.Result != null)
@@ -1518,6 +1529,10 @@ namespace Ellano.Platform.Integrations.Managers
             IDataApiManager _dataApiManager = DependencyConfig.Resolve<IDataApiManager>();
 
             SelectResponse<ServiceIntegrator> serviceIntegratorInfo = await GetServiceIntegratorAsync(srequest, obj.ServiceIntegratorId);
+            if (serviceIntegratorInfo.Result == null)
+            {
+                return ActionResponse.CreateErrorResponse("417", "ServiceIntegrator Not Found");
+            }
             DataApi dataApiInfo = new DataApi();
 
             Requests.ExecuteService executeRequest = new Requests.ExecuteService()
@@ -1642,7 +1657,7 @@ namespace Ellano.Platform.Integrations.Managers
                 {
                     executeRequest.Set_Options = new Set_ApiOptions() { DataApiId = serviceIntegratorInfo.Result.DataApiId, Data = Obj.PayLoad, ListData = Obj.ArrayPayLoad };
                 }
-                if (param.Count > 0) executeRequest.Set_Options.Parameters = param;
+                if (param.Count > 0 && executeRequest.Set_Options != null) executeRequest.Set_Options.Parameters = param;
                 
             }
             return await ExecuteIntegratorServiceAsync(request, executeRequest);
