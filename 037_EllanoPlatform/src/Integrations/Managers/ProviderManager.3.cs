@@ -322,9 +322,9 @@ namespace Ellano.Platform.Integrations.Managers
                             var orderedResponses = obj.ServiceInfo.ServiceResponses.OrderBy(x => x.Index);
                             foreach (var serviceResponse in orderedResponses)
                             {
-                                // ParentResult is assumed to be non-null here. This holds only
-                                // when parameters or Set_Options.Data added to it earlier, or when
-                                // the caller supplied it.
+                                // ParentResult is created here when neither parameters,
+                                // Set_Options.Data nor the caller supplied it.
+                                if (obj.ParentResult == null) obj.ParentResult = new List<object>();
                                 obj.ParentResult.Add(responseContent);
                                 if (serviceResponse.ResponseServiceId != 0)
                                 {
@@ -362,7 +362,8 @@ namespace Ellano.Platform.Integrations.Managers
                                 var responseData = JsonHelper.DeserializeJson(responseContent, typeof(ExpandoObject));
                                 // The property value is compared as an exact, case-sensitive
                                 // string.
-                                var propertyValue = ((IDictionary<string, object>)responseData)[serviceResponse.PropertyName].ToString();
+                                if (!((IDictionary<string, object>)responseData).TryGetValue(serviceResponse.PropertyName, out var propertyObject)) continue;
+                                var propertyValue = propertyObject.ToString();
                                 if (propertyValue == serviceResponse.PropertyValue)
                                 {
                                     return ActionResponse.CreateSuccessResponse(serviceResponse.ResponseMessage, responseContent);
