@@ -98,7 +98,7 @@ namespace Ellano.Platform.Integrations.Managers
                         ServiceCode = service.ServiceCode,
                         ServiceName = service.ServiceName,
                         ServiceTypeId = (int)service.ServiceType,
-                        UniqueId = service.ServiceUniqueId.ToString(),
+                        UniqueId = IsDuplicate ? service.ServiceUniqueId + "_Duplicate" : service.ServiceUniqueId.ToString(),
                         MethodTypeId = (int)service.MethodType,
                         ParentServiceUniqueId = service.ParentUniqueKeys,
                         ServiceSettings = ServiceSettings,
@@ -136,7 +136,7 @@ namespace Ellano.Platform.Integrations.Managers
                         {
                             // A service that answers to itself has no ServiceId yet, so its unique
                             // id is queued and linked after the provider is saved and committed.
-                            serviceWithoutExpression.Add(service.ResponseServiceUniqueId.ToString());
+                            serviceWithoutExpression.Add(s.UniqueId);
                         }
                         else
                         {
