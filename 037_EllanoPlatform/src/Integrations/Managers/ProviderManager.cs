@@ -67,7 +67,7 @@ namespace Ellano.Platform.Integrations.Managers
                     // This line reads serviceinfo.Result without a null check, unlike the guarded
                     // block above. A missing service therefore throws here and ends in the catch
                     // block.
-                    var parentSettingId = serviceinfo.Result.ServiceSettings.Where(s => s.SettingTypeId == 25).Select(s => s.SettingValue).FirstOrDefault();
+                    var parentSettingId = serviceinfo.Result.ServiceSettings?.Where(s => s.SettingTypeId == 25).Select(s => s.SettingValue).FirstOrDefault();
                     // A setting of type 25 with value 1 turns on header pass-through. If the
                     // setting is missing, FirstOrDefault gives null, Convert.ToInt32 turns that
                     // into 0 and no headers are copied.
@@ -173,9 +173,16 @@ namespace Ellano.Platform.Integrations.Managers
                         var providerSettings = await GetProviderSettingsAsync(srequest, serviceinfo.Result.ProviderId);
                         if (providerSettings.Result != null) responseObj.ProviderSettings = providerSettings.Result;
                         responseResult = await BuildServiceRequestAsync(request, responseObj);
-                        // This branch returns right away, so the status code below is never set
-                        // for it. The log entry is saved with only the response object.
+                        // This branch returns right away, so it sets the status code itself
+                        // before the log entry is saved.
                         dataApiLogReq.ResponseObject = JsonSerializer.Serialize(responseResult.Result);
+                        if (responseResult.Status != ResponseStatus.Success)
+                        {
+                            dataApiLogReq.ExceptionMessage = responseResult.Message;
+                            dataApiLogReq.StatusCode = (int)DataApiLogStatus.Failed;
+                            return responseResult;
+                        }
+                        dataApiLogReq.StatusCode = (int)DataApiLogStatus.Success;
                         return ActionResponse.CreateSuccessResponse(responseResult.Message, responseResult.Result);
 
                     }
