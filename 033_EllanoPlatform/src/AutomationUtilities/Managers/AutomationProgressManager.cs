@@ -277,6 +277,7 @@ namespace Ellano.Platform.AutomationUtilities.Managers
             var pendingTodos = new List<AutomationToDo>();
             decimal percentage = 0;
             decimal completedTodosCount = 0;
+            decimal requiredTodosCount = todosInfo.Result.Count(t => !t.Exclude);
             for (int i = 0; i < todosInfo.Result.Count; i++)
             {
                 var todo = todosInfo.Result[i];
@@ -326,12 +327,12 @@ namespace Ellano.Platform.AutomationUtilities.Managers
                     pendingTodos.Add(todo);
                 }
             }
-            if (todosInfo.Result.Count != 0)
+            if (requiredTodosCount != 0)
             {
-                // The divisor counts every to-do of the workflow, including excluded ones and ones
-                // without a query, which always land in pending. For example, 1 completed out of 4
-                // listed gives 25.
-                percentage = (completedTodosCount) / todosInfo.Result.Count * 100;
+                // The divisor counts the to-dos that are not excluded, including ones without a
+                // query, which always land in pending. For example, 1 completed out of 4 listed
+                // gives 25.
+                percentage = (completedTodosCount) / requiredTodosCount * 100;
             }
             return new SelectResponse<IDictionary<string, object>>
             {
