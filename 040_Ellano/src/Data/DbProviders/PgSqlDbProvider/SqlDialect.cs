@@ -138,10 +138,10 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
             else if (expression is InExp)
             {
                 var be = expression as InExp;
-                // An empty value array renders "1 = 0", which never matches and avoids the invalid
-                // "in ()".
+                // An empty value array renders "1 = 0", which never matches, or "1 = 1" for
+                // "not in", and avoids the invalid "in ()".
                 if ((be.Values != null) && (be.Values.Length == 0))
-                    return "1 = 0";
+                    return expression.Not ? "1 = 1" : "1 = 0";
 
                 var sb = new StringBuilder();
                 var sColumn = be.Column;
