@@ -67,6 +67,17 @@ namespace Ellano.Tests.Platform
         }
 
         [Fact]
+        public async Task AnEmptyWorkflowListDeactivatesEveryWorkflowThatIsNotPreActive()
+        {
+            Sql(TestDb.J15, "insert into ellanoautomationutilities_workflows (workflowid, name, statusid) values (2, 'Follow-up', 1)");
+
+            var response = await _progress.UpdateWorkFlowsStatusAsync(ActionRequest.NewRequest(WorkflowFixture.Identity()), WorkflowFixture.Obj(("workflowids", "[]")));
+
+            Assert.Equal(ResponseStatus.Success, response.Status);
+            Assert.Equal(2, Sql(TestDb.J15, "select statusid from ellanoautomationutilities_workflows where workflowid = 2"));
+        }
+
+        [Fact]
         public async Task WorkflowActionSwitchesTheWorkflowAndItsAppGroups()
         {
             var provider = new ReflectionHelper().Create<IFormActionProvider>("Ellano.Platform.AutomationUtilities.Providers.ActionProviders.WorkFlowAutomationActionProvider");
