@@ -135,12 +135,9 @@ namespace Ellano.Platform.Common.Managers
                     var oldShortCode = tenantData != null ? tenantData.ShortCode : "";
 
                     ActionResponse<Ellano.Platform.Common.Infos.Tenant> resultt = await DropFkConstraintsAsync(request, userRequest, oldShortCode);
-
-
-                    var t = new Task(async () => await SaveTemplateDBAsync(request, userRequest, oldShortCode));
-
-                    t.Start();
-                    t.Wait();
+                    if (resultt.Status == ResponseStatus.Error) return ActionResponse.CreateErrorResponse(resultt.Code, "Drop constraints failed");
+                    var templateResult = await SaveTemplateDBAsync(request, userRequest, oldShortCode);
+                    if (templateResult.Status == ResponseStatus.Error) return ActionResponse.CreateErrorResponse(templateResult.Code, "Template procedure failed");
 
                 }
 
@@ -290,11 +287,9 @@ namespace Ellano.Platform.Common.Managers
                     var oldShortCode = tenantData != null ? tenantData.ShortCode : "";
 
                     ActionResponse<Ellano.Platform.Common.Infos.Tenant> resultt = await DropFkConstraintsAsync(request, userRequest, oldShortCode);
-
-                    var t = new Task(async () => await SaveTemplateDBAsync(request, userRequest, oldShortCode));
-
-                    t.Start();
-                    t.Wait();
+                    if (resultt.Status == ResponseStatus.Error) return ActionResponse.CreateErrorResponse(resultt.Code, "Drop constraints failed");
+                    var templateResult = await SaveTemplateDBAsync(request, userRequest, oldShortCode);
+                    if (templateResult.Status == ResponseStatus.Error) return ActionResponse.CreateErrorResponse(templateResult.Code, "Template procedure failed");
                 }
 
                 try
@@ -430,11 +425,9 @@ namespace Ellano.Platform.Common.Managers
                     var oldShortCode = tenantData != null ? tenantData.ShortCode : "";
 
                     ActionResponse<Ellano.Platform.Common.Infos.Tenant> resultt = await DropFkConstraintsAsync(request, userRequest, oldShortCode);
-
-                    var t = new Task(async () => await SaveTemplateDBAsync(request, userRequest, oldShortCode));
-
-                    t.Start();
-                    t.Wait();
+                    if (resultt.Status == ResponseStatus.Error) return ActionResponse.CreateErrorResponse(resultt.Code, "Drop constraints failed");
+                    var templateResult = await SaveTemplateDBAsync(request, userRequest, oldShortCode);
+                    if (templateResult.Status == ResponseStatus.Error) return ActionResponse.CreateErrorResponse(templateResult.Code, "Template procedure failed");
                 }
 
                 try
