@@ -274,6 +274,7 @@ namespace Ellano.Platform.Common.Managers
                 if (dbInfo.Status == ResponseStatus.Failed) return ActionResponse.CreateErrorResponse(dbInfo.Code, dbInfo.Message + " (Database not Created)");
                 request.Identity.TenantId = commonData.TenantId;
                 var updatetenantInfo = await SaveTemplateDBAsync(request, userRequest, templateDbInfo.Result.ShortCode);
+                if (updatetenantInfo.Status == ResponseStatus.Failed) return ActionResponse.CreateErrorResponse(updatetenantInfo.Code, "Template procedure failed");
 
                 ActionResponse<Infos.Tenant> res = await UpdateTenantDataAsync(request, userRequest);
 
