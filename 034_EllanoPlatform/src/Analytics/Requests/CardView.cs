@@ -65,8 +65,8 @@ namespace Ellano.Platform.Analytics.Requests
             if (cardInfo.Result != null)
             {
                 // Only an exact match on the returned name counts as a duplicate, and this card's
-                // own id is not excluded.
-                if (cardInfo.Result.CardName == this.CardName)
+                // own id is excluded.
+                if (cardInfo.Result.CardName == this.CardName && cardInfo.Result.CardViewId != this.CardViewId)
                     errors.Add("Card Name alreday exists");
             }
             if (errors.Count == 0)
