@@ -71,8 +71,8 @@ namespace Ellano.Platform.Analytics.Requests
             if (calInfo.Result != null)
             {
                 // Adds the duplicate error only when the stored name equals this name exactly; the
-                // check does not exclude this view's own id.
-                if (calInfo.Result.CalendarName == this.CalendarName)
+                // check excludes this view's own id.
+                if (calInfo.Result.CalendarName == this.CalendarName && calInfo.Result.CalendarViewId != this.CalendarViewId)
                     errors.Add("Calendar Name alreday exists");
             }
             // Success means no errors were collected; otherwise the whole error list goes back in
