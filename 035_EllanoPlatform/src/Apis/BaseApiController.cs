@@ -52,6 +52,8 @@ namespace Ellano.Platform.Apis
                 else if (sessionguid == Guid.Empty)
                 {
                     identity = IdentityRegistry.GetIdentityByAuthToken(sessionid);
+                    // A token counts only for the live session it names.
+                    identity = identity == null || string.IsNullOrEmpty(identity.SessionId) ? null : IdentityRegistry.GetIdentityBySessionId(identity.SessionId);
                 }
                 else
                     identity = IdentityRegistry.GetIdentityBySessionId(sessionid.TrimEnd('#'));
