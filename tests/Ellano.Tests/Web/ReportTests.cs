@@ -316,5 +316,20 @@ namespace Ellano.Tests.Web
             Assert.Contains(JsonDocument.Parse(viewers.GetProperty("result").GetString()).RootElement.EnumerateArray(), v => v.GetProperty("ViewerName").GetString() == name);
             Assert.Contains("Card Name alreday exists", again.ToString());
         }
+
+        [Fact]
+        public async Task AMapViewSavedAgainUnderItsOwnIdAndNameIsUpdated()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            await RefreshAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager");
+            var name = "Map" + Guid.NewGuid().ToString("N")[..8];
+            var saved = await Json(await client.PostAsJsonAsync(V4Analytics + "mapview", new { MapName = name, DisplayName = name, ReportId = reportId }));
+            var mapViewId = JsonDocument.Parse(saved.GetProperty("result").GetString()).RootElement.GetProperty("MapViewId").GetInt64();
+
+            var again = await Json(await client.PostAsJsonAsync(V4Analytics + "mapview", new { MapViewId = mapViewId, MapName = name, DisplayName = "Moved", ReportId = reportId }));
+
+            Assert.Equal(0, again.GetProperty("status").GetInt32());
+            Assert.Contains("Moved", (await Json(await client.GetAsync(V4Analytics + "mapview/" + mapViewId))).GetProperty("result").GetString());
+        }
     }
 }
