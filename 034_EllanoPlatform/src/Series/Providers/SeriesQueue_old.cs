@@ -74,8 +74,11 @@ namespace Ellano.Platform.Series.Providers
         /// </summary>
         private static void Abort(string transactionid)
             {
+            lock (sereiesPool)
+            {
             var data = sereiesPool.Where(x => x.TransactionId == transactionid).FirstOrDefault();
             RemoveFromQueue(data);
+            }
         }
         public static void RemoveFromQueue(SeriesQueueItem seriesQueueItem)
         {
@@ -188,7 +191,9 @@ namespace Ellano.Platform.Series.Providers
         public async Task<string> Commit(string TransactionId)
         {
             string updateQueries = string.Empty;
-            var seriesQueueItem = SeriesQueue_old.sereiesPool.Where(w => w.TransactionId == TransactionId).FirstOrDefault();
+            SeriesQueueItem seriesQueueItem;
+            lock (SeriesQueue_old.sereiesPool)
+                seriesQueueItem = SeriesQueue_old.sereiesPool.Where(w => w.TransactionId == TransactionId).FirstOrDefault();
             if (seriesQueueItem != null)
             {
                 updateQueries = await Commit(seriesQueueItem);
