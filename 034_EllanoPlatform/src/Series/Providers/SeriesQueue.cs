@@ -43,7 +43,7 @@ namespace Ellano.Platform.Series.Providers
 
         private static SeriesQueueProcessor _queueProcessor = new SeriesQueueProcessor();
 
-        private static readonly object LockObject = new object();
+        internal static readonly object LockObject = new object();
 
         private static bool isInQueue(string transactionid)
         {

@@ -30,8 +30,10 @@ namespace Ellano.Platform.Series.Providers
         /// <returns></returns>
         public async Task Commit(string TransactionId)
         {
-            SeriesQueueItem seriesQueueItem = Providers.SeriesQueue.seriesPool
-                .FirstOrDefault(w => w.TransactionId == TransactionId);
+            SeriesQueueItem seriesQueueItem;
+            lock (Providers.SeriesQueue.LockObject)
+                seriesQueueItem = Providers.SeriesQueue.seriesPool
+                    .FirstOrDefault(w => w.TransactionId == TransactionId);
 
             if (seriesQueueItem != null)
             {
