@@ -406,7 +406,7 @@ namespace Ellano.Platform.Themes.Managers
         {
 
             long layoutId = 0;
-            Widget widgetinfo = new Widget();
+            Widget widgetinfo = null;
             WidgetEntity entity;
             using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
             {
