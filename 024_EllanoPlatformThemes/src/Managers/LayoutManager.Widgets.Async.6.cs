@@ -260,7 +260,7 @@ namespace Ellano.Platform.Themes.Managers
                                             InstalledAppGuid = installedapp.VersionGuid,
                                             IsDefault = configuration.IsDefault,
                                             Icon = configuration.Icon,
-                                            AppName = configuration.AppName.ToString(),
+                                            AppName = AppName,
                                             JsFunction = configuration.JsFunction,
                                             Ungrouped = configuration.Ungrouped,
                                             PropertyIndex = configuration.PropertyIndex,
