@@ -778,8 +778,8 @@ namespace Ellano.Platform.Themes.Managers
             foreach (Requests.UserPortlet obj in portletList)
             {
                 SelectRequest SRrequest = SelectRequest.FromRequest(request);
-                SRrequest.Filter(Exp.Eq(UserPortlet.Property.PortletId.ToString(), obj.PortletId));
-                UserPortletEntity _entity = await _repository.GetAsync<UserPortletEntity>(SRrequest, obj.PortletId);
+                var userPortlet = await GetUserPortletAsync(SRrequest, obj.PortletId, request.Identity.UserId);
+                UserPortletEntity _entity = userPortlet.Result == null ? null : await _repository.GetAsync<UserPortletEntity>(SelectRequest.FromRequest(request), userPortlet.Result.UserPortletId);
                 if (_entity != null)
                 {
                     _entity.DisplayIndex = obj.DisplayIndex;
