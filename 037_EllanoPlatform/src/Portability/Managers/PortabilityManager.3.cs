@@ -218,8 +218,7 @@ namespace Ellano.Platform.Portability.Managers
                 ExcelData = dt
             };
 
-            // Document validation reads DocumentsFile.FullName, so a .zip must have been supplied
-            // with the .csv.
+            // Without a .zip, each FileDragNDrop property reports a missing documents file.
             var validateRes = await ValidateDocumentFilesAsync(request, importMaster);
 
             if (validateRes.Status == ResponseStatus.Error)
@@ -274,12 +273,17 @@ namespace Ellano.Platform.Portability.Managers
                 var formProperties = propDict[formId];
 
                 // File path to zip file
-                var file = obj.DocumentsFile.FullName;
+                var file = obj.DocumentsFile?.FullName;
 
                 foreach (var formProps in formProperties)
                 {
                     if (formProps.ControlName == "FileDragNDrop")
                     {
+                        if (file == null)
+                        {
+                            errors.Add("Documents file is missing\n");
+                            continue;
+                        }
                         // The archive is reopened and disposed once for each FileDragNDrop
                         // property, which keeps no handle open between properties or forms.
                         using (ZipArchive archive = ZipFile.OpenRead(file))
