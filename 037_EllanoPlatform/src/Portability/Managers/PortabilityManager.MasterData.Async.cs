@@ -181,7 +181,7 @@ namespace Ellano.Platform.Portability.Managers
 								isException = false;
 								// Each row gets its own transaction, so a failure rolls back only
 								// that row's saves and later rows still run.
-								using (var requestTrans = await request.BeginTransactionAsync())
+								using (var requestTrans = await areq.BeginTransactionAsync())
 								{
 									dataApiLogReq = new Platform.DataSources.Requests.DataApiLog();
 									try
@@ -280,7 +280,7 @@ namespace Ellano.Platform.Portability.Managers
 													// started the transaction; otherwise an outer
 													// transaction owns them.
 													if (requestTrans.StartedLocal)
-														await request.RollbackTransactionAsync();
+														await areq.RollbackTransactionAsync();
 													// The first failed form save ends the row; its
 													// remaining forms are not saved.
 													break;
@@ -289,12 +289,12 @@ namespace Ellano.Platform.Portability.Managers
 
 										}
 										if (requestTrans.StartedLocal)
-											await request.CommitTransactionAsync();
+											await areq.CommitTransactionAsync();
 									}
 									catch (Exception ex)
 									{
 										if (requestTrans.StartedLocal)
-											await request.RollbackTransactionAsync();
+											await areq.RollbackTransactionAsync();
 										errorCount++;
 										totalChildErrorCount = errorCount;
 										var importEntity = new ImportEntity();
