@@ -206,6 +206,10 @@ namespace Ellano.Platform.Portability.Managers
 													formid = formInfo.Result.FormId;
 													formIds.Add(formUniqueId, formid);
 												}
+												else
+												{
+													throw new InvalidOperationException("Form " + formUniqueId + " not found");
+												}
 											}
 											if (formData.Queries.Count > 0)
 											{
