@@ -384,11 +384,11 @@ namespace Ellano.Platform.Portability.Managers
 		public async Task<ActionResponse<ImportMaster>> ReadImportDataAsync(ActionRequest request, PortabilityProvider PortabilityInfo, Core.Helpers.Files.Infos.File FilePath, System.Data.DataTable dt)
 		{
 			ImportMaster result = new ImportMaster();
-			string Pathoffile = FilePath.FullName;
+			string Pathoffile = FilePath?.FullName;
 
 			SelectRequest srequest = SelectRequest.FromRequest(request);
 			Core.Helpers.IFileHelper _fileHelper = Dependency.DependencyConfig.Resolve<Core.Helpers.IFileHelper>();
-			Requests.Import importReq = new Requests.Import { PortabilityProviderId = PortabilityInfo.PortabilityProviderId, ImportFilePath = FilePath.DirectoryName, ActualPath = Pathoffile, ImportStatusId = (int)Portability.Enums.ImportStatus.Running };
+			Requests.Import importReq = new Requests.Import { PortabilityProviderId = PortabilityInfo.PortabilityProviderId, ImportFilePath = FilePath?.DirectoryName, ActualPath = Pathoffile, ImportStatusId = (int)Portability.Enums.ImportStatus.Running };
 
 			// Execution type 4 loads the file into a flat table and saves the import record with
 			// the count that load returns, but returns no data, so the caller has nothing to copy.
@@ -427,11 +427,11 @@ namespace Ellano.Platform.Portability.Managers
 								return ActionResponse<ImportMaster>.CreateErrorResponse("417", ".xls format is not supported,Please import CSV file");
 							}
 
-							if (Path.GetExtension(Pathoffile) == ".csv")
+							if (string.Equals(Path.GetExtension(Pathoffile), ".csv", StringComparison.OrdinalIgnoreCase))
 							{
 								dt = await Core.Helpers.ExcelHelper.ConvertCSVtoDataTableAsync(Pathoffile);
 							}
-							else if (Path.GetExtension(Pathoffile) == ".xml")
+							else if (string.Equals(Path.GetExtension(Pathoffile), ".xml", StringComparison.OrdinalIgnoreCase))
 							{
 								dt = await Core.Helpers.ExcelHelper.XmlToDataTableAsync(Pathoffile);
 							}
