@@ -289,7 +289,7 @@ namespace Ellano.Platform.Portability.Managers
 
 		public async Task<ActionResponse<List<string>>> ImportAsync(ActionRequest request, long PortabilityId, File FilePath, DataTable dt, string DateFormat, File ImageFilePath, bool IsThread)
 		{
-			var Pathoffile = FilePath.FullName;
+			var Pathoffile = FilePath?.FullName;
 
 			var srequest = SelectRequest.FromRequest(request);
 
