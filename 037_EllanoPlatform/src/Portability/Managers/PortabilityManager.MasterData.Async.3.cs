@@ -196,11 +196,11 @@ namespace Ellano.Platform.Portability.Managers
                                                 using (ZipArchive archive = ZipFile.OpenRead(ImageFilePath.FullName))
                                                 {
                                                     ZipArchiveEntry archiveEntry = archive.Entries.ToList().FirstOrDefault(a => a.Name == dt.Rows[i][column.ColumnName].ToString());
-                                                    // ExtractToFile without overwrite throws if the file
-                                                    // already exists. Reusing the same document name in
-                                                    // another row fails that row through the outer
-                                                    // catch.
-                                                    archiveEntry.ExtractToFile(filePath);
+                                                    // The entry's folder is created when missing, and a
+                                                    // file already extracted for an earlier row is
+                                                    // overwritten.
+                                                    Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+                                                    archiveEntry.ExtractToFile(filePath, true);
                                                 }
                                                 var fileData = await fileHelper.GetBase64Async(relativePath);
                                                 // The helper's result is copied into a dictionary of
