@@ -223,7 +223,7 @@ namespace Ellano.Platform.Portability.Managers
                                 // Each source row gets its own transaction, so one failed row does
                                 // not undo earlier rows. Only a transaction started here
                                 // (StartedLocal) is committed or rolled back here.
-                                using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
+                                using (RequestTransaction requestTrans = await areq.BeginTransactionAsync())
                                 {
                                     // A fresh log item per row; only rows that set isException are
                                     // written, in finally.
@@ -341,19 +341,19 @@ namespace Ellano.Platform.Portability.Managers
                                                 {
                                                     break;
                                                 }
-                                                await request.RollbackTransactionAsync();
+                                                await areq.RollbackTransactionAsync();
                                                 break;
 
                                             }
 
                                         }
                                         if (requestTrans.StartedLocal)
-                                            await request.CommitTransactionAsync();
+                                            await areq.CommitTransactionAsync();
                                     }
                                     catch (Exception ex)
                                     {
                                         if (requestTrans.StartedLocal)
-                                            await request.RollbackTransactionAsync();
+                                            await areq.RollbackTransactionAsync();
                                         errorCount++;
                                         isException = true;
                                         // The inner exception's message is preferred, since that
