@@ -240,10 +240,11 @@ namespace Ellano.Platform.Portability.Managers
                                                     using (ZipArchive archive = ZipFile.OpenRead(ImageFilePath.FullName))
                                                     {
                                                         var entry = archive.Entries.ToList().Where(x => x.FullName == Path.Combine(formProps.Where(fp => fp.ColumnName == column.ColumnName).First().Caption, (string)dt.Rows[i][column.ColumnName])).FirstOrDefault();
-                                                        // ExtractToFile does not overwrite by default. It
-                                                        // throws if the file already exists, and that fails
-                                                        // the row.
-                                                        entry.ExtractToFile(extractPath);
+                                                        // The entry's folder is created when missing, and a
+                                                        // file already extracted for an earlier row is
+                                                        // overwritten.
+                                                        Directory.CreateDirectory(Path.GetDirectoryName(extractPath));
+                                                        entry.ExtractToFile(extractPath, true);
                                                     }
 
                                                     var fileData = FileHelper.GetBase64(filePath);
