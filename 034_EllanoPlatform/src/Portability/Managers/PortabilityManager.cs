@@ -424,15 +424,13 @@ namespace Ellano.Platform.Portability.Managers
         public async Task<ActionResponse<Infos.ImportMaster>> ReadImportDataAsync(ActionRequest request, PortabilityProvider PortabilityInfo, FileInfo FilePath, DataTable dt)
         {
             Infos.ImportMaster result = new Infos.ImportMaster();
-            // FilePath is dereferenced here before the later null check, so a null FilePath
-            // throws.
-            var Pathoffile = FilePath.FullName;
+            var Pathoffile = FilePath?.FullName;
             SelectRequest srequest = SelectRequest.FromRequest(request);
             var _fileHelper = DependencyConfig.Resolve<IFileHelper>();
             Ellano.Platform.Portability.Requests.Import importReq = new Ellano.Platform.Portability.Requests.Import
             {
                 PortabilityProviderId = PortabilityInfo.PortabilityProviderId,
-                ImportFilePath = FilePath.DirectoryName,
+                ImportFilePath = FilePath?.DirectoryName,
                 ActualPath = Pathoffile,
                 ImportStatusId = (int)ImportStatus.Process
             };
@@ -470,13 +468,13 @@ namespace Ellano.Platform.Portability.Managers
                         {
                             return ActionResponse<Infos.ImportMaster>.CreateErrorResponse("417", ".xls format is not supported,Please import CSV file");
                         }
-                        // The extension match is case-sensitive, so ".CSV" or any other type
-                        // leaves dt null and ends with "No data found".
-                        if (System.IO.Path.GetExtension(Pathoffile) == ".csv")
+                        // The extension match ignores case; any other type leaves dt null and
+                        // ends with "No data found".
+                        if (string.Equals(System.IO.Path.GetExtension(Pathoffile), ".csv", StringComparison.OrdinalIgnoreCase))
                         {
                             dt = ExcelHelper.ConvertCSVtoDataTable(Pathoffile);
                         }
-                        else if (System.IO.Path.GetExtension(Pathoffile) == ".xml")
+                        else if (string.Equals(System.IO.Path.GetExtension(Pathoffile), ".xml", StringComparison.OrdinalIgnoreCase))
                         {
                             dt = ExcelHelper.XmlToDataTable(Pathoffile);
                         }
