@@ -246,7 +246,7 @@ namespace Ellano.Platform.Portability.Managers
         {
 
 
-            string importFilePath = FilePath.FullName;
+            string importFilePath = FilePath?.FullName;
             SelectRequest srequest = SelectRequest.FromRequest(request);
             var PortabilityInfo = GetPortabilityProvider_old(srequest, PortabilityId).Result;
             var ConnectedForms = GetConnectedForms(srequest, PortabilityId).Result;
@@ -298,11 +298,11 @@ namespace Ellano.Platform.Portability.Managers
                             {
                                 return ActionResponse<List<string>>.CreateErrorResponse("417", ".xls format is not supported,Please import CSV file");
                             }
-                            else if (FilePath.FileType == ".csv")
+                            else if (string.Equals(FilePath.FileType, ".csv", StringComparison.OrdinalIgnoreCase))
                             {
                                 dt = Ellano.Core.Helpers.ExcelHelper.ConvertCSVtoDataTable(importFilePath);
                             }
-                            else if (FilePath.FileType == ".xml")
+                            else if (string.Equals(FilePath.FileType, ".xml", StringComparison.OrdinalIgnoreCase))
                             {
                                 dt = Ellano.Core.Helpers.ExcelHelper.XmlToDataTable(importFilePath);
                             }
