@@ -79,5 +79,19 @@ namespace Ellano.Tests.Platform
             Assert.Equal(ResponseStatus.Error, inactive.Status);
             Assert.Contains("InActive", inactive.Message);
         }
+
+        /// <summary>An open-ended format and a later dated one both cover the date: the dated one gives the code, as in the preview.</summary>
+        [Fact]
+        public async Task SeriesTakesTheDatedFormatOverAnOpenEndedOne()
+        {
+            var seriesId = Convert.ToInt64(Sql(TestDb.J9, "insert into ellano_series (seriesname, statusid) values ('Receipts', 1) returning seriesid"));
+            Sql(TestDb.J9, $@"insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, lastnumber, fromdate, todate, istodateundefined, statusid)
+                values ({seriesId}, 'ANY/{{{{SN}}}}', 1, 4, '0', 0, '2023-01-01', '2023-01-01', true, 1),
+                       ({seriesId}, 'REC/{{{{YYYY}}}}/{{{{SN}}}}', 1, 4, '0', 0, '2024-01-01', '2024-12-31', false, 1)");
+
+            var code = await DependencyConfig.Resolve<ISeriesManager>().ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 5));
+
+            Assert.Equal("REC/2024/0001", code.Result.SeriesCode);
+        }
     }
 }
