@@ -129,6 +129,19 @@ namespace Ellano.Tests.Web
             Assert.Equal("RowId 1 --item is Required", log.GetProperty("ExceptionMessage").GetString());
         }
 
+        /// <summary>The documents check of a CSV sent alone, for a provider whose form takes no documents.</summary>
+        [Fact]
+        public async Task ACsvWithoutDocumentsPassesTheDocumentsCheck()
+        {
+            var client = await RefreshedAsync();
+            var id = await StockProviderAsync(client);
+            var file = new MultipartFormDataContent { { new StringContent("Item,Shelf\nMug,E5\n"), "file", "shelves.csv" } };
+
+            var json = await Json(await client.PostAsync(Portability + $"validatedocuments/id/{id}/dateformat/dd@MM@yyyy", file));
+
+            Assert.Equal("Success", json.GetProperty("message").GetString());
+        }
+
         [Fact]
         public async Task TheExportIsAFileOfTheProvidersColumns()
         {
