@@ -299,6 +299,34 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task TwoReportsConnectedToEachOtherAreExportedEachWithTheOther()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            var name = await UserDefinedCopyAsync(client, reportId);
+            var export = XDocument.Parse((await Json(await client.GetAsync(Analytics + "export/userdefinedreports"))).GetProperty("result").GetString());
+            var source = export.Root.Elements().First(r => (string)r.Element("ReportName") == name);
+            string a = "LinkA" + Guid.NewGuid().ToString("N"), b = "LinkB" + Guid.NewGuid().ToString("N");
+            XElement Linked(string uniqueId, string other)
+            {
+                var report = new XElement(source);
+                report.Element("UniqueId").Value = uniqueId;
+                report.Element("ReportName").Value = uniqueId;
+                report.Element("ConnectedReports")?.Remove();
+                report.Add(new XElement("ConnectedReports", other));
+                return report;
+            }
+            var form = new MultipartFormDataContent { { new StringContent(new XDocument(new XElement(export.Root.Name, export.Root.Attributes(), Linked(a, b), Linked(b, a))).ToString()), "file", a + ".xml" } };
+            var imported = await Json(await client.PostAsync(V4Analytics + "importreports/isoverride/false", form));
+            Assert.True(imported.GetProperty("status").GetInt32() == 0, imported.ToString());
+
+            // Without the link check each export would run into the other's without end.
+            var exported = XDocument.Parse((await Json(await client.GetAsync(Analytics + "export/userdefinedreports").WaitAsync(TimeSpan.FromMinutes(1)))).GetProperty("result").GetString());
+
+            var linked = exported.Root.Elements().First(r => (string)r.Element("UniqueId") == a);
+            Assert.Equal(new[] { b }, linked.Element("ConnectedReportsList").Elements().Select(r => (string)r.Element("UniqueId")).ToArray());
+        }
+
+        [Fact]
         public async Task ACardViewIsSavedForTheReportAndListedAmongItsViewersOnceByName()
         {
             var (client, reportId) = await InstantRemindersReportAsync();
