@@ -308,7 +308,7 @@ namespace Ellano.Platform.DataSources.Managers
                             string selectstr = "select";
                             string fromstr = "from ";
                             int Pos1 = queryString.IndexOf(selectstr) + selectstr.Length;
-                            int Pos2 = queryString.IndexOf(fromstr);
+                            int Pos2 = IndexOfTopLevel(queryString, fromstr);
                             if (Pos2 > -1)
                             {
                                 string acode = queryString.Substring(Pos2 + fromstr.Length);
@@ -2095,6 +2095,31 @@ namespace Ellano.Platform.DataSources.Managers
                 }
             }
             return column;
+        }
+
+        /// <summary>
+        /// The first place value occurs outside parentheses and quotes, so a subquery in the
+        /// column list does not end it; else its first place anywhere, as before.
+        /// </summary>
+        private static int IndexOfTopLevel(string query, string value)
+        {
+            int depth = 0;
+            bool inQuote = false;
+            for (int i = 0; i < query.Length; i++)
+            {
+                char c = query[i];
+                if (c == '\'')
+                    inQuote = !inQuote;
+                else if (inQuote)
+                    continue;
+                else if (c == '(')
+                    depth++;
+                else if (c == ')')
+                    depth--;
+                else if (depth == 0 && string.CompareOrdinal(query, i, value, 0, value.Length) == 0)
+                    return i;
+            }
+            return query.IndexOf(value);
         }
     }
 }
