@@ -272,6 +272,22 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task SavingAnEmptyFilterListRemovesTheReportsFilters()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            var name = await UserDefinedCopyAsync(client, reportId);
+            var copyId = (await Json(await client.GetAsync(Analytics + "getallreports"))).GetProperty("result").EnumerateArray()
+                .First(r => r.GetProperty("uniqueId").GetString() == InstantRemindersReport + "_" + name).GetProperty("reportId").GetInt64();
+            async Task<int> Filters() => (await GetAsync(client, "ellano/platform/analytics/dynamicfilters/reportid/" + copyId)).GetArrayLength();
+            await PostAsync(client, $"ellano/platform/analytics/savedynamicfilter/{copyId}/List", new[] { new { IsFilterableColumn = "subject", DisplayName = "Subject", DataType = 1 } });
+            Assert.Equal(1, await Filters());
+
+            await PostAsync(client, $"ellano/platform/analytics/savedynamicfilter/{copyId}/List", new object[0]);
+
+            Assert.Equal(0, await Filters());
+        }
+
+        [Fact]
         public async Task AnImportedChartReportGivesItsChartSeries()
         {
             var (client, reportId) = await InstantRemindersReportAsync();
