@@ -343,6 +343,27 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ARoleRemovedFromOneViewerStaysOnAnotherViewerOfTheReport()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            await RefreshAsync(client, "Ellano.Platform.Analytics.Managers.ViewerManager", "Ellano.Platform.Membership.Managers.IdentityManager");
+            var roleName = "Role" + Guid.NewGuid().ToString("N")[..8];
+            var roleId = (await PostAsync(client, "ellano/platform/roles/saverole", new { RoleName = roleName, Description = roleName, InternalRoleId = 7 })).GetProperty("RoleId").GetInt64();
+            var viewers = new List<long>();
+            foreach (var name in new[] { "CardA" + roleName, "CardB" + roleName })
+            {
+                var card = await PostAsync(client, "ellano/platform/analytics/cardview", new { CardName = name, DisplayName = name, ReportId = reportId, TemplateText = "{{subject}}" });
+                viewers.Add(card.GetProperty("CardViewId").GetInt64());
+                await PostAsync(client, "ellano/platform/analytics/saveviewerrole", new { ReportId = reportId, RoleId = roleId, ViewerId = viewers[^1], ViewViewer = true });
+            }
+            async Task<int> Roles(long viewerId) => (await GetAsync(client, $"ellano/platform/analytics/getviewerroles/viewerid/{viewerId}/reportid/{reportId}")).GetArrayLength();
+
+            await PostAsync(client, "ellano/platform/analytics/removeviewerrole", new { ReportId = reportId, RoleId = roleId, ViewerId = viewers[1] });
+
+            Assert.Equal((1, 0), (await Roles(viewers[0]), await Roles(viewers[1])));
+        }
+
+        [Fact]
         public async Task ACardViewIsSavedForTheReportAndListedAmongItsViewersOnceByName()
         {
             var (client, reportId) = await InstantRemindersReportAsync();
