@@ -95,6 +95,28 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AServiceCalledWithoutParametersGivesTheMappedResponse()
+        {
+            var client = await ClientAsync();
+            var file = new MultipartFormDataContent();
+            file.Add(new StringContent("<DataApi><DataApiUniqueId><StaticKey>orders_last</StaticKey></DataApiUniqueId><ApiName>Last Order</ApiName>" +
+                "<PackageName>ellano</PackageName><AppName>platform</AppName><ModuleName>orders</ModuleName><MethodName>last</MethodName>" +
+                "<executionType>MetaQuery</executionType><RequestType>Get</RequestType><apiType>Integration</apiType></DataApi>"), "file", "orders_last.xml");
+            var dataApi = Result(await Json(await client.PostAsync("apis/v4/ellano/platform/dataapis/import/np", file)));
+            await PostAsync(client, "ellano/integrations/providers/saveprovider", new
+            {
+                ProviderName = "Local last", UniqueId = "local_last_provider", IntegratorType = 1, StatusId = 1,
+                ProviderSettings = new[] { new { SettingName = "url", SettingValue = StartEndpoint(), SettingTypeId = 1 } },
+                Services = new[] { new { ServiceName = "Last order", ServiceCode = "orders_last", UniqueId = "local_last", ServiceTypeId = 2, DataApiId = dataApi.GetProperty("DataApiId").GetInt64(),
+                    Url = "order/7", ServiceResponses = new[] { new { PropertyName = "status", PropertyValue = "ok", ResponseMessage = "Order accepted" } } } }
+            });
+
+            var response = await Json(await client.GetAsync("apis/v4/ellano/platform/orders/last"));
+
+            Assert.Equal("Order accepted", response.GetProperty("message").GetString());
+        }
+
+        [Fact]
         public async Task AFailingCallIsWrittenToTheServicesLog()
         {
             var client = await ClientAsync();
