@@ -117,6 +117,22 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AServiceWithTheQueueEnabledIsListedWithItsQueueCounts()
+        {
+            var client = await ClientAsync();
+            await PostAsync(client, "ellano/integrations/providers/saveprovider", new
+            {
+                ProviderName = "Local queue", UniqueId = "local_queue_provider", IntegratorType = 1, StatusId = 1, ProviderSettings = new object[0],
+                Services = new[] { new { ServiceName = "Queued order", ServiceCode = "orders_queued", UniqueId = "local_queued", ServiceTypeId = 2, Url = "order",
+                    ServiceSettings = new[] { new { SettingName = "EnableQL", SettingValue = "1", SettingTypeId = 38 } } } }
+            });
+
+            var listed = await GetAsync(client, "ellano/integrations/integrator/getserviceintegrators/plantCode/undefined/fromdate/2020-01-01/todate/2100-01-01");
+
+            Assert.Contains(listed.EnumerateArray(), entry => entry.GetString().Contains("orders_queued"));
+        }
+
+        [Fact]
         public async Task AFailingCallIsWrittenToTheServicesLog()
         {
             var client = await ClientAsync();
