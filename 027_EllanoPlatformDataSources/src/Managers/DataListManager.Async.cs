@@ -2101,7 +2101,7 @@ namespace Ellano.Platform.DataSources.Managers
         /// The first place value occurs outside parentheses and quotes, so a subquery in the
         /// column list does not end it; else its first place anywhere, as before.
         /// </summary>
-        private static int IndexOfTopLevel(string query, string value)
+        internal static int IndexOfTopLevel(string query, string value)
         {
             int depth = 0;
             bool inQuote = false;

@@ -178,7 +178,7 @@ namespace Ellano.Platform.Analytics.Managers
                     // skips text inside parentheses or quotes, so a subquery in the column list
                     // does not end it.
                     int Pos1 = QueryString.IndexOf(selectstr) + selectstr.Length;
-                    int Pos2 = IndexOfTopLevel(QueryString, fromstr);
+                    int Pos2 = DataListManager.IndexOfTopLevel(QueryString, fromstr);
                     // A query with no "from " is skipped silently: nothing is saved for it and no
                     // failure is returned.
                     if (Pos2 > -1)
@@ -301,27 +301,6 @@ namespace Ellano.Platform.Analytics.Managers
             if (FailedData != null)
                 ReportData = FailedData;
             return new SelectResponse { Status = ReportData.Status, Message = ReportData.Message };
-        }
-
-        private static int IndexOfTopLevel(string query, string value)
-        {
-            int depth = 0;
-            bool inQuote = false;
-            for (int i = 0; i < query.Length; i++)
-            {
-                char c = query[i];
-                if (c == '\'')
-                    inQuote = !inQuote;
-                else if (inQuote)
-                    continue;
-                else if (c == '(')
-                    depth++;
-                else if (c == ')')
-                    depth--;
-                else if (depth == 0 && string.CompareOrdinal(query, i, value, 0, value.Length) == 0)
-                    return i;
-            }
-            return -1;
         }
 
     }
