@@ -14,10 +14,10 @@ namespace Ellano.Platform.Integrations.Providers.DataListProviders
     public class SourceDataListProvider : BaseDataListProvider, IDataListProvider
     {
         /// <summary>
-        /// This package string uses a different namespace from the one this class is declared in,
-        /// so it does not match the class's actual full name.
+        /// This package string uses the namespace this class is declared in,
+        /// so it matches the class's actual full name.
         /// </summary>
-        public Package ClassPackage => new Package("Ellano.Platform.DataList.Providers.DataListProviders.SourceDataListProvider, Ellano.Platform.Integrations");
+        public Package ClassPackage => new Package("Ellano.Platform.Integrations.Providers.DataListProviders.SourceDataListProvider, Ellano.Platform.Integrations");
         public string DataListName => "Source";
         /// <summary>
         /// The inner join on the contacts table drops any source whose createdby has no matching
