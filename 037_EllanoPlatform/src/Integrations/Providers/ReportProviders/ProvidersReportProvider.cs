@@ -48,9 +48,9 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
             new ReportColumn{ ReportColumnName = "statuscolor", DataType = 1, SortIndex = 4 },
             new ReportColumn{ ReportColumnName = "integratortype", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 5 , Isvisible = true},
             new ReportColumn{ ReportColumnName = "providerid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 6 },
-            new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat= "dd/mm/yyyy hh:mm:ss", SortIndex = 7, Isvisible = true},
+            new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat= "dd/MM/yyyy HH:mm:ss", SortIndex = 7, Isvisible = true},
             new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 8 },
-            new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime, SortIndex = 9, ColumnFormat = "dd/mm/yyyy hh:mm:ss", Isvisible = true },
+            new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime, SortIndex = 9, ColumnFormat = "dd/MM/yyyy HH:mm:ss", Isvisible = true },
             new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 10 }
         };
         /// <summary>
