@@ -174,7 +174,7 @@ namespace Ellano.Platform.Integrations.Providers.WidgetProviders
             {
 
                 SettingName = "Activate",
-                RoleSetting = RoleSettings.UpdateProvider,
+                RoleSetting = RoleSettings.UpdateIntegrator,
                 SettingUrl = "addserviceintegrator.js,updateServiceIntegratorStatus({{serviceintegratorid}},1);",
                 Permission = PermissionLevel.Apply,
                 UniqueKey = AppConfigurations.ActivateServiceIntegrator,
