@@ -128,7 +128,7 @@ namespace Ellano.Platform.Portability.Managers
                                         {
                                             var result1 = await request.RollbackTransactionAsync();
                                         }
-                                        // Only the column loop is left here.
+                                        // The column loop is left here, then the form loop.
                                         break;
                                     }
                                 }
@@ -267,6 +267,9 @@ namespace Ellano.Platform.Portability.Managers
 
 
 
+                            if (isRowError)
+                                break;
+
                             // A primary key of 0 makes the save insert a new record. It is only
                             // added when no match set a real key.
                             if (!((IDictionary<string, object>)fData).ContainsKey(pkName))
@@ -311,7 +314,7 @@ namespace Ellano.Platform.Portability.Managers
 
                         }
                         // Commit happens only after every form of the row has been processed.
-                        if (tr.StartedLocal)
+                        if (tr.StartedLocal && !isRowError)
                         {
                             var ttry = await request.CommitTransactionAsync();
                         }
