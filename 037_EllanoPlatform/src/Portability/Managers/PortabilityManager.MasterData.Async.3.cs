@@ -172,7 +172,7 @@ namespace Ellano.Platform.Portability.Managers
                                     // first one wins.
                                     if (formProperty.ControlName == "FileDragNDrop")
                                     {
-                                        if (ImageFilePath != null)
+                                        if (ImageFilePath != null && zipEntries != null)
                                         {
                                             ZipArchiveEntry entry = zipEntries.FirstOrDefault(a => a.Name == dt.Rows[i][column.ColumnName].ToString());
                                             if (entry != null)
