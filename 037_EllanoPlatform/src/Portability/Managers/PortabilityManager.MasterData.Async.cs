@@ -77,6 +77,10 @@ namespace Ellano.Platform.Portability.Managers
 					// The parent import runs first; its rows are the source copied into each child
 					// tenant.
 					ActionResponse<ImportMaster> readImport = await ReadImportDataAsync(request, portabilityInfo, FilePath, null);
+					if (readImport.Status == ResponseStatus.Error)
+					{
+						return ActionResponse<List<string>>.CreateErrorResponse("417", readImport.Message);
+					}
 					if (readImport.Result != null)
 					{
 						ImportMaster buildImport = await BuildImportAsync(request, PortabilityId);
@@ -175,6 +179,7 @@ namespace Ellano.Platform.Portability.Managers
 
 						if (formImports.Count > 0)
 						{
+							// The last entry of formImports carries only the ImportId, not a row.
 							for (int x = 0; x < formImports.Count - 1; x++)
 							{
 								IsExist = false;
