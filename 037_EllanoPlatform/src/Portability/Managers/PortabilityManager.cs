@@ -88,6 +88,7 @@ namespace Ellano.Platform.Portability.Managers
             {
                 var srequest = SelectRequest.FromRequest(request);
                 PortabilityProviderEntity portabilityEntity = new PortabilityProviderEntity();
+                string oldFlatTableName = null;
                 if (obj.PortabilityProviderId == 0)
                 {
                     portabilityEntity.__IsNewEntity = true;
@@ -99,6 +100,7 @@ namespace Ellano.Platform.Portability.Managers
                     // above belongs to the discarded instance; the later flat table branch reads
                     // __IsNewEntity from the saved result instead.
                     portabilityEntity = await _repository.GetAsync<PortabilityProviderEntity>(srequest, obj.PortabilityProviderId);
+                    oldFlatTableName = portabilityEntity.FlatTableName;
                 }
                 portabilityEntity.UniqueId = obj.UniqueId;
                 portabilityEntity.PortabilityProviderName = obj.PortabilityProviderName;
@@ -206,13 +208,14 @@ namespace Ellano.Platform.Portability.Managers
                                 if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
                                 return ActionResponse<Infos.PortabilityProvider>.CreateErrorResponse("417", "Invalid Flat Table Name");
                             }
-                            // An existing provider's table is dropped and rebuilt so its columns
-                            // follow the import columns saved above; the drop result is not
-                            // checked, and "if exists" keeps a first rebuild from failing when no
-                            // table was made before.
-                            if (!portabilityEntity.__IsNewEntity)
+                            // An existing provider's table, under its stored name, is dropped and
+                            // rebuilt so its columns follow the import columns saved above; the
+                            // stored name (unchecked unless saved as type 4) must pass the same
+                            // check. The drop result is not checked, and "if exists" keeps a first
+                            // rebuild from failing when no table was made before.
+                            if (!portabilityEntity.__IsNewEntity && Regex.IsMatch(oldFlatTableName ?? "", @"^[A-Za-z_][A-Za-z0-9_]*(\.[A-Za-z_][A-Za-z0-9_]*)?$"))
                             {
-                                var deletetable = "drop table if exists " + obj.FlatTableName;
+                                var deletetable = "drop table if exists " + oldFlatTableName;
                                 var result = await this.ExecuteAsync(srequest, deletetable);
                             }
                             // This runs after the import columns are saved inside the same
