@@ -72,8 +72,8 @@ namespace Ellano.Core.Helpers
 
         void ICacheHelper.Set<T>(CacheKey key, T data, TimeSpan cacheTime)
         {
-            _sharedCaheHelper.Set(key, data, TimeSpan.MaxValue);
-            _memCaheHelper.Set(key, data, TimeSpan.MaxValue);
+            _sharedCaheHelper.Set(key, data, cacheTime);
+            _memCaheHelper.Set(key, data, cacheTime);
         }
 
     }
