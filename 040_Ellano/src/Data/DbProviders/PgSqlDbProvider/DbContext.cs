@@ -166,21 +166,26 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
 
                 }
 
-                _command.AddParameters(parameters);
-                var result = _command.ExecuteNonQuery(sql);
-                if (_isDebugMode)
+                try
                 {
-                    // In debug mode DatabaseId must parse as a long. Otherwise this throws after
-                    // the statement has already run.
-                    UniLogger.QueryLogger.SuccessLogAsync(sql, parameters, long.Parse(connection.DatabaseId), connection.TransactionId.ToString(), result.ToString());
+                    _command.AddParameters(parameters);
+                    var result = _command.ExecuteNonQuery(sql);
+                    if (_isDebugMode)
+                    {
+                        // In debug mode DatabaseId must parse as a long. Otherwise this throws after
+                        // the statement has already run.
+                        UniLogger.QueryLogger.SuccessLogAsync(sql, parameters, long.Parse(connection.DatabaseId), connection.TransactionId.ToString(), result.ToString());
+                    }
+                    return result;
                 }
-
-                // This repeats the test in GetCommand, so only a connection that GetCommand opened
-                // is closed here. A connection that belongs to a transaction stays open for its
-                // commit or rollback.
-                if (transaction == null || transaction.Connection == null)
-                    _command.CloseConnection();
-                return result;
+                finally
+                {
+                    // This repeats the test in GetCommand, so only a connection that GetCommand opened
+                    // is closed here. A connection that belongs to a transaction stays open for its
+                    // commit or rollback.
+                    if (transaction == null || transaction.Connection == null)
+                        _command.CloseConnection();
+                }
             }
         }
 
@@ -212,16 +217,21 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
 
                 }
 
-                _command.AddParameters(parameters);
-                System.Int32 result = await _command.ExecuteNonQueryAsync(sql);
-                if (_isDebugMode)
+                try
                 {
-                    UniLogger.QueryLogger.SuccessLogAsync(sql, parameters, long.Parse(connection.DatabaseId), connection.TransactionId.ToString(), "");
+                    _command.AddParameters(parameters);
+                    System.Int32 result = await _command.ExecuteNonQueryAsync(sql);
+                    if (_isDebugMode)
+                    {
+                        UniLogger.QueryLogger.SuccessLogAsync(sql, parameters, long.Parse(connection.DatabaseId), connection.TransactionId.ToString(), "");
+                    }
+                    return result;
                 }
-
-                if (transaction == null || transaction.Connection == null)
-                    await _command.CloseConnectionAsync();
-                return result;
+                finally
+                {
+                    if (transaction == null || transaction.Connection == null)
+                        await _command.CloseConnectionAsync();
+                }
             }
         }
 
