@@ -66,14 +66,15 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
         }
 
         /// <summary>
-        /// Nothing is written when both values are zero. Otherwise limit is always written, so max
-        /// 0 with offset 20 gives " limit 0 offset 20". A zero or negative offset is omitted.
+        /// Nothing is written when both values are zero. Otherwise limit is written for a nonzero
+        /// max, so max 0 with offset 20 gives " offset 20". A zero or negative offset is omitted.
         /// </summary>
         public void SetPagging(StringBuilder select, int max, int offset)
         {
             if (max != 0 || offset != 0)
             {
-                select.AppendFormat(" limit {0}", max);
+                if (max != 0)
+                    select.AppendFormat(" limit {0}", max);
 
                 if (0 < offset)
                     select.AppendFormat(" offset {0}", offset);
@@ -95,7 +96,7 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
 
                 // The range is half-open, with the upper bound excluded. Column "price" gives
                 // "price >= @price_min and  price < @price_max".
-                text = string.Format("{0} >= @{2} and  {0} < @{3}", bex, expression.Not ? "not " : string.Empty, bex + "_min", bex + "_max");
+                text = string.Format(expression.Not ? "{1}({0} >= @{2} and  {0} < @{3})" : "{0} >= @{2} and  {0} < @{3}", bex, expression.Not ? "not " : string.Empty, bex + "_min", bex + "_max");
             }
             else if (expression is EqualColumnExp)
             {
@@ -174,7 +175,7 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
                 var sparam = bex;
 
                 // A single parameter named after the column is compared with = or <>.
-                text = be.Value != null ? string.Format("{0} {1} @{2}", bex, expression.Not ? "<> " : "= ", sparam) : string.Format("{0} {1} {2}", bex, expression.Not ? "<> " : "= ", " is null");
+                text = be.Value != null ? string.Format("{0} {1} @{2}", bex, expression.Not ? "<> " : "= ", sparam) : string.Format("{0} is {1}null", bex, expression.Not ? "not " : string.Empty);
             }
             else if (expression is InQueryExp)
             {
@@ -318,7 +319,7 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
 
         /// <summary>
         /// Clauses are appended in this fixed order: columns, pivot, from, joins, where, group by,
-        /// unions, having, order by, row lock, paging.
+        /// having, unions, order by, row lock, paging.
         /// </summary>
         public string ToString(Select select)
         {
@@ -391,12 +392,12 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
                 sql.Remove(sql.Length - 2, 2);
             }
 
-            var unions = select.Unions();
-            unions.ForEach(u => sql.AppendFormat(" union {0}", u.ToString(this)));
-
             expression = select.Having();
             if (expression != Exp.Empty)
                 sql.AppendFormat(" having {0}", expression.ToString(this));
+
+            var unions = select.Unions();
+            unions.ForEach(u => sql.AppendFormat(" union {0}", u.ToString(this)));
 
             var orderby = select.OrderBy();
             if (0 < orderby.Count)
@@ -524,7 +525,7 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
             cols = "ALTER TABLE " + renameTable;
             if (renameTable != tableName)
             {
-                cols = "ALTER TABLE " + renameTable + " RENAME TO  " + tableName;
+                cols = "ALTER TABLE " + renameTable + " RENAME TO  " + tableName + "; ALTER TABLE " + tableName;
             }
 
             var columns = alter.GetColumns();
@@ -548,8 +549,8 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
                     }
 
 
-                    // A column with foreign keys emits only ADD CONSTRAINT clauses, each named
-                    // after the column and closed by ';' rather than a comma.
+                    // A column with foreign keys is added first, followed by ADD CONSTRAINT clauses,
+                    // each named after the column and closed by a comma.
                     if (foreignkeys.Count != 0)
                     {
                         var addfkeys = "";
@@ -560,7 +561,7 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
                             addfkeys = addfkeys + " Add CONSTRAINT  " + column.Name + "  FOREIGN KEY(" + column.Name + ")  REFERENCES " + sidi + "(" + foreignkey.Column + "),";
 
                         }
-                        cols = cols + addfkeys.Substring(0, addfkeys.Length - 1) + ";";
+                        cols = cols + " ADD COLUMN " + (column.AppendIfNotExists ? " IF NOT EXISTS " : "") + column.Name + " " + datatype + "," + addfkeys;
                     }
                     else
                     {
@@ -655,6 +656,12 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
             {
                 // Without a table rename, the trailing comma becomes the terminating ';'.
                 cols = cols.Substring(0, cols.Length - 1) + ";";
+            }
+            else
+            {
+                // After a rename, column clauses follow a second ALTER TABLE on the new name;
+                // with no clauses only the rename is returned.
+                cols = cols.EndsWith(",") ? cols.Substring(0, cols.Length - 1) + ";" : "ALTER TABLE " + renameTable + " RENAME TO  " + tableName;
             }
 
 
