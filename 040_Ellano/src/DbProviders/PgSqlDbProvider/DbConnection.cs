@@ -13,6 +13,8 @@ namespace Ellano.DbProviders.PgSqlDbProvider
     {
         private System.Data.IDbConnection sqlDbConnection;
 
+        private bool ownsConnection;
+
         /// <summary>
         /// The 'as' cast gives null instead of throwing when the wrapped connection comes from
         /// another provider.
@@ -30,6 +32,7 @@ namespace Ellano.DbProviders.PgSqlDbProvider
         public DbConnection(string connectionString)
         {
             sqlDbConnection = new NpgsqlConnection(connectionString);
+            ownsConnection = true;
             this.ConnectionString = connectionString;
         }
 
@@ -99,6 +102,8 @@ namespace Ellano.DbProviders.PgSqlDbProvider
 
         public void Dispose()
         {
+            if (ownsConnection && sqlDbConnection != null)
+                sqlDbConnection.Dispose();
             sqlDbConnection = null;
         }
 
