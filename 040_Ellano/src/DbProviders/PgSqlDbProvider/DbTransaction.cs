@@ -73,6 +73,8 @@ namespace Ellano.DbProviders.PgSqlDbProvider
         {
             // After this, Commit, Rollback and their async forms do nothing, and IsolationLevel
             // reports Unspecified.
+            if (this.sqlDbTransaction != null)
+                this.sqlDbTransaction.Dispose();
             this.sqlDbTransaction = null;
         }
 
