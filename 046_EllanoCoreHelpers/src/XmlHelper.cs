@@ -116,10 +116,10 @@ namespace Ellano.Core.Helpers
         {
             T item = null;
             if (string.IsNullOrWhiteSpace(xml)) return item;
-            // The stream comes from ToStream, so the XML is read as UTF-8 without a byte order
-            // mark; Trim drops leading whitespace that would otherwise come before the XML
+            // The XML is read from the string itself, so its encoding declaration is ignored;
+            // Trim drops leading whitespace that would otherwise come before the XML
             // declaration.
-            var reader = XmlReader.Create(ToStream(xml.Trim()), new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Document });
+            var reader = XmlReader.Create(new StringReader(xml.Trim()), new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Document });
             item = new XmlSerializer(typeof(T)).Deserialize(reader) as T;
 
             return item;
@@ -169,9 +169,11 @@ namespace Ellano.Core.Helpers
         /// </summary>
         public static System.Data.DataTable XmlToDataTable(string path)
         {
-            XmlReader xmlReader = System.Xml.XmlReader.Create(path, new XmlReaderSettings());
             DataSet dt = new DataSet();
-            dt.ReadXml(xmlReader);
+            using (XmlReader xmlReader = System.Xml.XmlReader.Create(path, new XmlReaderSettings()))
+            {
+                dt.ReadXml(xmlReader);
+            }
             DataTable dtResult = new DataTable();
             dtResult = dt.Tables[0];
             return dtResult;
