@@ -4,22 +4,26 @@ using System.Collections.Generic;
 namespace Ellano.Platform.Data
 { 
     /// <summary>
-    /// Static, process-wide store of audit entries keyed by transaction id. A plain Dictionary with
-    /// no locking is used, and an entry stays until Remove is called.
+    /// Static, process-wide store of audit entries keyed by transaction id. A plain Dictionary guarded
+    /// by a lock is used, and an entry stays until Remove is called.
     /// </summary>
     public class AuditPool
     {
         private static IDictionary<string,List<AuditProcess>> _auditPool=new Dictionary<string, List<AuditProcess>>();
+        private static readonly object _auditLock = new object();
 
         public static void Add(string transactionid, AuditProcess obj)
         {
-            if (_auditPool.ContainsKey(transactionid))
+            lock (_auditLock)
             {
-                _auditPool[transactionid].Add(obj);
-            }
-            else
-            {
-                _auditPool.Add(transactionid, new List<AuditProcess>(){obj});
+                if (_auditPool.ContainsKey(transactionid))
+                {
+                    _auditPool[transactionid].Add(obj);
+                }
+                else
+                {
+                    _auditPool.Add(transactionid, new List<AuditProcess>(){obj});
+                }
             }
         }
 
@@ -29,13 +33,16 @@ namespace Ellano.Platform.Data
         /// </summary>
         public static void Add(string transactionid,List<AuditProcess> obj)
         {
-            if (_auditPool.ContainsKey(transactionid))
+            lock (_auditLock)
             {
-                _auditPool[transactionid].AddRange(obj);
-            }
-            else
-            {
-                _auditPool.Add(transactionid, new List<AuditProcess>(obj));
+                if (_auditPool.ContainsKey(transactionid))
+                {
+                    _auditPool[transactionid].AddRange(obj);
+                }
+                else
+                {
+                    _auditPool.Add(transactionid, new List<AuditProcess>(obj));
+                }
             }
         }
 
@@ -45,9 +52,12 @@ namespace Ellano.Platform.Data
         /// <param name="transactionid">Transaction Id</param>
         public static void Remove(string transactionid)
         {
-            if (_auditPool.ContainsKey(transactionid))
+            lock (_auditLock)
             {
-                _auditPool.Remove(transactionid);
+                if (_auditPool.ContainsKey(transactionid))
+                {
+                    _auditPool.Remove(transactionid);
+                }
             }
         }
 
@@ -58,11 +68,14 @@ namespace Ellano.Platform.Data
         public static IList<AuditProcess> Fetch(string transactionid)
         {
             // Returns the live pool list, not a copy, or null for an unknown id.
-            if (_auditPool.ContainsKey(transactionid))
+            lock (_auditLock)
             {
-                return _auditPool[transactionid];
+                if (_auditPool.ContainsKey(transactionid))
+                {
+                    return _auditPool[transactionid];
+                }
+                return null;
             }
-            return null;
         }
     }
     /// <summary>
