@@ -203,7 +203,7 @@ namespace Ellano.Platform.Data
                     if (uservalue != 0)
                     {
                         // Sortable invariant text, e.g. 2024/01/05 13:07:09.
-                        var date = DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss");
+                        var date = DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
                         var followersql = "INSERT into ellanocmn_followers(followguid, statusid, userid, refguid, issystemgenerated, ismanager, versionguid, createddate, createdby, lastupdateddate, lastupdatedby, latid, lngid, sourceid, ownerid, remoteid, tenantid, ipaddress, followid,refid) VALUES(null, 1, " + uservalue.ToString() + ", N'00000000-0000-0000-0000-000000000000', 'true', 'false', uuid_generate_v4(),'" + date + "', " + srequest.Identity.UserId.ToString() + ",'" + date + "'," + srequest.Identity.UserId.ToString() + ", 0, 0, 0, 0, N'', " + srequest.Identity.TenantId.ToString() + ", NULL, " + (pkvalue != null ? Convert.ToInt64(pkvalue, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) : null) + ",0)";
                         FollowerPool.Add(srequest.TransactionId.ToString(), new Data.Follower() { Query = followersql, UserId = uservalue, PkId = (long)pkvalue });
                     }
@@ -257,7 +257,7 @@ namespace Ellano.Platform.Data
                         //if there is no exist info on followers table for this user's pk id, add info
                         if (followerinfo == null)
                         {
-                            var date = DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss");
+                            var date = DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
                             var followersql = "INSERT into ellanocmn_followers(followguid, statusid, userid, refguid, issystemgenerated, ismanager, versionguid, createddate, createdby, lastupdateddate, lastupdatedby, latid, lngid, sourceid, ownerid, remoteid, tenantid, ipaddress, followid,refid) VALUES(null, 1, " + uservalue.ToString() + ", N'00000000-0000-0000-0000-000000000000', 'true', 'false', uuid_generate_v4(),'" + date + "', " + srequest.Identity.UserId.ToString() + ",'" + date + "'," + srequest.Identity.UserId.ToString() + ", 0, 0, 0, 0, N'', " + srequest.Identity.TenantId.ToString() + ", NULL, " + (pkvalue != null ? Convert.ToInt64(pkvalue, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) : null) + ",0)";
                             await _dbContext.ExecuteScalarAsync<string>(connection, followersql, InstructionType.Select, select.GetParameters(_dbContext.Dialect));
                         }
