@@ -6,16 +6,18 @@ namespace Ellano.Platform.Data
 {
     /// <summary>
     /// Static, process-wide store of followers keyed by transaction id, held in a plain Dictionary
-    /// with no locking.
+    /// guarded by a lock.
     /// </summary>
     public class FollowerPool
     {
         private static IDictionary<string, List<Follower>> _followerPool = new Dictionary<string, List<Follower>>();
+        private static readonly object _poolLock = new object();
 
         public static void Add(string transactionid, Follower follower)
         {
             // A duplicate is a follower with the same UserId and PkId already in the transaction's
             // list; it is not added again.
+            lock (_poolLock)
             if(!string.IsNullOrEmpty(transactionid) && _followerPool.ContainsKey(transactionid))
             {
                 // When the stored list is null it is replaced by an empty one, and the follower
@@ -39,6 +41,7 @@ namespace Ellano.Platform.Data
 
         public static void Remove(string transactionid)
         {
+            lock (_poolLock)
             if(!string.IsNullOrEmpty(transactionid) && _followerPool.ContainsKey(transactionid))
             {
                 _followerPool.Remove(transactionid);
@@ -47,6 +50,7 @@ namespace Ellano.Platform.Data
         public static string GetQuery(string transactionid)
         {
             var query = "";
+            lock (_poolLock)
             if (_followerPool.ContainsKey(transactionid))
             {
                 if (_followerPool[transactionid] != null)
@@ -71,6 +75,7 @@ namespace Ellano.Platform.Data
         {
             // Groups followers by PkId, one group per record; this throws if the stored list is
             // null.
+            lock (_poolLock)
             if (_followerPool.ContainsKey(transactionid)) return _followerPool[transactionid].GroupBy(p => p.PkId).ToList();
             return null;
         }
