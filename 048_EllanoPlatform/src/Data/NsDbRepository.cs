@@ -165,6 +165,7 @@ namespace Ellano.Platform.Data
             }
 
             ActionResponse res = Save(request, options, dict);
+            if (res.Result == null) return ActionResponse<T>.CreateErrorResponse("417", "Failed");
 
             // After an insert, the new key returned by the database is copied back into both
             // "__Id" and the primary key property of the caller's entity.
@@ -177,8 +178,7 @@ namespace Ellano.Platform.Data
                     entity.GetType().GetProperty(entity.__PkColumn).SetValue(entity, _result[entity.__PkColumn]);
                 }
             }
-            // Success is returned even when the inner save reported an error, because res is not
-            // checked here.
+            // Success is returned only after the inner save has reported success.
             return ActionResponse<T>.CreateSuccessResponse("Success", entity);
         }
 
@@ -203,6 +203,7 @@ namespace Ellano.Platform.Data
             }
 
             ActionResponse res = await SaveAsync(request, options, dict);
+            if (res.Result == null) return ActionResponse<T>.CreateErrorResponse("417", "Failed");
 
             if (entity.__IsNewEntity == true)
             {
