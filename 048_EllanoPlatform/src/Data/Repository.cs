@@ -111,8 +111,8 @@ namespace Ellano.Platform.Data
                 oldobj = oldobj.TrimStart('[').TrimEnd(']');
                 var update = new Update(options.TableName).Values(dict).
                     Where(Exp.Eq(options.PkColumn, options.Id));
-                query =update.ToString();
-                pa=update.GetParameters(SqlDialect.Default());
+                query =update.ToString(_dbContext.Dialect);
+                pa=update.GetParameters(_dbContext.Dialect);
             }
             else
             {
@@ -125,7 +125,7 @@ namespace Ellano.Platform.Data
                     insert.AssignPk(options.Id);
                 }
                 query = insert.ToString(_dbContext.Dialect);
-                pa = insert.GetParameters(SqlDialect.Default());
+                pa = insert.GetParameters(_dbContext.Dialect);
             }
             var connection = GetConnection(request);
             var response = await _dbContext.ExecuteScalarAsync<string>(connection,query,Ellano.Data.Enums.InstructionType.Text,pa);
