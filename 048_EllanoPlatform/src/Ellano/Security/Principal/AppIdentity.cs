@@ -165,7 +165,7 @@ namespace Ellano.Security.Principal
 
         public  bool IsInRole(string role)
         {
-            return true;
+            return false;
         }
 
 
