@@ -189,6 +189,7 @@ namespace Ellano.Platform.Managers
                     {
                         List<long> installedAppIds = new List<long>();
                         PermissionLevel level = PermissionLevel.Manager;
+                        PermissionLevel lowestLevel = PermissionLevel.Manager;
                         Boolean multipleApps = installedAppRefId.Count>1;
                         // Each app entry with a value must pass its own permission check. The
                         // first entry that returns None ends the whole request with a 401
@@ -203,6 +204,8 @@ namespace Ellano.Platform.Managers
                                 request.AppPermissionId = Convert.ToInt64(RoleSettings.Value);
 
                                 level = await CheckPermissionAsync(request, RoleSettings.Key.ToString(), parameters);
+                                if (level < lowestLevel)
+                                    lowestLevel = level;
 
 
                                 if (level == PermissionLevel.None)
@@ -217,11 +220,11 @@ namespace Ellano.Platform.Managers
                             }
 
                             // The authorization joins are applied only once, after the last entry.
-                            // With several apps the level is fixed at Manager, and rows are
+                            // With several apps the lowest level found, at most Manager, is used, and rows are
                             // limited to the installedappid values that passed their checks.
                             if (installedAppRefId != null && installedAppRefId.Count == i + 1)
                             {
-                                Query = GetAuthorization(request.Identity, multipleApps? PermissionLevel.Manager: level, sqlQuery, primarykeycolumn);
+                                Query = GetAuthorization(request.Identity, multipleApps? lowestLevel: level, sqlQuery, primarykeycolumn);
 
                                 if (installedAppRefId.Count > 1)
                                     _AuthorizedSelect = Query.Where(Exp.In("installedappid", installedAppIds));
@@ -473,9 +476,9 @@ namespace Ellano.Platform.Managers
                     }
                     //select count
                     string countquery = _finalQuery.ToString(context.Dialect);
-                    // && binds tighter than ||, so substitution runs for a non-admin with
-                    // rolesetting, or for any user whenever "{{where}}" is present.
-                    if (!request.Identity.IsAdmin && _isRoleSettingEnabled || _isWhere)
+                    // Substitution runs whenever a rolesetting or "{{where}}" placeholder is
+                    // present.
+                    if (_isRoleSettingEnabled || _isWhere)
                         countquery = GetFinalQuery(countquery, _isRoleSettingEnabled, Joins, RoleSettingExpStr, ExpStr, options.IsWhere);
 
                     // A query containing the text "no_row_count" skips the count query.
@@ -525,7 +528,7 @@ namespace Ellano.Platform.Managers
 
                 string sql = _finalQuery.ToString(_dbContext.Dialect);
 
-                if (!request.Identity.IsAdmin && _isRoleSettingEnabled || _isWhere)
+                if (_isRoleSettingEnabled || _isWhere)
                     sql = GetFinalQuery(sqlquerystring, _isRoleSettingEnabled, Joins, RoleSettingExpStr, ExpStr, options.IsWhere);
 
                 // The request's filter, sort, role setting and paging are reset after use, so a
@@ -770,7 +773,7 @@ namespace Ellano.Platform.Managers
                 else
                 {
                     startIndex = requestSettings.PageIndex * requestSettings.PageSize;
-                    endIndex = startIndex + requestSettings.PageSize - 1;
+                    endIndex = (requestSettings.PageSize > 1) ? startIndex + requestSettings.PageSize - 1 : requestSettings.PageSize;
                 }
 
                 //Apply paging
@@ -788,7 +791,7 @@ namespace Ellano.Platform.Managers
                 }
 
                 dtsql = Select.ToString(_dbContext.Dialect);
-                if (!request.Identity.IsAdmin && _isRoleSettingEnabled || _isWhere)
+                if (_isRoleSettingEnabled || _isWhere)
                     dtsql = GetFinalQuery(dtsql, _isRoleSettingEnabled, Joins, RoleSettingExpStr, ExpStr, options.IsWhere);
             }
             else
@@ -1311,7 +1314,7 @@ namespace Ellano.Platform.Managers
                 else
                 {
                     startIndex = requestSettings.PageIndex * requestSettings.PageSize;
-                    endIndex = startIndex + requestSettings.PageSize - 1;
+                    endIndex = (requestSettings.PageSize > 1) ? startIndex + requestSettings.PageSize - 1 : requestSettings.PageSize;
                 }
 
 
@@ -1319,17 +1322,44 @@ namespace Ellano.Platform.Managers
                 IDbContext context = _dbContext;
                 ConnectionInfo connection = GetConnection(request);
                 string count = "0";
+                string Joins = "";
+                string RoleSettingExpStr = "";
+                string ExpStr = "";
+                bool _isRoleSettingEnabled = _finalQuery.ToString().Contains("{{rolesetting");
+                bool _isWhere = _finalQuery.ToString().Contains("{{where}}");
                 try
                 {
+                    //Remove Where and Rolesetting from Count Query
+                    if (_isWhere)
+                    {
+                        ExpStr = _finalQuery.GetExpString();
+                        _finalQuery.RemoveExp();
+                    }
+
+                    if (_isRoleSettingEnabled)
+                    {
+                        Joins = _finalQuery.GetJoinsString();
+                        if (!String.IsNullOrEmpty(Joins))
+                        {
+                            _finalQuery.RemoveJoins();
+                            if (options.RoleSettingExp != null)
+                            {
+                                RoleSettingExpStr = options.RoleSettingExp.ToString(_dbContext.Dialect);
+                                parameters = parameters.Concat(options.RoleSettingExp.GetParameters(_dbContext.Dialect)).ToList();
+                            }
+                        }
+                    }
                     //select count
 
                     string countquery = _finalQuery.ToString(context.Dialect);
+                    if (_isRoleSettingEnabled || _isWhere)
+                        countquery = GetFinalQuery(countquery, _isRoleSettingEnabled, Joins, RoleSettingExpStr, ExpStr, options.IsWhere);
 
                     if (!countquery.Contains("no_row_count") && request.IsEnableCount())
                     {
                         countquery = "select count(*) from (" + countquery + ") t";
-                        // The synchronous path does no placeholder substitution, so queries that
-                        // use placeholders are sent to the database as written.
+                        // Placeholders are substituted before the count query is built, so the
+                        // count runs on the final SQL.
                         count = context.ExecuteScalar<string>(connection, countquery, InstructionType.Sql, parameters);
                     }
                     else
@@ -1369,6 +1399,9 @@ namespace Ellano.Platform.Managers
                 }
 
                 string sql = _finalQuery.ToString(_dbContext.Dialect);
+
+                if (_isRoleSettingEnabled || _isWhere)
+                    sql = GetFinalQuery(sqlquerystring, _isRoleSettingEnabled, Joins, RoleSettingExpStr, ExpStr, options.IsWhere);
 
                 request.Filter(null);
                 request.SortBy(null);
