@@ -73,7 +73,8 @@ namespace Ellano.Platform.Apis
                 await AddRequestDeviceAsync(response.Result.Identity);
                 var userInfo = await _userManager.GetUserByPhoneorMailAsync(request, login.UserName, login.UserName);
 
-                await _userManager.ResetUserAccessCountAsync(arequest, userInfo.Result.UserName, userInfo.Result.UserId);
+                if (userInfo.Result != null)
+                    await _userManager.ResetUserAccessCountAsync(arequest, userInfo.Result.UserName, userInfo.Result.UserId);
 
                 if (response.Result.Identity.UserId != 0)
                 {
@@ -153,7 +154,8 @@ namespace Ellano.Platform.Apis
                 await AddRequestDeviceAsync(current_identity);
                 var userInfo = await _userManager.GetUserByPhoneorMailAsync(request, login.UserName, login.UserName);
 
-                await _userManager.ResetUserAccessCountAsync(arequest, userInfo.Result.UserName, userInfo.Result.UserId);
+                if (userInfo.Result != null)
+                    await _userManager.ResetUserAccessCountAsync(arequest, userInfo.Result.UserName, userInfo.Result.UserId);
 
                 if (current_identity.UserId != 0)
                 {
@@ -222,7 +224,8 @@ namespace Ellano.Platform.Apis
                 await AddRequestDeviceAsync(current_identity);
                 var userInfo = await _userManager.GetUserByPhoneorMailAsync(request, login.UserName, login.UserName);
 
-                await _userManager.ResetUserAccessCountAsync(arequest, userInfo.Result.UserName, userInfo.Result.UserId);
+                if (userInfo.Result != null)
+                    await _userManager.ResetUserAccessCountAsync(arequest, userInfo.Result.UserName, userInfo.Result.UserId);
 
                 if (current_identity.UserId != 0)
                 {
@@ -357,6 +360,8 @@ namespace Ellano.Platform.Apis
         public async Task<ActionResponse<AppIdentity>> UserLoginAsync(String UserName)
         {
             var identity = await GetIdentityAsync();
+            if (identity == null || !identity.IsAdmin)
+                return ActionResponse<AppIdentity>.CreateErrorResponse("500", "Invalid authentication");
             var result = await _userManager.GenerateSessionAsync(UserName);
 
             if (result != null)
@@ -485,7 +490,7 @@ namespace Ellano.Platform.Apis
                 SaveUserInfo = await _userManager.SaveUserAsync(request, obj);
                 if (SaveUserInfo.Result != null && obj.TenantId != 0)
                 {
-                    await ContactRegisterAsync(obj.UserName, obj.TenantId);
+                    await RegisterContactTenantAsync(obj.UserName, obj.TenantId);
                 }
                 else
                 {
@@ -502,7 +507,7 @@ namespace Ellano.Platform.Apis
                 }
                 else
                 {
-                    await ContactRegisterAsync(obj.UserName, obj.TenantId);
+                    await RegisterContactTenantAsync(obj.UserName, obj.TenantId);
                 }
             }
             return ActionResponse.CreateSuccessResponse("User Registered Successfully", SaveUserInfo.Result);
@@ -511,6 +516,14 @@ namespace Ellano.Platform.Apis
         [HttpGet]
         [Route("Account/ContactRegister/{UserName}/{TenantId}")]
         public async Task<ActionResponse> ContactRegisterAsync(String UserName, Int64 TenantId)
+        {
+            var callerIdentity = await GetIdentityAsync();
+            if (callerIdentity == null || !callerIdentity.IsAdmin || callerIdentity.TenantId != TenantId)
+                return ActionResponse.CreateErrorResponse("500", "Invalid authentication");
+            return await RegisterContactTenantAsync(UserName, TenantId);
+        }
+
+        private async Task<ActionResponse> RegisterContactTenantAsync(String UserName, Int64 TenantId)
         {
             var identityManager = DependencyConfig.Resolve<IIdentityManager>();
             var identity = new AppIdentity("", 0);
@@ -621,6 +634,9 @@ namespace Ellano.Platform.Apis
         [Route("Account/UserName/{UserName}/ChangeLockStatus")]
         public async Task<ActionResponse> ChangeUserLockStatus(String UserName)
         {
+            var callerIdentity = await GetIdentityAsync();
+            if (callerIdentity == null || !callerIdentity.IsAdmin)
+                return ActionResponse.CreateErrorResponse("500", "Invalid authentication");
             var identity = new AppIdentity("", 0);
             var ActionRequest = new ActionRequest { Identity = identity };
             var result = await _userManager.ChangeUserLockStatusAsync(ActionRequest, UserName);
@@ -697,7 +713,7 @@ namespace Ellano.Platform.Apis
                     var saveuser = await _userManager.SaveUserAsync(ActionRequest, user);
 
                     var contact = await _userManager.GetUserAsync(sRequest, model.UserName);
-                    if (contact == null)
+                    if (contact == null || contact.Result == null)
                     {
                         return ActionResponse.CreateErrorResponse("", "There is an error while registering!");
                     }
@@ -705,7 +721,7 @@ namespace Ellano.Platform.Apis
                     await identityManager.EnableLoginAsync(ActionRequest, contact.Result.EllanoId);
                     if (saveuser.Result != null && model.TenantId != 0)
                     {
-                        await ContactRegisterAsync(model.UserName, model.TenantId);
+                        await RegisterContactTenantAsync(model.UserName, model.TenantId);
                         //set default emailaddress and default phone number for login contact.
                         var userData = await identityManager.GetUserAsync(sRequest, model.UserName);
                         await identityManager.ChangeDefaultLoginEmailAndPhoneAsync(ActionRequest, userData.Result.UserId, userData.Result.EmailAddress, userData.Result.PhoneNumber);
@@ -717,6 +733,7 @@ namespace Ellano.Platform.Apis
                 else
                 {
                     ModelState.AddModelError(string.Empty, "User already exist");
+                    return ActionResponse.CreateErrorResponse("", "User already exist");
                 }
             }
             return ActionResponse.CreateSuccessResponse("Registration successful");
@@ -1105,7 +1122,7 @@ namespace Ellano.Platform.Apis
             var request = await GetSelectRequestAsync();
 
             var sharedtenantsres = await _commonManager.GetSharedTenantsToSwitchAsync(request, request.Identity.EllanoId);
-            var res = sharedtenantsres.Result.ToList();
+            var res = sharedtenantsres.Result?.ToList();
             if (res != null)
             {
                 if (res.Count > 0)

@@ -87,8 +87,9 @@ namespace Ellano.Tests.Web
             var email = await _program.RegisterUserAsync(Password);
             var ellanoId = (string)Sql(CommonDb, "select username from ellanocommon_users where email = @u", ("u", email));
             var client = _program.Anonymous();
+            var admin = await _program.LoginAsAdminAsync();
             async Task<string> StatusAsync() => await (await client.PostAsync($"Account/ValidateLockStatus/UserName/{ellanoId}", null)).Content.ReadAsStringAsync();
-            async Task ChangeAsync() => Assert.True((await client.PostAsync($"Account/UserName/{ellanoId}/ChangeLockStatus", null)).IsSuccessStatusCode);
+            async Task ChangeAsync() => Assert.True((await admin.PostAsync($"Account/UserName/{ellanoId}/ChangeLockStatus", null)).IsSuccessStatusCode);
 
             Assert.Equal("UnLock", await StatusAsync());
             await ChangeAsync();
