@@ -735,9 +735,12 @@ public class ApiControllerAsync : BaseApiController
     {
 		path = "tenants/logo-light-old.png";
         var stream = new FileStream(path, FileMode.Open);
+        var memory = new MemoryStream();
+        stream.CopyTo(memory);
+        memory.Position = 0;
         var result = new HttpResponseMessage(HttpStatusCode.OK)
         {
-            Content = new StreamContent(stream)
+            Content = new StreamContent(memory)
         };
         stream.Close();
         string mimeType = _extensions[Path.GetExtension(path)];
@@ -802,6 +805,7 @@ public class ApiControllerAsync : BaseApiController
     /// codes for one series, table and column. It only writes findings to the console and returns
     /// nothing to the caller.
     /// </summary>
+    [NonAction]
     [HttpGet]
     [Route("testing")]
     public async Task test()
