@@ -22,10 +22,7 @@ namespace Ellano.Platform.Analytics.Providers.DataListProviders
         {
             get
             {
-                // The package string names the DataList.Providers namespace, not the
-                // Analytics.Providers namespace this class is declared in, so anything that loads
-                // the type by this name depends on that text as written.
-                return new Package("Ellano.Platform.DataList.Providers.DataListProviders.ChartColumnsDataListProvider, Ellano.Platform.Analytics");
+                return new Package("Ellano.Platform.Analytics.Providers.DataListProviders.ChartColumnsDataListProvider, Ellano.Platform.Analytics");
             }
         }
 
