@@ -8,7 +8,7 @@ namespace Ellano.Platform.Providers.DataListProviders.Forms
 {
     public class FormValidationDataListProvider : BaseDataListProvider, IDataListProvider
     {
-        public Package ClassPackage => new Package("Ellano.Platform.DataList.Providers.DataListProviders.FormValidationDataListProvider, Ellano.Platform.Providers");
+        public Package ClassPackage => new Package("Ellano.Platform.Providers.DataListProviders.Forms.FormValidationDataListProvider, Ellano.Platform.Providers");
 
         public string DataListName => "FormValidation";
 
