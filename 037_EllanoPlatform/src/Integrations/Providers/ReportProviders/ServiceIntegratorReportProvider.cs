@@ -38,7 +38,7 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
                     {
             new ReportColumn{ ReportColumnName = "providername", DataType =1, SortIndex = 0, Isvisible = true},
             new ReportColumn{ ReportColumnName = "servicename", DataType =1, SortIndex = 1 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat = "dd/MM/yyyy hh:mm:ss", SortIndex = 2, Isvisible = true },
+            new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat = "dd/MM/yyyy HH:mm:ss", SortIndex = 2, Isvisible = true },
             new ReportColumn{ ReportColumnName = "url", DataType =1, SortIndex = 3, Isvisible = true},
             new ReportColumn{ ReportColumnName = "serviceid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 4 },
             new ReportColumn{ ReportColumnName = "serviceintegratorid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 5 },
@@ -47,10 +47,10 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
             new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int32, SortIndex=8 },
             new ReportColumn{ ReportColumnName = "tenantid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 9 },
             new ReportColumn{ ReportColumnName = "integratortype", DataType = (int)DataTypeEnum.Int32, SortIndex = 10 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat = "dd/MM/yyyy hh:mm:ss", SortIndex = 11, Isvisible = true},
+            new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat = "dd/MM/yyyy HH:mm:ss", SortIndex = 11, Isvisible = true},
             new ReportColumn{ ReportColumnName = "serviceintegratorname", DataType =1, SortIndex = 12, Isvisible = true},
             new ReportColumn{ ReportColumnName = "displaytext", DataType =1, SortIndex = 13 , Isvisible = true},
-            new ReportColumn{ ReportColumnName = "currentdate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat = "dd/MM/yyyy hh:mm:ss", SortIndex = 14, Isvisible = true },
+            new ReportColumn{ ReportColumnName = "currentdate", DataType = (int)DataTypeEnum.DateTime, ColumnFormat = "dd/MM/yyyy HH:mm:ss", SortIndex = 14, Isvisible = true },
         };
         /// <summary>
         /// The Execute and Download buttons call loadInputSettings with the same script files and
