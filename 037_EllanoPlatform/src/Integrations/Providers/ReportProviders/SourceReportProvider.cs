@@ -39,9 +39,9 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
             new ReportColumn{ ReportColumnName = "sourceid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 1 },
             new ReportColumn{ ReportColumnName = "description", DataType =1, SortIndex = 2 , Isvisible = true},
             new ReportColumn{ ReportColumnName = "sourceid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 3 },
-            new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime,  ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortIndex =4, Isvisible = true},            
+            new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime,  ColumnFormat = "dd/MM/yyyy HH:mm:ss", SortIndex =4, Isvisible = true},            
             new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 5 },
-            new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime,  ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortIndex =6},
+            new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime,  ColumnFormat = "dd/MM/yyyy HH:mm:ss", SortIndex =6},
             new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 7  },
             new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int32, SortIndex=8 },
             new ReportColumn{ ReportColumnName = "createdbyname", DataType =1, SortIndex=9, Isvisible = true }
