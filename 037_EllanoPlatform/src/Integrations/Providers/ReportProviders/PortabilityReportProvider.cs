@@ -73,7 +73,7 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
         public List<ReportColumn> ReportColumns
         {
             // SortIndex runs 0 to 7; created and last updated dates are visible and formatted as
-            // dd/mm/yyyy hh:mm:ss.
+            // dd/MM/yyyy HH:mm:ss.
             get
             {
                 // Add new column mappings in the same order as columns in the report
@@ -83,9 +83,9 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
                 // Maps portabilityproviderid a second time under the alias pk_id, so the same
                 // value is exposed both by its own name and as pk_id.
                 columnMappings.Add(new ReportColumn { ReportColumnName = "portabilityproviderid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataType.Int32, SortIndex = 2 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 3, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 3, Isvisible = true, ColumnFormat = "dd/MM/yyyy HH:mm:ss" });
                 columnMappings.Add(new ReportColumn { ReportColumnName = "createdby", DataType = (int)DataType.Int32, SortIndex = 4 });
-                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdateddate", DataType = (int)DataType.DateTime, SortIndex = 5, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdateddate", DataType = (int)DataType.DateTime, SortIndex = 5, Isvisible = true, ColumnFormat = "dd/MM/yyyy HH:mm:ss" });
                 columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdatedby", DataType = (int)DataType.Int32, SortIndex = 6 });
                 columnMappings.Add(new ReportColumn { ReportColumnName = "statusid", DataType = (int)DataType.Short, SortIndex = 7 });
                 return columnMappings;
