@@ -51,9 +51,9 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
             new ReportColumn{ ReportColumnName = "uniqueid", DataType = 1, SortIndex = 4},
             new ReportColumn{ ReportColumnName = "userid", DataType = 4, SortIndex = 5 },
             new ReportColumn{ ReportColumnName = "integratorid", DisplayText = "pk_id", AliasName = "pk_id", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 6 },
-            new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime,  SortIndex =7, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss"},            
+            new ReportColumn{ ReportColumnName = "createddate", DataType = (int)DataTypeEnum.DateTime,  SortIndex =7, Isvisible = true, ColumnFormat = "dd/MM/yyyy HH:mm:ss"},            
             new ReportColumn{ ReportColumnName = "createdby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 8 },
-            new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime,  SortIndex =9, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss"},
+            new ReportColumn{ ReportColumnName = "lastupdateddate", DataType = (int)DataTypeEnum.DateTime,  SortIndex =9, Isvisible = true, ColumnFormat = "dd/MM/yyyy HH:mm:ss"},
             new ReportColumn{ ReportColumnName = "lastupdatedby", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 10 },
             new ReportColumn{ ReportColumnName = "statusid", DataType =(int)DataTypeEnum.Int32, SortIndex=11 },
             new ReportColumn{ ReportColumnName = "userid", DisplayText = "contactid", DataType = (int)DataTypeEnum.UniqueIdentifier, SortIndex = 12 }
