@@ -96,7 +96,7 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
                 columnMappings.Add(new ReportColumn { ReportColumnName = "importstatusid", DataType = (int)DataType.Int32, SortIndex = 11, Isvisible = true });
                 // This is the only column here with a ColumnFormat; createddate is instead
                 // formatted in the browser by the template script.
-                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdateddate", DataType = (int)DataType.DateTime, SortIndex = 12, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
+                columnMappings.Add(new ReportColumn { ReportColumnName = "lastupdateddate", DataType = (int)DataType.DateTime, SortIndex = 12, ColumnFormat = "dd/MM/yyyy HH:mm:ss" });
                 columnMappings.Add(new ReportColumn { ReportColumnName = "importfilepath", DataType = (int)DataType.String, SortIndex = 13 });
                 return columnMappings;
             }
