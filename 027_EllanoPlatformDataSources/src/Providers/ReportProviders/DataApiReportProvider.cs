@@ -79,9 +79,9 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "modulename", DataType = 1, SortIndex = 4, Isvisible = true });
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "methodname", DataType = 1, SortIndex = 5, Isvisible = true});
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "versionguid", DataType = 1, SortIndex = 6});
-                ReportColumns.Add(new ReportColumn() { ReportColumnName = "createddate", DataType = 7, SortIndex = 9, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
+                ReportColumns.Add(new ReportColumn() { ReportColumnName = "createddate", DataType = 7, SortIndex = 9, Isvisible = true, ColumnFormat = "dd/MM/yyyy HH:mm:ss" });
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "createdby", DataType = 4, SortIndex = 10 });
-                ReportColumns.Add(new ReportColumn() { ReportColumnName = "lastupdateddate", DataType = 7, SortIndex = 11, Isvisible = true, ColumnFormat = "dd/mm/yyyy hh:mm:ss" });
+                ReportColumns.Add(new ReportColumn() { ReportColumnName = "lastupdateddate", DataType = 7, SortIndex = 11, Isvisible = true, ColumnFormat = "dd/MM/yyyy HH:mm:ss" });
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "lastupdatedby", DataType = 4, SortIndex = 12 });
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "statusid", DataType = 3, SortIndex = 13 });
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "description", DataType = 1, SortIndex = 14 });
