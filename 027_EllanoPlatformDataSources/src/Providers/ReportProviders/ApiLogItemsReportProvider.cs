@@ -56,7 +56,7 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
                 reportColumns.Add(new ReportColumn { ReportColumnName = "RequestType", DataType = (int)DataType.Number, SortIndex = 2, Isvisible = false });
                 reportColumns.Add(new ReportColumn { ReportColumnName = "RequestUrl", DataType = (int)DataType.SingleLineText, SortIndex = 4, Isvisible = true });
                 // This is the only column with a SortType, so rows are listed newest first.
-                reportColumns.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 5, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortType = Ellano.Data.Enums.SortOrder.Descending.ToString(), Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 5, ColumnFormat = "dd/MM/yyyy HH:mm:ss", SortType = Ellano.Data.Enums.SortOrder.Descending.ToString(), Isvisible = true });
                 reportColumns.Add(new ReportColumn { ReportColumnName = "ResponseObject", DataType = (int)DataType.SingleLineText, SortIndex = 6, Isvisible = true });
                 reportColumns.Add(new ReportColumn { ReportColumnName = "ExceptionMessage", DisplayText = "ExceptionMessage", DataType = (int)DataType.SingleLineText, SortIndex = 7, Isvisible = true });
                 reportColumns.Add(new ReportColumn { ReportColumnName = "StackTrace", DataType = (int)DataType.SingleLineText, SortIndex = 8, Isvisible = true });
