@@ -62,7 +62,7 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "Status", DataType = 3, SortIndex = 3, Isvisible = true});
                 // This is the only column with a SortType, so rows come newest first by created
                 // date.
-                ReportColumns.Add(new ReportColumn() { ReportColumnName = "createddate", DataType = 7, SortIndex = 4, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortType = SortOrder.Descending.ToString(), Isvisible = true });
+                ReportColumns.Add(new ReportColumn() { ReportColumnName = "createddate", DataType = 7, SortIndex = 4, ColumnFormat = "dd/MM/yyyy HH:mm:ss", SortType = SortOrder.Descending.ToString(), Isvisible = true });
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "ResponseObject", DataType = 1, SortIndex = 5, Isvisible = true });
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "ExceptionMessage", DisplayText = "ExceptionMessage", DataType = 1, SortIndex = 6, Isvisible = true });
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "RequestUrl", DataType = 1, SortIndex = 7, Isvisible = true });
