@@ -50,7 +50,7 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
                 reportColumns.Add(new ReportColumn { ReportColumnName = "ResponseStatus", DataType = (int)DataType.SingleLineText, SortIndex = 2, Isvisible = true });
                 // This is the only column with a SortType, so queue entries are listed newest
                 // first.
-                reportColumns.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 3, ColumnFormat = "dd/mm/yyyy hh:mm:ss", SortType = Ellano.Data.Enums.SortOrder.Descending.ToString(), Isvisible = true });
+                reportColumns.Add(new ReportColumn { ReportColumnName = "createddate", DataType = (int)DataType.DateTime, SortIndex = 3, ColumnFormat = "dd/MM/yyyy HH:mm:ss", SortType = Ellano.Data.Enums.SortOrder.Descending.ToString(), Isvisible = true });
                 reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnName1", DataType = (int)DataType.SingleLineText, SortIndex = 4, Isvisible = false });
                 reportColumns.Add(new ReportColumn { ReportColumnName = "RefColumnValue1", DataType = (int)DataType.SingleLineText, SortIndex = 5, Isvisible = false });
                 reportColumns.Add(new ReportColumn { ReportColumnName = "RequestObject", DataType = (int)DataType.SingleLineText, SortIndex = 6, Isvisible = true });
