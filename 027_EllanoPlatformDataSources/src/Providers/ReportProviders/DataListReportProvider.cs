@@ -87,7 +87,7 @@ namespace Ellano.Platform.DataSources.Providers.ReportProviders
                 ReportColumns.Add(new ReportColumn() { ReportColumnName = "statusid", AliasName = "statusid", DataType = 4, SortIndex = 0, Isvisible = true });
                 // The only column with a sort type: rows come newest first. It sets "Desc" as
                 // text, where the other reports use SortOrder.Descending.ToString().
-                ReportColumns.Add(new ReportColumn() { ReportColumnName = "createddate", AliasName = "createddate", DataType = 7, SortIndex = 0, Isvisible = false, ColumnFormat = "dd/mm/yyyy",SortType="Desc"});
+                ReportColumns.Add(new ReportColumn() { ReportColumnName = "createddate", AliasName = "createddate", DataType = 7, SortIndex = 0, Isvisible = false, ColumnFormat = "dd/MM/yyyy",SortType="Desc"});
 
                 return ReportColumns;
             }
