@@ -56,7 +56,7 @@ namespace Ellano.Platform.Analytics.Providers.ReportProviders
             new ReportColumn { ReportColumnName = "reporttypeid", DataType=Core.Enums.RecordDataType.Guid, SortIndex = 0, Isvisible = false },
             new ReportColumn { ReportColumnName = "createdby", DataType=Core.Enums.RecordDataType.String, SortIndex = 0, Isvisible = true },
             new ReportColumn { ReportColumnName = "statusid", DataType=Core.Enums.RecordDataType.Integer, SortIndex = 0, Isvisible = true },
-            new ReportColumn { ReportColumnName = "createddate", DataType=Core.Enums.RecordDataType.DateTime, SortIndex = 0, Isvisible = false, ColumnFormat = "dd/mm/yyyy", SortType = "Desc" },
+            new ReportColumn { ReportColumnName = "createddate", DataType=Core.Enums.RecordDataType.DateTime, SortIndex = 0, Isvisible = false, ColumnFormat = "dd/MM/yyyy", SortType = "Desc" },
         };
 
         public System.Collections.Generic.List<TemplateView> Templates => new()
