@@ -121,10 +121,9 @@ namespace Ellano.Core.Helpers
         #region Read Xml
         public static async Task<DataTable> XmlToDataTableAsync(string path)
         {
-            XmlReader xmlFile;
-            xmlFile = XmlReader.Create(path, new XmlReaderSettings());
             DataSet ds = new DataSet();
-            ds.ReadXml(xmlFile);
+            using (XmlReader xmlFile = XmlReader.Create(path, new XmlReaderSettings()))
+                ds.ReadXml(xmlFile);
             DataTable dt = new DataTable();
             // Only the first table of the DataSet is returned. XML that yields no tables throws
             // here.
