@@ -351,7 +351,7 @@ namespace Ellano.Platform.Portability.Managers
 					}
 
 
-					if (dt.Rows.Count != 0)
+					if (dt != null && dt.Rows.Count != 0)
 					{
 						var iColumns = await _ImportColumnsAsync(srequest, PortabilityId);
 						string[] importColumnNames = iColumns.Columns.Cast<DataColumn>()
