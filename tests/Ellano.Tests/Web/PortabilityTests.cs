@@ -143,6 +143,17 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AZipSentWithoutACsvIsRefused()
+        {
+            var client = await RefreshedAsync();
+            var id = await StockProviderAsync(client);
+
+            var import = await ImportAsync(client, "documents.zip", "PK", id);
+
+            Assert.Equal("No data found", import.GetProperty("message").GetString());
+        }
+
+        [Fact]
         public async Task TheExportIsAFileOfTheProvidersColumns()
         {
             var client = await RefreshedAsync();
