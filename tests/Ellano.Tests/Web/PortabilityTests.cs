@@ -153,6 +153,26 @@ namespace Ellano.Tests.Web
             Assert.Equal("No data found", import.GetProperty("message").GetString());
         }
 
+        /// <summary>A flat-table provider (execution type 4) renamed onto an existing table leaves that table's rows alone.</summary>
+        [Fact]
+        public async Task RenamingAFlatTableKeepsATableOfTheNewName()
+        {
+            var client = await RefreshedAsync();
+            var formId = await StockFormAsync(client);
+            var item = Convert.ToInt64(TenantSql($"select formpropertyid from ellanoforms_formproperties where formid = {formId} and formpropertyname = 'item'"));
+            TenantSql("create table j7_kept (pkid bigint); insert into j7_kept values (1)");
+            object Provider(long id, string table) => new
+            {
+                PortabilityProviderId = id, PortabilityProviderName = "J7 Flat", UniqueId = "j7_flat_import", ExecutionTypeId = 4, FlatTableName = table,
+                ConnectedForms = new[] { new { FormId = formId, Index = 0 } }, ImportColumns = new[] { new { ColumnName = "Item", FormId = formId, FormPropertyId = item } },
+            };
+            var saved = Result(await Json(await client.PostAsJsonAsync(Portability + "save", Provider(0, "j7_flat"))));
+
+            await client.PostAsJsonAsync(Portability + "save", Provider(saved.GetProperty("PortabilityProviderId").GetInt64(), "j7_kept"));
+
+            Assert.Equal(1L, TenantSql("select count(*) from j7_kept"));
+        }
+
         [Fact]
         public async Task TheExportIsAFileOfTheProvidersColumns()
         {
