@@ -132,5 +132,17 @@ namespace Ellano.Tests.Data
             var row = Assert.Single(table.Rows.Cast<DataRow>());
             Assert.Equal(("First", 2L, 40L), ((string)row["label"], (long)row["n"], (long)row["total"]));
         }
+
+        [Fact]
+        public async Task AnOffsetWithoutAPageSizeSkipsOnlyTheFirstRows()
+        {
+            var select = new Select("test_items").Columns("name").Where(Exp.Ge("amount", 10))
+                .OrderBy(new SortList { { "amount", SortOrder.Ascending } }).SetFirstResult(2);
+            var dbContext = DependencyConfig.Resolve<IDbContext>();
+
+            var table = await dbContext.GetTableAsync(new ConnectionInfo { DatabaseId = "90007" }, select.ToString(dbContext.Dialect), InstructionType.Text, select.GetParameters(dbContext.Dialect));
+
+            Assert.Equal(new[] { DataFixture.Quoted, "Gamma" }, table.Rows.Cast<DataRow>().Select(r => (string)r["name"]));
+        }
     }
 }
