@@ -137,8 +137,8 @@ namespace Ellano.Platform.Data
                 var update = new Ellano.Data.Sql.Update(options.TableName).
                 Values(dict).
                 Where(Exp.Eq(options.PkColumn, options.Id));
-                query =update.ToString();
-                pa=update.GetParameters(SqlDialect.Default());
+                query =update.ToString(_dbContext.Dialect);
+                pa=update.GetParameters(_dbContext.Dialect);
             }
             else
             {
@@ -150,7 +150,7 @@ namespace Ellano.Platform.Data
                     insert.AssignPk(options.Id);
                 }
                 query = insert.ToString(_dbContext.Dialect);
-                pa = insert.GetParameters(SqlDialect.Default());
+                pa = insert.GetParameters(_dbContext.Dialect);
                 
             }
             var connection = GetConnection(request);
