@@ -250,9 +250,9 @@ namespace Ellano.Platform.Data
                             .Columns("userid").Where(exp);
 
                         //Execute query
-                        string sql = select.ToString();
+                        string sql = select.ToString(_dbContext.Dialect);
                         var connection = GetConnection(srequest);
-                        var followerinfo = await _dbContext.ExecuteScalarAsync<object>(connection, sql, InstructionType.Select, select.GetParameters(SqlDialect.Default()));
+                        var followerinfo = await _dbContext.ExecuteScalarAsync<object>(connection, sql, InstructionType.Select, select.GetParameters(_dbContext.Dialect));
 
                         //if there is no exist info on followers table for this user's pk id, add info
                         if (followerinfo == null)
