@@ -249,7 +249,7 @@ namespace Ellano.Platform.Apps.Managers
 
                         if (versionQueryResult.Status == ResponseStatus.Success)
                         {
-                            String date = DateTime.UtcNow.ToString(("yyyy/MM/dd HH:mm:ss"));
+                            String date = DateTime.UtcNow.ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                             String userid = srequest.Identity.UserId.ToString();
                             query.QueryString = query.QueryString.Replace("{{createdby}}", userid)
                                             .Replace("{{lastupdatedby}}", userid)
