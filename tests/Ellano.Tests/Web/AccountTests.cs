@@ -117,6 +117,18 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AUserWhoIsNotAdminCannotLogInAsAnotherUser()
+        {
+            var other = await _program.RegisterUserAsync(Password);
+            var ellanoId = (string)Sql(CommonDb, "select username from ellanocommon_users where email = @u", ("u", other));
+            var user = await _program.LoginAsync(await _program.RegisterUserAsync(Password), Password);
+
+            var impersonated = await Json(await user.PostAsync($"Account/UserLogin/UserName/{ellanoId}", null));
+
+            Assert.Equal(2, impersonated.GetProperty("status").GetInt32());
+        }
+
+        [Fact]
         public async Task TheAdminRegistersATenantsContactWhoThenLogsIn()
         {
             var email = "r" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
