@@ -848,7 +848,7 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
             DocTypeRelation docRelation = new DocTypeRelation();
             // Relations are read before any change so the removal step below can find those
             // dropped from the request.
-            var dt = await GetDocTypeRelationsbyDoctypeIdAsync(sr, doctyperesult.Result.DocTypeId);
+            var storedRelations = await GetDocTypeRelationsbyDoctypeIdAsync(sr, doctyperesult.Result.DocTypeId);
             if (obj.DoctypeRelation != null && obj.DoctypeRelation.Count > 0)
             {
 
@@ -978,8 +978,8 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
                     // Stored relations whose id is absent from the request are removed. The column
                     // is altered first (ModifyType.BeforeAdd), then the relation row is deleted.
                     // New relations sent with id 0 never match a stored id.
-                    var ntexsits = from rel in dt.Result where !(from orl in obj.DoctypeRelation select orl.DocTypeRelationId).Contains(rel.DocTypeRelationId) select rel;
-                    foreach (var item in ntexsits)
+                    var droppedRelations = from rel in storedRelations.Result where !(from orl in obj.DoctypeRelation select orl.DocTypeRelationId).Contains(rel.DocTypeRelationId) select rel;
+                    foreach (var item in droppedRelations)
                     {
                         var alterquery = new Alter(obj.TableName, doctyperesult.Result.DocTypeName);
                         alterquery.LargeNumberColumn(item.DocPropertyName, false, 0, null, ModifyType.BeforeAdd);
@@ -1082,8 +1082,8 @@ partial class DocTypeManager : BaseManager_Ext, IDocTypeManager
 
                     }
                     // Stored property relations whose id is not in the request are deleted.
-                    var nexsit = from rel in docproperty.Result where !(from orl in obj.DocPropertyRelation select orl.DocPropertyRelationId).Contains(rel.DocPropertyRelationId) select rel;
-                    foreach (var item in nexsit)
+                    var droppedPropertyRelations = from rel in docproperty.Result where !(from orl in obj.DocPropertyRelation select orl.DocPropertyRelationId).Contains(rel.DocPropertyRelationId) select rel;
+                    foreach (var item in droppedPropertyRelations)
                     {
                         var res = await DeleteDocPropertyRelationByIdAsync(request, item.DocPropertyRelationId);
                     }

@@ -340,13 +340,13 @@ namespace Ellano.Platform.Forms.Managers {
                 }
 
                 
-                var u = new SelectResponse<List<Option>>();
+                var response = new SelectResponse<List<Option>>();
                 {
-                    u.Result = options;
-                    u.TotalRecords = options.Count;
+                    response.Result = options;
+                    response.TotalRecords = options.Count;
                 };
                 
-                return u;
+                return response;
             }catch(Exception){
                 return null;
             }

@@ -362,7 +362,7 @@ namespace Ellano.Platform.Forms.Managers
 
                 // The response reports the create or edit success message according to
                 // isCreateForm, and carries the timing text gathered above.
-                return _createResponseAsync(forminfo.SuccessMessage, forminfo.EditFormSuccessMessage, isCreateForm, forminfo.FormTypeId, Convert.ToInt64(defaultPkColumnValue), finalmessagestr);
+                return CreateSaveResponse(forminfo.SuccessMessage, forminfo.EditFormSuccessMessage, isCreateForm, forminfo.FormTypeId, Convert.ToInt64(defaultPkColumnValue), finalmessagestr);
 
 
             }
@@ -476,7 +476,7 @@ namespace Ellano.Platform.Forms.Managers
                     parameters[prop.DocPropertyName] = ToColumnValue(objDict[key], prop.DataTypeUniqueId);
                 }
                 var relations = forminfo.DocTypeRelations?.FindAll(x => x.DocTypeId == appDoctype.DocTypeId) ?? new();
-                parameters = CheckDocTypeRelationsAsync(srequest, parameters, docParameters, relations, ref objDict, formProperties);
+                parameters = CheckDocTypeRelations(srequest, parameters, docParameters, relations, ref objDict, formProperties);
 
                 // An existing record is one whose posted key is found in the table.
                 object pkValue = objDict.ContainsKey(pkKey) ? ToColumnValue(objDict[pkKey], pkType) : null;

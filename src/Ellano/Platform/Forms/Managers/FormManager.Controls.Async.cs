@@ -26,7 +26,7 @@ namespace Ellano.Platform.Forms.Managers
 {
     internal partial class FormManager : BaseManager, IFormManager
     {
-        private ActionResponse _createResponseAsync(string SuccessMessage, string EditFormSuccessMessage, bool IsCreateForm, short FormTypeId, object defaultPkColumnValue, string trace)
+        private ActionResponse CreateSaveResponse(string SuccessMessage, string EditFormSuccessMessage, bool IsCreateForm, short FormTypeId, object defaultPkColumnValue, string trace)
         {
             // Message precedence is the edit-form message (edit forms only), then SuccessMessage,
             // then this default.
@@ -386,9 +386,9 @@ namespace Ellano.Platform.Forms.Managers
 
             request.SortBy(new SortList() { new Sort(autocompleteinfo.Result.AutoCompleteTextColumn, SortOrder.Asc) });
 
-            var data1 = await GetJsonAsync(request, "", options);
+            var jsonResult = await GetJsonAsync(request, "", options);
 
-            DataTable data = (DataTable)JsonConvert.DeserializeObject(data1.Result.Data, typeof(DataTable));
+            DataTable data = (DataTable)JsonConvert.DeserializeObject(jsonResult.Result.Data, typeof(DataTable));
 
             AutoCompleteProperty autocompletes = new AutoCompleteProperty();
 

@@ -190,7 +190,7 @@ namespace Ellano.Platform.Forms.Managers
                         int i = 0;
                         int fprowindex = 0;
                         //Check if the Form Property is excluded from model, delete corresponding Form Property 
-                        var formpropss = obj.Sections.SelectMany(c => c.FormPropertiesList.Select(o => o));
+                        var submittedProperties = obj.Sections.SelectMany(c => c.FormPropertiesList.Select(o => o));
 
                         var formpropinfo = await GetFormPropertyByFormIdAsync(srequest, formResult.Result.FormId);
                         if (formpropinfo.Result != null && formpropinfo.Result.Count > 0)
@@ -198,7 +198,7 @@ namespace Ellano.Platform.Forms.Managers
                             // Collects ids across all submitted sections, so a property moved to
                             // another section is not deleted. Only stored properties absent from
                             // the whole submission are removed.
-                            var propdiffids = new HashSet<string>(formpropss.Select(p => p.FormPropertyId.ToString()));
+                            var propdiffids = new HashSet<string>(submittedProperties.Select(p => p.FormPropertyId.ToString()));
 
                             var propinfo = formpropinfo.Result.Where(a => !propdiffids.Contains(a.FormPropertyId.ToString())).ToList();
 

@@ -199,7 +199,7 @@ namespace Ellano.Platform.Forms.Managers
         /// win. The parent's Parameters must contain ParentDocPropertyName, or the indexer throws
         /// KeyNotFoundException.
         /// </summary>
-        private Dictionary<string, object> CheckDocTypeRelationsAsync(SelectRequest srequest, Dictionary<string, object> parameters, List<DocParameter> docParameter, List<DocTypeRelation> doctyperelations, ref IDictionary<string, object> objDict, List<SimpleFormProperty> simpleFormProperties)
+        private Dictionary<string, object> CheckDocTypeRelations(SelectRequest srequest, Dictionary<string, object> parameters, List<DocParameter> docParameter, List<DocTypeRelation> doctyperelations, ref IDictionary<string, object> objDict, List<SimpleFormProperty> simpleFormProperties)
         {
             if (doctyperelations.Count > 0)
             {

@@ -25,17 +25,17 @@ namespace Ellano.Platform.Forms.Managers
         /// </summary>
         public async Task<ActionResponse> SetLockAsync(ActionRequest request, long InstalledAppId, DateTime FromDate, DateTime ToDate, bool IsLock)
         {
-            var odr = SelectRequest.FromRequest(request);
+            var srequest = SelectRequest.FromRequest(request);
 
             var appManeger = DependencyConfig.Resolve<IAppManager>();
             
-            SelectResponse<InstalledApp> Pdt = await appManeger.GetInstalledAppAsync(odr, InstalledAppId);
+            SelectResponse<InstalledApp> installedApp = await appManeger.GetInstalledAppAsync(srequest, InstalledAppId);
             
-            if (Pdt.Result != null)
+            if (installedApp.Result != null)
             {
-                var docr = await doctypeManager.GetDocTypeAsync(odr, Pdt.Result.DefaultDocTypeId);
+                var docType = await doctypeManager.GetDocTypeAsync(srequest, installedApp.Result.DefaultDocTypeId);
 
-                if (docr.Result != null)
+                if (docType.Result != null)
                 {
                     Dictionary<string, object> val = new Dictionary<string, object>()
                     {
@@ -46,32 +46,32 @@ namespace Ellano.Platform.Forms.Managers
                     
                     // Zero means no lock column is configured; this is the only path that returns
                     // an error before any update runs.
-                    if (Pdt.Result.LockAppliedOn != 0)
+                    if (installedApp.Result.LockAppliedOn != 0)
                     {
-                        var LckApp = await doctypeManager.GetDocPropertybyIdAsync(odr, Pdt.Result.LockAppliedOn);
+                        var lockProperty = await doctypeManager.GetDocPropertybyIdAsync(srequest, installedApp.Result.LockAppliedOn);
 
                         // Between on the configured property, narrowed by InstalledAppId, so only
                         // this app's rows in the range are flagged.
-                        var ctx = Exp
-                            .Between(LckApp.Result.DocPropertyName.ToString(), FromDate, ToDate) &
-                            Exp.Eq("InstalledAppId", Pdt.Result.InstalledAppId);
+                        var filter = Exp
+                            .Between(lockProperty.Result.DocPropertyName.ToString(), FromDate, ToDate) &
+                            Exp.Eq("InstalledAppId", installedApp.Result.InstalledAppId);
                         // The same values go to every matched row: the caller's user id, a UTC
                         // timestamp, and the new lock state.
-                        var qry = new Update(docr.Result.DocTypeName).Values(val).Where(ctx);
+                        var qry = new Update(docType.Result.DocTypeName).Values(val).Where(filter);
                         var docupdate = await _repository.ExecuteAsync(request, qry);
                         
                         if (docupdate.Status == ResponseStatus.Success)
                         {
                             // The log entry is written only after the update succeeds, so a failed
                             // update leaves no lock record.
-                            var form = await GetFormAsync(odr,"Ellano_Platform_Lock_CreateForm");
+                            var form = await GetFormAsync(srequest,"Ellano_Platform_Lock_CreateForm");
                             
                             if (form.Result != null)
                             {
                                 dynamic obj = new ExpandoObject();
                                 // A lockid of 0 is passed to the form save for a new entry.
                                 obj.lockid = 0;
-                                obj.appid = Pdt.Result.InstalledAppId;
+                                obj.appid = installedApp.Result.InstalledAppId;
                                 obj.fromdate = FromDate;
                                 obj.todate = ToDate;
                                 // Lock type 1 marks a lock and 2 marks an unlock.

@@ -32,16 +32,16 @@ namespace Ellano.Platform.Forms.Managers
                 var methods = t.GetMethods();
                 foreach (var m in methods)
                 {
-                    var type = m.GetCustomAttributes()
+                    var selectAttribute = m.GetCustomAttributes()
                                 .Where(x => x is SelectMethodAttribute)
                                 .Select(x => x).FirstOrDefault();
 
-                    if (type != null)
+                    if (selectAttribute != null)
                     {
-                        var attributes = type as SelectMethodAttribute;
+                        var selectMethod = selectAttribute as SelectMethodAttribute;
                         // Spaces are stripped from ApiName, so "Get Orders" and "GetOrders" on the
                         // same type produce the same name and count as duplicates.
-                        var name = "select_" + t.AssemblyQualifiedName + "_" + attributes.ApiName.Replace(" ", "");
+                        var name = "select_" + t.AssemblyQualifiedName + "_" + selectMethod.ApiName.Replace(" ", "");
 
                         // The first duplicate aborts the whole scan with an exception, and names
                         // already collected are discarded.
@@ -50,16 +50,16 @@ namespace Ellano.Platform.Forms.Managers
                         names.Add(name);
                     }
 
-                    var ActionType = m.GetCustomAttributes()
+                    var actionAttribute = m.GetCustomAttributes()
                                 .Where(x => x is ActionMethodAttribute)
                                 .Select(x => x).FirstOrDefault();
 
-                    if (ActionType != null)
+                    if (actionAttribute != null)
                     {
-                        var attributeses = ActionType as ActionMethodAttribute;
+                        var actionMethod = actionAttribute as ActionMethodAttribute;
                         // Action methods use the same "select_" prefix as select methods, so a
                         // select and an action with the same ApiName on one type collide.
-                        var name = "select_" + t.AssemblyQualifiedName + "_" + attributeses.ApiName.Replace(" ", "");
+                        var name = "select_" + t.AssemblyQualifiedName + "_" + actionMethod.ApiName.Replace(" ", "");
 
                         if (names.Contains(name)) throw new Exception("Duplicate name " + name);
 
