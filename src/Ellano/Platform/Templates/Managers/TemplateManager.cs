@@ -742,12 +742,12 @@ namespace Ellano.Platform.Templates.Managers
                 {
                     var sReq = SelectRequest.FromRequest(request);
 
-                    var grprq = _repository.Get<TemplateEntity>(sReq, TemplateId);
+                    var templateEntity = _repository.Get<TemplateEntity>(sReq, TemplateId);
 
-                    grprq.statusid = (int)Status;
-                    grprq.__IsNewEntity = false;
+                    templateEntity.statusid = (int)Status;
+                    templateEntity.__IsNewEntity = false;
 
-                    _repository.Save(request, grprq);
+                    _repository.Save(request, templateEntity);
 
                     if (txn.StartedLocal)
                         request.CommitTransaction();
@@ -783,13 +783,13 @@ namespace Ellano.Platform.Templates.Managers
                    
                     TemplateEntity tmpRqst = null;
 
-                    var sn = SelectRequest.FromRequest(request);
+                    var sRequest = SelectRequest.FromRequest(request);
         
                     Series.Managers.ISeriesManager _seriesManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Series.Managers.ISeriesManager>();
                     // The expiry check runs before anything else, for updates as well as inserts.
                     // Example: a series whose ToDate is yesterday is rejected, while one ending
                     // today passes, because the comparison is against today's midnight.
-                    var seriesformatresult = _seriesManager.GetSeriesFormatAsync(sn, obj.SeriesId, (DateTime?)null).GetAwaiter().GetResult();
+                    var seriesformatresult = _seriesManager.GetSeriesFormatAsync(sRequest, obj.SeriesId, (DateTime?)null).GetAwaiter().GetResult();
                     if (seriesformatresult.Result.ToDate < DateTime.Today)
                     {
                         // Returning here leaves the using block without a commit.
@@ -803,7 +803,7 @@ namespace Ellano.Platform.Templates.Managers
                         // Updates keep their stored Code and SeriesId.
                         if (obj.SeriesId != 0)
                         {
-                            var seriesResult = _seriesManager.GetSeriesAsync(sn, obj.SeriesId).GetAwaiter().GetResult();
+                            var seriesResult = _seriesManager.GetSeriesAsync(sRequest, obj.SeriesId).GetAwaiter().GetResult();
                             if (seriesResult.Result != null)
                                 code = _seriesManager.ProcessSeriesCodeAsync(request, seriesResult.Result.SeriesId, DateTime.Now).GetAwaiter().GetResult().Result?.SeriesCode;
 
@@ -816,18 +816,18 @@ namespace Ellano.Platform.Templates.Managers
                     }
                     else
                     {
-                        tmpRqst = _repository.Get<TemplateEntity>(sn, obj.TemplateId);
+                        tmpRqst = _repository.Get<TemplateEntity>(sRequest, obj.TemplateId);
                         message = "Template updated successfully";
                     }
                     
                     SelectResponse<Platform.Apps.Infos.InstalledApp> appResult = null;
                     // The template provider must exist and map to an installed app, because that
                     // app's VersionGuid becomes RefGuid below.
-                    SelectResponse<TemplateProvider> providerResult = GetProvider(sn, obj.TemplateProviderId);
+                    SelectResponse<TemplateProvider> providerResult = GetProvider(sRequest, obj.TemplateProviderId);
                     Platform.Apps.Managers.IAppManager _appManager = Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Apps.Managers.IAppManager>();
                     if (providerResult.Result != null)
                     {
-                        appResult = _appManager.GetInstalledAppAsync(sn,
+                        appResult = _appManager.GetInstalledAppAsync(sRequest,
                               providerResult.Result.AppProviderId).GetAwaiter().GetResult();
                     }
 
@@ -851,10 +851,10 @@ namespace Ellano.Platform.Templates.Managers
                     if (txn.StartedLocal)
                         request.CommitTransaction();
                     // Reread after the commit, so the response reflects the stored row.
-                    var grpResult = GetTemplateAsync(sn, actRes.Result.__Id).GetAwaiter().GetResult();
-                    var GroupTmp = grpResult.Result;
+                    var templateResult = GetTemplateAsync(sRequest, actRes.Result.__Id).GetAwaiter().GetResult();
+                    var template = templateResult.Result;
 
-                    return ActionResponse<Ellano.Platform.Templates.Infos.Template>.CreateSuccessResponse(message, GroupTmp);
+                    return ActionResponse<Ellano.Platform.Templates.Infos.Template>.CreateSuccessResponse(message, template);
                 }
 
                 
@@ -917,13 +917,13 @@ namespace Ellano.Platform.Templates.Managers
         public async Task<SelectResponse<List<Option>>> TemplatesAutoComplateAsync(SelectRequest srequest, string SystemName, string term, string authtoken)
         {
             // Matches come only from SystemName; term and authtoken take no part in the lookup.
-            var ress = await GetTemplatesAsync(srequest,SystemName );
+            var templates = await GetTemplatesAsync(srequest,SystemName );
             List<Option> optList = new List<Option>();
 
             // With no matches, a single "No Data found" option with value "0" is returned, so
             // TotalRecords is 1 rather than 0.
-            if (ress.Result.Count > 0)
-                optList = ress.Result.Select(obj => new Option(obj.TemplateName, obj.TemplateId.ToString())).ToList();
+            if (templates.Result.Count > 0)
+                optList = templates.Result.Select(obj => new Option(obj.TemplateName, obj.TemplateId.ToString())).ToList();
             else
                 optList.Add(new Option("No Data found", "0"));
 
