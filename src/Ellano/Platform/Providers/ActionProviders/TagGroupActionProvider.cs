@@ -69,13 +69,13 @@ namespace Ellano.Platform.Providers.ActionProviders
             obj.Add("__IsNewEntity", IsNewEntity);
             // Throws when statusid is not an integer string.
             obj.Add("statusid", Convert.ToInt32(StatusId));
-            var Result_ = await BaseManager._repository.SaveAsync(request, entityOptions, obj);
+            var saveResult = await BaseManager._repository.SaveAsync(request, entityOptions, obj);
 
             // Only an insert produces a new id, read from the save result, so the document update
             // below must run after the save.
             if (tagid == 0)
             {
-                tagid = Result_.Result["_Id"];
+                tagid = saveResult.Result["_Id"];
             }
 
             string primaryKeyColumn = "";

@@ -76,9 +76,9 @@ namespace Ellano.Platform.Providers.ActionProviders
 
             // Join date is set to this fixed placeholder day, rendered through the current
             // culture's default date format before going into the SQL text.
-            var tday = "1901-01-01";
+            var joinDate = "1901-01-01";
 
-            tday = Convert.ToDateTime(tday).ToString();
+            joinDate = Convert.ToDateTime(joinDate).ToString();
 
             var UserEntity = new UserEntity();
             UserEntity.__IsNewEntity = true;
@@ -103,7 +103,7 @@ namespace Ellano.Platform.Providers.ActionProviders
             // The statement is built by concatenating values into the text and runs before any
             // role lookup, so the user row already holds the new ellanoid and join date when
             // later steps use it. With userid 0 it matches no row unless a row has that id.
-            string sql_param = "update ellanocmn_users set ellanoid='" + ellanoId + "',installedappid=" + form.Result.FormInstalledAppId.ToString() + ",joindate='" + tday + "',titleid=" + (1).ToString() + ",loginenabled=" + false.ToString() + ", defaultpartitionid =" + (0).ToString() + " where userid=" + userid.ToString() + "";
+            string sql_param = "update ellanocmn_users set ellanoid='" + ellanoId + "',installedappid=" + form.Result.FormInstalledAppId.ToString() + ",joindate='" + joinDate + "',titleid=" + (1).ToString() + ",loginenabled=" + false.ToString() + ", defaultpartitionid =" + (0).ToString() + " where userid=" + userid.ToString() + "";
 
             await dbContext.ExecuteAsync(GetConnection(request), sql_param, InstructionType.Sql, null);
 
