@@ -181,8 +181,7 @@ namespace Ellano.Platform.Forms.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-            var select = new Select("ellanoforms_doctypes");
-            return select;
+            return new Select("ellanoforms_doctypes");
         }
 
         public Ellano.Data.Sorting.SortList GetDefaultSort()

@@ -104,8 +104,7 @@ namespace Ellano.Platform.Forms.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-            var select = new Select("ellanocmn_followers");
-            return select;
+            return new Select("ellanocmn_followers");
         }
  
 

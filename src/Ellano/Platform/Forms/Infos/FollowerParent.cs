@@ -77,8 +77,7 @@ namespace Ellano.Platform.Forms.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-            var select = new Select("ellanocmn_followerparents");
-            return select;
+            return new Select("ellanocmn_followerparents");
         }
 
 

@@ -215,8 +215,7 @@ namespace Ellano.Platform.Forms.Infos
         /// </summary>
         public  SortList GetDefaultSort()
         {
-            var list = new SortList ( ) { new Sort ( "rowindex" , SortOrder.Ascending ) } ;
-            return list;
+            return new SortList ( ) { new Sort ( "rowindex" , SortOrder.Ascending ) } ;
         }
 
 		#endregion

@@ -77,8 +77,7 @@ namespace Ellano.Platform.Forms.Infos
         /// </summary>
         public  SortList GetDefaultSort()
         {
-            var list = new SortList ( ) { new Sort ( "FormValidationId" , Ellano.Data.Enums.SortOrder.Ascending ) } ;
-            return list;
+            return new SortList ( ) { new Sort ( "FormValidationId" , Ellano.Data.Enums.SortOrder.Ascending ) } ;
         }
 
 		#endregion

@@ -57,8 +57,7 @@ namespace Ellano.Platform.Forms.Infos
 
         public  SortList GetDefaultSort()
         {
-            var list = new SortList ( ) { new Sort ("groupwisetagid" , SortOrder.Ascending ) } ;
-            return list;
+            return new SortList ( ) { new Sort ("groupwisetagid" , SortOrder.Ascending ) } ;
         }
 
 		#endregion

@@ -76,8 +76,7 @@ namespace Ellano.Platform.Forms.Infos
         /// </summary>
         public  SortList GetDefaultSort()
         {
-            var list = new SortList ( ) { new Sort ( "lastupdateddate" , SortOrder.Ascending ) } ;
-            return list;
+            return new SortList ( ) { new Sort ( "lastupdateddate" , SortOrder.Ascending ) } ;
         }
 
 		#endregion

@@ -134,8 +134,7 @@ namespace Ellano.Platform.Forms.Infos
         public  SortList GetDefaultSort()
         {
 
-            var list = new SortList ( ) { new Sort ( "tagname" , SortOrder.Ascending ) } ;
-            return list;
+            return new SortList ( ) { new Sort ( "tagname" , SortOrder.Ascending ) } ;
         }
 
 		#endregion

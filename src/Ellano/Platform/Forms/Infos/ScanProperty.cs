@@ -86,8 +86,7 @@ namespace Ellano.Platform.Forms.Infos
 
         public  SortList GetDefaultSort()
         {
-            var list = new SortList ( ) { new Sort ("formpropertyid" , SortOrder.Ascending ) } ;
-            return list;
+            return new SortList ( ) { new Sort ("formpropertyid" , SortOrder.Ascending ) } ;
         }
 
 		#endregion

@@ -42,8 +42,7 @@ namespace Ellano.Platform.Forms.Infos
 
         public override Select GetQuery()
         {
-            Select query = new Select(TableName.EllanoFormsSections);
-            return query;
+            return new Select(TableName.EllanoFormsSections);
         }
 
         /// <summary>

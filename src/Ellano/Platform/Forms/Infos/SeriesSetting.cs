@@ -45,8 +45,7 @@ namespace Ellano.Platform.Forms.Infos
         /// </summary>
         public override Select GetQuery()
         {
-            Select query = new Select(TableName.EllaNoFormsSeriesSettingProperties);
-            return query;
+            return new Select(TableName.EllaNoFormsSeriesSettingProperties);
         }
 
         /// <summary>

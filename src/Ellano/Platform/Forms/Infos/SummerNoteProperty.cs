@@ -40,8 +40,7 @@ namespace Ellano.Platform.Forms.Infos
         /// </summary>
         public override Select GetQuery()
         {
-            Select query = new Select(TableName.EllanoFormsTextEditorProperties);
-            return query;
+            return new Select(TableName.EllanoFormsTextEditorProperties);
         }
 
         public SortList GetDefaultSort()

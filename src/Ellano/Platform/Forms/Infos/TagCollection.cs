@@ -32,8 +32,7 @@ namespace Ellano.Platform.Forms.Infos
 
         public override Select GetQuery()
         {
-            Select query = new Select(TableName.EllanoTagCollection);
-            return query;
+            return new Select(TableName.EllanoTagCollection);
         }
 
         /// <summary>

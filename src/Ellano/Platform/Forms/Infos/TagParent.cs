@@ -44,9 +44,7 @@ namespace Ellano.Platform.Forms.Infos
         public override Select GetQuery()
         {
             // Selects every column of the table, with no joins.
-            var query = new Select("ellanocmn_tagparents");
-
-            return query;
+            return new Select("ellanocmn_tagparents");
         }
 
         #endregion

@@ -49,9 +49,7 @@ namespace Ellano.Platform.Forms.Infos
         public override Select GetQuery()
         {
             // Selects every column of the table, with no joins.
-            var query = new Select("ellanoforms_tagsettings");
-
-            return query;
+            return new Select("ellanoforms_tagsettings");
         }
 
         #endregion

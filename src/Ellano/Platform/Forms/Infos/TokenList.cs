@@ -43,9 +43,7 @@ namespace Ellano.Platform.Forms.Infos
         {
             // Reads from the tag category view, and the default sort below relies on that view
             // having a datalistname column.
-            var query = new Select("vw_ellanocmn_tagcategoryinfo");
-
-            return query;
+            return new Select("vw_ellanocmn_tagcategoryinfo");
         }
 
         public SortList GetDefaultSort()

@@ -40,9 +40,7 @@ namespace Ellano.Platform.Forms.Infos
 
         public override Select GetQuery()
         {
-            var query = new Select("ellanoforms_validations");
-
-            return query;
+            return new Select("ellanoforms_validations");
         }
 
         #region Sorting
