@@ -153,9 +153,7 @@ namespace Ellano.Platform.Forms.Managers
             filter &= Exp.And(Exp.Eq(AppDoctype.Property.InstalledAppId.ToString(), InstalledAppId),
                 Exp.Eq(AppDoctype.Property.Doctypeid.ToString(), DoctypeId));
             request.Filter(filter);
-            var result = await GetSingleAsync<AppDoctype>(request);
-
-            return result;
+            return await GetSingleAsync<AppDoctype>(request);
         }
 
 
@@ -198,8 +196,7 @@ namespace Ellano.Platform.Forms.Managers
             {
                 options.Add(new Option("No Data found", "", ""));
             }
-            SelectResponse<List<Option>> responseResult = new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
-            return responseResult;
+            return new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
         }
 
 

@@ -89,8 +89,7 @@ namespace Ellano.Platform.Forms.Managers
 			Ellano.Data.Expressions.Exp exp = request.Filter();
 			exp &= Exp.Eq(Infos.DocTypeRelation.Property.DocTypeId.ToString(), DocTypeId);
 			request.Filter(exp);
-			SelectResponse<List<DocTypeRelation>> info = await this.GetListAsync<DocTypeRelation>(request);
-			return info;
+			return await this.GetListAsync<DocTypeRelation>(request);
 		}
 
 		[SelectMethod(ApiName = "Get DocTypeRelation by formId", AppName = "platform",
@@ -227,8 +226,7 @@ namespace Ellano.Platform.Forms.Managers
 			Ellano.Data.Expressions.Exp exp=request.Filter();
 			exp&= Exp.Eq(Infos.DocTypeRelation.Property.DocTypeRelationId.ToString(), DocTypeRelationId);
 			request.Filter(exp);
-			SelectResponse<Infos.DocTypeRelation> info = await this.GetSingleAsync<DocTypeRelation>(request);
-			return info;
+			return await this.GetSingleAsync<DocTypeRelation>(request);
 		}
 
 		/// <summary>

@@ -243,8 +243,7 @@ namespace Ellano.Platform.Forms.Managers
                 // never 0.
                 options.Add(new Ellano.Core.Helpers.AutoComplete.Option("No Data found", "", "0"));
             }
-            SelectResponse<List<Option>> responseResult = new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
-            return responseResult;
+            return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
         }
 
         public async Task<SelectResponse<DocProperty>> GetDocPropertybyIdAsync(SelectRequest request, long DocPropertyId)

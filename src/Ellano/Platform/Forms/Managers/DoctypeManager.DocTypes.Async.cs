@@ -320,8 +320,7 @@ namespace Ellano.Platform.Forms.Managers
                         xml.LoadXml(xmlData);
 
                         // Convert the XML to a string
-                        SelectResponse f = new SelectResponse() { Result = xml.InnerXml };
-                        return f;
+                        return new SelectResponse() { Result = xml.InnerXml };
                     }
                 }
                 // Reached when the installed app has no app doctypes.

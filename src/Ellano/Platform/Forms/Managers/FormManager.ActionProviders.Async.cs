@@ -49,8 +49,7 @@ namespace Ellano.Platform.Forms.Managers
         /// </summary>
         public List<Providers.IFormActionProvider> GetActionProvidersAsync()
         {
-            var actionproviders=reflectionHelper.ResolveAll<Providers.IFormActionProvider>().ToList();
-            return actionproviders;
+            return reflectionHelper.ResolveAll<Providers.IFormActionProvider>().ToList();
         }
 
         [SelectMethod(

@@ -195,8 +195,7 @@ namespace Ellano.Platform.Forms.Managers
                 else
                     options.Add(new Option("No item found", "", "", ""));
             }
-            SelectResponse<List<Option>> autoCompleteoption = new SelectResponse<List<Option>>() { Result = options };
-            return autoCompleteoption;
+            return new SelectResponse<List<Option>>() { Result = options };
         }
         public SelectResponse<List<Option>> GetDynamicAutoComplete_newAsync(SelectRequest request, long DocPropertyId, string ColumnName, string Value, long FormPropertyId, long FormId, string BindedData, string term, string authtoken)
         {

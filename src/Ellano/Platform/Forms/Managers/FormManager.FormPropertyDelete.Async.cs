@@ -160,8 +160,7 @@ namespace  Ellano.Platform.Forms.Managers
                 // the list is never empty.
                 options.Add(new Option("No item found", "", "0"));
             }
-            var autoCompleteoption = new SelectResponse<List<Option>>() { Result = options };
-            return autoCompleteoption;
+            return new SelectResponse<List<Option>>() { Result = options };
         }
         #endregion
     }

@@ -361,9 +361,7 @@ internal partial class FormManager : BaseManager, IFormManager
         }
 
         // The success response is returned whatever the per-form save results were.
-        var response = ActionResponse.CreateSuccessResponse("Updated successfully");
-
-        return response;
+        return ActionResponse.CreateSuccessResponse("Updated successfully");
     }
 
     /// <summary>

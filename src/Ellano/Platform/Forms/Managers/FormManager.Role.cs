@@ -59,9 +59,7 @@ namespace  Ellano.Platform.Forms.Managers
             if (InstalledAppId != 0)
                 exp &= Exp.Eq(FormRole.Property.InstalledAppId.ToString(), InstalledAppId);
             request.Filter(exp);
-            var info = await GetSingleAsync<FormRole>(request);
-
-            return info;
+            return await GetSingleAsync<FormRole>(request);
         }
 
         [SelectMethod(ApiName = "get forms AutoComplete",AppName="platform", Description = "get all forms AutoComplete", UniqueName = "ellano_platform_forms_getformsAutoComplete", MethodName = "getformsautocomplete", 
@@ -90,10 +88,7 @@ namespace  Ellano.Platform.Forms.Managers
                 // No match yields a single "No item found" option with value "0".
                 options.Add(new Option("No item found", "", "0"));
             }
-            var autoCompleteoption = new SelectResponse<List<Option>>() { Result = options };
-            
-            
-            return autoCompleteoption;
+            return new SelectResponse<List<Option>>() { Result = options };
         }
 
         /// <summary>
@@ -105,9 +100,7 @@ namespace  Ellano.Platform.Forms.Managers
         {
             request.Filter(Exp.And(Exp.Eq(FormRole.Property.AppConfigurationId.ToString(),AppConfigurationId),
             Exp.Eq(FormRole.Property.RoleId.ToString(), 1)));
-            var info = await GetSingleAsync<FormRole>(request);
-
-            return info;
+            return await GetSingleAsync<FormRole>(request);
         }
         [SelectMethod(ApiName = "get formrolesconfiguration",AppName="platform", Description = "get formrolesconfiguration", UniqueName = "ellano_platform_forms_getformrolesconfiguration",MethodName="getformrolesconfiguration", 
         ModuleName = "forms", PackageName = "ellano",ParamName1="appconfigurationid",ParamName2="formid",ParamName3="roleid")]
@@ -119,9 +112,7 @@ namespace  Ellano.Platform.Forms.Managers
             Exp filter2 = Exp.And(Exp.Eq(FormRole.Property.FormId.ToString(), FormId),
             Exp.Eq(FormRole.Property.RoleId.ToString(),RoleId));
             request.Filter(Exp.And(filter1,filter2));
-            var info = await GetSingleAsync<FormRole>(request);
-
-            return info;
+            return await GetSingleAsync<FormRole>(request);
         }
         [SelectMethod(ApiName = "get formroles", AppName="platform", Description = "get formroles by configurationid", UniqueName = "ellano_platform_forms_getformrolesbyconfigid",MethodName="getformrolesbyconfigid" ,
         ModuleName = "forms", PackageName = "ellano",ParamName1="configurationid")]
@@ -153,9 +144,7 @@ namespace  Ellano.Platform.Forms.Managers
             Exp exp = request.Filter();
             exp &= Exp.Eq(FormRole.Property.AppConfigurationId.ToString(), AppConfigurationId);
             request.Filter(exp);
-            var info = await GetListAsync<FormRole>(request);
-
-            return info;
+            return await GetListAsync<FormRole>(request);
 
         }
 
@@ -181,9 +170,7 @@ namespace  Ellano.Platform.Forms.Managers
             Exp exp = srequest.Filter();
             exp &= Exp.Eq(Form.Property.FormInstalledAppId.ToString(), installedappid);
             srequest.Filter(exp);
-            var info = await GetListAsync<Form>(srequest);
-
-            return info;
+            return await GetListAsync<Form>(srequest);
         }
         #endregion
     

@@ -32,16 +32,14 @@ namespace Ellano.Platform.Forms.Managers
         [ActionMethod(ApiName = "save new form", AppName = "platform",Description = "save new form", UniqueName = "ellano_forms_save_new_form", MethodName = "saveasnewform", ModuleName = "forms", PackageName = "ellano")]
         public async Task<ActionResponse<Form>> SaveAsNewFormAsync(ActionRequest request, Requests.Form obj)
         {
-            var result = await SaveNewFormAsync(request, obj, false);
-            return result;
+            return await SaveNewFormAsync(request, obj, false);
         }
 
         public async Task<ActionResponse<Form>> SaveAsNewFormFromImportAsync(ActionRequest request, Requests.Form obj)
         {
             // The import path differs from SaveAsNewFormAsync only in passing true to
             // SaveNewFormAsync.
-            var result = await SaveNewFormAsync(request, obj, true);
-            return result;
+            return await SaveNewFormAsync(request, obj, true);
         }
 
         private async Task UpdateFormJsTextAsync(ActionRequest arequest, long FormId, string JsText)

@@ -22,8 +22,7 @@ namespace Ellano.Platform.Forms.Managers
             exp &= Exp.And(Exp.Eq(Infos.Section.Property.FormId.ToString(), FormId), Exp.Eq(Infos.Section.Property.SectionName.ToString(), SectionName));
             request.Filter(exp);
 
-            var response = await base.GetSingleAsync<Infos.Section>(request);
-            return response;
+            return await base.GetSingleAsync<Infos.Section>(request);
         }
 
         /// <summary>
@@ -36,8 +35,7 @@ namespace Ellano.Platform.Forms.Managers
             exp &= Exp.Eq(Infos.SectionProperty.Property.SectionPropertyId.ToString(), SectionPropertyId);
             request.Filter(exp);
 
-            var response = await base.GetSingleAsync<Infos.SectionProperty>(request);
-            return response;
+            return await base.GetSingleAsync<Infos.SectionProperty>(request);
         }
 
         /// <summary>
@@ -50,8 +48,7 @@ namespace Ellano.Platform.Forms.Managers
             exp &= Exp.And(Exp.Eq(Infos.SectionProperty.Property.SectionId.ToString(), SectionId), Exp.Eq(Infos.SectionProperty.Property.SectionPropertyName.ToString(), SectionPropertyName));
             request.Filter(exp);
 
-            var response = await base.GetSingleAsync<Infos.SectionProperty>(request);
-            return response;
+            return await base.GetSingleAsync<Infos.SectionProperty>(request);
         }
 
         public async Task<SelectResponse<List<Infos.SectionProperty>>> GetSectionPropertiesAsync(SelectRequest request, long SectionId)
@@ -61,8 +58,7 @@ namespace Ellano.Platform.Forms.Managers
             // existing one. A request that was already used for another lookup is therefore
             // filtered by SectionId alone here.
             request.Filter(Exp.Eq(Infos.SectionProperty.Property.SectionId.ToString(), SectionId));
-            var response = await base.GetListAsync<Infos.SectionProperty>(request);
-            return response;
+            return await base.GetListAsync<Infos.SectionProperty>(request);
         }
 
         /// <summary>
@@ -74,8 +70,7 @@ namespace Ellano.Platform.Forms.Managers
             var exp = request.Filter();
             exp &= Exp.And(Exp.Eq(Infos.SectionProperty.Property.FormId.ToString(), FormId), Exp.Eq(Infos.SectionProperty.Property.SectionId.ToString(), SectionId));
             request.Filter(exp);
-            var response = await base.GetListAsync<Infos.SectionProperty>(request);
-            return response;
+            return await base.GetListAsync<Infos.SectionProperty>(request);
         }
 
         [ActionMethod(ApiName = "save section", AppName = "platform", Description = "save section", UniqueName = "ellano_platform_forms_savesection", MethodName = "SaveSection", ModuleName = "forms", PackageName = "ellano")]
@@ -417,8 +412,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             request.Filter(Exp.Eq(Infos.SubForm.Property.FormPropertyId.ToString(), FormPropertyId));
 
-            var response = await base.GetSingleAsync<Infos.SubForm>(request);
-            return response;
+            return await base.GetSingleAsync<Infos.SubForm>(request);
         }
 
         /// <summary>
@@ -428,8 +422,7 @@ namespace Ellano.Platform.Forms.Managers
         {
             request.Filter(Exp.Eq(Infos.SubForm.Property.SubFormId.ToString(), SubFormId));
 
-            var response = await base.GetSingleAsync<Infos.SubForm>(request);
-            return response;
+            return await base.GetSingleAsync<Infos.SubForm>(request);
         }
 
         /// <summary>
@@ -442,8 +435,7 @@ namespace Ellano.Platform.Forms.Managers
             exp &= Exp.And(Exp.Eq(Infos.SubForm.Property.ChildFormId.ToString(), ChildFormId), Exp.Eq(Infos.SubForm.Property.ParentFormId.ToString(), ParentFormId));
             request.Filter(exp);
 
-            var response = await base.GetSingleAsync<Infos.SubForm>(request);
-            return response;
+            return await base.GetSingleAsync<Infos.SubForm>(request);
         }
 
         public async Task<SelectResponse<List<Infos.SubForm>>> GetSubFormByParentAsync(SelectRequest request, long ParentFormId, long FormPropertyId)
@@ -451,8 +443,7 @@ namespace Ellano.Platform.Forms.Managers
             request.Filter(Exp.And(Exp.Eq(Infos.SubForm.Property.ParentFormId.ToString(), ParentFormId),
                 Exp.Eq(Infos.SubForm.Property.FormPropertyId.ToString(), FormPropertyId)));
 
-            var response = await base.GetListAsync<Infos.SubForm>(request);
-            return response;
+            return await base.GetListAsync<Infos.SubForm>(request);
         }
 
     

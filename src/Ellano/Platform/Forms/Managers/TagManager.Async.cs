@@ -309,8 +309,7 @@ namespace Ellano.Platform.Forms.Managers
             exp &= Exp.Eq(Tag.Property.ParentId.ToString(), ParentTagId);
             request.Filter(exp);
 
-            SelectResponse<List<Tag>> tagsInfo = await base.GetListAsync<Tag>(request);
-            return tagsInfo;
+            return await base.GetListAsync<Tag>(request);
         }
 
         /// <summary>
@@ -329,8 +328,7 @@ namespace Ellano.Platform.Forms.Managers
             exp &= Exp.Eq(Tag.Property.ParentRootId.ToString(), ParentRootId);
             request.Filter(exp);
 
-            SelectResponse<List<Tag>> tagsInfo = await base.GetListAsync<Tag>(request);
-            return tagsInfo;
+            return await base.GetListAsync<Tag>(request);
         }
 
         /// <summary>
@@ -345,8 +343,7 @@ namespace Ellano.Platform.Forms.Managers
             exp &= Exp.Eq(Tag.Property.TagCategoryId.ToString(), TagCategoryId);
             request.Filter(exp);
 
-            SelectResponse<List<Tag>> tagsinfo = await base.GetListAsync<Tag>(request);
-            return tagsinfo;
+            return await base.GetListAsync<Tag>(request);
         }
 
         /// <summary>
@@ -364,8 +361,7 @@ namespace Ellano.Platform.Forms.Managers
             exp |= Exp.And(Exp.Eq(Tag.Property.ParentTagCategoryId.ToString(), CategoryId), Exp.Eq(Tag.Property.TagGroupId.ToString(), TagGroupId));
             request.Filter(exp);
 
-            SelectResponse<List<Tag>> tagsinfo = await base.GetListAsync<Tag>(request);
-            return tagsinfo;
+            return await base.GetListAsync<Tag>(request);
         }
 
         /// <summary>
@@ -477,8 +473,7 @@ namespace Ellano.Platform.Forms.Managers
                     exp &= Exp.Eq(Tag.Property.TagGroupId.ToString(), TagGroupId);
                 request.Filter(exp);
 
-                SelectResponse<List<Tag>> tagsInfo = await base.GetListAsync<Tag>(request);
-                return tagsInfo;
+                return await base.GetListAsync<Tag>(request);
             }
             catch (Exception)
             {
@@ -502,8 +497,7 @@ namespace Ellano.Platform.Forms.Managers
             exp = exp & Exp.In(Tag.Property.TagId.ToString(), tagids);
             request.Filter(exp);
 
-            SelectResponse<List<Tag>> taginfo = await GetTagsAsync(request);
-            return taginfo;
+            return await GetTagsAsync(request);
         }
 
         /// <summary>
@@ -554,8 +548,7 @@ namespace Ellano.Platform.Forms.Managers
             Exp filter = exp & Exp.In(Tag.Property.TagId.ToString(), icol);
             request.Filter(filter);
 
-            SelectResponse<List<Tag>> data = await base.GetListAsync<Tag>(request);
-            return data;
+            return await base.GetListAsync<Tag>(request);
         }
 
         /// <summary>
@@ -840,8 +833,7 @@ namespace Ellano.Platform.Forms.Managers
                     exp &= Exp.Eq(Tag.Property.TagGroupId.ToString(), TagGroupId);
                 request.Filter(exp);
 
-                SelectResponse<Tag> tagsInfo = await base.GetSingleAsync<Tag>(request);
-                return tagsInfo;
+                return await base.GetSingleAsync<Tag>(request);
             }
             catch (Exception)
             {
@@ -2233,8 +2225,7 @@ namespace Ellano.Platform.Forms.Managers
             exp = exp & Exp.Eq(TagItem.Property.TagId.ToString(), TagId);
             request.Filter(exp);
 
-            SelectResponse<TagItem> info = await base.GetSingleAsync<TagItem>(request);
-            return info;
+            return await base.GetSingleAsync<TagItem>(request);
         }
 
         /// <summary>
@@ -2249,8 +2240,7 @@ namespace Ellano.Platform.Forms.Managers
             exp = exp & Exp.Eq(TagItem.Property.TagItemId.ToString(), Id);
             request.Filter(exp);
 
-            SelectResponse<TagItem> info = await base.GetSingleAsync<TagItem>(request);
-            return info;
+            return await base.GetSingleAsync<TagItem>(request);
         }
 
         /// <summary>
@@ -2266,8 +2256,7 @@ namespace Ellano.Platform.Forms.Managers
             exp = exp & Exp.And(Exp.Eq(TagItem.Property.RefId.ToString(), RefId), Exp.Eq(TagItem.Property.TagId.ToString(), TagId));
             request.Filter(exp);
 
-            SelectResponse<TagItem> info = await base.GetSingleAsync<TagItem>(request);
-            return info;
+            return await base.GetSingleAsync<TagItem>(request);
         }
         #endregion
 
@@ -2285,8 +2274,7 @@ namespace Ellano.Platform.Forms.Managers
             exp = exp & Exp.And(Exp.Eq(TagItem.Property.TagId.ToString(), TagId), Exp.Eq(TagItem.Property.TagCategoryId.ToString(), TagCategoryId));
             request.Filter(exp);
 
-            SelectResponse<List<TagItem>> info = await base.GetListAsync<TagItem>(request);
-            return info;
+            return await base.GetListAsync<TagItem>(request);
         }
 
         /// <summary>
@@ -2302,8 +2290,7 @@ namespace Ellano.Platform.Forms.Managers
             exp = exp & Exp.Eq(TagItem.Property.RefId.ToString(), RefId);
             request.Filter(exp);
 
-            SelectResponse<List<TagItem>> info = await base.GetListAsync<TagItem>(request);
-            return info;
+            return await base.GetListAsync<TagItem>(request);
         }
 
         /// <summary>
@@ -2318,8 +2305,7 @@ namespace Ellano.Platform.Forms.Managers
             exp = exp & Exp.Eq(TagItem.Property.TagId.ToString(), TagId);
             request.Filter(exp);
 
-            SelectResponse<List<TagItem>> info = await base.GetListAsync<TagItem>(request);
-            return info;
+            return await base.GetListAsync<TagItem>(request);
         }
         #endregion
 
@@ -2628,8 +2614,7 @@ namespace Ellano.Platform.Forms.Managers
 
             request.Filter(exp);
 
-            SelectResponse<TagSetting> info = await base.GetSingleAsync<TagSetting>(request);
-            return info;
+            return await base.GetSingleAsync<TagSetting>(request);
         }
 
         /// <summary>
@@ -2645,8 +2630,7 @@ namespace Ellano.Platform.Forms.Managers
 
             request.Filter(exp);
 
-            SelectResponse<TagSetting> info = await base.GetSingleAsync<TagSetting>(request);
-            return info;
+            return await base.GetSingleAsync<TagSetting>(request);
         }
 
         #endregion
