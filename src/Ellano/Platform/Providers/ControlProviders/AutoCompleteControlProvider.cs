@@ -87,8 +87,7 @@ namespace Ellano.Platform.Providers.ControlProviders
 
         public static List<ControlProperties> ControlsPropertiesList()
         {
-            List<ControlProperties> ControlProperties = new List<ControlProperties>();
-            return ControlProperties;
+            return new List<ControlProperties>();
         }
         #endregion
     }

@@ -70,8 +70,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         /// </summary>
         public static List<ControlProperties> ControlsPropertiesList()
         {
-            List<ControlProperties> ControlsList = new List<ControlProperties>();
-            return ControlsList;
+            return new List<ControlProperties>();
         }
 
         #endregion

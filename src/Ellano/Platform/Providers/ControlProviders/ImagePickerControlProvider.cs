@@ -55,9 +55,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         /// </summary>
         public static List<ControlProperties> ControlsList()
         {
-            List<ControlProperties> ControlsList = new List<ControlProperties>();
-
-            return ControlsList;
+            return new List<ControlProperties>();
         }
         #endregion
 

@@ -34,8 +34,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         public string ControlAssembly { get { return "";} }
         public static List<ControlProperties> ControlsList()
         {
-            var _properties = new List<ControlProperties>();
-            return _properties;
+            return new List<ControlProperties>();
         }
         public string ControlJson => null;
     }

@@ -39,8 +39,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         }
         public static List<ControlProperties> ControlsList()
         {
-            var _properties = new List<ControlProperties>();
-            return _properties;
+            return new List<ControlProperties>();
         }
         public string ControlJson => null;
     }

@@ -27,8 +27,7 @@ namespace Ellano.Platform.Providers.ControlProviders
             new List<int> { (int)DataTypes.Decimal, (int)DataTypes.Integer, (int)DataTypes.String, (int)DataTypes.JsonArray };
         public static List<ControlProperties> ControlsPropertiesList()
         {
-            var _properties = new List<ControlProperties>();
-            return _properties;
+            return new List<ControlProperties>();
         }
         /// <summary>
         /// Null, so this control supplies no JSON of its own.

@@ -31,8 +31,7 @@ namespace Ellano.Platform.Providers.ControlProviders
         public string ControlJson => null;
         public static List<ControlProperties> ControlsList()
         {
-            var _properties = new List<ControlProperties>();
-            return _properties;
+            return new List<ControlProperties>();
         }
     }
 }

@@ -54,8 +54,7 @@ namespace Ellano.Platform.Providers.WidgetProviders
         /// </summary>
         public List<AppConfiguration> GetAppConfigurations()
         {
-            var configurations = new List<AppConfiguration> { };
-            return configurations;
+            return new List<AppConfiguration> { };
         }
     }
 }

@@ -50,8 +50,7 @@ namespace Ellano.Platform.Providers.WidgetProviders
         /// </summary>
         public static List<AppConfiguration> GetAppConfigurations()
         {
-            var configurations = new List<AppConfiguration>();
-            return configurations;
+            return new List<AppConfiguration>();
         }
     }
 }

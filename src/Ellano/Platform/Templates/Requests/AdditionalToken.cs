@@ -19,8 +19,7 @@ namespace Ellano.Platform.Templates.Requests
         /// </summary>
         public ActionResponse Validate(ActionRequest request)
         {
-            var result = new ActionResponse();
-            return result;
+            return new ActionResponse();
         }
     }
 }
