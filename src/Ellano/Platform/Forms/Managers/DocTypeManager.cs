@@ -57,7 +57,7 @@ namespace Ellano.Platform.Forms.Managers
                 {
                     // The set gives constant-time membership checks for HasFormProperty across all
                     // properties.
-                    HashSet<long> diffids = new HashSet<long>(filteredDocPropsInfo.Result.Select(s => (long)s.DocPropertyId));
+                    HashSet<long> diffids = new HashSet<long>(filteredDocPropsInfo.Result.Select(s => s.DocPropertyId));
                     // Each property is rebuilt as a new object, and only the members listed here
                     // are copied; any other member keeps its default. ControlId, SectionId and
                     // SectionName come from the first form property with the same DocPropertyId.

@@ -165,7 +165,7 @@ namespace Ellano.Platform.Forms.Managers
 
                                 else if (formValidationInfo.ExecutionTypeId == (int)DataSources.Enums.ExecutionType.Report)
                                 {
-                                    string filter = ((string)formValidationInfo.StaticFilter);
+                                    string filter = formValidationInfo.StaticFilter;
                                     if (filter.Contains('{'))
                                     {
                                         foreach (KeyValuePair<string, object> parameter in req_obj)
@@ -174,7 +174,7 @@ namespace Ellano.Platform.Forms.Managers
 
                                     ReportViewer reportObj = new ReportViewer
                                     {
-                                        ReportId = (long)formValidationInfo.ReportId,
+                                        ReportId = formValidationInfo.ReportId,
                                         StaticFilter = filter,
                                         IsJson = true
 

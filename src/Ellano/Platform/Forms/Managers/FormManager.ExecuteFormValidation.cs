@@ -24,7 +24,7 @@ namespace Ellano.Platform.Forms.Managers
             IDictionary<string, object> reqObj, ExpandoObject InfoObj, FormSaveObject formObj)
         {
 
-            List<SimpleFormProperty> formPropsInfo = (List<SimpleFormProperty>)formObj.FormProperties;
+            List<SimpleFormProperty> formPropsInfo = formObj.FormProperties;
             int ApplyType = formValidationInfo.ValidationTypeId;
 
             foreach (var validationSetting in formValidationInfo.ValidationSettings)

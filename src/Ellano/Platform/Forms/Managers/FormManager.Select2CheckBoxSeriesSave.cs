@@ -170,7 +170,7 @@ namespace Ellano.Platform.Forms.Managers
                             docPropertyObj.DocPropertyName = formpropinfo.Result.PropColumnName + "_text";
                             docPropertyObj.UniqueId = formpropinfo.Result.PropColumnName + "_text";
                             docPropertyObj.DocTypeId = formpropinfo.Result.DocTypeId;
-                            docPropertyObj.DataTypeId = (long)formpropinfo.Result.DataTypeId;
+                            docPropertyObj.DataTypeId = formpropinfo.Result.DataTypeId;
                             docPropertyObj.PropTableName = formpropinfo.Result.DocTypeTableName;
                             docPropertyObj.PropColumnName = formpropinfo.Result.PropColumnName + "_text";
                             docPropertyObj.IsDefault = false;
