@@ -1,7 +1,0 @@
-using Ellano.Platform.Managers;
-
-namespace Ellano.Platform.Forms.Managers;
-
-internal partial class FormManager : BaseManager, IFormManager
-{
-}
