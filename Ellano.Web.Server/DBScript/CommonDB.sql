@@ -1,5 +1,5 @@
 -- DBScriptPath:CommonDB. Run by CommonManager.ExecuteCommonDBScriptAsync on the new common database
--- (id "0"). Tables: the ICommonEntity entities of 031 (property = column, BaseEntity audit columns)
+-- (id "0"). Tables: the ICommonEntity entities (property = column, BaseEntity audit columns)
 -- plus the columns that the common Infos' GetQuery() and the code's raw SQL read.
 -- RegisterFirstTemplateTenantAsync calls proc_createnewdatabase on this database for the template
 -- tenant's database, so it is defined here as in CreateDBProcedure.sql.
@@ -428,12 +428,12 @@ create table if not exists ellanocommon_supporttenants (
     skipnumbervalidation boolean default false
 );
 
--- Read by 040 PgSql DbContext.GetConnectionStrings for each tenant database.
+-- Read by the PgSql provider's DbContext.GetConnectionStrings for each tenant database.
 alter table ellanocommon_tenants add column if not exists nsdbremoteconstr text;
--- Read by 031 UserManager.GetUsersAsync (raw filter) and Infos.User.Property.IsPasswordEncrypt.
+-- Read by UserManager.GetUsersAsync (raw filter) and Infos.User.Property.IsPasswordEncrypt.
 alter table ellanocommon_users add column if not exists ispasswordencrypt boolean default false;
 
--- J1 (031 CommonManager): columns the common Infos filter on that the tables lacked
+-- Accounts and tenants (CommonManager): columns the common Infos filter on that the tables lacked
 -- (Tenant.IsSecondaryTenant/IsTemplateDb, AllocatedTenant.TenantId, ConnectedTenant.IsEnabled), and
 -- Proc_CreateTenantNewDatabase (CommonManager.CreateNewDatabaseForTenantAsync): a new tenant database
 -- copied from the template tenant's.
@@ -441,7 +441,7 @@ alter table ellanocommon_tenants add column if not exists issecondarytenant bool
 alter table ellanocommon_tenants add column if not exists istemplatedb boolean default false;
 alter table ellanocommon_allocatedtenants add column if not exists tenantid bigint default 0;
 alter table ellanocommon_connectedtenants add column if not exists isenabled integer default 1;
--- Account/GetSupportUserSession (031 GetSupportUserAsync) looks a support user up by its session id.
+-- Account/GetSupportUserSession (CommonManager.GetSupportUserAsync) looks a support user up by its session id.
 alter table ellanocommon_supportusers add column if not exists sessionid text;
 
 create or replace procedure proc_createtenantnewdatabase(newdbname text, templatedbname text, serverpassword text)

@@ -3,7 +3,7 @@
 -- (IEntity<long|int>) of the parts that are not common (property = column, BaseEntity audit columns,
 -- __PkColumn = key, identity keys as serial), plus the columns and the entity-less tables that the
 -- Infos' GetQuery() read. Procedures: the ones Proc_TemplateDbInsertsAsync and DocTypeManager call.
--- uuid_generate_v4() is used by the followers insert in 048 BaseRepository.AddFollowersAsync.
+-- uuid_generate_v4() is used by the followers insert in BaseRepository.AddFollowersAsync.
 create extension if not exists "uuid-ossp";
 
 create table if not exists _db (
@@ -1361,7 +1361,7 @@ create table if not exists ellano_tenants (
     ipaddress text,
     deviceid bigint default 0
 );
--- The session limit of the tenant's users (031 UserManager, login; 0: no limit).
+-- The session limit of the tenant's users (UserManager, login; 0: no limit).
 alter table ellano_tenants add column if not exists maxsessionsperuser integer default 0;
 
 create table if not exists ellano_userapps (
@@ -6394,7 +6394,7 @@ begin
 end
 $$;
 
--- 025 TelroNex chats: chat groups and their members (ChatGroupEntity, ChatRecipientEntity; the raw
+-- TelroNex chats: chat groups and their members (ChatGroupEntity, ChatRecipientEntity; the raw
 -- queries of ChatManager read them as Ellanonotify_ChatGroups/_ChatRecipients). The messages
 -- themselves (ChatEntity) live in the tenant's document store, collection Ellanonotify_Chats.
 create table if not exists ellanonotify_chatgroups (
@@ -6448,7 +6448,7 @@ create table if not exists ellanonotify_chatrecipients (
     tenantid bigint default 0
 );
 
--- 001 Galmelio CRM visitors (J15): the visitor agreement and contact link, the contact a checked-in
+-- Galmelio CRM visitors: the visitor agreement and contact link, the contact a checked-in
 -- visitor becomes, and the check-out record FeedBackPostActionProvider writes.
 alter table galmeliocrm_visitors add column if not exists agreement boolean default false;
 alter table galmeliocrm_visitors add column if not exists contactid bigint default 0;
@@ -6471,7 +6471,7 @@ alter table galmeliocrm_contacts add column if not exists lastupdateddate timest
     add column if not exists latid numeric default 0, add column if not exists lngid numeric default 0, add column if not exists sourceid bigint default 0,
     add column if not exists remoteid text, add column if not exists ownerid bigint default 0, add column if not exists ipaddress text,
     add column if not exists deviceid bigint default 0, add column if not exists tenantid bigint default 0;
--- A contact registered for login (J1): IdentityManager.SetDefaultLoginNumberAsync copies its default
+-- A contact registered for login: IdentityManager.SetDefaultLoginNumberAsync copies its default
 -- number and e-mail to its default login ones.
 alter table galmeliocrm_contacts add column if not exists defaultnumberid bigint default 0;
 alter table galmeliocrm_contacts add column if not exists defaultemailid bigint default 0;
@@ -6493,7 +6493,7 @@ create table if not exists galmeliocrm_visitorcheckout (
     lastupdateddate timestamp default now()
 );
 
--- 033 AutomationUtilities (J15): the workflow columns AutomationWorkFlow reads and the to-do flags
+-- AutomationUtilities: the workflow columns AutomationWorkFlow reads and the to-do flags
 -- the overall percentage filters on.
 alter table ellanoautomationutilities_workflows add column if not exists name text;
 alter table ellanoautomationutilities_workflows add column if not exists description text;
@@ -6509,13 +6509,13 @@ alter table ellanoautomationutilities_workflows add column if not exists version
 alter table ellanoautomationutilities_progesstodos add column if not exists ispretask integer default 0;
 alter table ellanoautomationutilities_progesstodos add column if not exists iscompleted boolean default false;
 
--- J11/J12 (014 tasks): TaskEntity writes points, a numeric duration, and (a BaseEntity) ipaddress and deviceid.
+-- Tasks: TaskEntity writes points, a numeric duration, and (a BaseEntity) ipaddress and deviceid.
 alter table ellanocommunications_tasks add column if not exists points numeric default 0;
 alter table ellanocommunications_tasks alter column duration type numeric using nullif(duration, '')::numeric;
 alter table ellanocommunications_tasks add column if not exists ipaddress text;
 alter table ellanocommunications_tasks add column if not exists deviceid bigint default 0;
 
--- 008 Conflicts: the columns the Conflict/ConflictLog infos read that ellanoutilities_conflicts lacks.
+-- Conflicts: the columns the Conflict/ConflictLog infos read that ellanoutilities_conflicts lacks.
 alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false;
 alter table ellanoutilities_conflicts add column if not exists countreportid bigint default 0;
 alter table ellanoutilities_conflicts add column if not exists datareportid bigint default 0;
@@ -6524,7 +6524,7 @@ alter table ellanoutilities_conflicts add column if not exists iscomparisonconfl
 alter table ellanoutilities_conflicts add column if not exists query text;
 alter table ellanoutilities_conflicts add column if not exists stageid bigint default 0;
 
--- J1 (031 CommonManager.EmployeeChildTenantMapping): the child tenants mapped to an employee.
+-- Accounts and tenants (CommonManager.EmployeeChildTenantMapping): the child tenants mapped to an employee.
 create table if not exists ellano_childtenantmapping (
     childtenantmappingid bigserial primary key,
     mappedemployeeid bigint default 0,
@@ -6532,7 +6532,7 @@ create table if not exists ellano_childtenantmapping (
     isdefault boolean default false
 );
 
--- J2 (027 data sources): the columns the 027 entities write (their own and BaseEntity's) that the
+-- Data sources: the columns the data-source entities write (their own and BaseEntity's) that the
 -- tables above lack; unique ids hold the endpoint's unique name (text); the source-setting-options table.
 alter table ellanodatasources_dataapis
     alter column uniqueid type text,
@@ -6722,7 +6722,7 @@ create table if not exists ellanodatasources_sourcesettingoption (
     tenantid bigint default 0
 );
 
--- 030 Forms: the columns the doc-type and form managers filter on that the tables above lack
+-- Forms: the columns the doc-type and form managers filter on that the tables above lack
 -- (DocProperty ShowOnForm/IsMetaInfo, FormProperty ControlTypeId); the doc-type relations info reads
 -- the unique ids of its doc properties from ellanoforms_docproperties.uniqueid.
 alter table ellanoforms_docproperties
@@ -6731,12 +6731,12 @@ alter table ellanoforms_docproperties
 alter table ellanoforms_formproperties
     add column if not exists controltypeid integer default 0;
 
--- 030 Apps: the columns the app import/export reads that the tables above lack
+-- Apps: the columns the app import/export reads that the tables above lack
 alter table ellanoanalytics_filters
     add column if not exists basefilter boolean default false,
     add column if not exists defaultfilteronuser text;
 
--- J6 024 themes: columns the layout managers read that no table had.
+-- Themes: columns the layout managers read that no table had.
 alter table ellano_widgets add column if not exists ispublic integer default 0;
 alter table ellanoapps_versions
     add column if not exists forceupdate boolean default false,
@@ -6774,7 +6774,7 @@ left join ellano_installedapps a on f.typeid = 1 and a.installedappid = f.refid
 left join ellanoanalytics_reports r on f.typeid = 2 and r.reportid = f.refid
 left join ellano_portlets p on f.typeid = 3 and p.portletid = f.refid;
 
--- J4 034 Files: the document types (Files.Enums.DocumentType) the document-file info joins on.
+-- Files: the document types (Files.Enums.DocumentType) the document-file info joins on.
 insert into ellanoforms_documenttypes (documenttypeid, documenttypename, documentgroup) values
     (1, 'unknown', 'other'), (2, 'gif', 'image'), (3, 'jpg', 'image'), (4, 'jpeg', 'image'), (5, 'ai', 'image'),
     (6, 'tiff', 'image'), (7, 'bmp', 'image'), (8, 'png', 'image'), (9, 'psd', 'image'), (10, 'ps', 'image'),
@@ -6788,21 +6788,21 @@ insert into ellanoforms_documenttypes (documenttypeid, documenttypename, documen
     (44, 'aiff', 'audio'), (45, 'flac', 'audio'), (46, 'alac', 'audio'), (47, 'csv', 'sheet'), (48, 'xml', 'document')
 on conflict (documenttypeid) do nothing;
 select setval(pg_get_serial_sequence('ellanoforms_documenttypes', 'documenttypeid'), 48);
--- J4 030 Tags: the tag category's parent and the tag group's short code (the Tag infos select them).
+-- Tags: the tag category's parent and the tag group's short code (the Tag infos select them).
 alter table ellanocmn_tagcategories add column if not exists parenttagcategoryid bigint default 0;
 alter table ellanocmn_taggroups add column if not exists shortcode text;
--- J4 030 Q&A: the question definitions (QandA.Infos.QandA reads them; its form's save writes the base columns).
+-- Q&A: the question definitions (QandA.Infos.QandA reads them; its form's save writes the base columns).
 alter table ellanoqa_definition add column if not exists versionguid text, add column if not exists createddate timestamp default now(),
     add column if not exists createdby bigint default 0, add column if not exists lastupdateddate timestamp default now(),
     add column if not exists lastupdatedby bigint default 0, add column if not exists statusid integer default 0,
     add column if not exists ownerid bigint default 0, add column if not exists remoteid text, add column if not exists tenantid bigint default 0,
     add column if not exists latid numeric default 0, add column if not exists lngid numeric default 0, add column if not exists sourceid bigint default 0,
     add column if not exists ipaddress text, add column if not exists deviceid bigint default 0;
--- K4 the system apps every tenant holds, in their plainest working form: the rows their managers
--- find by fixed unique ids. Tags (030 TagManager stamps each tag with its app; tag items join a tag
--- group), Tasks (014 TaskManager: its doc type, first stage, OnHold stage and series), Q & A (030
--- QandAManager saves through its form) and 001 Visitors (its doc type, CheckIn/CheckOut/Pre-Invite
--- stages, and its forms linked to 001's action providers). The data types (which doc properties,
+-- The system apps every tenant holds, in their plainest working form: the rows their managers
+-- find by fixed unique ids. Tags (TagManager stamps each tag with its app; tag items join a tag
+-- group), Tasks (TaskManager: its doc type, first stage, OnHold stage and series), Q & A
+-- (QandAManager saves through its form) and Visitors (its doc type, CheckIn/CheckOut/Pre-Invite
+-- stages, and its forms linked to the visitors' action providers). The data types (which doc properties,
 -- and their export, name by the providers' ids), the control and the action providers are the rows
 -- their refreshes keep up to date (by the providers' ids and unique ids).
 insert into ellano_installedapps (apptitle, uniqueid, statusid) values ('Tags', 'Ellano_Platform_Apps_Tags_App_Tags', 1),
@@ -6866,10 +6866,10 @@ select f.formid, p.actionproviderid, true, 1
 from (values ('Visitor', 'VisitorPhonenumberVerify'), ('Visitor', 'VisitorStageChangeAndUpDateContacts'), ('Visitor Feedback', 'FeedBack'),
     ('Visitor Been Here', 'UpdateVisitorBeenHere')) x(form, action)
 join ellanoforms_forms f on f.formname = x.form join ellano_actionproviders p on p.actionname = x.action;
--- 034 Theme inner-joins a theme's layout and details view; no route writes them, so every tenant holds one of each.
+-- Theme inner-joins a theme's layout and details view; no route writes them, so every tenant holds one of each.
 insert into ellanothemes_layouts (layoutname, layoutindex) values ('Default', 1);
 insert into ellanothemes_detailsviews (detailsviewname, detailsviewindex) values ('Default', 1);
--- J1 accounts and tenants: Account/RegisterTenant copies the template tenant's database, then
+-- Accounts and tenants: Account/RegisterTenant copies the template tenant's database, then
 -- CommonManager.SaveTemplateDBAsync and UpdateTenantDataAsync turn the copy into the new tenant's.
 create table if not exists _fkconstraints (tablename text, constraintname text, definition text);
 
@@ -6970,15 +6970,15 @@ begin
 end
 $$;
 
--- Account/getlobs, getchildlobs (034 Forms.Infos.TagGroup): the tag groups' app (their code and the
--- categories' parent are in the J4 block).
+-- Account/getlobs, getchildlobs (Forms.Infos.TagGroup): the tag groups' app (their code and the
+-- categories' parent are in the Tags block above).
 alter table ellanocmn_taggroups add column if not exists installedappid bigint default 0;
--- account/contactregister (032 IdentityManager.ChangeDefaultLoginEmailAndPhoneAsync): a CRM contact's
+-- account/contactregister (IdentityManager.ChangeDefaultLoginEmailAndPhoneAsync): a CRM contact's
 -- e-mails and numbers, whose ids become its default login ones.
 create table if not exists galmeliocrm_contactemails (contactemailid bigserial primary key, contactid bigint default 0, emailaddress text);
 create table if not exists galmeliocrm_contactnumbers (contactnumberid bigserial primary key, contactid bigint default 0, phonenumber text);
 
--- J10 activity log (016 RuleManager.DownloadActivityLogAsync / DownloadActivityLogAsyncInJson): a user's
+-- Activity log (RuleManager.DownloadActivityLogAsync / DownloadActivityLogAsyncInJson): a user's
 -- event logs between two dates (yyyy-mm-dd, as the timeline compares them), newest first; the first
 -- column names the user (the PDF's file name), five columns a row.
 create or replace function fn_getuseractivity(p_userid bigint, p_fromdate text, p_todate text)
@@ -6992,12 +6992,12 @@ language sql stable as $$
     order by ev.createddate desc;
 $$;
 
--- J3 030 Apps: the app import writes defaultpermissionid; the export reads only active stage roles (StageRole.Property.IsActive = 1).
+-- Apps: the app import writes defaultpermissionid; the export reads only active stage roles (StageRole.Property.IsActive = 1).
 alter table ellano_installedapps add column if not exists defaultpermissionid bigint default 0;
 alter table ellano_stageroles add column if not exists isactive integer default 1;
 -- the export of all/user/system apps takes an app's latest version (InstalledApp.Property.IsLatestVersion).
 alter table ellano_installedapps add column if not exists islatestversion boolean default true;
--- sp_deleteviewers (036 ViewerManager.DeleteViewers): a report's viewers go before its import adds them anew.
+-- sp_deleteviewers (ViewerManager.DeleteViewers): a report's viewers go before its import adds them anew.
 create or replace procedure sp_deleteviewers(reportid bigint)
 language sql
 as $$
@@ -7007,7 +7007,7 @@ as $$
     delete from ellanoanalytics_mapview where ellanoanalytics_mapview.reportid = $1;
 $$;
 
--- J9 008 Conflicts: columns the conflict info (Conflict.GetQuery) reads that the table lacked.
+-- Conflicts: columns the conflict info (Conflict.GetQuery) reads that the table lacked.
 alter table ellanoutilities_conflicts add column if not exists isexecuteinalldistributors boolean default false,
     add column if not exists countreportid bigint default 0, add column if not exists datareportid bigint default 0,
     add column if not exists iscomparison boolean default false, add column if not exists iscomparisonconflict boolean default false,
