@@ -1,4 +1,4 @@
-// Namespaces that the parts' files use without a using of their own (the implicit usings of their
+// Namespaces that the program's files use without a using of their own (the implicit usings of their
 // original projects).
 global using System;
 global using System.Collections.Generic;

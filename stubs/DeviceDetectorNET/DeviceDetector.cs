@@ -1,5 +1,5 @@
 // Stands in for DeviceDetector.NET (namespace DeviceDetectorNET), which no package registry here
-// serves: only the members 050 AccountController calls (through Ellano.Core.Helpers.DeviceHelper),
+// serves: only the members AccountController calls (through Ellano.Core.Helpers.DeviceHelper),
 // working on the UAParser package.
 using System.Collections.Generic;
 using UAParser;

@@ -11,7 +11,7 @@ using MongoDbContext = Ellano.Data.DbProviders.MongoDbProvider.DbContext;
 namespace Ellano.Tests.Data
 {
     /// <summary>
-    /// The document repository as BaseManager resolves it ("NsDbRepository"), on the 015 provider,
+    /// The document repository as BaseManager resolves it ("NsDbRepository"), on the MongoDB provider,
     /// against the MongoDB stand-in on 127.0.0.1:27017 (scripts/services.sh).
     /// </summary>
     public class NoSqlTests

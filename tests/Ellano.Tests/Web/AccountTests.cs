@@ -6,7 +6,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Accounts and sessions through 050 AccountController: a user registered into a tenant logs in,
+    /// Accounts and sessions through AccountController: a user registered into a tenant logs in,
     /// a session logs out.
     /// </summary>
     [Collection("Program")]

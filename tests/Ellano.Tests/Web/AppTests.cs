@@ -6,7 +6,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Apps, their stages and date partitions (030 AppManager, StageManager, PartitionManager)
+    /// Apps, their stages and date partitions (AppManager, StageManager, PartitionManager)
     /// through the generic route, on an app row of the template tenant (with its module and main
     /// list report, as an installed app has them).
     /// </summary>

@@ -8,7 +8,7 @@ namespace Ellano.Tests.Web
 {
     /// <summary>
     /// Audits through the real program: a save through the generic route pools its audit
-    /// (048 Repository), and at the commit 016 AuditManager stores it in the tenant's document store.
+    /// (Repository), and at the commit AuditManager stores it in the tenant's document store.
     /// </summary>
     [Collection("Program")]
     public class AutomationTests
@@ -28,7 +28,7 @@ namespace Ellano.Tests.Web
 
             var audits = new MongoClient(ProgramFixture.Mongo).GetDatabase(TenantDb()).GetCollection<BsonDocument>("ellanoautomation_audits");
             var filter = Builders<BsonDocument>.Filter.Eq("TableName", "ellanocommunications_tasks") & Builders<BsonDocument>.Filter.Regex("NewEntity", new BsonRegularExpression("New " + code));
-            // The commit stores the audits without awaiting them (050 StartupBase.OnTransactionCommited).
+            // The commit stores the audits without awaiting them (StartupBase.OnTransactionCommited).
             for (var i = 0; i < 50 && await audits.CountDocumentsAsync(filter) == 0; i++) await Task.Delay(100);
             var audit = (await audits.Find(filter).ToListAsync()).Single();
             Assert.Contains("Old " + code, audit["OldEntity"].AsString);
@@ -41,7 +41,7 @@ namespace Ellano.Tests.Web
 
         /// <summary>
         /// Its completed event log, archived, in the record's timeline (gettimelinelogs); the
-        /// commit processes the audits without awaiting them (050 StartupBase.InvokeAudits).
+        /// commit processes the audits without awaiting them (StartupBase.InvokeAudits).
         /// </summary>
         [Fact]
         public async Task ASavedRecordsAuditIsProcessedIntoItsCreatedEventShownInItsTimeline()

@@ -9,7 +9,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// 003 ChatsController (apis/telronex/Chats) and 025 ChatHub (/chathub) between the admin and a
+    /// ChatsController (apis/telronex/Chats) and ChatHub (/chathub) between the admin and a
     /// second user registered into the tenant, each with a session of their own.
     /// </summary>
     [Collection("Program")]

@@ -10,7 +10,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Comments (034 CommentManager), call logs (002 CallManager), tasks (014 TaskManager) and WhatsApp (005) on a
+    /// Comments (CommentManager), call logs (CallManager), tasks (TaskManager) and WhatsApp (WhatsappManager) on a
     /// record, through the generic route.
     /// </summary>
     [Collection("Program")]

@@ -5,7 +5,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// 024 Themes through the generic route: themes, favorites, dashboards, portlets and widgets.
+    /// Themes through the generic route: themes, favorites, dashboards, portlets and widgets.
     /// </summary>
     [Collection("Program")]
     public class DashboardTests

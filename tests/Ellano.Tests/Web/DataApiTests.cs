@@ -6,7 +6,7 @@ namespace Ellano.Tests.Web
 {
     /// <summary>
     /// The generic route apis/v4/{package}/{app}/{module}/{method} and the per-tenant DataApi
-    /// registry behind it (050 ApiControllerAsync → 027 DataApiManager).
+    /// registry behind it (ApiControllerAsync → DataApiManager).
     /// </summary>
     [Collection("Program")]
     public class DataApiTests

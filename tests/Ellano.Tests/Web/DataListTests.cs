@@ -4,7 +4,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Data sources and data lists through the generic route (027 DataListManager).
+    /// Data sources and data lists through the generic route (DataListManager).
     /// </summary>
     [Collection("Program")]
     public class DataListTests

@@ -6,7 +6,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Forms and their records, followers, tags, uploads and Q and A (030 FormManager, DocTypeManager,
+    /// Forms and their records, followers, tags, uploads and Q and A (FormManager, DocTypeManager,
     /// FollowerManager, TagManager, QandAManager) through the generic route.
     /// </summary>
     [Collection("Program")]
@@ -143,7 +143,7 @@ namespace Ellano.Tests.Web
 
             var imported = await Json(await client.PostAsync(Api + "qanda/importqanda/options", File(name, $"<QandA><QuestionName>{name}</QuestionName><Visualization>2</Visualization></QandA>")));
             object id = null;
-            // The import runs after its answer (030 QandAManager), saving through the Q & A app's form.
+            // The import runs after its answer (QandAManager), saving through the Q & A app's form.
             for (var i = 0; i < 100 && (id = TenantSql("select definitionid from ellanoqa_definition where questionname = @u", ("u", name))) == null; i++) await Task.Delay(100);
             var exported = await Json(await client.GetAsync(Api + "qanda/exportqanda/definitionid/" + id));
 

@@ -6,7 +6,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// 049 GPSController (apis/v4/GPS/*) through 009's GPSLocationManager.
+    /// GPSController (apis/v4/GPS/*) through GPSLocationManager.
     /// </summary>
     [Collection("Program")]
     public class GPSTests

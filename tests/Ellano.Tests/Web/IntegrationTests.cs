@@ -10,8 +10,8 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Integrations (037 ProviderManager, IntegratorManager, SourceManager) through the generic route: an
-    /// integration-type data API (027, ApiTypeId 2) hands its call to the service whose code is its
+    /// Integrations (ProviderManager, IntegratorManager, SourceManager) through the generic route: an
+    /// integration-type data API (ApiTypeId 2) hands its call to the service whose code is its
     /// module_method, which calls an HTTP endpoint on this machine.
     /// </summary>
     [Collection("Program")]

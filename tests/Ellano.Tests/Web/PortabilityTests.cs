@@ -6,7 +6,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Imports through 050 AccountController's Account/Import/{ProviderType}, and 037 PortabilityManager's
+    /// Imports through AccountController's Account/Import/{ProviderType}, and PortabilityManager's
     /// CSV import into a doc type's form and export on the generic route.
     /// </summary>
     [Collection("Program")]
@@ -210,7 +210,7 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>
-        /// The data import (037 PortabilityManager "import" on the generic route, file uploaded with the
+        /// The data import (PortabilityManager "import" on the generic route, file uploaded with the
         /// request) takes CSV (and a zip of documents) only, and a provider with no connected form imports
         /// nothing.
         /// </summary>
@@ -227,7 +227,7 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>
-        /// Account/Refresh/controls refreshes the controls (050 Execute → 030 FormManager.RefreshControlsAsync) in
+        /// Account/Refresh/controls refreshes the controls (Execute → FormManager.RefreshControlsAsync) in
         /// each connected tenant in the background: a missing control is made again; an unknown type is refused.
         /// </summary>
         [Fact]

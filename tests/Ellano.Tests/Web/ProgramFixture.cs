@@ -16,7 +16,7 @@ using Xunit;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// The program in process: 028's Program/Startup as written, against PostgreSQL and the MongoDB
+    /// The program in process: its Program/Startup as written, against PostgreSQL and the MongoDB
     /// stand-in on 127.0.0.1, with a common database of its own (dropped first, so the sandbox
     /// bootstrap creates it, the template tenant and its admin). Shared by every HTTP test through
     /// the "Program" collection.
@@ -31,7 +31,7 @@ namespace Ellano.Tests.Web
         public const string Postgres = "Server=127.0.0.1;Port=5432;Database={0};User Id=postgres;Password=postgres";
         public const string Mongo = "mongodb://127.0.0.1:27017/";
 
-        /// <summary>The admin the bootstrap creates (031 CommonManager.CreateTemplateDBAsync), with the
+        /// <summary>The admin the bootstrap creates (CommonManager.CreateTemplateDBAsync), with the
         /// password TemplateSettings:AdminPassword gives it.</summary>
         public static readonly string AdminUserName = CommonDb + "@tenant.example";
         public const string AdminPassword = "Ellano@Test1";
@@ -215,7 +215,7 @@ namespace Ellano.Tests.Web
 
     /// <summary>
     /// Npgsql reads these switches once, at its first use; the program sets them first thing
-    /// (028 Startup.ConfigureServices), so the test process sets them before any test touches it.
+    /// (Startup.ConfigureServices), so the test process sets them before any test touches it.
     /// </summary>
     internal static class NpgsqlSwitches
     {
@@ -228,8 +228,8 @@ namespace Ellano.Tests.Web
     }
 
     /// <summary>
-    /// The program registers its object serializer first thing (050 StartupBase.MapBsonClasses); the driver
-    /// keeps the first serializer it hands out, and other parts' tests use MongoDB earlier in this process.
+    /// The program registers its object serializer first thing (StartupBase.MapBsonClasses); the driver
+    /// keeps the first serializer it hands out, and other tests use MongoDB earlier in this process.
     /// </summary>
     internal static class BsonObjectSerializer
     {

@@ -175,7 +175,7 @@ namespace Ellano.Tests.Web
 
         /// <summary>
         /// The program sends a created reminder to its own hub as a SignalR client at
-        /// notificationhuburl + hubname (050 StartupBase). In tests the program has no socket, so
+        /// notificationhuburl + hubname (StartupBase). In tests the program has no socket, so
         /// that setting points at a forwarder on 127.0.0.1 that passes each request to the test server.
         /// </summary>
         [Fact]

@@ -9,7 +9,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// 036 ReportController and the generic route's registry (027 RefreshDataApis); reports over the providers' data lists, their data, filters and export.
+    /// ReportController and the generic route's registry (RefreshDataApis); reports over the providers' data lists, their data, filters and export.
     /// </summary>
     [Collection("Program")]
     public class ReportTests
@@ -25,8 +25,8 @@ namespace Ellano.Tests.Web
         private static Task<long> _instantRemindersReport;
 
         /// <summary>
-        /// The admin's client after the data list and report providers are refreshed (027
-        /// refreshdatalists, 036 refreshreports; each answers success for all its providers), and the
+        /// The admin's client after the data list and report providers are refreshed
+        /// (refreshdatalists, refreshreports; each answers success for all its providers), and the
         /// id of the instant reminders report that refresh creates over its data list.
         /// </summary>
         private async Task<(HttpClient Client, long ReportId)> InstantRemindersReportAsync()

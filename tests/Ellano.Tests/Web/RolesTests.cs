@@ -4,8 +4,8 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Roles and users through the generic route (050 ApiControllerAsync → 032 IdentityManager,
-    /// 031 UserManager), once their managers are refreshed into the tenant's registry.
+    /// Roles and users through the generic route (ApiControllerAsync → IdentityManager,
+    /// UserManager), once their managers are refreshed into the tenant's registry.
     /// </summary>
     [Collection("Program")]
     public class RolesTests

@@ -7,7 +7,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Session upkeep and the logins without a password through 050 AccountController: my sessions,
+    /// Session upkeep and the logins without a password through AccountController: my sessions,
     /// keep-alive, anonymous, tenant-name, static-token and user-token sessions.
     /// </summary>
     [Collection("Program")]

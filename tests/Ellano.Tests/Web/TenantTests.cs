@@ -8,7 +8,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// Tenants through 050 AccountController: a tenant registered from the template tenant gets its
+    /// Tenants through AccountController: a tenant registered from the template tenant gets its
     /// own database and its owner logs in to it.
     /// </summary>
     [Collection("Program")]
@@ -82,7 +82,7 @@ namespace Ellano.Tests.Web
         {
             var email = "f" + Guid.NewGuid().ToString("N")[..8] + "@tenant.example";
             var phone = "9" + Random.Shared.NextInt64(100000000, 999999999);
-            // A tenant's user in the common document store, as 032 UsersActionProvider saves it (SaveNsUserAsync).
+            // A tenant's user in the common document store, as UsersActionProvider saves it (SaveNsUserAsync).
             new MongoClient(ProgramFixture.Mongo).GetDatabase(ProgramFixture.CommonNsDb).GetCollection<BsonDocument>("ellanocmn_users").InsertOne(new BsonDocument
             {
                 { "_id", ObjectId.GenerateNewId().ToString() }, { "PhoneNumber", phone }, { "EmailAddress", email }, { "DefaultTenantId", 1L }, { "RefId", 1L }, { "TenantName", "Test_Tenant" },

@@ -5,7 +5,7 @@ using static Ellano.Tests.Web.ProgramFixture;
 namespace Ellano.Tests.Web
 {
     /// <summary>
-    /// 001 VisitorManager through the generic route (galmelio/crm/visitors), after its data APIs are
+    /// VisitorManager through the generic route (galmelio/crm/visitors), after its data APIs are
     /// refreshed, on visitors registered through the visitors app's Visitor form (seeded in every tenant).
     /// </summary>
     [Collection("Program")]
