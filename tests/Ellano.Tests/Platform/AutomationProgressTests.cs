@@ -19,8 +19,8 @@ namespace Ellano.Tests.Platform
     {
         public WorkflowFixture()
         {
-            TenantFixture.TenantDatabase(TestDb.J15, "90015");
-            Sql(TestDb.J15, @"insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Leads', 0);
+            TenantFixture.TenantDatabase(TestDb.Workflow, "90015");
+            Sql(TestDb.Workflow, @"insert into ellano_installedapps (installedappid, apptitle, statusid) values (5, 'Leads', 0);
                 insert into ellanoautomationutilities_workflows (workflowid, name, appgroup, statusid) values (1, 'Onboarding', '5', 1);
                 insert into ellanoautomationutilities_progesstodos (todoid, workflowid, name, query, ""index"", taskopen, todoopencount)
                     values (1, 1, 'has apps', 'select 1 from ellano_installedapps', 1, false, 0),
@@ -39,10 +39,10 @@ namespace Ellano.Tests.Platform
         }
     }
 
-    [CollectionDefinition("j15")]
+    [CollectionDefinition("Workflow")]
     public class WorkflowCollection : ICollectionFixture<WorkflowFixture> { }
 
-    [Collection("j15")]
+    [Collection("Workflow")]
     public class AutomationProgressTests
     {
         // The generic route calls the registered manager's attributed methods, some of them outside the interface.
@@ -62,19 +62,19 @@ namespace Ellano.Tests.Platform
         {
             var request = ActionRequest.NewRequest(WorkflowFixture.Identity());
             Assert.Equal(ResponseStatus.Success, (await _progress.UpdateToDoOpenCountAsync(request, 3, true)).Status);
-            Assert.Equal(1, Sql(TestDb.J15, "select todoopencount from ellanoautomationutilities_progesstodos where todoid = 3"));
+            Assert.Equal(1, Sql(TestDb.Workflow, "select todoopencount from ellanoautomationutilities_progesstodos where todoid = 3"));
             Assert.Equal("Work Flow ToDo is not Open Task Type", (await _progress.UpdateToDoOpenCountAsync(request, 1, true)).Message);
         }
 
         [Fact]
         public async Task AnEmptyWorkflowListDeactivatesEveryWorkflowThatIsNotPreActive()
         {
-            Sql(TestDb.J15, "insert into ellanoautomationutilities_workflows (workflowid, name, statusid) values (2, 'Follow-up', 1)");
+            Sql(TestDb.Workflow, "insert into ellanoautomationutilities_workflows (workflowid, name, statusid) values (2, 'Follow-up', 1)");
 
             var response = await _progress.UpdateWorkFlowsStatusAsync(ActionRequest.NewRequest(WorkflowFixture.Identity()), WorkflowFixture.Obj(("workflowids", "[]")));
 
             Assert.Equal(ResponseStatus.Success, response.Status);
-            Assert.Equal(2, Sql(TestDb.J15, "select statusid from ellanoautomationutilities_workflows where workflowid = 2"));
+            Assert.Equal(2, Sql(TestDb.Workflow, "select statusid from ellanoautomationutilities_workflows where workflowid = 2"));
         }
 
         [Fact]
@@ -85,8 +85,8 @@ namespace Ellano.Tests.Platform
             var response = await provider.ExecuteAsync(ActionRequest.NewRequest(WorkflowFixture.Identity()), new FormActionProviderObject { RequestObject = obj });
 
             Assert.Equal((ResponseStatus.Success, 1L), (response.Status, response.Result.PkValue));
-            Assert.Equal(2, Sql(TestDb.J15, "select statusid from ellanoautomationutilities_workflows where workflowid = 1"));
-            Assert.Equal(1, Sql(TestDb.J15, "select statusid from ellano_installedapps where installedappid = 5"));
+            Assert.Equal(2, Sql(TestDb.Workflow, "select statusid from ellanoautomationutilities_workflows where workflowid = 1"));
+            Assert.Equal(1, Sql(TestDb.Workflow, "select statusid from ellano_installedapps where installedappid = 5"));
         }
     }
 }

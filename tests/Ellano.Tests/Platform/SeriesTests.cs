@@ -19,12 +19,12 @@ namespace Ellano.Tests.Platform
     public class TenantFixture
     {
         private const string Server = "Server=127.0.0.1;Port=5432;User Id=postgres;Password=postgres;";
-        public static readonly string Conn = Server + $"Database={TestDb.J9}";
+        public static readonly string Conn = Server + $"Database={TestDb.Tenant}";
 
         public TenantFixture()
         {
             Configure();
-            var container = TenantDatabase(TestDb.J9, "90019");
+            var container = TenantDatabase(TestDb.Tenant, "90019");
             container.RegisterType<ITokenHelper, Ellano.Core.Helpers.Base64TokenHelper>();
             container.RegisterType<ITokenHelper, Ellano.Core.Helpers.AESTokenHelper>("AESHelper");
             container.RegisterType<Ellano.Core.Helpers.IFileHelper, Ellano.Helpers.FileHelper.FileHelper>();
@@ -65,8 +65,8 @@ namespace Ellano.Tests.Platform
         [Fact]
         public async Task SeriesGivesConsecutiveFormattedNumbersAndRefusesAnInactiveSeries()
         {
-            var seriesId = Convert.ToInt64(Sql(TestDb.J9, "insert into ellano_series (seriesname, statusid) values ('Invoices', 1) returning seriesid"));
-            Sql(TestDb.J9, $@"insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, lastnumber, fromdate, todate, statusid)
+            var seriesId = Convert.ToInt64(Sql(TestDb.Tenant, "insert into ellano_series (seriesname, statusid) values ('Invoices', 1) returning seriesid"));
+            Sql(TestDb.Tenant, $@"insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, lastnumber, fromdate, todate, statusid)
                 values ({seriesId}, 'INV/{{{{YYYY}}}}/{{{{SN}}}}', 1, 4, '0', 0, '2024-01-01', '2024-12-31', 1)");
             var manager = DependencyConfig.Resolve<ISeriesManager>();
 
@@ -74,7 +74,7 @@ namespace Ellano.Tests.Platform
             var second = await manager.ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 6));
 
             Assert.Equal(("INV/2024/0001", "INV/2024/0002"), (first.Result.SeriesCode, second.Result.SeriesCode));
-            Sql(TestDb.J9, $"update ellano_series set statusid = 2 where seriesid = {seriesId}");
+            Sql(TestDb.Tenant, $"update ellano_series set statusid = 2 where seriesid = {seriesId}");
             var inactive = await manager.ProcessSeriesCodeAsync(Act(), seriesId, new DateTime(2024, 3, 7));
             Assert.Equal(ResponseStatus.Error, inactive.Status);
             Assert.Contains("InActive", inactive.Message);
@@ -84,8 +84,8 @@ namespace Ellano.Tests.Platform
         [Fact]
         public async Task SeriesTakesTheDatedFormatOverAnOpenEndedOne()
         {
-            var seriesId = Convert.ToInt64(Sql(TestDb.J9, "insert into ellano_series (seriesname, statusid) values ('Receipts', 1) returning seriesid"));
-            Sql(TestDb.J9, $@"insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, lastnumber, fromdate, todate, istodateundefined, statusid)
+            var seriesId = Convert.ToInt64(Sql(TestDb.Tenant, "insert into ellano_series (seriesname, statusid) values ('Receipts', 1) returning seriesid"));
+            Sql(TestDb.Tenant, $@"insert into ellano_seriesformats (seriesid, seriesformat, startingnumber, numbersize, numberprefix, lastnumber, fromdate, todate, istodateundefined, statusid)
                 values ({seriesId}, 'ANY/{{{{SN}}}}', 1, 4, '0', 0, '2023-01-01', '2023-01-01', true, 1),
                        ({seriesId}, 'REC/{{{{YYYY}}}}/{{{{SN}}}}', 1, 4, '0', 0, '2024-01-01', '2024-12-31', false, 1)");
 

@@ -240,8 +240,8 @@ namespace Ellano.Tests.Web
     /// <summary>The databases of the fixtures that build a tenant database of their own, named as the fixture's.</summary>
     internal static class TestDb
     {
-        public static readonly string J15 = ProgramFixture.CommonDb.Replace("_common", "_j15");
-        public static readonly string J9 = ProgramFixture.CommonDb.Replace("_common", "_j9");
+        public static readonly string Workflow = ProgramFixture.CommonDb.Replace("_common", "_workflow");
+        public static readonly string Tenant = ProgramFixture.CommonDb.Replace("_common", "_tenant");
         public static readonly string Data = ProgramFixture.CommonDb.Replace("_common", "_data");
     }
 
