@@ -21,22 +21,22 @@ namespace Ellano.Tests.Web
             var xml = """
                 <?xml version="1.0" encoding="utf-8"?>
                 <Doctype xmlns:xsi="http://www.w3.org/2001/XMLSchema-instance" xmlns:xsd="http://www.w3.org/2001/XMLSchema">
-                  <TableName>j4_books</TableName><PrimaryKeyColumn>bookid</PrimaryKeyColumn><IsIdentity>true</IsIdentity>
-                  <DocTypeUniqueId>j4_books</DocTypeUniqueId><index>0</index>
+                  <TableName>books</TableName><PrimaryKeyColumn>bookid</PrimaryKeyColumn><IsIdentity>true</IsIdentity>
+                  <DocTypeUniqueId>books</DocTypeUniqueId><index>0</index>
                   <Columns>
-                    <DataTableColumn><IndexNumber>1</IndexNumber><Length>100</Length><Name>title</Name><DataType>STRING</DataType><DocpropertyUniqueId>j4_books_title</DocpropertyUniqueId><DocTypeUniqueId>j4_books</DocTypeUniqueId></DataTableColumn>
-                    <DataTableColumn><IndexNumber>2</IndexNumber><Length>0</Length><Name>pages</Name><DataType>INTEGER</DataType><DocpropertyUniqueId>j4_books_pages</DocpropertyUniqueId><DocTypeUniqueId>j4_books</DocTypeUniqueId></DataTableColumn>
+                    <DataTableColumn><IndexNumber>1</IndexNumber><Length>100</Length><Name>title</Name><DataType>STRING</DataType><DocpropertyUniqueId>books_title</DocpropertyUniqueId><DocTypeUniqueId>books</DocTypeUniqueId></DataTableColumn>
+                    <DataTableColumn><IndexNumber>2</IndexNumber><Length>0</Length><Name>pages</Name><DataType>INTEGER</DataType><DocpropertyUniqueId>books_pages</DocpropertyUniqueId><DocTypeUniqueId>books</DocTypeUniqueId></DataTableColumn>
                   </Columns>
                   <DoctypeRelation />
                 </Doctype>
                 """;
-            var form = new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", "j4_books.xml" } };
+            var form = new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", "books.xml" } };
 
             var imported = await Json(await client.PostAsync(DocTypes + "importdoctype/options", form));
 
             Assert.True(0 == imported.GetProperty("status").GetInt32(), imported.ToString());
             // Exported with its columns and the system columns the import added, each of a stored data type.
-            var doctype = TenantSql("select doctypeid from ellanoforms_doctypes where uniqueid = 'j4_books'");
+            var doctype = TenantSql("select doctypeid from ellanoforms_doctypes where uniqueid = 'books'");
             var export = await Json(await client.GetAsync(DocTypes + $"exportdoctype/doctypeid/{doctype}/installedappid/0/isappdoctype/false"));
             Assert.True(0 == export.GetProperty("status").GetInt32(), export.ToString());
             Assert.All(new[] { "title", "pages", "createdby", "versionguid", "statusid" }, c => Assert.Contains($"<Name>{c}</Name>", export.GetProperty("result").GetString()));
@@ -46,7 +46,7 @@ namespace Ellano.Tests.Web
         public async Task TheSystemColumnsOfAnImportedDocTypeTakeNothingFromItsLastColumn()
         {
             var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager");
-            var name = "j4_isbns" + Guid.NewGuid().ToString("N")[..6];
+            var name = "isbns" + Guid.NewGuid().ToString("N")[..6];
             var xml = $"""
                 <Doctype><TableName>{name}</TableName><PrimaryKeyColumn>isbnid</PrimaryKeyColumn><IsIdentity>true</IsIdentity><DocTypeUniqueId>{name}</DocTypeUniqueId><Columns>
                 <DataTableColumn><IndexNumber>1</IndexNumber><Length>20</Length><Name>isbn</Name><DataType>STRING</DataType><IsUnique>true</IsUnique><DocpropertyUniqueId>isbn</DocpropertyUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId></DataTableColumn>

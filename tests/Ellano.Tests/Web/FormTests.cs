@@ -22,7 +22,7 @@ namespace Ellano.Tests.Web
         {
             var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.FollowerManager");
 
-            var saved = await Json(await client.PostAsJsonAsync(Api + "followers/savefollower", new { ContactIds = "1", FollowId = 4242, RefGuid = "j4-record" }));
+            var saved = await Json(await client.PostAsJsonAsync(Api + "followers/savefollower", new { ContactIds = "1", FollowId = 4242, RefGuid = "followed-record" }));
             var found = await Json(await client.GetAsync(Api + "followers/getfollowerbyfollowid/userid/1/followid/4242"));
 
             Assert.True(0 == saved.GetProperty("status").GetInt32(), saved.ToString());
@@ -70,7 +70,7 @@ namespace Ellano.Tests.Web
         public async Task ARecordSavedThroughItsFormIsReadBackAndDeleted()
         {
             var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Forms.Managers.FormManager");
-            var name = "j4_notes" + Guid.NewGuid().ToString("N")[..6];
+            var name = "form_notes" + Guid.NewGuid().ToString("N")[..6];
             var formId = await ImportedFormAsync(client, name);
 
             var saved = await Json(await client.PostAsJsonAsync(Api + "forms/savedynform/" + formId, new { title = "Dune", pages = 412 }));
@@ -100,19 +100,19 @@ namespace Ellano.Tests.Web
         public async Task AnUploadedFileIsServedBackFromItsPath()
         {
             var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
-            var path = $"_files/j4/{Guid.NewGuid():N}/note.txt";
+            var path = $"_files/forms/{Guid.NewGuid():N}/note.txt";
 
-            var uploaded = await Json(await client.PostAsJsonAsync(Api + "forms/uploadfile", new Dictionary<string, string> { ["FileData"] = Convert.ToBase64String("Hello, J4"u8.ToArray()), ["FilePath"] = path }));
+            var uploaded = await Json(await client.PostAsJsonAsync(Api + "forms/uploadfile", new Dictionary<string, string> { ["FileData"] = Convert.ToBase64String("Hello, file"u8.ToArray()), ["FilePath"] = path }));
 
             Assert.True(0 == uploaded.GetProperty("status").GetInt32(), uploaded.ToString());
-            Assert.Equal("Hello, J4", await client.GetStringAsync(path));
+            Assert.Equal("Hello, file", await client.GetStringAsync(path));
         }
 
         [Fact]
         public async Task ARecordTaggedThroughItsFormIsListedByItsTag()
         {
             var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Forms.Managers.FormManager", "Ellano.Platform.Forms.Managers.TagManager");
-            var name = "j4_tagged" + Guid.NewGuid().ToString("N")[..6];
+            var name = "tagged" + Guid.NewGuid().ToString("N")[..6];
             var category = await Json(await client.PostAsJsonAsync(Api + "tag/SaveTagCategoryDetails", new { CategoryName = name }));
             Assert.True(0 == category.GetProperty("status").GetInt32(), category.ToString());
             // The tenant's tag group (the tags app and its group are seeded in every tenant).

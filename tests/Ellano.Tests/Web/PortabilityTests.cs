@@ -32,7 +32,7 @@ namespace Ellano.Tests.Web
         }
 
         /// <summary>
-        /// The doc type j7_stock (item, shelf) through importdoctype, then its form through
+        /// The doc type stock (item, shelf) through importdoctype, then its form through
         /// Account/Import/form, which imports it into each connected tenant: the admin's own and a child
         /// tenant registered after the doc type and app (its database is a copy of the template tenant's).
         /// The program writes a registered tenant's parent as the registering identity's tenant, which is 0
@@ -46,36 +46,36 @@ namespace Ellano.Tests.Web
                 if (_formId != 0) return _formId;
                 var docType = """
                     <?xml version="1.0" encoding="utf-8"?>
-                    <Doctype><TableName>j7_stock</TableName><PrimaryKeyColumn>stockid</PrimaryKeyColumn><IsIdentity>true</IsIdentity><DocTypeUniqueId>j7_stock</DocTypeUniqueId><index>0</index>
+                    <Doctype><TableName>stock</TableName><PrimaryKeyColumn>stockid</PrimaryKeyColumn><IsIdentity>true</IsIdentity><DocTypeUniqueId>stock</DocTypeUniqueId><index>0</index>
                       <Columns>
-                        <DataTableColumn><IndexNumber>1</IndexNumber><Length>100</Length><Name>item</Name><DataType>STRING</DataType><DocpropertyUniqueId>item</DocpropertyUniqueId><DocTypeUniqueId>j7_stock</DocTypeUniqueId></DataTableColumn>
-                        <DataTableColumn><IndexNumber>2</IndexNumber><Length>10</Length><Name>shelf</Name><DataType>STRING</DataType><DocpropertyUniqueId>shelf</DocpropertyUniqueId><DocTypeUniqueId>j7_stock</DocTypeUniqueId></DataTableColumn>
+                        <DataTableColumn><IndexNumber>1</IndexNumber><Length>100</Length><Name>item</Name><DataType>STRING</DataType><DocpropertyUniqueId>item</DocpropertyUniqueId><DocTypeUniqueId>stock</DocTypeUniqueId></DataTableColumn>
+                        <DataTableColumn><IndexNumber>2</IndexNumber><Length>10</Length><Name>shelf</Name><DataType>STRING</DataType><DocpropertyUniqueId>shelf</DocpropertyUniqueId><DocTypeUniqueId>stock</DocTypeUniqueId></DataTableColumn>
                       </Columns><DoctypeRelation />
                     </Doctype>
                     """;
                 var imported = await client.PostAsync("apis/v4/ellano/platform/doctypes/importdoctype/options",
-                    new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(docType), "file", "j7_stock.xml" } });
+                    new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(docType), "file", "stock.xml" } });
                 Assert.True(imported.IsSuccessStatusCode, await imported.Content.ReadAsStringAsync());
                 // The form belongs to an app (its doc type is linked to the app on save).
-                TenantSql("insert into ellano_installedapps (apptitle, uniqueid) values ('J7 Stock', 'j7_app')");
+                TenantSql("insert into ellano_installedapps (apptitle, uniqueid) values ('Stock', 'stock_app')");
                 var owner = await TenantTests.RegisterTenantAsync(_program);
                 var child = Convert.ToInt64(Sql(CommonDb, "select ut.tenantid from ellanocommon_usertenants ut join ellanocommon_users u on u.username = ut.ellanoid where u.email = @u", ("u", owner)));
                 Sql(CommonDb, $"update ellanocommon_connectedtenants set parenttenantid = (select min(tenantid) from ellanocommon_tenants) where childtenantid = {child}");
                 _childDb = TenantDb(child);
-                var property = "<FormPropertyExport><FormUniqueId>j7_stock_form</FormUniqueId><DocPropertyUniqueId>{0}</DocPropertyUniqueId><DoctypeUniqueId>j7_stock</DoctypeUniqueId>" +
+                var property = "<FormPropertyExport><FormUniqueId>stock_form</FormUniqueId><DocPropertyUniqueId>{0}</DocPropertyUniqueId><DoctypeUniqueId>stock</DoctypeUniqueId>" +
                     "<RowIndex>{1}</RowIndex><LabelName>{0}</LabelName><FormPropertyName>{0}</FormPropertyName><PropertyType>0</PropertyType><ControlUniqueId>Ellano_Platform_Forms_Forms_Control_{2}</ControlUniqueId><IsRequired>{3}</IsRequired></FormPropertyExport>";
                 var control = "<ControlExport><ControlName>{0}</ControlName><ControlUniqueId>Ellano_Platform_Forms_Forms_Control_{0}</ControlUniqueId><InstalledAppUniquids /></ControlExport>";
                 var form = $"""
                     <?xml version="1.0" encoding="utf-8"?>
-                    <FormExport><FormName>J7 Stock</FormName><DocTypeUniqueId>j7_stock</DocTypeUniqueId><FormUniqueId>j7_stock_form</FormUniqueId><FormTypeId>None</FormTypeId><FormAppUniqueId>j7_app</FormAppUniqueId>
-                      <Sections><SectionExport><FormUniqueId>j7_stock_form</FormUniqueId><SectionName>Main</SectionName><FormPropertiesList>
+                    <FormExport><FormName>Stock</FormName><DocTypeUniqueId>stock</DocTypeUniqueId><FormUniqueId>stock_form</FormUniqueId><FormTypeId>None</FormTypeId><FormAppUniqueId>stock_app</FormAppUniqueId>
+                      <Sections><SectionExport><FormUniqueId>stock_form</FormUniqueId><SectionName>Main</SectionName><FormPropertiesList>
                         {string.Format(property, "stockid", 0, "HiddenField", "false")}{string.Format(property, "item", 1, "Textbox", "true")}{string.Format(property, "shelf", 2, "Textbox", "false")}
                       </FormPropertiesList></SectionExport></Sections><Controls>{string.Format(control, "Textbox")}{string.Format(control, "HiddenField")}</Controls><ActionProviders />
                     </FormExport>
                     """;
-                var response = await client.PostAsync("Account/Import/form", new MultipartFormDataContent { { new StringContent(form), "file", "j7_stock_form.xml" } });
+                var response = await client.PostAsync("Account/Import/form", new MultipartFormDataContent { { new StringContent(form), "file", "stock_form.xml" } });
                 Assert.True(response.IsSuccessStatusCode, await response.Content.ReadAsStringAsync());
-                return _formId = Convert.ToInt64(await WaitForAsync("select formid from ellanoforms_forms where formuniqueid = 'j7_stock_form'"));
+                return _formId = Convert.ToInt64(await WaitForAsync("select formid from ellanoforms_forms where formuniqueid = 'stock_form'"));
             }
             finally { Once.Release(); }
         }
@@ -91,7 +91,7 @@ namespace Ellano.Tests.Web
                 long Property(string name) => Convert.ToInt64(TenantSql($"select formpropertyid from ellanoforms_formproperties where formid = {formId} and formpropertyname = '{name}'"));
                 var saved = await client.PostAsJsonAsync(Portability + "save", new
                 {
-                    PortabilityProviderName = "J7 Stock", UniqueId = "j7_stock_import", ExecutionTypeId = 3,
+                    PortabilityProviderName = "Stock", UniqueId = "stock_import", ExecutionTypeId = 3,
                     ConnectedForms = new[] { new { FormId = formId, Index = 0 } },
                     ImportColumns = new[] { new { ColumnName = "Item", FormId = formId, FormPropertyId = Property("item") }, new { ColumnName = "Shelf", FormId = formId, FormPropertyId = Property("shelf") } },
                 });
@@ -109,7 +109,7 @@ namespace Ellano.Tests.Web
             var import = await ImportAsync(client, "stock.csv", "Item,Shelf\nPen,A1\nInk,B2\nPad,C3\n", id);
 
             Assert.Equal("You will get notification once data imported", import.GetProperty("message").GetString());
-            Assert.Equal("Pen A1,Ink B2,Pad C3", await WaitForAsync("select string_agg(item || ' ' || shelf, ',' order by stockid) from j7_stock where item in ('Pen', 'Ink', 'Pad') having count(*) = 3"));
+            Assert.Equal("Pen A1,Ink B2,Pad C3", await WaitForAsync("select string_agg(item || ' ' || shelf, ',' order by stockid) from stock where item in ('Pen', 'Ink', 'Pad') having count(*) = 3"));
         }
 
         /// <summary>A row failing the form's validation is rolled back and logged under the import; the other rows go in.</summary>
@@ -123,7 +123,7 @@ namespace Ellano.Tests.Web
 
             var importId = await WaitForAsync("select importid from ellanoportable_imports where importfilepath like '%/bad.csv' and importstatusid = 4");
             Assert.Equal(1, TenantSql($"select errorcount from ellanoportable_imports where importid = {importId}"));
-            Assert.Equal("Cup D4", TenantSql("select string_agg(item || ' ' || shelf, ',') from j7_stock where shelf in ('Z9', 'D4')"));
+            Assert.Equal("Cup D4", TenantSql("select string_agg(item || ' ' || shelf, ',') from stock where shelf in ('Z9', 'D4')"));
             var logs = await GetAsync(client, $"ellano/platform/dataapis/getapilogitems/refid/{importId}/page/0/rows/10");
             var log = await GetAsync(client, "ellano/platform/dataapis/getapilogitem/" + logs[0].GetProperty("ApiLogItemId").GetString());
             Assert.Equal("RowId 1 --item is Required", log.GetProperty("ExceptionMessage").GetString());
@@ -160,17 +160,17 @@ namespace Ellano.Tests.Web
             var client = await RefreshedAsync();
             var formId = await StockFormAsync(client);
             var item = Convert.ToInt64(TenantSql($"select formpropertyid from ellanoforms_formproperties where formid = {formId} and formpropertyname = 'item'"));
-            TenantSql("create table j7_kept (pkid bigint); insert into j7_kept values (1)");
+            TenantSql("create table kept_stock (pkid bigint); insert into kept_stock values (1)");
             object Provider(long id, string table) => new
             {
-                PortabilityProviderId = id, PortabilityProviderName = "J7 Flat", UniqueId = "j7_flat_import", ExecutionTypeId = 4, FlatTableName = table,
+                PortabilityProviderId = id, PortabilityProviderName = "Flat Stock", UniqueId = "flat_stock_import", ExecutionTypeId = 4, FlatTableName = table,
                 ConnectedForms = new[] { new { FormId = formId, Index = 0 } }, ImportColumns = new[] { new { ColumnName = "Item", FormId = formId, FormPropertyId = item } },
             };
-            var saved = Result(await Json(await client.PostAsJsonAsync(Portability + "save", Provider(0, "j7_flat"))));
+            var saved = Result(await Json(await client.PostAsJsonAsync(Portability + "save", Provider(0, "flat_stock"))));
 
-            await client.PostAsJsonAsync(Portability + "save", Provider(saved.GetProperty("PortabilityProviderId").GetInt64(), "j7_kept"));
+            await client.PostAsJsonAsync(Portability + "save", Provider(saved.GetProperty("PortabilityProviderId").GetInt64(), "kept_stock"));
 
-            Assert.Equal(1L, TenantSql("select count(*) from j7_kept"));
+            Assert.Equal(1L, TenantSql("select count(*) from kept_stock"));
         }
 
         [Fact]
@@ -181,7 +181,7 @@ namespace Ellano.Tests.Web
 
             var file = Result(await Json(await client.GetAsync(Portability + "export/" + id)));
 
-            Assert.Equal("J7 Stock", file.GetProperty("FileName").GetString());
+            Assert.Equal("Stock", file.GetProperty("FileName").GetString());
             Assert.Equal("Item,Shelf", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(file.GetProperty("FileData").GetString())).Trim());
         }
 
@@ -193,7 +193,7 @@ namespace Ellano.Tests.Web
             var formId = await StockFormAsync(client);
 
             Assert.Equal(3L, TenantSql($"select count(*) from ellanoforms_formproperties where formid = {formId} and docpropertyid <> 0"));
-            const string childProperties = "select nullif(count(*), 0) from ellanoforms_formproperties p join ellanoforms_forms f on f.formid = p.formid where f.formuniqueid = 'j7_stock_form' and p.docpropertyid <> 0";
+            const string childProperties = "select nullif(count(*), 0) from ellanoforms_formproperties p join ellanoforms_forms f on f.formid = p.formid where f.formuniqueid = 'stock_form' and p.docpropertyid <> 0";
             for (var i = 0; i < 60 && Sql(_childDb, childProperties) is DBNull; i++) await Task.Delay(500);
             Assert.Equal(3L, Sql(_childDb, childProperties));
         }
@@ -238,7 +238,7 @@ namespace Ellano.Tests.Web
             TenantSql("delete from ellanoforms_controls where controluniqueid = 'Ellano_Company_Forms_Forms_Control_Color'");
 
             var refresh = await client.GetFromJsonAsync<JsonElement>("Account/Refresh/Controls");
-            var unknown = await client.GetFromJsonAsync<JsonElement>("Account/Refresh/j7");
+            var unknown = await client.GetFromJsonAsync<JsonElement>("Account/Refresh/nosuchtype");
 
             Assert.Equal("Controls Refresh initiated successfully !. You'll be notified !!", refresh.GetProperty("message").GetString());
             Assert.Equal("ColorPicker", await WaitForAsync(color));
