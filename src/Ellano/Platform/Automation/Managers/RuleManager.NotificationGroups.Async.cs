@@ -8,7 +8,7 @@ namespace Ellano.Platform.Automation.Managers
 {
     /// <summary>
     /// Notification group lookups and save the rule export/import reads and writes groups through
-    /// (written from their callers in RuleManager.7/.8/.15 and .Portability.Async).
+    /// (written from their callers in RuleManager.RuleExportImport/.NotificationRulesExport/.ImportedEventGroups and .Portability.Async).
     /// </summary>
     partial class RuleManager : BaseManager_Ext, IRuleManager
     {
