@@ -56,8 +56,7 @@ namespace Ellano.Platform.Automation.Infos
             // Enum.Parse on a numeric string succeeds even when no ExpOp member has that value,
             // returning an unnamed value. A number outside ExpOp's underlying type throws
             // OverflowException.
-            ExpOp op = (ExpOp)Enum.Parse(typeof(ExpOp), this.OperatorId.ToString());
-            return op;
+            return (ExpOp)Enum.Parse(typeof(ExpOp), this.OperatorId.ToString());
         }
     }
 }

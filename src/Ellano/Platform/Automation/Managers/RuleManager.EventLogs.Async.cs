@@ -152,11 +152,10 @@ namespace Ellano.Platform.Automation.Managers
                     resultdata = JsonConvert.DeserializeObject<List<Dictionary<string, object>>>(data);
                 }
 
-                var responseResult = new SelectResponse<List<Dictionary<string, object>>>
+                return new SelectResponse<List<Dictionary<string, object>>>
                 {
                     Result = resultdata
                 };
-                return responseResult;
             }
             catch (Exception ex)
             {

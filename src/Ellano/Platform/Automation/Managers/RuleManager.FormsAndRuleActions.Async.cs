@@ -115,12 +115,10 @@ namespace Ellano.Platform.Automation.Managers
             }
 
 
-            var response = new SelectResponse<List<Event>>
+            return new SelectResponse<List<Event>>
             {
                 Result = events
             };
-
-            return response;
         }
 
 

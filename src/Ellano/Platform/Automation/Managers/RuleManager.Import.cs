@@ -425,8 +425,7 @@ namespace Ellano.Platform.Automation.Managers
                 // not 0.
                 options.Add(new Option("No Data found", "", "0"));
             }
-            SelectResponse<List<Option>> responseResult = new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count};
-            return responseResult;
+            return new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count};
         }
 
         /// <summary>

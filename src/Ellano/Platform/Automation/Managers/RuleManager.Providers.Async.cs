@@ -270,13 +270,11 @@ namespace Ellano.Platform.Automation.Managers
 
             };
 
-            SelectResponse<List<Option>> responseResult = new SelectResponse<List<Option>>
+            return new SelectResponse<List<Option>>
             {
                 Result = options,
                 TotalRecords = options.Count
             };
-
-            return responseResult;
 
         }
 

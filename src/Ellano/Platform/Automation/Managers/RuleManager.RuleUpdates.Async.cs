@@ -170,8 +170,7 @@ namespace Ellano.Platform.Automation.Managers
             filter = Exp.Eq(Infos.RuleEvent.Property.RuleId.ToString(), ruleId);
             var actioninfo = await GetListAsync<Infos.RuleAction>(request.Filter(filter));
             int actionCount = actioninfo.Result.Count;
-            int[] Count = new int[] { Convert.ToInt32(eventCount), Convert.ToInt32(conditionCount), Convert.ToInt32(actionCount) };
-            return Count;
+            return new int[] { Convert.ToInt32(eventCount), Convert.ToInt32(conditionCount), Convert.ToInt32(actionCount) };
         }
 
         #region Get Rule

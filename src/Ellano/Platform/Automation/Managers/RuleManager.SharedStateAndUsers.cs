@@ -60,12 +60,11 @@ namespace Ellano.Platform.Automation.Managers
                 // empty id as no selection.
                 options.Add(new Option("No item found", "", ""));
             }
-            SelectResponse<List<Option>> response = new SelectResponse<List<Option>>()
+            return new SelectResponse<List<Option>>()
             {
                 Result = options,
                 TotalRecords = options.Count
             };
-            return response;
         }
 
         public class AutoCompleteProperty

@@ -213,9 +213,7 @@ namespace Ellano.Platform.Automation.Providers.AppProviders
         /// </summary>
         public List<PortletWidget> GetPortletWidgets()
         {
-            List<PortletWidget> widgets = new List<PortletWidget>();
-
-            return widgets;
+            return new List<PortletWidget>();
 
         }
 

@@ -64,10 +64,7 @@ namespace Ellano.Platform.Automation.Providers.AppProviders
         /// </summary>
         public List<AppConfiguration> GetAppConfigurations()
         {
-            List<AppConfiguration> appConfigurations = new List<AppConfiguration>();
-
-
-            return appConfigurations;
+            return new List<AppConfiguration>();
         } 
         #endregion
 

@@ -140,8 +140,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
         /// </summary>
         public async System.Threading.Tasks.Task<ActionResponse> ExecuteInstantRemindersAsync(ActionRequest request, System.Data.DataRow Tokens, Reminders.Infos.InstantReminder instantreminderinfo)
         {
-            ActionResponse result = ActionResponse.CreateSuccessResponse("Sent");
-            return result;
+            return ActionResponse.CreateSuccessResponse("Sent");
 
         }
         public List<Infos.Event> GetResultActions()

@@ -98,8 +98,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
         /// </summary>
         public async Task<ActionResponse> ExecuteInstantRemindersAsync(ActionRequest request, DataRow Tokens, InstantReminder instantreminderinfo)
         {
-            ActionResponse result = ActionResponse.CreateSuccessResponse("Sent");
-            return result;
+            return ActionResponse.CreateSuccessResponse("Sent");
         }
         public List<Event> GetResultActions()
         {

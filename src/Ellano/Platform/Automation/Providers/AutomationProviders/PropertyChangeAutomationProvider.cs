@@ -52,9 +52,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
         /// </summary>
         public async Task<ActionResponse> ExecuteAsync(ActionRequest request, DataRow Tokens, Infos.RuleAction ruleactioninfo, List<Listener> listeners, ActiveRule activeRuleInfo)
         {
-            ActionResponse result = ActionResponse.CreateSuccessResponse("Success");
-
-            return result;
+            return ActionResponse.CreateSuccessResponse("Success");
         }
 
 
@@ -63,8 +61,7 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
         /// </summary>
         public async Task<ActionResponse> ExecuteInstantRemindersAsync(ActionRequest request, DataRow Tokens, InstantReminder instantreminderinfo)
         {
-            ActionResponse result = ActionResponse.CreateSuccessResponse("sent");
-            return result;
+            return ActionResponse.CreateSuccessResponse("sent");
         }
         public List<Event> GetResultActions()
         {

@@ -70,8 +70,7 @@ namespace Ellano.Platform.Automation.Providers.WidgetProviders
 
         public List<AppConfiguration> GetAppConfigurations()
         {
-            List<AppConfiguration> configurations = new List<AppConfiguration>();
-            return configurations;
+            return new List<AppConfiguration>();
         }
     }
 }

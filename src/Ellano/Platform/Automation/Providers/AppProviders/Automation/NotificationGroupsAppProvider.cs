@@ -215,10 +215,7 @@ namespace Ellano.Platform.Automation.Providers.AppProviders.Automation
         /// </summary>
         public List<PortletWidget> GetPortletWidgets()
         {
-            List<PortletWidget> portletWidgets = new List<PortletWidget>();
-
-
-            return portletWidgets;
+            return new List<PortletWidget>();
         } 
         #endregion
 
