@@ -74,13 +74,12 @@ namespace Galmelio.CRM.Visitors.Infos
             // to 5, or a title other than 1 or 2, gives NULL. HostName joins first and last name
             // with no separator, so "Ann" and "Lee" become "AnnLee".
             var columns = new[] { "v.mobilenumber", "v.employeeid", "v.photourl", "v.installedappid", "v.organizationname", "v.comingfrom", "v.accesscode", "v.visitorid", "v.code", "v.emailid", "v.FullName", "v.title", "v.FutureInvitation", "v.TimeOfVisit", "v.DateOfVisit", "v.CreatedDate", "v.purposeofvisit", "ss.stagestatusname", "ss.refstatusid", "Case when purposeofvisit=1 then 'Interview'  when purposeofvisit=2 then 'Official Meeting'  when purposeofvisit=3 then 'Meeting an Employee'  when purposeofvisit=4 then 'Package Delivery' when purposeofvisit=5 then 'Others' end as purposeofvisittype", "concat(e.firstname, e.lastname) AS HostName", "Case when title=1 then 'Mr'  when title=2  then 'Miss' end as TitleName", };
-            var select = new Select("galmeliocrm_visitors v")
+            return new Select("galmeliocrm_visitors v")
                            .Columns(columns)
                            .InnerJoin("galmeliocrm_employees e", Exp.EqColumns("e.employeeid", "v.employeeid"))
                            .InnerJoin("ellano_stages s", Exp.EqColumns("v.stageid", "s.stageid"))
                            .InnerJoin("ellano_stagestatus ss", Exp.EqColumns("ss.stagestatusid", "s.stagestatusid"))
                 ;
-            return select;
         }
 
         /// <summary>

@@ -29,8 +29,7 @@ namespace Galmelio.CRM.Visitors.Managers
             Exp exp = request.Filter();
             exp &= Exp.Eq(Visitor.Property.VisitorId.ToString(), VisitorId);
             request.Filter(exp);
-            SelectResponse<Visitor> data = await GetSingleAsync<Visitor>(request);
-            return data;
+            return await GetSingleAsync<Visitor>(request);
         }
 
         [SelectMethod(ApiName = "Get visitors Html", AppName = "crm", Description = "Get visitors Html", UniqueName = "galmelio_transact_visitors_GetvisitorsHtml", MethodName = "getvisitorshtml", ModuleName = "visitors", PackageName = "galmelio", ParamName1 = "visitorid")]
