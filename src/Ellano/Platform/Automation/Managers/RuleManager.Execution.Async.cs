@@ -372,7 +372,7 @@ namespace Ellano.Platform.Automation.Managers
                                         {
                                             Requests.ActiveRule activeruleReq = new Requests.ActiveRule
                                             {
-                                                ActiveRuleId = (long)activeRuleId,
+                                                ActiveRuleId = activeRuleId,
                                                 Status = ActiveRuleStatus._Active,
                                                 LastUpdatedDate = activeRule.NextScheduleDate,
                                                 RuleId = activeRule.RuleId,
