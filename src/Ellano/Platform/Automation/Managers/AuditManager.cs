@@ -327,12 +327,12 @@ namespace Ellano.Platform.Automation.Managers
                     // so one bad transaction does not stop the batch.
                     try
                     {
-                        var pobj = item.ElementAt(0);
+                        var firstAudit = item.ElementAt(0);
                         var arequest = new ActionRequest();
                         // Each transaction runs under the identity resolved from the auth token of
                         // its first row, not the caller's identity, while transaction id and
                         // transaction come from the caller's request.
-                        arequest.Identity = IdentityRegistry.GetIdentityByAuthToken(pobj.AuthToken);
+                        arequest.Identity = IdentityRegistry.GetIdentityByAuthToken(firstAudit.AuthToken);
                         arequest.TransactionId = request.TransactionId;
                         arequest.Transaction = request.Transaction;
                         filter = Exp.Eq(AuditProperty.TransactionId.ToString(), item.Key);
@@ -342,7 +342,7 @@ namespace Ellano.Platform.Automation.Managers
                         {
                             await UpdateAuditStatusAsync(srequest.Filter(filter), AuditStatus.INPROGRESS);
                         }
-                        await ProcessAuditObjectAsync(arequest, item, pobj.CommentId, isSingleTransaction);
+                        await ProcessAuditObjectAsync(arequest, item, firstAudit.CommentId, isSingleTransaction);
                         // Only FAILED rows of this transaction and tenant whose LogStatusId is 2
                         // or 4 are archived and deleted; other rows stay in the audit collection.
                         Exp filter1 = Exp.Eq(AuditProperty.AuditStatusId.ToString(), (int)AuditStatus.FAILED);

@@ -247,16 +247,16 @@ namespace Ellano.Platform.Automation.Managers
                 string title = Note[Note.Length - 2];
                 // The last two characters of the segment are read directly, so a segment shorter
                 // than two characters throws IndexOutOfRangeException.
-                string firsttext = title[title.Length - 2].ToString() + title[title.Length - 1].ToString();
-                string firsttext1 = firsttext.ToLower();
-                if (firsttext1 == "id" && title.Length > 2) { title = title.Substring(0, title.Length - 2); }
-                else if (firsttext1 == "no") { title = title.Substring(0, title.Length - 2); title += " No"; }
+                string lastTwo = title[title.Length - 2].ToString() + title[title.Length - 1].ToString();
+                string lastTwoLower = lastTwo.ToLower();
+                if (lastTwoLower == "id" && title.Length > 2) { title = title.Substring(0, title.Length - 2); }
+                else if (lastTwoLower == "no") { title = title.Substring(0, title.Length - 2); title += " No"; }
                 // A trailing "id" is removed only when other characters remain, so a column
                 // named exactly "id" keeps its name here.
-                string firsttext2 = title[0].ToString().ToUpper();
+                string firstLetter = title[0].ToString().ToUpper();
                 // Only the first letter is upper-cased; the rest of the column name keeps its
                 // original casing.
-                title = firsttext2 + title.Substring(1, title.Length - 1);
+                title = firstLetter + title.Substring(1, title.Length - 1);
                 Notes = title + " Changed From {{oldvalue}} To {{newvalue}}";
                 EventAliasName = title + " Updated";
             }

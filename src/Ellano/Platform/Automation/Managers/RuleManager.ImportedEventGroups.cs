@@ -286,11 +286,11 @@ namespace Ellano.Platform.Automation.Managers
                             // provider declares. Each match gets or creates the event, so if
                             // several events share a name the last one wins.
                             var resultActionProvider = this._reflectionHelper.Create<IActionProvider>(actionInfo.AssemblyName);
-                            foreach (var i in resultActionProvider.GetResultActions())
+                            foreach (var resultAction in resultActionProvider.GetResultActions())
                             {
-                                if (i.EventName == r.ResultActionName)
+                                if (resultAction.EventName == r.ResultActionName)
                                 {
-                                    var eventResponse = await this._GetOrCreateEventAsync(sRequest, i.SystemName, i.EventName, Enums.EventType.ActionResult, 0);
+                                    var eventResponse = await this._GetOrCreateEventAsync(sRequest, resultAction.SystemName, resultAction.EventName, Enums.EventType.ActionResult, 0);
                                     if (eventResponse.Result != null)
                                     {
                                         ruleAction.ResultActionId = eventResponse.Result.EventId;

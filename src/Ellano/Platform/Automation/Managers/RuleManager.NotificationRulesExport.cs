@@ -300,9 +300,9 @@ namespace Ellano.Platform.Automation.Managers
                     {
                         foreach (var rule in rules.Result)
                         {
-                            var rule1info = await _ExportRuleAsync(srequest, rule.RuleId);
-                            if (rule1info.Result != null)
-                                rulelist.Add(rule1info.Result);
+                            var exportedRule = await _ExportRuleAsync(srequest, rule.RuleId);
+                            if (exportedRule.Result != null)
+                                rulelist.Add(exportedRule.Result);
                         }
                     }
                     if (ruleProvider.ReportId != 0)

@@ -287,10 +287,10 @@ namespace Ellano.Platform.Automation.Managers
                                                         // added to the shared selectRequest and removed
                                                         // again after the query, so later lookups are not
                                                         // narrowed by it.
-                                                        var a = Ellano.Data.Expressions.Exp.Eq(Themes.Infos.Dashboard.Property.DashboardGroupName.ToString(), ruleAction.Bstring12);
-                                                        var c = Ellano.Data.Expressions.Exp.Eq(Themes.Infos.Dashboard.Property.DashboardName.ToString(), ruleAction.Bstring11);
-                                                        var m = a & c;
-                                                        selectRequest.Filter(m);
+                                                        var groupNameFilter = Ellano.Data.Expressions.Exp.Eq(Themes.Infos.Dashboard.Property.DashboardGroupName.ToString(), ruleAction.Bstring12);
+                                                        var nameFilter = Ellano.Data.Expressions.Exp.Eq(Themes.Infos.Dashboard.Property.DashboardName.ToString(), ruleAction.Bstring11);
+                                                        var dashboardFilter = groupNameFilter & nameFilter;
+                                                        selectRequest.Filter(dashboardFilter);
 
                                                         var existingNotificationApplications = await _dashBoardManager.GetDashboardsAsync(selectRequest);
 
@@ -495,13 +495,13 @@ namespace Ellano.Platform.Automation.Managers
 
                                             if (!string.IsNullOrEmpty(ruleAction.ResultActionName))
                                             {
-                                                var existingAction1 = await GetActionAsync(selectRequest, parentRuleAction.Result.ActionId);
-                                                if (existingAction1.Result != null)
+                                                var parentAction = await GetActionAsync(selectRequest, parentRuleAction.Result.ActionId);
+                                                if (parentAction.Result != null)
                                                 {
                                                     // The parent action's provider is created from its
                                                     // assembly name so that its result actions can be
                                                     // listed.
-                                                    var actionProvider = _reflectionHelper.Create<IActionProvider>(existingAction1.Result.AssemblyName);
+                                                    var actionProvider = _reflectionHelper.Create<IActionProvider>(parentAction.Result.AssemblyName);
                                                     var results = actionProvider.GetResultActions();
 
                                                     for (int k = 0; k < results.Count; k++)

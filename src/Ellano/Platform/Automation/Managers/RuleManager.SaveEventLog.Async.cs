@@ -72,13 +72,13 @@ namespace Ellano.Platform.Automation.Managers
 
                             foreach (var _template in eventTemplateKeysResponse.Result)
                             {
-                                dynamic entityobj1 = new ExpandoObject();
-                                entityobj1.ReportQuery = _template.ReportQuery;
-                                entityobj1.ReportColumn = _template.ReportColumnName;
-                                entityobj1.DoctypeName = _template.DoctypeName;
-                                entityobj1.DocProperty = _template.DocpropertyName;
-                                entityobj1.Versionguid = obj.RefGuId;
-                                entityobj1.ReportId = _template.ReportId;
+                                dynamic reportKeyJson = new ExpandoObject();
+                                reportKeyJson.ReportQuery = _template.ReportQuery;
+                                reportKeyJson.ReportColumn = _template.ReportColumnName;
+                                reportKeyJson.DoctypeName = _template.DoctypeName;
+                                reportKeyJson.DocProperty = _template.DocpropertyName;
+                                reportKeyJson.Versionguid = obj.RefGuId;
+                                reportKeyJson.ReportId = _template.ReportId;
 
                                 if (_template.ReportId > 0)
                                 {
@@ -88,7 +88,7 @@ namespace Ellano.Platform.Automation.Managers
                                     // key of that report.
                                     if (!_pairs.ContainsKey(_template.ReportId))
                                     {
-                                        var dt = await GetReportKeyDataAsync(_request, entityobj1);
+                                        var dt = await GetReportKeyDataAsync(_request, reportKeyJson);
 
                                         if (dt != null)
                                             _pairs.Add(_template.ReportId, dt);
@@ -107,7 +107,7 @@ namespace Ellano.Platform.Automation.Managers
                                 {
                                     // Keys without a positive ReportId are looked up one by one
                                     // and never cached.
-                                    var dt = await GetReportKeyDataAsync(_request, entityobj1);
+                                    var dt = await GetReportKeyDataAsync(_request, reportKeyJson);
 
                                     if (dt != null)
                                         _keys.Add(_template.KeyName, dt[_template.KeyName].ToString());

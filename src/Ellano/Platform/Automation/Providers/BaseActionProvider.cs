@@ -231,17 +231,17 @@ namespace Ellano.Platform.Automation.Providers
             {
                 bool userColumnContains = ExternalTokens.Columns.Contains("userid");
                 int userid = 0;
-                foreach (DataRow exdic in ExternalTokens.Rows)
+                foreach (DataRow externalRow in ExternalTokens.Rows)
                 {
 
                     SelectResponse<Infos.ActionRecipient> externalrecipients = await _ruleManager.GetExternalRecipientsAsync(srequest, ruleAction.RuleActionId);
                     if (externalrecipients.Result != null)
                     {
-                        var email = exdic["emailaddress"];
-                        var phonenumber =  exdic["phonenumber"].ToString();
+                        var email = externalRow["emailaddress"];
+                        var phonenumber =  externalRow["phonenumber"].ToString();
                         // Without a userid column, rows get ids -1, -2, -3, …; these cannot match
                         // internal user ids in the dedupe.
-                        long touser = userColumnContains ? Convert.ToInt64(exdic["userid"]) : -(++userid);
+                        long touser = userColumnContains ? Convert.ToInt64(externalRow["userid"]) : -(++userid);
                         recipients.Add(new Recipient()
                         {
                             MessageId = 0,
@@ -341,13 +341,13 @@ namespace Ellano.Platform.Automation.Providers
             {
                 bool userColumnContains = ExternalTokens.Columns.Contains("userid");
                 int userid = 0;
-                foreach (DataRow exdic in ExternalTokens.Rows)
+                foreach (DataRow externalRow in ExternalTokens.Rows)
                 {
-                        var email = exdic["emailaddress"];
-                        var phonenumber = exdic["phonenumber"].ToString();
+                        var email = externalRow["emailaddress"];
+                        var phonenumber = externalRow["phonenumber"].ToString();
                         // userid is never incremented, so every external row without a userid
                         // column gets id 1.
-                        long touser = userColumnContains ? Convert.ToInt64(exdic["userid"]) : userid + 1;
+                        long touser = userColumnContains ? Convert.ToInt64(externalRow["userid"]) : userid + 1;
                         recipients.Add(new Recipient()
                         {
                             MessageId = 0,

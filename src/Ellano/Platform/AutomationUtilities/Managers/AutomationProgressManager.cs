@@ -294,8 +294,8 @@ namespace Ellano.Platform.AutomationUtilities.Managers
                     var pkinfo = todo.PKItemGroup.Split(',');
                     var schemaname = pkinfo[0];
                     var keyitem = pkinfo[1];
-                    var query1 = "select * from " + schemaname + " limit 1";
-                    var dt = await GetDataTableAsync(srequest, query1);
+                    var firstRowQuery = "select * from " + schemaname + " limit 1";
+                    var dt = await GetDataTableAsync(srequest, firstRowQuery);
                     if (dt.Rows.Count > 0)
                     {
                         // Convert.ToInt64 throws if the key column is DBNull or not numeric.

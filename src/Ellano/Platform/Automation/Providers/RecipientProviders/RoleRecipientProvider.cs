@@ -71,19 +71,19 @@ namespace Ellano.Platform.Automation.Providers.RecipientProviders
                         {
                             // Each role member costs one user lookup; a user with several selected
                             // roles is added once per role, with no de-duplication.
-                            var test = await membershipManager.GetUserAsync(srequest, user.UserId);
-                            if (test.Result != null)
+                            var userInfo = await membershipManager.GetUserAsync(srequest, user.UserId);
+                            if (userInfo.Result != null)
                             {
                                 // ToString is called directly, so a user without a phone number
                                 // throws here instead of being skipped.
-                                var exPhoneNumber = test.Result.PhoneNumber.ToString();
+                                var exPhoneNumber = userInfo.Result.PhoneNumber.ToString();
                                 exRecipients.Add(new Recipient()
                                 {
                                     MessageId = 0,
                                     RecipientStatus = RecipientStatus.Open,
                                     RecipientType = RecipientType.To,
-                                    ToUserId = test.Result.UserId,
-                                    ToEllanoId = test.Result.EllanoId,
+                                    ToUserId = userInfo.Result.UserId,
+                                    ToEllanoId = userInfo.Result.EllanoId,
                                     PhoneNumber = exPhoneNumber
 
                                 });
