@@ -44,7 +44,7 @@ namespace Galmelio.CRM.Visitors.ActionProviders
             using (var transaction = await request.BeginTransactionAsync())
             {
                 var idValue = providerObject.IdValue;
-                var selectRequest = (SelectRequest)SelectRequest.FromRequest(request);
+                var selectRequest = SelectRequest.FromRequest(request);
                 var requestObj = providerObject.RequestObject;
                 var docParameters = providerObject.DocParametersList;
                 var availVids = new Dictionary<string, object>();
@@ -53,13 +53,13 @@ namespace Galmelio.CRM.Visitors.ActionProviders
                 var visitorManager = DependencyConfig.Resolve<IVisitorManager>();
                 IDictionary<string, object> dic = requestObj;
                 var conn = GetConnection(request);
-                dynamic stuff = dic["RequestObj"];
-                ExpandoObject exo = stuff;
-                IDictionary<string, object> temp = exo;
+                dynamic innerRequestObj = dic["RequestObj"];
+                ExpandoObject exo = innerRequestObj;
+                IDictionary<string, object> innerFields = exo;
                 // A missing "uniqueid" key throws, and a null value throws on ToString. The
                 // ChangeType round trip still yields the same string.
-                var uniqueID = System.Convert.ChangeType(temp["uniqueid"].ToString(), typeof(object)).ToString();
-                var deserializeStringResult = System.Convert.ChangeType(temp["feedbackrating"].ToString(), typeof(object)).ToString();
+                var uniqueID = System.Convert.ChangeType(innerFields["uniqueid"].ToString(), typeof(object)).ToString();
+                var deserializeStringResult = System.Convert.ChangeType(innerFields["feedbackrating"].ToString(), typeof(object)).ToString();
                 // The "feedbackrating" field holds a JSON string with comments and rating. Invalid
                 // JSON throws here, before anything is written.
                 var result = System.Text.Json.JsonSerializer.Deserialize<VisitorRequest>(deserializeStringResult);
@@ -102,8 +102,8 @@ namespace Galmelio.CRM.Visitors.ActionProviders
                             var installedAppID = Convert.ToInt64(visitorDataSetResult.Rows[i]["installedAppId"]);
                             var stageResponse = await stageManager.GetStageByStageStatusAsync(selectRequest, installedAppID, StageStatusName);
                             var stageIDSet = stageResponse.Result.StageId;
-                            var stageUpdate5 = new Update("galmeliocrm_visitors").Value("stageid", stageIDSet).Where(Exp.Eq("visitorId", visitorId));
-                            _repository.Execute(request, stageUpdate5);
+                            var stageUpdate = new Update("galmeliocrm_visitors").Value("stageid", stageIDSet).Where(Exp.Eq("visitorId", visitorId));
+                            _repository.Execute(request, stageUpdate);
                         }
                         //Save the visitor check out record with its entity options
                         var visitorCheckOutEntity = new EntityOptions()
@@ -135,11 +135,11 @@ namespace Galmelio.CRM.Visitors.ActionProviders
                         postadObject.Add("visitorid", visitorResponse.Result.VisitorId);
 
 
-                        var eobj = await _repository.SaveAsync(request, visitorCheckOutEntity, postadObject);
+                        var checkOutSaveResult = await _repository.SaveAsync(request, visitorCheckOutEntity, postadObject);
 
                         // An error status ends the action with an error response, and no success
                         // result is built.
-                        if (eobj.Status == ResponseStatus.Error)
+                        if (checkOutSaveResult.Status == ResponseStatus.Error)
                         {
                             // Rollback only happens when this call started the transaction. An
                             // outer caller that owns it must roll back itself.

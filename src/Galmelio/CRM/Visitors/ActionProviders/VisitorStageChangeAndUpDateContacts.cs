@@ -189,8 +189,8 @@ namespace Galmelio.CRM.Visitors.ActionProviders {
                             mapObj.Add("emailaddress", email);
                             // The user save runs inside the transaction opened at the top, so a
                             // failure here can be rolled back together with the stage update.
-                            dynamic post1 = await _repository.SaveAsync(request, option, mapObj);
-                            if (post1.Status == ResponseStatus.Error)
+                            dynamic userSaveResult = await _repository.SaveAsync(request, option, mapObj);
+                            if (userSaveResult.Status == ResponseStatus.Error)
                             {
                                 // Rollback happens only when this request started the transaction;
                                 // otherwise the caller that owns it decides.
@@ -203,7 +203,7 @@ namespace Galmelio.CRM.Visitors.ActionProviders {
                         using (var contactTransaction1 = await ((Request)request).BeginTransactionAsync())
                         {
                                 long _userId = 0;
-                                var userResult = post1.Result as Dictionary<string, object>;
+                                var userResult = userSaveResult.Result as Dictionary<string, object>;
                                 // The new user's generated key is read from "_Id" in the save
                                 // result and reused below as the contact key, so the user and
                                 // contact share one id.
@@ -230,8 +230,8 @@ namespace Galmelio.CRM.Visitors.ActionProviders {
                                 contactMapObj.Add("statusid", 1);
                                 contactMapObj.Add("installedappid", installedappId);
 
-                                dynamic post2 = await _repository.SaveAsync(request, contactOption, contactMapObj);
-                                if (post2.Status == ResponseStatus.Error)
+                                dynamic contactSaveResult = await _repository.SaveAsync(request, contactOption, contactMapObj);
+                                if (contactSaveResult.Status == ResponseStatus.Error)
                                 {
                                 // The contact failure checks the outer transaction's StartedLocal
                                 // flag, so the user row saved above is undone along with it when

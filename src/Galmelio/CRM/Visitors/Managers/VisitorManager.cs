@@ -224,21 +224,21 @@ namespace Galmelio.CRM.Visitors.Managers
         [ActionMethod(ApiName = "VisitorCapture ", AppName = "crm", Description = "image Capture ", UniqueName = "Galmelio_crm_Visitor_Capture", MethodName = "SaveVisitorImage", ModuleName = "visitors", PackageName = "galmelio")]
         public ActionResponse SaveVisitorImageAsync(ActionRequest request, ExpandoObject obj)
         {
-            using (RequestTransaction x = request.BeginTransaction())
+            using (RequestTransaction requestTrans = request.BeginTransaction())
             {
                 SelectRequest qr = new SelectRequest(request.Transaction);
                 qr.Identity = request.Identity;
                 var dobj = ((IDictionary<string, object>)obj);
-                var listvisitorid = (long)Convert.ToInt64(dobj["visitorid"].ToString());
+                var visitorId = Convert.ToInt64(dobj["visitorid"].ToString());
 
                 var image = dobj["image"].ToString();
                 Dictionary<string, object> Columns = new Dictionary<string, object>();
-                Update update2 = new Update("galmeliocrm_visitors");
+                Update photoUpdate = new Update("galmeliocrm_visitors");
                 Columns.Add("photourl", image);
-                update2.Values(Columns).Where(Exp.Eq("visitorid", listvisitorid));
-                var result2 = _repository.Execute(request, update2);
-                if (x.StartedLocal) request.CommitTransaction();
-                return ActionResponse.CreateSuccessResponse("Your Image Saved Successfully", result2.Result);
+                photoUpdate.Values(Columns).Where(Exp.Eq("visitorid", visitorId));
+                var updateResult = _repository.Execute(request, photoUpdate);
+                if (requestTrans.StartedLocal) request.CommitTransaction();
+                return ActionResponse.CreateSuccessResponse("Your Image Saved Successfully", updateResult.Result);
 
             }
         }
