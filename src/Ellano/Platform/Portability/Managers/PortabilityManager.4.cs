@@ -1,8 +1,0 @@
-using Ellano.Platform.Managers;
-
-namespace Ellano.Platform.Portability.Managers
-{
-    internal partial class PortabilityManager : BaseManager_Ext, IPortabilityManager
-    {
-    }
-}
