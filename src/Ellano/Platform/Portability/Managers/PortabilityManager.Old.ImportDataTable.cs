@@ -54,7 +54,7 @@ namespace Ellano.Platform.Portability.Managers
     // ReSharper disable once InconsistentNaming
     partial class PortabilityManager
     {
-        #region 5.2 - Import
+        #region Import
 
         /// <summary>
         /// Imports every row of dt into the connected forms in their Index order and returns either
