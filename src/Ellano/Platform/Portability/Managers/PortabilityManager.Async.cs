@@ -382,8 +382,7 @@ namespace Ellano.Platform.Portability.Managers
 						if (IsThread)
 						{
 							IReminderManager _reminderManager = Dependency.DependencyConfig.Resolve<IReminderManager>();
-							var ffo = new ActionRequest() { Identity = request.Identity, DisableRuleAction = true };
-							var areq = ffo;
+							var areq = new ActionRequest() { Identity = request.Identity, DisableRuleAction = true };
 							await _reminderManager.RunEllanoTaskAsync<Task<string>>(
 								request: areq,
 								ProcessName: $"{portabilityInfo.Result.PortabilityProviderName} import ",

@@ -126,7 +126,7 @@ namespace Ellano.Platform.Portability.Managers
                                         dataApiLog.StatusCode = (int)LogStatus.Warning;
                                         if (tr.StartedLocal)
                                         {
-                                            var result1 = await request.RollbackTransactionAsync();
+                                            await request.RollbackTransactionAsync();
                                         }
                                         // The column loop is left here, then the form loop.
                                         break;
@@ -299,7 +299,7 @@ namespace Ellano.Platform.Portability.Managers
                                     dataApiLog.StatusCode = (int)LogStatus.Warning;
                                     if (tr.StartedLocal)
                                     {
-                                        var result2 = await request.RollbackTransactionAsync();
+                                        await request.RollbackTransactionAsync();
                                     }
                                     break;
                                 }
@@ -316,7 +316,7 @@ namespace Ellano.Platform.Portability.Managers
                         // Commit happens only after every form of the row has been processed.
                         if (tr.StartedLocal && !isRowError)
                         {
-                            var ttry = await request.CommitTransactionAsync();
+                            await request.CommitTransactionAsync();
                         }
                         formRequest = null;
                     }
@@ -327,7 +327,7 @@ namespace Ellano.Platform.Portability.Managers
 
                         if (tr.StartedLocal)
                         {
-                            var rt = await request.RollbackTransactionAsync();
+                            await request.RollbackTransactionAsync();
                         }
 
                         // The inner exception is preferred because it usually holds the underlying
