@@ -1287,9 +1287,9 @@ namespace Ellano.Platform.Integrations.Managers
                                 // On the queue path the queue save result is returned, and the
                                 // processing call's response is not used. Because isApiQueue is
                                 // set, the finally block skips the sync date and log update.
-                                var result1 = await _dataApiManager.SaveApiQueueAsync(request, apiQueue);
+                                var queueSaveResult = await _dataApiManager.SaveApiQueueAsync(request, apiQueue);
                                 ActionResponse execResp = await _dataApiManager.ExecuteApiQueueAsync(request);
-                                return result1;
+                                return queueSaveResult;
                             }
                         }
                     }
@@ -1751,8 +1751,8 @@ namespace Ellano.Platform.Integrations.Managers
                     {
                         // The parameters are passed through JSON into an ExpandoObject so the same
                         // node lookup used for Set_Options data works on them.
-                        string xyz = System.Text.Json.JsonSerializer.Serialize(obj.Get_Options.Parameters);
-                        ExpandoObject conv = JsonHelper.DeserializeJson(xyz, typeof(ExpandoObject)) as ExpandoObject;
+                        string parametersJson = System.Text.Json.JsonSerializer.Serialize(obj.Get_Options.Parameters);
+                        ExpandoObject conv = JsonHelper.DeserializeJson(parametersJson, typeof(ExpandoObject)) as ExpandoObject;
                         ActionResponse<string> actionResponse = _GetJsonProperty(RefColumn, conv);
                         if (actionResponse.Status == ResponseStatus.Failed)
                             return SelectResponse<string>.CreateErrorResponse("417", actionResponse.Message);
@@ -1780,7 +1780,7 @@ namespace Ellano.Platform.Integrations.Managers
             try
             {
                 IDictionary<string, object> dictObj = obj as IDictionary<string, object>;
-                var reobj = (object)dictObj["data"];
+                var reobj = dictObj["data"];
                 string jsonData = JsonSerializer.Serialize(reobj);
                 List<FormEntry> formEntries = JsonHelper.DeserializeJson<List<FormEntry>>(jsonData);
 

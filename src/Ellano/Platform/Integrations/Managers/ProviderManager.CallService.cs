@@ -173,8 +173,7 @@ namespace Ellano.Platform.Integrations.Managers
                                 SelectResponse<DataApi> dataApiResponse = await _dataApiManager.GetDataApiAsync(sreq, obj.ServiceInfo.DataApiId);
                                 obj.DataApiInfo = dataApiResponse.Result;
                             }
-                            ActionResponse response3 = await ExecuteResponseServiceAsync(request, obj);
-                            return response3;
+                            return await ExecuteResponseServiceAsync(request, obj);
                         }
                         return await BuildInternalServiceAsync(request, newResponse, obj);
                     }

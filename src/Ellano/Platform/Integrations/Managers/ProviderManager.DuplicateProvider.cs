@@ -23,14 +23,14 @@ namespace Ellano.Platform.Integrations.Managers
         /// </summary>
         private async Task<ActionResponse> ExecuteExportImport(ActionRequest request, long ProviderId)
         {
-            var r = SelectRequest.FromRequest(request);
+            var selectRequest = SelectRequest.FromRequest(request);
             // The export result is passed straight into the import, so the import depends on the
             // shape ExportAsync returns when called with true.
-            var r1 = await this.ExportAsync(r, ProviderId, true);
+            var exported = await this.ExportAsync(selectRequest, ProviderId, true);
             // The import result is never checked; success is reported regardless of what the
             // import returned.
-            var result = await this.ImportAsync(request, true, r1.Result);
-            return ActionResponse.CreateSuccessResponse("Duplicate Provider '" + r1.Result.ProviderName + "' Created Successfully");
+            var result = await this.ImportAsync(request, true, exported.Result);
+            return ActionResponse.CreateSuccessResponse("Duplicate Provider '" + exported.Result.ProviderName + "' Created Successfully");
         }
     }
 }

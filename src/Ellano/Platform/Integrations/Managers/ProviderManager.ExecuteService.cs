@@ -244,20 +244,19 @@ namespace Ellano.Platform.Integrations.Managers
 
                 // The request is sent and the response is read as dynamic. The members used below
                 // (Content, Request, Headers) are resolved at runtime.
-                var res1 = new WebIntegrator().ExecuteAsync(request, obj);
-                dynamic res = await res1;
+                dynamic res = await new WebIntegrator().ExecuteAsync(request, obj);
                 dynamic result = res.Content;
                 // When there is no body, the transport error text is logged and returned as the
                 // result instead.
                 if (result == null) result = ((RestResponseBase)res).ErrorMessage;
                 requestLog.ResponseObject = result;
                 requestLog.RequestUrl = res.ResponseUri == null ? "" : res.ResponseUri.AbsoluteUri;
-                ParametersCollection parameters1 = res.Request.Parameters;
-                var headerParameters = parameters1.Where(x => x.Type == ParameterType.HttpHeader).ToList();
+                ParametersCollection requestParameters = res.Request.Parameters;
+                var headerParameters = requestParameters.Where(x => x.Type == ParameterType.HttpHeader).ToList();
                 // This checks that response headers exist, but the headers it logs are the
                 // request's own header parameters.
                 requestLog.Headers = res.Headers == null ? "" : JsonSerializer.Serialize(headerParameters);
-                dynamic requestObject = parameters1.Where(x => x.Type == ParameterType.RequestBody).FirstOrDefault();
+                dynamic requestObject = requestParameters.Where(x => x.Type == ParameterType.RequestBody).FirstOrDefault();
 
                 requestLog.RequestObject = requestObject == null ? "" : requestObject.Value;
 
@@ -275,21 +274,21 @@ namespace Ellano.Platform.Integrations.Managers
                             // reported as an error even though the HTTP status was OK, and the
                             // reply carries the full body, not the extracted value.
                             var arrName = mappingAlert.Split('|');
-                            string res_ = result;
-                            if (res_.Contains(arrName[0]))
+                            string resultString = result;
+                            if (resultString.Contains(arrName[0]))
                             {
                                 foreach (var name in arrName)
                                 {
-                                    var data_ = JsonHelper.DeserializeJson(res_, typeof(ExpandoObject));
+                                    var data = JsonHelper.DeserializeJson(resultString, typeof(ExpandoObject));
                                     // A missing key in the path throws KeyNotFoundException, which
                                     // the catch block handles.
-                                    res_ = ((IDictionary<string, Object>)data_)[name].ToString();
+                                    resultString = ((IDictionary<string, Object>)data)[name].ToString();
                                 }
-                                res.Content = res_;
+                                res.Content = resultString;
                                 return ActionResponse.CreateErrorResponse("Error", result);
                             }
                             arrName = null;
-                            res_ = null;
+                            resultString = null;
                         }
 
                         if (!string.IsNullOrEmpty(mappingString))

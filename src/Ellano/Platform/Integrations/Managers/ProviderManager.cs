@@ -142,11 +142,11 @@ namespace Ellano.Platform.Integrations.Managers
                             // is cleared so the second call does not run this branch again with
                             // the old results. Both lists must hold a type 1 setting, or
                             // SettingValue throws on null.
-                            var text = obj.ServiceInfo.ServiceSettings.FirstOrDefault(s => s.SettingTypeId == 1);
-                            text.SettingValue = nextUrl;
+                            var serviceInfoAddressSetting = obj.ServiceInfo.ServiceSettings.FirstOrDefault(s => s.SettingTypeId == 1);
+                            serviceInfoAddressSetting.SettingValue = nextUrl;
 
-                            var text1 = obj.ServiceSettings.FirstOrDefault(s => s.SettingTypeId == 1);
-                            text1.SettingValue = nextUrl;
+                            var addressSetting = obj.ServiceSettings.FirstOrDefault(s => s.SettingTypeId == 1);
+                            addressSetting.SettingValue = nextUrl;
 
                             obj.IsInternalService = true;
                             obj.ParentResult = null;
