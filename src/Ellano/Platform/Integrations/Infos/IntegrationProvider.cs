@@ -30,8 +30,7 @@ namespace Ellano.Platform.Integrations.Infos
 /// </summary>
 public override Select GetQuery()
 {
-        var select = new Select("ellanointegrations_integrationproviders");
-        return select;
+        return new Select("ellanointegrations_integrationproviders");
 }
 public string __TableName
 {

@@ -62,8 +62,7 @@ namespace Ellano.Platform.Integrations.Infos
                                  "a.integratorreferenceid", "a.description", "a.code", "a.seriesid", "a.userid",
                                  "a.isuser", "b.emailaddress AS email", "b.ellanoid", "a.uniqueid"
             };
-            var select = new Select("ellanointegrations_integrators a").Columns(columns).LeftOuterJoin("ellanocmn_users b", Exp.EqColumns("a.userid","b.userid"));
-            return select;
+            return new Select("ellanointegrations_integrators a").Columns(columns).LeftOuterJoin("ellanocmn_users b", Exp.EqColumns("a.userid","b.userid"));
         }
         /// <summary>
         /// The reported table name differs from the table the query selects from.

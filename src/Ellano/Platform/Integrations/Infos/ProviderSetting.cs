@@ -48,8 +48,7 @@ namespace Ellano.Platform.Integrations.Infos
         #region IInfo implementation
         public override Select GetQuery()
         {
-            var select = new Select("ellanointegrations_providersettings");
-            return select;
+            return new Select("ellanointegrations_providersettings");
         }
         public string __TableName
         {

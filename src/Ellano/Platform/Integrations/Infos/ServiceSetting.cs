@@ -34,9 +34,7 @@ namespace Ellano.Platform.Integrations.Infos
         #region IInfo implementation
         public override Select GetQuery()
         {
-            var select = new Select("ellanointegrations_servicesettings");
-
-            return select;
+            return new Select("ellanointegrations_servicesettings");
         }
         public string __TableName
         {

@@ -49,9 +49,7 @@ namespace Ellano.Platform.Integrations.Infos
                                  "sou.lastupdateddate", "sou.lastupdatedby",
                                  "sou.latid", "sou.lngid",
                                  "sou.ownerid", "sou.ipaddress", "sou.deviceid" };
-            var select = new Select("ellano_sources sou").Columns(columns);
-
-            return select;
+            return new Select("ellano_sources sou").Columns(columns);
         }
         public string __TableName
         {

@@ -29,9 +29,7 @@ namespace Ellano.Platform.Integrations.Infos
         {
             // Selects every column, so table columns map by name onto the properties here.
             string[] columns = { "*"  };
-            var select = new Select("ellanointegrations_syncs").Columns(columns);
-
-            return select;
+            return new Select("ellanointegrations_syncs").Columns(columns);
         }
         public string __TableName
         {

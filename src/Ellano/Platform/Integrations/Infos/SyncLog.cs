@@ -32,9 +32,7 @@ namespace Ellano.Platform.Integrations.Infos
         {
             // Selects every column of the sync log table.
             string[] columns = { "*"  };
-            var select = new Select("ellanointegrations_synclogs").Columns(columns);
-
-            return select;
+            return new Select("ellanointegrations_synclogs").Columns(columns);
         }
         public string __TableName
         {

@@ -1838,8 +1838,7 @@ namespace Ellano.Platform.Integrations.Managers
         {
             Exp filter = Exp.Eq(Provider.Property.InstalledAppId.ToString(), InstalledAppId);
             request.Filter(filter);
-            SelectResponse<List<Provider>> info = await GetListAsync<Provider>(request);
-            return info;
+            return await GetListAsync<Provider>(request);
         }
 
         [SelectMethod(ApiName = "get lead integrator provider data", ParamName1 = "providerid", AppName = "integrations", Description = "get lead provider data", UniqueName = "ellano_integrations_integrator_getLeadProviderdata", MethodName = "getprovidersdata", ModuleName = "integrator", PackageName = "ellano")]
@@ -1848,8 +1847,7 @@ namespace Ellano.Platform.Integrations.Managers
             Exp filter = Exp.Eq(Service.Property.ProviderId.ToString(), ProviderId);
             filter &= Exp.Eq(Service.Property.ServiceTypeId.ToString(), (int)ServiceType.Request);
             request.Filter(filter);
-            SelectResponse<List<Service>> info = await GetListAsync<Service>(request);
-            return info;
+            return await GetListAsync<Service>(request);
         }
         #endregion
     }

@@ -172,8 +172,7 @@ namespace Ellano.Platform.Integrations.Managers
                     }
                 }
             }
-            SelectResponse<List<Provider>> info = new SelectResponse<List<Provider>>() { Result = list };
-            return info;
+            return new SelectResponse<List<Provider>>() { Result = list };
         }
 
         public async Task<SelectResponse<List<Option>>> ProviderAutoCompleteAsync(SelectRequest srequest, string term, string authtoken)

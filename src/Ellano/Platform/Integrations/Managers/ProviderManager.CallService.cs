@@ -153,8 +153,7 @@ namespace Ellano.Platform.Integrations.Managers
                         {
                             // When exporting, the mapped JSON goes to a file and no follow-up or
                             // internal service runs.
-                            ActionResponse saveData = await ConvertJsonToFileAsync(request, newResponse, 3, obj.ServiceInfo.ServiceName);
-                            return saveData;
+                            return await ConvertJsonToFileAsync(request, newResponse, 3, obj.ServiceInfo.ServiceName);
                         }
                         // A follow-up service receives the mapped JSON as its request data. It
                         // also takes over the service's own settings in place of the integrator

@@ -129,8 +129,7 @@ namespace Ellano.Platform.Integrations.Managers
                                 
                                 if (obj.DataApiInfo.ExecutionTypeId != 0)
                                 {
-                                    var intSerRes = await BuildInternalServiceAsync(request, responseJson, obj);
-                                    return intSerRes;
+                                    return await BuildInternalServiceAsync(request, responseJson, obj);
                                 }
                                 else
                                 {

@@ -144,8 +144,7 @@ namespace Ellano.Platform.Integrations.Managers
             else
                   options.Add(new AutoComplete.Option("No Data found", "0"));
           
-            SelectResponse<List<AutoComplete.Option>> responseResult = new SelectResponse<List<AutoComplete.Option>> { Result = options, TotalRecords = options.Count};
-            return responseResult;
+            return new SelectResponse<List<AutoComplete.Option>> { Result = options, TotalRecords = options.Count};
         }
         #endregion
 		public async Task<SelectResponse<List<Source>>> GetSourcesAsync(SelectRequest request)

@@ -229,8 +229,7 @@ namespace Ellano.Platform.Integrations.Providers.AppProviders
         /// </summary>
         public List<PortletWidget> GetPortletWidgets()
         {
-            var widgets = new List<PortletWidget>();
-            return widgets;
+            return new List<PortletWidget>();
         }
     }
 }

@@ -46,8 +46,7 @@ namespace Ellano.Platform.Integrations.Providers.WidgetProviders
         /// </summary>
         public List<AppConfiguration> GetAppConfigurations()
         {
-            List<AppConfiguration> appConfigurations = new List<AppConfiguration>();
-            return appConfigurations;
+            return new List<AppConfiguration>();
         }
     }
 }

@@ -91,8 +91,7 @@ namespace Ellano.Platform.Integrations.Providers.WidgetProviders
         /// </summary>
         public List<AppConfiguration> GetAppConfigurations()
         {
-            List<AppConfiguration> config = new List<AppConfiguration>();
-            return config;
+            return new List<AppConfiguration>();
         }
     }
 }
