@@ -88,8 +88,7 @@ namespace Ellano.Platform.Portability.Managers
             }
             // With an empty column list the statement still runs and creates a table with only
             // "pkid".
-            ActionResponse response = await _repository.ExecuteAsync(request, create);
-            return response;
+            return await _repository.ExecuteAsync(request, create);
 
 
         }

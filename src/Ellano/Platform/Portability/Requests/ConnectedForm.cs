@@ -19,8 +19,7 @@ namespace Ellano.Platform.Portability.Requests
         /// </summary>
         public ActionResponse Validate(ActionRequest request)
         {
-            var response = new ActionResponse();
-            return response;
+            return new ActionResponse();
         }
     }
 }

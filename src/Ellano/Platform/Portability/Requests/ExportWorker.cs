@@ -26,8 +26,7 @@ namespace Ellano.Platform.Portability.Requests
 		public string FilePath { get; set; }
 		public ActionResponse Validate(ActionRequest request)
         {
-			var response = new ActionResponse();
-            return response;
+			return new ActionResponse();
         }
 	}
 }

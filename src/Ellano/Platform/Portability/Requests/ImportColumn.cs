@@ -25,8 +25,7 @@ namespace Ellano.Platform.Portability.Requests
         public long PortabilityProviderId { get; set; }
         public ActionResponse Validate(ActionRequest request)
         {
-            var response = new ActionResponse();
-            return response;
+            return new ActionResponse();
         }
     }
 }

@@ -13,8 +13,7 @@ namespace Ellano.Platform.Portability.Requests
         public string ImportFormatName { get; set; }
         public ActionResponse Validate(ActionRequest request)
         {
-            var response = new ActionResponse();
-            return response;
+            return new ActionResponse();
         }
     }
 }

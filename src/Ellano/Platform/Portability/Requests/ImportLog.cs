@@ -20,8 +20,7 @@ namespace Ellano.Platform.Portability.Requests
         public int LogTypeId { get; set; }
         public ActionResponse Validate(ActionRequest request)
         {
-            var response = new ActionResponse();
-            return response;
+            return new ActionResponse();
         }
     }
 }

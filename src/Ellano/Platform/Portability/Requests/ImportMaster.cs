@@ -37,8 +37,7 @@ namespace Ellano.Platform.Portability.Requests
         public Ellano.Core.Helpers.Files.Infos.File DocumentsFile { get; set; }
         public ActionResponse Validate(ActionRequest request)
         {
-            var response = new ActionResponse();
-            return response;
+            return new ActionResponse();
         }
     }
 }

@@ -16,8 +16,7 @@ namespace Ellano.Platform.Portability.Requests
 		public long ImportId { get; set; }
 		public ActionResponse Validate(ActionRequest request)
         {
-			var response = new ActionResponse();
-            return response;
+			return new ActionResponse();
         }
 	}
 }

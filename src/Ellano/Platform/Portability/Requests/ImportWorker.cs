@@ -21,8 +21,7 @@ namespace Ellano.Platform.Portability.Requests
 		public string TenantIds { get; set; }
 		public ActionResponse Validate(ActionRequest request)
         {
-			var response = new ActionResponse();
-            return response;
+			return new ActionResponse();
         }
 	}
 }
