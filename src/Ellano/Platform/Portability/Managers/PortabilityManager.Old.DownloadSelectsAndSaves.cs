@@ -378,8 +378,7 @@ namespace Ellano.Platform.Portability.Managers
 
             // The table is created in the caller's transaction, using the same request as the
             // column saves.
-            var response1 = _repository.Execute(request: request, query: create);
-            return response1;
+            return _repository.Execute(request: request, query: create);
         }
         #region SaveFunctions
         public ActionResponse<ImportColumn> SaveImportColumn_old(ActionRequest request, Requests.ImportColumn obj)

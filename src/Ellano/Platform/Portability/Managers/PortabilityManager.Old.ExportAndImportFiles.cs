@@ -367,8 +367,7 @@ namespace Ellano.Platform.Portability.Managers
             var ImportColumns = GetImportColumns_old(srequest, PortabilityInfo.PortabilityProviderId);
             var Columns = ImportColumns.Result.Select(x => x.ColumnName).ToArray();
             Copy copy = new Copy(PortabilityInfo.FlatTableName).Columns(Columns).FilePath(FilePath);
-            var ress = _repository.Execute(request, copy);
-            return ress;
+            return _repository.Execute(request, copy);
         }
     }
 }

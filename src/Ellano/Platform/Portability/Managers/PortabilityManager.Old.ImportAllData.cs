@@ -615,8 +615,7 @@ namespace Ellano.Platform.Portability.Managers
 
             // The stop message is returned only when the import stopped. Otherwise the count of
             // failed rows is returned.
-            var returnResult = stopImport ? exceptionMessage : "Error Count - " + totalErrorCount;
-            return returnResult;
+            return stopImport ? exceptionMessage : "Error Count - " + totalErrorCount;
         }
     }
 }

@@ -332,9 +332,7 @@ namespace Ellano.Platform.Portability.Managers
 
             // The whole create statement runs as one call. Its response, whether success or
             // failure, goes back to SaveAsync, which rolls back on failure.
-            var response = await _repository.ExecuteAsync(request, create);
-
-            return response;
+            return await _repository.ExecuteAsync(request, create);
         }
 
         /// <summary>
