@@ -17,8 +17,7 @@ namespace Ellano.Platform.Navigation.Managers
         public SelectResponse<List<Navigation.Infos.Color>> GetColors(SelectRequest request)
         {
             // Filtering and paging come from the request as passed in.
-            var response = GetList<Navigation.Infos.Color>(request);
-            return response;
+            return GetList<Navigation.Infos.Color>(request);
         }
     }
 }

@@ -148,8 +148,7 @@ namespace Ellano.Platform.Navigation.Managers
             }
 
 
-            var response = _repository.Delete<PortletGroupEntity>(request, GroupId);
-            return response;
+            return _repository.Delete<PortletGroupEntity>(request, GroupId);
         }
 
         [ActionMethod(

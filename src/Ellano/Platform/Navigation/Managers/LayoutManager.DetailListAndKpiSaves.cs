@@ -202,8 +202,7 @@ namespace Ellano.Platform.Navigation.Managers
 
             }
 
-            ActionResponse<DetailsWidget> result1 = ActionResponse<DetailsWidget>.CreateSuccessResponse("DetailWidget Saved Successfully", null);
-            return result1;
+            return ActionResponse<DetailsWidget>.CreateSuccessResponse("DetailWidget Saved Successfully", null);
 
         }
 

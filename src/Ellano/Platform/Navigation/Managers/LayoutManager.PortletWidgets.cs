@@ -271,8 +271,7 @@ namespace Ellano.Platform.Navigation.Managers
             else
             {
                 request.Filter(filter);
-                SelectResponse<List<Infos.PortletWidget>> response = GetList<Infos.PortletWidget>(request);
-                return response;
+                return GetList<Infos.PortletWidget>(request);
             }
         }
         public SelectResponse<List<Infos.PortletWidget>> GetWidgetsByPortletId(SelectRequest request, long PortletId)
@@ -297,8 +296,7 @@ namespace Ellano.Platform.Navigation.Managers
             filter &= !Exp.In("PortletWidgetId", query1);
 
             request.Filter(filter);
-            SelectResponse<List<Infos.PortletWidget>> response = GetList<Infos.PortletWidget>(request);
-            return response;
+            return GetList<Infos.PortletWidget>(request);
         }
 
         [SelectMethod(

@@ -692,8 +692,7 @@ namespace Ellano.Platform.Navigation.Managers
             }
 
             // End Report Widgets
-            ActionResponse resp = ActionResponse.CreateSuccessResponse("Updated successfully", null);
-            return resp;
+            return ActionResponse.CreateSuccessResponse("Updated successfully", null);
         }
         #endregion
     }

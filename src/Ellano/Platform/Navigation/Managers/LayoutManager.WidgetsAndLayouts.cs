@@ -196,14 +196,12 @@ namespace Ellano.Platform.Navigation.Managers
              // This overload sets the filter directly on the caller's request and does not combine
              // it with an existing filter.
              request.Filter(expr);
-            var wdResponse = GetSingle<Widget>(request);
-            return wdResponse;     
+            return GetSingle<Widget>(request);     
         }
       
         public SelectResponse<List<Widget>> GetWidgets(SelectRequest request)
         {
-            var wdResponse = GetList<Widget>(request);
-            return wdResponse;
+            return GetList<Widget>(request);
         }
 
 
@@ -470,9 +468,7 @@ namespace Ellano.Platform.Navigation.Managers
         public SelectResponse<List<WidgetLayout>> GetWidgetLayout(SelectRequest request)
         {
 
-            var responses = GetList<WidgetLayout>(request);
-
-            return responses;
+            return GetList<WidgetLayout>(request);
         }
 
         public SelectResponse<WidgetLayout> GetWidgetLayoutByTypeId(SelectRequest request, long WidgetLayoutTypeId)

@@ -114,9 +114,7 @@ namespace Ellano.Platform.Navigation.Managers
                 if (trans.StartedLocal) request.CommitTransaction();
             }
 
-            ActionResponse<WidgetRole> AddActResp = ActionResponse<WidgetRole>.CreateSuccessResponse("Widget permission removed successfully");
-
-            return AddActResp;
+            return ActionResponse<WidgetRole>.CreateSuccessResponse("Widget permission removed successfully");
         }
 
 

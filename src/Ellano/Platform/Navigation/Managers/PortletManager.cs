@@ -191,8 +191,7 @@ namespace Ellano.Platform.Navigation.Managers
         {
             Exp exp = Exp.Eq(PortletGroup.Property.PortletGroupName.ToString(), GroupName);
             request.Filter(exp);
-            SelectResponse<PortletGroup> response = GetSingle<PortletGroup>(request);
-            return response;
+            return GetSingle<PortletGroup>(request);
         }
 
         /// <summary>
@@ -207,8 +206,7 @@ namespace Ellano.Platform.Navigation.Managers
         {
             Exp exp = Exp.Eq(PortletGroup.Property.PortletGroupId.ToString(), PortletGroupId);
             request.Filter(exp);
-            SelectResponse<PortletGroup> response = GetSingle<PortletGroup>(request);
-            return response;
+            return GetSingle<PortletGroup>(request);
         }
 
         /// <summary>
@@ -403,8 +401,7 @@ namespace Ellano.Platform.Navigation.Managers
                     request.CommitTransaction();
 
             }
-            ActionResponse<Infos.Portlet> response2 = ActionResponse<Infos.Portlet>.CreateSuccessResponse("Portlet saved successfully", response.Result);
-            return response2;
+            return ActionResponse<Infos.Portlet>.CreateSuccessResponse("Portlet saved successfully", response.Result);
 
         }
 
@@ -420,16 +417,14 @@ namespace Ellano.Platform.Navigation.Managers
         {
             Exp exp = Exp.Eq(Infos.Portlet.Property.PortletId.ToString(), PortletId);
             request.Filter(exp);
-            SelectResponse<Infos.Portlet> response = GetSingle<Infos.Portlet>(request);
-            return response;
+            return GetSingle<Infos.Portlet>(request);
         }
 
         public SelectResponse<Infos.Portlet> GetPortlet(SelectRequest request,string PortletName, long InstalledAppId)
         {
             Exp exp = Exp.Eq("PortletName", PortletName).And (Exp.Eq("InstalledAppId", InstalledAppId));
             request.Filter(exp);
-            SelectResponse<Infos.Portlet> response = GetSingle<Infos.Portlet>(request);
-            return response;
+            return GetSingle<Infos.Portlet>(request);
         }
         /// <summary>
         /// Get a List of all portlets
@@ -975,8 +970,7 @@ namespace Ellano.Platform.Navigation.Managers
         {
             Exp exp = Exp.And(Exp.Eq(global::Ellano.Platform.Navigation.Infos.Portlet.Property.PortletName.ToString(), PortletName), Exp.Eq(global::Ellano.Platform.Navigation.Infos.Portlet.Property.PortletGroupId.ToString(), PortletGroupId));
             request.Filter(exp);
-            SelectResponse<Infos.Portlet> response = GetSingle<Infos.Portlet>(request);
-            return response;
+            return GetSingle<Infos.Portlet>(request);
 
         }
 
@@ -1098,8 +1092,7 @@ namespace Ellano.Platform.Navigation.Managers
         {
             Exp exp = Exp.And(Exp.Eq("PortletId", PortletId), Exp.Eq("UserId", UserId));
             request.Filter(exp);
-            SelectResponse<Infos.UserPortlet> response = GetSingle<Infos.UserPortlet>(request);
-            return response;
+            return GetSingle<Infos.UserPortlet>(request);
 
         }
 
