@@ -227,8 +227,8 @@ namespace Ellano.Platform.Portability.Managers
                                 // FirstOrDefault yields 0 when the incoming list has no form with
                                 // this id. So a stored link that the caller left out is deleted.
                                 // For example, stored {5, 7} and incoming {5, 0} deletes 7.
-                                long cdh = (from x in obj.ConnectedForms where x.ConnectedFormId == item.ConnectedFormId select x.ConnectedFormId).FirstOrDefault();
-                                if (cdh == 0)
+                                long incomingId = (from x in obj.ConnectedForms where x.ConnectedFormId == item.ConnectedFormId select x.ConnectedFormId).FirstOrDefault();
+                                if (incomingId == 0)
                                 {
                                     _repository.Delete<ConnectedFormEntity>(request, item.ConnectedFormId);
                                 }
@@ -256,8 +256,8 @@ namespace Ellano.Platform.Portability.Managers
                                 // Same rule as the connected forms. A stored column whose id is
                                 // absent from obj.ImportColumns comes back as 0 and is deleted
                                 // before the incoming columns are saved.
-                                long cdh = (from x in obj.ImportColumns where x.ImportColumnId == item.ImportColumnId select x.ImportColumnId).FirstOrDefault();
-                                if (cdh == 0)
+                                long incomingId = (from x in obj.ImportColumns where x.ImportColumnId == item.ImportColumnId select x.ImportColumnId).FirstOrDefault();
+                                if (incomingId == 0)
                                 {
                                     _repository.Delete<ImportColumnEntity>(request, item.ImportColumnId);
                                 }

@@ -323,8 +323,8 @@ namespace Ellano.Platform.Portability.Managers
                         var Misscolumns = IColumns.ToList().Where(x => !iColumns.Contains(x)).ToList();
                         if(Misscolumns.Count> 0)
                         {
-                            string bb = string.Join(", ", Misscolumns);
-                            return ActionResponse<List<string>>.CreateErrorResponse("417", bb + " - Headers Missing");
+                            string missingColumnNames = string.Join(", ", Misscolumns);
+                            return ActionResponse<List<string>>.CreateErrorResponse("417", missingColumnNames + " - Headers Missing");
                         }
 
                         Import.ImportedCount = Convert.ToInt32(dt.Rows.Count);

@@ -419,18 +419,18 @@ namespace Ellano.Platform.Portability.Managers
                                                 parameters.Add(new Parameter(prop.DocPropertyName, dt.Rows[i][column.ColumnName]));
 
 
-                                                DataTable dtx = await GetDataTableAsync(rowSelectRequest, sql, parameters);
+                                                DataTable matchingRows = await GetDataTableAsync(rowSelectRequest, sql, parameters);
 
-                                                if (dtx != null)
+                                                if (matchingRows != null)
                                                 {
-                                                    if (dtx.Rows.Count != 0)
+                                                    if (matchingRows.Rows.Count != 0)
                                                     {
                                                         // On the last form, a match sets the existing
                                                         // primary key so that record is saved over. On an
                                                         // earlier form, a match skips saving that form for
                                                         // this row.
                                                         if ((portabilityMasterCount - 1) == connectedFormValue)
-                                                            ((IDictionary<string, object>)finalValue)[prop.PrimaryKeyColumn] = dtx.Rows[0][prop.PrimaryKeyColumn];
+                                                            ((IDictionary<string, object>)finalValue)[prop.PrimaryKeyColumn] = matchingRows.Rows[0][prop.PrimaryKeyColumn];
                                                         else
                                                         {
                                                             saveCondition = true;

@@ -90,7 +90,7 @@ namespace Ellano.Platform.Portability.Managers
 
             // Zip entries are only used to look files up by name. The archive is opened again for
             // each extraction.
-            var samples = new List<ZipArchiveEntry>();
+            var zipEntries = new List<ZipArchiveEntry>();
 
             var sRequest = SelectRequest.FromRequest(request);
 
@@ -207,7 +207,7 @@ namespace Ellano.Platform.Portability.Managers
 
             /*   Document Manager Validate  */
             ActionResponse docValidateResponse;
-            // Documents are only prepared when the uploaded file is a zip. Without it, samples
+            // Documents are only prepared when the uploaded file is a zip. Without it, zipEntries
             // stays empty and tPath stays empty.
             if (ImageFilePath is not null)
             {
@@ -244,7 +244,7 @@ namespace Ellano.Platform.Portability.Managers
                     {
                         // Only the entry list is kept. The archive is closed when the using block
                         // ends.
-                        samples = archive.Entries.ToList();
+                        zipEntries = archive.Entries.ToList();
                     }
                 }
             }
@@ -319,15 +319,15 @@ namespace Ellano.Platform.Portability.Managers
                                     {
                                         // Entries are matched on file name only, ignoring folders
                                         // inside the zip. The first entry with that name wins.
-                                        var sample = samples.Where(a => a.Name.ToString() == dt.Rows[index][column.ColumnName].ToString()).FirstOrDefault();
-                                        if (sample is not null)
+                                        var zipEntry = zipEntries.Where(a => a.Name.ToString() == dt.Rows[index][column.ColumnName].ToString()).FirstOrDefault();
+                                        if (zipEntry is not null)
                                         {
                                             isDoc = true;
                                             // Only the last document column found in a form is
                                             // remembered. The payload built from dParam is written
                                             // under that property.
                                             guidFrameworkProperty = fProperty.FormPropertyName;
-                                            string targetDirectoryPath = Path.Combine(tPath, sample.FullName);
+                                            string targetDirectoryPath = Path.Combine(tPath, zipEntry.FullName);
                                             var extractBasePath = Path.GetFullPath(tPath);
                                             if (!extractBasePath.EndsWith(Path.DirectorySeparatorChar.ToString()))
                                                 extractBasePath += Path.DirectorySeparatorChar;
@@ -338,7 +338,7 @@ namespace Ellano.Platform.Portability.Managers
                                             {
                                                 throw new InvalidDataException(
                                                     "Document entry path is outside the extraction directory : "
-                                                    + sample.FullName);
+                                                    + zipEntry.FullName);
                                             }
                                             // Strips the current directory from the path so that
                                             // GetBase64 receives a relative path.
@@ -555,7 +555,7 @@ namespace Ellano.Platform.Portability.Managers
                                     if (count != 0)
                                     {
 
-                                        var selectQQ =
+                                        var uniqueSelect =
                                             new Select(fProperty.DocTypeName)
                                                 .AllColumns()
                                                 .Where(
@@ -574,7 +574,7 @@ namespace Ellano.Platform.Portability.Managers
                                         );
 
                                         var resultTable =
-                                            GetDataTable(selectRequest, selectQQ, param);
+                                            GetDataTable(selectRequest, uniqueSelect, param);
 
                                         if (resultTable != null)
                                         {

@@ -313,7 +313,7 @@ namespace Ellano.Platform.Portability.Managers
                     // can recreate forms that are absent on the target.
                     var formJosn = _formManager.ExportForm(request, 0, "", Convert.ToInt64(form.FormId));
 
-                    var jsono = new Providers.ConnectedForm
+                    var connectedForm = new Providers.ConnectedForm
                     {
                         FormUniqueId = new UniqueKey(form.FormUniqueId),
                         FormName = form.FormName,
@@ -321,7 +321,7 @@ namespace Ellano.Platform.Portability.Managers
                         Form = formJosn
                     };
 
-                    forms.Add(jsono);
+                    forms.Add(connectedForm);
                 }
 
 
