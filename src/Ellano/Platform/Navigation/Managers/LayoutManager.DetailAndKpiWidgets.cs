@@ -71,8 +71,8 @@ namespace Ellano.Platform.Navigation.Managers
                         // selectRqst, including GetDetailWidgetProperties, carries the last
                         // ungrouped entity's SystemName.
                         selectRqst.RoleSetting = entity.SystemName;
-                        var ssaaa = this.CheckPermission(selectRqst);
-                        if (ssaaa != PermissionLevel.none)
+                        var permissionLevel = this.CheckPermission(selectRqst);
+                        if (permissionLevel != PermissionLevel.none)
                         {
                             AppConfigId = entity;
                         }
@@ -136,8 +136,8 @@ namespace Ellano.Platform.Navigation.Managers
             reportViewer.IsJson = true;
             // Because the result is dynamic, Result.Data is resolved at run time. A missing member
             // or a non-string Data fails only at run time.
-            dynamic YourJson = reportManager.GetTableData(request, reportViewer);
-            DataTable report = (DataTable)JsonConvert.DeserializeObject(YourJson.Result.Data, typeof(DataTable));
+            dynamic tableData = reportManager.GetTableData(request, reportViewer);
+            DataTable report = (DataTable)JsonConvert.DeserializeObject(tableData.Result.Data, typeof(DataTable));
 
             var detailWidgetData = Ellano.Core.Helpers.JsonHelper.ToJson(report);
             consumerModel.Data = detailWidgetData;
@@ -226,9 +226,9 @@ namespace Ellano.Platform.Navigation.Managers
             IReportManager reportManager = Ellano.Dependency.DependencyConfig.Resolve<IReportManager>();
             ActionRequest actionRequest = new ActionRequest() { Identity = request.Identity };
 
-            dynamic YourJson = reportManager.GetTableData(actionRequest, reportViewer);
+            dynamic tableData = reportManager.GetTableData(actionRequest, reportViewer);
 
-            var kpiWidgetData = JsonHelper.ToJson(YourJson);
+            var kpiWidgetData = JsonHelper.ToJson(tableData);
 
             // The ToJson output is serialized again. If ToJson returns a string, Data holds it as
             // a quoted, escaped JSON string.

@@ -241,29 +241,29 @@ namespace Ellano.Platform.Navigation.Managers
             filter = request.Filter() == null ? filter : request.Filter() & filter;
             if (!request.Identity.IsAdmin)
             {
-                var _wgt = GetWidgetsByPortletId(request, PortletId);
-                var _wgtstage = new List<Infos.PortletWidget>();
-                foreach (var i in _wgt.Result)
+                var portletWidgets = GetWidgetsByPortletId(request, PortletId);
+                var hiddenWidgets = new List<Infos.PortletWidget>();
+                foreach (var i in portletWidgets.Result)
                 {
                     if (!i.ViewAllStages)
                     {
-                        var _wgtage = GetWidgetStages(request, i.PortletWidgetId);
-                        if (_wgtage.Result.Count != 0)
+                        var widgetStages = GetWidgetStages(request, i.PortletWidgetId);
+                        if (widgetStages.Result.Count != 0)
                         {
-                            var j = _wgtage.Result.Where(a => a.StatusId == 1 && a.StageId == StageId).ToList();
+                            var j = widgetStages.Result.Where(a => a.StatusId == 1 && a.StageId == StageId).ToList();
                             if (j.Count == 0)
                             {
-                                _wgtstage.Add(i);
+                                hiddenWidgets.Add(i);
                             }
 
                         }
-                        if (_wgtage.Result.Count == 0)
+                        if (widgetStages.Result.Count == 0)
                         {
-                            _wgtstage.Add(i);
+                            hiddenWidgets.Add(i);
                         }
                     }
                 }
-                var res = _wgt.Result.Except(_wgtstage).ToList();
+                var res = portletWidgets.Result.Except(hiddenWidgets).ToList();
                 SelectResponse<List<Infos.PortletWidget>> response = new SelectResponse<List<Infos.PortletWidget>>();
                 response.Result = res;
                 return response;
@@ -463,8 +463,8 @@ namespace Ellano.Platform.Navigation.Managers
                 var result = _repository.Save<Entities.PortletWidgetEntity>(request, _portletwidget);
                 if (_portletwidget.__Id != 0)
                 {
-                    var portr = GetPortletWidget(select_request, _portletwidget.__Id);
-                    info = portr.Result;
+                    var savedPortletWidget = GetPortletWidget(select_request, _portletwidget.__Id);
+                    info = savedPortletWidget.Result;
                 }
                 if (_tran.StartedLocal) request.CommitTransaction();
             }

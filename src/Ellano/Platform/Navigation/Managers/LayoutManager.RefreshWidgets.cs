@@ -168,10 +168,10 @@ namespace Ellano.Platform.Navigation.Managers
                                             // re-added with the joined text. Bodies are joined
                                             // with ",\n", which keeps them valid as members of one
                                             // object literal.
-                                            var thisvalue = fileexists.ToList()[0].Value + ",\n" + appconfiguration.DynamicJs;
-                                            var thisfaultkey = fileexists.ToList()[0].Key;
-                                            _widgetconfigsdic.Remove(thisfaultkey);
-                                            _widgetconfigsdic.Add(thisfaultkey, thisvalue);
+                                            var joinedValue = fileexists.ToList()[0].Value + ",\n" + appconfiguration.DynamicJs;
+                                            var existingKey = fileexists.ToList()[0].Key;
+                                            _widgetconfigsdic.Remove(existingKey);
+                                            _widgetconfigsdic.Add(existingKey, joinedValue);
                                         }
 
                                     }
@@ -294,11 +294,11 @@ namespace Ellano.Platform.Navigation.Managers
                                         // its AppName. The existing row is found by UniqueId
                                         // within that installed app and widget, so its
                                         // AppConfigurationId is reused and the save updates it.
-                                        var instappreps = _appManager.GetInstalledApps(appReq, appname);
-                                        if (instappreps != null)
+                                        var installedApps = _appManager.GetInstalledApps(appReq, appname);
+                                        if (installedApps != null)
                                         {
 
-                                            foreach (var insapp in instappreps.Result)
+                                            foreach (var insapp in installedApps.Result)
                                             {
                                                 var appconfigtoupdate = new Ellano.Platform.Apps.Requests.AppConfiguration()
                                                 {
@@ -344,7 +344,7 @@ namespace Ellano.Platform.Navigation.Managers
 
                                         }
                                         //modified for updating decouple records in widgets
-                                        else if (instappreps == null && widget.Result.VersionGuid != null)
+                                        else if (installedApps == null && widget.Result.VersionGuid != null)
                                         {
                                             var appconfigtoupdate = new Ellano.Platform.Apps.Requests.AppConfiguration()
                                             {

@@ -256,7 +256,7 @@ namespace Ellano.Platform.Navigation.Managers
                                 Icon = icon
                             };
 
-                            var respl = SaveDetailWidget(request, detailWidget);
+                            SaveDetailWidget(request, detailWidget);
                         }
                         if (layotobj.Result.WidgetLayoutTypeId == 3)
                         {
@@ -288,7 +288,7 @@ namespace Ellano.Platform.Navigation.Managers
                             };
 
 
-                            var respl = SaveListWidget(request, wdm);
+                            SaveListWidget(request, wdm);
                         }
                         if (layotobj.Result.WidgetLayoutTypeId == 2)
                         {
@@ -329,15 +329,15 @@ namespace Ellano.Platform.Navigation.Managers
                                 Selected_Columns_Labels = kpiData.Selected_Columns_Labels,
                                 KpiHeight = kpiData.KpiHeight
                             };
-                            var respl = SaveKpiWidget(request, kwd);
+                            SaveKpiWidget(request, kwd);
                         }
                         if (layotobj.Result.WidgetLayoutTypeId == 4)
                         {
                             // Report
-                            var rwget = GetReportWidget(selectRequest, p.WidgetId);
+                            var existingReportWidget = GetReportWidget(selectRequest, p.WidgetId);
                             long ReportWidgetId = 0;
-                            if (rwget.Result != null)
-                                ReportWidgetId = rwget.Result.ReportWidgetId;
+                            if (existingReportWidget.Result != null)
+                                ReportWidgetId = existingReportWidget.Result.ReportWidgetId;
                             Requests.ReportWidget wdm = new Requests.ReportWidget
                             {
 
@@ -486,8 +486,8 @@ namespace Ellano.Platform.Navigation.Managers
                                 List<string> resid = new List<string>();
                                 foreach (var item in appProvider.Result)
                                 {
-                                    var fruit = appproviders.Where(x => x == item.AppUniqueId.ToString()).Select(x => x).FirstOrDefault();
-                                    if (fruit == null)
+                                    var selectedAppId = appproviders.Where(x => x == item.AppUniqueId.ToString()).Select(x => x).FirstOrDefault();
+                                    if (selectedAppId == null)
                                     {
                                         resid.Add(item.AppWidgetProviderId.ToString());
                                     }
@@ -519,7 +519,7 @@ namespace Ellano.Platform.Navigation.Managers
                                         if (apps.Result != null) appRenderer.InstalledAppId = apps.Result.InstalledAppId;
                                         appRenderer.AppUniqueId = apps.Result.UniqueId.ToString();
                                         appRenderer.WidgetId = p.WidgetId;
-                                        var wgated = _repository.Save<AppWidgetProviderEntity>(request, appRenderer);
+                                        _repository.Save<AppWidgetProviderEntity>(request, appRenderer);
                                     }
                                 }
                             }
@@ -546,7 +546,7 @@ namespace Ellano.Platform.Navigation.Managers
                                     appRenderer.AppUniqueId = item.ToString();
                                     appRenderer.WidgetId = p.WidgetId;
 
-                                    var wgated = _repository.Save<AppWidgetProviderEntity>(request, appRenderer);
+                                    _repository.Save<AppWidgetProviderEntity>(request, appRenderer);
                                 }
 
                             }
