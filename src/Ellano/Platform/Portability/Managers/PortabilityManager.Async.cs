@@ -370,8 +370,7 @@ namespace Ellano.Platform.Portability.Managers
 
 						importReq.ImportedCount = Convert.ToInt32(dt.Rows.Count);
 
-						var i = await SaveImportAsync(request, importReq);
-						var importRes = i;
+						var importRes = await SaveImportAsync(request, importReq);
 
 
 						if (importRes.Status == ResponseStatus.Error)
