@@ -1114,29 +1114,27 @@ namespace Ellano.Platform.Integrations.Managers
                         {
                             return ActionResponse.CreateErrorResponse("417", obj.DataApiInfo.MethodName + " - ServiceIntegrator does not exist");
                         }
-                        else if (integratorInfo.Result.StatusId == 2)
+                        else if (integratorInfo.Result.StatusId == (int)RowStatus.InActive)
                         {
                             return ActionResponse.CreateErrorResponse("417", integratorInfo.Result.ServiceIntegratorName + " - Service Integrator is Not Active");
                         }
                         obj.ServiceIntegratorInfo = obj.ServiceIntegratorInfo == null ? integratorInfo.Result : obj.ServiceIntegratorInfo;
 
-                        SelectResponse<Service> serviceInfoResult = await _providerManager.GetServiceAsync(srequest, integratorInfo.Result.ServiceId);
-                        SelectResponse<Service> serviceInfo = serviceInfoResult;
+                        SelectResponse<Service> serviceInfo = await _providerManager.GetServiceAsync(srequest, integratorInfo.Result.ServiceId);
 
                         obj.ServiceInfo = obj.ServiceInfo == null ? serviceInfo.Result : obj.ServiceInfo;
                         // Service and provider status are checked only on a cache miss. A cached
                         // entry is used without checking them again.
-                        if (obj.ServiceInfo.StatusId == 2)
+                        if (obj.ServiceInfo.StatusId == (int)RowStatus.InActive)
                         {
                             return ActionResponse.CreateErrorResponse("417", obj.ServiceInfo.ServiceName + " - Service is Not Active");
                         }
-                        else if (obj.ServiceInfo.ProviderStatusId == 2)
+                        else if (obj.ServiceInfo.ProviderStatusId == (int)RowStatus.InActive)
                         {
                             return ActionResponse.CreateErrorResponse("417", obj.ServiceInfo.ProviderName + " - Please Install Provider to Execute the Service");
                         }
                         obj.ServiceIntegratorId = obj.ServiceIntegratorId != 0 ? obj.ServiceIntegratorId : integratorInfo.Result.ServiceIntegratorId;
-                        SelectResponse<List<ServiceSetting>> integratorSettingInfoResult = await GetIntegratorSettingsAsync(srequest, obj.ServiceIntegratorId);
-                        SelectResponse<List<ServiceSetting>> integratorSettingInfo = integratorSettingInfoResult;
+                        SelectResponse<List<ServiceSetting>> integratorSettingInfo = await GetIntegratorSettingsAsync(srequest, obj.ServiceIntegratorId);
 
                         if (obj.ServiceSettings != null)
                         {
@@ -1153,14 +1151,12 @@ namespace Ellano.Platform.Integrations.Managers
                         }
                         obj.ServiceSettings = integratorSettingInfo.Result == null ? null : integratorSettingInfo.Result;
 
-                        SelectResponse<List<ProviderSetting>> providerSettingInfoResult = await _providerManager.GetProviderSettingsAsync(srequest, obj.ServiceInfo.ProviderId);
-                        SelectResponse<List<ProviderSetting>> providerSettingInfo = providerSettingInfoResult;
+                        SelectResponse<List<ProviderSetting>> providerSettingInfo = await _providerManager.GetProviderSettingsAsync(srequest, obj.ServiceInfo.ProviderId);
 
                         obj.ProviderSettings = providerSettingInfo.Result == null ? null : providerSettingInfo.Result;
 
                         var responselist = obj.ServiceInfo.ServiceResponses;
-                        SelectResponse<DataApi> dataApiInfoResult = obj.ServiceInfo.DataApiId == 0 ? null : await _dataApiManager.GetDataApiAsync(srequest, obj.ServiceInfo.DataApiId);
-                        SelectResponse<DataApi> dataApiInfo = dataApiInfoResult;
+                        SelectResponse<DataApi> dataApiInfo = obj.ServiceInfo.DataApiId == 0 ? null : await _dataApiManager.GetDataApiAsync(srequest, obj.ServiceInfo.DataApiId);
                         obj.DataApiInfo = dataApiInfo == null || dataApiInfo.Result == null ? null : dataApiInfo.Result;
                         var cacheModel = new IntegrationService() { ServiceInfo = obj.ServiceInfo, ServiceSettings = obj.ServiceSettings, ProviderSettings = obj.ProviderSettings, DataApiInfo = obj.DataApiInfo };
                         // The key is checked again before storing, so an entry another call stored
