@@ -4,7 +4,7 @@ using Ellano.Core.Helpers.Conference.Requests;
 namespace TelroNex.Calls.Managers
 {
     /// <summary>
-    /// Audio/video calls as ChatHub starts them (EnableVedio, EnableAudio). 002's CallManager
+    /// Audio/video calls as ChatHub starts them (EnableVedio, EnableAudio). CallManager
     /// implements it.
     /// </summary>
     public interface ICallManager
