@@ -219,7 +219,7 @@ namespace Ellano.Core.Helpers
 
                                 appearance.SetReason(signature.Reason)
                                     .SetLocation(signature.Loacation)
-                                    .SetPageRect((Rectangle)page_Rect)
+                                    .SetPageRect(page_Rect)
                                     .SetPageNumber(i)
                                     .SetImage(whiteImageData)
                                     .SetSignatureGraphic(image)
@@ -230,7 +230,7 @@ namespace Ellano.Core.Helpers
                             {
                                 appearance.SetReason(signature.Reason)
                                     .SetLocation(signature.Loacation)
-                                    .SetPageRect((Rectangle)page_Rect)
+                                    .SetPageRect(page_Rect)
                                     .SetPageNumber(i)
                                     .SetSignatureGraphic(image)
                                     .SetContact(signature.UserName)
@@ -241,7 +241,7 @@ namespace Ellano.Core.Helpers
                         {
                             appearance.SetReason(signature.Reason)
                                 .SetLocation(signature.Loacation)
-                                .SetPageRect((Rectangle)page_Rect)
+                                .SetPageRect(page_Rect)
                                 .SetPageNumber(i)
                                 .SetContact(signature.UserName);
                         }
@@ -250,7 +250,7 @@ namespace Ellano.Core.Helpers
                     {
                         appearance.SetReason(signature.Reason)
                             .SetLocation(signature.Loacation)
-                            .SetPageRect((Rectangle)page_Rect)
+                            .SetPageRect(page_Rect)
                             .SetPageNumber(i)
                             .SetContact(signature.UserName);
                     }

@@ -64,8 +64,7 @@ namespace Ellano.Platform.Data
             }
             else
             {
-                // A cast, so an identity of any other type throws InvalidCastException.
-                var identity = (AppIdentity)request.Identity;
+                var identity = request.Identity;
                 long user = 0;
                 long source = 0;
                 decimal latid = 0;

@@ -100,7 +100,7 @@ namespace Ellano.Platform.Communications.Hubs
 
                             if (ConnectedUsers.Where(u => u.EllanoId == disconnectedUser.EllanoId).Count() == 0)
                             {
-                                string ellanoId = (string)disconnectedUser.EllanoId;
+                                string ellanoId = disconnectedUser.EllanoId;
                             }
                             try
                             {

@@ -504,7 +504,7 @@ namespace Ellano.Platform.Membership.Managers
                               .Where(exp);
             string query = select.ToString();
             DataTable data = await _dbContext.GetTableAsync(GetConnectionAsync(srequest), query, Ellano.Data.Enums.InstructionType.Text, select.GetParameters(Sql.SqlDialect.Default()));
-            Dictionary<string, object> tabledata =  ((List<Dictionary<string, object>>)Ellano.Core.Helpers.JsonHelper.ToJson(data))[0];
+            Dictionary<string, object> tabledata =  Ellano.Core.Helpers.JsonHelper.ToJson(data)[0];
             Sql.Update updatecontact = new Sql.Update("GalmelioCrm_Contacts")
                                  .Value("defaultloginphonenumber",tabledata["defaultnumberid"])
                                  .Value("defaultloginemail", tabledata["defaultemailid"])
