@@ -63,8 +63,7 @@ namespace Ellano.Core.Helpers
             {
                 encodedString = encodedString.Replace(prefix, "");
                 var encodedDataAsBytes = System.Convert.FromBase64String(encodedString);
-                var plainString = System.Text.Encoding.Unicode.GetString(encodedDataAsBytes);
-                return plainString;
+                return System.Text.Encoding.Unicode.GetString(encodedDataAsBytes);
             }
         }
 
@@ -106,8 +105,7 @@ namespace Ellano.Core.Helpers
             {
                 encodedString = encodedString.Replace(prefix, "");
                 var encodedDataAsBytes = System.Convert.FromBase64String(encodedString);
-                var plainString = System.Text.Encoding.Unicode.GetString(encodedDataAsBytes);
-                return plainString;
+                return System.Text.Encoding.Unicode.GetString(encodedDataAsBytes);
             }
         }
         

@@ -309,8 +309,7 @@ namespace Ellano.Core.Helpers
 
             var matchedDoc = GetCacheClients().Find<MongoCacheClient>(filter).Project<MongoCacheClient>(projection).ToList();
             if (matchedDoc.Count == 0) return null;
-            var mcc = matchedDoc[0];
-            return mcc;
+            return matchedDoc[0];
         }
 
         private System.Collections.Generic.List<MongoCacheClient> GetAllCacheClients()
@@ -416,13 +415,11 @@ namespace Ellano.Core.Helpers
             if (!string.IsNullOrEmpty(_connectionstring))
             {
                 string replacedconstr = _connectionstring.Replace("{{mongo_db}}", _cachedb);
-                var client = new MongoClient(replacedconstr);
-                return client;
+                return new MongoClient(replacedconstr);
             }
             else
             {
-                var client = new MongoClient();
-                return client;
+                return new MongoClient();
 
             }
         }

@@ -102,8 +102,7 @@ namespace Ellano.Core.Helpers
             Files.Requests.File file = new Files.Requests.File(bytes, string.Empty);
             file.FilePath = filePath;
             // The returned name comes from the file helper. Callers of the PDF methods discard it.
-            var fileName = await fileHelper!.SaveFileAsync(file, 1);
-            return fileName;
+            return await fileHelper!.SaveFileAsync(file, 1);
         }
 
         public static async Task<string> DataTableToPdfAsync(string path, DataTable dt, string title, string? headerText, string templateText, string? footerText, Dictionary<string, object>? tokens)

@@ -121,8 +121,7 @@ namespace Ellano.Core.Helpers
                 if (result != null && !string.IsNullOrEmpty(result.FileData))
                 {
                     byte[] bytes = result.ByteData;
-                    var stream = new MemoryStream(bytes);
-                    return stream;                    
+                    return new MemoryStream(bytes);
                 }
             }
             return null;
@@ -520,8 +519,7 @@ namespace Ellano.Core.Helpers
                 if (result != null && !string.IsNullOrEmpty(result.FileData))
                 {
                     byte[] bytes = result.ByteData;
-                    var stream = new MemoryStream(bytes);
-                    return stream;                    
+                    return new MemoryStream(bytes);
                 }
             }
             return null;

@@ -50,8 +50,7 @@ namespace Ellano.Core.Helpers
             // The response and its stream are read to the end; a non-success status makes
             // GetResponse throw WebException.
             HttpWebResponse responses = (HttpWebResponse)xmlrequest.GetResponse();
-            var response = new StreamReader(responses.GetResponseStream()).ReadToEnd();
-            return response;
+            return new StreamReader(responses.GetResponseStream()).ReadToEnd();
         }
         /// <summary>
         /// AuthToken is put after "Basic " unchanged, so it must already be Base64 of
@@ -80,8 +79,7 @@ namespace Ellano.Core.Helpers
                 }
             }
             HttpWebResponse responses = (HttpWebResponse)xmlrequest.GetResponse();
-            var response = new StreamReader(responses.GetResponseStream()).ReadToEnd();
-            return response;
+            return new StreamReader(responses.GetResponseStream()).ReadToEnd();
         }
 
         public static string Serialize<T>(T item) where T : class
@@ -211,8 +209,7 @@ namespace Ellano.Core.Helpers
             // Only the body write and the read are awaited; GetResponse itself still blocks the
             // calling thread.
             HttpWebResponse responses = (HttpWebResponse)xmlrequest.GetResponse();
-            var response =await new StreamReader(responses.GetResponseStream()).ReadToEndAsync();
-            return response;
+            return await new StreamReader(responses.GetResponseStream()).ReadToEndAsync();
         }
         public static async Task<string> PostXmlDataAsync(string AuthToken, string postdata, string serviceUrl)
         {
@@ -236,8 +233,7 @@ namespace Ellano.Core.Helpers
                 }
             }
             HttpWebResponse responses = (HttpWebResponse)xmlrequest.GetResponse();
-            var response =await  new StreamReader(responses.GetResponseStream()).ReadToEndAsync();
-            return response;
+            return await  new StreamReader(responses.GetResponseStream()).ReadToEndAsync();
         }
 
 

@@ -123,8 +123,7 @@ namespace Ellano.Data.Grouping
 
         public string ToString(ISqlDialect dialect)
         {
-           string retVal="";
-            return retVal;
+           return "";
         }
     }
 }

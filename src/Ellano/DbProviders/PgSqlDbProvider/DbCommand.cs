@@ -99,16 +99,14 @@ namespace Ellano.DbProviders.PgSqlDbProvider
         {
             sqlDbCommand.CommandText = sql;
 
-            var result = _pgCommand.ExecuteNonQuery();
-            return result;
+            return _pgCommand.ExecuteNonQuery();
 
         }
 
         public async Task<int> ExecuteNonQueryAsync(string sql)
         {
             sqlDbCommand.CommandText = sql;
-            var result = await _pgCommand.ExecuteNonQueryAsync();
-            return result;
+            return await _pgCommand.ExecuteNonQueryAsync();
 
         }
 

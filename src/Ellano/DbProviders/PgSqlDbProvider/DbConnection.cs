@@ -49,23 +49,20 @@ namespace Ellano.DbProviders.PgSqlDbProvider
             System.Data.IDbTransaction dbTransaction = sqlDbConnection.BeginTransaction();
             // Every call returns a new wrapper, so each transaction starts with no settings and no
             // callbacks.
-            DbTransaction _dbTransaction = new DbTransaction(dbTransaction);
-            return _dbTransaction;
+            return new DbTransaction(dbTransaction);
         }
 
 
         public async Task<IDbTransaction> BeginTransactionAsync()
         {
             NpgsqlTransaction _dbTransaction = await _pgConnection.BeginTransactionAsync();
-            DbTransaction _transaction = new DbTransaction(_dbTransaction as System.Data.IDbTransaction);
-            return _transaction;
+            return new DbTransaction(_dbTransaction as System.Data.IDbTransaction);
         }
 
         public IDbTransaction BeginTransaction(IsolationLevel il)
         {
             System.Data.IDbTransaction dbTransaction = sqlDbConnection.BeginTransaction(GetIsolationLevel(il));
-            DbTransaction _dbTransaction = new DbTransaction(dbTransaction);
-            return _dbTransaction;
+            return new DbTransaction(dbTransaction);
         }
 
 
@@ -73,8 +70,7 @@ namespace Ellano.DbProviders.PgSqlDbProvider
         public async Task<IDbTransaction> BeginTransactionAsync(IsolationLevel il)
         {
             var _dbTransaction = await _pgConnection.BeginTransactionAsync(GetIsolationLevel(il));
-            DbTransaction _transaction = new DbTransaction(_dbTransaction as System.Data.IDbTransaction);
-            return _transaction;
+            return new DbTransaction(_dbTransaction as System.Data.IDbTransaction);
         }
 
         public void ChangeDatabase(string databaseName)

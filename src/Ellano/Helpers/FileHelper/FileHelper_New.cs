@@ -226,8 +226,7 @@ namespace Ellano.Helpers.FileHelper
 
                 if (fileInfo.Exists)
                 {
-                    var stream = new StreamReader(System.IO.File.Open(fileInfo.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite));
-                    return stream;
+                    return new StreamReader(System.IO.File.Open(fileInfo.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite));
                 }
             }
 
@@ -248,8 +247,7 @@ namespace Ellano.Helpers.FileHelper
 
                 if (fileInfo.Exists)
                 {
-                    var stream = System.IO.File.Open(fileInfo.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
-                    return stream;
+                    return System.IO.File.Open(fileInfo.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
                 }
             }
 
@@ -1135,8 +1133,7 @@ namespace Ellano.Helpers.FileHelper
 
                 if (fileInfo.Exists)
                 {
-                    var stream = System.IO.File.Open(fileInfo.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
-                    return stream;
+                    return System.IO.File.Open(fileInfo.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
                 }
             }
 
@@ -1155,8 +1152,7 @@ namespace Ellano.Helpers.FileHelper
 
                 if (fileInfo.Exists)
                 {
-                    var stream = new StreamReader(System.IO.File.Open(fileInfo.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite));
-                    return stream;
+                    return new StreamReader(System.IO.File.Open(fileInfo.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite));
                 }
             }
 

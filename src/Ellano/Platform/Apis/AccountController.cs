@@ -125,8 +125,7 @@ namespace Ellano.Platform.Apis
         [Route("Account/OverrideSession")]
         public async Task<SessionResult> OverrideSessionAsync([FromBody] string sessionid)
         {
-            var result = await _userManager.OverrideSessionAsync(sessionid);
-            return result;
+            return await _userManager.OverrideSessionAsync(sessionid);
         }
 
         [HttpPost]
@@ -745,8 +744,7 @@ namespace Ellano.Platform.Apis
         {
             var identity = new AppIdentity("", 0);
             var srequest = new SelectRequest { Identity = identity };
-            var result = await _commonManager.GetSupportUsersAsync(srequest, ellanoid);
-            return result;
+            return await _commonManager.GetSupportUsersAsync(srequest, ellanoid);
         }
 
         [HttpGet]
@@ -755,8 +753,7 @@ namespace Ellano.Platform.Apis
         {
             var identity = new AppIdentity("", 0);
             var srequest = new SelectRequest { Identity = identity };
-            var result = await _commonManager.GetUserTenantsNewAsync(srequest, tenantid, ellanoid);
-            return result;
+            return await _commonManager.GetUserTenantsNewAsync(srequest, tenantid, ellanoid);
         }
 
         [HttpPost]
@@ -1004,8 +1001,7 @@ namespace Ellano.Platform.Apis
         {
             var identity = new AppIdentity("", 0);
             var request = new ActionRequest { Identity = identity };
-            var data = await _commonManager.SaveSupportUsersAsync(request, obj);
-            return data;
+            return await _commonManager.SaveSupportUsersAsync(request, obj);
         }
 
         [HttpGet]

@@ -22,15 +22,13 @@ namespace Ellano.Platform.Apis
         public async Task<SelectResponse<Stage>> GetStage(long stageid)
         {
             SelectRequest sRequest = new SelectRequest((IDbTransaction)null) { Identity = await GetIdentityAsync() };
-            var StagesInfo = await _stagemanager.GetStageAsync(sRequest, stageid);
-            return StagesInfo;
+            return await _stagemanager.GetStageAsync(sRequest, stageid);
         }
         [Route("apis/v4/Stages/Getstages/{installappid}")]
         public async Task<SelectResponse<List<Stage>>> GetStages(long installappid)
         {
             SelectRequest sRequest = new SelectRequest((IDbTransaction)null) { Identity = await GetIdentityAsync() };
-            var StagesInfo = await _stagemanager.GetStagesAsync(sRequest, installappid);
-            return StagesInfo;
+            return await _stagemanager.GetStagesAsync(sRequest, installappid);
         }
         [HttpPost]
         [Route("apis/v4/Stages/savestage")]
@@ -59,15 +57,13 @@ namespace Ellano.Platform.Apis
         public async Task<SelectResponse<List<StageStatus>>> GetStageStatuses(long appkeyid)
         {
             SelectRequest sRequest = new SelectRequest((IDbTransaction)null) { Identity = await GetIdentityAsync() };
-            var stagestatusInfo = await _stagemanager.GetStageStatusesAsync(sRequest, appkeyid);
-            return stagestatusInfo;
+            return await _stagemanager.GetStageStatusesAsync(sRequest, appkeyid);
         }
         [Route("apis/v4/Stages/Getstagestatus/{stagestatusid}")]
         public async Task<SelectResponse<StageStatus>> GetStageStatus(long stagestatusid)
         {
             SelectRequest sRequest = new SelectRequest((IDbTransaction)null) { Identity = await GetIdentityAsync() };
-            var stagestatusInfo = await _stagemanager.GetStageStatusAsync(sRequest, stagestatusid);
-            return stagestatusInfo;
+            return await _stagemanager.GetStageStatusAsync(sRequest, stagestatusid);
         }
     }
 }

@@ -93,8 +93,7 @@ namespace Ellano.Platform.Data
         {
             // A fresh list on each call, so callers may add to it without affecting other
             // entities.
-            var relations = new List<string> { "CreatedBy" };
-            return relations;
+            return new List<string> { "CreatedBy" };
         }
 
         public virtual List<string> GetBranchColumns()

@@ -19,15 +19,13 @@ namespace Ellano.Platform.Membership
     {
         public static AppIdentity GetIdentityByAuthToken(string token)
         {
-            var identity = (JsonHelper.DeserializeJson(token, typeof(AppIdentity))) as AppIdentity;
-            return identity;
+            return (JsonHelper.DeserializeJson(token, typeof(AppIdentity))) as AppIdentity;
         }
 
         public static AppIdentity GetIdentityBySessionId(string sessionId)
         {
             ICacheHelper cacheHelper = DependencyConfig.Resolve<ICacheHelper>();
-            var identity = cacheHelper.Get<AppIdentity>(new CacheKey { Id = sessionId, UniqueKey = Variables.CacheUniqueKey });
-            return identity;
+            return cacheHelper.Get<AppIdentity>(new CacheKey { Id = sessionId, UniqueKey = Variables.CacheUniqueKey });
         }
 
         public static AppIdentity GetIdentityByEllanoId(string EllanoId)

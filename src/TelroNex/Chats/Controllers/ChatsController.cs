@@ -95,8 +95,7 @@ public class ChatsController : BaseApiController
             Identity = await GetIdentityAsync()
         };
 
-        var res = await _chatManager.GetChatGroupAsync(request, fromuserid, touserid, isprivate, groupname);
-        return res;
+        return await _chatManager.GetChatGroupAsync(request, fromuserid, touserid, isprivate, groupname);
     }
 
     [HttpGet]
@@ -108,8 +107,7 @@ public class ChatsController : BaseApiController
             Identity = await GetIdentityAsync()
         };
 
-        var res = await _chatManager.GetChatRecipientsbyChatGroupIdAsync(request, chatgroupid);
-        return res;
+        return await _chatManager.GetChatRecipientsbyChatGroupIdAsync(request, chatgroupid);
     }
 
     [HttpGet]
@@ -121,8 +119,7 @@ public class ChatsController : BaseApiController
             Identity = await GetIdentityAsync()
         };
 
-        var res = await _chatManager.GetChatRecipientAsync(request, chatgroupid, recipientid);
-        return res;
+        return await _chatManager.GetChatRecipientAsync(request, chatgroupid, recipientid);
     }
 
     [HttpGet]
@@ -271,8 +268,7 @@ public class ChatsController : BaseApiController
             Identity = await GetIdentityAsync()
         };
 
-        var data = await _chatManager.messageinfoAsync(srequest, chatid);
-        return data;
+        return await _chatManager.messageinfoAsync(srequest, chatid);
     }
 
     [HttpPost]
@@ -286,8 +282,7 @@ public class ChatsController : BaseApiController
                 Identity = await GetIdentityAsync()
             };
 
-            var res = await _chatManager.SaveChatGroupAsync(request, obj);
-            return res;
+            return await _chatManager.SaveChatGroupAsync(request, obj);
         }
         catch (Exception ex)
         {
@@ -568,8 +563,7 @@ public class ChatsController : BaseApiController
                 Identity = await GetIdentityAsync()
             };
 
-            ActionResponse<Chat> res = await _chatManager.DeleteForEveryOneAsync(request, chatid);
-            return res;
+            return await _chatManager.DeleteForEveryOneAsync(request, chatid);
         }
         catch (Exception ex)
         {
@@ -588,8 +582,7 @@ public class ChatsController : BaseApiController
                 Identity = await GetIdentityAsync()
             };
 
-            ActionResponse<Chat> res = await _chatManager.EditMessageAsync(request, chatid, message);
-            return res;
+            return await _chatManager.EditMessageAsync(request, chatid, message);
         }
         catch (Exception ex)
         {
@@ -632,8 +625,7 @@ public class ChatsController : BaseApiController
                 Identity = await GetIdentityAsync()
             };
 
-            ActionResponse<Chat> res = await _chatManager.StarMessageAsync(request, chatId, request.Identity.UserId);
-            return res;
+            return await _chatManager.StarMessageAsync(request, chatId, request.Identity.UserId);
         }
         catch (Exception error)
         {

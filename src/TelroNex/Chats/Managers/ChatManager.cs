@@ -788,8 +788,7 @@ namespace TelroNex.Chats.Managers
             exp &= !Exp.Eq(Chat.Property.FromUserId.ToString(),srequest.Identity.UserId);
             exp &= !Exp.Eq(Chat.Property.MessageType.ToString(),0);
              srequest.Filter(exp);
-            var unReadChats = await base.GetListAsync<Chat>(srequest);
-            return unReadChats;
+            return await base.GetListAsync<Chat>(srequest);
         }
         public async Task<SelectResponse<List<Chat>>> GetUnDeliveredChatsAsync(SelectRequest srequest,long chatGroupId)
         {
@@ -798,8 +797,7 @@ namespace TelroNex.Chats.Managers
             exp &= !Exp.Eq(Chat.Property.FromUserId.ToString(),srequest.Identity.UserId);
             exp &= !Exp.Eq(Chat.Property.MessageType.ToString(),0);
             srequest.Filter(exp);
-             var unReadChats = await base.GetListAsync<Chat>(srequest);
-            return unReadChats; 
+             return await base.GetListAsync<Chat>(srequest);
         }
         public async Task<List<long>> GetToRecipientsAsync(SelectRequest srequest, long chatGroupId,long fromUserId)
         {
@@ -1064,8 +1062,7 @@ namespace TelroNex.Chats.Managers
             string sql = "select case when cg.Recipient1 = "+Id.ToString()+" then cg.Recipient2 else cg.Recipient1 end as ContactId, case when cg.IsPrivate = false then cg.GroupName else c.username end as ContactName, cg.ChatGroupId,cg.GroupName,r.LastMessage,(select lastseen from Ellanonotify_ChatRecipients where recipientid <> "+Id.ToString()+" and chatgroupid = cg.chatgroupid limit 1) as lastseen,r.isblock,r.ismute,r.draftmessage,cg.messagelastupdateddate,cg.IsPrivate,cg.VersionGuid, case when cg.IsPrivate = false then cg.PhotoUrl else c.PhotoUrl end as PhotoUrl from Ellanonotify_ChatRecipients r inner join Ellanonotify_ChatGroups cg on cg.ChatGroupId = r.ChatGroupId left join ellanocmn_users c on c.userid = (case when cg.Recipient1 = "+Id.ToString()+" then cg.Recipient2 else cg.Recipient1 end) left join GalmelioCrm_Employees e on e.EmployeeId = (case when cg.Recipient1 = "+Id.ToString()+" then cg.Recipient2 else cg.Recipient1 end) where r.RecipientId = "+Id.ToString()+" order by MessageLastUpdatedDate desc";
 
             Select seletQuery = new Select().AllColumns().FromQuery(sql);
-            var dt = await base.GetDataTableAsync(request, seletQuery);
-            return dt;
+            return await base.GetDataTableAsync(request, seletQuery);
         }
         public async Task<List<long>> OnlineStatusAsync(SelectRequest request)
         {
@@ -1088,8 +1085,7 @@ namespace TelroNex.Chats.Managers
             long Id = request.Identity.UserId;
             string sql = "select groupname,photourl,ellanonotify_chatgroups.lastupdateddate from ellanonotify_chatgroups where chatgroupid in(select chatgroupid from ellanonotify_chatrecipients where chatgroupid in(select ellanonotify_chatgroups.chatgroupid from ellanonotify_chatgroups inner join ellanonotify_chatrecipients on ellanonotify_chatgroups.chatgroupid=ellanonotify_chatrecipients.chatgroupid where recipientid= "+Id.ToString()+")and ellanonotify_chatrecipients.recipientid="+contactid.ToString()+" and ellanonotify_chatrecipients.isblock=false)and groupname!='null'";
             Select seletQuery = new Select().AllColumns().FromQuery(sql);
-            var dt = await base.GetDataTableAsync(request,seletQuery);
-            return dt;
+            return await base.GetDataTableAsync(request,seletQuery);
         }
         public MessageDetails InfoToPacketsAsync(Chat chatInfo)
         {

@@ -179,8 +179,7 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
                 {
                     documentsList.AddRange(cursor.Current);
                 }
-                var result = this.GetSerialized<T>(documentsList);
-                return result;
+                return this.GetSerialized<T>(documentsList);
             }
         }
         public async Task<List<T>> GetListAsync<T>(ConnectionInfo connection, string tablename, Ellano.Data.Expressions.Exp expression, List<Parameter> parameters)
@@ -227,8 +226,7 @@ namespace Ellano.Data.DbProviders.MongoDbProvider
                         documentsList.Add(document);
                     }
                 }
-                var result = this.GetSerialized<T>(documentsList);
-                return result;
+                return this.GetSerialized<T>(documentsList);
             }
         }
         public async Task<DataTable> GetTableAsync(ConnectionInfo connection, string tablename, Ellano.Data.Expressions.Exp expression, List<Parameter> parameters, int pageindex = 0, int pagesize = 0)

@@ -411,8 +411,7 @@ namespace Ellano.Data.DbProviders.PgSqlDbProvider
 
             SetPagging(sql, select.MaxResults(), select.FirstResult());
 
-            string strsql = sql.ToString();
-            return strsql;
+            return sql.ToString();
         }
 
         /// <summary>

@@ -23,15 +23,13 @@ namespace Ellano.Platform.Crypto.Providers
             // Resolves the helper on every call rather than caching it, and blocks on the async
             // helper because the provider contract is synchronous.
             var tokenHelper = DependencyConfig.Resolve<ITokenHelper>("AESHelper");
-            string method = tokenHelper.DecryptAsync(encodedString, SecretCode).GetAwaiter().GetResult();
-            return method;
+            return tokenHelper.DecryptAsync(encodedString, SecretCode).GetAwaiter().GetResult();
         }
 
         public string Encrypt(string plainString, string SecretCode)
         {
             var tokenHelper = DependencyConfig.Resolve<ITokenHelper>("AESHelper");
-            string method = tokenHelper.EncryptAsync(plainString, SecretCode).GetAwaiter().GetResult();
-            return method;
+            return tokenHelper.EncryptAsync(plainString, SecretCode).GetAwaiter().GetResult();
         }
     }
 }

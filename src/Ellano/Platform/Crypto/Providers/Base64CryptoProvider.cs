@@ -24,15 +24,13 @@ namespace Ellano.Platform.Crypto.Providers
             // Resolves the helper without a name, unlike the AES provider, and blocks on the async
             // call to fit the synchronous interface.
             var tokenHelper = DependencyConfig.Resolve<ITokenHelper>();
-            string method = tokenHelper.EncryptAsync(plainString, SecretCode).GetAwaiter().GetResult();
-            return method;
+            return tokenHelper.EncryptAsync(plainString, SecretCode).GetAwaiter().GetResult();
         }
 
         public string Decrypt(string encodedString, string SecretCode)
         {
             var tokenHelper = DependencyConfig.Resolve<ITokenHelper>();
-            string method = tokenHelper.DecryptAsync(encodedString, SecretCode).GetAwaiter().GetResult();
-            return method;
+            return tokenHelper.DecryptAsync(encodedString, SecretCode).GetAwaiter().GetResult();
         }
     }
 }

@@ -38,8 +38,7 @@ namespace Ellano.Platform.Currencies.Infos
         public override Select GetQuery()
         {
             // The alias c is part of the table string and all columns are selected.
-            var qry = new Ellano.Data.Sql.Select("ellano_currency c").AllColumns();
-            return qry;
+            return new Ellano.Data.Sql.Select("ellano_currency c").AllColumns();
         }
         public new enum Property
         {

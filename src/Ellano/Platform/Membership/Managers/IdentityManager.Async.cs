@@ -305,8 +305,7 @@ namespace Ellano.Platform.Membership.Managers
                 request.Filter(exp);
 
             }
-            SelectResponse<List<Role>> infoList = await GetListAsync<Role>(request);
-            return infoList;
+            return await GetListAsync<Role>(request);
         }
 
         public async Task<SelectResponse<List<Role>>> GetRolesAsync(SelectRequest request, string[] Ids) {
@@ -318,8 +317,7 @@ namespace Ellano.Platform.Membership.Managers
                 exp &= Exp.In(Role.Property.RoleId.ToString(), Ids.Select(id => Convert.ToInt64(id)).ToArray());
                 request.Filter(exp);
 
-            SelectResponse<List<Role>> infoList = await GetListAsync<Role>(request);
-            return infoList;
+            return await GetListAsync<Role>(request);
         }
 
         public async Task<SelectResponse<List<Role>>> GetRolesByInternalRoleAsync(SelectRequest request, long InternalRoleId) {

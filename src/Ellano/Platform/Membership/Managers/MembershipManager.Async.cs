@@ -31,8 +31,7 @@ namespace Ellano.Platform.Membership.Managers
             var filterExpression = Exp.Eq(User.Property.UserId.ToString(), UserId);
             filterExpression = srequest.Filter() == null ? filterExpression : srequest.Filter() & filterExpression;
             srequest.Filter(filterExpression);
-            var data = await GetSingleAsync<User>(srequest);
-            return data;
+            return await GetSingleAsync<User>(srequest);
         }
 
         public async Task<SelectResponse<List<User>>> GetUsersAsync(SelectRequest srequest)
@@ -45,8 +44,7 @@ namespace Ellano.Platform.Membership.Managers
             var filterExpression = Exp.Eq(User.Property.EmailAddress.ToString(), Email);
             filterExpression = srequest.Filter() == null ? filterExpression : srequest.Filter() & filterExpression;
             srequest.Filter(filterExpression);
-            var data = await GetSingleAsync<User>(srequest);
-            return data;
+            return await GetSingleAsync<User>(srequest);
         }
 
         public async Task<SelectResponse<User>> GetUserByNameAsync(SelectRequest srequest, string UserName)
@@ -54,8 +52,7 @@ namespace Ellano.Platform.Membership.Managers
             var filterExpression = Exp.Eq(User.Property.UserName.ToString(), UserName);
             filterExpression = srequest.Filter() == null ? filterExpression : srequest.Filter() & filterExpression;
             srequest.Filter(filterExpression);
-            var data = await GetSingleAsync<User>(srequest);
-            return data;
+            return await GetSingleAsync<User>(srequest);
         }
 
         public async Task<SelectResponse<User>> GetUserByEllanoIdAsync(SelectRequest srequest, string EllanoId)
@@ -63,8 +60,7 @@ namespace Ellano.Platform.Membership.Managers
             var filterExpression = Exp.Eq(User.Property.EllanoId.ToString(), EllanoId);
             filterExpression = srequest.Filter() == null ? filterExpression : srequest.Filter() & filterExpression;
             srequest.Filter(filterExpression);
-            var data = await GetSingleAsync<User>(srequest);
-            return data;
+            return await GetSingleAsync<User>(srequest);
         }
 
         public async Task<ActionResponse<User>> SaveUserAsync(ActionRequest request, Requests.User obj)
@@ -231,8 +227,7 @@ namespace Ellano.Platform.Membership.Managers
                 srequest.Filter(filterExpression);
             }
 
-            var uInfo = await GetListAsync<User>(srequest);
-            return uInfo;
+            return await GetListAsync<User>(srequest);
         }
 
         public async Task<SelectResponse<List<Option>>> GetAllUsersAsync(SelectRequest srequest, string term, string authtoken)

@@ -155,8 +155,7 @@ namespace Ellano.Platform.Reminders.Managers
         {
             var filter = Exp.Eq(Reminder.Property.RefGuid.ToString(), RefGuid);
             request.Filter(filter);
-            var info = await GetSingleAsync<Reminder>(request);
-            return info;
+            return await GetSingleAsync<Reminder>(request);
         }
 
         [SelectMethod(ApiName = "GetReminders", AppName = "reminders", Description = "to get reminders with type", UniqueName = "ellano_reminders_getreminderswithremindertype", 

@@ -311,8 +311,7 @@ namespace Ellano.Platform.Series.Managers
     /// <param name="request">SelectRequest</param>
     public async Task<SelectResponse<List<Platform.Series.Infos.Series>>> GetSeriesAsync(SelectRequest request)
     {
-        var infoList = await GetListAsync<Platform.Series.Infos.Series>(request);
-        return infoList;
+        return await GetListAsync<Platform.Series.Infos.Series>(request);
     }
     /// <summary>
     /// Get all the series based on the given AppkeyUniqueId including repository filters
@@ -1186,8 +1185,7 @@ namespace Ellano.Platform.Series.Managers
 		var exp = Platform.Series.Infos.SeriesFormat.Property.SeriesId.ToString() == null ? null : Exp.Eq(Platform.Series.Infos.SeriesFormat.Property.SeriesId.ToString(), SeriesId);
 		exp = (request.Filter() == null ? exp : (request.Filter() & exp));
 		request.Filter(exp);
-		var infoList = await GetListAsync<Platform.Series.Infos.SeriesFormat>(request);
-		return infoList;
+		return await GetListAsync<Platform.Series.Infos.SeriesFormat>(request);
 	}
 	[SelectMethod(ApiName = "get seriesformat", Description = "Get seriesformat", UniqueName = "ellano_platform_apps_getseriesformat", PackageName = "ellano", AppName = "platform", ModuleName = "apps", MethodName = "getseriesformat", ParamName1 = "seriesformatid")]
 	public async Task<SelectResponse<Platform.Series.Infos.SeriesFormat>> GetSeriesFormatAsync(SelectRequest request, long SeriesFormatId)

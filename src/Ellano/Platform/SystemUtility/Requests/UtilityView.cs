@@ -38,8 +38,7 @@ namespace Ellano.Platform.SystemUtility.Requests
 		/// </summary>
 		public ActionResponse Validate(ActionRequest request)
 		{
-			var response = new ActionResponse();
-			return response;
+			return new ActionResponse();
 		}
 	}
 }

@@ -390,8 +390,7 @@ namespace Ellano.Platform.WebApis.Apis
                                 "Reports Refresh has been initiated !",
                                 async (_request) =>
             {
-                var result = await _reportManager.RefreshProviderAsync(_request);
-                return result;
+                return await _reportManager.RefreshProviderAsync(_request);
             });
 
         }
@@ -402,8 +401,7 @@ namespace Ellano.Platform.WebApis.Apis
                                 "Controls Refresh has been initiated !",
                                 async (_request) =>
             {
-                var result = await _formManager.RefreshControlsAsync(_request);
-                return result;
+                return await _formManager.RefreshControlsAsync(_request);
             });
 
         }
@@ -415,8 +413,7 @@ namespace Ellano.Platform.WebApis.Apis
                                 async (_request) =>
             {
                 // The refresh result is wrapped in a success response whose message names it.
-                var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _formManager.RefreshActionProvidersAsync(_request));
-                return result;
+                return ActionResponse.CreateSuccessResponse("Affected Records : " + await _formManager.RefreshActionProvidersAsync(_request));
             });
 
         }
@@ -429,8 +426,7 @@ namespace Ellano.Platform.WebApis.Apis
             {
                 // Resolved inside the lambda, so a new resolve happens for each tenant.
                 var _dataApiManager = DependencyConfig.Resolve<IDataApiManager>();
-                var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _dataApiManager.RefreshDataApisAsync(_request));
-                return result;
+                return ActionResponse.CreateSuccessResponse("Affected Records : " + await _dataApiManager.RefreshDataApisAsync(_request));
             });
 
 
@@ -445,8 +441,7 @@ namespace Ellano.Platform.WebApis.Apis
                                     // Resolved once per tenant for the same reason as the data API
                                     // manager above.
                                     var _templateManager = DependencyConfig.Resolve<ITemplateManager>();
-                                    var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _templateManager.RefreshProvidersAsync(_request));
-                                    return result;
+                                    return ActionResponse.CreateSuccessResponse("Affected Records : " + await _templateManager.RefreshProvidersAsync(_request));
                                 });
         }
 
@@ -460,8 +455,7 @@ namespace Ellano.Platform.WebApis.Apis
                                     var _fileManager = DependencyConfig.Resolve<IFileManager>();
                                     // String concatenation binds tighter than ??, so the left side
                                     // is the whole concatenated string.
-                                    var result = ActionResponse.CreateSuccessResponse("Affected Records : " + await _fileManager.RecoverFilesAsync(_request) ?? "No Files Found");
-                                    return result;
+                                    return ActionResponse.CreateSuccessResponse("Affected Records : " + await _fileManager.RecoverFilesAsync(_request) ?? "No Files Found");
                                 });
         }
 

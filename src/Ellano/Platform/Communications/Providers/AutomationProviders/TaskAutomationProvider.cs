@@ -198,14 +198,12 @@ namespace Ellano.Platform.Communications.Providers.AutomationProviders
         /// </summary>
         public ActionResponse ExecuteInstantReminders(ActionRequest request, DataRow Tokens, InstantReminder instantreminderinfo)
         {
-            var result = ActionResponse.CreateSuccessResponse("Success");
-            return result;
+            return ActionResponse.CreateSuccessResponse("Success");
         }
 
         public async Task<ActionResponse> ExecuteInstantRemindersAsync(ActionRequest request, DataRow Tokens, InstantReminder instantreminderinfo)
         {
-            var result = ActionResponse.CreateSuccessResponse("Success");
-            return result;
+            return ActionResponse.CreateSuccessResponse("Success");
         }
 
         /// <summary>
