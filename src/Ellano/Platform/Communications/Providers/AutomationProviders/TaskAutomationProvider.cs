@@ -40,7 +40,7 @@ namespace Ellano.Platform.Communications.Providers.AutomationProviders
         {
             var manager = DependencyConfig.Resolve<IRuleManager>();
             var doctypemanager = DependencyConfig.Resolve<IDocTypeManager>();
-            var Mesmanager = DependencyConfig.Resolve<ITaskManager>();
+            var taskManager = DependencyConfig.Resolve<ITaskManager>();
             var helpers = new TemplateHelper();
             Ellano.Platform.Communications.Requests.Task taskReq = null;
 
@@ -164,7 +164,7 @@ namespace Ellano.Platform.Communications.Providers.AutomationProviders
                     foreach (Recipient recipient in recipients)
                     {
                         taskReq.AssignedTo = recipient.ToUserId;
-                        await Mesmanager.SaveTaskAsync(duplicaterequest, taskReq);
+                        await taskManager.SaveTaskAsync(duplicaterequest, taskReq);
                     }
 
                     // Commit and rollback happen only when this call opened the transaction; a
