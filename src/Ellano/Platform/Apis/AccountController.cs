@@ -1527,13 +1527,13 @@ namespace Ellano.Platform.Apis
         [Route("Account/getlobs/{tenantid}")]
         public async Task<SelectResponse<Forms.Infos.TagCategory>> GetlobsAsync(long tenantid)
         {
-            var appManager = DependencyConfig.Resolve<ITagManager>();
+            var tagManager = DependencyConfig.Resolve<ITagManager>();
             var identity = new AppIdentity("", 0);
             var srequest = new SelectRequest { Identity = identity };
             srequest.Identity.TenantId = tenantid;
             // get category
-            var data = await appManager.GetTagCategoryAsync(srequest, "Galmelio_Platform_Crm_Crm_TagCategory_Organizations");
-            var taggroupdata = await appManager.GetTagGroupsAsync(srequest);
+            var data = await tagManager.GetTagCategoryAsync(srequest, "Galmelio_Platform_Crm_Crm_TagCategory_Organizations");
+            var taggroupdata = await tagManager.GetTagGroupsAsync(srequest);
             data.Result.taggroups = taggroupdata.Result;
             return data;
         }
