@@ -196,7 +196,7 @@ namespace Ellano.Platform.Data
             {
                 // Synced rows are audited even when logging is disabled or the entity is excluded
                 // from audit.
-                if (!(request.DisableEventLog || options.IsExcludeFromAudit) || syncStatusId==1)
+                if (!(request.DisableEventLog || options.IsExcludeFromAudit) || syncStatusId==(int)SynchronizationStatus.NEW)
                 {
                     bool isSyncedData=false;
                     if (syncStatusId==(int)SynchronizationStatus.NEW) logStatusId=(int)LogStatus.NONE;

@@ -131,8 +131,8 @@ namespace Ellano.Platform.Data
             var response = await _dbContext.ExecuteScalarAsync<string>(connection,query,Ellano.Data.Enums.InstructionType.Text,pa);
             if (!string.IsNullOrEmpty(response))
                 dict["_Id"] = Convert.ToInt64(response);
-            int syncStatusId=2;
-            int logStatusId=2;
+            int syncStatusId=(int)SynchronizationStatus.NONE;
+            int logStatusId=(int)LogStatus.NONE;
             long installedAppId = 0;
             // Dynamic saves take sync status from the options and the app id from the
             // "installedappid" value; other saves take both from the request's sync settings.
@@ -172,7 +172,7 @@ namespace Ellano.Platform.Data
             {
                 // A row marked for sync is still audited even when event logging is disabled or
                 // the entity is excluded from audit.
-                if (!(request.DisableEventLog || options.IsExcludeFromAudit) || syncStatusId==1)
+                if (!(request.DisableEventLog || options.IsExcludeFromAudit) || syncStatusId==(int)SynchronizationStatus.NEW)
                 {
                     bool isSyncedData=false;
                     if (syncStatusId==(int)SynchronizationStatus.NEW) logStatusId=(int)LogStatus.NONE;

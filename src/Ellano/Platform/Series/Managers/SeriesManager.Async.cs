@@ -733,7 +733,7 @@ namespace Ellano.Platform.Series.Managers
             return ActionResponse<Platform.Series.Infos.GeneratedSeries>.CreateErrorResponse("1", "Series Does Not Exist");
         // Only StatusId 1 counts as active here. Any other status is refused before a format is
         // looked up.
-        if(seriesRes.Result.StatusId != 1)
+        if(seriesRes.Result.StatusId != (int)Platform.Data.RowStatus.Active)
             return ActionResponse<Platform.Series.Infos.GeneratedSeries>.CreateErrorResponse("1", "Series : "+ 
                 seriesRes.Result.SeriesName + " is InActive, Need to reconfigure the series");
         var seriesFormatFilter = Exp.Eq(Platform.Series.Infos.SeriesFormat.Property.SeriesId.ToString(), series.SeriesId);
@@ -796,7 +796,7 @@ namespace Ellano.Platform.Series.Managers
         var seriesRes = await GetSeriesAsync(srequest, SeriesId);
         if (seriesRes.Result == null)
             return ActionResponse<Platform.Series.Infos.Series>.CreateErrorResponse("1", "Series Does Not Exist");
-        if (seriesRes.Result !=null && seriesRes.Result.StatusId != 1)
+        if (seriesRes.Result !=null && seriesRes.Result.StatusId != (int)Platform.Data.RowStatus.Active)
             return ActionResponse<Platform.Series.Infos.Series>.CreateErrorResponse("1", "Series : " +
                 seriesRes.Result.SeriesName + " is InActive, Need to reconfigure the series");
         
