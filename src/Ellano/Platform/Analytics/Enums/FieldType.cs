@@ -1,7 +1,7 @@
 namespace Ellano.Platform.Analytics.Enums
 {
     /// <summary>
-    /// Data type ids of report columns (ReportColumn.DataType) under the names 016's report
+    /// Data type ids of report columns (ReportColumn.DataType) under the names the automation report
     /// providers use: the values of DataType.
     /// </summary>
     public static class FieldType
