@@ -286,8 +286,7 @@ namespace Ellano.Platform.Analytics.Managers
                 options = InfoList.Result.Select(obj => new Option(obj.GroupName, obj.ReportGroupId.ToString()))
                                         .ToList();
 
-            SelectResponse<List<Option>> responseResult = new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count }; ;
-            return responseResult;
+            return new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
         }
         [SelectMethod(ApiName = "get report groups AutoComplete recursive", AppName = "platform", Description = "get report groups AutoComplete recursive", UniqueName = "ellano_analytics_reports_getreportgroupsAutoCompleterecursive", MethodName = "reportgroups_autocompleterecursive", ModuleName = "analytics", PackageName = "ellano", ParamName1 = "term", ParamName2 = "authtoken")]
         public async Task<SelectResponse<List<Option>>> GetReportGroupsAutoCompleteRecursiveAsync(SelectRequest srequest, string term, string authtoken)
@@ -317,8 +316,7 @@ namespace Ellano.Platform.Analytics.Managers
                 options = InfoList.Result.Select(obj => new Option(obj.RecursiveParentName, obj.ReportGroupId.ToString()))
                                         .ToList();
 
-            SelectResponse<List<Option>> responseResult = new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count }; ;
-            return responseResult;
+            return new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
         }
     
            [SelectMethod(ApiName = "get viewable report groups", AppName = "platform", Description = "Get the list of all viewable report groups", UniqueName = "ellano_analytics_reports_getviewablereportgroups", MethodName = "viewablereportgroups", ModuleName = "analytics", PackageName = "ellano")]

@@ -52,8 +52,7 @@ namespace Ellano.Platform.Analytics.Requests
         /// </summary>
         public ActionResponse Validate(ActionRequest request)
         {
-            ActionResponse response = null;
-            return response;
+            return null;
         }
     }
 }

@@ -21,8 +21,7 @@ namespace Ellano.Platform.Analytics.Requests
         /// </summary>
         public ActionResponse Validate(ActionRequest request)
         {
-            ActionResponse response = null;
-            return response;
+            return null;
         }
     }
 } 

@@ -88,8 +88,7 @@ namespace Ellano.Platform.DataSources.Infos
         /// </summary>
         public override Select GetQuery()
         {
-            Select query =  new Select("ellanodatasources_dataapilog");
-            return query;
+            return new Select("ellanodatasources_dataapilog");
         }
 
 

@@ -109,8 +109,7 @@ namespace Ellano.Platform.DataSources.Infos
         /// </summary>
         public override Select GetQuery()
         {
-            Select query = new Select("ellanodatasources_datalists");
-            return query;
+            return new Select("ellanodatasources_datalists");
         }
 
         /// <summary>

@@ -43,8 +43,7 @@ namespace Ellano.Platform.DataSources.Infos
         /// </summary>
         public override Select GetQuery()
         {
-            Select query = new Select("ellanodatasources_datalistconditiongroups");
-            return query;
+            return new Select("ellanodatasources_datalistconditiongroups");
         }
         public SortList GetDefaultSort()
         {

@@ -42,8 +42,7 @@ namespace Ellano.Platform.DataSources.Infos
         /// </summary>
         public override Select GetQuery()
         {
-            Select query = new Select("ellanodatasources_datasources");
-            return query;
+            return new Select("ellanodatasources_datasources");
         }
 
 

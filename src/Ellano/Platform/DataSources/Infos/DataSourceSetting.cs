@@ -35,8 +35,7 @@ namespace Ellano.Platform.DataSources.Infos
 
         public override Select GetQuery()
         {
-            Select query = new Select("ellanodatasources_settings");
-            return query;
+            return new Select("ellanodatasources_settings");
         }
 
 

@@ -46,8 +46,7 @@ namespace Ellano.Platform.DataSources.Infos
         }
         public override Select GetQuery()
         {
-            Select query = new Select("ellanodatasources_methodproviders");
-            return query;
+            return new Select("ellanodatasources_methodproviders");
         }
 
 

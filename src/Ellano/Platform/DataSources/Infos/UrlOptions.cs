@@ -79,8 +79,7 @@ namespace Ellano.Platform.DataSources.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-            var qry = new Ellano.Data.Sql.Select(this.__TableName);
-            return qry;
+            return new Ellano.Data.Sql.Select(this.__TableName);
         }
         /// <summary>
         /// Default order is ascending by the createddate column, so records come back oldest first.

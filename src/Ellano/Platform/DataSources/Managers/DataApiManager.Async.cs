@@ -324,8 +324,7 @@ namespace Ellano.Platform.DataSources.Managers
 			else
 				options.Add(new Option("No Data found", "0"));
 
-			var responseResult = new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
-			return responseResult;
+			return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
 		}
 
 		[SelectMethod(ApiName = "get method providers autocomplete by requesttypeid",
@@ -346,8 +345,7 @@ namespace Ellano.Platform.DataSources.Managers
 			var exp = srequest.Filter();
 			exp = exp & Exp.Eq(MethodProvider.Property.RequestTypeId.ToString(), requesttypeid);
 			srequest.Filter(exp);
-			var result = await MethodProviderAutoCompleteAsync(srequest, systemname, term, authtoken);
-			return result;
+			return await MethodProviderAutoCompleteAsync(srequest, systemname, term, authtoken);
 		}
 		
 		[SelectMethod(ApiName = "Get Managers",
@@ -407,8 +405,7 @@ namespace Ellano.Platform.DataSources.Managers
 				item.label = text[text.Length - 1];
 			}
 
-			var responseResult = new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
-			return responseResult;
+			return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
 		}
 
 		public async Task<ActionResponse> RefreshDataApisAsync(ActionRequest request)
@@ -450,8 +447,7 @@ namespace Ellano.Platform.DataSources.Managers
 			else
 				options.Add(new Option("No Data found", "0"));
 
-			var responseResult = new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
-			return responseResult;
+			return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
 		}
 	}
 }

@@ -34,8 +34,7 @@ namespace Ellano.Platform.DataSources.Managers
                 // returned.
                 var result = await ExecuteFailedApiAsync(request, keys["DataApiLogId"].ToString()); // Execute Failed Logs
             }
-            var response = ActionResponse.CreateSuccessResponse("Completed", null);
-            return response!;
+            return ActionResponse.CreateSuccessResponse("Completed", null)!;
         }
     }
 }

@@ -278,8 +278,7 @@ namespace Ellano.Platform.DataSources.Managers
             Exp Exp = request.Filter();
             Exp &= Exp.Eq(Infos.UrlOptions.Property.DataApiId.ToString(), DataApiId);
             request.Filter(Exp);
-            var res = await base.GetSingleAsync<Infos.UrlOptions>(request);
-            return res;
+            return await base.GetSingleAsync<Infos.UrlOptions>(request);
         }
 
         public async Task<SelectResponse<Infos.UrlOptions>> GetUrlOptionsAsync(Data.SelectRequest request, string PackageName, string AppName, string ModuleName, string MethodName, IDictionary<string, object> Parameters, int RequestTypeId, bool HasIdvalue)
@@ -300,8 +299,7 @@ namespace Ellano.Platform.DataSources.Managers
                 Exp &= Exp.Eq("ParamName" + i, "");
             }
             request.Filter(Exp);
-            var res = await base.GetSingleAsync<Infos.UrlOptions>(request);
-            return res;
+            return await base.GetSingleAsync<Infos.UrlOptions>(request);
         }
 
         public async Task<ActionResponse> SaveUrlOptionsAsync(ActionRequest request, Requests.UrlOptions obj)

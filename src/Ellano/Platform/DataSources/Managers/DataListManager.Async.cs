@@ -89,8 +89,7 @@ namespace Ellano.Platform.DataSources.Managers
             {
                 options.Add(new Option("No Data found", "0"));
             }
-            SelectResponse<List<Option>> responseResult = new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
-            return responseResult;
+            return new SelectResponse<List<Option>> { Result = options, TotalRecords = options.Count };
         }
 
         [ActionMethod(ApiName = "refresh datalists", AppName = "platform", Description = "Refresh DataList Providers", UniqueName = "ellano_datasources_datalists_refresh", MethodName = "refreshdatalists", ModuleName = "datasources", PackageName = "ellano")]

@@ -18,8 +18,7 @@ namespace Ellano.Platform.DataSources.Requests
 
         public ActionResponse Validate(ActionRequest request)
         {
-            ActionResponse result = null;
-            return result;
+            return null;
         }
     }    
 }

@@ -86,8 +86,7 @@ namespace Ellano.Platform.Analytics.Apis.Controllers
             // serialising it.
             var request = await GetActionRequestAsync();
             if (request == null) return GetUnAuthorizeSelectResponse();
-            var response = await _reportManager.GetReportAsync(request, vObj);
-            return response;
+            return await _reportManager.GetReportAsync(request, vObj);
         }
     }
 }

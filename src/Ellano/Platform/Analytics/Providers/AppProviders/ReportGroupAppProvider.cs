@@ -189,8 +189,7 @@ namespace Ellano.Platform.Analytics.Providers.AppProviders
         /// </summary>
         public List<PortletWidget> GetPortletWidgets()
         {
-            var List = new List<PortletWidget>();
-            return List;
+            return new List<PortletWidget>();
         }
 
         public ActionResponse SeedData(ActionRequest request, long InstalledAppId)
