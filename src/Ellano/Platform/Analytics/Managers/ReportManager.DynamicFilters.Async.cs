@@ -289,7 +289,7 @@ namespace Ellano.Platform.Analytics.Managers
                 for (int i = 0; i < obj.Count; i++)
                 {
                     Entity = null;
-                    Requests.DynamicFilter Dfill = (Requests.DynamicFilter)obj[i];
+                    Requests.DynamicFilter Dfill = obj[i];
                     var dcolinfo = await GetDynamicFilterAsync(srequest, ReportId, Dfill.IsFilterableColumn);
                     if (dcolinfo.Result != null)
                     {

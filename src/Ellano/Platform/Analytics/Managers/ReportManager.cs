@@ -114,7 +114,7 @@ namespace Ellano.Platform.Analytics.Managers
                 }
                 // SortColumns must be a JSON array of objects with "Name" and "Order" keys; a
                 // missing key throws. Any order other than "Descending" sorts ascending.
-                List<Dictionary<string, string>> _obj = (List<Dictionary<string, string>>)JsonHelper.DeserializeJson<List<Dictionary<string, string>>>(info.SortColumns);
+                List<Dictionary<string, string>> _obj = JsonHelper.DeserializeJson<List<Dictionary<string, string>>>(info.SortColumns);
                 SortList _sortlist = new();
                 foreach (Dictionary<string, string> item in _obj)
                 {

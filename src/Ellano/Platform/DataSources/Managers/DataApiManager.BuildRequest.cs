@@ -24,7 +24,7 @@ namespace Ellano.Platform.DataSources.Managers
             var dataApiOption = new Infos.DataApiOptions()
             {
                 ParamTypes = obj.ParamTypes,
-                RequestParameters =  (List<object>)obj.RequestParameters,
+                RequestParameters =  obj.RequestParameters,
                 Set_Options = obj.Set_Options,
                 Get_Options = obj.Get_Options,
             };
