@@ -144,7 +144,7 @@ namespace Ellano.Platform.Analytics.Managers
                             chartcolId = ccolinfo.Result.ChartColumnId;
                             cmodel.ChartColumnId = chartcolId;
                         }
-                        else if (ccolinfo.Status != 0)
+                        else if (ccolinfo.Status != ResponseStatus.Success)
                         {
                             // Roll back only when this call opened the transaction. Otherwise the
                             // enclosing caller owns it and decides the outcome.
@@ -184,7 +184,7 @@ namespace Ellano.Platform.Analytics.Managers
 
                     ActionResponse<ChartEntity> _Chartresult = null;
                     _Chartresult = await _repository.SaveAsync<ChartEntity>(request, chartEntity);
-                    if (_Chartresult.Status == 0)
+                    if (_Chartresult.Status == ResponseStatus.Success)
                     {
                         // Only the saved id is returned, one entry per input item in input order.
                         // For example, three columns sent give three ids back.

@@ -47,7 +47,7 @@ namespace Ellano.Platform.Analytics.Managers
 			}
 			cardResponse = await _viewerManager.GetCardViewAsync(card_request, viewerId);
 
-			if (cardResponse.Status == 0 && cardResponse.Result != null)
+			if (cardResponse.Status == ResponseStatus.Success && cardResponse.Result != null)
 			{
 				string applied_column = cardResponse.Result.AppliedColumn.Trim();
 				Exp f = srequest.Filter();
@@ -99,7 +99,7 @@ namespace Ellano.Platform.Analytics.Managers
 					Message = "Card query sucessfully updated",
 				};
 			}
-			else if (cardResponse.Status == 0 && cardResponse.Result == null)
+			else if (cardResponse.Status == ResponseStatus.Success && cardResponse.Result == null)
 			{
 				return SelectResponse.CreateErrorResponse("404", "Card view details are not found");
 			}

@@ -277,7 +277,7 @@ namespace Ellano.Platform.DataSources.Managers
                 {
                     _isAlreadyExecuting = true;
                     var srequest = SelectRequest.FromRequest(request);
-                    srequest.Filter(Exp.Eq(ApiQueue.Property.ApiStatusId.ToString(), 1));
+                    srequest.Filter(Exp.Eq(ApiQueue.Property.ApiStatusId.ToString(), (int)ApiStatus.Draft));
                     var apiQueueInfo = await GetApiQueueItemsAsync(srequest);
 
                     if (apiQueueInfo.Result.Count > 0)

@@ -81,9 +81,8 @@ namespace Ellano.Platform.DataSources.Managers
         {
             SelectRequest req = SelectRequest.FromRequest(request);
 
-            // Only items with status id 2 are reset. The description and the reset target suggest
-            // 2 is the in-progress status, but the code does not tie it to an ApiStatus member.
-            req.Filter(Exp.Eq(ApiQueue.Property.ApiStatusId.ToString(), 2));
+            // Only in-progress items are reset.
+            req.Filter(Exp.Eq(ApiQueue.Property.ApiStatusId.ToString(), (int)ApiStatus.Inprogress));
 
             SelectResponse<List<ApiQueue>> apiQueueInfo = await GetApiQueueItemsAsync(req);
 
