@@ -147,7 +147,7 @@ namespace Ellano.Platform.Analytics.Managers
                         TextColumnName = await GetDataListColumnNameAsync(dataultsRequest, obj.DataListId, RuleField);
                     }
 
-                    expfill = GetExpressionFilterAsync(TextColumnName, Value, ValueColName, null,
+                    expfill = GetExpressionFilter(TextColumnName, Value, ValueColName, null,
                           ExpOp, DataTypeId, DataProvider.Druid);
                 }
             }

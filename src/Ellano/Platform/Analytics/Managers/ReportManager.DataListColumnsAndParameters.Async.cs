@@ -250,7 +250,7 @@ namespace Ellano.Platform.Analytics.Managers
 						}
 						break;
 				}
-				exp = GetExpressionFilterAsync(dynamicFilter.ParameterName,Value,dynamicFilter.ValueColName,null,dynamicFilter.ExpOp,dataTypeId, dbtype);
+				exp = GetExpressionFilter(dynamicFilter.ParameterName,Value,dynamicFilter.ValueColName,null,dynamicFilter.ExpOp,dataTypeId, dbtype);
 			}
 				
 
@@ -283,7 +283,7 @@ namespace Ellano.Platform.Analytics.Managers
 					}
 					Values.Add(Val);
 				}
-				exp = GetExpressionFilterAsync(dynamicFilter.ParameterName,null,dynamicFilter.ValueColName,Values,dynamicFilter.ExpOp,dataTypeId, dbtype);
+				exp = GetExpressionFilter(dynamicFilter.ParameterName,null,dynamicFilter.ValueColName,Values,dynamicFilter.ExpOp,dataTypeId, dbtype);
 			}
 			
 			// The parameter is added under "@" plus the parameter name with the single value,
@@ -303,7 +303,7 @@ namespace Ellano.Platform.Analytics.Managers
 						};
 			return add;
 		}
-		private Exp GetExpressionFilterAsync(string ParameterName,object Value,string ValueColName,List<Object> values,int ExpTypeId, int datatype, DataProvider dbtype)
+		private Exp GetExpressionFilter(string ParameterName,object Value,string ValueColName,List<Object> values,int ExpTypeId, int datatype, DataProvider dbtype)
 		{
 			Exp exp = null;
 			Random random = new Random();

@@ -510,12 +510,12 @@ namespace Ellano.Platform.Analytics.Managers
         }
 
         /// <summary>
-        /// Gets report group async
+        /// Gets the report group as a request
         /// </summary>
         /// <param name="selectRequest">The request.</param>
         /// <param name="reportGroup">The report group.</param>
         /// <returns></returns>
-        private Requests.ReportGroup GetReportGroupAsync(SelectRequest selectRequest, ReportGroup reportGroup)
+        private Requests.ReportGroup GetReportGroupRequest(SelectRequest selectRequest, ReportGroup reportGroup)
         { 
             return new Requests.ReportGroup
             {

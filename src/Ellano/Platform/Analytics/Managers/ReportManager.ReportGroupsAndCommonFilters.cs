@@ -39,7 +39,7 @@ namespace Ellano.Platform.Analytics.Managers
             {
                 // This overload takes the already fetched info and builds the export shape; its
                 // result may be null, which sends control to the else branch.
-                var response = GetReportGroupAsync(selectRequest, reportGroupRes.Result);
+                var response = GetReportGroupRequest(selectRequest, reportGroupRes.Result);
                 if (response != null && response.ParentGroupId != 0)
                 {
                     // Recursion walks the parent chain one level per call, so the export grows
