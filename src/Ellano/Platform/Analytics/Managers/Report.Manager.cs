@@ -306,10 +306,10 @@ namespace Ellano.Platform.Analytics.Managers
                     // templates earlier in the list stay saved.
                     if (tempobjRes.Result == null && tempobjRes.Status == ResponseStatus.NotFound)
                     {
-                        var ors = new ActionResponse();
-                        ors.Message = "Template Not Found";
-                        ors.Status = ResponseStatus.Failure;
-                        return ors;
+                        var response = new ActionResponse();
+                        response.Message = "Template Not Found";
+                        response.Status = ResponseStatus.Failure;
+                        return response;
                     }
                         // An existing viewer's id is reused so the save updates it; otherwise 0 is
                         // passed.

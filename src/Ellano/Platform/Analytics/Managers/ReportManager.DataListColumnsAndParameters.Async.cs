@@ -296,12 +296,12 @@ namespace Ellano.Platform.Analytics.Managers
 			FilExp.Parameters = Parameters;
 			FilExp.Expression = exp;
 
-			var add = new SelectResponse<FilterExpression>
+			var response = new SelectResponse<FilterExpression>
 						{
 							Result = FilExp,
 							Status = ResponseStatus.Success
 						};
-			return add;
+			return response;
 		}
 		private Exp GetExpressionFilter(string ParameterName,object Value,string ValueColName,List<Object> values,int ExpTypeId, int datatype, DataProvider dbtype)
 		{

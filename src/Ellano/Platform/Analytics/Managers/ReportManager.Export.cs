@@ -102,11 +102,11 @@ namespace Ellano.Platform.Analytics.Managers
                 await _fileHelper.SaveFileAsync(fileObj, srequest.Identity.TenantId);
 
 
-                SelectResponse u = new SelectResponse();
-                u.Result = res.Result;
-                u.Message = res.Message;
-                u.Status = res.Status;
-                return u;
+                SelectResponse response = new SelectResponse();
+                response.Result = res.Result;
+                response.Message = res.Message;
+                response.Status = res.Status;
+                return response;
             }
             return SelectResponse.CreateErrorResponse("404", "Reports are not available");
 

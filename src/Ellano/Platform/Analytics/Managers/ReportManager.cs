@@ -183,11 +183,11 @@ namespace Ellano.Platform.Analytics.Managers
                     // failure is returned.
                     if (Pos2 > -1)
                     {
-                        var acode = QueryString.Substring(Pos2 + fromstr.Length); //getting the part of the query after from
+                        var queryAfterFrom = QueryString.Substring(Pos2 + fromstr.Length); //getting the part of the query after from
                         // Example: "select id, name from users" gives Pos1 = 6 and Pos2 = 16, so
-                        // the columns are " id, name " and acode is "users".
+                        // the columns are " id, name " and queryAfterFrom is "users".
                         datalistcolumns = QueryString.Substring(Pos1, Pos2 - Pos1); //getting columns from query of datalist
-                        replacedatalistquery = selectstr + " {{columns}} " + fromstr + acode;
+                        replacedatalistquery = selectstr + " {{columns}} " + fromstr + queryAfterFrom;
                         // The result of Replace is discarded, so the stored query keeps the
                         // literal "{{columns}}" placeholder while the column list is saved
                         // separately.

@@ -125,8 +125,8 @@ namespace Ellano.Platform.DataSources.Managers
                                     {
                                         types.Add(p.Name, p.ParameterType.FullName + "," + p.ParameterType.Assembly);
                                         var objRef = Activator.CreateInstance(p.ParameterType);
-                                        var ttt = objRef.GetType().GetProperties();
-                                        foreach (var t in ttt)
+                                        var properties = objRef.GetType().GetProperties();
+                                        foreach (var t in properties)
                                         {
                                             // Properties of all request-type parameters share one
                                             // dictionary. Two such parameters with a property of

@@ -310,10 +310,10 @@ namespace Ellano.Platform.DataSources.Managers
                             int Pos2 = IndexOfTopLevel(queryString, fromstr);
                             if (Pos2 > -1)
                             {
-                                string acode = queryString.Substring(Pos2 + fromstr.Length);
+                                string queryAfterFrom = queryString.Substring(Pos2 + fromstr.Length);
 
                                 columnstring = queryString.Substring(Pos1, Pos2 - Pos1);
-                                replacedatalistquery = selectstr + " {{columns}} " + fromstr + acode;
+                                replacedatalistquery = selectstr + " {{columns}} " + fromstr + queryAfterFrom;
                                 string query = replacedatalistquery.Replace("{{columns}}", columnstring);
                             }
                             else
