@@ -508,10 +508,10 @@ namespace Ellano.Platform.Apps.Managers
                         // The default sort is by name, ascending, and is stored as JSON, for
                         // example [{"Name":"name","Order":"ASC"}].
                         var sortParams = new List<Dictionary<string, string>>();
-                        var dict0 = new Dictionary<string, string>();
-                        dict0["Name"] = "name";
-                        dict0["Order"] = SortOrder.ASC.ToString();
-                        sortParams.Add(dict0);
+                        var sortByName = new Dictionary<string, string>();
+                        sortByName["Name"] = "name";
+                        sortByName["Order"] = SortOrder.ASC.ToString();
+                        sortParams.Add(sortByName);
 
                         report.ReportName = obj.AppTitle;
                         report.ReportTypeId = (int)ReportType.Listing;

@@ -26,12 +26,12 @@ namespace Ellano.Platform.Apps.Managers
                 var requestObj = SelectRequest.FromRequest(request);
                 string notification_title = string.Empty;
                 string notification_message = string.Empty;
-                var subcomm = string.Empty;
+                var currentStep = string.Empty;
                 try
                 {
-                // subcomm names the current stage so the catch block can say where an exception
+                // currentStep names the current stage so the catch block can say where an exception
                 // came from.
-                subcomm = "App Export";
+                currentStep = "App Export";
                 // exportResult is dynamic, so Status, Result and the item members below are
                 // resolved at run time.
                 dynamic exportResult = await this.ExportAppAsync(requestObj, obj.InstalledAppId, true);
@@ -73,7 +73,7 @@ namespace Ellano.Platform.Apps.Managers
                         
                         }
 
-                    subcomm = "App Import";
+                    currentStep = "App Import";
 
                     // Import gets the original request, not the SelectRequest built from it.
                     var importResult = await ImportAppAsync(request, true, exportResult.Result);
@@ -110,7 +110,7 @@ namespace Ellano.Platform.Apps.Managers
                
                     notification_title = obj.AppTitle + " app duplication failed !";
                     // The stack trace is included in the message shown to the user.
-                    notification_message = "Exception at " + subcomm + " ! : - " + ex.Message + "\n" + ex.StackTrace;
+                    notification_message = "Exception at " + currentStep + " ! : - " + ex.Message + "\n" + ex.StackTrace;
                 }
 
                 // This runs on every path, including after an exception.

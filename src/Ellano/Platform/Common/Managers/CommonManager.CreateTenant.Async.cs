@@ -72,8 +72,8 @@ namespace Ellano.Platform.Common.Managers
                     // The first save starts with an empty LogId. The id it returns is stored so
                     // that the closing save below carries the same LogId.
                     logobject.LogId = string.Empty;
-                    var trnlog = await this.SaveTenantCreationLogAsync(aRequest, logobject);
-                    logobject.LogId = trnlog.Result;
+                    var creationLog = await this.SaveTenantCreationLogAsync(aRequest, logobject);
+                    logobject.LogId = creationLog.Result;
 
                     // The procedure does the actual creation. Its outcome is judged by the error
                     // table read below, not by this response.

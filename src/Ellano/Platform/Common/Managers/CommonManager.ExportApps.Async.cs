@@ -31,7 +31,7 @@ namespace Ellano.Platform.Common.Managers
             // The log path is the working directory joined to a configured fragment with plain
             // concatenation, so the fragment must begin with its own separator.
             string logFileName = Directory.GetCurrentDirectory() + ConfigurationRegistry.Configuration["ExportFilePath:ImportLogFilePath"];
-            var appentext = string.Empty;
+            var logText = string.Empty;
             try
             {
                 var appManager = DependencyConfig.Resolve<IAppManager>();
@@ -67,9 +67,9 @@ namespace Ellano.Platform.Common.Managers
                     // happens only after the order file opens, so a missing order file leaves the
                     // previous log in place.
                     File.WriteAllText(logFileName, string.Empty);
-                    appentext = "Apps import started at - " + DateTime.Now.ToLongDateString() + " (" + DateTime.Now.ToShortTimeString() + ")\n";
-                    appentext += "======================================================= \n";
-                    File.AppendAllText(logFileName, appentext);
+                    logText = "Apps import started at - " + DateTime.Now.ToLongDateString() + " (" + DateTime.Now.ToShortTimeString() + ")\n";
+                    logText += "======================================================= \n";
+                    File.AppendAllText(logFileName, logText);
                 }
 
                 for (int i = 0; i < objList.Count; i++)
@@ -92,8 +92,8 @@ namespace Ellano.Platform.Common.Managers
                     {
                         // This message has no trailing newline, so the next log entry continues on
                         // the same line.
-                        appentext = "Error :- " + appObj.AppName + " - App xml file doesn't exists in specified path";
-                        File.AppendAllText(logFileName, appentext);
+                        logText = "Error :- " + appObj.AppName + " - App xml file doesn't exists in specified path";
+                        File.AppendAllText(logFileName, logText);
                         return ActionResponse.CreateErrorResponse("Error in App" + appObj.AppName, "App xml file doesn't exists in specified path");
                     }
                     // DateTime.Now ticks measure wall-clock time, which a clock adjustment during
@@ -106,57 +106,57 @@ namespace Ellano.Platform.Common.Managers
                     TimeSpan span = TimeSpan.FromTicks(diffticks);
                     // The success text is built before the status check and is only written to the
                     // log if the import did not fail.
-                    appentext = appObj.AppName + " - imported successfully in : - " + span.ToString() + "\n";
+                    logText = appObj.AppName + " - imported successfully in : - " + span.ToString() + "\n";
                     if (importresult.Status.Equals(ResponseStatus.Error))
                     {
-                        appentext = "Error while importing \"" + appObj.AppName + "\"  - app :- " + importresult.Message;
-                        File.AppendAllText(logFileName, appentext);
+                        logText = "Error while importing \"" + appObj.AppName + "\"  - app :- " + importresult.Message;
+                        File.AppendAllText(logFileName, logText);
                         return ActionResponse.CreateErrorResponse("Error in App" + appObj.AppName, "Error while importing App \"" + appObj.AppName + "\" - " + importresult.Message);
                     }
-                    File.AppendAllText(logFileName, appentext);
+                    File.AppendAllText(logFileName, logText);
                     
                 }
                 // Apps completing does not mean the run succeeded, because the form role
                 // procedure, provider refresh and dashboard import follow.
-                appentext = "Apps import completed at - " + DateTime.Now.ToLongDateString() + " (" + DateTime.Now.ToShortTimeString() + ")\n";
-                appentext += "======================================================= \n";
-                File.AppendAllText(logFileName, appentext);
+                logText = "Apps import completed at - " + DateTime.Now.ToLongDateString() + " (" + DateTime.Now.ToShortTimeString() + ")\n";
+                logText += "======================================================= \n";
+                File.AppendAllText(logFileName, logText);
                
                 // This runs once after all apps are imported, not once per app.
                 var updateFormRoleProc = await appManager.FormRoleUpdateProcedureAsync(request);
                 if (updateFormRoleProc.Status.Equals(ResponseStatus.Error))
                 {
-                    appentext = "Error while executing the FormRoleUpdateProcedure :- " + updateFormRoleProc.Message + "\n";
-                    File.AppendAllText(logFileName, appentext);
+                    logText = "Error while executing the FormRoleUpdateProcedure :- " + updateFormRoleProc.Message + "\n";
+                    File.AppendAllText(logFileName, logText);
                     return ActionResponse.CreateErrorResponse("417", "Error while executing the FormRoleUpdateProcedure - " + updateFormRoleProc.Message);
                 }
-                appentext = "Form role procedure executed successfully \n";
-                File.AppendAllText(logFileName, appentext);
+                logText = "Form role procedure executed successfully \n";
+                File.AppendAllText(logFileName, logText);
                 var _templateManager = DependencyConfig.Resolve<ITemplateManager>();
                 ActionResponse response = await _templateManager.RefreshProvidersAsync(request);
                 if (response.Status.Equals(ResponseStatus.Error))
                 {
-                    appentext = "Error while refreshing template providers :- " + response.Message + "\n";
-                    File.AppendAllText(logFileName, appentext);
+                    logText = "Error while refreshing template providers :- " + response.Message + "\n";
+                    File.AppendAllText(logFileName, logText);
                     return ActionResponse.CreateErrorResponse("417", "Error while refreshing template providers - " + response.Message);
                 }
-                appentext = "Template providers refreshed successfully \n";
-                File.AppendAllText(logFileName, appentext);
+                logText = "Template providers refreshed successfully \n";
+                File.AppendAllText(logFileName, logText);
 
-                appentext = "Dashboard import started at - " + DateTime.Now.ToLongDateString() + " (" + DateTime.Now.ToShortTimeString() + ")\n";
-                appentext += "======================================================= \n";
-                File.AppendAllText(logFileName, appentext);
+                logText = "Dashboard import started at - " + DateTime.Now.ToLongDateString() + " (" + DateTime.Now.ToShortTimeString() + ")\n";
+                logText += "======================================================= \n";
+                File.AppendAllText(logFileName, logText);
                 // Dashboards are read from the working directory's DashBoardFilePath and ignore
                 // the XmlFilePath passed to this method.
                 response = await ExecuteImportDashBoardAsync(request);
                 if (response.Status.Equals(ResponseStatus.Error))
                 {
-                    appentext = "Error while importing dashboards : - " + response.Message +"\n";
-                    File.AppendAllText(logFileName, appentext);
+                    logText = "Error while importing dashboards : - " + response.Message +"\n";
+                    File.AppendAllText(logFileName, logText);
                     return ActionResponse.CreateErrorResponse("417", "Error while importing dashboards : - " + response.Message);
                 }
-                appentext = "Dashboards imported successfully at - " + DateTime.Now.ToLongDateString() + " (" + DateTime.Now.ToShortTimeString() + ")\n";
-                File.AppendAllText(logFileName, appentext);
+                logText = "Dashboards imported successfully at - " + DateTime.Now.ToLongDateString() + " (" + DateTime.Now.ToShortTimeString() + ")\n";
+                File.AppendAllText(logFileName, logText);
 
                 return ActionResponse.CreateSuccessResponse("Imports completed successfully");
             }
@@ -164,8 +164,8 @@ namespace Ellano.Platform.Common.Managers
             {
                 // If the exception happens before the first app is read, appName is still empty
                 // and the message names no app.
-                appentext = "Error in  " + appName + " :- " + ex.Message.ToString();
-                File.AppendAllText(logFileName, appentext);
+                logText = "Error in  " + appName + " :- " + ex.Message.ToString();
+                File.AppendAllText(logFileName, logText);
                 return ActionResponse.CreateErrorResponse("Error in " + appName + " :", appName + " : - " + ex.Message.ToString());
             }
         }

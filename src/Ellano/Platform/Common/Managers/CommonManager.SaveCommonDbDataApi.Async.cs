@@ -52,10 +52,10 @@ namespace Ellano.Platform.Common.Managers
 
                     // The organisation gets its own random 32-character id, separate from the
                     // user's login name.
-                    string Guwid = Guid.NewGuid().ToString().Replace("-", "");
+                    string tenantEllanoId = Guid.NewGuid().ToString().Replace("-", "");
                     Requests.Tenant tenantreq = new Requests.Tenant
                     {
-                        EllanoId = Guwid,
+                        EllanoId = tenantEllanoId,
                         RDbVersion = 1,
                         NsDbVersion = 1,
                         ADbVersion = 1,

@@ -177,12 +177,12 @@ namespace Ellano.Platform.Themes.Managers
                 entity.CssProperty = "[{\"BorderWidth\":\"0px\",\"BorderColor\":\"\",\"BorderType\":\"none\",\"BorderRadius\":\"8px\",\"FontSize\":\"14\",\"FontFamily\":\"\",\"BackgroundColor\":\"\",\"FontColor\":\"\",\"ListStyleType\":\"None\",\"DetailsBorderType\":\"Border Type\",\"DetailsBorderWidth\":\"Border Width\",\"DetailsBorderColor\":\"\",\"DetailsBorderRadius\":\"Border radius\",\"ReportCollapase\":true}]";
 
                 var result =await _repository.SaveAsync(request, entity);
-                var entity1 = result.Result;
+                var savedWidget = result.Result;
                 if (result.Status == ResponseStatus.Success)
                 {
                     // App links need the saved widget id. With an id of 0 they are skipped, but
                     // configurations and settings still run.
-                    if (entity1.__Id != 0)
+                    if (savedWidget.__Id != 0)
                     {
                         var appList=widgetProvider.AppProviders;
                         if (appList != null && appList.Count > 0)
@@ -194,7 +194,7 @@ namespace Ellano.Platform.Themes.Managers
                                     // Each app link is looked up by app id and widget id, so
                                     // repeated runs update the same row instead of adding new
                                     // ones.
-                                    var AppName= await this.GetAppWidgetProviderAsync(sRequest, app.ToString(), entity1.__Id);
+                                    var AppName= await this.GetAppWidgetProviderAsync(sRequest, app.ToString(), savedWidget.__Id);
                                     AppWidgetProviderEntity AppEntity;
                                     if (AppName.Result == null)
                                         AppEntity = new AppWidgetProviderEntity
@@ -204,7 +204,7 @@ namespace Ellano.Platform.Themes.Managers
                                     else
                                         AppEntity  = await _repository.GetAsync<AppWidgetProviderEntity>(sRequest, AppName.Result.AppWidgetProviderId);
                                     AppEntity.AppUniqueId = app.ToString();
-                                    AppEntity.WidgetId = entity1.__Id;
+                                    AppEntity.WidgetId = savedWidget.__Id;
                                     var subResult = await _repository.SaveAsync(request, AppEntity);
 
 
@@ -214,7 +214,7 @@ namespace Ellano.Platform.Themes.Managers
                         }
 
                     }
-                    var Widgetinfo = await this.GetWidgetAsync(sRequest, entity1.__Id);
+                    var Widgetinfo = await this.GetWidgetAsync(sRequest, savedWidget.__Id);
                     if (appconfiguration != null)
                     {
                         var appManager = DependencyConfig.Resolve<IAppManager>();
@@ -375,7 +375,7 @@ namespace Ellano.Platform.Themes.Managers
                             foreach (var app in widgetsettinglist)
                             {
 
-                                var settingInfo = await this.GetWidgetSettingAsync(sRequest, app.SettingName, entity1.__Id);
+                                var settingInfo = await this.GetWidgetSettingAsync(sRequest, app.SettingName, savedWidget.__Id);
                                 if (settingInfo == null || settingInfo.Result == null)
                                 {
                                     widgetsettingentity = new WidgetSettingEntity
@@ -387,7 +387,7 @@ namespace Ellano.Platform.Themes.Managers
                                 {
                                     widgetsettingentity = await _repository.GetAsync<WidgetSettingEntity>(sRequest, settingInfo.Result.WidgetSettingId);
                                 }
-                                widgetsettingentity.WidgetId = entity1.__Id;
+                                widgetsettingentity.WidgetId = savedWidget.__Id;
                                 widgetsettingentity.SettingName = app.SettingName;
                                 widgetsettingentity.SettingValue = app.SettingValue;
                                 widgetsettingentity.DisplayText = app.DisplayText;

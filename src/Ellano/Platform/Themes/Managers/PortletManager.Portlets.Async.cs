@@ -997,14 +997,14 @@ namespace Ellano.Platform.Themes.Managers
                     foreach (Requests.WidgetStage wStage in portletWidget.WidgetStages ?? new List<Requests.WidgetStage>())
                     {
                         var existing = await _layoutManager.GetWidgetStageAsync(SelectRequest.FromRequest(aRequest), added.Result.PortletWidgetId, wStage.Widget_StageId);
-                        var wis = await _layoutManager.SaveWidgetStageAsync(aRequest, new Requests.WidgetStage
+                        var widgetStageResult = await _layoutManager.SaveWidgetStageAsync(aRequest, new Requests.WidgetStage
                         {
                             Widget_StageId = wStage.Widget_StageId,
                             PortletWidgetId = added.Result.PortletWidgetId,
                             WidgetStageId = existing.Result == null ? 0 : existing.Result.WidgetStageId
                         });
-                        if (wis.Status == ResponseStatus.Failure)
-                            return ActionResponse<List<string>>.CreateErrorResponse("1", wis.Message);
+                        if (widgetStageResult.Status == ResponseStatus.Failure)
+                            return ActionResponse<List<string>>.CreateErrorResponse("1", widgetStageResult.Message);
                     }
                 }
                 index++;
