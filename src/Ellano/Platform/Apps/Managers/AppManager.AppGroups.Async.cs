@@ -423,8 +423,7 @@ namespace Ellano.Platform.Apps.Managers
             {
                 options.Add(new Option("No Data found", "", "0"));
             }
-            SelectResponse<List<Option>> p = new SelectResponse<List<Option>> {Result= options, TotalRecords = options.Count };
-            return p;
+            return new SelectResponse<List<Option>> {Result= options, TotalRecords = options.Count };
         }
 
         #endregion

@@ -449,8 +449,7 @@ namespace Ellano.Platform.Apps.Managers
             {
                 case DependentType.App:
                     {
-                        var importInfo = await ImportAppAsync(request, fileInfo);
-                        return importInfo;
+                        return await ImportAppAsync(request, fileInfo);
                         
                     }
                 case DependentType.Report:

@@ -411,10 +411,7 @@ namespace Ellano.Platform.Apps.Managers
         [SelectMethod(ApiName = "Get PropertyNames", AppName = "platform", Description = "Get PropertyNames", UniqueName = "ellano_navigation_apps_getpropertynames", MethodName = "GetPropertyNames", ModuleName = "apps", PackageName = "ellano", ParamName1 = "TableName")]
         public async Task<DataTable> GetPropertyNamesAsync(SelectRequest request, string TableName)
         {
-            DataTable PropertyNames = await _filterManager.GetFilterColumnsAsync(request, TableName);
-
-
-            return PropertyNames;
+            return await _filterManager.GetFilterColumnsAsync(request, TableName);
 
         }
 
@@ -462,8 +459,7 @@ namespace Ellano.Platform.Apps.Managers
 
 
                 srequest.Filter(exp);
-                var SyncDocTypeData = await GetSingleAsync<AppSyncSettings>(srequest);
-                return SyncDocTypeData;
+                return await GetSingleAsync<AppSyncSettings>(srequest);
             }
         }
     }

@@ -288,9 +288,7 @@ namespace Ellano.Platform.Apps.Managers
             {
                 records.Add(new Option("No Data found", "0"));
             }
-            SelectResponse<List<Option>> selectResponse = new SelectResponse<List<Option>>() { Result = records, TotalRecords = records.Count };
-
-            return selectResponse;
+            return new SelectResponse<List<Option>>() { Result = records, TotalRecords = records.Count };
         }
 
         [SelectMethod(

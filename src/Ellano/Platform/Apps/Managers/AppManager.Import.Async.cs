@@ -97,8 +97,7 @@ namespace Ellano.Platform.Apps.Managers
             var exp = request.Filter();
             exp &= Exp.Eq(App.Property.InstalledAppId.ToString(), InstalledAppId);
             request.Filter(exp);
-            var info = await GetSingleAsync<App>(request);
-            return info;
+            return await GetSingleAsync<App>(request);
         }
 
         [SelectMethod(ApiName = "Get AllApps", AppName = "platform", Description = "Get AllApps", UniqueName = "ellano_navigation_apps_getallappsbyindex", MethodName = "getallapps", ModuleName = "apps", PackageName = "ellano", ParamName1 = "installedappid")]
@@ -120,8 +119,7 @@ namespace Ellano.Platform.Apps.Managers
             var exp = request.Filter();
             exp &= Exp.Eq(App.Property.ParentAppId.ToString(), parentappid);
             request.Filter(exp);
-            var info = await GetListAsync<App>(request);
-            return info;
+            return await GetListAsync<App>(request);
         }
 
         [SelectMethod(ApiName = "Get ChildApps", AppName = "platform", Description = "Get Childapps", UniqueName = "ellano_navigation_apps_getchildapps", MethodName = "getchildapps", ModuleName = "apps", PackageName = "ellano", ParamName1 = "parentid")]

@@ -48,8 +48,7 @@ namespace Ellano.Platform.Apps.Managers
                  .Value("appversion", versionno)
                  .Value("lastupdateddate", DateTime.UtcNow)
                  .Where(Exp.Eq("uniqueid", uniqueId));
-                var exec = await _repository.ExecuteAsync(request, updateApp);
-                return exec;
+                return await _repository.ExecuteAsync(request, updateApp);
             }
             else if(typeId == DependentType.Report)
             {
@@ -58,8 +57,7 @@ namespace Ellano.Platform.Apps.Managers
                 .Value("statusid", statusid)
                 .Value("versionno", versionno)
                 .Value("lastupdateddate", DateTime.UtcNow).Where(Exp.Eq("uniqueid", uniqueId));
-                var exec = await _repository.ExecuteAsync(request, updateReport);
-                return exec;
+                return await _repository.ExecuteAsync(request, updateReport);
             }
             else if(typeId == DependentType.Dashboard)
             {
@@ -68,8 +66,7 @@ namespace Ellano.Platform.Apps.Managers
                 .Value("statusid", statusid)
                 .Value("versionno", versionno)
                 .Value("lastupdateddate", DateTime.UtcNow).Where(Exp.Eq("remoteid", uniqueId));
-                var exec = await _repository.ExecuteAsync(request, updateDashboard);
-                return exec;
+                return await _repository.ExecuteAsync(request, updateDashboard);
             }
             // Any other type touches no table and returns a default ActionResponse.
             return new ActionResponse();

@@ -45,8 +45,7 @@ namespace Ellano.Platform.Apps.Managers
 			Exp exp = srequest.Filter();
 			exp &= Exp.Eq(AppConfiguration.Property.SettingUrlType.ToString(), 1);
 			srequest.Filter(exp);
-			SelectResponse<List<AppConfiguration>> formAppConfigs = await GetAppConfigurationsByAppIdAsync(srequest, InstalledAppId);
-			return formAppConfigs;
+			return await GetAppConfigurationsByAppIdAsync(srequest, InstalledAppId);
 		}
 
 		[SelectMethod(ApiName = "Get List AppConfigurations", AppName = "platform", Description = "Get List AppConfigurations", UniqueName = "ellano_navigation_apps_getlistappconfigurations", MethodName = "listappconfigurations", ModuleName = "apps", PackageName = "ellano", ParamName1 = "installedappid")]

@@ -317,9 +317,7 @@ EnableLog = true)]
                     return ActionResponse<List<string>>.CreateErrorResponse("1", "Please try again");
             }
 
-            ActionResponse<List<string>> response = await ImportAppAsync(request, false, objList);
-
-            return response;
+            return await ImportAppAsync(request, false, objList);
         }
 
 

@@ -43,8 +43,7 @@ namespace Ellano.Platform.Apps.Requests
 
         public ActionResponse Validate(ActionRequest request)
         {
-            ActionResponse result = ActionResponse.CreateSuccessResponse("Success", null);
-            return result;
+            return ActionResponse.CreateSuccessResponse("Success", null);
         }
 
         /// <summary>

@@ -29,8 +29,7 @@ namespace Ellano.Platform.Apps.Requests
         /// </summary>
         public ActionResponse Validate(ActionRequest request)
         {
-            var actionResponse = new ActionResponse();
-            return actionResponse;
+            return new ActionResponse();
         }
     }
 }

@@ -38,8 +38,7 @@ namespace Ellano.Platform.Common.Infos
 		/// </summary>
 		public override Select GetQuery()
 		{
-			var s = new Select("ellanocommon_allocatedtenants").AllColumns();
-			return s;
+			return new Select("ellanocommon_allocatedtenants").AllColumns();
 		}
 
 		/// <summary>

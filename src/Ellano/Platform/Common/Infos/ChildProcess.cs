@@ -39,8 +39,7 @@ namespace Ellano.Platform.Common.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-            var select = new Ellano.Data.Sql.Select(__TableName);
-            return select;
+            return new Ellano.Data.Sql.Select(__TableName);
         }
 
         /// <summary>

@@ -57,8 +57,7 @@ namespace Ellano.Platform.Common.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-           var query=new Ellano.Data.Sql.Select("ellanocommon_otps");
-           return query;
+           return new Ellano.Data.Sql.Select("ellanocommon_otps");
         }
         /// <summary>
         /// Sorts by OtpId in ascending order.

@@ -104,8 +104,7 @@ namespace Ellano.Platform.Common.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-            var query=new Ellano.Data.Sql.Select("info_ellanocommon_tenantusers");
-            return query;
+            return new Ellano.Data.Sql.Select("info_ellanocommon_tenantusers");
         }
 
         /// <summary>

@@ -74,8 +74,7 @@ namespace Ellano.Platform.Common.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-            var query=new Ellano.Data.Sql.Select("ellanocommon_signups");
-            return query;
+            return new Ellano.Data.Sql.Select("ellanocommon_signups");
         }
 
         /// <summary>

@@ -50,8 +50,7 @@ namespace Ellano.Platform.Common.Infos
         /// </summary>
         public override Ellano.Data.Sql.Select GetQuery()
         {
-            var query=new Ellano.Data.Sql.Select("ellanocommon_tenantsettings");
-            return query;
+            return new Ellano.Data.Sql.Select("ellanocommon_tenantsettings");
         }
         /// <summary>
         /// Sorts by setting id in ascending order.

@@ -148,9 +148,7 @@ internal partial class CommonManager
         var filter = Exp.Eq(UserTenant.Property.UserTenantId.ToString(), connectedtenantInfo.Result.ChildTenantId) & Exp.Eq(UserTenant.Property.EllanoId.ToString(), ellanoid);
         filter = (tenantsrequest.Filter() == null) ? (filter) : (tenantsrequest.Filter() & filter);
         tenantsrequest.Filter(filter);
-        SelectResponse<UserTenant> result = await this.GetSingleAsync<UserTenant>(tenantsrequest);
-        
-        return result;
+        return await this.GetSingleAsync<UserTenant>(tenantsrequest);
     }
 
     public async Task<SelectResponse<UserTenant>> GetUserTenantsNewAsync(SelectRequest srequest, long tenantid ,string ellanoid)

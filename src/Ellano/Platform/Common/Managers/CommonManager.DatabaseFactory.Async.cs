@@ -52,8 +52,7 @@ namespace Ellano.Platform.Common.Managers
                             var result = await _repository.SaveAsync(request, new EntityOptions { IsIdentity = true, IsNewEntity = true, TableName = "ellano_childtenantmapping", PkColumn = "childtenantmappingid" }, info);
                             if (result.Status == ResponseStatus.Error)
                             {
-                                var output = ActionResponse.CreateErrorResponse("", result.Message);
-                                return output;
+                                return ActionResponse.CreateErrorResponse("", result.Message);
                             }
                         }
                     }

@@ -183,8 +183,7 @@ namespace Ellano.Platform.Common.Managers
                 options = data.Result.Select(obj => new Option(obj.DomainUrl, obj.DomainId.ToString())).ToList();
             else
                 options.Add(new Option("No Data found", ""));
-            var responseResult = new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
-            return responseResult;
+            return new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
         }
 
         [SelectMethod(ApiName = "Get Active SettingType", AppName = "platform", Description = "To Get Active SettingType", UniqueName = "ellano_platform_common_setting_type_autocomplete", MethodName = "settingtypeautocomplete", ModuleName = "common", PackageName = "ellano", ParamName1 = "term", ParamName2 = "authtoken")]
@@ -212,8 +211,7 @@ namespace Ellano.Platform.Common.Managers
                 options = data.Result.Select(obj => new Option(obj.SettingTypeName, obj.SettingTypeId.ToString())).ToList();
             else
                 options.Add(new Option("No Data found", ""));
-            var responseResult = new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
-            return responseResult;
+            return new SelectResponse<List<Option>>() { Result = options, TotalRecords = options.Count };
         }
 
         #endregion

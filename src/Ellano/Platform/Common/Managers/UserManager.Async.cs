@@ -141,8 +141,7 @@ namespace Ellano.Platform.Common.Managers
                  & Exp.Eq(ConnectedTenant.Property.ChildTenantId.ToString(), ChildTenantId);
             exp = request.Filter() == null ? exp : request.Filter() & exp;
             request.Filter(exp);
-            var result = await GetSingleAsync<ConnectedTenant>(request);
-            return result;
+            return await GetSingleAsync<ConnectedTenant>(request);
         }
 
         public async Task<ActionResponse<Infos.User>> SaveUserAsync(ActionRequest request, Requests.User obj)
@@ -406,8 +405,7 @@ namespace Ellano.Platform.Common.Managers
             Exp exp = Exp.Eq(Infos.User.Property.StaticSession.ToString(), Token);
             exp = request.Filter() == null ? exp : request.Filter() & exp;
             request.Filter(exp);
-            var result = await GetSingleAsync<Infos.User>(request);
-            return result;
+            return await GetSingleAsync<Infos.User>(request);
         }
 
         public async Task<SelectResponse<Infos.User>> GetAnonymousUserAsync(SelectRequest request)
@@ -415,8 +413,7 @@ namespace Ellano.Platform.Common.Managers
             Exp exp = Exp.Eq(Infos.User.Property.IsAnonymousUser.ToString(), true);
             exp = request.Filter() == null ? exp : request.Filter() & exp;
             request.Filter(exp);
-            var result = await GetSingleAsync<Infos.User>(request);
-            return result;
+            return await GetSingleAsync<Infos.User>(request);
         }
 
         public async Task<SelectResponse<List<Infos.User>>> GetUsersAsync(SelectRequest srequest, string term)
@@ -467,8 +464,7 @@ namespace Ellano.Platform.Common.Managers
             Exp exp = Exp.And(Exp.Eq(Infos.User.Property.Email.ToString(), Email), Exp.Eq(Infos.User.Property.ContactNumber.ToString(), ContactNumber));
             exp = srequest.Filter() == null ? exp : srequest.Filter() & exp;
             srequest.Filter(exp);
-            var result = await GetSingleAsync<Infos.User>(srequest);
-            return result;
+            return await GetSingleAsync<Infos.User>(srequest);
         }
 
         public async Task<ActionResponse> UpdateEmailConfirmedAsync(ActionRequest request, long UserId)
@@ -527,8 +523,7 @@ namespace Ellano.Platform.Common.Managers
             exp &= Exp.Eq(Infos.User.Property.PrimaryTenantId.ToString(), Tenantid);
             exp = request.Filter() == null ? exp : request.Filter() & exp;
             request.Filter(exp);
-            var result = await GetSingleAsync<Infos.User>(request);
-            return result;
+            return await GetSingleAsync<Infos.User>(request);
         }
         public async Task<long> SendOtpAsync(ActionRequest request, Requests.Otp reqObj)
         {
@@ -1171,8 +1166,7 @@ namespace Ellano.Platform.Common.Managers
             if (secTenant == null)
                 return null;
             seTenantid = secTenant.TenantId;
-            AppIdentity _identity = await _generateSecondaryIdentityAsync(request, seTenantid);
-            return _identity;
+            return await _generateSecondaryIdentityAsync(request, seTenantid);
         }
         public async Task<AppIdentity> GenerateSecondaryIdentityAsync(Data.Request request, long tenantid)
         {
@@ -1185,8 +1179,7 @@ namespace Ellano.Platform.Common.Managers
             var secTenant = secTenantRes.Result;
             if (secTenant == null)
                 return null;
-            AppIdentity _identity = await GenerateSessionAsync(request.Identity.EllanoId, tenantid);
-            return _identity;
+            return await GenerateSessionAsync(request.Identity.EllanoId, tenantid);
         }
         public async Task<AppIdentity> GenerateStaticSessionAsync(string Token)
         {
@@ -1244,8 +1237,7 @@ namespace Ellano.Platform.Common.Managers
             exp &= Exp.Eq(Infos.User.Property.PrimaryTenantId.ToString(), Tenantid);
             exp = request.Filter() == null ? exp : request.Filter() & exp;
             request.Filter(exp);
-            var list = await GetSingleAsync<Infos.User>(request);
-            return list;
+            return await GetSingleAsync<Infos.User>(request);
         }
         public async Task<AppIdentity> GenerateAdminAuthenticationAsync(long TenantId)
         {
@@ -1368,8 +1360,7 @@ namespace Ellano.Platform.Common.Managers
             Select sql = new Select().From("EllanoCommon_Users").AllColumns().Where(filter);
             List<Parameter> parameters = new List<Parameter>();
             parameters.Add(new Parameter("ispasswordencrypt", false));
-            DataTable dt = await _dbContext.GetTableAsync(GetConnection(srequest), sql.ToString(), InstructionType.Sql, parameters);
-            return dt;
+            return await _dbContext.GetTableAsync(GetConnection(srequest), sql.ToString(), InstructionType.Sql, parameters);
         }
 
         [ActionMethod(ApiName = "Enctypt Passwords", AppName = "platform", Description = "Enctypt Users Password", UniqueName = "ellano_common_enctyptpasswords", MethodName = "enctyptuserspassword", ModuleName = "users", PackageName = "ellano")]

@@ -37,8 +37,7 @@ namespace Ellano.Platform.Common.Requests
         /// </summary>
         public ActionResponse Validate(ActionRequest request)
         {
-            ActionResponse response = new ActionResponse();
-            return response;
+            return new ActionResponse();
         }
 
         #endregion

@@ -92,14 +92,12 @@ namespace Ellano.Platform.Tenants.Managers
             }
 
             request.Filter(exp);
-            SelectResponse<Tenant> result = await base.GetSingleAsync<Tenant>(request);
-            return result;
+            return await base.GetSingleAsync<Tenant>(request);
         }
 
         public async Task<SelectResponse<Tenant>> GetCurrentTenantAsync(SelectRequest request)
         {
-            SelectResponse<Tenant> result = await base.GetSingleAsync<Tenant>(request);
-            return result;
+            return await base.GetSingleAsync<Tenant>(request);
         }
         #endregion
 
@@ -182,8 +180,7 @@ namespace Ellano.Platform.Tenants.Managers
             }
 
             request.Filter(exp);
-            SelectResponse<Setting> result = await base.GetSingleAsync<Setting>(request);
-            return result;
+            return await base.GetSingleAsync<Setting>(request);
         }
 
         [ActionMethod(UniqueName = "ellano_tenant_fileprovider_update",

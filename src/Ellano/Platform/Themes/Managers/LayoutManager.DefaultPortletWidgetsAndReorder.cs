@@ -169,8 +169,7 @@ namespace Ellano.Platform.Themes.Managers
             // expression.
             request.Filter(exp);
 
-            SelectResponse<List<PortletWidget>> widgets = await GetListAsync<PortletWidget>(request);
-            return widgets;
+            return await GetListAsync<PortletWidget>(request);
         }
 
         protected internal async Task<SelectResponse<PortletWidget>>

@@ -267,8 +267,7 @@ namespace Ellano.Platform.Themes.Managers
             dynamic dt = await reportmanager.GetTableDataAsync(request, obj);
             var p = new SelectResponse<LinkDetails>();
             p.Result = LinkDetaillist;
-            SelectResponse<LinkDetails> res = p;
-            return res;
+            return p;
         }
         #endregion
 

@@ -310,8 +310,7 @@ public partial class LayoutManager : BaseManager, ILayoutManager
         else
         {
             request.Filter(exp);
-            SelectResponse<List<PortletWidget>> info = await GetListAsync<PortletWidget>(request);
-            return info;
+            return await GetListAsync<PortletWidget>(request);
         }
     }
 

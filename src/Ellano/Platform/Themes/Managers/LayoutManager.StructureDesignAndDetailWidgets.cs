@@ -78,8 +78,7 @@ namespace Ellano.Platform.Themes.Managers
             else
             {
                 request.Filter(exp);
-                var info = await GetListAsync<PortletWidget>(request);
-                return info;
+                return await GetListAsync<PortletWidget>(request);
             }
 
         }
@@ -91,8 +90,7 @@ namespace Ellano.Platform.Themes.Managers
             exp = request.Filter() == null ? exp : request.Filter() & exp;
             request.Filter(exp);
 
-            var info = await GetListAsync<PortletWidget>(request);
-            return info;
+            return await GetListAsync<PortletWidget>(request);
         }
 
         [SelectMethod(ApiName = "Get Detail Widget",
@@ -128,9 +126,7 @@ namespace Ellano.Platform.Themes.Managers
         public async Task<SelectResponse<List<DetailsWidgetProperty>>> GetDetailWidgetPropertiesAsync(Ellano.Platform.Data.SelectRequest request, long DetailWidgetId)
         {
             request.Filter(Exp.Eq(DetailsWidgetProperty.Property.DetailWidgetId.ToString(), DetailWidgetId));
-            var detailwidgetinfo = await GetListAsync<DetailsWidgetProperty>(request);
-
-            return detailwidgetinfo;
+            return await GetListAsync<DetailsWidgetProperty>(request);
         }
 
         [SelectMethod(ApiName = "Detail Preview Widget",

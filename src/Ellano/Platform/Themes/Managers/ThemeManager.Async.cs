@@ -825,8 +825,7 @@ namespace Ellano.Platform.Themes.Managers
             var data = await base.GetDataTableAsync(srequest, mainQuery, mainQuery.GetParameters(SqlDialect.Default()));
             if (data != null && data.Rows.Count > 0)
             {
-                long navigationid = Convert.ToInt64(data.Rows[0]["navigationid"]);
-                return navigationid;
+                return Convert.ToInt64(data.Rows[0]["navigationid"]);
             }
             return navId;
         }

@@ -68,9 +68,7 @@ namespace Ellano.Platform.Apps.Providers.WidgetProvider
         public string TemplateText => "";
         public List<AppConfiguration> GetAppConfigurations()
         {
-            var appConfigurations = new List<AppConfiguration>();
-
-            return appConfigurations;
+            return new List<AppConfiguration>();
         }
     }
 }

@@ -93,9 +93,7 @@ namespace Ellano.Platform.Apps.Providers.WidgetProviders
         /// </summary>
         public List<AppConfiguration> GetAppConfigurations()
         {
-            var appConfigurations = new List<AppConfiguration>();
-
-            return appConfigurations;
+            return new List<AppConfiguration>();
         }
     }
 }

@@ -109,8 +109,7 @@ namespace Ellano.Platform.Common.Providers.WidgetProviders
         /// </summary>
         public List<AppConfiguration> GetAppConfigurations()
         {
-            List<AppConfiguration> parameters = new List<AppConfiguration>();
-            return parameters;
+            return new List<AppConfiguration>();
         }
     }
 }
