@@ -434,7 +434,7 @@ namespace Ellano.Platform.Themes.Managers
                     // Found by unique id only, so the numeric id comes from the lookup.
                     if (obj.WidgetId == 0)
                     {
-                        widgetid = (long)widgetinfo.WidgetId;
+                        widgetid = widgetinfo.WidgetId;
                     }
                     entity = await _repository.GetAsync<WidgetEntity>(sRequest, widgetid);
                     entity.__IsNewEntity = false;
