@@ -89,11 +89,11 @@ namespace Ellano.Platform.Apps.Managers
 
 
             var client = new RestClient(logDomain);
-            var request1 = new RestRequest(logUrl, Method.Get);
-            request1.AddHeader("Accept", "application/json");
+            var storeRequest = new RestRequest(logUrl, Method.Get);
+            storeRequest.AddHeader("Accept", "application/json");
             // A missing token is sent as an empty Authorization header.
-            request1.AddHeader("Authorization", sessionToken ?? "");
-            var response = await client.ExecuteAsync(request1);
+            storeRequest.AddHeader("Authorization", sessionToken ?? "");
+            var response = await client.ExecuteAsync(storeRequest);
             if (response.Content != null)
             {
                 ActionResponse jsonObject = null;

@@ -536,8 +536,8 @@ namespace Ellano.Platform.Common.Managers
                 emailOtp =  RandomNumberGenerator.GetInt32(0, 999999).ToString("D6");
             }
             ITokenHelper keyProvider = DependencyConfig.Resolve<ITokenHelper>();
-            var returnValue1 =  await keyProvider.EncryptAsync(mobileOtp);
-            var returnValue2 =  await keyProvider.EncryptAsync(emailOtp);
+            var encryptedMobileOtp =  await keyProvider.EncryptAsync(mobileOtp);
+            var encryptedEmailOtp =  await keyProvider.EncryptAsync(emailOtp);
             string Name = char.ToUpper(reqObj.FirstName[0]) + reqObj.FirstName.Substring(1) + " " + char.ToUpper(reqObj.LastName[0]) + reqObj.LastName.Substring(1);
             
             string MessageBody = ConfigurationRegistry.Configuration["DefaultTemplates:Email:RegistrationOTP"];
@@ -591,7 +591,7 @@ namespace Ellano.Platform.Common.Managers
                 await EmailHelper.SendAsync(smtp, reqObj.Email, "OTP for Registration-" + reqObj.TenantName, EmailMsg, null, Encryptedemail);
             }
             //EMAIL END
-            string Otp = returnValue1 + "," +returnValue2;
+            string Otp = encryptedMobileOtp + "," +encryptedEmailOtp;
             Requests.Otp OptRequest = new Requests.Otp { OtpId = reqObj.OtpId, EncrytedOtp = Otp };
             var OtpInfo = await SaveUserOtpAsync(request, OptRequest);
             if (OtpInfo.Status == ResponseStatus.Error) return 0;
@@ -742,11 +742,11 @@ namespace Ellano.Platform.Common.Managers
             ITokenHelper keyProvider = DependencyConfig.Resolve<ITokenHelper>();
             var returnValue = await keyProvider.EncryptAsync(Otp);
             var Name = user.FirstName;
-            string MessageBody1 = ConfigurationRegistry.Configuration["DefaultTemplates:Email:ResetOTP"];
-            MessageBody1 = MessageBody1.Replace("{{OTP}}", Otp);
-            MessageBody1 = MessageBody1.Replace("{{NewLine}}", Environment.NewLine);
-            string MobileMsg = MessageBody1;
-            string EmailMsg = MessageBody1;
+            string MessageBody = ConfigurationRegistry.Configuration["DefaultTemplates:Email:ResetOTP"];
+            MessageBody = MessageBody.Replace("{{OTP}}", Otp);
+            MessageBody = MessageBody.Replace("{{NewLine}}", Environment.NewLine);
+            string MobileMsg = MessageBody;
+            string EmailMsg = MessageBody;
             if (obj.ContactOrEmail.Contains('@'))
             {
                 //MAIL START
