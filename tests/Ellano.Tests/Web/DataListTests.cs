@@ -33,6 +33,17 @@ namespace Ellano.Tests.Web
             var refused = await client.GetAsync("apis/v4/" + GetData("delete from ellanodatasources_dataapis"));
             Assert.Contains("can not perform write operations", await refused.Content.ReadAsStringAsync());
         }
+
+        [Fact]
+        public async Task GetDataReadsAColumnWhoseNameHoldsAWriteWord()
+        {
+            var client = await RefreshedAsync();
+
+            var result = await GetAsync(client, GetData("select uniqueid, lastupdatedby from ellanodatasources_dataapis where uniqueid = 'ellano_datasources_datalist_getdata'"));
+
+            Assert.Equal(new[] { "uniqueid", "lastupdatedby" }, result.GetProperty("columns").EnumerateArray().Select(c => c.GetString()));
+            Assert.Equal("ellano_datasources_datalist_getdata", result.GetProperty("rows")[0][0].GetString());
+        }
     
         [Fact]
         public async Task ADataListOverATableIsSavedReadBackAndItsQueryBuilt()

@@ -1803,15 +1803,7 @@ namespace Ellano.Platform.DataSources.Managers
         [SelectMethod(ApiName = "get data", AppName = "platform", Description = "get data", UniqueName = "ellano_datasources_datalist_getdata", MethodName = "getdata", ModuleName = "datalist", PackageName = "ellano", ParamName1 = "querystring", ParamName2 = "iscommon", ParamName3 = "datasourceid")]
         public async Task<SelectResponse<ExpandoObject>> GetDataAsync(SelectRequest request, string querystring, bool iscommon, long datasourceid)
         {
-            if (!string.IsNullOrEmpty(querystring))
-            {
-                string _query = querystring.ToLower();
-                if (_query.Contains("update") || _query.Contains("delete"))
-                {
-                    return SelectResponse<ExpandoObject>.CreateErrorResponse("500", "can not perform write operations !");
-                }
-            }
-            else
+            if (string.IsNullOrEmpty(querystring))
             {
                 return SelectResponse<ExpandoObject>.CreateErrorResponse("500", "Query can not be empty !");
             }
@@ -1835,7 +1827,16 @@ namespace Ellano.Platform.DataSources.Managers
             }
             else
             {
-                result = await GetDataTableAsync(request, querystring, parameters);
+                // The query runs read only, so the database refuses any write or schema statement in it.
+                try
+                {
+                    result = await GetDataTableAsync(request, "set transaction read only; " + querystring, parameters);
+                }
+                catch (Npgsql.PostgresException ex) when (ex.SqlState == Npgsql.PostgresErrorCodes.ReadOnlySqlTransaction)
+                {
+                    request.Identity.TenantId = tenantid;
+                    return SelectResponse<ExpandoObject>.CreateErrorResponse("500", "can not perform write operations !");
+                }
             }
             request.Identity.TenantId = tenantid;
             if (result!=null) 
