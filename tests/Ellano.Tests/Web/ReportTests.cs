@@ -127,6 +127,27 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AColumnsDataHoldsTheRowsTheBuildersStaticFilterSelects()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            var tag = Guid.NewGuid().ToString("N")[..8];
+            await SaveInstantReminderAsync(client, reportId, "A " + tag);
+            await SaveInstantReminderAsync(client, reportId, "B " + tag);
+            var report = (await Json(await client.GetAsync(Analytics + "report/" + reportId))).GetProperty("result");
+
+            var data = await Json(await client.PostAsJsonAsync(V4Analytics + "reportcolumndata", new
+            {
+                DataListId = report.GetProperty("dataListId").GetInt64(),
+                ReportColumns = new[] { new { ReportColumnName = "subject", DataType = 1 } },
+                StaticFilter = "{\"condition\":\"AND\",\"rules\":[{\"field\":\"subject\",\"operator\":\"equal\",\"value\":\"A " + tag + "\"}]}",
+            }));
+
+            Assert.True(data.GetProperty("status").GetInt32() == 0, data.ToString());
+            Assert.Contains("A " + tag, data.GetProperty("result").GetString());
+            Assert.DoesNotContain("B " + tag, data.GetProperty("result").GetString());
+        }
+
+        [Fact]
         public async Task AFilterOnAColumnTheReportLacksOrAnUnknownReportIsRefused()
         {
             var (client, reportId) = await InstantRemindersReportAsync();

@@ -356,7 +356,8 @@ namespace Ellano.Platform.Analytics.Managers
                     var sql = "";
                     if (!String.IsNullOrEmpty(obj.StaticFilter) && obj.StaticFilter != "[]")
                     {
-                        sql = query + " Where " + obj.StaticFilter;
+                        srequest.Filter(await GetStaticFiltersAsync(srequest, obj, 0, false));
+                        sql = query;
                     }
                     else
                     {
