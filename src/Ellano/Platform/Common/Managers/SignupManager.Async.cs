@@ -12,6 +12,7 @@ using Ellano.Platform.Common.Requests;
 using Ellano.Platform.Common.Resources;
 using Ellano.Platform.Data;
 using Ellano.Platform.Managers;
+using Ellano.Platform.Membership;
 using Ellano.Dependency;
 using Ellano.Platform.Tenants.Localization;
 using Ellano.Platform.Tenants.Managers;
@@ -77,7 +78,7 @@ namespace Ellano.Platform.Common.Managers
                     signupEntity.TenantName = obj.TenantName;
                     signupEntity.tenantid = obj.TenantId;
                     signupEntity.TenantShortCode = obj.TenantShortCode;
-                    signupEntity.PasswordHash = obj.Password;
+                    signupEntity.PasswordHash = SecurityProvider.EncryptPassword(obj.Password).HashedKey;
 
                     ActionResponse<SignupEntity> _result = await _repository.SaveAsync<SignupEntity>(request, signupEntity);
                     if (_result.Status == ResponseStatus.Success)
