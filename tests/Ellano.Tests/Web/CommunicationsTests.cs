@@ -2,6 +2,8 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Net.Sockets;
 using System.Text.Json;
+using Microsoft.AspNetCore.Http.Connections;
+using Microsoft.AspNetCore.SignalR.Client;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using Xunit;
@@ -53,6 +55,20 @@ namespace Ellano.Tests.Web
             var saved = await PostAsync(client, Comments + "savecomment", new { RefGuId = Guid.NewGuid().ToString() }, succeeds: false);
 
             Assert.Equal(2, saved.GetProperty("status").GetInt32());
+        }
+
+        [Fact]
+        public async Task AClientConnectedToTheNotificationHubWithItsSessionIsListedAsTheSessionsUser()
+        {
+            var sessionId = (await _program.LoginAsAdminAsync()).DefaultRequestHeaders.Authorization.Parameter;
+            await using var hub = new HubConnectionBuilder()
+                .WithUrl(new Uri(_program.Server.BaseAddress, "notificationhub"), HttpTransportType.LongPolling, o => o.HttpMessageHandlerFactory = _ => _program.Server.CreateHandler()).Build();
+            await hub.StartAsync();
+
+            await hub.InvokeAsync("Connect", new { SessionId = sessionId });
+
+            var ellanoId = (string)Sql(CommonDb, "select username from ellanocommon_users where email = @v", ("v", AdminUserName));
+            Assert.Contains(Ellano.Platform.Communications.Hubs.NotificationHub.GetOnlineUsers(), u => u.ConnectionId == hub.ConnectionId && u.EllanoId == ellanoId);
         }
 
         [Fact]

@@ -53,10 +53,10 @@ namespace Ellano.Platform.Communications.Hubs
                     {
                         ConnectionId = id,
                         UserName = userDetail.UserName,
-                        EllanoId = userDetail.EllanoId,
-                        TenantId = userDetail.TenantId,
+                        EllanoId = _identity.EllanoId,
+                        TenantId = _identity.TenantId,
                         SessionId = userDetail.SessionId,
-                        UserId = userDetail.UserId
+                        UserId = _identity.UserId
                     });
                 }
 
