@@ -54,6 +54,18 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ANewTenantsAnonymousUserHasNoPasswordMadeFromItsShortCode()
+        {
+            var email = await RegisterTenantAsync(_program);
+            var shortCode = (string)Sql(CommonDb, "select t.shortcode from ellanocommon_tenants t join ellanocommon_usertenants ut on ut.tenantid = t.tenantid " +
+                "join ellanocommon_users u on u.username = ut.ellanoid where u.email = @v", ("v", email));
+
+            var login = await _program.Anonymous().PostAsJsonAsync("Account/ValidateAndLogin", new { UserName = "anonymoususer_" + shortCode + "@galmelio.com", Password = "Anonymoususer@123" + shortCode });
+
+            Assert.NotEqual(1, (await Json(login)).GetProperty("status").GetInt32());
+        }
+
+        [Fact]
         public async Task TryingNowTakesAnAllocatedEmptyTenantForItsNewOwner()
         {
             var owner = await RegisterTenantAsync(_program);

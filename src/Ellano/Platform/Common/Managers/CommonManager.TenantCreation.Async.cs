@@ -208,7 +208,8 @@ namespace Ellano.Platform.Common.Managers
                 {
                     var _userManager = DependencyConfig.Resolve<IUserManager>();
 
-                    var password = "Anonymoususer@123" + ShortCode;
+                    // Nobody logs in with it (the anonymous session comes from AnonymousLogin), so it is random.
+                    var password = "Anonymoususer@123" + Guid.NewGuid().ToString("N");
                     var userName = Guid.NewGuid().ToString().Replace("-", "");
                     var anonymousUserRequest = new User("", userName, password, TenantId)
                     {
