@@ -1,4 +1,6 @@
 using System.Net.Http.Json;
+using MongoDB.Bson;
+using MongoDB.Driver;
 using Xunit;
 using static Ellano.Tests.Web.ProgramFixture;
 
@@ -77,6 +79,22 @@ namespace Ellano.Tests.Web
 
             Assert.Empty((await GetAsync(client, Comments + "getmycommentsbyguid/refGuid/" + refGuid)).EnumerateArray());
             Assert.Equal(before + 1, (await Json(await client.GetAsync(Count))).GetProperty("totalRecords").GetInt64());
+        }
+
+        [Fact]
+        public async Task AQueuedWriteIsStoredWithoutTheCallersSession()
+        {
+            var client = await _program.RefreshedAsync("Ellano.Platform.Comments.Managers.CommentManager", "Ellano.Platform.DataSources.Managers.DataApiManager");
+            var refGuid = Guid.NewGuid().ToString();
+
+            var queue = new HttpRequestMessage(HttpMethod.Post, "apis/v4/" + Comments + "savecomment") { Content = JsonContent.Create(new { RefGuId = refGuid, CommentBody = "later" }) };
+            queue.Headers.Add("RequestCode", "1");
+            Result(await Json(await client.SendAsync(queue)));
+
+            var stored = new MongoClient(Mongo).GetDatabase(TenantDb()).GetCollection<BsonDocument>("ellanointegrations_apiqueueitems")
+                .Find(Builders<BsonDocument>.Filter.Empty).ToList().Single(d => d["RequestObject"].AsString.Contains(refGuid));
+            Assert.Contains("RequestCode", stored["Headers"].AsString);
+            Assert.DoesNotContain(client.DefaultRequestHeaders.Authorization.Parameter, stored["Headers"].AsString);
         }
     }
 }

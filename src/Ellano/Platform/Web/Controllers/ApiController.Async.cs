@@ -710,10 +710,11 @@ public class ApiControllerAsync : BaseApiController
     {
 
         var headers = HttpContext.Request.Headers;
-        // All incoming headers, including authorization headers, are copied into a plain
-        // dictionary so they serialize as JSON. The queued call can then be replayed with the same
-        // headers.
-        var headerDictionary = new Dictionary<string, StringValues>(headers);
+        // The incoming headers are copied into a plain dictionary so they serialize as JSON. The
+        // caller's credentials are left out: the queued call is replayed under the stored Identity.
+        var headerDictionary = new Dictionary<string, StringValues>(headers, StringComparer.OrdinalIgnoreCase);
+        headerDictionary.Remove("Authorization");
+        headerDictionary.Remove("Cookie");
         // Every new queue entry starts with ApiStatusId 1.
         var apiQueueReq = new ApiQueue()
         {

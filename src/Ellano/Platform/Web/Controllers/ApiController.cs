@@ -786,8 +786,10 @@ namespace Ellano.Platform.Web.Controllers {
 
             // The headers are copied into a plain dictionary so that a snapshot of them is
             // serialized with the queued entry. Later processing can then see the caller's
-            // headers, including RequestCode and SourceName.
-            var headerDictionary = new Dictionary<string, Microsoft.Extensions.Primitives.StringValues>(headers);
+            // headers, including RequestCode and SourceName, but not its credentials.
+            var headerDictionary = new Dictionary<string, Microsoft.Extensions.Primitives.StringValues>(headers, StringComparer.OrdinalIgnoreCase);
+            headerDictionary.Remove("Authorization");
+            headerDictionary.Remove("Cookie");
 
             // The new entry starts with a fixed status id. RequestObject is the JSON form of the
             // full options, built after every field was set, so the queued copy matches what Set

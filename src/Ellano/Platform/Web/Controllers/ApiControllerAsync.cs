@@ -782,9 +782,12 @@ namespace Ellano.Platform.Web.Controllers
         {
             var headers = HttpContext.Request.Headers;
             // The request headers are copied into a plain dictionary so that JsonSerializer writes
-            // them as a name-to-values map. The queued row then holds a snapshot of every header,
-            // including SourceName and RequestCode, which it can replay later.
-            var headerDictionary = new Dictionary<string, StringValues>((IDictionary<string, StringValues>)headers);
+            // them as a name-to-values map. The queued row then holds a snapshot of every header but
+            // the caller's credentials, including SourceName and RequestCode; the replay runs under
+            // the stored Identity.
+            var headerDictionary = new Dictionary<string, StringValues>((IDictionary<string, StringValues>)headers, StringComparer.OrdinalIgnoreCase);
+            headerDictionary.Remove("Authorization");
+            headerDictionary.Remove("Cookie");
             var apiQueueReq = new ApiQueue
             {
                 ApiStatusId = (int)ApiQueueStatus.New,
