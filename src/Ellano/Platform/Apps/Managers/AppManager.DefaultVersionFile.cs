@@ -47,6 +47,15 @@ namespace Ellano.Platform.Apps.Managers
                     return ActionResponse<string>.CreateErrorResponse("404", "Error while exporting report : " + resobj.Message);
                 }
             }
+            else if (DepType == DependentType.Widget)
+            {
+                ILayoutManager _layoutmanager = DependencyConfig.Resolve<ILayoutManager>();
+                resobj = await _layoutmanager.ExportWidgetByPortletWidgetIdApiAsync(srequest, newobj.WidgetId);
+                if (resobj.Status != ResponseStatus.Success)
+                {
+                    return ActionResponse<string>.CreateErrorResponse("404", "Error while exporting widget : " + resobj.Message);
+                }
+            }
             else if (DepType == DependentType.Portlet || DepType == DependentType.Dashboard)
             {
                 IPortletManager _portletmanager = DependencyConfig.Resolve<IPortletManager>();
