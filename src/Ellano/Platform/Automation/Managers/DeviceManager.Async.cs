@@ -332,14 +332,14 @@ namespace Ellano.Platform.Automation.Managers
                 using (var requestTrans = await request.BeginTransactionAsync())
                 {
                     var srequest = SelectRequest.FromRequest(request);
-                    if(obj.OsId == 0)
+                    if(obj.DeviceId == 0)
                     {
                         entity = new DeviceEntity();
                         entity.__IsNewEntity = true;
                     }
                     else
                     {
-                        entity = await _repository.GetAsync<DeviceEntity>(srequest, obj.OsId);
+                        entity = await _repository.GetAsync<DeviceEntity>(srequest, obj.DeviceId);
                     }
 
                     entity.BrowserId = BrowserData.BrowserId;
