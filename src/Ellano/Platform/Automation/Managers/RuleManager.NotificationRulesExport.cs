@@ -305,6 +305,7 @@ namespace Ellano.Platform.Automation.Managers
                                 rulelist.Add(exportedRule.Result);
                         }
                     }
+                    ruleprovider.Rules = rulelist;
                     if (ruleProvider.ReportId != 0)
                     {
                         // A ReportId of zero means no report is linked.
