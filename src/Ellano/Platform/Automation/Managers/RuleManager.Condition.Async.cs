@@ -12,8 +12,9 @@ namespace Ellano.Platform.Automation.Managers {
         /// stored one; returns the re-read key values with the version stamp.
         /// </summary>
         public async Task<ActionResponse<RuleCondition>> _SaveRuleConditionAsync(ActionRequest request, Requests.RuleCondition obj) {
-            // The validation result is not checked, so an invalid request still goes on to save.
             var actionResponse = await obj.ValidateAsync(request);
+            if (actionResponse.Status == ResponseStatus.Failure)
+                return ActionResponse<RuleCondition>.CreateErrorResponse("417", actionResponse.Message);
             RuleCondition ruleCondition = null;
             using var transactionScope = await request.BeginTransactionAsync();
             try {
