@@ -76,8 +76,9 @@ namespace Ellano.Platform.Automation.Providers.AutomationProviders
                 request.Identity.SetWorkFlow(ruleActionInfo.RuleActionId);
                 ActionResponse result = await StageManager.ChangeStageAsync(request, req);
                 // The commit happens only when this call opened the transaction, and it follows a
-                // successful stage change.
-                if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
+                // successful stage change; a failed one is rolled back.
+                if (requestTrans.StartedLocal && result.Status == ResponseStatus.Error) await request.RollbackTransactionAsync();
+                else if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
                 return result;
             }
         }
