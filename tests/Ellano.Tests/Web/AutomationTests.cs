@@ -1,4 +1,8 @@
 using System.Text.Json;
+using Ellano.Dependency;
+using Ellano.Platform.Automation.Managers;
+using Ellano.Platform.Data;
+using Ellano.Security.Principal;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using Xunit;
@@ -198,6 +202,57 @@ namespace Ellano.Tests.Web
 
             Assert.True(deleted.GetProperty("status").GetInt32() == 0, deleted.ToString());
             Assert.Equal(0L, TenantSql(Active, ("r", ruleId)));
+        }
+
+        /// <summary>A rule saved (saverule) with a condition that fails its validation (an empty From value) keeps no such condition.</summary>
+        [Fact]
+        public async Task ARulesConditionWithAnEmptyFromValueIsNotSaved()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            var client = await _program.RefreshedAsync("Ellano.Platform.Automation.Managers.RuleManager");
+            var provider = await PostAsync(client, "ellano/notificationrule/platform/saveruleprovider", new { RuleProviderName = "Tasks " + code, DoctypeId = TasksDocType(), InstalledAppId = TasksApp() });
+
+            var rule = await PostAsync(client, "ellano/notificationrule/platform/saverule", new
+            {
+                RuleName = "Rule " + code, RuleType = 1, StatusId = 1, StartDate = DateTime.Today, RuleProviderId = provider.GetProperty("RuleProviderId").GetInt64(),
+                RuleConditionData = new[] { new { PropertyName = "subject", OperatorType = 1, FromValue = "" } },
+            });
+
+            Assert.Equal(0L, TenantSql("select count(*) from ellanoautomation_ruleconditions where ruleid = @r", ("r", rule.GetProperty("RuleId").GetInt64())));
+        }
+
+        /// <summary>The template tenant's admin, for calls no route makes.</summary>
+        private static AppIdentity Admin() => new AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+
+        /// <summary>An app's exported rules (ExportRulesAsync) hold each rule provider's rules.</summary>
+        [Fact]
+        public async Task AnAppsExportedRuleProviderHoldsItsRules()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            await SaveRuleOnCreatedTasksAsync(_program, code, "Send Notification", Notification(code));
+
+            var exported = await DependencyConfig.Resolve<IRuleManager>().ExportRulesAsync(SelectRequest.NewRequest(Admin()), TasksApp());
+
+            var provider = exported.RuleProviders.Single(p => p.RuleProviderName == "Tasks " + code);
+            Assert.Equal(new[] { "Rule " + code }, provider.Rules?.Select(r => r.RuleName));
+        }
+
+        /// <summary>A device saved again (SaveDeviceAsync) with its id and its OS's id updates that device.</summary>
+        [Fact]
+        public async Task ADeviceSavedAgainWithItsIdIsUpdated()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            await _program.LoginAsAdminAsync();
+            var manager = DependencyConfig.Resolve<IDeviceManager>();
+            // Two devices on one OS, so at most one has the OS's id as its own.
+            var devices = new List<Ellano.Platform.Automation.Infos.Device>();
+            foreach (var browser in new[] { "A", "B" })
+                devices.Add((await manager.SaveDeviceAsync(ActionRequest.NewRequest(Admin()), new Ellano.Platform.Automation.Requests.Device { OsName = "Os " + code, BrowserName = browser + code, DeviceTypeId = 1 })).Result);
+            var device = devices.First(d => d.DeviceId != d.OsId);
+
+            await manager.SaveDeviceAsync(ActionRequest.NewRequest(Admin()), new Ellano.Platform.Automation.Requests.Device { DeviceId = device.DeviceId, OsId = device.OsId, OsName = device.OsName, BrowserName = device.BrowserName, DeviceTypeId = 2 });
+
+            Assert.Equal(2L, Convert.ToInt64(TenantSql("select devicetypeid from ellano_devices where deviceid = @d", ("d", device.DeviceId))));
         }
 
         /// <summary>The share of a workflow's open pre-tasks whose query finds rows (getoverallpercentage).</summary>
