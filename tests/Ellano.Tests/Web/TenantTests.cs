@@ -134,6 +134,21 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ATenantSettingIsSavedWithItsValue()
+        {
+            await _program.LoginAsAdminAsync();
+            var tenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants"));
+            var name = "Setting" + Guid.NewGuid().ToString("N")[..8];
+
+            var saved = await Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Tenants.Managers.ITenancyManager>().SaveSettingsAsync(
+                Ellano.Platform.Data.ActionRequest.NewRequest(new Ellano.Security.Principal.AppIdentity("tester", 1) { TenantId = tenantId }),
+                new Ellano.Platform.Tenants.Requests.Setting { SettingName = name, SettingValue = "blue" });
+
+            Assert.Equal("blue", saved.Result.SettingValue);
+            Assert.Equal("blue", TenantSql("select settingvalue from ellano_settings where settingname = @v", ("v", name)));
+        }
+
+        [Fact]
         public async Task AUsersDeviceIsSavedOnceByItsUniqueIdWithItsLatestToken()
         {
             var client = await _program.LoginAsAdminAsync();

@@ -137,6 +137,7 @@ namespace Ellano.Platform.Tenants.Managers
 
                     setting.__Id = obj.SettingId;
                     setting.SettingName = obj.SettingName;
+                    setting.SettingValue = obj.SettingValue;
                     setting.CultureCodeId = obj.CultureCodeId;
                     setting.RefGuid = obj.RefGuid;
                     setting.UpdateGuid = obj.UpdateGuid;
