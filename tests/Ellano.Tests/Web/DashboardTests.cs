@@ -123,6 +123,21 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AKpiWidgetMovedToTheReportLayoutLosesItsKpiProperties()
+        {
+            var admin = await AdminAsync("LayoutManager");
+            var layouts = await GetAsync(admin, Api + "widgets/getwidgetlayouts");
+            long Layout(string name) => layouts.EnumerateArray().Single(l => l.GetProperty("UniqueName").GetString() == name).GetProperty("WidgetLayoutId").GetInt64();
+            var uniqueId = "moved_" + Guid.NewGuid().ToString("N")[..8];
+            var widget = await PostAsync(admin, Api + "widgets/savewidget", new { WidgetName = "Moved", UniqueId = uniqueId, WidgetLayoutId = Layout("Ellano_KPIWidgetLayout"), Data = new object[] { new { Color = "red" } } });
+            var widgetId = widget.GetProperty("WidgetId").GetInt64();
+
+            await PostAsync(admin, Api + "widgets/savewidget", new { WidgetId = widgetId, WidgetName = "Moved", UniqueId = uniqueId, WidgetLayoutId = Layout("Ellano_ReportWidgetLayout") });
+
+            Assert.Equal(0L, TenantSql("select count(*) from ellano_kpiwidgets where widgetid = @w", ("w", widgetId)));
+        }
+
+        [Fact]
         public async Task RefreshingTheWidgetsWritesTheWidgetProvidersWidgets()
         {
             var client = await AdminAsync("LayoutManager");

@@ -161,7 +161,6 @@ namespace Ellano.Platform.Themes.Managers
                 widgetInfo.WidgetLayoutId = entity.WidgetLayoutId;
                 widgetInfo.WidgetDesignId = entity.WidgetDesignId;
                 widgetInfo.VersionGuid = entity.versionguid;
-                layoutId = entity.WidgetLayoutId;
 
                 widgetLayoutInfo = await GetWidgetLayoutByIdAsync(sRequest, layoutId);
 
@@ -188,12 +187,16 @@ namespace Ellano.Platform.Themes.Managers
                         else if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)Enums.WidgetLayout.Kpi)
                         {
                             //delete kpi poperties
-                            await _repository.DeleteAsync<KPIWidgetEntity>(request, widgetInfo.WidgetId);
+                            var kpiWidgetInfo = await GetKPIWidgetAsync(sRequest, widgetInfo.WidgetId);
+                            if (kpiWidgetInfo.Result != null)
+                                await _repository.DeleteAsync<KPIWidgetEntity>(request, kpiWidgetInfo.Result.KPIWidgetId);
                         }
                         else if (widgetLayoutInfo.Result.WidgetLayoutTypeId == (int)Enums.WidgetLayout.List)
                         {
                             //delete list poperties
-                            await _repository.DeleteAsync<ListWidgetEntity>(request, widgetInfo.WidgetId);
+                            var listWidgetInfo = await GetListWidgetAsync(sRequest, widgetInfo.WidgetId);
+                            if (listWidgetInfo.Result != null)
+                                await _repository.DeleteAsync<ListWidgetEntity>(request, listWidgetInfo.Result.ListWidgetId);
                         }
                     }
                     else
@@ -206,6 +209,7 @@ namespace Ellano.Platform.Themes.Managers
                     }
                 }
 
+                widgetLayoutInfo = await GetWidgetLayoutByIdAsync(SelectRequest.FromRequest(request), entity.WidgetLayoutId);
                 if (obj.WidgetLayoutId != 0)
                 {
                     if (widgetLayoutInfo.Result != null)
