@@ -123,6 +123,18 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task TheKpiPreviewOfAReportHoldsItsRows()
+        {
+            var admin = await AdminAsync("LayoutManager");
+            var dataList = TenantSql("insert into ellanodatasources_datalists (datalistname, querystring, statusid) values ('Roles', 'select count(*) as total from ellanopermissions_roles', 1) returning datalistid");
+            var report = TenantSql("insert into ellanoanalytics_reports (reportname, datalistid, uniqueid, statusid) values ('Roles', @d, @u, 1) returning reportid", ("d", dataList), ("u", "preview_" + Guid.NewGuid().ToString("N")[..8]));
+
+            var preview = await GetAsync(admin, Api + $"widgets/kpiPreviewwidget/reportid/{report}");
+
+            Assert.Contains("\"total\":", preview.GetProperty("Data").GetString());
+        }
+
+        [Fact]
         public async Task AKpiWidgetMovedToTheReportLayoutLosesItsKpiProperties()
         {
             var admin = await AdminAsync("LayoutManager");

@@ -262,9 +262,9 @@ namespace Ellano.Platform.Themes.Managers
 
             var reportmanager = DependencyConfig.Resolve<IReportManager>();
             var request = ActionRequest.FromRequest(srequest);
-            // The report data is fetched but not placed into the result; the response always
-            // carries an empty LinkDetails.
             dynamic dt = await reportmanager.GetTableDataAsync(request, obj);
+            // Data holds the report's rows as a JSON string, as the KPI widget gives them.
+            LinkDetaillist.Data = System.Text.Json.JsonSerializer.Serialize(JsonHelper.ToJson(dt));
             var p = new SelectResponse<LinkDetails>();
             p.Result = LinkDetaillist;
             return p;
