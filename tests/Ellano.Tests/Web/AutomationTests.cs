@@ -189,12 +189,7 @@ namespace Ellano.Tests.Web
         {
             var code = Guid.NewGuid().ToString("N")[..6];
             var client = await _program.RefreshedAsync("Ellano.Platform.Automation.Managers.RuleManager");
-            var provider = await PostAsync(client, "ellano/notificationrule/platform/saveruleprovider", new { RuleProviderName = "Tasks " + code, DoctypeId = TasksDocType(), InstalledAppId = TasksApp() });
-            var rule = await PostAsync(client, "ellano/notificationrule/platform/saverule", new
-            {
-                RuleName = "Rule " + code, RuleType = 2, StatusId = 1, StartDate = DateTime.Today, RuleProviderId = provider.GetProperty("RuleProviderId").GetInt64(),
-            });
-            var ruleId = rule.GetProperty("RuleId").GetInt64();
+            var ruleId = await SaveRuleAsync(client, code, 2, new object[0]);
             const string Active = "select count(*) from ellanoautomation_activerules where ruleid = @r";
             Assert.Equal(1L, TenantSql(Active, ("r", ruleId)));
 
@@ -210,15 +205,22 @@ namespace Ellano.Tests.Web
         {
             var code = Guid.NewGuid().ToString("N")[..6];
             var client = await _program.RefreshedAsync("Ellano.Platform.Automation.Managers.RuleManager");
-            var provider = await PostAsync(client, "ellano/notificationrule/platform/saveruleprovider", new { RuleProviderName = "Tasks " + code, DoctypeId = TasksDocType(), InstalledAppId = TasksApp() });
 
+            var ruleId = await SaveRuleAsync(client, code, 1, new[] { new { PropertyName = "subject", OperatorType = 1, FromValue = "" } });
+
+            Assert.Equal(0L, TenantSql("select count(*) from ellanoautomation_ruleconditions where ruleid = @r", ("r", ruleId)));
+        }
+
+        /// <summary>Saves (saverule) a rule of the given type with these conditions under a new Tasks rule provider; returns its id.</summary>
+        private static async Task<long> SaveRuleAsync(HttpClient client, string code, int ruleType, object[] conditions)
+        {
+            var provider = await PostAsync(client, "ellano/notificationrule/platform/saveruleprovider", new { RuleProviderName = "Tasks " + code, DoctypeId = TasksDocType(), InstalledAppId = TasksApp() });
             var rule = await PostAsync(client, "ellano/notificationrule/platform/saverule", new
             {
-                RuleName = "Rule " + code, RuleType = 1, StatusId = 1, StartDate = DateTime.Today, RuleProviderId = provider.GetProperty("RuleProviderId").GetInt64(),
-                RuleConditionData = new[] { new { PropertyName = "subject", OperatorType = 1, FromValue = "" } },
+                RuleName = "Rule " + code, RuleType = ruleType, StatusId = 1, StartDate = DateTime.Today, RuleProviderId = provider.GetProperty("RuleProviderId").GetInt64(),
+                RuleConditionData = conditions,
             });
-
-            Assert.Equal(0L, TenantSql("select count(*) from ellanoautomation_ruleconditions where ruleid = @r", ("r", rule.GetProperty("RuleId").GetInt64())));
+            return rule.GetProperty("RuleId").GetInt64();
         }
 
         /// <summary>The template tenant's admin, for calls no route makes.</summary>
