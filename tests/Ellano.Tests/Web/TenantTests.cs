@@ -134,6 +134,33 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task SavingADomainSettingAgainWithoutItsIdUpdatesThatDomainsRowOnly()
+        {
+            var client = await _program.LoginAsAdminAsync();
+            await RefreshAsync(client, "Ellano.Platform.Common.Managers.CommonManager");
+            const string common = "apis/v4/ellano/platform/common/";
+            async Task<JsonElement> Post(string method, object body) => await Json(await client.PostAsJsonAsync(common + method, body));
+            async Task<long> Option(string method, string term) => Convert.ToInt64(JsonDocument.Parse((await client.GetFromJsonAsync<JsonElement>($"{common}{method}/term/{term}/authtoken/undefined"))
+                .GetProperty("result").GetString()).RootElement[0].GetProperty("value").GetString());
+            var name = "Logo" + Guid.NewGuid().ToString("N")[..8];
+            await Post("savesettingtype", new { SettingTypeName = name });
+            var type = await Option("settingtypeautocomplete", name);
+            await Post("savesettingtype", new { SettingTypeId = type, SettingTypeName = name, Index = type });
+            var (one, two) = (name + "-one.example", name + "-two.example");
+            await Post("savedomain", new { DomainUrl = one });
+            await Post("savedomain", new { DomainUrl = two });
+            var (first, second) = (await Option("domainsautocomplete", one), await Option("domainsautocomplete", two));
+            await Post("savedomainsettings", new { DomainId = first, SettingTypeId = type, SettingValue = "one.png" });
+            await Post("savedomainsettings", new { DomainId = second, SettingTypeId = type, SettingValue = "two.png" });
+
+            var saved = await Post("savedomainsettings", new { DomainId = second, SettingTypeId = type, SettingValue = "new.png" });
+
+            Assert.Equal(0, saved.GetProperty("status").GetInt32());
+            Assert.Equal("one.png", Sql(CommonDb, $"select string_agg(settingvalue, ',') from ellanocommon_domainsettings where domainid = {first}"));
+            Assert.Equal("new.png", Sql(CommonDb, $"select string_agg(settingvalue, ',') from ellanocommon_domainsettings where domainid = {second}"));
+        }
+
+        [Fact]
         public async Task ATenantSettingIsSavedWithItsValue()
         {
             await _program.LoginAsAdminAsync();

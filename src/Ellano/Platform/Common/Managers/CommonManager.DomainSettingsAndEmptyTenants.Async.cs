@@ -117,7 +117,7 @@ namespace Ellano.Platform.Common.Managers
                         SelectResponse<Domainsettings> info = await GetDomainSettingAsync(srequest, data.DomainId,index.Result.Index);
                         if (info.Result is not null)
                         {
-                            entity.__Id = info.Result.SettingTypeId;
+                            entity.__Id = info.Result.DomainSettingId;
                             entity.__IsNewEntity = false;
                         }
                         else
