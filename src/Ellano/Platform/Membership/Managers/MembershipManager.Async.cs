@@ -96,9 +96,6 @@ namespace Ellano.Platform.Membership.Managers
                     userEntity = result.Result;
                     //Get User
                     SelectResponse<Infos.User> userInfo = await GetUserAsync(sRequest, userEntity.__Id);
-                    if (requestTrans.StartedLocal)
-                        await request.CommitTransactionAsync(nameof(SaveUserAsync));
-
 
                     #region Save User in Ns_User Table
                     Requests.NsUser ns_user = new Requests.NsUser()
