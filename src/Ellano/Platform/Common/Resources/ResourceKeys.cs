@@ -68,7 +68,7 @@ namespace Ellano.Platform.Common.Resources
         /// <summary>
         /// The name literal decides the key, not the field name.
         /// </summary>
-        public static UniqueKey DomainDetails = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.DataList, "DomainDetail");
+        public static UniqueKey DomainDetails = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.DataList, "DomainDetails");
         public static UniqueKey DomainColumnList = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.DataList, "DomainColumnList");
         public static UniqueKey SettingTypeList = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.DataList, "SettingTypeList");
         public static UniqueKey DomainSettingsList = new(KeyParameters.Company, KeyParameters.ModuleType, KeyParameters.Module, KeyParameters.App, UniqueType.DataList, "DomainSettingsList");
