@@ -8,14 +8,14 @@ namespace Ellano.Platform.Communications.Mails.Resources
    public static class Reports
     {              
         /// <summary>
-        /// This key has the DataList type and the same key text as DataLists.MailServer.
+        /// This key has the same key text as DataLists.MailServer; the Report type tells them apart.
         /// </summary>
         public static UniqueKey MailServer = new UniqueKey(
           company: KeyParameters.Company,
           moduleType: KeyParameters.ModuleType,
           module: KeyParameters.Module,
           app: KeyParameters.App,
-          type: UniqueType.DataList,
+          type: UniqueType.Report,
            key: "MailServer");  
     }
 }
