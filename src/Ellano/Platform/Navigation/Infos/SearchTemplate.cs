@@ -27,7 +27,7 @@ namespace Ellano.Platform.Navigation.Infos
 
         public int CreatedBy { get; set; }
 
-        public DateTime LastUpdatedBy { get; set; }
+        public int LastUpdatedBy { get; set; }
 
         public DateTime LastUpdatedDate { get; set; }
 

@@ -18,7 +18,7 @@ namespace Ellano.Platform.Navigation.Requests
         public string Users { get; set; }
         public DateTime CreatedDate { get; set; }
         public int CreatedBy { get; set; }
-        public DateTime LastUpdatedBy { get; set; }
+        public int LastUpdatedBy { get; set; }
         public DateTime LastUpdatedDate { get; set; }
         public int StatusId { get; set; }
         public string TemplateText { get; set; }

@@ -22,7 +22,7 @@ namespace Ellano.Platform.Themes.Infos
 
         public int CreatedBy { get; set; }
 
-        public DateTime LastUpdatedBy { get; set; }
+        public int LastUpdatedBy { get; set; }
 
         public DateTime LastUpdatedDate { get; set; }
 

@@ -46,7 +46,7 @@ namespace Ellano.Platform.Themes.Requests
         /// <summary>
         /// Gets or sets LastUpdatedBy
         /// </summary>
-        public DateTime LastUpdatedBy { get; set; }
+        public int LastUpdatedBy { get; set; }
 
         /// <summary>
         /// Gets or sets LastUpdatedDate
