@@ -313,7 +313,7 @@ namespace Ellano.Platform.Portability.Managers
                         }
                     }
 
-                    if (dt.Rows.Count != 0)
+                    if (dt != null && dt.Rows.Count != 0)
                     {
 
                         var ImportColumns = _ImportColumns_old(srequest, PortabilityId);
