@@ -99,7 +99,7 @@ namespace Ellano.Platform.Forms.Managers
                             {
                                 // The child form comes from another app, so that app is imported
                                 // first. The child form is then looked up inside the installed app
-                                // by its unique id.
+                                // by its unique id, or in any app when no app has that unique id.
                                 var appinfo = await appManager.BuildImportAppAsync(request, false, deserializeObj.AppRequest);
                                 if (appinfo.Status == ResponseStatus.Success)
                                 {
@@ -108,7 +108,7 @@ namespace Ellano.Platform.Forms.Managers
                                     {
                                         InstalledAppId = chaildappinfo.Result.InstalledAppId;
                                     }
-                                    var chaildforminfo = await GetFormAsync(srequest, chaildappinfo.Result.InstalledAppId, deserializeObj.ChildFormUniqueId);
+                                    var chaildforminfo = await GetFormAsync(srequest, InstalledAppId, deserializeObj.ChildFormUniqueId);
                                     if (chaildforminfo.Result != null)
                                     {
                                         deserializeObj.ChildFormId = chaildforminfo.Result.FormId;
