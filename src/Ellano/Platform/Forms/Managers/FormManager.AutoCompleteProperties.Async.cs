@@ -104,7 +104,6 @@ namespace Ellano.Platform.Forms.Managers
                     //Setting Up new autocomplete
 
                     var result = await _repository.SaveAsync(request, entity);
-					if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
 					entity = result.Result;
 					if (result.Status == ResponseStatus.Success)
 					{
