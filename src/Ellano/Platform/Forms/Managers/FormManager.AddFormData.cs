@@ -48,6 +48,8 @@ namespace Ellano.Platform.Forms.Managers
                     }
                 }
             }
+            if (entity == null)
+                return ActionResponse<Form>.CreateErrorResponse(actionResponse.Code, actionResponse.Message);
             return await GetFormAsync(request, requestTransaction, entity.Id);
         }
 
