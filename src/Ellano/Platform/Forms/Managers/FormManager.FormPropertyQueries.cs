@@ -147,7 +147,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<List<FormProperty>>> GetFormPropertiesByDocTypeIdAsync(SelectRequest request, long DocTypeId, long FormId)
         {
             request.Filter(Exp.Eq(FormProperty.Property.FormId.ToString(), FormId));
-            request.Filter(Exp.Eq(FormProperty.Property.DocTypeId.ToString(), DocTypeId));
+            request.Filter(request.Filter() & Exp.Eq(FormProperty.Property.DocTypeId.ToString(), DocTypeId));
             return await base.GetListAsync<FormProperty>(request);
         }
 
@@ -336,7 +336,7 @@ namespace Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<List<PropertySetting>>> GetPropertySettingsAsync(SelectRequest request, long DocPropertyId, long FormId)
         {
             request.Filter(Exp.Eq(PropertySetting.Property.DocPropertyId.ToString(), DocPropertyId));
-            request.Filter(Exp.Eq(PropertySetting.Property.FormId.ToString(), FormId));
+            request.Filter(request.Filter() & Exp.Eq(PropertySetting.Property.FormId.ToString(), FormId));
             return await base.GetListAsync<PropertySetting>(request);
         }
 
