@@ -273,9 +273,8 @@ namespace Ellano.Platform.Forms.Managers
             // checked in SQL rather than loaded into memory.
             var roleQry = new Select("ellanopermissions_userroles").Where(Exp.Eq(UserRole.Property.UserId.ToString(), srequest.Identity.UserId)).Columns(new String[] { "RoleId" });
             var roleExp = Exp.Or(Exp.Eq(FormRole.Property.RoleId.ToString(), 0), Exp.In(FormRole.Property.RoleId.ToString(), roleQry));
-            // FormId is compared with AppConfigurationId.
-            var totalExp = Exp.And(roleExp, Exp.Eq(FormRole.Property.FormId.ToString(), AppConfigurationId));
-            // The role and form conditions are ANDed onto any filter already set on srequest.
+            var totalExp = Exp.And(roleExp, Exp.Eq(FormRole.Property.AppConfigurationId.ToString(), AppConfigurationId));
+            // The role and configuration conditions are ANDed onto any filter already set on srequest.
             filter &= totalExp;
             srequest.Filter(filter);
             var formRoleInfo = await GetListAsync<FormRole>(srequest);
