@@ -16,10 +16,7 @@ namespace Ellano.Platform.Apps.Providers.WidgetProviders
     {
         public string Assembly
         {
-            // This type string names the assembly as
-            // Ellano.Platform.Ellano.Platform.Apps.Providers. Anything that resolves the type
-            // from this string depends on that exact text.
-            get { return "Ellano.Platform.Apps.Providers.WidgetProviders.ModuleTypeDetailsWidgetProvider,Ellano.Platform.Ellano.Platform.Apps.Providers"; }
+            get { return "Ellano.Platform.Apps.Providers.WidgetProviders.ModuleTypeDetailsWidgetProvider,Ellano.Platform.Apps.Providers"; }
         }
 
         public string Description
