@@ -6,8 +6,7 @@ using Ellano.Platform.Data;
 namespace Ellano.Platform.Apps.Infos;
 
 /// <summary>
-/// Read model for a workflow. Its property names do not line up with the columns selected by
-/// GetQuery, so changes to either side need checking against how rows are mapped.
+/// Read model for a workflow. StageIds has no column in GetQuery and stays empty.
 /// </summary>
 public class WorkFlow : BaseInfo, IInfo
 {
@@ -32,11 +31,8 @@ public class WorkFlow : BaseInfo, IInfo
 
     public override Select GetQuery()
     {
-        // The appkeys uniqueid column is aliased to appkeyname so it reaches callers under that
-        // name.
-        string[] columns = new string[] { "ellano_stagestatus.stagestatusid", "ellano_stagestatus.stagestatusname", "ellano_stagestatus.refstatusid", "ellano_stagestatus.appkeyid", "ellano_appkeys.uniqueid AS appkeyname", "ellano_stagestatus.issystemgenerated", "ellano_stagestatus.statusid", "ellano_stagestatus.versionguid", "ellano_stagestatus.createddate", "ellano_stagestatus.createdby", "ellano_stagestatus.lastupdateddate", "ellano_stagestatus.lastupdatedby", "ellano_stagestatus.latid", "ellano_stagestatus.lngid", "ellano_stagestatus.sourceid", "ellano_stagestatus.ownerid", "ellano_stagestatus.remoteid", "ellano_stagestatus.tenantid" };
-        // Inner join, so stage status rows without a matching app key row are left out.
-        return new Select("ellano_stagestatus").Columns(columns).InnerJoin("ellano_appkeys", Ellano.Data.Expressions.Exp.EqColumns("ellano_stagestatus.appkeyid", "ellano_appkeys.appkeyid"));
+        string[] columns = new string[] { "ellano_workflows.workflowid", "ellano_workflows.workflowname", "ellano_workflows.description", "ellano_workflows.shortcode", "ellano_workflows.installedappid", "ellano_workflows.isactive", "ellano_workflows.isdeleted", "ellano_workflows.ispublic", "ellano_workflows.statusid", "ellano_workflows.versionguid", "ellano_workflows.createddate", "ellano_workflows.createdby", "ellano_workflows.lastupdateddate", "ellano_workflows.lastupdatedby", "ellano_workflows.latid", "ellano_workflows.lngid", "ellano_workflows.sourceid", "ellano_workflows.ownerid", "ellano_workflows.remoteid", "ellano_workflows.tenantid" };
+        return new Select("ellano_workflows").Columns(columns);
     }
 
     public SortList GetDefaultSort()
