@@ -120,6 +120,33 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task APortletPermissionOfAnAppWithoutPortletsIsReportedInTheImportsNotification()
+        {
+            var client = await _program.RefreshedAsync("Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Reminders.Managers.ReminderManager");
+            var title = "Cases" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+            Result(await Json(await client.PostAsJsonAsync(Apps + "saveapppermissionid", new { InstalledAppId = appId, SettingName = "Close " + title, SystemName = "" })));
+            var xml = $"<ArrayOfPermissions><Permissions><AppTitle>{title}</AppTitle><AppRolesettings /><StagePermissions /><PortletPermissions><PortletPermission>" +
+                "<PortletName>Board</PortletName><PortletRoles /><PortletStages /><WidgetPermissions /></PortletPermission></PortletPermissions></Permissions></ArrayOfPermissions>";
+
+            async Task<JsonElement[]> NoticesAsync() => (await GetAsync(client, "ellano/reminders/platform/getuserreminders/pageindex/0")).EnumerateArray().Where(r => r.GetProperty("Subject").GetString()?.StartsWith("Permissions Import") == true).ToArray();
+            var earlier = (await NoticesAsync()).Select(r => r.GetProperty("ReminderId").GetString()).ToList();
+
+            var imported = await (await client.PostAsync(Apps + "importapppermissions/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", title + ".xml" } })).Content.ReadAsStringAsync();
+
+            Assert.Contains("Import Process initiated", imported);
+            var notices = Array.Empty<JsonElement>();
+            for (var i = 0; i < 40 && notices.Length == 0; i++)
+            {
+                await Task.Delay(500);
+                notices = (await NoticesAsync()).Where(r => !earlier.Contains(r.GetProperty("ReminderId").GetString())).ToArray();
+            }
+            var notice = Assert.Single(notices);
+            Assert.StartsWith("Permissions Imported with partial errors", notice.GetProperty("Subject").GetString());
+            Assert.Contains($"Portlet Infos doesn't exists  for {title}", notice.GetProperty("Message").GetString());
+        }
+
+        [Fact]
         public async Task TheCurrentVersionOfAnAppIsItsLatestThatIsNoHistory()
         {
             var client = await ClientAsync();

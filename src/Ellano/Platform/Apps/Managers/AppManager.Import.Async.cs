@@ -62,7 +62,7 @@ namespace Ellano.Platform.Apps.Managers
                     subject = "Permissions Import Failed !";
                     msg = "Error : " + res.Message;
                 }
-                else if (res.Status == ResponseStatus.Warning)
+                else if (res.Status == ResponseStatus.Info)
                 {
                     subject = "Permissions Imported with partial errors ! in - " + span.ToString();
                     var errString = string.Join(";", new[] { res.Result });

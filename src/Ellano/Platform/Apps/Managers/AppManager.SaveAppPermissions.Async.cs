@@ -845,12 +845,14 @@ internal partial class AppManager
                             else
                             {
                                 appSpecificStatus.Add($"Error in Portlet Permissions for {appInfo.AppTitle} :- Portlet Infos doesn't exists  for {appInfo.AppTitle}");
+                                // The app's problems, this one among them, go on to statusErrors
+                                // as at the end of the pass.
+                                statusErrors.Add(permissionsObj.AppTitle + " - " + string.Join(",", appSpecificStatus));
                                 // Commit only when this call opened the transaction. A transaction
                                 // opened by the caller is left for the caller to finish.
                                 if (transaction.StartedLocal)
                                     await request.CommitTransactionAsync(nameof(SaveAppPermissionsAsync));
-                                // Moves on to the next entry. The message added just above is not
-                                // passed on to statusErrors.
+                                // Moves on to the next entry.
                                 continue;
                             }
 
