@@ -200,6 +200,21 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ANewStageCannotTakeTheShortCodeOfAnotherStageOfItsApp()
+        {
+            var client = await ClientAsync();
+            var (_, appId, first, _) = await StagedAppAsync(client);
+
+            var refused = (await Json(await client.PostAsJsonAsync(Apps + "savestage", new
+            {
+                StageName = "Next", ShortCode = "Ne", InstalledAppId = appId, StageStatusId = TenantSql($"select stagestatusid from ellano_stages where stageid = {first}")
+            }))).ToString();
+
+            Assert.Contains("short code already exist", refused);
+            Assert.Equal(2L, TenantSql($"select count(*) from ellano_stages where installedappid = {appId}"));
+        }
+
+        [Fact]
         public async Task AnAppGroupSavedWithAnAppHoldsIt()
         {
             var client = await ClientAsync();

@@ -84,14 +84,12 @@ namespace Ellano.Platform.Apps.Requests
             {
                 errors.Add("stage name and stagestaus already exist");
             }
-            // Narrows the same lookup by ShortCode to find an existing short-code clash.
-            var exp = srequest.Filter();
-            exp &= Ellano.Data.Expressions.Exp.Eq(Infos.Stage.Property.ShortCode.ToString(), this.ShortCode);
+            // Looks up the app's stages by ShortCode alone, so a clash is found whatever their
+            // name and status.
+            var exp = Ellano.Data.Expressions.Exp.Eq(Infos.Stage.Property.ShortCode.ToString(), this.ShortCode);
             srequest.Filter(exp);
-            // The name and status arguments still apply, so a clash is found only when they match
-            // as well.
-            stagevalidate = await manager.GetStageAsync(srequest, InstalledAppId, StageStatusId, StageName);
-            if (StageId == 0 && stagevalidate.Result!= null && stagevalidate.Result.StageId != this.StageId)
+            var shortCodeStages = await manager.GetStagesAsync(srequest, InstalledAppId);
+            if (StageId == 0 && shortCodeStages.Result.Count > 0)
             {
                 errors.Add("short code already exist");
             }
