@@ -1,5 +1,6 @@
 using System.Net.Http.Json;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 using static Ellano.Tests.Web.ProgramFixture;
 
@@ -38,9 +39,10 @@ namespace Ellano.Tests.Web
 
         /// <summary>
         /// A doc type (title, pages) and a form on it in a new app, imported from their export files
-        /// (doctypes/importdoctype, forms/importform). Returns the form's id.
+        /// (doctypes/importdoctype, forms/importform); with pagesOptions (JSON), pages is a radio field
+        /// with those options. Returns the form's id.
         /// </summary>
-        private static async Task<long> ImportedFormAsync(HttpClient client, string name, string actionProviders = "")
+        private static async Task<long> ImportedFormAsync(HttpClient client, string name, string actionProviders = "", string pagesOptions = null)
         {
             var appId = InstalledApp(name + "_app");
             TenantSql("insert into ellano_appconfigurations (installedappid, uniqueid, settingname, widgetid, settingurltype) " +
@@ -54,13 +56,14 @@ namespace Ellano.Tests.Web
                 </Columns><DoctypeRelation /></Doctype>
                 """)));
             Assert.True(0 == doctype.GetProperty("status").GetInt32(), doctype.ToString());
-            string Property(string column, string control = "TextBox") => $"<FormPropertyExport><FormUniqueId>{name}_form</FormUniqueId><DocPropertyUniqueId>{column}</DocPropertyUniqueId>" +
-                $"<DoctypeUniqueId>{name}</DoctypeUniqueId><ControlUniqueId>Ellano_Company_Forms_Forms_Control_{control}</ControlUniqueId><FormPropertyName>{column}</FormPropertyName><LabelName>{column}</LabelName><PropertyType>Property</PropertyType></FormPropertyExport>";
+            string Property(string column, string control = "TextBox", string html = null) => $"<FormPropertyExport><FormUniqueId>{name}_form</FormUniqueId><DocPropertyUniqueId>{column}</DocPropertyUniqueId>" +
+                $"<DoctypeUniqueId>{name}</DoctypeUniqueId><ControlUniqueId>Ellano_Company_Forms_Forms_Control_{control}</ControlUniqueId><FormPropertyName>{column}</FormPropertyName><LabelName>{column}</LabelName><PropertyType>Property</PropertyType>" +
+                (html == null ? "" : $"<PropertyHtmlText>{html}</PropertyHtmlText>") + "</FormPropertyExport>";
             var form = await Json(await client.PostAsync(Api + "forms/importform/options", File(name + "_form", $"""
                 <FormExport><FormName>{name}</FormName><FormUniqueId>{name}_form</FormUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId><FormAppUniqueId>{name}_app</FormAppUniqueId><AppConfigurationUniqueId>{name}_config</AppConfigurationUniqueId>
                 <FormRoles><FormRoleExport><RoleName>Admin</RoleName><InternalRoleId>16</InternalRoleId></FormRoleExport></FormRoles>
                 <FormTypeId>Both</FormTypeId><Controls /><ActionProviders>{actionProviders}</ActionProviders><Sections><SectionExport><FormUniqueId>{name}_form</FormUniqueId><SectionName>Main</SectionName>
-                <FormPropertiesList>{Property(name + "id", "HiddenField")}{Property("title")}{Property("pages")}</FormPropertiesList></SectionExport></Sections></FormExport>
+                <FormPropertiesList>{Property(name + "id", "HiddenField")}{Property("title")}{(pagesOptions == null ? Property("pages") : Property("pages", "RadioBox", pagesOptions))}</FormPropertiesList></SectionExport></Sections></FormExport>
                 """)));
             Assert.True(0 == form.GetProperty("status").GetInt32(), form.ToString());
             return JsonDocument.Parse(form.GetProperty("result").GetString()).RootElement.GetProperty("FormId").GetInt64();
@@ -133,6 +136,25 @@ namespace Ellano.Tests.Web
 
             Assert.True(0 == saved.GetProperty("status").GetInt32(), saved.ToString());
             Assert.Equal(saved.GetProperty("result").ToString(), JsonDocument.Parse(item.GetProperty("result").GetString()).RootElement.GetProperty("RefId").ToString());
+        }
+
+        /// <summary>A radio field's options are exported each with its own control's unique id; an option without a control has none.</summary>
+        [Fact]
+        public async Task ARadioOptionWithoutAControlIsExportedWithoutOne()
+        {
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Forms.Managers.FormManager");
+            var name = "radio" + Guid.NewGuid().ToString("N")[..6];
+            var formId = await ImportedFormAsync(client, name, pagesOptions: JsonSerializer.Serialize(new object[]
+            {
+                new { ColumnText = "Yes", ColumnValue = "1", IndexNumber = 1, ControlUniqueId = "Ellano_Company_Forms_Forms_Control_TextBox" },
+                new { ColumnText = "No", ColumnValue = "0", IndexNumber = 2 }
+            }));
+
+            var exported = await Json(await client.GetAsync(Api + "forms/exportform/" + formId));
+
+            Assert.True(0 == exported.GetProperty("status").GetInt32(), exported.ToString());
+            var options = JsonDocument.Parse(Regex.Match(exported.GetProperty("result").GetString(), @"<PropertyHtmlText>(\[.*?)</PropertyHtmlText>").Groups[1].Value).RootElement;
+            Assert.Equal(new[] { "Ellano_Company_Forms_Forms_Control_TextBox", "" }, options.EnumerateArray().Select(o => o.GetProperty("ControlUniqueId").GetString()));
         }
 
         [Fact]

@@ -32,12 +32,10 @@ namespace Ellano.Platform.Forms.Providers
 
             List<Requests.DropDownColumn> dropDownList = new List<Requests.DropDownColumn>();
             List<Requests.DropDownColumn> dropDownReqForJson=new List<Requests.DropDownColumn>();
-            // Declared outside the loop, so an option with ControlId 0 keeps the unique id set by
-            // an earlier option.
-            string controluniqueid = "";
             foreach (Requests.DropDownColumn dropDwn in deserializeObj)
             {
-                // Options without a control skip the lookup.
+                // Options without a control skip the lookup and get an empty unique id.
+                string controluniqueid = "";
                 if (dropDwn.ControlId != 0)
                 {
                     SelectResponse<Control> controlinfo = await _formManager.GetControlAsync(srequest, dropDwn.ControlId);
