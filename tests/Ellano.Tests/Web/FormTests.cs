@@ -1,6 +1,10 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.RegularExpressions;
+using Ellano.Dependency;
+using Ellano.Platform.Data;
+using Ellano.Platform.Forms.Managers;
+using Ellano.Security.Principal;
 using Xunit;
 using static Ellano.Tests.Web.ProgramFixture;
 
@@ -155,6 +159,28 @@ namespace Ellano.Tests.Web
             Assert.True(0 == exported.GetProperty("status").GetInt32(), exported.ToString());
             var options = JsonDocument.Parse(Regex.Match(exported.GetProperty("result").GetString(), @"<PropertyHtmlText>(\[.*?)</PropertyHtmlText>").Groups[1].Value).RootElement;
             Assert.Equal(new[] { "Ellano_Company_Forms_Forms_Control_TextBox", "" }, options.EnumerateArray().Select(o => o.GetProperty("ControlUniqueId").GetString()));
+        }
+
+        /// <summary>A form role is found (GetFormRoleAsync, no route) by its form's and its app configuration's unique ids.</summary>
+        [Fact]
+        public async Task AFormRoleIsFoundByItsFormInItsAppConfiguration()
+        {
+            await _program.LoginAsAdminAsync();
+            var config = "roles" + Guid.NewGuid().ToString("N")[..6] + "_config";
+            var configId = Convert.ToInt64(TenantSql("insert into ellano_appconfigurations (installedappid, uniqueid, settingname, widgetid, settingurltype) values (@a, @u, 'Add', 1, 1) returning appconfigurationid",
+                ("a", InstalledApp(config + "_app")), ("u", config)));
+            var admin = new AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+            var manager = DependencyConfig.Resolve<IFormManager>();
+            // Two forms of the tenant in the one app configuration.
+            foreach (var form in new[] { "Galmelio_Extension_CRM_CRM_Form_Visitor", "Galmelio_Extension_CRM_CRM_Form_VisitorFeedback" })
+                await manager.SaveFormRoleAsync(ActionRequest.NewRequest(admin), new Ellano.Platform.Forms.Requests.FormRole
+                {
+                    AppConfigurationId = configId, FormId = Convert.ToInt64(TenantSql("select formid from ellanoforms_forms where formuniqueid = @u", ("u", form)))
+                });
+
+            var role = await manager.GetFormRoleAsync(SelectRequest.NewRequest(admin), "Galmelio_Extension_CRM_CRM_Form_VisitorFeedback", config);
+
+            Assert.Equal("Galmelio_Extension_CRM_CRM_Form_VisitorFeedback", role.Result?.FormUniqueId);
         }
 
         [Fact]

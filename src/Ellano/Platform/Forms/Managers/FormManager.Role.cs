@@ -44,7 +44,7 @@ namespace  Ellano.Platform.Forms.Managers
         public async Task<SelectResponse<FormRole>> GetFormRoleAsync(SelectRequest request,string UniqueId,string AppUniqueId)
         {
             request.Filter(Exp.Eq(FormRole.Property.FormUniqueId.ToString(), UniqueId));
-            request.Filter(Exp.Eq(FormRole.Property.AppUniqueId.ToString(), AppUniqueId));
+            request.Filter(request.Filter() & Exp.Eq(FormRole.Property.AppUniqueId.ToString(), AppUniqueId));
             return await this.GetSingleAsync<FormRole>(request);
         }
 
