@@ -180,8 +180,8 @@ namespace Ellano.Platform.Forms.Managers
                     {
                         docType.Docs.Add(d);
                     }
-                    resultObjects["Forms"] = docType;
-                    resultObjects["Total"] = docs.Result.Count;
+                    ((List<DocType>)resultObjects["Forms"]).Add(docType);
+                    resultObjects["Total"] = (int)resultObjects["Total"] + docs.Result.Count;
                 }
                 string code = "";
                 return ActionResponse.CreateSuccessResponse(code, resultObjects);
