@@ -190,7 +190,7 @@ internal partial class FormManager : BaseManager, IFormManager
                                     if (doctypeinfo.Result != null)
                                     {
                                         var controlinfo = await GetControlAsync(srequest, formpr.ControlUniqueKey.ToString());
-                                        var ControlTextJson = "";
+                                        var ControlTextJson = controlinfo.Result?.ControlJson ?? "";
                                         // Spaces are removed before the doc property lookup, so
                                         // "First Name" is looked up as "FirstName".
                                         string PropertyName = formpr.PropertyName.Replace(" ", "");
