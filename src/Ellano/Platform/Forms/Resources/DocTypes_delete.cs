@@ -16,11 +16,7 @@ namespace Ellano.Platform.Forms.Resources
         public static string ConfigRule = "EllanoDocType_ConfigRule";
         public static string AssignDesignation = "EllanoDocType_AssignDesignation";
         public static string AssignManager = "EllanoDocType_AssignManager";
-        /// <summary>
-        /// Contact holds the same string as AssignManager, not a Contact-specific key. Anything
-        /// keyed by this value cannot tell the two apart.
-        /// </summary>
-        public static string Contact = "EllanoDocType_AssignManager";
+        public static string Contact = "EllanoDocType_Contact";
         public static string Lead = "EllanoDocType_Lead";
         public static string ContactAlias = "EllanoDocType_ContactAlias";
         public static string ContactDate = "EllanoDocType_ContactDate";
