@@ -46,7 +46,7 @@ namespace Ellano.Tests.Web
         /// (doctypes/importdoctype, forms/importform); with pagesOptions (JSON), pages is a radio field
         /// with those options. Returns the form's id.
         /// </summary>
-        private static async Task<long> ImportedFormAsync(HttpClient client, string name, string actionProviders = "", string pagesOptions = null)
+        private static async Task<long> ImportedFormAsync(HttpClient client, string name, string actionProviders = "", string pagesControl = null, string pagesOptions = null)
         {
             var appId = InstalledApp(name + "_app");
             TenantSql("insert into ellano_appconfigurations (installedappid, uniqueid, settingname, widgetid, settingurltype) " +
@@ -67,7 +67,7 @@ namespace Ellano.Tests.Web
                 <FormExport><FormName>{name}</FormName><FormUniqueId>{name}_form</FormUniqueId><DocTypeUniqueId>{name}</DocTypeUniqueId><FormAppUniqueId>{name}_app</FormAppUniqueId><AppConfigurationUniqueId>{name}_config</AppConfigurationUniqueId>
                 <FormRoles><FormRoleExport><RoleName>Admin</RoleName><InternalRoleId>16</InternalRoleId></FormRoleExport></FormRoles>
                 <FormTypeId>Both</FormTypeId><Controls /><ActionProviders>{actionProviders}</ActionProviders><Sections><SectionExport><FormUniqueId>{name}_form</FormUniqueId><SectionName>Main</SectionName>
-                <FormPropertiesList>{Property(name + "id", "HiddenField")}{Property("title")}{(pagesOptions == null ? Property("pages") : Property("pages", "RadioBox", pagesOptions))}</FormPropertiesList></SectionExport></Sections></FormExport>
+                <FormPropertiesList>{Property(name + "id", "HiddenField")}{Property("title")}{(pagesOptions == null ? Property("pages") : Property("pages", pagesControl, pagesOptions))}</FormPropertiesList></SectionExport></Sections></FormExport>
                 """)));
             Assert.True(0 == form.GetProperty("status").GetInt32(), form.ToString());
             return JsonDocument.Parse(form.GetProperty("result").GetString()).RootElement.GetProperty("FormId").GetInt64();
@@ -142,23 +142,25 @@ namespace Ellano.Tests.Web
             Assert.Equal(saved.GetProperty("result").ToString(), JsonDocument.Parse(item.GetProperty("result").GetString()).RootElement.GetProperty("RefId").ToString());
         }
 
-        /// <summary>A radio field's options are exported each with its own control's unique id; an option without a control has none.</summary>
-        [Fact]
-        public async Task ARadioOptionWithoutAControlIsExportedWithoutOne()
+        /// <summary>A radio or checkbox field's options are exported each with its own control's unique id; an option without a control has none.</summary>
+        [Theory]
+        [InlineData("RadioBox", "ControlUniqueId")]
+        [InlineData("CheckBox", "Controluniqueid")]
+        public async Task AnOptionWithoutAControlIsExportedWithoutOne(string control, string controlUniqueId)
         {
             var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Forms.Managers.FormManager");
-            var name = "radio" + Guid.NewGuid().ToString("N")[..6];
-            var formId = await ImportedFormAsync(client, name, pagesOptions: JsonSerializer.Serialize(new object[]
+            var name = control.ToLower() + Guid.NewGuid().ToString("N")[..6];
+            var formId = await ImportedFormAsync(client, name, pagesControl: control, pagesOptions: JsonSerializer.Serialize(new[]
             {
-                new { ColumnText = "Yes", ColumnValue = "1", IndexNumber = 1, ControlUniqueId = "Ellano_Company_Forms_Forms_Control_TextBox" },
-                new { ColumnText = "No", ColumnValue = "0", IndexNumber = 2 }
+                new Dictionary<string, object> { ["ColumnText"] = "Yes", ["ColumnValue"] = "1", ["IndexNumber"] = 1, [controlUniqueId] = "Ellano_Company_Forms_Forms_Control_TextBox" },
+                new Dictionary<string, object> { ["ColumnText"] = "No", ["ColumnValue"] = "0", ["IndexNumber"] = 2 }
             }));
 
             var exported = await Json(await client.GetAsync(Api + "forms/exportform/" + formId));
 
             Assert.True(0 == exported.GetProperty("status").GetInt32(), exported.ToString());
             var options = JsonDocument.Parse(Regex.Match(exported.GetProperty("result").GetString(), @"<PropertyHtmlText>(\[.*?)</PropertyHtmlText>").Groups[1].Value).RootElement;
-            Assert.Equal(new[] { "Ellano_Company_Forms_Forms_Control_TextBox", "" }, options.EnumerateArray().Select(o => o.GetProperty("ControlUniqueId").GetString()));
+            Assert.Equal(new[] { "Ellano_Company_Forms_Forms_Control_TextBox", "" }, options.EnumerateArray().Select(o => o.GetProperty(controlUniqueId).GetString()));
         }
 
         /// <summary>A form role is found (GetFormRoleAsync, no route) by its form's and its app configuration's unique ids.</summary>

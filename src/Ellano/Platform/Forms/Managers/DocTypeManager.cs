@@ -48,7 +48,7 @@ namespace Ellano.Platform.Forms.Managers
                                              & Exp.In(FormProperty.Property.DocPropertyId.ToString(), sql);
                 // This replaces the doc-property filter on the shared request, so the second query
                 // sees only the form-property conditions, without the caller's original filter.
-                // Paging and other request settings carry over unchanged.
+                // The first query reset the request's paging, so this one reads every matching row.
                 request.Filter(formPropFilter);
                 SelectResponse<List<FormProperty>> filteredDocPropsInfo = await base.GetListAsync<FormProperty>(request);
                 // When the form has no matching form properties, the first result is returned as

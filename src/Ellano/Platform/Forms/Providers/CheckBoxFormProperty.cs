@@ -58,11 +58,10 @@ namespace Ellano.Platform.Forms.Providers
 
             List<Requests.CheckBoxColumn> chkboxList = new List<Requests.CheckBoxColumn>();
             List<Requests.CheckBoxColumn> dropDownReqForJson = new List<Requests.CheckBoxColumn>();
-            // Declared outside the loop, so an option with ControlId 0 keeps the unique id set by
-            // an earlier option.
-            string controluniqueid = "";
             foreach(Requests.CheckBoxColumn dropDwn in deserializeObj)
             {
+                // Options without a control skip the lookup and get an empty unique id.
+                string controluniqueid = "";
                 if(dropDwn.ControlId !=0)
                 {
                     SelectResponse<Control> controlinfo = await _formManager.GetControlAsync(srequest, dropDwn.ControlId);
