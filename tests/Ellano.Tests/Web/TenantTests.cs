@@ -110,8 +110,9 @@ namespace Ellano.Tests.Web
             Assert.Empty(unknown.GetProperty("result").EnumerateArray());
         }
 
-        [Fact]
-        public async Task ADomainsSettingsSavedByTheAdminAreGivenToItsLoginPage()
+        /// <summary>The admin's common routes (CommonManager refreshed) and a new setting type, saved
+        /// again with its Index: a domain setting stores its type's Index, the type's own id.</summary>
+        private async Task<(Func<string, object, Task<JsonElement>> Post, Func<string, string, Task<long>> Option, string Name, long Type)> SettingTypeAsync()
         {
             var client = await _program.LoginAsAdminAsync();
             await RefreshAsync(client, "Ellano.Platform.Common.Managers.CommonManager");
@@ -122,8 +123,14 @@ namespace Ellano.Tests.Web
             var name = "Logo" + Guid.NewGuid().ToString("N")[..8];
             Assert.Equal(0, (await Post("savesettingtype", new { SettingTypeName = name })).GetProperty("status").GetInt32());
             var type = await Option("settingtypeautocomplete", name);
-            // A domain setting stores its type's Index: the type's own id.
             await Post("savesettingtype", new { SettingTypeId = type, SettingTypeName = name, Index = type });
+            return (Post, Option, name, type);
+        }
+
+        [Fact]
+        public async Task ADomainsSettingsSavedByTheAdminAreGivenToItsLoginPage()
+        {
+            var (Post, Option, name, type) = await SettingTypeAsync();
             await Post("savedomain", new { DomainUrl = "localhost" });
 
             var saved = await Post("savedomainsettings", new { DomainId = await Option("domainsautocomplete", "localhost"), SettingTypeId = type, SettingValue = "logo.png" });
@@ -136,16 +143,7 @@ namespace Ellano.Tests.Web
         [Fact]
         public async Task SavingADomainSettingAgainWithoutItsIdUpdatesThatDomainsRowOnly()
         {
-            var client = await _program.LoginAsAdminAsync();
-            await RefreshAsync(client, "Ellano.Platform.Common.Managers.CommonManager");
-            const string common = "apis/v4/ellano/platform/common/";
-            async Task<JsonElement> Post(string method, object body) => await Json(await client.PostAsJsonAsync(common + method, body));
-            async Task<long> Option(string method, string term) => Convert.ToInt64(JsonDocument.Parse((await client.GetFromJsonAsync<JsonElement>($"{common}{method}/term/{term}/authtoken/undefined"))
-                .GetProperty("result").GetString()).RootElement[0].GetProperty("value").GetString());
-            var name = "Logo" + Guid.NewGuid().ToString("N")[..8];
-            await Post("savesettingtype", new { SettingTypeName = name });
-            var type = await Option("settingtypeautocomplete", name);
-            await Post("savesettingtype", new { SettingTypeId = type, SettingTypeName = name, Index = type });
+            var (Post, Option, name, type) = await SettingTypeAsync();
             var (one, two) = (name + "-one.example", name + "-two.example");
             await Post("savedomain", new { DomainUrl = one });
             await Post("savedomain", new { DomainUrl = two });
