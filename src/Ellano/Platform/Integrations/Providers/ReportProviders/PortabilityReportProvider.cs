@@ -19,7 +19,7 @@ namespace Ellano.Platform.Integrations.Providers.ReportProviders
         /// <summary>
         /// Base Provider
         /// </summary>
-        public string Assembly => "Ellano.Platform.Integrations.Providers.ReportProviders.PortabilityReportProvider,Ellano.Platform.Providers.Reports";
+        public string Assembly => "Ellano.Platform.Integrations.Providers.ReportProviders.PortabilityReportProvider,Ellano.Platform.Integrations";
 
         #endregion
 
