@@ -63,5 +63,9 @@ namespace Ellano.Web.Server
         {
             endpoints.MapHub<T>(pattern);
         }
+        public void AddService(IServiceProvider services)
+        {
+            Ellano.Platform.Communications.Core.HubRegistry<T>.Hubs[typeof(T).Name] = (IHubContext<T>)services.GetService(typeof(IHubContext<T>));
+        }
     }
 }
