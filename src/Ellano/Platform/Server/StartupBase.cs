@@ -398,9 +398,10 @@ namespace Ellano.Platform.Server
 
         /// <summary>
         /// Commit delegates are keyed by transaction id. They are added while committing and
-        /// drained after the commit. The dictionary is static, so it is shared by every instance.
+        /// drained after the commit. The dictionary is static, so it is shared by every instance,
+        /// and concurrent, as requests commit on different threads.
         /// </summary>
-        private static Dictionary<string, List<Action>> _transactionActions = new Dictionary<string, List<Action>>();
+        private static IDictionary<string, List<Action>> _transactionActions = new System.Collections.Concurrent.ConcurrentDictionary<string, List<Action>>();
 
         private void ExecuteTransactionDelegates(Request request)
         {
