@@ -27,9 +27,10 @@ namespace Ellano.Platform.Integrations.Managers
             // The export result is passed straight into the import, so the import depends on the
             // shape ExportAsync returns when called with true.
             var exported = await this.ExportAsync(selectRequest, ProviderId, true);
-            // The import result is never checked; success is reported regardless of what the
-            // import returned.
+            // A failed import (also one of a failed export) is returned as it is; success is
+            // reported only when the import succeeded.
             var result = await this.ImportAsync(request, true, exported.Result);
+            if (result.Status == Ellano.Platform.Data.ResponseStatus.Error) return result;
             return ActionResponse.CreateSuccessResponse("Duplicate Provider '" + exported.Result.ProviderName + "' Created Successfully");
         }
     }
