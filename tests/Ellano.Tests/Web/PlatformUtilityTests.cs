@@ -52,7 +52,10 @@ namespace Ellano.Tests.Web
             Assert.Equal($"Q/{DateTime.Today.Year}/007", preview.GetProperty("SeriesCode").GetString());
         }
 
-        /// <summary>A log is flagged only above the threshold: at it, the next refresh's log is not.</summary>
+        /// <summary>
+        /// A log is flagged only above the threshold: at it, the next refresh's log is not. The check
+        /// itself is flagged from the same new count.
+        /// </summary>
         [Fact]
         public async Task ARefreshedConflictLogsItsCountFlaggedAboveItsThreshold()
         {
@@ -64,12 +67,14 @@ namespace Ellano.Tests.Web
                 "select @u, 'Error', 1, 1, min(seriesid), 'select seriesid from ellano_series where description = ' || quote_literal(@u) from s returning conflictid", tag));
 
             var refreshed = await PostAsync(client, "ellano/platform/conflicts/refreshconflict", new { ConflictId = conflictId }, succeeds: false);
+            var flagged = TenantSql("select statusid from ellanoutilities_conflicts where conflictid = " + conflictId);
             TenantSql("update ellanoutilities_conflicts set thresoldlevel = 2 where conflictid = " + conflictId);
             await PostAsync(client, "ellano/platform/conflicts/refreshconflict", new { ConflictId = conflictId }, succeeds: false);
 
             Assert.Equal("Refresh Conflict Successful", refreshed.GetProperty("message").GetString());
             Assert.Equal("2 2,2 1", TenantSql("select string_agg(count || ' ' || statusid, ',' order by conflictlogid) from ellanoutilities_conflictslog where conflictid = " + conflictId));
             Assert.Equal(2L, TenantSql("select overallcount from ellanoutilities_conflicts where conflictid = " + conflictId));
+            Assert.Equal(2, flagged);
         }
 
         [Fact]

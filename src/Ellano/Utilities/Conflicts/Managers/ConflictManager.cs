@@ -213,10 +213,9 @@ namespace Ellano.Utilities.Conflicts.Managers
                 {
                     long ConflictLogId = conflictLogEntity.__Id;
                     int StatusId = 1;
-                    // The conflict's status is judged on OverallCount as it was before this
-                    // update, not on the new Count, so it reflects the previous run. The log row
-                    // above, by contrast, is flagged from the new Count.
-                    if (ConflictInfo.Result.ConflictType == "Error" && ConflictInfo.Result.OverallCount > ConflictInfo.Result.ThresoldLevel)
+                    // The conflict's status is judged on the new Count stored with it below, as
+                    // the log row above is.
+                    if (ConflictInfo.Result.ConflictType == "Error" && Count > ConflictInfo.Result.ThresoldLevel)
                     {
                         StatusId = 2;
                     }
