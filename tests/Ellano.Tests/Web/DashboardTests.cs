@@ -1,4 +1,10 @@
 using System.Text.Json;
+using Ellano.Data.Expressions;
+using Ellano.Dependency;
+using Ellano.Platform.Data;
+using Ellano.Platform.Themes.Infos;
+using Ellano.Platform.Themes.Managers;
+using Ellano.Security.Principal;
 using Xunit;
 using static Ellano.Tests.Web.ProgramFixture;
 
@@ -132,6 +138,25 @@ namespace Ellano.Tests.Web
             var preview = await GetAsync(admin, Api + $"widgets/kpiPreviewwidget/reportid/{report}");
 
             Assert.Contains("\"total\":", preview.GetProperty("Data").GetString());
+        }
+
+        /// <summary>A widget's stages (GetWidgetStagesAsync, no route) are narrowed by the request's own filter.</summary>
+        [Fact]
+        public async Task AWidgetsStagesAreNarrowedByTheRequestsFilter()
+        {
+            await _program.LoginAsAdminAsync();
+            var portletWidget = Convert.ToInt64(TenantSql(
+                "with w as (insert into ellano_widgets (widgetname) values ('Staged') returning widgetid), " +
+                "p as (insert into ellano_portletwidgets (widgetid) select widgetid from w returning portletwidgetid), " +
+                "s as (insert into ellano_stages (stagename) values ('Open'), ('Closed') returning stageid, stagename) " +
+                "insert into ellano_widgetstages (widget_stageid, portletwidgetid, statusid) select stageid, portletwidgetid, case when stagename = 'Open' then 1 else 3 end from s, p returning portletwidgetid"));
+            var admin = new AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+            var request = SelectRequest.NewRequest(admin);
+            request.Filter(Exp.Eq(WidgetStage.Property.StatusId.ToString(), 1));
+
+            var stages = await DependencyConfig.Resolve<ILayoutManager>().GetWidgetStagesAsync(request, portletWidget);
+
+            Assert.Equal(new[] { "Open" }, stages.Result.Select(s => s.StageName));
         }
 
         [Fact]

@@ -122,8 +122,8 @@ namespace Ellano.Platform.Navigation.Managers
         public SelectResponse<List<WidgetStage>> GetWidgetStages(SelectRequest request, long PortletWidgetId)
         {
             Exp filter = request.Filter();
-            // Only the widget id is used as the filter here.
-            filter = Exp.Eq(WidgetStage.Property.PortletWidgetId.ToString(), PortletWidgetId);
+            // The caller's filter is narrowed with AND on the widget id.
+            filter &= Exp.Eq(WidgetStage.Property.PortletWidgetId.ToString(), PortletWidgetId);
             request.Filter(filter);
             return GetList<WidgetStage>(request);
         }

@@ -63,10 +63,9 @@ namespace Ellano.Platform.Themes.Managers
 
             var condition = request.Filter();
 
-            // This replaces any filter the caller set rather than adding to it, so the result is
-            // every stage linked to the given PortletWidgetId regardless of the incoming request
-            // filter.
-            condition = Exp.Eq(Infos.WidgetStage.Property.PortletWidgetId.ToString(), PortletWidgetId);
+            // The caller's filter is kept and narrowed with AND on the portlet widget, so the
+            // result is the stages linked to the given PortletWidgetId that the filter lets through.
+            condition &= Exp.Eq(Infos.WidgetStage.Property.PortletWidgetId.ToString(), PortletWidgetId);
             request.Filter(condition);
 
             return await GetListAsync<Infos.WidgetStage>(request);
@@ -81,7 +80,7 @@ namespace Ellano.Platform.Themes.Managers
             var condition = request.Filter();
 
 
-            // Unlike the list overload, the caller's filter is kept and narrowed with AND on the
+            // As in the list overload, the caller's filter is kept and narrowed with AND on the
             // portlet widget and the stage.
             condition &= Exp.Eq(Infos.WidgetStage.Property.PortletWidgetId.ToString(), PortletWidgetId);
 
