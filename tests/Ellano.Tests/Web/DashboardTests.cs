@@ -159,6 +159,16 @@ namespace Ellano.Tests.Web
             Assert.Equal(new[] { "Open" }, stages.Result.Select(s => s.StageName));
         }
 
+        /// <summary>Each design's default settings name the class of its own script (Js), as the start writes them.</summary>
+        [Fact]
+        public async Task EachWidgetDesignsDefaultSettingsNameItsScriptsClass()
+        {
+            await _program.LoginAsAdminAsync();
+
+            Assert.Equal("", TenantSql("select coalesce(string_agg(uniquename, ','), '') from ellano_widgetdesigns where defaultsettings::json->>'classname' <> '' " +
+                "and js not like '%.' || (defaultsettings::json->>'classname') || '.Instance()'"));
+        }
+
         [Fact]
         public async Task AKpiWidgetMovedToTheReportLayoutLosesItsKpiProperties()
         {

@@ -25,9 +25,9 @@ namespace Ellano.Platform.Themes.Providers.WidgetDesignProviders
         public string Js { get { return "Ellano.Themes.Compact.DetailWidgets.Detailwidgetsplitcolumn.Instance()"; } }
 
         /// <summary>
-        /// Default settings JSON; its classname is SingleColumnNoBorder, which is not the
-        /// split-column script's own name.
+        /// Default settings JSON; classname Detailwidgetsplitcolumn ties these settings to the
+        /// split-column script's class.
         /// </summary>
-        public string DefaultSettings { get { return "{\"Name\": \"Details Split Columns \", \"FontSize\": \"14px\", \"FontStyle\": \"\", \"KpiHeight\": \"120px\", \"BorderType\": \"\", \"BorderWidth\": \"\", \"BorderColor\": \"\", \"BorderRadius\": \"\", \"BackgroundColor\": \"\", \"count\": 0, \"classname\": \"SingleColumnNoBorder\"}"; } }
+        public string DefaultSettings { get { return "{\"Name\": \"Details Split Columns \", \"FontSize\": \"14px\", \"FontStyle\": \"\", \"KpiHeight\": \"120px\", \"BorderType\": \"\", \"BorderWidth\": \"\", \"BorderColor\": \"\", \"BorderRadius\": \"\", \"BackgroundColor\": \"\", \"count\": 0, \"classname\": \"Detailwidgetsplitcolumn\"}"; } }
     }
 }
