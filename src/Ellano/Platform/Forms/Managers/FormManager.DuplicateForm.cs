@@ -39,7 +39,9 @@ internal partial class FormManager : BaseManager, IFormManager
         // import still run.
         long InstalledAppId = info.Result == null ? 0 : info.Result.FormInstalledAppId;
         var exportformdata = await this.BuildFormRequestAsync(srequest, InstalledAppId, "", obj.FormId, true).ConfigureAwait(false);
-        await ImportFormAsync(request, exportformdata.Result, true, false).ConfigureAwait(false);
+        var imported = await ImportFormAsync(request, exportformdata.Result, true, false).ConfigureAwait(false);
+        if (imported.Status == ResponseStatus.Error)
+            return imported;
         return ActionResponse.CreateSuccessResponse($"Duplicate Form Created Successfully");
     }
 
