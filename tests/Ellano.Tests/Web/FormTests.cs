@@ -142,6 +142,40 @@ namespace Ellano.Tests.Web
             Assert.Equal(saved.GetProperty("result").ToString(), JsonDocument.Parse(item.GetProperty("result").GetString()).RootElement.GetProperty("RefId").ToString());
         }
 
+        [Fact]
+        public async Task ADuplicateWhoseImportFailsIsNotReportedAsCreated()
+        {
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.FormManager");
+            // A template web form on no doc type: its copy's import finds no doc type.
+            var formId = TenantSql("select formid from ellanoforms_forms where formuniqueid = @u", ("u", "Ellano_CustomerSuccess_Communications_Reminders_Form_CreateInstantReminder"));
+
+            var duplicated = await Json(await client.PostAsJsonAsync(Api + "forms/DuplicateForm", new { FormId = formId }));
+
+            Assert.True(2 == duplicated.GetProperty("status").GetInt32(), duplicated.ToString());
+        }
+
+        /// <summary>The unassigned properties of a form's doc type (GetUnAssignedPropertiesAsync, no paging on its route) give their whole count as the total of a counted page.</summary>
+        [Fact]
+        public async Task APageOfAFormsUnassignedPropertiesTotalsThemAll()
+        {
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Forms.Managers.FormManager");
+            var name = "unassigned" + Guid.NewGuid().ToString("N")[..6];
+            var formId = await ImportedFormAsync(client, name);
+            var appId = Convert.ToInt64(TenantSql("select installedappid from ellano_installedapps where uniqueid = @u", ("u", name + "_app")));
+            var docTypeId = Convert.ToInt64(TenantSql("select doctypeid from ellanoforms_forms where formid = @f", ("f", formId)));
+            TenantSql("insert into ellano_appdoctypes (installedappid, doctypeid) values (@a, @d)", ("a", appId), ("d", docTypeId));
+            TenantSql("update ellanoforms_formproperties set controltypeid = 2 where formid = @f", ("f", formId));
+            var admin = new AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+            var manager = DependencyConfig.Resolve<IDocTypeManager>();
+            var all = await manager.GetUnAssignedPropertiesAsync(SelectRequest.NewRequest(admin), appId, formId);
+
+            var page = await manager.GetUnAssignedPropertiesAsync(SelectRequest.NewRequest(admin).SetPaging(0, 1).EnableCount(true), appId, formId);
+
+            Assert.True(all.Result.Count > 1, all.Result.Count.ToString());
+            Assert.Single(page.Result);
+            Assert.Equal(all.Result.Count, page.TotalRecords);
+        }
+
         /// <summary>A radio or checkbox field's options are exported each with its own control's unique id; an option without a control has none.</summary>
         [Theory]
         [InlineData("RadioBox", "ControlUniqueId")]

@@ -99,9 +99,10 @@ namespace Ellano.Platform.Forms.Managers
                         IsContact = x.IsContact
                     }).ToList();
 
-                    // The total is the number of rows in this page (info.Count), not the count
-                    // reported by the first query.
-                    return SelectResponse<List<DocProperty>>.CreateSuccessResponse("Success", info, info.Count);
+                    // The total is the count reported by the first query, as on the form-less
+                    // path; when that query made no count (it reports 0), it is the number of rows
+                    // here (info.Count).
+                    return SelectResponse<List<DocProperty>>.CreateSuccessResponse("Success", info, allProps.TotalRecords > 0 ? allProps.TotalRecords : info.Count);
                 }
 
                 return allProps;
