@@ -247,7 +247,12 @@ namespace Ellano.Platform.Analytics.Managers
 
             if (viewers.Templates != null && viewers.Templates.Count > 0)
             {
-                await ImportTemplateViewsAsync(request, viewers.Templates, ReportId, ReportName, false, viewers.IsImportAllViewers);
+                var templatesRes = await ImportTemplateViewsAsync(request, viewers.Templates, ReportId, ReportName, false, viewers.IsImportAllViewers);
+                if (templatesRes.Status != ResponseStatus.Success)
+                {
+                    reportIdAndUniqIds.Clear();
+                    return ActionResponse<List<ViewerType>>.CreateErrorResponse(templatesRes.Code, templatesRes.Message);
+                }
             }
 
             if (viewers.Cards != null && viewers.Cards.Count > 0)
@@ -286,7 +291,9 @@ namespace Ellano.Platform.Analytics.Managers
                     var item = templates[t];
                     if (item.SubTemplateList != null && item.SubTemplateList.Count > 0)
                     {
-                        await ImportTemplateViewsAsync(request, item.SubTemplateList, ReportId, ReportName, IsAppDuplicate, IsImportAllViewers);
+                        var subTemplatesRes = await ImportTemplateViewsAsync(request, item.SubTemplateList, ReportId, ReportName, IsAppDuplicate, IsImportAllViewers);
+                        if (subTemplatesRes.Status != ResponseStatus.Success)
+                            return subTemplatesRes;
                     }
 
                     var oldtempname = !string.IsNullOrEmpty(item.TemplateName) ? item.TemplateName.Trim() : "";
