@@ -574,10 +574,21 @@ internal partial class ReportManager : BaseManager, IReportManager
                 if (imgcols.Any())
                 {
                     var sbd = $"SELECT {"id,dependanton,options"} from {Tables.AlterProperties.Name} WHERE {Tables.AlterProperties.Options} ?| var_array([{{0}}]) AND {Tables.AlterProperties.DependantOn}=@dependanton";
+                    var autoPropParams = new Dictionary<string, object>
+                    {
+                        ["@dependanton"] = obj.RepoId
+                    };
+                    var reqParamNames = new List<string>();
                     if (getDynamic.Status == ResponseStatus.Success && getDynamic.Result != null)
                     {
                         if (getDynamic.Result.Count > 0)
                         {
+                            foreach (var reqParamKey in reqClone.Parameters.Keys.Where(k => !(k == "@fromdate" || k == "@todate")))
+                            {
+                                var reqParamName = $"@reqparam{reqParamNames.Count}";
+                                autoPropParams[reqParamName] = reqParamKey;
+                                reqParamNames.Add(reqParamName);
+                            }
                             sbd = $"{sbd} AND \"options\" ??| var_array([{{1}}])";
                         }
                     }
@@ -591,13 +602,10 @@ internal partial class ReportManager : BaseManager, IReportManager
                             var imgcolsnames = string.Join(",", imgcols.Select(x => $"'{x.DataObjectPropertyName}'")?.ToList());
                             if ((string.IsNullOrEmpty(DatasourceName) || DatasourceName == "query"))
                             {
-                                sbd = $"{string.Format(sbd, imgcolsnames)} AND \"ngsenabled\"=True";
-                                var autoPropResponse = await PostgreSqlDbProvider.SelectAsync(new SelectRequest(sbd)
+                                var autoSql = $"{string.Format(sbd, imgcolsnames, string.Join(",", reqParamNames))} AND \"ngsenabled\"=True";
+                                var autoPropResponse = await PostgreSqlDbProvider.SelectAsync(new SelectRequest(autoSql)
                                 {
-                                    Parameters = new Dictionary<string, object>
-                                    {
-                                        ["@dependanton"] = obj.RepoId
-                                    },
+                                    Parameters = autoPropParams,
                                 });
 
                                 if (autoPropResponse.Status == ResponseStatus.Success && autoPropResponse.Result != null)
@@ -609,7 +617,7 @@ internal partial class ReportManager : BaseManager, IReportManager
                                         var selCol = $" s.{info.Filters.Columns[columnIndex.ColumnIndex]}";
                                         if (i == 0)
                                         {
-                                            var Lquery = $"{string.Join(" ", $"SELECT row_number() OVER (ORDER BY  s.{rpCol.DataObjectPropertyName}) AS rows, {s}, {selCol} as uniqValue from ({s}) s")}" + $" WHERE {selCol}  in (select a.id from {sbd} main where main.options ?| var_array([{{1}}]) as a)";
+                                            var Lquery = $"{string.Join(" ", $"SELECT row_number() OVER (ORDER BY  s.{rpCol.DataObjectPropertyName}) AS rows, {s}, {selCol} as uniqValue from ({s}) s")}" + $" WHERE {selCol}  in (select a.id from {autoSql} main where main.options ?| var_array([{{1}}]) as a)";
                                             Fcnt = i;
                                             sql = Lquery;
                                             if (getDynamic.Status == ResponseStatus.Success && getDynamic.Result != null)
@@ -623,7 +631,7 @@ internal partial class ReportManager : BaseManager, IReportManager
                                         else
                                         {
                                             var columneName = info.Filters.Columns[columnIndex.ColumnIndex].Substring(0, info.Filters.Columns[columnIndex.ColumnIndex].IndexOf(".") + 1) + rpCol.DataObjectPropertyName.FirstLetterUpper();
-                                            sql = sql + "select * from (" + string.Join(" ", $"SELECT row_number() OVER (ORDER BY  s.{rpCol.DataObjectPropertyName}) AS rows, {s}, {info.Filters.Columns[columnIndex.ColumnIndex]} as uniqValue from ({s}) s") + $" WHERE {info.Filters.Columns[columnIndex.ColumnIndex]}  in (select a.id from {sbd} main where main.options ?| var_array([{{1}}])))as a ";
+                                            sql = sql + "select * from (" + string.Join(" ", $"SELECT row_number() OVER (ORDER BY  s.{rpCol.DataObjectPropertyName}) AS rows, {s}, {info.Filters.Columns[columnIndex.ColumnIndex]} as uniqValue from ({s}) s") + $" WHERE {info.Filters.Columns[columnIndex.ColumnIndex]}  in (select a.id from {autoSql} main where main.options ?| var_array([{{1}}])))as a ";
 
                                             if (getDynamic.Status == ResponseStatus.Success && getDynamic.Result != null)
                                             {
