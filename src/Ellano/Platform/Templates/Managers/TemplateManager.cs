@@ -354,7 +354,7 @@ namespace Ellano.Platform.Templates.Managers
                             if (copyItemEntity != null)
                             {
                                 copyItemEntity.ItemIndex = item.ItemIndex;
-                                copyItemEntity.__IsNewEntity = true;
+                                copyItemEntity.__IsNewEntity = false;
                                 _repository.Save(request, copyItemEntity);
                             }
                         }
