@@ -32,5 +32,16 @@ namespace Ellano.Tests.Core
             var read = await helper.GetBase64Async(path);
             Assert.Equal("signed by ann", System.Text.Encoding.UTF8.GetString(read.ByteData));
         }
+
+        /// <summary>A file service address the client cannot call (no scheme) gives a failed answer, as an unreachable service does.</summary>
+        [Fact]
+        public async Task AFileServiceTheClientCannotCallAnswersNo()
+        {
+            AddSettings(new Dictionary<string, string> { ["FileProviderConfiguration:FTPServer"] = "files.example/" });
+            var helper = new Ellano.Core.Helpers.SharedFileHelper();
+
+            Assert.False(await helper.IsFileExistsAsync("_files/documents/5/note.txt"));
+            Assert.Null(await helper.GetBase64Async("_files/documents/5/note.txt"));
+        }
     }
 }

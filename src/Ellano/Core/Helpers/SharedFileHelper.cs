@@ -326,7 +326,8 @@ namespace Ellano.Core.Helpers
             return result;
         }
         /// <summary>
-        /// Swallows any client exception and returns null in that case, so callers get no exception
+        /// A client exception comes back as a failed response (ResponseStatus.Error, with the
+        /// exception in ErrorException), as a transport failure does, so callers get no exception
         /// from the transport.
         /// </summary>
         protected internal async Task<RestResponse<T>> ExecuteAsync<T>(APIRequest request) 
@@ -337,9 +338,9 @@ namespace Ellano.Core.Helpers
                 response = await request.RestClient.ExecuteAsync<T>(request.RestRequest);
                 return response;
             }
-            catch (Exception)
+            catch (Exception ex)
             {                
-                return response;
+                return new RestResponse<T>(request.RestRequest) { ResponseStatus = ResponseStatus.Error, ErrorException = ex, ErrorMessage = ex.Message };
             }
         }
 
@@ -732,9 +733,9 @@ namespace Ellano.Core.Helpers
                 response = request.RestClient.Execute<T>(request.RestRequest);
                 return response;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return response;
+                return new RestResponse<T>(request.RestRequest) { ResponseStatus = ResponseStatus.Error, ErrorException = ex, ErrorMessage = ex.Message };
             }
         }
         /// <summary>
