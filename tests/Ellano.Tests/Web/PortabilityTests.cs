@@ -112,6 +112,22 @@ namespace Ellano.Tests.Web
             Assert.Equal("Pen A1,Ink B2,Pad C3", await WaitForAsync("select string_agg(item || ' ' || shelf, ',' order by stockid) from stock where item in ('Pen', 'Ink', 'Pad') having count(*) = 3"));
         }
 
+        /// <summary>The master data import (importallmasterdata) imports each provider its list names from the CSV of its name beside the list.</summary>
+        [Fact]
+        public async Task TheMasterDataImportTakesEachProvidersCsvBesideItsList()
+        {
+            var client = await RefreshedAsync();
+            await StockProviderAsync(client);
+            var folder = Directory.CreateDirectory(Path.Combine(Directory.GetCurrentDirectory(), "wwwroot", "_files", "masterdata", Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(folder, "masterdata.xml"), "<ArrayOfImportMasterDataOrder><ImportMasterDataOrder><Index>1</Index><PortabilityName>Stock</PortabilityName></ImportMasterDataOrder></ArrayOfImportMasterDataOrder>");
+            File.WriteAllText(Path.Combine(folder, "Stock.csv"), "Item,Shelf\nJar,F6\n");
+            Core.FileHelperTests.AddSettings(new Dictionary<string, string> { ["ExportFilePath:MasterDataFilePath"] = "masterdata.xml" });
+
+            var import = await Json(await client.PostAsJsonAsync(Portability + "importallmasterdata", new Dictionary<string, string> { ["Path"] = folder }));
+
+            Assert.Equal("Jar", TenantSql("select item from stock where shelf = 'F6'"));
+        }
+
         /// <summary>A row failing the form's validation is rolled back and logged under the import; the other rows go in.</summary>
         [Fact]
         public async Task ARowWithABadValueIsLoggedAndTheOthersAreImported()

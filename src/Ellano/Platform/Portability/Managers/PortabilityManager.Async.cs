@@ -225,7 +225,7 @@ namespace Ellano.Platform.Portability.Managers
 							if (portabilityInfo.Result != null)
 							{
 								FileInfo appPath = new FileInfo(exportFilePath + "\\\\" + _obj.PortabilityName + ".csv");
-								importresult = await ImportAsync(request, portabilityInfo.Result.PortabilityProviderId, default, default, default, default, false);
+								importresult = await ImportAsync(request, portabilityInfo.Result.PortabilityProviderId, await Dependency.DependencyConfig.Resolve<IFileHelper>().GetFileInfoAsync(appPath.FullName), default, default, default, false);
 								result.Add(_obj.PortabilityName + " - " + importresult.Message);
 							}
 							else
