@@ -112,7 +112,7 @@ namespace Ellano.Tests.Web
             Assert.Equal("Pen A1,Ink B2,Pad C3", await WaitForAsync("select string_agg(item || ' ' || shelf, ',' order by stockid) from stock where item in ('Pen', 'Ink', 'Pad') having count(*) = 3"));
         }
 
-        /// <summary>The master data import (importallmasterdata) imports each provider its list names from the CSV of its name beside the list.</summary>
+        /// <summary>The master data import (importallmasterdata) imports each provider its list names from the CSV of its name beside the list; an import that goes through answers success.</summary>
         [Fact]
         public async Task TheMasterDataImportTakesEachProvidersCsvBesideItsList()
         {
@@ -126,6 +126,7 @@ namespace Ellano.Tests.Web
             var import = await Json(await client.PostAsJsonAsync(Portability + "importallmasterdata", new Dictionary<string, string> { ["Path"] = folder }));
 
             Assert.Equal("Jar", TenantSql("select item from stock where shelf = 'F6'"));
+            Assert.True(0 == import.GetProperty("status").GetInt32(), import.ToString());
         }
 
         /// <summary>A row failing the form's validation is rolled back and logged under the import; the other rows go in.</summary>

@@ -226,7 +226,8 @@ namespace Ellano.Platform.Portability.Managers
 							{
 								FileInfo appPath = new FileInfo(exportFilePath + "\\\\" + _obj.PortabilityName + ".csv");
 								importresult = await ImportAsync(request, portabilityInfo.Result.PortabilityProviderId, await Dependency.DependencyConfig.Resolve<IFileHelper>().GetFileInfoAsync(appPath.FullName), default, default, default, false);
-								result.Add(_obj.PortabilityName + " - " + importresult.Message);
+								if (importresult.Status == ResponseStatus.Error)
+									result.Add(_obj.PortabilityName + " - " + importresult.Message);
 							}
 							else
 								result.Add(_obj.PortabilityName + " - Portability not found");
