@@ -151,7 +151,13 @@ namespace Ellano.Platform.Series.Providers
                         // the batch is still processed.
                         try
                         {
-                            await ProcessAsync(item);
+                            // The item's statements run on its tenant's database, and the item then
+                            // leaves the pending queue, so a later pass does not generate its codes again.
+                            var updateQueries = await ProcessAsync(item);
+                            var arequest = new ActionRequest() { Identity = System.Text.Json.JsonSerializer.Deserialize<AppIdentity>(item.Identity) };
+                            if (!string.IsNullOrEmpty(updateQueries))
+                                await ExecuteAsync(SelectRequest.FromRequest(arequest), updateQueries);
+                            await RemoveSeriesQueueItemAsync(arequest, item.SerieQueueId);
                         }
                         catch (Exception ex)
                         {
@@ -240,7 +246,11 @@ namespace Ellano.Platform.Series.Providers
                 {
                     try
                     {
-                        await ProcessAsync(queueItem);
+                        var updateQueries = await ProcessAsync(queueItem);
+                        var arequest = new ActionRequest() { Identity = System.Text.Json.JsonSerializer.Deserialize<AppIdentity>(queueItem.Identity) };
+                        if (!string.IsNullOrEmpty(updateQueries))
+                            await ExecuteAsync(SelectRequest.FromRequest(arequest), updateQueries);
+                        await RemoveSeriesQueueItemAsync(arequest, queueItem.SerieQueueId);
                     }
                     catch (Exception ex) { }
                 }
