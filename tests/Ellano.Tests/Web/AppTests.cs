@@ -146,6 +146,27 @@ namespace Ellano.Tests.Web
             Assert.Contains($"Portlet Infos doesn't exists  for {title}", notice.GetProperty("Message").GetString());
         }
 
+        /// <summary>The imported roles of a portlet of an app without stages (importapppermissions) are its roles.</summary>
+        [Fact]
+        public async Task APortletOfAnAppWithoutStagesGetsItsImportedRoles()
+        {
+            var client = await ClientAsync();
+            var title = "Calls" + Guid.NewGuid().ToString("N")[..6];
+            var appId = App(title);
+            Result(await Json(await client.PostAsJsonAsync(Apps + "saveapppermissionid", new { InstalledAppId = appId, SettingName = "Close " + title, SystemName = "" })));
+            var portletId = TenantSql($"insert into ellano_portlets (portletname, installedappid) values ('Board', {appId}) returning portletid");
+            var role = (string)TenantSql("select rolename from ellanopermissions_roles where rolename <> '' order by roleid limit 1");
+            var xml = $"<ArrayOfPermissions><Permissions><AppTitle>{title}</AppTitle><AppRolesettings /><StagePermissions /><PortletPermissions><PortletPermission>" +
+                $"<PortletName>Board</PortletName><PortletRoles><PortletRole><RoleName>{role}</RoleName></PortletRole></PortletRoles><PortletStages /><WidgetPermissions /></PortletPermission></PortletPermissions></Permissions></ArrayOfPermissions>";
+
+            var imported = await (await client.PostAsync(Apps + "importapppermissions/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", title + ".xml" } })).Content.ReadAsStringAsync();
+
+            Assert.Contains("Import Process initiated", imported);
+            var roles = $"select string_agg(r.rolename, ',') from ellano_portletroles p join ellanopermissions_roles r on r.roleid = p.roleid where p.portletid = {portletId}";
+            for (var i = 0; i < 40 && TenantSql(roles) is not string; i++) await Task.Delay(500);
+            Assert.Equal(role, TenantSql(roles));
+        }
+
         [Fact]
         public async Task TheCurrentVersionOfAnAppIsItsLatestThatIsNoHistory()
         {

@@ -49,8 +49,8 @@ internal partial class AppManager
 
         //Get App Stage
         var stageIds = installedApps.Result.Where(w => w.EnableStage).Select(s => s.InstalledAppId).ToList();
-        // Only apps with EnableStage contribute ids here. Stages, portlets and widgets are
-        // therefore fetched only for stage-enabled apps.
+        // Only apps with EnableStage contribute ids here. Stages are therefore fetched only for
+        // stage-enabled apps.
         selectRequest.Filter(Exp.In(nameof(Infos.Stage.Property.InstalledAppId), stageIds));
         var stagesResponse = await _stageManager.GetStagesAsync(selectRequest);
 
@@ -79,14 +79,14 @@ internal partial class AppManager
             return new ActionResponse<string> { Message = "Role Infos doesn't exists", Status = ResponseStatus.Error };
         }
 
-        // Portlets are filtered by the stage-enabled app ids. An app without stages therefore
-        // finds no portlets and takes the "Portlet Infos doesn't exists" path.
-        selectRequest.Filter(Exp.In(nameof(Themes.Infos.Portlet.Property.InstalledAppId), stageIds));
+        // Portlets are fetched for every installed app, with or without stages. An app without
+        // portlets takes the "Portlet Infos doesn't exists" path.
+        selectRequest.Filter(Exp.In(nameof(Themes.Infos.Portlet.Property.InstalledAppId), installedApps.Result.Select(s => s.InstalledAppId).ToList()));
         var portletsResponse = await layoutManager.GetPortletsAsync(selectRequest);
 
-        // Widgets use the same stage-enabled id set as portlets. The widget section is reached
-        // only for portlets that belong to those apps.
-        selectRequest.Filter(Exp.In(nameof(Themes.Infos.PortletWidget.Property.InstalledAppId), stageIds));
+        // Widgets use the same app id set as portlets. The widget section is reached only for
+        // portlets that belong to those apps.
+        selectRequest.Filter(Exp.In(nameof(Themes.Infos.PortletWidget.Property.InstalledAppId), installedApps.Result.Select(s => s.InstalledAppId).ToList()));
         var widgetsResponse = await _layoutManager.GetPortletWidgetsAsync(selectRequest);
 
         for (int i = 0; i < Permissions.Count; i++)
@@ -482,8 +482,7 @@ internal partial class AppManager
                         #region Portlet_Section
 
                         // Unlike the stage section, portlet permissions are not gated on
-                        // EnableStage here. They are still reached only if the app's portlets were
-                        // fetched, which needs EnableStage.
+                        // EnableStage here; only their stage parts are.
                         if (appInfo != null && permissionsObj.PortletPermissions.Count > default(int))
                         {
                             var portletPermissions = permissionsObj.PortletPermissions;
