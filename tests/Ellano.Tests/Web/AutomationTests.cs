@@ -172,6 +172,38 @@ namespace Ellano.Tests.Web
             Assert.Equal(new[] { $"Rule {code} Fire {code}" }, subjects);
         }
 
+        /// <summary>
+        /// A rule's second action throws (its condition names no column of the task); what its
+        /// first action, an Execute Query, wrote in the same run stays.
+        /// </summary>
+        [Fact]
+        public async Task AFailingRuleActionKeepsWhatTheActionBeforeItWrote()
+        {
+            var code = Guid.NewGuid().ToString("N")[..6];
+            await RefreshActionsAsync(_program);
+            var client = await _program.RefreshedAsync("Ellano.Platform.Automation.Managers.RuleManager", "Ellano.Platform.Communications.Managers.TaskManager");
+            var actionId = (await GetAsync(client, "ellano/notificationrule/platform/getactions")).EnumerateArray().First(a => a.GetProperty("ActionName").GetString() == "Execute Query").GetProperty("ActionId").GetInt64();
+            var provider = await PostAsync(client, "ellano/notificationrule/platform/saveruleprovider", new { RuleProviderName = "Tasks " + code, DoctypeId = TasksDocType(), InstalledAppId = TasksApp() });
+            object Action(string name, string where) => new
+            {
+                ActionId = actionId, RuleActionName = name + code, AutoApproved = true, Users = "", SecondaryUsers = "", SqlWhere = where, String4 = 1, BString2 = "0",
+                BString1 = $"update ellanocommunications_tasks set subject = 'Done {code}' where subject = 'Fire {code}'",
+            };
+            await PostAsync(client, "ellano/notificationrule/platform/saverule", new
+            {
+                RuleName = "Rule " + code, RuleType = 1, StatusId = 1, StartDate = DateTime.Today, SqlWhere = $"subject = 'Fire {code}'",
+                RuleProviderId = provider.GetProperty("RuleProviderId").GetInt64(),
+                EventGroupData = new[] { new { RuleEventData = new[] { new { EventType = 6 } }, RuleActionData = new[] { Action("Update ", ""), Action("Fail ", "nosuchcolumn = 1") } } },
+            });
+
+            var fired = await PostAsync(client, "ellano/communications/tasks/savetask", new { RefId = 0, SeriesId = -1, Subject = "Fire " + code, StartDate = DateTime.Today });
+
+            const string Done = "select count(*) from ellanoautomation_eventlogs where refguid = @f";
+            var guid = ("f", (object)fired.GetProperty("VersionGuid").GetString());
+            for (var i = 0; i < 200 && Convert.ToInt64(TenantSql(Done, guid)) < 1; i++) await Task.Delay(100);
+            Assert.Equal("Done " + code, TenantSql("select subject from ellanocommunications_tasks where taskid = @t", ("t", fired.GetProperty("TaskId").GetInt64())));
+        }
+
         [Fact]
         public async Task ARuleIsSavedWithItsActionsRecipients()
         {

@@ -74,6 +74,11 @@ namespace Ellano.Platform.Automation.Managers
                         foreach (ActiveRule activeRule in rulegroup)
                         {
                             Console.WriteLine("Active rule : " + activeRule.RuleName + " executing");
+                            // Each active rule starts at a savepoint of the run's transaction, so a
+                            // failing rule undoes only its own writes.
+                            var ruleTran = request.Transaction?.dbTransaction() as System.Data.Common.DbTransaction;
+                            if (requestTran.StartedLocal && ruleTran != null)
+                                await ruleTran.SaveAsync("activerule");
                             try
                             {
                                 // A fresh request for each active rule, so a filter set for a
@@ -206,6 +211,12 @@ namespace Ellano.Platform.Automation.Managers
                                         // Marks the tenant as busy. Any provider error clears the
                                         // flag again, even while the run continues.
                                         IsTenantsExecuting[request.Identity.TenantId] = true;
+                                        // Each action starts at a savepoint of the run's
+                                        // transaction, so a failing action undoes only its own
+                                        // writes.
+                                        var actionTran = request.Transaction?.dbTransaction() as System.Data.Common.DbTransaction;
+                                        if (requestTran.StartedLocal && actionTran != null)
+                                            await actionTran.SaveAsync("ruleaction");
                                         try
                                         {
                                             long ruleActionId = ruleAction.RuleActionId;
@@ -340,11 +351,12 @@ namespace Ellano.Platform.Automation.Managers
                                         }
                                         catch (Exception ex)
                                         {
-                                            // Rolls back only a transaction started here. The
-                                            // error log and the admin notice are still written
-                                            // afterwards, and the remaining actions go on.
-                                            if (requestTran.StartedLocal)
-                                                await request.RollbackTransactionAsync();
+                                            // In a transaction started here, rolls back this
+                                            // action's work to its savepoint; the earlier work
+                                            // stays. The error log and the admin notice are still
+                                            // written afterwards, and the remaining actions go on.
+                                            if (requestTran.StartedLocal && actionTran != null)
+                                                await actionTran.RollbackAsync("ruleaction");
                                             string msg = ex.Message;
                                             if (ex.InnerException != null)
                                             {
@@ -424,8 +436,10 @@ namespace Ellano.Platform.Automation.Managers
                                         msg = msg + " | " + ex.InnerException.Message;
                                 }
                                 Console.WriteLine("ERROR : " + msg);
-                                if (requestTran.StartedLocal)
-                                    await request.RollbackTransactionAsync();
+                                // Rolls back this rule's work to its savepoint; the earlier
+                                // rules' work stays.
+                                if (requestTran.StartedLocal && ruleTran != null)
+                                    await ruleTran.RollbackAsync("activerule");
                                 // Create Error log
                                 await SaveErrorLogAsync(request, activeRule, msg, ex.StackTrace.ToString(), activeRule.AuditId, activeRule.ActiveEventLogId);
                                 await SendErrorNotificationToAdminAsync(request, msg, ex.StackTrace.ToString());
