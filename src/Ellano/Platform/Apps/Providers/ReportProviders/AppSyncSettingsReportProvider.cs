@@ -81,14 +81,14 @@ namespace Ellano.Platform.Apps.Providers.ReportProviders
 		}
 
 		/// <summary>
-		/// Row click passes {{installedappid}} and {{appinstalledappid}} to loadDetail; both names
-		/// must be columns in the bound data for the placeholders to be filled.
+		/// Row click passes the row's app, {{appid}} (the installed app id, as the widget's
+		/// parameter binds it), and {{appinstalledappid}} to loadDetail.
 		/// </summary>
 		public string OnClick
 		{
 			get
 			{
-				return "Ellano.Platform.Helpers.NavigationHelper.Instance().loadDetail({{installedappid}},{{appinstalledappid}},null);";
+				return "Ellano.Platform.Helpers.NavigationHelper.Instance().loadDetail({{appid}},{{appinstalledappid}},null);";
 			}
 		}
 

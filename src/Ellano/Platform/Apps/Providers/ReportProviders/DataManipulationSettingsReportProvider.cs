@@ -81,14 +81,14 @@ namespace Ellano.Platform.Apps.Providers.ReportProviders
 		}
 
 		/// <summary>
-		/// Same detail navigation as the sync settings report, driven by {{installedappid}} and
+		/// Same detail navigation as the sync settings report, driven by the row's {{appid}} and
 		/// {{appinstalledappid}}.
 		/// </summary>
 		public string OnClick
 		{
 			get
 			{
-				return @"Ellano.Platform.Helpers.NavigationHelper.Instance().loadDetail({{installedappid}},{{appinstalledappid}},null);";
+				return @"Ellano.Platform.Helpers.NavigationHelper.Instance().loadDetail({{appid}},{{appinstalledappid}},null);";
 			}
 		}
 
