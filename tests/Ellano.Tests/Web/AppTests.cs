@@ -209,7 +209,7 @@ namespace Ellano.Tests.Web
             var templateId = Random.Shared.NextInt64(100000, 999999);
             var ids = new[] { "A", "B" }.Select((name, i) => Convert.ToInt64(TenantSql("insert into galmeliocommunications_copyitems (templateid, copyitemname, itemindex) values (@t, @n, @i) returning copyitemid",
                 ("t", templateId), ("n", name), ("i", i + 1)))).ToArray();
-            var admin = new Ellano.Security.Principal.AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+            var admin = Admin();
 
             var refreshed = ((Ellano.Platform.Templates.Managers.TemplateManager)Ellano.Dependency.DependencyConfig.Resolve<Ellano.Platform.Templates.Managers.ITemplateManager>()).RefreshCopyIndexes(
                 Ellano.Platform.Data.ActionRequest.NewRequest(admin), ids.Select((id, i) => new Ellano.Platform.Templates.Requests.CopyItem { CopyItemId = id, ItemIndex = 2 - i }).ToList());

@@ -2,7 +2,6 @@ using System.Text.Json;
 using Ellano.Dependency;
 using Ellano.Platform.Automation.Managers;
 using Ellano.Platform.Data;
-using Ellano.Security.Principal;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using Xunit;
@@ -254,9 +253,6 @@ namespace Ellano.Tests.Web
             });
             return rule.GetProperty("RuleId").GetInt64();
         }
-
-        /// <summary>The template tenant's admin, for calls no route makes.</summary>
-        private static AppIdentity Admin() => new AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
 
         /// <summary>An app's exported rules (ExportRulesAsync) hold each rule provider's rules.</summary>
         [Fact]

@@ -4,7 +4,6 @@ using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Platform.Themes.Infos;
 using Ellano.Platform.Themes.Managers;
-using Ellano.Security.Principal;
 using Xunit;
 using static Ellano.Tests.Web.ProgramFixture;
 
@@ -150,7 +149,7 @@ namespace Ellano.Tests.Web
                 "p as (insert into ellano_portletwidgets (widgetid) select widgetid from w returning portletwidgetid), " +
                 "s as (insert into ellano_stages (stagename) values ('Open'), ('Closed') returning stageid, stagename) " +
                 "insert into ellano_widgetstages (widget_stageid, portletwidgetid, statusid) select stageid, portletwidgetid, case when stagename = 'Open' then 1 else 3 end from s, p returning portletwidgetid"));
-            var admin = new AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+            var admin = Admin();
             var request = SelectRequest.NewRequest(admin);
             request.Filter(Exp.Eq(WidgetStage.Property.StatusId.ToString(), 1));
 

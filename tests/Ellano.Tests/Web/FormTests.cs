@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using Ellano.Dependency;
 using Ellano.Platform.Data;
 using Ellano.Platform.Forms.Managers;
-using Ellano.Security.Principal;
 using Xunit;
 using static Ellano.Tests.Web.ProgramFixture;
 
@@ -165,7 +164,7 @@ namespace Ellano.Tests.Web
             var docTypeId = Convert.ToInt64(TenantSql("select doctypeid from ellanoforms_forms where formid = @f", ("f", formId)));
             TenantSql("insert into ellano_appdoctypes (installedappid, doctypeid) values (@a, @d)", ("a", appId), ("d", docTypeId));
             TenantSql("update ellanoforms_formproperties set controltypeid = 2 where formid = @f", ("f", formId));
-            var admin = new AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+            var admin = Admin();
             var manager = DependencyConfig.Resolve<IDocTypeManager>();
             var all = await manager.GetUnAssignedPropertiesAsync(SelectRequest.NewRequest(admin), appId, formId);
 
@@ -205,7 +204,7 @@ namespace Ellano.Tests.Web
             var config = "roles" + Guid.NewGuid().ToString("N")[..6] + "_config";
             var configId = Convert.ToInt64(TenantSql("insert into ellano_appconfigurations (installedappid, uniqueid, settingname, widgetid, settingurltype) values (@a, @u, 'Add', 1, 1) returning appconfigurationid",
                 ("a", InstalledApp(config + "_app")), ("u", config)));
-            var admin = new AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+            var admin = Admin();
             var manager = DependencyConfig.Resolve<IFormManager>();
             // Two forms of the tenant in the one app configuration.
             foreach (var form in new[] { "Galmelio_Extension_CRM_CRM_Form_Visitor", "Galmelio_Extension_CRM_CRM_Form_VisitorFeedback" })

@@ -115,6 +115,9 @@ namespace Ellano.Tests.Web
         /// <summary>Runs SQL in the template tenant's database.</summary>
         public static object TenantSql(string sql, params (string Name, object Value)[] values) => Sql(TenantDb(), sql, values);
 
+        /// <summary>The template tenant's admin, for calls no route makes.</summary>
+        public static Ellano.Security.Principal.AppIdentity Admin() => new Ellano.Security.Principal.AppIdentity("admin", 1) { TenantId = Convert.ToInt64(Sql(CommonDb, "select min(tenantid) from ellanocommon_tenants")) };
+
         /// <summary>
         /// A user of the template tenant with its CRM contact, e-mail and number, as the tenant's apps
         /// make them (no route does); its user id.
