@@ -20,6 +20,22 @@ namespace Ellano.Tests.Web
 
         private Task<HttpClient> ClientAsync() => _program.RefreshedAsync("Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Apps.Managers.StageManager", "Ellano.Platform.Apps.Managers.PartitionManager");
 
+        /// <summary>An app of the title with a permission setting (saveapppermissionid); its id.</summary>
+        private static async Task<long> AppWithPermissionAsync(HttpClient client, string title)
+        {
+            var appId = App(title);
+            Result(await Json(await client.PostAsJsonAsync(Apps + "saveapppermissionid", new { InstalledAppId = appId, SettingName = "Close " + title, SystemName = "" })));
+            return appId;
+        }
+
+        /// <summary>Imports (importapppermissions) the roles of the app's portlet "Board"; the route's answer.</summary>
+        private static async Task<string> ImportBoardRolesAsync(HttpClient client, string title, string portletRoles)
+        {
+            var xml = $"<ArrayOfPermissions><Permissions><AppTitle>{title}</AppTitle><AppRolesettings /><StagePermissions /><PortletPermissions><PortletPermission>" +
+                $"<PortletName>Board</PortletName><PortletRoles>{portletRoles}</PortletRoles><PortletStages /><WidgetPermissions /></PortletPermission></PortletPermissions></Permissions></ArrayOfPermissions>";
+            return await (await client.PostAsync(Apps + "importapppermissions/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", title + ".xml" } })).Content.ReadAsStringAsync();
+        }
+
         private static long App(string title) => Convert.ToInt64(TenantSql(
             $"with d as (insert into ellanocmn_devorgs (devorgname, shortcode) values ('Org {title}', '{title}') returning devorgid), " +
             $"t as (insert into ellanocmn_moduletypes (moduletypename) values ('Sales {title}') returning moduletypeid), " +
@@ -111,8 +127,7 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var title = "Tickets" + Guid.NewGuid().ToString("N")[..6];
-            var appId = App(title);
-            Result(await Json(await client.PostAsJsonAsync(Apps + "saveapppermissionid", new { InstalledAppId = appId, SettingName = "Close " + title, SystemName = "" })));
+            var appId = await AppWithPermissionAsync(client, title);
 
             var permissions = Result(await Json(await client.GetAsync(Apps + $"apppermissionautocomplete/installedappid/{appId}/term/{title}/authtoken/undefined")));
 
@@ -124,15 +139,12 @@ namespace Ellano.Tests.Web
         {
             var client = await _program.RefreshedAsync("Ellano.Platform.Apps.Managers.AppManager", "Ellano.Platform.Reminders.Managers.ReminderManager");
             var title = "Cases" + Guid.NewGuid().ToString("N")[..6];
-            var appId = App(title);
-            Result(await Json(await client.PostAsJsonAsync(Apps + "saveapppermissionid", new { InstalledAppId = appId, SettingName = "Close " + title, SystemName = "" })));
-            var xml = $"<ArrayOfPermissions><Permissions><AppTitle>{title}</AppTitle><AppRolesettings /><StagePermissions /><PortletPermissions><PortletPermission>" +
-                "<PortletName>Board</PortletName><PortletRoles /><PortletStages /><WidgetPermissions /></PortletPermission></PortletPermissions></Permissions></ArrayOfPermissions>";
+            await AppWithPermissionAsync(client, title);
 
             async Task<JsonElement[]> NoticesAsync() => (await GetAsync(client, "ellano/reminders/platform/getuserreminders/pageindex/0")).EnumerateArray().Where(r => r.GetProperty("Subject").GetString()?.StartsWith("Permissions Import") == true).ToArray();
             var earlier = (await NoticesAsync()).Select(r => r.GetProperty("ReminderId").GetString()).ToList();
 
-            var imported = await (await client.PostAsync(Apps + "importapppermissions/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", title + ".xml" } })).Content.ReadAsStringAsync();
+            var imported = await ImportBoardRolesAsync(client, title, "");
 
             Assert.Contains("Import Process initiated", imported);
             var notices = Array.Empty<JsonElement>();
@@ -152,14 +164,11 @@ namespace Ellano.Tests.Web
         {
             var client = await ClientAsync();
             var title = "Calls" + Guid.NewGuid().ToString("N")[..6];
-            var appId = App(title);
-            Result(await Json(await client.PostAsJsonAsync(Apps + "saveapppermissionid", new { InstalledAppId = appId, SettingName = "Close " + title, SystemName = "" })));
+            var appId = await AppWithPermissionAsync(client, title);
             var portletId = TenantSql($"insert into ellano_portlets (portletname, installedappid) values ('Board', {appId}) returning portletid");
             var role = (string)TenantSql("select rolename from ellanopermissions_roles where rolename <> '' order by roleid limit 1");
-            var xml = $"<ArrayOfPermissions><Permissions><AppTitle>{title}</AppTitle><AppRolesettings /><StagePermissions /><PortletPermissions><PortletPermission>" +
-                $"<PortletName>Board</PortletName><PortletRoles><PortletRole><RoleName>{role}</RoleName></PortletRole></PortletRoles><PortletStages /><WidgetPermissions /></PortletPermission></PortletPermissions></Permissions></ArrayOfPermissions>";
 
-            var imported = await (await client.PostAsync(Apps + "importapppermissions/options", new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(xml), "file", title + ".xml" } })).Content.ReadAsStringAsync();
+            var imported = await ImportBoardRolesAsync(client, title, $"<PortletRole><RoleName>{role}</RoleName></PortletRole>");
 
             Assert.Contains("Import Process initiated", imported);
             var roles = $"select string_agg(r.rolename, ',') from ellano_portletroles p join ellanopermissions_roles r on r.roleid = p.roleid where p.portletid = {portletId}";
