@@ -41,8 +41,7 @@ namespace UniLogger
                 }
                 catch
                 {
-                   // Any failure returns null, which makes GetCollection throw a
-                   // NullReferenceException.
+                   // Any failure returns null, and GetCollection then returns null.
                    return null;
                 }
              }
@@ -53,7 +52,7 @@ namespace UniLogger
         }
         private IMongoCollection<T> GetCollection<T>(string collection)
         {
-            return GetMongoDb().GetCollection<T>(collection);
+            return GetMongoDb()?.GetCollection<T>(collection);
         }
         public void Save<T>(T obj) where T: BaseLog,ILogObject
         {

@@ -51,7 +51,11 @@ namespace UniLogger
                  methodname = stacktrace.GetFrame(2).GetMethod().Name;
                  stackeframe = filename + " - " + methodname;
             }
-            await helper.GetCollection<Transaction>().FindOneAndUpdateAsync(
+            // Without a registered database there is no collection, and, as on insert, nothing is
+            // stored.
+            var collection = helper.GetCollection<Transaction>();
+            if (collection != null)
+                await collection.FindOneAndUpdateAsync(
                 Builders<Transaction>.Filter.Eq("transactionid", transactionid),
                 Builders<Transaction>.Update
                 .Set(x=>x.disposeddate, DateTime.UtcNow)

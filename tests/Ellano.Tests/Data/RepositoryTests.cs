@@ -144,5 +144,14 @@ namespace Ellano.Tests.Data
 
             Assert.Equal(new[] { DataFixture.Quoted, "Gamma" }, table.Rows.Cast<DataRow>().Select(r => (string)r["name"]));
         }
+
+        [Fact]
+        public async Task TransactionOfATenantWithNoDocumentDatabaseIsLoggedWithoutError()
+        {
+            // Tenant 90007 has no document database registered, so neither the start nor the end is stored.
+            var id = Guid.NewGuid().ToString();
+            await UniLogger.TransactionLogger.LogAsync(id, UniLogger.TransType.Initiated, new System.Diagnostics.StackTrace(), 90007);
+            await UniLogger.TransactionLogger.LogAsync(id, UniLogger.TransType.Committed, new System.Diagnostics.StackTrace(), 90007);
+        }
     }
 }
