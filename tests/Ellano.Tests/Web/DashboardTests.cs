@@ -16,29 +16,11 @@ namespace Ellano.Tests.Web
     public class DashboardTests
     {
         private const string Api = "ellano/platform/";
-        private const string Password = "Ellano@User1";
         private readonly ProgramFixture _program;
 
         public DashboardTests(ProgramFixture program) => _program = program;
 
         private Task<HttpClient> AdminAsync(params string[] managers) => _program.RefreshedAsync(managers.Select(m => "Ellano.Platform.Themes.Managers." + m).ToArray());
-
-        /// <summary>A role of the tenant, saved on the roles screen's route (roles/saverole).</summary>
-        private static async Task<long> NewRoleAsync(HttpClient admin)
-        {
-            await RefreshAsync(admin, "Ellano.Platform.Membership.Managers.IdentityManager");
-            var name = "Role " + Guid.NewGuid().ToString()[..8];
-            return (await PostAsync(admin, Api + "roles/saverole", new { RoleName = name, Description = name, InternalRoleId = 7 })).GetProperty("RoleId").GetInt64();
-        }
-
-        /// <summary>A user registered into the tenant, in the given roles, logged in.</summary>
-        private async Task<HttpClient> UserAsync(params long[] roles)
-        {
-            var email = await _program.RegisterUserAsync(Password);
-            foreach (var role in roles)
-                TenantSql("insert into ellanopermissions_userroles (userid, roleid, statusid) select userid, @r, 1 from ellanocmn_users where emailaddress = @e", ("r", role), ("e", email));
-            return await _program.LoginAsync(email, Password);
-        }
 
         private static bool Has(JsonElement list, string property, string value) =>
             list.ValueKind == JsonValueKind.Array && list.EnumerateArray().Any(e => e.GetProperty(property).ToString() == value);
@@ -66,8 +48,8 @@ namespace Ellano.Tests.Web
             var group = await PostAsync(admin, Api + "dashboards/savedashboardgroup", new { DashboardGroupName = "Sales " + role, ViewRoles = new long[0], ExcludeRoles = new long[0], Dashboards = new long[0] });
             await PostAsync(admin, Api + "dashboards/save", new { DashboardName = name, DashboardGroupId = group.GetProperty("DashboardGroupId").GetInt64(), ViewRoles = new[] { role }, ExcludeRoles = new long[0] });
 
-            Assert.True(Has(await GetAsync(await UserAsync(role), Api + "dashboards/get"), "DashboardName", name));
-            Assert.False(Has(await GetAsync(await UserAsync(), Api + "dashboards/get"), "DashboardName", name));
+            Assert.True(Has(await GetAsync(await _program.UserAsync(role), Api + "dashboards/get"), "DashboardName", name));
+            Assert.False(Has(await GetAsync(await _program.UserAsync(), Api + "dashboards/get"), "DashboardName", name));
         }
 
         [Fact]
@@ -116,11 +98,11 @@ namespace Ellano.Tests.Web
             var widget = await PostAsync(admin, Api + "widgets/savewidget", new { WidgetName = "Roles", UniqueId = "roles_" + role, WidgetLayoutId = layout, ReportId = report, ViewAllStages = true, Data = new object[] { new { Color = "red" } } });
             var widgetId = widget.GetProperty("WidgetId").GetInt64();
             await PostAsync(admin, Api + "widgets/saveportletwidget", new { PortletId = portlet.GetProperty("PortletId").GetInt64(), WidgetId = widgetId });
-            var user = await UserAsync(role);
+            var user = await _program.UserAsync(role);
 
             var mine = await GetAsync(user, Api + $"themes/getdefaultappsstructwidgets/installedappid/{app}/stageid/0/activeportletid/0");
             var value = await PostAsync(user, Api + "widgets/kpiwidget", new { WidgetId = widgetId, InputParameters = new object[0] });
-            var others = await GetAsync(await UserAsync(), Api + $"themes/getdefaultappsstructwidgets/installedappid/{app}/stageid/0/activeportletid/0");
+            var others = await GetAsync(await _program.UserAsync(), Api + $"themes/getdefaultappsstructwidgets/installedappid/{app}/stageid/0/activeportletid/0");
 
             Assert.True(Has(mine.GetProperty("portletwidget"), "WidgetId", widgetId.ToString()), mine.ToString());
             Assert.Contains("\"total\":", value.GetProperty("Data").GetString());

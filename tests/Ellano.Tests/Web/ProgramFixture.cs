@@ -150,6 +150,24 @@ namespace Ellano.Tests.Web
             return email;
         }
 
+        /// <summary>A role of the tenant, saved on the roles screen's route (roles/saverole).</summary>
+        public static async Task<long> NewRoleAsync(HttpClient admin)
+        {
+            await RefreshAsync(admin, "Ellano.Platform.Membership.Managers.IdentityManager");
+            var name = "Role " + Guid.NewGuid().ToString()[..8];
+            return (await PostAsync(admin, "ellano/platform/roles/saverole", new { RoleName = name, Description = name, InternalRoleId = 7 })).GetProperty("RoleId").GetInt64();
+        }
+
+        /// <summary>A user registered into the tenant, in the given roles, logged in.</summary>
+        public async Task<HttpClient> UserAsync(params long[] roles)
+        {
+            const string password = "Ellano@User1";
+            var email = await RegisterUserAsync(password);
+            foreach (var role in roles)
+                TenantSql("insert into ellanopermissions_userroles (userid, roleid, statusid) select userid, @r, 1 from ellanocmn_users where emailaddress = @e", ("r", role), ("e", email));
+            return await LoginAsync(email, password);
+        }
+
         /// <summary>Fills the tenant's data API registry from the named managers (POST DataApi/RefreshDataApis/{type}), asserting each registers all its methods.</summary>
         public static async Task RefreshAsync(HttpClient client, params string[] managers)
         {

@@ -43,10 +43,12 @@ namespace Ellano.Tests.Web
                 "Ellano.Platform.Communications.Reminders.Managers.InstantReminderManager", "Ellano.Platform.Reminders.Managers.ReminderManager");
             foreach (var refresh in new[] { "datasources/refreshdatalists", "analytics/refreshreports" })
                 Assert.Equal(0, (await PostAsync(client, "ellano/platform/" + refresh, new { }, succeeds: false)).GetProperty("status").GetInt32());
-            var reports = await Json(await client.GetAsync(Analytics + "getallreports"));
-            var report = reports.GetProperty("result").EnumerateArray().First(r => r.GetProperty("uniqueId").GetString() == InstantRemindersReport);
-            return report.GetProperty("reportId").GetInt64();
+            return await ReportIdAsync(client, InstantRemindersReport);
         }
+
+        /// <summary>The id of the report with the unique id, from getallreports.</summary>
+        private static async Task<long> ReportIdAsync(HttpClient client, string uniqueId) => (await Json(await client.GetAsync(Analytics + "getallreports")))
+            .GetProperty("result").EnumerateArray().First(r => r.GetProperty("uniqueId").GetString() == uniqueId).GetProperty("reportId").GetInt64();
 
         private static Task SaveInstantReminderAsync(HttpClient client, long reportId, string subject) => PostAsync(client, "ellano/instantreminders/platform/saveinstantreminder",
             new { Subject = subject, Body = subject, String1 = subject, ReportId = reportId, ReminderFilters = new object[0], DefaultReminderReport = new { IsDefault = false } });
@@ -282,14 +284,28 @@ namespace Ellano.Tests.Web
             var open = await UserDefinedCopyAsync(admin, reportId, viewAll: true);
             var closed = await UserDefinedCopyAsync(admin, reportId);
             var user = await _program.LoginAsync(await _program.RegisterUserAsync(ProgramFixture.AdminPassword), ProgramFixture.AdminPassword);
-            async Task<string[]> Viewable(HttpClient client) => JsonDocument.Parse((await Json(await client.GetAsync(V4Analytics + "viewablereportgroups")))
-                .GetProperty("result").GetString()).RootElement.EnumerateArray().Select(r => r.GetProperty("ReportName").GetString()).ToArray();
 
-            var shown = await Viewable(user);
+            var shown = await ViewableAsync(user);
 
             Assert.Contains(open, shown);
             Assert.DoesNotContain(closed, shown);
-            Assert.Contains(closed, await Viewable(admin));
+            Assert.Contains(closed, await ViewableAsync(admin));
+        }
+
+        /// <summary>The names of the reports the client's user is shown (viewablereportgroups).</summary>
+        private static async Task<string[]> ViewableAsync(HttpClient client) => JsonDocument.Parse((await Json(await client.GetAsync(V4Analytics + "viewablereportgroups")))
+            .GetProperty("result").GetString()).RootElement.EnumerateArray().Select(r => r.GetProperty("ReportName").GetString()).ToArray();
+
+        [Fact]
+        public async Task AReportOpenToAllThatExcludesOneOfAUsersRolesIsNotShownToHim()
+        {
+            var (admin, reportId) = await InstantRemindersReportAsync();
+            var name = await UserDefinedCopyAsync(admin, reportId, viewAll: true);
+            long excluded = await NewRoleAsync(admin), other = await NewRoleAsync(admin);
+            await PostAsync(admin, "ellano/platform/analytics/savereportrole",
+                new { ReportId = await ReportIdAsync(admin, InstantRemindersReport + "_" + name), RoleId = excluded, ExcludeViewReport = true });
+
+            Assert.DoesNotContain(name, await ViewableAsync(await _program.UserAsync(excluded, other)));
         }
 
         [Fact]
@@ -297,8 +313,7 @@ namespace Ellano.Tests.Web
         {
             var (client, reportId) = await InstantRemindersReportAsync();
             var name = await UserDefinedCopyAsync(client, reportId);
-            var copyId = (await Json(await client.GetAsync(Analytics + "getallreports"))).GetProperty("result").EnumerateArray()
-                .First(r => r.GetProperty("uniqueId").GetString() == InstantRemindersReport + "_" + name).GetProperty("reportId").GetInt64();
+            var copyId = await ReportIdAsync(client, InstantRemindersReport + "_" + name);
             async Task<int> Filters() => (await GetAsync(client, "ellano/platform/analytics/dynamicfilters/reportid/" + copyId)).GetArrayLength();
             await PostAsync(client, $"ellano/platform/analytics/savedynamicfilter/{copyId}/List", new[] { new { IsFilterableColumn = "subject", DisplayName = "Subject", DataType = 1 } });
             Assert.Equal(1, await Filters());
@@ -327,8 +342,7 @@ namespace Ellano.Tests.Web
 
             var imported = await Json(await client.PostAsync(V4Analytics + "importreports/isoverride/false", form));
             Assert.True(imported.GetProperty("status").GetInt32() == 0, imported.ToString());
-            var chartReportId = (await Json(await client.GetAsync(Analytics + "getallreports"))).GetProperty("result").EnumerateArray()
-                .First(r => r.GetProperty("uniqueId").GetString() == uniqueId).GetProperty("reportId").GetInt64();
+            var chartReportId = await ReportIdAsync(client, uniqueId);
             var series = JsonDocument.Parse((await Json(await client.GetAsync(V4Analytics + "chartcolumns/reportid/" + chartReportId))).GetProperty("result").GetString()).RootElement;
 
             Assert.Equal(new[] { "subject:X", "instantreminderid:Y" }, series.EnumerateArray()

@@ -182,16 +182,16 @@ namespace Ellano.Platform.Analytics.Managers
                                         .Having(havingExp);
 
             // Outer filter on the grouped rows. A report whose exclude flag is true is kept only
-            // when the "roleids" string is not like the user's role ids joined by commas. For
-            // roles 3 and 7 the pattern is "3,7", compared against the whole aggregated string.
-            // Rows whose flag is false or null (no role row) always pass.
+            // when none of the user's role ids has an exclude row for it. Rows whose flag is false
+            // or null (no role row) always pass.
             Exp sExp = Exp.Or(
                             Exp.And(
                                 // exclude report view true
                                 Exp.Eq(TA.ReportRole.Property.ExcludeViewReport.ToString(), true, "ExcludeViewReport0"),
 
                                 // but the user is not part of the list of roles
-                                !Exp.Like("roleids", string.Join(",", RoleIds) )
+                                !Exp.In("reportid", new Select("ellanoanalytics_reportroles").Columns("reportid")
+                                    .Where(Exp.Eq(TA.ReportRole.Property.ExcludeViewReport.ToString(), true, "ExcludeViewReport2") & Exp.In(TA.ReportRole.Property.RoleId.ToString(), RoleIds)))
                             ),
                             Exp.Or(
                                 // or if exclude report view is false
