@@ -324,6 +324,24 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task AnImportedDataListFilterGetsTheDataListItNames()
+        {
+            var (client, reportId) = await InstantRemindersReportAsync();
+            var uniqueId = InstantRemindersReport + "_" + await UserDefinedCopyAsync(client, reportId);
+            var report = (await Json(await client.GetAsync(Analytics + "report/" + reportId))).GetProperty("result");
+            var file = new XElement("DynamicFilters", new XElement("ReportUniqueId", uniqueId), new XElement("AllDynamicFilters", new XElement("DynamicFilter",
+                new XElement("DynamicFilterName", "Subject"), new XElement("DisplayName", "Subject"), new XElement("IsFilterableColumn", "subject"),
+                new XElement("DataType", 11), new XElement("DataListName", report.GetProperty("dataListName").GetString()))));
+
+            var imported = await Json(await client.PostAsync(V4Analytics + "importdynamicfilters/options",
+                new MultipartFormDataContent { { new StringContent("3"), "RequestTypeId" }, { new StringContent(file.ToString()), "file", "filters.xml" } }));
+
+            Assert.True(imported.GetProperty("status").GetInt32() == 0, imported.ToString());
+            var filter = (await GetAsync(client, "ellano/platform/analytics/dynamicfilters/reportid/" + await ReportIdAsync(client, uniqueId))).EnumerateArray().Single();
+            Assert.Equal(report.GetProperty("dataListId").GetInt64(), filter.GetProperty("DatalistId").GetInt64());
+        }
+
+        [Fact]
         public async Task AnImportedChartReportGivesItsChartSeries()
         {
             var (client, reportId) = await InstantRemindersReportAsync();

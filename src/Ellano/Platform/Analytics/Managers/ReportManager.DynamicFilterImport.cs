@@ -147,13 +147,14 @@ namespace Ellano.Platform.Analytics.Managers
             foreach (Requests.DynamicFilter dfills in dynamicFilters)
             {
                 // Filters of data-list type drop any DataListId and ValueColumn from the file,
-                // since ids from another system do not apply here.
+                // since ids from another system do not apply here; the id is then looked up by
+                // DataListName below, as for any other filter.
                 if (dfills.DataType == (int)DataType.DataList)
                 {
                     dfills.DataListId = 0;
                     dfills.ValueColumn = "";
                 }
-                else if (!string.IsNullOrEmpty(dfills.DataListName))
+                if (!string.IsNullOrEmpty(dfills.DataListName))
                 {
                     SelectResponse<DataList> response = await _datalistManager.GetDataListByNameAsync(request, dfills.DataListName);
                     if (response.Result != null && response.Status == ResponseStatus.Success)
