@@ -109,7 +109,7 @@ namespace Ellano.Platform.Analytics.Managers
                         _exp &= _searchExp;
                     }
                     else
-                        ActionResponse<Report>.CreateErrorResponse("417", "search columns are null");
+                        return ActionResponse<Report>.CreateErrorResponse("417", "search columns are null");
                     srequest.Filter(_exp);
                 }
                 // SortColumns must be a JSON array of objects with "Name" and "Order" keys; a
