@@ -175,6 +175,27 @@ namespace Ellano.Tests.Web
             Assert.Equal(all.Result.Count, page.TotalRecords);
         }
 
+        /// <summary>A field that a form-level check names is refused (DeleteFormPropertyAsync in a caller's transaction, which then commits, as a form's import does) with its own checks kept.</summary>
+        [Fact]
+        public async Task AFieldAFormCheckNamesKeepsItsChecksWhenItsDeleteIsRefused()
+        {
+            var client = await _program.RefreshedAsync("Ellano.Platform.Forms.Managers.DocTypeManager", "Ellano.Platform.Forms.Managers.FormManager");
+            var name = "checked" + Guid.NewGuid().ToString("N")[..6];
+            var formId = await ImportedFormAsync(client, name);
+            var fieldId = Convert.ToInt64(TenantSql("select formpropertyid from ellanoforms_formproperties where formid = @f and formpropertyname = 'title'", ("f", formId)));
+            TenantSql("insert into ellanoforms_validations (formpropertyid, validationtype) values (@p, 'Required')", ("p", fieldId));
+            TenantSql("with v as (insert into ellanoforms_formvalidations (formvalidationname, formids, executiontypeid) values (@n, @f, 3) returning formvalidationid) " +
+                "insert into ellanoforms_validationsettings (formvalidationid, formpropertyid) select formvalidationid, @p from v", ("n", name), ("f", formId.ToString()), ("p", fieldId));
+            var request = ActionRequest.NewRequest(Admin());
+            await request.BeginTransactionAsync();
+
+            var refused = await DependencyConfig.Resolve<IFormManager>().DeleteFormPropertyAsync(request, fieldId);
+            await request.CommitTransactionAsync();
+
+            Assert.Equal("417", refused.Code);
+            Assert.Equal(1L, TenantSql("select count(*) from ellanoforms_validations where formpropertyid = @p", ("p", fieldId)));
+        }
+
         /// <summary>A radio or checkbox field's options are exported each with its own control's unique id; an option without a control has none.</summary>
         [Theory]
         [InlineData("RadioBox", "ControlUniqueId")]

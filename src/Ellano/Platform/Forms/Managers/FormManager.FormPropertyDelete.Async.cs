@@ -70,6 +70,23 @@ namespace  Ellano.Platform.Forms.Managers
                         return ActionResponse<FormProperty>.CreateErrorResponse("error", deleResult.Message);
                     }
                    
+                    // Every form-level check of the same form is loaded with its settings. A
+                    // setting that names this field on either side, FormPropertyId or
+                    // FormPropertyId2, stops the delete with a 417 response before any row is
+                    // touched.
+                    var formvalidationinfo = await GetFormValidationsWithSettingsAsync(srequest,formpropertyinfo.Result.FormId);
+                    foreach(var validation in formvalidationinfo.Result){
+                        var validationsettinginfo = await GetFormValidationAsync(srequest, validation.FormValidationId);
+                        if(validationsettinginfo.Result != null){
+                            foreach(var validationsetting in validationsettinginfo.Result.ValidationSettings){
+                                if(validationsetting.FormPropertyId == FormPropertyId || validationsetting.FormPropertyId2 == FormPropertyId){
+                                    if (requestTrans.StartedLocal)
+                                        await request.RollbackTransactionAsync();
+                                    return ActionResponse<FormProperty>.CreateErrorResponse("417", formpropertyinfo.Result.FormPropertyName+" is in formvalidations First Remove from formvalidations");
+                                }
+                            }
+                        }                        
+                    }
                     // Child rows go before the field row: first its settings, then its own checks.
                     var propsettinginfo = await GetPropertySettingsAsync(srequest,FormPropertyId);
                     foreach (var DeleteSettings in propsettinginfo.Result)
@@ -79,20 +96,6 @@ namespace  Ellano.Platform.Forms.Managers
                     var validationinfo = await GetValidationsAsync(srequest, FormPropertyId);
                     foreach(var validation in validationinfo.Result){
                         await FormManager._repository.DeleteAsync<ValidationEntity>(request, validation.ValidationId);
-                    }
-                    // Every form-level check of the same form is loaded with its settings. A
-                    // setting that names this field on either side, FormPropertyId or
-                    // FormPropertyId2, stops the delete with a 417 response.
-                    var formvalidationinfo = await GetFormValidationsWithSettingsAsync(srequest,formpropertyinfo.Result.FormId);
-                    foreach(var validation in formvalidationinfo.Result){
-                        var validationsettinginfo = await GetFormValidationAsync(srequest, validation.FormValidationId);
-                        if(validationsettinginfo.Result != null){
-                            foreach(var validationsetting in validationsettinginfo.Result.ValidationSettings){
-                                if(validationsetting.FormPropertyId == FormPropertyId || validationsetting.FormPropertyId2 == FormPropertyId){
-                                    return ActionResponse<FormProperty>.CreateErrorResponse("417", formpropertyinfo.Result.FormPropertyName+" is in formvalidations First Remove from formvalidations");
-                                }
-                            }
-                        }                        
                     }
                     if(formpropertyinfo.Result != null)
 					{
