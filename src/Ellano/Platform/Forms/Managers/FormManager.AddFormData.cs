@@ -44,11 +44,11 @@ namespace Ellano.Platform.Forms.Managers
                     }
                     if (!actionResponse.Success)
                     {
-                        actionResponse = await this.DataService.RollbackTransactionAsync(requestTransaction);
+                        await this.DataService.RollbackTransactionAsync(requestTransaction);
                     }
                 }
             }
-            if (entity == null)
+            if (entity == null || !actionResponse.Success)
                 return ActionResponse<Form>.CreateErrorResponse(actionResponse.Code, actionResponse.Message);
             return await GetFormAsync(request, requestTransaction, entity.Id);
         }
