@@ -112,6 +112,21 @@ namespace Ellano.Tests.Web
             Assert.Equal("Id Updated", alias);
         }
 
+        /// <summary>An event's template saved (savetemplate) with a note per language keeps each note.</summary>
+        [Fact]
+        public async Task AnEventTemplateSavedWithANotePerLanguageKeepsEachNote()
+        {
+            var eventId = Convert.ToInt64(TenantSql("insert into ellanoautomation_events (eventname) values (@n) returning eventid", ("n", "notes_" + Guid.NewGuid().ToString("N")[..6])));
+            var client = await _program.RefreshedAsync("Ellano.Platform.Automation.Managers.RuleManager");
+
+            var saved = await PostAsync(client, "ellano/notificationrule/platform/savetemplate", new
+            {
+                EventId = eventId, EventTempNotes = new[] { new { NotesText = "Created", LanguageId = 1 }, new { NotesText = "Erstellt", LanguageId = 2 } },
+            });
+
+            Assert.Equal("Created,Erstellt", TenantSql("select string_agg(notestext, ',' order by languageid) from ellanoautomation_eventtemplatenotes where templateid = @t", ("t", saved.GetProperty("TemplateId").GetInt64())));
+        }
+
         /// <summary>The automation actions, as the program writes them from its action providers (RefreshNotificationProviders).</summary>
         internal static async Task RefreshActionsAsync(ProgramFixture program)
         {

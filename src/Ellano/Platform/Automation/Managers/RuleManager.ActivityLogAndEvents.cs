@@ -386,7 +386,7 @@ namespace Ellano.Platform.Automation.Managers
                             {
                                 var templatenotes = obj.EventTempNotes[i];
                                 var TemplateNoteId = 0L;
-                                var tempnoteinfo = await _GetEventTemplateNoteByTemplateIdAsync(srequest, tempres.Result.__Id);
+                                var tempnoteinfo = await _GetEventTemplateNoteByTemplateIdAsync(srequest.Filter(Exp.Eq(Automation.Infos.EventTemplateNote.Property.LanguageId.ToString(), templatenotes.LanguageId)), tempres.Result.__Id);
                                 if (tempnoteinfo.Result != null)
                                 {
                                     TemplateNoteId = tempnoteinfo.Result.TemplateNoteId;

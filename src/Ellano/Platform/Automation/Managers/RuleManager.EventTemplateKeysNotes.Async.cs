@@ -181,7 +181,7 @@ namespace Ellano.Platform.Automation.Managers
         }
 
         /// <summary>
-        /// Saves the single note of a template, creating or updating it as decided below. Requires
+        /// Saves a template's note in one language, creating or updating it as decided below. Requires
         /// an identity and passing validation.
         /// </summary>
         public async Task<ActionResponse<EventTemplateNote>> _SaveEventTemplateNoteAsync(ActionRequest request, Requests.EventTemplateNote obj)
@@ -206,10 +206,10 @@ namespace Ellano.Platform.Automation.Managers
                 else
                     entity = await _repository.GetAsync<EventTemplateNoteEntity>(srequest, obj.TemplateNoteId);
 
-                // An existing note for the same template takes precedence over the id passed in,
-                // so each template keeps a single note row; saving with a new TemplateNoteId of 0
-                // updates that row instead of inserting a second one.
-                var templatenoteinfo = await _GetEventTemplateNoteByTemplateIdAsync(srequest, obj.TemplateId);
+                // An existing note for the same template and language takes precedence over the id
+                // passed in, so each template keeps one note row per language; saving with a new
+                // TemplateNoteId of 0 updates that row instead of inserting a second one.
+                var templatenoteinfo = await _GetEventTemplateNoteByTemplateIdAsync(srequest.Filter(Exp.Eq(EventTemplateNote.Property.LanguageId.ToString(), obj.LanguageId)), obj.TemplateId);
                 if (templatenoteinfo.Result != null)
                 {
                     entity.__Id = templatenoteinfo.Result.TemplateNoteId;
