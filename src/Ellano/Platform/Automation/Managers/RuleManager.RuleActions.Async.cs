@@ -72,7 +72,12 @@ namespace Ellano.Platform.Automation.Managers
 				RuleActionEntity entity = await _repository.GetAsync<RuleActionEntity>(selectRequest, ruleActionId);
 
 				entity.ExecuteStatusId = (int)Status;
-				await _repository.SaveAsync<RuleActionEntity>(aRequest, entity);
+				var saveres = await _repository.SaveAsync<RuleActionEntity>(aRequest, entity);
+				if (saveres.Status != ResponseStatus.Success)
+				{
+					if (requestTrans.StartedLocal) await aRequest.RollbackTransactionAsync();
+					return ActionResponse<RuleAction>.CreateErrorResponse("417", saveres.Message);
+				}
 
 				// The re-read below runs after commit, so it returns the status as stored.
 				if (requestTrans.StartedLocal) await aRequest.CommitTransactionAsync();
