@@ -94,12 +94,14 @@ namespace Ellano.Platform.Providers.ActionProviders
             // Pk_DatatypeUniqueKey, so it must be a type name Type.GetType can resolve.
             pkid = Convert.ChangeType(((IDictionary<string, object>)CFinfo.Parameters)[pkColumn].ToString(), Type.GetType(CFinfo.Pk_DatatypeUniqueKey));
             var _reportManager=DependencyConfig.Resolve<IReportManager>();
-            // Every column is stamped with the same filter id before saving; the save results are
-            // not checked.
+            // Every column is stamped with the same filter id before saving; the first failed save
+            // ends the action with its error.
             foreach (var item in deserializeObj)
             {
                 item.CommonFilterId = pkid;
                 var result = await _reportManager.SaveCommonFilterColumnAsync(request, item);
+                if (result.Status != ResponseStatus.Success)
+                    return ActionResponse<FormActionResponse>.CreateErrorResponse(result.Code, result.Message, result.Errors);
             }
             // Checked only after the loop, which does nothing for an empty list; an empty list
             // returns an error response whose message still reads Success.
