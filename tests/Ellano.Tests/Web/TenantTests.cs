@@ -141,6 +141,17 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ASettingTypeIsRenamedKeepingItsIndex()
+        {
+            var (Post, _, name, type) = await SettingTypeAsync();
+
+            var saved = await Post("savesettingtype", new { SettingTypeId = type, SettingTypeName = name + "New", Index = type });
+
+            Assert.Equal(0, saved.GetProperty("status").GetInt32());
+            Assert.Equal(name + "New", Sql(CommonDb, $"select settingtypename from ellanocommon_settingtypes where settingtypeid = {type}"));
+        }
+
+        [Fact]
         public async Task SavingADomainSettingAgainWithoutItsIdUpdatesThatDomainsRowOnly()
         {
             var (Post, Option, name, type) = await SettingTypeAsync();

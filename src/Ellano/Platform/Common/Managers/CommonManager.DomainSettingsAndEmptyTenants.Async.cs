@@ -31,12 +31,12 @@ namespace Ellano.Platform.Common.Managers
                 {
                     Entities.SettingTypeEntity entity = new Entities.SettingTypeEntity();
                     SelectResponse<List<Common.Infos.SettingType>> indexInfo = await GetSettingTypesAsync(sRequest);
-                    // The save is rejected if any existing setting type already has the same
-                    // Index. For example, with stored indexes 1 and 2, saving Index 2 returns
-                    // error 417.
+                    // The save is rejected if any other setting type already has the same
+                    // Index. For example, with stored indexes 1 and 2, saving Index 2 for the
+                    // type with Index 1 returns error 417; the type saved keeps its own Index.
                     if (indexInfo.Result.Count > 0)
                     {
-                        int index = indexInfo.Result.FindIndex(x => x.Index == data.Index);
+                        int index = indexInfo.Result.FindIndex(x => x.Index == data.Index && x.SettingTypeId != data.SettingTypeId && (data.SettingTypeId != 0 || x.SettingTypeName != data.SettingTypeName));
                         if (index != -1)
                         {
                             return ActionResponse.CreateErrorResponse("417", "Index Already Exist.");
