@@ -38,17 +38,17 @@ namespace Ellano.Platform.Common.Providers.ReportProviders
                     ReportColumnName = "domainurl", AliasName = "domainurl",
                     DataType = 1, SortIndex = 0, Isvisible = true
                 });
-                // The domain id is marked as the primary key for the report even though each row
-                // is one setting. It is hidden and only carries data.
+                // Each row is one setting, so the setting id, not the domain id, is the report's
+                // primary key. Both are hidden and only carry data.
                 reportcolumn.Add(new ReportColumn
                 {
                     ReportColumnName = "domainid", AliasName = "domainid",
-                    DataType = 4, SortIndex = 0, Isvisible = false, IsPrimaryKey = true
+                    DataType = 4, SortIndex = 0, Isvisible = false
                 });
                 reportcolumn.Add(new ReportColumn
                 {
                     ReportColumnName = "domainsettingid", AliasName = "domainsettingid",
-                    DataType = 4, SortIndex = 0, Isvisible = false
+                    DataType = 4, SortIndex = 0, Isvisible = false, IsPrimaryKey = true
                 });
                 reportcolumn.Add(new ReportColumn
                 {
