@@ -110,9 +110,9 @@ namespace Ellano.Tests.Web
             Assert.Empty(unknown.GetProperty("result").EnumerateArray());
         }
 
-        /// <summary>The admin's common routes (CommonManager refreshed) and a new setting type, saved
-        /// again with its Index: a domain setting stores its type's Index, the type's own id.</summary>
-        private async Task<(Func<string, object, Task<JsonElement>> Post, Func<string, string, Task<long>> Option, string Name, long Type)> SettingTypeAsync()
+        /// <summary>The admin's common routes (CommonManager refreshed) and a new setting type (named, or
+        /// a new name), saved again with its Index: a domain setting stores its type's Index, the type's own id.</summary>
+        private async Task<(Func<string, object, Task<JsonElement>> Post, Func<string, string, Task<long>> Option, string Name, long Type)> SettingTypeAsync(string name = null)
         {
             var client = await _program.LoginAsAdminAsync();
             await RefreshAsync(client, "Ellano.Platform.Common.Managers.CommonManager");
@@ -120,7 +120,7 @@ namespace Ellano.Tests.Web
             async Task<JsonElement> Post(string method, object body) => await Json(await client.PostAsJsonAsync(common + method, body));
             async Task<long> Option(string method, string term) => Convert.ToInt64(JsonDocument.Parse((await client.GetFromJsonAsync<JsonElement>($"{common}{method}/term/{term}/authtoken/undefined"))
                 .GetProperty("result").GetString()).RootElement[0].GetProperty("value").GetString());
-            var name = "Logo" + Guid.NewGuid().ToString("N")[..8];
+            name ??= "Logo" + Guid.NewGuid().ToString("N")[..8];
             Assert.Equal(0, (await Post("savesettingtype", new { SettingTypeName = name })).GetProperty("status").GetInt32());
             var type = await Option("settingtypeautocomplete", name);
             await Post("savesettingtype", new { SettingTypeId = type, SettingTypeName = name, Index = type });
@@ -149,6 +149,21 @@ namespace Ellano.Tests.Web
 
             Assert.Equal(0, saved.GetProperty("status").GetInt32());
             Assert.Equal(name + "New", Sql(CommonDb, $"select settingtypename from ellanocommon_settingtypes where settingtypeid = {type}"));
+        }
+
+        [Fact]
+        public async Task ADomainsMailSettingKeepsAColonInItsPassword()
+        {
+            var (Post, Option, _, type) = await SettingTypeAsync("setting");
+            var domain = "mail" + Guid.NewGuid().ToString("N")[..8] + ".example";
+            await Post("savedomain", new { DomainUrl = domain });
+            await Post("savedomainsettings", new { DomainId = await Option("domainsautocomplete", domain), SettingTypeId = type,
+                SettingValue = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("noreply@tenant.example:pa:ss")) });
+
+            var smtp = await Ellano.Platform.Communications.Managers.IMailManager.GetDefaultMailSettings(
+                Ellano.Platform.Data.SelectRequest.NewRequest(new Ellano.Security.Principal.AppIdentity("tester", 1) { AppUrl = domain }));
+
+            Assert.Equal("pa:ss", ((System.Net.NetworkCredential)smtp.Credentials).Password);
         }
 
         [Fact]

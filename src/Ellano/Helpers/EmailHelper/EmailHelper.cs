@@ -117,7 +117,7 @@ namespace Ellano.Helpers.EmailHelper
             if (!string.IsNullOrEmpty(setting))
             {
                  setting = Encoding.UTF8.GetString(Convert.FromBase64String(setting));
-                string[] auth = setting.Split(':');
+                string[] auth = setting.Split(':', 2);
                 string email = auth[0];
                 string pwd = auth[1];
                 SmtpClient client = new SmtpClient("smtp.gmail.com")
@@ -142,7 +142,7 @@ namespace Ellano.Helpers.EmailHelper
             if (!string.IsNullOrEmpty(setting))
             {
                 setting = Encoding.UTF8.GetString(Convert.FromBase64String(setting));
-                string[] auth = setting.Split(':');
+                string[] auth = setting.Split(':', 2);
                 string email = auth[0];
                 string pwd = auth[1];
                 SmtpClient client = new SmtpClient(Configurations.ConfigurationRegistry.Configuration["DefaultEmailSettings:smtpclient"])

@@ -578,7 +578,7 @@ namespace Ellano.Platform.Common.Managers
             if (!string.IsNullOrEmpty(mailsetting))
             {
                 mailsetting = Encoding.UTF8.GetString(Convert.FromBase64String(mailsetting));
-                var credentials = mailsetting.Split(':');
+                var credentials = mailsetting.Split(':', 2);
                 string Encryptedemail = credentials[0];
                 string Encryptedpwd = credentials[1];
                 SmtpClient smtp = new SmtpClient(ConfigurationRegistry.Configuration["DefaultEmailSettings:smtpclient"])
@@ -615,7 +615,7 @@ namespace Ellano.Platform.Common.Managers
                 if (!string.IsNullOrEmpty(mailsetting))
                 {
                     mailsetting = Encoding.UTF8.GetString(Convert.FromBase64String(mailsetting));
-                    var credentials = mailsetting.Split(':');
+                    var credentials = mailsetting.Split(':', 2);
                     string Encryptedemail = credentials[0];
                     string Encryptedpwd = credentials[1];
                     SmtpClient smtp = new SmtpClient(ConfigurationRegistry.Configuration["DefaultEmailSettings:smtpclient"])
@@ -669,7 +669,7 @@ namespace Ellano.Platform.Common.Managers
                     if (!string.IsNullOrEmpty(mailsetting))
                     {
                         mailsetting = Encoding.UTF8.GetString(Convert.FromBase64String(mailsetting));
-                        var credentials = mailsetting.Split(':');
+                        var credentials = mailsetting.Split(':', 2);
                         string Encryptedemail = credentials[0];
                         string Encryptedpwd = credentials[1];
                         SmtpClient smtp = new SmtpClient(ConfigurationRegistry.Configuration["DefaultEmailSettings:smtpclient"])
@@ -754,7 +754,7 @@ namespace Ellano.Platform.Common.Managers
                 if (!string.IsNullOrEmpty(mailsetting))
                 {
                     mailsetting = Encoding.UTF8.GetString(Convert.FromBase64String(mailsetting));
-                    var credentials = mailsetting.Split(':');
+                    var credentials = mailsetting.Split(':', 2);
                     string Encryptedemail = credentials[0];
                     string Encryptedpwd = credentials[1];
                     SmtpClient smtp = new SmtpClient(ConfigurationRegistry.Configuration["DefaultEmailSettings:smtpclient"])
@@ -816,7 +816,7 @@ namespace Ellano.Platform.Common.Managers
                 if (!string.IsNullOrEmpty(mailsetting))
                 {
                     mailsetting = Encoding.UTF8.GetString(Convert.FromBase64String(mailsetting));
-                    var credentials = mailsetting.Split(':');
+                    var credentials = mailsetting.Split(':', 2);
                     string Encryptedemail = credentials[0];
                     string Encryptedpwd = credentials[1];
                     SmtpClient smtp = new SmtpClient(ConfigurationRegistry.Configuration["DefaultEmailSettings:smtpclient"])
@@ -877,7 +877,7 @@ namespace Ellano.Platform.Common.Managers
             SelectResponse<Infos.Setting> settingInfo = await _commonManager.GetSettingByKeyAsync(srequest, Settings.EllanoMail.ToString());
             if (settingInfo.Result != null)
             {
-                string[] values = settingInfo.Result.SettingValue.Split(':');
+                string[] values = settingInfo.Result.SettingValue.Split(':', 2);
                 SmtpClient smtp = new SmtpClient(ConfigurationRegistry.Configuration["DefaultEmailSettings:smtpclient"])
                 {
                     Port = int.Parse(ConfigurationRegistry.Configuration["DefaultEmailSettings:port"]),

@@ -87,10 +87,10 @@ namespace Ellano.Platform.Communications.Managers
             // With no "setting" value, a bare SmtpClient with no host or credentials is returned.
             if (!String.IsNullOrEmpty(smtpdictionary["setting"]))
             {
-                // "setting" holds base64 UTF-8 text in the form user:password, split at each ':'.
-                // A password that contains ':' loses everything after its first ':'.
+                // "setting" holds base64 UTF-8 text in the form user:password, split at the first
+                // ':' only, so a password that contains ':' is kept whole.
                 var fromemails = Encoding.UTF8.GetString(Convert.FromBase64String(smtpdictionary["setting"]));
-                string[] credentials = fromemails.Split(':');
+                string[] credentials = fromemails.Split(':', 2);
                 var Encryptedemail = credentials[0];
                 var Encryptedpwd = credentials[1];
 
