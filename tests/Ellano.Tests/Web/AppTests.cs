@@ -366,6 +366,19 @@ namespace Ellano.Tests.Web
         }
 
         [Fact]
+        public async Task ABulkStageUpdateLeavesNoTransactionOpen()
+        {
+            var client = await ClientAsync();
+            var (_, appId, first, second) = await StagedAppAsync(client);
+            const string open = "select count(*) from pg_stat_activity where datname = current_database() and state = 'idle in transaction'";
+            var before = TenantSql(open);
+
+            Result(await Json(await client.PostAsJsonAsync(Apps + "bulkstageupdate", new { StageId = second, OldStageId = first, InstalledAppId = appId })));
+
+            Assert.Equal(before, TenantSql(open));
+        }
+
+        [Fact]
         public async Task APartitionGetsATableOfEachPartitionedDocType()
         {
             var client = await ClientAsync();

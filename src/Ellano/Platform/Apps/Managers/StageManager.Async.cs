@@ -915,7 +915,7 @@ namespace Ellano.Platform.Apps.Managers
 		public async Task<ActionResponse> BulkStageUpdateAsync(ActionRequest request, ChangeStage obj)
 		{
 			SelectRequest srequest = SelectRequest.FromRequest(request);
-			using (RequestTransaction requestTrans = await srequest.BeginTransactionAsync())
+			using (RequestTransaction requestTrans = await request.BeginTransactionAsync())
 			{
 				string doctypeName = "";
 				SelectResponse<Stage> stageInfo = await GetStageAsync(srequest, obj.StageId);
@@ -942,7 +942,7 @@ namespace Ellano.Platform.Apps.Managers
 					if (requestTrans.StartedLocal) await request.RollbackTransactionAsync();
 					return ActionResponse.CreateErrorResponse("1", "Stage updation failed");
 				}
-
+				if (requestTrans.StartedLocal) await request.CommitTransactionAsync();
 			}
 
 			return ActionResponse.CreateSuccessResponse("Stage updated successfully ");
