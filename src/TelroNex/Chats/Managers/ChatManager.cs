@@ -341,6 +341,14 @@ namespace TelroNex.Chats.Managers
             var groupInfo = new ChatGroup();
             ChatEntity chatEntity = null;
             var srequest = SelectRequest.FromRequest(request);
+            if (obj.ChatGroupId == 0)
+            {
+                var info = await GetOrCreateChatGroupAsync(request,obj.FromUserId,obj.ToUserId);
+                groupInfo = info.Result;
+                if(groupInfo != null)
+                obj.ChatGroupId = groupInfo.ChatGroupId;
+            }
+            
             var chatrecipients = await GetChatRecipientsbyChatGroupIdAsync(srequest,obj.ChatGroupId);
             if(!string.IsNullOrEmpty(obj.ChatId))
                chatEntity = await _nsRepository.GetAsync<ChatEntity>(srequest, obj.ChatId);
@@ -355,16 +363,6 @@ namespace TelroNex.Chats.Managers
                 chatEntity.BlockedContacts = string.Join("|",leftContacts);
                 chatEntity.FromUserName = request.Identity.Name;
             }
-            if (obj.ChatGroupId == 0)
-            {
-                var info = await GetOrCreateChatGroupAsync(request,obj.FromUserId,obj.ToUserId);
-                groupInfo = info.Result;
-                if(groupInfo != null)
-                obj.ChatGroupId = groupInfo.ChatGroupId;
-               
-
-            }
-            
             chatEntity.ChatGroupId = obj.ChatGroupId;
             chatEntity.MessageDeliveredDate = obj.MessageDeliveredDate;
             chatEntity.MessageReadDate = obj.MessageReadDate;
