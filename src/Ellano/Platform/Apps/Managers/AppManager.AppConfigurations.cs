@@ -188,7 +188,13 @@ namespace Ellano.Platform.Apps.Managers
                     await request.RollbackTransactionAsync();
                 return ActionResponse<Infos.AppConfiguration>.CreateErrorResponse(message: "Form Role Deletion Failed");
             }
-            await BaseManager._repository.DeleteAsync<AppConfigurationEntity>(request, AppConfigurationId);
+            resp = await BaseManager._repository.DeleteAsync<AppConfigurationEntity>(request, AppConfigurationId);
+            if (resp.Status == ResponseStatus.Error)
+            {
+                if (requestTrans.StartedLocal)
+                    await request.RollbackTransactionAsync();
+                return ActionResponse<Infos.AppConfiguration>.CreateErrorResponse(message: "App configuration deletion failed");
+            }
             if (requestTrans.StartedLocal)
                 await request.CommitTransactionAsync();
             return ActionResponse<Infos.AppConfiguration>.CreateSuccessResponse("Appconfiguration Deleted successfully", null);
@@ -302,7 +308,13 @@ namespace Ellano.Platform.Apps.Managers
         public async Task<ActionResponse<Infos.AppDependent>> DeleteAppDependentAsync(ActionRequest request, long AppDependentId)
         {
             using var requestTrans = await request.BeginTransactionAsync();
-            await BaseManager._repository.DeleteAsync<AppDependentEntity>(request, AppDependentId);
+            ActionResponse resp = await BaseManager._repository.DeleteAsync<AppDependentEntity>(request, AppDependentId);
+            if (resp.Status == ResponseStatus.Error)
+            {
+                if (requestTrans.StartedLocal)
+                    await request.RollbackTransactionAsync();
+                return ActionResponse<Infos.AppDependent>.CreateErrorResponse(message: "AppDependent deletion failed");
+            }
             if (requestTrans.StartedLocal)
                 await request.CommitTransactionAsync();
             return ActionResponse<Infos.AppDependent>.CreateSuccessResponse("AppDependent Deleted Successfully", null);
