@@ -53,25 +53,19 @@ namespace Ellano.Platform.Apps.Providers.DataListProviders
            
                 lstCols.Add(new DataListColumn()
                 {
-                    ColumnName = "moduleid",
+                    ColumnName = "moduletypeid",
                     AliasName = "",
                     DataTypeId = 4
                 });
                 lstCols.Add(new DataListColumn()
                 {
-                    ColumnName = "modulename",
+                    ColumnName = "moduletypename",
                     AliasName = "",
                     DataTypeId = 1
                 });
                 lstCols.Add(new DataListColumn()
                 {
                     ColumnName = "description",
-                    AliasName = "",
-                    DataTypeId = 1
-                });
-                lstCols.Add(new DataListColumn()
-                {
-                    ColumnName = "shortcode",
                     AliasName = "",
                     DataTypeId = 1
                 });
