@@ -83,21 +83,8 @@ namespace Ellano.Tests.Web
 
             Assert.Contains(messages.EnumerateArray(), m => m.GetProperty("message").GetString() == text);
             Assert.Equal(new[] { admin, other }, recipients.EnumerateArray().Select(r => r.GetProperty("recipientId").GetInt64()).OrderBy(x => x));
-        }
-
-        /// <summary>The first message to another user (group id 0) is their chat's last message once its group is made.</summary>
-        [Fact]
-        public async Task TheFirstMessageToAnotherUserBecomesTheirLastMessage()
-        {
-            var (client, admin, _) = await AdminAsync();
-            var (otherClient, other, _) = await OtherAsync();
-            var text = "first " + Guid.NewGuid();
-
-            await PostAsync(client, "savechat", new { FromUserId = admin, ToUserId = other, Message = text });
-
-            var groupId = (await GetAsync(otherClient, $"getchatgroup/fromuserid/{other}/touserid/{admin}/isprivate/true/groupname/none")).GetProperty("chatGroupId").GetInt64();
+            // The message is the other user's last message once its group is made; that is written after the reply.
             string last = null;
-            // The recipients' last message is written after the reply.
             for (var i = 0; i < 50 && last != text; i++, await Task.Delay(100))
                 last = (await GetAsync(otherClient, $"getchatrecipients/chatgroupid/{groupId}")).EnumerateArray().Single(r => r.GetProperty("recipientId").GetInt64() == other).GetProperty("lastMessage").GetString();
             Assert.Equal(text, last);
